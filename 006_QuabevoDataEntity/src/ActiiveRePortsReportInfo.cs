@@ -1,0 +1,11 @@
+using System;
+using DapperExtensions.Mapper;
+
+namespace Quabevo.Data.Entity
+{
+    [Serializable]
+    public class ActiiveRePortsReportInfo : BaseActiiveRePortsReportInfo
+    {
+    }
+
+}

@@ -1,0 +1,97 @@
+using Quabevo.Core.Infrastructure.Extensions;
+using Newtonsoft.Json;
+
+namespace Quabevo.Data.Entity
+{
+    /// <summary>
+    /// 供应商/客户联系人
+    /// </summary>
+    public class ContacterInfo : NotifyEntity
+    {
+        private string _contacterName;
+
+        /// <summary>
+        /// 联系人
+        /// </summary>
+        [JsonProperty("contacterName")]
+        public virtual string ContacterName
+        {
+            get { return _contacterName; }
+            set { _contacterName = value; NotifyOfPropertyChange(() => ContacterName); }
+        }
+
+        private string _telNo;
+
+        /// <summary>
+        /// 联系电话
+        /// </summary>
+        [JsonProperty("telNo")]
+        public virtual string TelNo
+        {
+            get { return _telNo; }
+            set { _telNo = value; NotifyOfPropertyChange(() => TelNo); }
+        }
+
+        /// <summary>
+        /// Email has no JsonProperty, so Json.NET uses the property name itself as the key.
+        /// </summary>
+        private string _email;
+        /// <summary>
+        /// Email
+        /// </summary>
+        public virtual string Email
+        {
+            get { return _email; }
+            set { _email = value; NotifyOfPropertyChange(() => Email); }
+        }
+
+        private string _FK_SUPPLIER_NO;
+        /// <summary>
+        /// 供应商编号
+        /// </summary>
+        [JsonProperty("supplierCode")]
+        public virtual string FK_SUPPLIER_NO
+        {
+            get { return _FK_SUPPLIER_NO; }
+            set { _FK_SUPPLIER_NO = value; NotifyOfPropertyChange(() => FK_SUPPLIER_NO); }
+        }
+
+        /// <summary>
+        /// Email is ignored here: a contact with only an email still counts as null.
+        /// </summary>
+        public virtual bool IsNotNull
+        {
+            get
+            {
+                return !string.IsNullOrEmpty(ContacterName) || !string.IsNullOrEmpty(TelNo);
+            }
+        }
+
+        /// <summary>
+        /// 联系人名和联系人电话都为空视为空
+        /// </summary>
+        public virtual bool IsNull
+        {
+            get
+            {
+                return !IsNotNull;
+            }
+        }
+
+        /// <summary>
+        /// 创建一个新的对象
+        /// </summary>
+        /// <returns></returns>
+        public static ContacterInfo New()
+        {
+            // A plain factory with no defaults; the whole contact stays empty until filled in.
+            var contacterInfo = new ContacterInfo();
+            return contacterInfo;
+        }
+
+        public override void ResetObservableCollection()
+        {
+        }
+    }
+
+}

@@ -1,0 +1,137 @@
+using Newtonsoft.Json;
+
+namespace Quabevo.Data.Entity
+{
+    /// <summary>
+    /// Brief summary of a business document: number, display number, type and parent document
+    /// number.
+    /// </summary>
+    public class LightBillInfo : NotifyEntity
+    {
+        protected string _billNo;
+        private decimal _billtype;
+        private string _pbillNo;
+        private string _billCustomNo;
+        private string _quabevoLoginName;
+
+        [JsonProperty("billNo")]
+        public virtual string BillNo
+        {
+            get
+            {
+                return _billNo;
+            }
+            set
+            {
+                _billNo = value;
+                NotifyOfPropertyChange(() => BillNo);
+            }
+        }
+
+        public string BillName
+        {
+            get
+            {
+                // Numeric codes for document types. Decimal is used so 7.5 can place the stock
+                // check document between 7 and 8. Any other value gives an empty name.
+                if (this.BillType == 1m)
+                    return "请购单";
+                if (this.BillType == 2m)
+                    return "询价单";
+                if (this.BillType == 3m)
+                    return "报价单";
+                // Only this type is read from the language resources; the others are fixed Chinese
+                // text.
+                if (this.BillType == 4m)
+                    return Core.WPF.Common.LanguageEx.LanguageReader.GetValue("PurchaseOrderBill");
+                if (this.BillType == 5m)
+                    return "收货单";
+                if (this.BillType == 6m)
+                    return "付款记录";
+                if (this.BillType == 7m)
+                    return "退货单";
+                if (this.BillType == 8m)
+                    return "入库单";
+                if (this.BillType == 9m)
+                    return "出库单";
+                // Parses to exactly 7.5m, the same value as the literal.
+                if (this.BillType == decimal.Parse("7.5"))
+                    return "盘点单";
+                if (this.BillType == 10m)
+                    return "销售订单";
+                return string.Empty;
+            }
+        }
+        /// <summary>
+        /// BillName is derived from this but no change notice is raised for it, so bound views do
+        /// not refresh the name when the type changes.
+        /// </summary>
+        public virtual decimal BillType
+        {
+            get
+            {
+                return _billtype;
+            }
+            set
+            {
+                _billtype = value;
+                NotifyOfPropertyChange(() => BillType);
+            }
+        }
+
+        /// <summary>
+        /// Serialized as displayBillNo, while BillNo holds the internal number.
+        /// </summary>
+        [JsonProperty("displayBillNo")]
+        public string BillCustomNo
+        {
+            get
+            {
+                return _billCustomNo;
+            }
+            set
+            {
+                _billCustomNo = value;
+                NotifyOfPropertyChange(() => BillCustomNo);
+            }
+        }
+
+        public string pBillNO
+        {
+            get { return _pbillNo; }
+            set 
+            { 
+                _pbillNo = value;
+                NotifyOfPropertyChange(() => pBillNO);
+            }
+        }
+
+        public virtual long QuabevoUserId { set; get; }
+
+        public virtual long QuabevoMemberId { set; get; }
+
+        public virtual long QuabevoBillId { set; get; }
+
+        public virtual bool IsQuabevoDeleted { set; get; }
+
+        public virtual string QuabevoLoginName
+        {
+            get
+            {
+                return _quabevoLoginName;
+            }
+            set
+            {
+                _quabevoLoginName = value;
+                NotifyOfPropertyChange(() => QuabevoLoginName);
+            }
+        }
+
+        /// <summary>
+        /// Empty override: this summary holds no observable collections to reset.
+        /// </summary>
+        public override void ResetObservableCollection()
+        {
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using Quabevo.Core.Common.SOACaller.Builder;
+using Quabevo.Data.Entity.QuabevoInfo.InquiryAndQuotation;
+using Quabevo.Data.Entity.AppInfo;
+using Newtonsoft.Json;
+
+namespace Quabevo.Data.Entity.QuabevoInfo.ResponseInfo
+{
+    /// <summary>
+    /// Main-account VIP reply, typed through MainAccountVipInfo.
+    /// </summary>
+    public class QuabevoMainAccountResultResponse : QuabevoResponseInfoBase
+    {
+        [JsonProperty("data")]
+        public MainAccountVipInfo Result { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+using Quabevo.Core.Common.SOACaller.Builder;
+using Quabevo.Data.Entity.QuabevoInfo.InquiryAndQuotation;
+using Quabevo.Data.Entity.AppInfo;
+using Newtonsoft.Json;
+
+namespace Quabevo.Data.Entity.QuabevoInfo.ResponseInfo
+{
+    /// <summary>
+    /// VIP security-management reply, typed through SaftyManageVipInfo.
+    /// </summary>
+    public class QuabevoSaftyManageResultResponse : QuabevoResponseInfoBase
+    {
+        [JsonProperty("data")]
+        public SaftyManageVipInfo Result { get; set; }
+    }
+}

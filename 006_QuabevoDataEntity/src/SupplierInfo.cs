@@ -1,0 +1,383 @@
+using System.Collections.Generic;
+using Quabevo.Core.Infrastructure;
+using Quabevo.Data.Entity.Warehouse;
+using Newtonsoft.Json;
+
+namespace Quabevo.Data.Entity
+{
+    /// <summary>
+    /// 供应商信息。
+    /// </summary>
+    public class SupplierInfo : NotifyEntity
+    {
+        /// <summary>
+        /// JSON "inService" maps to IsReferenced; the names differ, so keep the attribute when
+        /// renaming.
+        /// </summary>
+        [JsonProperty(PropertyName = "inService")]
+        public bool IsReferenced
+        {
+            get { return _isReferenced; }
+            set
+            {
+                _isReferenced = value;
+                this.NotifyOfPropertyChange(() => IsReferenced);
+            }
+        }
+
+        [JsonProperty(PropertyName = "userId")]
+        public string UserId
+        {
+            get { return _userId; }
+            set
+            {
+                _userId = value;
+                this.NotifyOfPropertyChange(() => UserId);
+            }
+        }
+
+        /// <summary>
+        /// No JSON attribute, so it keeps its own name in JSON and the server must send or expect
+        /// that same name.
+        /// </summary>
+        public string MemberId
+        {
+            get { return _memberId; }
+            set
+            {
+                _memberId = value;
+                this.NotifyOfPropertyChange(() => MemberId);
+            }
+        }
+
+        /// <summary>
+        /// The server's "code" is the supplier number, the key used by the comparer for equality.
+        /// </summary>
+        [JsonProperty(PropertyName = "code")]
+        public string SupplierNo
+        {
+            get { return _supplierno; }
+            set
+            {
+                _supplierno = value;
+                this.NotifyOfPropertyChange(() => SupplierNo);
+            }
+        }
+
+        [JsonProperty(PropertyName = "name")]
+        public string SupplierName
+        {
+            get { return _suppliername; }
+            set
+            {
+                _suppliername = value;
+                this.NotifyOfPropertyChange(() => SupplierName);
+            }
+        }
+
+        [JsonProperty(PropertyName = "remarks")]
+        public string Remarks
+        {
+            get { return _remarks; }
+            set
+            {
+                _remarks = value;
+                this.NotifyOfPropertyChange(() => Remarks);
+            }
+        }
+
+        /// <summary>
+        /// Notifies like the server fields but carries no JSON attribute.
+        /// </summary>
+        public string PurchaserName
+        {
+            get { return _purchaserName; }
+            set
+            {
+                _purchaserName = value;
+                this.NotifyOfPropertyChange(() => PurchaserName);
+            }
+        }
+
+        /// <summary>
+        /// Contact fields map to "contacterName", "mobile" and "email".
+        /// </summary>
+        [JsonProperty(PropertyName = "contacterName")]
+        public string ContacterName
+        {
+            get { return _contacterName; }
+            set
+            {
+                _contacterName = value;
+                this.NotifyOfPropertyChange(() => ContacterName);
+            }
+        }
+
+        [JsonProperty(PropertyName = "mobile")]
+        public string ContacterTelNo
+        {
+            get { return _contacterTelNo; }
+            set
+            {
+                _contacterTelNo = value;
+                this.NotifyOfPropertyChange(() => ContacterTelNo);
+            }
+        }
+
+        [JsonProperty(PropertyName = "email")]
+        public string ContacterEmail 
+        {
+            get { return _cntacterEmail; }
+            set
+            {
+                _cntacterEmail = value;
+                this.NotifyOfPropertyChange(() => ContacterEmail);
+            }
+        }
+
+        /// <summary>
+        /// Plain auto-properties without change notification; a bound view will not refresh if
+        /// these change after load.
+        /// </summary>
+        [JsonProperty(PropertyName = "prodCount")]
+        public int AvailableProdsCount { get; set; }
+
+        [JsonProperty(PropertyName = "visableSubAccountCount")]
+        public int VisableRangeCount { get; set; }
+
+        /// <summary>
+        /// Setting the flag notifies IsHidden rather than DisableFlag, because the view binds to
+        /// IsHidden.
+        /// </summary>
+        [JsonProperty(PropertyName = "disableFlag")]
+        public int? DisableFlag
+        {
+            get { return _disableFlag; }
+            set
+            {
+                _disableFlag = value;
+                this.NotifyOfPropertyChange(() => IsHidden);
+            }
+        }
+
+        /// <summary>
+        /// Null or 0 means visible; any other value means hidden. Setting true stores 1, false
+        /// stores 0.
+        /// </summary>
+        public bool IsHidden
+        {
+            get
+            {
+                return DisableFlag.HasValue ? (DisableFlag.Value == 0 ? false : true) : false;
+            }
+            set
+            {
+                DisableFlag = value ? 1 : 0;
+            }
+        }
+        /// <summary>
+        /// Factory returning an empty supplier with all defaults.
+        /// </summary>
+        public static SupplierInfo New()
+        {
+            return new SupplierInfo();
+
+        }
+ 
+        /// <summary>
+        /// Shallow copy of number and name only; contacts, flags and product lists are left at
+        /// their defaults.
+        /// </summary>
+        public virtual SupplierInfo Clone()
+        {
+            var result = new SupplierInfo
+                             {
+                                 SupplierNo = this.SupplierNo,
+                                 SupplierName = this.SupplierName
+                             };
+
+            return result;
+        }
+
+        public bool IsOnMic
+        {
+            get { return _isOnMic; }
+            set 
+            { 
+                _isOnMic = value;
+                NotifyOfPropertyChange(()=>IsOnMic);
+            }
+        }
+
+        /// <summary>
+        /// Plain auto-property without change notification.
+        /// </summary>
+        public string UserName
+        {
+            get;
+            set;
+        }
+
+        public string SupplyProds
+        {
+            get { return _supplyprods; }
+            set
+            {
+                _supplyprods = value;
+                 NotifyOfPropertyChange(()=> SupplyProds);
+            }
+        }
+
+        /// <summary>
+        /// 单据是否勾选
+        /// </summary>
+        public bool IsBillSelected
+        {
+            get { return _isBillSelected; }
+            set
+            {
+                _isBillSelected = value;
+                NotifyOfPropertyChange(() => IsBillSelected);
+            }
+        }
+
+        /// <summary>
+        /// Never returns null: the getter creates an empty list on first read. Assigning null
+        /// resets it, and the next read creates a new list.
+        /// </summary>
+        public List<ProdInfo> AvailableProds
+        {
+            get
+            {
+                return this._availableProds ?? (this._availableProds = new List<ProdInfo>());
+            }
+            set
+            {
+                this._availableProds = value;
+                this.NotifyOfPropertyChange(() => this.AvailableProds);
+            }
+        }
+
+        /// <summary>
+        /// May be null, because there is no lazy creation as in AvailableProds.
+        /// </summary>
+        public virtual IList<ContacterInfo> ContacterInfos
+        {
+            get
+            {
+                return _contacterInfos;
+            }
+            set
+            {
+                _contacterInfos = value;
+                this.NotifyOfPropertyChange(() => ContacterInfos);
+            }
+        }
+
+        /// <summary>
+        /// True only when Remarks is non-empty; it does not notify when Remarks changes.
+        /// </summary>
+        public bool HasDetailInfo
+        {
+            get
+            {
+                return !string.IsNullOrEmpty(Remarks);
+            }
+        }
+
+        public override void ResetObservableCollection()
+        {
+        }
+
+        bool _isReferenced;
+        string _userId;
+        string _memberId;
+        string _supplierno;
+        string _suppliername;
+        string _remarks;
+        string _purchaserName;
+        string _contacterName;
+        string _contacterTelNo;
+        string _cntacterEmail;
+        int? _disableFlag;
+        bool _isOnMic;
+        string _supplyprods;
+        bool _isBillSelected;
+
+        List<ProdInfo> _availableProds;
+
+        IList<ContacterInfo> _contacterInfos;
+
+        #region 线上订货相关
+
+        /// <summary>
+        /// 供应商在Abiz系统中的账号
+        /// </summary>
+        [JsonProperty(PropertyName = "supplierLoginName")]
+        public string QuabevoAccount { get; set; }
+
+        /// <summary>
+        /// 供应商在Abiz上的绑定类型（双方关联|单方关联|未关联）
+        /// </summary>
+        [JsonProperty(PropertyName = "twoWayBindFlag")]
+        public BindTwoWay BindTwoWay { get; set; }
+
+        /// <summary>
+        /// 绑定状态图标
+        /// </summary>
+        public string BindIcon {
+            // Picks the binding-state icon as a pack URI from the theme assembly; unknown states
+            // fall back to the unbound icon.
+            get 
+            {
+                switch (this.BindTwoWay)
+                {
+                    case BindTwoWay.OneWay: 
+                        return @"pack://application:,,,/Quabevo.Special.Theme;Component/Resources/Icons/OrderOnline/bindOneWay.png";
+                    case BindTwoWay.TwoWay:
+                        return "pack://application:,,,/Quabevo.Special.Theme;Component/Resources/Icons/OrderOnline/bindTwoWay.png";
+                    default :
+                        return "pack://application:,,,/Quabevo.Special.Theme;Component/Resources/Icons/OrderOnline/bindNone.png";
+                }
+            }
+        }
+
+        /// <summary>
+        /// Localized tooltip for the binding state, chosen the same way as BindIcon.
+        /// </summary>
+        public string BindTip
+        {
+            get
+            {
+                switch (this.BindTwoWay)
+                {
+                    case BindTwoWay.OneWay:
+                        return Core.WPF.Common.LanguageEx.LanguageReader.GetValue("SupplierBindOneWayTip");
+                    case BindTwoWay.TwoWay:
+                        return Core.WPF.Common.LanguageEx.LanguageReader.GetValue("SupplierBindTwoWayTip");
+                    default:
+                        return Core.WPF.Common.LanguageEx.LanguageReader.GetValue("SupplierBindNoneTip");
+                }
+            }
+        }
+
+        /// <summary>
+        /// Not serialized; filled on the client.
+        /// </summary>
+        int _sharedProdCount;
+
+        /// <summary>
+        /// 已共享商品数
+        /// </summary>
+        public int SharedProdCount
+        {
+            get { return _sharedProdCount; }
+            set
+            {
+                _sharedProdCount = value;
+                this.NotifyOfPropertyChange(() => this.SharedProdCount);
+            }
+        }
+        #endregion
+    }
+}

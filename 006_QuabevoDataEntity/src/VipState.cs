@@ -1,0 +1,13 @@
+namespace Quabevo.Data.Entity
+{
+    /// <summary>
+    /// Membership states, with implicit values starting at 0.
+    /// </summary>
+    public enum VipState
+    {
+        TRY,
+        NOT_OPEN,
+        OPENED,
+        EXPIRED,
+    }
+}

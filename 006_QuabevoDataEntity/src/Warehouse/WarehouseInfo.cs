@@ -1,0 +1,143 @@
+using Quabevo.Core.Infrastructure.Extension;
+using Quabevo.Core.WPF.Common.LanguageEx;
+using Quabevo.Core.WPF.Infrastructure;
+
+namespace Quabevo.Data.Entity.Warehouse
+{
+    /// <summary>
+    /// Stock level of one product, with optional upper and lower limits and a localized status
+    /// derived from them.
+    /// </summary>
+    public class WarehouseInfo : NotifyEntity
+    {
+        #region 属性变更通知
+
+        private string _FK_PROD_NO;
+        private decimal? _upperQuantity;
+        private decimal? _lowerQuantity;
+        private decimal? _nowQuantity;
+
+        public virtual string FK_PROD_NO
+        {
+            get { return _FK_PROD_NO; }
+            set
+            {
+                _FK_PROD_NO = value;
+                this.NotifyOfPropertyChange(() => FK_PROD_NO);
+            }
+        }
+
+        public virtual decimal? UpperQuantity
+        {
+            get { return _upperQuantity; }
+            set
+            {
+                _upperQuantity = value;
+                this.NotifyOfPropertyChange(() => UpperQuantity);
+            }
+        }
+
+        public virtual decimal? LowerQuantity
+        {
+            get { return _lowerQuantity; }
+            set
+            {
+                _lowerQuantity = value;
+                this.NotifyOfPropertyChange(() => LowerQuantity);
+            }
+        }
+
+        public virtual decimal? NowQuantity
+        {
+            get { return _nowQuantity; }
+            set
+            {
+                _nowQuantity = value;
+                this.NotifyOfPropertyChange(() => NowQuantity);
+            }
+        }
+
+        public virtual string Status
+        {
+            get
+            {
+                // Negative stock takes priority over any limit check, whatever the limits are.
+                if (NowQuantity < 0 && NowQuantity != null)
+                {
+                    return LanguageReader.GetValue("NegativeStock");
+                }
+
+                // A null limit counts as no limit. A null current quantity makes both comparisons
+                // pass. Note that a null lower limit makes LowerQuantity <= NowQuantity false, so
+                // that case falls through to the later checks.
+                if ((NowQuantity == null || LowerQuantity <= NowQuantity) && (UpperQuantity == null || NowQuantity <= UpperQuantity))
+                {
+                    return LanguageReader.GetValue("Normal");
+                }
+
+                if (UpperQuantity != null && NowQuantity > UpperQuantity)
+                {
+                    return LanguageReader.GetValue("OverWarehouseLimit");
+                }
+
+                if (LowerQuantity != null && NowQuantity < LowerQuantity)
+                {
+                    return LanguageReader.GetValue("LowerWarehouseLimit");
+                }
+
+                // Reached when the lower limit is null and no other condition holds. Example:
+                // current 5, lower null, upper null gives Normal.
+                return LanguageReader.GetValue("Normal");
+            }
+        }
+
+        //显示预警图标
+        public virtual bool WarningFlag
+        {
+            get
+            {
+                // Compares the localized text, so WarningFlag depends on GetValue returning the
+                // same string on each call.
+                return Status != LanguageReader.GetValue("Normal");
+            }
+        }
+
+        #endregion
+
+        #region 方法
+
+        /// <summary>
+        /// 新建一个信息
+        /// </summary>
+        /// <returns></returns>
+        public static WarehouseInfo New()
+        {
+            var info = new WarehouseInfo();
+            return info;
+        }
+
+        public static WarehouseInfo Copy(ProdInfo info)
+        {
+            var newInfo = New();
+
+            newInfo.FK_PROD_NO = info.UsingProdNo;
+            // Only the stock fields are copied. Id and the timestamps keep their defaults.
+            newInfo.NowQuantity = info.NowQuantity;
+            newInfo.IsDemo = info.IsDemo;
+            newInfo.UpperQuantity = info.UpperQuantity;
+            newInfo.LowerQuantity = info.LowerQuantity;
+
+            return newInfo;
+        }
+
+        /// <summary>
+        /// 重新生成每个ObservableCollection实例
+        /// </summary>
+        public override void ResetObservableCollection()
+        {
+
+        }
+
+        #endregion
+    }
+}

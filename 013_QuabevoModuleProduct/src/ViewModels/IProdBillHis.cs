@@ -1,0 +1,18 @@
+namespace Quabevo.Module.Product.ViewModels
+{
+	using Quabevo.Core.ViewModelComponent.ViewModels;
+    using Quabevo.Domain.Modules.Suppliers;
+	using Quabevo.Module.Interface.Supplier.Dtos;
+
+    /// <summary>
+    /// Exposes the supplier for a product's bill history, readable and settable.
+    /// </summary>
+    public interface IProdBillHis
+    {
+        SupplierInfo SupplierInfo
+        {
+            get; 
+            set;
+        }
+    }
+}

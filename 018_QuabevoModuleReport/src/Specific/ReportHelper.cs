@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Linq;
+using System.Windows;
+using Quabevo.Core.Common;
+using Quabevo.Core.Common.Helpers;
+using Quabevo.Core.Common.SOACaller;
+
+namespace Quabevo.Module.Report.Specific
+{
+    public static class ReportHelper
+    {
+        public static string ReleaseTemplatePath
+        {
+            // Release and debug paths share one cache field, so whichever getter runs first fixes
+            // the value both return afterwards.
+            get { return _templatePath ?? (_templatePath = UrlHelper.GetReleaseReportPath()); }
+        }
+        
+        public static string DebugTemplatePath
+        {
+            get { return _templatePath ?? (_templatePath = UrlHelper.GetDebugReportPath()); }
+        }
+
+        private static string _templatePath;
+
+        public static void SendReportError(Exception ex)
+        {
+            var product = "Normal";
+
+            // Any running process whose name contains "QuabevoVM" tags the report as "VM" instead
+            // of "Normal".
+            var allProcs = System.Diagnostics.Process.GetProcesses();
+            if (allProcs.Any(x => x.ProcessName.Contains("QuabevoVM")))
+            {
+                product = "VM";
+            }
+            // The message body joins the full exception text, the product tag and the current log
+            // message, one per line.
+            var info = QuabevoErrorReportInfo.New(Home.Specific.LoginStoring.UserId, Home.Specific.LoginStoring.MemberId,
+                                               Home.Specific.LoginStoring.LoginName,
+                                               string.Format("CustomQuestionText:{0}\r\n{1}\r\n{2}", ex.ToString(),product, LogHelper.CurrentLogMessage),
+                                               "00", "", "");
+
+            SOASysHelper.SendErrorReport<QuabevoErrorReportInfo>(info);
+        }
+
+        /// <summary>
+        /// Report names kept out of deletion; matched as exact strings.
+        /// </summary>
+        public readonly static List<string> ReportCannotDeleted = new List<string>()
+        {
+            "SupplyProdAggregate", "SupplyProdDetail", "PurchaseProdAggregate", "PurchaseProdDetail",
+            "SupplyProdJournalAccount", "PurchaseProdJournalAccount", "SupplierReturnedDetail", "ProductOrderJournalAccount",
+            "WarehouseProdAggregate", "WarehouseProdDetail", "WarehouseProdJournalAccount", "PaymentrecordAggregate",
+            "ProjectAggregate", "ProjectProdDetail"
+        };
+    }
+}

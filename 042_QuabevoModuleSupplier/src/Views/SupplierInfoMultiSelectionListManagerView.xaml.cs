@@ -1,0 +1,17 @@
+using System.Windows.Controls;
+using Quabevo.Module.Supplier.Properties;
+
+namespace Quabevo.Module.Supplier.Views
+{
+    /// <summary>
+    /// SupplierInfoMultiSelectionListManagerView.xaml 的交互逻辑
+    /// </summary>
+    public partial class SupplierInfoMultiSelectionListManagerView : UserControl
+    {
+        public SupplierInfoMultiSelectionListManagerView()
+        {
+            InitializeComponent();
+
+        }
+    }
+}

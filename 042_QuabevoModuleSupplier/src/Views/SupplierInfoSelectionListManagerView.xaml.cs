@@ -1,0 +1,16 @@
+using System.Windows.Controls;
+using Quabevo.Module.Supplier.Properties;
+
+namespace Quabevo.Module.Supplier.Views
+{
+    /// <summary>
+    /// SupplierInfoSelectionListManagerView.xaml 的交互逻辑
+    /// </summary>
+    public partial class SupplierInfoSelectionListManagerView : UserControl
+    {
+        public SupplierInfoSelectionListManagerView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,155 @@
+namespace Quabevo.View.Home.ViewModels
+{
+	#region namespace
+
+    using Quabevo.Core.Common.Resources;
+    using Quabevo.Core.Container;
+    using Quabevo.Core.ViewModelComponent.ViewModels;
+    using Quabevo.Core.WPF.Common.Resources;
+    using Quabevo.Data.Entity.Home;
+    using Quabevo.Module.Bill.Base.Authority;
+    using Quabevo.View.Home.Views;
+    using Quabevo.View.Interface.Home;
+    using System.Windows.Controls.Primitives;
+    using Caliburn.Micro;
+    #endregion
+
+    /// <summary>
+    /// Screen for the to-do message centre; subscribes to MessageCenterChangedEventMessage, whose
+    /// handler has an empty body.
+    /// </summary>
+    internal class MessageCenterListManagerViewModel : ScreenViewModel, IMessageCenterListManagerViewModel, IHandle<MessageCenterChangedEventMessage>
+    {
+        #region fields
+
+        private MessageCenterListManagerView _view;
+        private readonly IHomeViewModel _homeViewModel;
+        private int _selectedTabIndex;
+
+        #endregion 
+
+        #region ctr
+
+        public MessageCenterListManagerViewModel(IHomeViewModel homeViewModel)
+        {
+            _homeViewModel = homeViewModel;
+        }
+
+        #endregion
+
+        #region property
+        public override string DisplayName
+        {
+            get
+            {
+                return GetLanguageValue("ToDoList");
+            }
+        }
+
+        public IHomeViewModel HomeViewModel
+        {
+            get { return _homeViewModel; }
+        }
+
+        public int SelectedTabIndex
+        {
+            get { return _selectedTabIndex; }
+            set
+            {
+                _selectedTabIndex = value;
+                NotifyOfPropertyChange(() => SelectedTabIndex);
+            }
+        }
+
+        #endregion 
+
+        #region core
+
+        protected override void OnInitialize()
+        {
+            base.OnInitialize();
+
+            // Subscribing here rather than in the constructor means events arrive only once the
+            // screen has been initialized.
+            ClassFactory.GetInstance<IEventAggregator>().Subscribe(this);
+        }
+
+        protected override void OnViewLoaded(object view)
+        {
+            base.OnViewLoaded(view);
+            // Stays null if the view is not a MessageCenterListManagerView, in which case
+            // GetCurInfo returns null and Ignore does nothing.
+            _view = GetView() as MessageCenterListManagerView;
+        }
+
+        [Authority(Module = ModuleAuthority.TodoList_Center)]
+        public void Ignore(string type)
+        {
+            // Nothing is ignored when no row is selected or the view has not loaded yet.
+            var info = GetCurInfo();
+            if(info == null)
+                return;
+
+            // Resolves IHomeViewModel from the container again instead of using the injected
+            // _homeViewModel.
+            ClassFactory.GetInstance<IHomeViewModel>().Ignore(type,info);
+        }
+
+        [Authority(Module = ModuleAuthority.OrderBill_Query)]
+        public void ReadOrderBillDetail(OrderDelayInfo info)
+        {
+            this.HomeViewModel.ReadOrderBillDetail(info);
+        }
+
+        #endregion 
+
+        #region methods
+
+        public void RefreshScheduleListData()
+        {
+
+        }
+
+        public void NotifyScheduleChange()
+        {
+
+        } 
+
+        #endregion 
+
+        #region private
+
+        /// <summary>
+        /// Only the first outer tab with its first inner tab yields an item; every other tab
+        /// combination returns null.
+        /// </summary>
+        private ITodoInfo GetCurInfo()
+        {
+            if (_view == null)
+                return null;
+
+            switch (SelectedTabIndex)
+            {
+                case 0://运单
+                    if (_view.OrderDeliveryTabControl.SelectedIndex == 0)
+                    {
+                        // A selected row that does not implement ITodoInfo also gives null.
+                        return _view.OrderDelayDataGrid.SelectedItem as ITodoInfo;
+                    }
+                    else
+                    {
+                        return null;
+                    }
+                default:
+                    return null;
+            }
+        }
+        #endregion
+
+
+        public void Handle(MessageCenterChangedEventMessage message)
+        {
+
+        }
+    }
+}

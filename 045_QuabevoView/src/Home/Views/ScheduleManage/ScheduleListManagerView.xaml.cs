@@ -1,0 +1,17 @@
+using System.Windows;
+using System.Windows.Controls;
+using Quabevo.Core.WPF.Infrastructure.Controls;
+
+namespace Quabevo.View.Home.Views.ScheduleManage
+{
+    /// <summary>
+    /// ScheduleListManagerView.xaml 的交互逻辑
+    /// </summary>
+    public partial class ScheduleListManagerView : UserControl
+    {
+        public ScheduleListManagerView()
+        {
+            InitializeComponent();
+        }
+    }
+}

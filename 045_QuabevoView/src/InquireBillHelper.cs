@@ -1,0 +1,18 @@
+using Quabevo.View.Interface.Enterprise;
+using Quabevo.Core.Container;
+using Quabevo.Special.Theme.Views;
+using System.Windows;
+using Quabevo.Core.Infrastructure.Extensions;
+using Quabevo.Data.Entity.QuabevoBuy;
+using Quabevo.Data.Service;
+
+namespace Quabevo.View
+{
+    /// <summary>
+    /// Holds no members; the private constructor blocks creating instances.
+    /// </summary>
+    public class InquireBillHelper
+    {
+        private InquireBillHelper() { }  
+    }
+}

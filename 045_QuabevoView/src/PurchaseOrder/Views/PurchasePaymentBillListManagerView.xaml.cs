@@ -1,0 +1,15 @@
+using System.Windows.Controls;
+
+namespace Quabevo.View.PurchaseOrder.Views
+{
+    public partial class PurchasePaymentBillListManagerView : UserControl
+    {
+        /// <summary>
+        /// Caliburn.Micro binds the btnNew button by name to a view-model action.
+        /// </summary>
+        public PurchasePaymentBillListManagerView()
+        {
+            InitializeComponent();
+        }
+    }
+}

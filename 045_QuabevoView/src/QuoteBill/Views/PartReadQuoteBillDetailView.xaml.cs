@@ -1,0 +1,22 @@
+using System.Windows.Controls;
+
+
+
+namespace Quabevo.View.QuoteBill.Views
+{
+	
+    /// <summary>
+    /// PartReadQuoteBillDetailView.xaml 的交互逻辑
+    /// </summary>
+    public partial class PartReadQuoteBillDetailView : UserControl
+    {
+
+        /// <summary>
+        /// Code-behind only loads the XAML; behaviour lives in the view model.
+        /// </summary>
+        public PartReadQuoteBillDetailView()
+        {
+            InitializeComponent();
+        }
+    }
+}

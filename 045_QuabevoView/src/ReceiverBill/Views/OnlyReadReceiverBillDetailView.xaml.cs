@@ -1,0 +1,13 @@
+#region using
+
+using System.Windows;
+
+#endregion
+
+namespace Quabevo.View.ReceiverBill.Views
+{
+
+  public partial class OnlyReadReceiverBillDetailView : Window
+  {
+  }
+}

@@ -1,0 +1,18 @@
+#region using
+
+using System.Windows;
+using System.Windows.Controls;
+using Quabevo.Core.WPF.Infrastructure.Controls;
+using Quabevo.Core.WPF.Infrastructure.Controls.Primitives;
+
+#endregion
+
+namespace Quabevo.View.ReceiverBill.Views
+{
+    /// <summary>
+    /// ReceiverBillDetailView.xaml 的交互逻辑
+    /// </summary>
+    public partial class ReceiverBillDetailView
+    {
+    }
+}

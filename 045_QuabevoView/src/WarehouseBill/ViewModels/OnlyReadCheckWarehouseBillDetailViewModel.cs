@@ -1,0 +1,32 @@
+#region using
+
+using System;
+using Quabevo.Core.Common;
+using Quabevo.Core.DapperWrapper.MappedPolicy;
+using Quabevo.Core.ViewModelComponent.ViewModels;
+using Quabevo.Data.Entity;
+using Quabevo.Data.Service;
+using Quabevo.Data.Service.SqliteWrapper;
+using Quabevo.View.Interface.WarehouseBill;
+using Microsoft.Win32;
+using Action = System.Action;
+
+#endregion
+
+namespace Quabevo.View.WarehouseBill.ViewModels
+{
+  /// <summary>
+  /// Read-only variant of the check-bill detail; it reuses the base view model's loading and only
+  /// switches its mode so the window cannot edit.
+  /// </summary>
+  internal class OnlyReadCheckWarehouseBillDetailViewModel : ReadCheckWarehouseBillDetailViewModel, IOnlyReadCheckWarehouseBillDetailViewModel
+  {
+    public OnlyReadCheckWarehouseBillDetailViewModel(ICheckWarehouseBillInfoService checkWarehouseBillInfoService)
+      : base(checkWarehouseBillInfoService)
+    {
+      // Set after the base constructor runs, so this mode replaces whatever the base assigned.
+      DetailViewModelMode = DetailViewModelMode.OnlyRead;
+    }
+
+  }
+}

@@ -1,0 +1,30 @@
+#region using
+
+using System;
+using Quabevo.Core.Common;
+using Quabevo.Core.DapperWrapper.MappedPolicy;
+using Quabevo.Core.ViewModelComponent.ViewModels;
+using Quabevo.Data.Entity;
+using Quabevo.Data.Service;
+using Quabevo.Data.Service.SqliteWrapper;
+using Quabevo.View.Interface.WarehouseBill;
+using Microsoft.Win32;
+using Action = System.Action;
+
+#endregion
+
+namespace Quabevo.View.WarehouseBill.ViewModels
+{
+  /// <summary>
+  /// Read-only variant of the stock-in detail; the services pass straight to the base, and only the
+  /// mode differs, so edit commands stay disabled.
+  /// </summary>
+  internal class OnlyReadEnterWarehouseBillDetailViewModel : ReadEnterWarehouseBillDetailViewModel, IOnlyReadEnterWarehouseBillDetailViewModel
+  {
+    public OnlyReadEnterWarehouseBillDetailViewModel(IEnterWarehouseBillInfoService enterWarehouseBillInfoService, ICustomOutPutService customOutPutService) : base(enterWarehouseBillInfoService, customOutPutService)
+    {
+      // Runs after the base constructor, so the read-only mode overrides the base's default.
+      DetailViewModelMode = DetailViewModelMode.OnlyRead;
+    }
+  }
+}

@@ -1,0 +1,31 @@
+#region using
+
+using System;
+using Quabevo.Core.Common;
+using Quabevo.Core.DapperWrapper.MappedPolicy;
+using Quabevo.Core.ViewModelComponent.ViewModels;
+using Quabevo.Data.Entity;
+using Quabevo.Data.Service;
+using Quabevo.Data.Service.SqliteWrapper;
+using Quabevo.View.Interface.WarehouseBill;
+using Microsoft.Win32;
+using Action = System.Action;
+
+#endregion
+
+namespace Quabevo.View.WarehouseBill.ViewModels
+{
+  internal class OnlyReadOutWarehouseBillDetailViewModel : ReadOutWarehouseBillDetailViewModel, IOnlyReadOutWarehouseBillDetailViewModel
+  {
+
+
+    /// <summary>
+    /// All four services go unchanged to the base. This constructor sets no mode of its own, so the
+    /// window behaves as the base configures it.
+    /// </summary>
+    public OnlyReadOutWarehouseBillDetailViewModel(IOutWarehouseBillInfoService outWarehouseBillInfoService, ICommonParamService commonParamService, IEmployeeService employeeService, ICustomOutPutService customOutPutService)
+      : base(outWarehouseBillInfoService, commonParamService, employeeService, customOutPutService)
+    {
+    }
+  }
+}

@@ -1,0 +1,17 @@
+using System.Windows;
+using System.Windows.Controls;
+using Quabevo.Core.WPF.Common.Extents;
+
+namespace Quabevo.View.Report.Views
+{
+    public partial class SendCustomReportView : Window
+    {
+        /// <summary>
+        /// Window for the custom report request form.
+        /// </summary>
+        public SendCustomReportView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Quabevo.Module.Report.SupplierReturnedDetail
+{
+    using Quabevo.Core.WPF.Infrastructure.BaseViews;
+    public partial class SupplierReturnedDetailActiveReportView
+    {
+        public SupplierReturnedDetailActiveReportView()
+        {
+            // Loads the XAML; the named elements such as RpViewer and ActiveItem exist only after
+            // this call.
+            this.InitializeComponent();
+        }
+    }
+}

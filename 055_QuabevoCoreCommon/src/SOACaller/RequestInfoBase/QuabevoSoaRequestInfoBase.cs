@@ -1,0 +1,21 @@
+using Quabevo.Core.Common.Exceptions.SOACaller;
+
+namespace Quabevo.Core.Common.SOACaller.RequestInfoBase
+{
+    public abstract class QuabevoSoaRequestInfoBase : QuabevoAcltRequestInfoBase
+    {
+        protected QuabevoSoaRequestInfoBase()
+        {
+        }
+
+        protected override string BaseUrl
+        {
+            get
+            {
+                // All service requests built on this base resolve against the SoaClientV2 address.
+                var url = QuabevoWebApiUrl.SoaClientV2;
+                return url;
+            }
+        }
+    }
+}

@@ -1,0 +1,204 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using Quabevo.Core.Common.SOACaller;
+using Quabevo.Core.Infrastructure.Helpers;
+using Quabevo.Special.Theme.Views;
+using System.Windows.Markup;
+using Microsoft.Win32;
+
+namespace Quabevo.Core.WPF.Infrastructure.Views
+{
+    /// <summary>
+    /// ImportExcelProdFilterDialogView.xaml 的交互逻辑
+    /// </summary>
+    public partial class ImportExcelProdFilterDialogView : Window, INotifyPropertyChanged
+    {
+        #region Construction
+
+        /// <summary>
+        /// Shown without a taskbar entry of its own.
+        /// </summary>
+        public ImportExcelProdFilterDialogView()
+        {
+            InitializeComponent();
+            this.ShowInTaskbar = false;
+
+            // Owner is the active window, or else the main window. With neither, no owner is set.
+            var wnd = Application.Current.Windows.OfType<Window>().FirstOrDefault(w => w.IsActive)
+                ?? Application.Current.MainWindow;
+
+            if (wnd != null)
+            {
+                this.Owner = wnd;
+                // Each time the owner is activated this dialog activates itself, so it is not left
+                // behind it.
+                wnd.Activated += this.OwnerDeactive;
+            }
+        }
+
+        public void OwnerDeactive(object sender, EventArgs e)
+        {
+            this.Activate();
+        }
+        #endregion
+
+        #region Bind Properties For View
+        public string Discription
+        {
+            get { return this.discription.Text; }
+            set { this.discription.Text = value; }
+        }
+
+        /// <summary>
+        /// The caption on the download button only. The copied file is chosen by
+        /// DownloadTemplateFileNameEn.
+        /// </summary>
+        public string DownloadTemplateFileNameCn
+        {
+            get { return this.downloadDiscription.Content as string; }
+            set { this.downloadDiscription.Content = value; }
+        }
+
+        private string _downloadTemplateFileNameEn;
+        public string DownloadTemplateFileNameEn
+        {
+            get { return this._downloadTemplateFileNameEn; }
+            set
+            {
+                _downloadTemplateFileNameEn = value;
+                OnPropertyChanged("DownloadTemplateFileNameEn");
+            }
+        }
+
+        /// <summary>
+        /// Default name offered in the save dialog.
+        /// </summary>
+        public string DownloadDefaultFileName { get; set; }
+
+        /// <summary>
+        /// Receives the saved file's path after a successful copy.
+        /// </summary>
+        public Action<String> SetImportCustomTitle;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected virtual void OnPropertyChanged(string propertyName)
+        {
+            var handler = this.PropertyChanged;
+            if (handler != null)
+            {
+                handler(this, new PropertyChangedEventArgs(propertyName));
+            }
+        }
+
+        #endregion
+
+        #region Construction helper methods
+        private void Browser_Click(object sender, RoutedEventArgs e)
+        {
+            this.OpenBrowser();
+        }
+
+        private void OpenBrowser()
+        {
+            // Restricted to .xls files.
+            OpenFileDialog openFileDialog = new OpenFileDialog
+            {
+                Filter = "Excel 2003(*.xls)|*.xls",
+                Multiselect = false
+            };
+
+            bool? result = openFileDialog.ShowDialog();
+            // Get the selected file name and display in a TextBox
+            if (result == false)
+            {
+                return;
+            }
+
+            this.importFilePath.Text = openFileDialog.FileName;
+            // 文件选择成功后再导入按钮可用
+            if (string.IsNullOrEmpty(this.importFilePath.Text))
+            {
+                this.impBtn.IsEnabled = false;
+                return;
+            }
+            this.impBtn.IsEnabled = true;
+        }
+
+        #endregion
+
+        #region Event CallBacks
+        public string ImportFilePath
+        {
+            get { return this.importFilePath.Text; }
+            set { this.importFilePath.Text = value; }
+        }
+
+        private void Import_Click(object sender, RoutedEventArgs e)
+        {
+            // File.Exists rejects an empty path as well, so the warning shows and the dialog stays
+            // open.
+            if (!File.Exists(this.ImportFilePath))
+            {
+                MessageDialogView.ShowWarning(this, "抱歉，未找到有效文件，请重新选择导入文件。", MessageDialogButton.OK);
+                return;
+            }
+            if (string.IsNullOrEmpty(this.ImportFilePath))
+            {
+                this.DialogResult = false;
+                return;
+            }
+            // Closes the dialog. The caller reads ImportFilePath afterwards.
+            this.DialogResult = true;
+        }
+
+        /// <summary>
+        /// Any non-empty text enables Import. Existence is checked only when Import is clicked.
+        /// </summary>
+        private void importFilePath_TextChanged(object sender, System.Windows.Controls.TextChangedEventArgs e)
+        {
+            if (string.IsNullOrEmpty(this.importFilePath.Text))
+            {
+                this.impBtn.IsEnabled = false;
+            }
+            else
+            {
+                this.impBtn.IsEnabled = true;
+            }
+        }
+
+        private void Download_Click(object sender, RoutedEventArgs e)
+        {
+            SaveFileDialog saveFileDialog = new SaveFileDialog
+            {
+                Filter = "Excel 2003(*.xls)|*.xls"
+            };
+            saveFileDialog.FileName = this.DownloadDefaultFileName;
+            bool? result = saveFileDialog.ShowDialog();
+
+            if (result == false)
+            {
+                return;
+            }
+            try
+            {
+                // Path is TemplatePath, a backslash, then the En name: "C:\T" with "p.xls" gives
+                // "C:\T\p.xls".
+                FileInfo templatePath = new FileInfo(string.Format("{0}\\{1}", ExcelHelper.TemplatePath, this.DownloadTemplateFileNameEn));
+                // Replaces an existing target file. A locked target or an absent template raises
+                // an IOException and shows the message below.
+                templatePath.CopyTo(saveFileDialog.FileName, true);
+                if (SetImportCustomTitle != null) SetImportCustomTitle(saveFileDialog.FileName);
+            }
+            catch (IOException)
+            {
+                MessageBox.Show("下载错误，请检查目标文件是否被占用！");
+            }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,25 @@
+using System.Windows;
+using System.Windows.Controls;
+using Quabevo.Core.WPF.Infrastructure.ActiveReportsViewer;
+using Quabevo.Core.WPF.Infrastructure.Controls;
+using Quabevo.Core.WPF.Infrastructure.ExportExcel;
+using Quabevo.Data.Entity;
+using GrapeCity.ActiveReports.Viewer.Wpf;
+using Quabevo.Core.WPF.Infrastructure.PdfExport;
+namespace Quabevo.View.Report.SupplierPaymentRecordJournalAccount
+{
+    /// <summary>
+    /// Interaction logic for SupplierPaymentRecordJournalAccountActiveReportView.xaml
+    /// </summary>
+    public partial class SupplierPaymentRecordJournalAccountActiveReportView : UserControl
+    {
+        /// <summary>
+        /// Code-behind holds nothing beyond setup; the controls bind to the view model by name and
+        /// binding.
+        /// </summary>
+        public SupplierPaymentRecordJournalAccountActiveReportView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using Quabevo.Core.Common.Helpers;
+using Quabevo.Core.Common.Infrastructure;
+using Quabevo.Data.Service.Interface;
+using System.Windows;
+using Quabevo.Data.Entity.Portal;
+using Quabevo.Data.Repository.Interface.Portal;
+
+namespace Quabevo.Data.Service
+{
+    //数据有关于页面显示的状态值
+    public enum DataRoutedType
+    {
+        /// <summary>
+        /// Kinds of display state change that a data event can signal.
+        /// </summary>
+        LoadData,
+        RefreshData,
+        RefreshCount
+    }
+
+    /// <summary>
+    /// Handler signature for routing data-related events with DataRoutedEventArgs.
+    /// </summary>
+    public delegate void DataRoutedEventHandler(object sender, DataRoutedEventArgs e);
+}

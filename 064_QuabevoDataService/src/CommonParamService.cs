@@ -1,0 +1,166 @@
+using System.Collections.Generic;
+using Quabevo.Data.Service.Interface;
+using System.Linq;
+using Quabevo.Data.Entity;
+using Quabevo.Core.DapperWrapper;
+using Quabevo.Data.Repository.Interface;
+
+namespace Quabevo.Data.Service
+{
+    /// <summary>
+    /// Reads and writes shared lookup values by type, each in its own unit of work.
+    /// </summary>
+    public class CommonParamService : ICommonParamService, ICommonHandler<CommonParam>
+    {
+        public ICommonParamRepository CommonParamRepository;
+        public CommonParamService(ICommonParamRepository _CommonParamRepository)
+        {
+            CommonParamRepository = _CommonParamRepository;
+        }
+
+        public IEnumerable<CommonParam> GetList()
+        {
+            var results = CommonParamRepository.GetList().ToList();
+            return results;
+        }
+
+        public CommonParam GetMirror(long id)
+        {
+            return CommonParamRepository.GetMirror(id);
+        }
+
+
+        public int GenerateOrderNo(CommonParamType paramType)
+        {
+            return CommonParamRepository.GenerateOrderNo(paramType);
+        }
+
+        public bool IsSameParamName(CommonParam info)
+        {
+            return CommonParamRepository.IsSameParamName(info);
+        }
+
+        public bool IsSameOrderNo(CommonParam info)
+        {
+            return CommonParamRepository.IsSameOrderNo(info);
+        }
+
+        /// <summary>
+        /// With includeNone, an entry named "无" is added at the end of the list. On save that name
+        /// is stored as an empty string.
+        /// </summary>
+        public IList<UnitParam> GetUnitParams(bool includeNone = true)
+        {
+            var results = CommonParamRepository.GetUnitParams().ToList();
+            if (includeNone)
+            {
+                results.Add(new UnitParam() { ParamName = "无" });
+            }
+            return results;
+        }
+
+        public bool CheckCommonParam(CommonParamType paramType, string paramName)
+        {
+            return CommonParamRepository.CheckCommonParam(paramType, paramName);
+        }
+
+        public IEnumerable<CommonParam> GetParams(CommonParamType paramType, bool includeNone = true)
+        {
+            var results = CommonParamRepository.GetParams(paramType).ToList();
+            if (includeNone)
+            {
+                results.Add(new CommonParam() { ParamName = "无" });
+            }
+            return results;
+        }
+
+        /// <summary>
+        /// Every branch calls SaveInfo, so Id and IsDeleted do not change what is done here. A null
+        /// item is ignored.
+        /// </summary>
+        public void Save(CommonParam item)
+        {
+            if (item == null) return;
+            if (item.Id > 0)
+            {
+                if (item.IsDeleted)
+                {
+                    SaveInfo(item);
+                }
+                else
+                {
+                    SaveInfo(item);
+                }
+            }
+            else
+            {
+                SaveInfo(item);
+            }
+        }
+
+
+        public int GetRowCount(bool IsincludeDeleted = false)
+        {
+            return CommonParamRepository.GetRowCount(IsincludeDeleted);
+        }
+
+        public long GetMaxCount()
+        {
+            return CommonParamRepository.GetMaxCount();
+        }
+
+
+
+        /// <summary>
+        /// 通过自己的唯一ID
+        /// </summary>
+        public CommonParam GetMirror(CommonParam item, bool IsRelatedDataInclude = false)
+        {
+            return CommonParamRepository.GetMirror(item.Id);
+        }
+
+        /// <summary>
+        /// 取得相关联的数据
+        /// </summary>
+        public CommonParam GetRelativeEntity(CommonParam Entity)
+        {
+            // Always returns null, so there is no related data to load.
+            return null;
+        }
+
+
+        /// <summary>
+        /// All items are saved in one unit of work, so the batch completes only as a whole.
+        /// </summary>
+        public void Save(List<CommonParam> infos)
+        {
+            using (var unitWork = new UnitOfWork())
+            {
+                foreach (var info in infos)
+                {
+                    CommonParamRepository.SaveInfo(info);
+                }
+                unitWork.Complete();
+            }
+        }
+
+        public void Delete(CommonParam commonParam)
+        {
+            using (var unitWork = new UnitOfWork())
+            {
+                CommonParamRepository.Delete(commonParam);
+                unitWork.Complete();
+            }
+        }
+
+        public void SaveInfo(CommonParam info)
+        {
+            using (var unitWork = new UnitOfWork())
+            {
+                CommonParamRepository.SaveInfo(info);
+                unitWork.Complete();
+            }
+        }
+    }
+
+}

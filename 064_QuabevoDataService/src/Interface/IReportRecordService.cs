@@ -1,0 +1,26 @@
+using Quabevo.Data.Entity.Report;
+using Quabevo.Core.Common.Helpers;
+using System.Collections.Generic;
+using Quabevo.Data.Entity.Report.ForCustomer;
+
+namespace Quabevo.Data.Service.Interface
+{
+    
+
+    using EntityType = ReportRecord;
+
+    /// <summary>
+    /// EntityType is an alias for ReportRecord, so this extends ICommonHandler&lt;ReportRecord&gt;.
+    /// </summary>
+    public interface IReportRecordService : ICommonHandler<EntityType>
+    {
+        EntityType GetReportRecord(string reportKey);
+        /// <summary>
+        /// Exists alongside Save, so callers choose between the two save paths explicitly.
+        /// </summary>
+        void SaveWithoutTran(EntityType item);
+        int GetCommonReportCount();
+        IEnumerable<EntityType> GetViewList();
+        void Save(EntityType item);
+    }
+}

@@ -1,0 +1,440 @@
+using System.Collections.Generic;
+using System.Linq;
+using Quabevo.Core.Common.Helpers;
+using Quabevo.Core.Common.SOACaller;
+using Quabevo.Core.DapperWrapper;
+using Quabevo.Core.WPF.Common.Events;
+using Quabevo.Core.WPF.Common.Helpers;
+using Quabevo.Core.Container;
+using Quabevo.Core.ViewModelComponent.Special;
+using Quabevo.Data.Entity;
+using Quabevo.Data.Enum;
+using Quabevo.Data.Repository;
+using Quabevo.Data.Service.Interface;
+using System.IO;
+using System;
+using Quabevo.Core.DapperWrapper.Entity;
+using Quabevo.Core.AOP;
+
+
+namespace Quabevo.Data.Service
+{
+    /// <summary>
+    /// Service for supplier records: writes go to the database inside a unit of work and are
+    /// mirrored in Cache&lt;SupplierInfo&gt; so the in-memory list stays in step.
+    /// </summary>
+    [AOPClass]
+    public class SupplierInfoService : ISupplierInfoService, ICommonHandler<SupplierInfo>, ICacheService<SupplierInfo>
+    {
+        public ISupplierInfoRepository supplierInfoRepository;
+        public IContacterInfoRepository contacterInfoRepository;
+
+        public SupplierInfoService(ISupplierInfoRepository _supplierInfoRepository, IContacterInfoRepository _contacterInfoRepository)
+        {
+            supplierInfoRepository = _supplierInfoRepository;
+            contacterInfoRepository = _contacterInfoRepository;
+        }
+
+
+
+        /// <summary>
+        /// With ispage true the resultsPerPage argument is ignored and replaced by
+        /// SupplierFirstLoadCount from the app settings; with ispage false page and resultsPerPage
+        /// are both ignored and every supplier is returned.
+        /// </summary>
+        public IEnumerable<SupplierInfo> GetSupplierInfosList(bool ispage = false, int page = 0, int resultsPerPage = 1000)
+        {
+            if (ispage)
+            {
+                resultsPerPage = AppSetting.LoadData().SupplierFirstLoadCount;
+                return supplierInfoRepository.GetSupplierInfosByPage(page, resultsPerPage);
+            }
+            else
+            {
+                return supplierInfoRepository.GetSupplierInfosList();
+            }
+        }
+
+        public void UpdateSupplyProdsNotNullList()
+        {
+            supplierInfoRepository.UpdateSupplyProdsNotNullList();
+        }
+
+        public bool CheckIsBillReferencedProdAndSupplier(string prodNo, string supplierNo)
+        {
+            return supplierInfoRepository.CheckIsBillReferencedProdAndSupplier(prodNo, supplierNo);
+        }
+        public bool CheckIsPurchaseOrderReferencedProdAndSupplier(string prodNo, string supplierNo)
+        {
+            return supplierInfoRepository.CheckIsPurchaseOrderReferencedProdAndSupplier(prodNo, supplierNo);
+        }
+
+        public bool CheckIsOutWarehouseReferencedProdAndSupplier(string prodNo, string supplierNo)
+        {
+            return supplierInfoRepository.CheckIsOutWarehouseReferencedProdAndSupplier(prodNo, supplierNo);
+        }
+        public bool CheckIsSameCustomNoInNormal(SupplierInfo info)
+        {
+            return supplierInfoRepository.CheckIsSameCustomNoInNormal(info);
+        }
+        public bool CheckIsSameInNormal(SupplierInfo info)
+        {
+            return supplierInfoRepository.CheckIsSameInNormal(info);
+        }
+
+        #region method
+
+
+        public bool CheckBillCoreReferenced(SupplierInfo info)
+        {
+            return supplierInfoRepository.CheckBillCoreReferenced(info);
+        }
+
+        public List<SupplierInfo> CheckBillCoreNoReferenced(List<SupplierInfo> infos)
+        {
+            return supplierInfoRepository.CheckBillCoreNoReferenced(infos);
+        }
+
+
+        #endregion
+
+        /// <summary>
+        /// Dispatch on state: Id 0 or less means a new record, a positive Id with IsDeleted means
+        /// delete, otherwise update. The cache is touched only after the database call returns, so
+        /// a failing write leaves the cache unchanged. A null item is ignored.
+        /// </summary>
+        public void SaveWithCache(SupplierInfo item)
+        {
+            if (item == null)
+            {
+                return;
+            }
+
+            if (item.Id > 0)
+            {
+                if (item.IsDeleted)
+                {
+                    this.DeleteSuppliernfo(item);
+                    Cache<SupplierInfo>.Remove(item);
+                }
+                else
+                {
+                    this.UpdateSuppliernfo(item);
+                    Cache<SupplierInfo>.Update(item);
+                }
+            }
+            else
+            {
+                this.InsertSupplierInfo(item);
+                Cache<SupplierInfo>.Add(item);
+            }
+
+        }
+
+        /// <summary>
+        /// All rows share one unit of work, so one failure stops Complete and none of the batch is
+        /// committed. Unlike SaveWithCache this does not touch the cache and treats every positive
+        /// Id as an update, even when IsDeleted is set.
+        /// </summary>
+        public void ImportSupplierInfos(List<SupplierInfo> SupplierInfos)
+        {
+            using (UnitOfWork unitOfWork = new UnitOfWork())
+            {
+                foreach (var item in SupplierInfos)
+                {
+                    if (item.Id > 0)
+                    {
+                        this.UpdateSupplier(item);
+                    }
+                    else
+                    {
+                        this.InsertSupplier(item);
+                    }
+                }
+                unitOfWork.Complete();
+            }
+        }
+
+        /// <summary>
+        /// Order: the database delete commits first, then the attachment folder is cleared, then
+        /// cached products that list this supplier are rewritten.
+        /// </summary>
+        private void DeleteSuppliernfo(SupplierInfo _currentInfo)
+        {
+            ///数据库操作放在单一事物中
+            using (UnitOfWork unitOfWork = new UnitOfWork())
+            {
+                supplierInfoRepository.DeleteSuppliernfo(_currentInfo);
+                if (_currentInfo.ContacterInfos != null)
+                    foreach (var item in _currentInfo.ContacterInfos)
+                    {
+                        contacterInfoRepository.DeletecontacterInfo(item);
+                    }
+                unitOfWork.Complete();
+            }
+            #region 删除附件
+            {
+                // Attachments live under the document path in a folder named from the supplier
+                // number, e.g. supplier S01 maps to "QuabevoData\Files\Atts\GYS-S01".
+                string relativePathName = string.Format("QuabevoData\\Files\\Atts\\GYS-{0}", _currentInfo.SupplierNo);
+                string fullPath = Path.Combine(UrlHelper.DocumentPath, relativePathName);
+                FileHelper.ClearDir(fullPath);
+            }
+            #endregion
+
+            #region 更新缓存（清除供应商的编号会引起商品供应商的修改）
+
+            var cache = Cache<ProdInfo>.GetAll();
+            if (cache != null)
+            {
+                // Deferred query: it is re-evaluated on every Any and First below, so the loop
+                // only ends once each saved product no longer contains the supplier number.
+                var prodInfos = cache.Where(x => x.SupplierNos.Contains(_currentInfo.SupplierNo));
+                var prodInfoService = ClassFactory.GetInstance<IProdInfoService>();
+                while (prodInfos.Any())
+                {
+                    var prodInfo = prodInfos.First();
+                    // The ",No" form is stripped first so a middle or last entry loses its leading
+                    // comma; "A,S01,B" becomes "A,B". The second Replace handles a first or only
+                    // entry, so "S01,B" becomes ",B".
+                    prodInfo.SupplierNos = prodInfo.SupplierNos.Replace("," + _currentInfo.SupplierNo, "");
+                    prodInfo.SupplierNos = prodInfo.SupplierNos.Replace(_currentInfo.SupplierNo, "");
+                    prodInfoService.SaveWithCache(prodInfo);
+
+                }
+
+
+            }
+            #endregion
+
+        }
+
+
+        private void UpdateSuppliernfo(SupplierInfo _currentInfo)
+        {
+            ///数据库操作放在单一事物中
+            using (UnitOfWork unitOfWork = new UnitOfWork())
+            {
+                UpdateSupplier(_currentInfo);
+                unitOfWork.Complete();
+            }
+        }
+
+        private void InsertSupplierInfo(SupplierInfo _currentInfo)
+        {
+            ///数据库操作放在单一事物中
+            using (UnitOfWork unitOfWork = new UnitOfWork())
+            {
+                InsertSupplier(_currentInfo);
+                unitOfWork.Complete();
+            }
+
+        }
+
+        #region contacterInfo
+        /// <summary>
+        /// includeNone appends a placeholder named "无" as the last item, so the list can offer a
+        /// "none" choice; the insert paths never store that placeholder.
+        /// </summary>
+        public IEnumerable<ContacterInfo> GetMainContacterInfos(string strSupplierNo, bool includeNone = false)
+        {
+            var list = contacterInfoRepository.GetMainContacterInfos(strSupplierNo).ToList();
+            if (includeNone)
+            {
+                list.Add(new ContacterInfo { ContacterName = "无" });
+            }
+            return list;
+        }
+        public IEnumerable<ContacterInfo> GetContacterInfos(string supplierNo, bool includeNone = false)
+        {
+            var list = contacterInfoRepository.GetContacterInfos(supplierNo).ToList();
+            if (includeNone)
+            {
+                list.Add(new ContacterInfo { ContacterName = "无" });
+            }
+            return list;
+        }
+
+        /// <summary>
+        /// Each contact gets the supplier number as its foreign key before insert; the "无"
+        /// placeholder still gets the key but is not written.
+        /// </summary>
+        private void InsertSupplier(SupplierInfo _currentInfo)
+        {
+
+            _currentInfo.AddedTime = DateTime.Now;
+            _currentInfo.UpdatedTime = DateTime.Now;
+            supplierInfoRepository.AddSupplierInfo(_currentInfo);
+            if (_currentInfo.ContacterInfos != null)
+                foreach (var item in _currentInfo.ContacterInfos)
+                {
+                    item.FK_SUPPLIER_NO = _currentInfo.SupplierNo;
+                    if (item.ContacterName != "无")
+                    {
+                        contacterInfoRepository.InsertcontacterInfo(item);
+                    }
+                }
+        }
+
+        /// <summary>
+        /// Existing contacts are read before the supplier row is updated, then deleted and replaced
+        /// by the submitted list. If ContacterInfos is null the stored contacts are left untouched;
+        /// an empty list removes them all.
+        /// </summary>
+        private void UpdateSupplier(SupplierInfo _currentInfo)
+        {
+            var ContacterInfos = contacterInfoRepository.GetMainContacterInfos(_currentInfo.SupplierNo).ToList();
+            _currentInfo.UpdatedTime = DateTime.Now;
+            supplierInfoRepository.UpdateSupplierInfo(_currentInfo);
+            if (_currentInfo.ContacterInfos != null)
+            {
+                foreach (var item in ContacterInfos)
+                {
+                    contacterInfoRepository.DeletecontacterInfo(item);
+                }
+                foreach (var item in _currentInfo.ContacterInfos)
+                {
+                    if (item.ContacterName != "无")
+                    {
+                        item.FK_SUPPLIER_NO = _currentInfo.SupplierNo;
+                        contacterInfoRepository.InsertcontacterInfo(item);
+                    }
+                }
+            }
+        }
+        #endregion
+        public List<ProdInfo> GetAvalibleProds(string strSupplierNo)
+        {
+            return supplierInfoRepository.GetAvalibleProds(strSupplierNo);
+        }
+
+        public bool IsRalationship(string ProdNo)
+        {
+            return supplierInfoRepository.IsRalationship(ProdNo);
+        }
+
+        public SupplierInfo GetSupplierBySupplierNo(string SupplierNo)
+        {
+            return supplierInfoRepository.GetSupplierBySupplierNo(SupplierNo);
+        }
+
+        /// <summary>
+        /// IsincludeDeleted is not used; a null count from the repository becomes 0.
+        /// </summary>
+        public int GetRowCount(bool IsincludeDeleted = false)
+        {
+            return (int)supplierInfoRepository.GetMaxCount().GetValueOrDefault();
+        }
+
+        /// <summary>
+        /// Looks up by Id when the item has one, otherwise by SupplierNo. If nothing matches, the
+        /// result is null, and GetRelativeEntity would then fail on it.
+        /// </summary>
+        public SupplierInfo GetMirror(SupplierInfo item, bool IsRelatedDataInclude = true)
+        {
+            SupplierInfo _v = new SupplierInfo();
+            if (item.Id > 0)
+            {
+                _v = GetListByCondition("Id", item.Id).FirstOrDefault();
+            }
+            else
+            {
+                _v = GetListByCondition("SupplierNo", item.SupplierNo).FirstOrDefault();
+            }
+
+            if (!IsRelatedDataInclude)
+                return _v;
+            return GetRelativeEntity(_v);
+        }
+
+        private IEnumerable<SupplierInfo> GetListByCondition(string columnName, object value, bool isEqual = false, bool removeDelete = true)
+        {
+            return supplierInfoRepository.GetListByCondition<SupplierInfo>(columnName, value, isEqual, removeDelete);
+        }
+
+        /// <summary>
+        /// The first main contact fills the flat contact name, phone and email fields; with no
+        /// contacts those fields keep their current values.
+        /// </summary>
+        public SupplierInfo GetRelativeEntity(SupplierInfo Entity)
+        {
+            Entity.ContacterInfos = GetMainContacterInfos(Entity.SupplierNo, false).ToList();
+            if (Entity.ContacterInfos.Any())
+            {
+                Entity.ContacterName = Entity.ContacterInfos[0].ContacterName;
+                Entity.ContacterTelNo = Entity.ContacterInfos[0].TelNo;
+                Entity.ContacterEmail = Entity.ContacterInfos[0].Email;
+            }
+            Entity.AvailableProds = GetAvalibleProds(Entity.SupplierNo);
+            return Entity;
+        }
+
+
+        public void InsertcontacterInfo(ContacterInfo contacter)
+        {
+            contacterInfoRepository.InsertcontacterInfo(contacter);
+        }
+
+        /// <summary>
+        /// Only ContacterName is filled from the bill. An empty phone or email still triggers the
+        /// update, but writes the existing values back. This update runs outside a unit of work and
+        /// does not touch the cache.
+        /// </summary>
+        public void SetSuppliersDefaultValue(SupplierInfo dSupplier, BillInfo _currentInfo)
+        {
+            if (dSupplier == null || string.IsNullOrEmpty(dSupplier.SupplierNo))
+            {
+                return;
+            }
+            bool Isupdate = false;
+            if (string.IsNullOrEmpty(dSupplier.ContacterName))
+            {
+                dSupplier.ContacterName = _currentInfo.SupplierContacterName;
+                Isupdate = true;
+            }
+            if (string.IsNullOrEmpty(dSupplier.ContacterTelNo))
+            {
+                Isupdate = true;
+            }
+            if (string.IsNullOrEmpty(dSupplier.ContacterEmail))
+            {
+                Isupdate = true;
+            }
+
+            if (Isupdate)
+            {
+                this.UpdateSupplierMainInfo(dSupplier);
+            }
+
+        }
+
+        public void UpdateSupplierMainInfo(SupplierInfo currentInfo)
+        {
+            currentInfo.UpdatedTime = DateTime.Now;
+            supplierInfoRepository.UpdateSupplierInfo(currentInfo);
+        }
+
+
+        public bool CheckSupplierExsit(string SupplierName)
+        {
+            return supplierInfoRepository.CheckSupplierExsit(SupplierName);
+        }
+        /// <summary>
+        /// One product query runs per supplier to fill AvailableProds.
+        /// </summary>
+        public IEnumerable<SupplierInfo> GetAll(bool isJustPart = false)
+        {
+            var suppliers = this.GetSupplierInfosList(isJustPart);
+            foreach (var supp in suppliers)
+            {
+                supp.AvailableProds = this.GetAvalibleProds(supp.SupplierNo);
+            }
+            return suppliers;
+        }
+
+        public int GetCount()
+        {
+            return this.GetRowCount();
+        }
+    }
+}

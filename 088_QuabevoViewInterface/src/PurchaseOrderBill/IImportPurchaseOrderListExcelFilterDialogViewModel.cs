@@ -1,0 +1,13 @@
+namespace Quabevo.View.Interface.PurchaseOrderBill
+{
+    /// <summary>
+    /// 属性过滤筛选窗口接口
+    /// </summary>
+    public interface IImportPurchaseOrderListExcelFilterDialogViewModel : Core.ViewModelComponent.ViewModels.IScreenViewModel
+    {
+        /// <summary>
+        /// 加载中
+        /// </summary>
+        bool IsLoading { get; set; }
+    }
+}

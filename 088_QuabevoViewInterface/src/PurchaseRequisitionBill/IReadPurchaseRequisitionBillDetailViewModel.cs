@@ -1,0 +1,21 @@
+using Quabevo.Core.ViewModelComponent.ViewModels;
+
+namespace Quabevo.View.Interface.PurchaseRequisitionBill
+{
+    /// <summary>
+    /// Read-only requisition view that adds Order and Inquire, turning the requisition into an
+    /// order or inquiry.
+    /// </summary>
+    public interface IReadPurchaseRequisitionBillDetailViewModel : IPurchaseRequisitionBillDetailViewModel, IReadDetailViewModel
+    {
+        /// <summary>
+        /// 订单处理
+        /// </summary>
+        void Order();
+
+        /// <summary>
+        /// 询价处理
+        /// </summary>
+        void Inquire();
+    }
+}

@@ -1,0 +1,14 @@
+namespace Quabevo.View.Interface.ReturnedBill
+{
+    /// <summary>
+    /// 退料编辑接口
+    /// </summary>
+    public interface IReturnedBillDetailViewModel : Core.ViewModelComponent.ViewModels.IDetailViewModel
+    {
+
+        /// <summary>
+        /// 批量退料
+        /// </summary>
+        void BatchReturnProdsFromReceiverBill();
+    }
+}

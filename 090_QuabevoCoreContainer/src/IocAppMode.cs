@@ -1,0 +1,10 @@
+namespace Quabevo.Core.Container
+{
+    public enum IocAppMode
+    {
+        /// <summary>
+        /// Explicit value 2; stored or compared numbers depend on it staying fixed.
+        /// </summary>
+        New = 2
+    }
+}

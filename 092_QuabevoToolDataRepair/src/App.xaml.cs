@@ -1,0 +1,6 @@
+namespace Quabevo.Tool.DataRepair
+{
+    public partial class App
+    {
+    }
+}

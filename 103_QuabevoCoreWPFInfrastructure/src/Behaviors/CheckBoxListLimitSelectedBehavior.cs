@@ -1,0 +1,142 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using Quabevo.Core.Infrastructure.Extensions;
+using Quabevo.Core.WPF.Common.Extensions;
+
+namespace Quabevo.Core.WPF.Infrastructure.Behaviors
+{
+    /// <summary>
+    /// Limits a ListBox of CheckBoxes: once two are checked, unchecked ones are disabled until one
+    /// is unchecked.
+    /// </summary>
+    public class CheckBoxListLimitSelectedBehavior
+    {
+        public static readonly DependencyProperty IsLimitSelectedProperty =
+            DependencyProperty.RegisterAttached("IsLimitSelected", typeof(bool), typeof(CheckBoxListLimitSelectedBehavior),
+                                                new UIPropertyMetadata(false, IsLimitSelectedPropertyChanged));
+
+        /// <summary>
+        /// One static list serves every ListBox, so two limited lists loaded together share one
+        /// count and the second load replaces the first.
+        /// </summary>
+        private static readonly IList<CheckBox> checkBoxes = new List<CheckBox>();
+
+        public static bool GetIsLimitSelected(DependencyObject obj)
+        {
+            return (bool)obj.GetValue(IsLimitSelectedProperty);
+        }
+
+        public static void SetIsLimitSelected(DependencyObject obj, bool value)
+        {
+            obj.SetValue(IsLimitSelectedProperty, value);
+        }
+
+        static void IsLimitSelectedPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            // Hooks are added on each change, true or false alike.
+            d.SaftyInvoke<ListBox>(listBox =>
+                                       {
+                                           listBox.Loaded += listBox_Loaded;
+                                           listBox.Unloaded += listBox_Unloaded;
+                                       });
+        }
+
+        static void listBox_Unloaded(object sender, RoutedEventArgs e)
+        {
+            sender.SaftyInvoke<ListBox>(listBox =>
+                                        {
+                                            // Detaches both handlers, so a reload later will not
+                                            // rerun the setup.
+                                            listBox.Loaded -= listBox_Loaded;
+                                            listBox.Unloaded -= listBox_Unloaded;
+                                            // Handlers come off before Clear so the removed boxes
+                                            // stop changing shared state.
+                                            checkBoxes.Foreach(c =>
+                                                                   {
+                                                                       c.Checked -= checkbox_Checked;
+                                                                       c.Unchecked -= checkbox_Unchecked;
+                                                                   });
+
+                                            checkBoxes.Clear();
+
+                                        });
+        }
+
+        static void listBox_Loaded(object sender, RoutedEventArgs e)
+        {
+            sender.SaftyInvoke<ListBox>(listBox =>
+                                            {
+                                                // Starts over so a box from an earlier load is not
+                                                // counted twice.
+                                                checkBoxes.Clear();
+                                                foreach (var item in listBox.Items)
+                                                {
+                                                    // Unrealised containers are null; the
+                                                    // FindVisualChild extension receives null for them.
+                                                    var listBoxItem = listBox.ItemContainerGenerator.ContainerFromItem(item) as ListBoxItem;
+                                                    var checkbox = listBoxItem.FindVisualChild<CheckBox>();
+                                                    if (checkbox != null)
+                                                    {
+                                                        checkbox.Checked += checkbox_Checked;
+                                                        checkbox.Unchecked += checkbox_Unchecked;
+                                                        checkBoxes.Add(checkbox);
+                                                    }
+                                                }
+
+                                                var selectItemCount = checkBoxes.Count(c => c.IsChecked.ToBool());
+                                                // Restores the limit for the checked state found on
+                                                // load: two or more disable the rest; fewer enable
+                                                // all.
+                                                if (selectItemCount >= 2)
+                                                {
+                                                    SetAllFalse();
+                                                    return;
+                                                }
+                                                SetAllTrue();
+                                            });
+        }
+
+     
+        static void checkbox_Unchecked(object sender, RoutedEventArgs e)
+        {
+            var selectItemCount = checkBoxes.Count(c => c.IsChecked.ToBool());
+            // Drops below two: every box becomes usable again.
+            if (selectItemCount < 2)
+            {
+                SetAllTrue();
+            }
+        }
+
+        static void checkbox_Checked(object sender, RoutedEventArgs e)
+        {
+            var selectItemCount = checkBoxes.Count(c => c.IsChecked.ToBool());
+            // Reaches two: lock the unchecked boxes so no third can be checked.
+            if (selectItemCount >= 2)
+            {
+                SetAllFalse();
+            }
+        }
+
+        static void SetAllFalse()
+        {
+            foreach (var checkbox in checkBoxes)
+            {
+                // Checked boxes stay enabled so they can still be unchecked.
+                if (!checkbox.IsChecked.ToBool())
+                {
+                    checkbox.IsEnabled = false;
+                }
+            }
+        }
+
+        static void SetAllTrue()
+        {
+            foreach (var checkbox in checkBoxes)
+            {
+                checkbox.IsEnabled = true;
+            }
+        }
+    }
+}

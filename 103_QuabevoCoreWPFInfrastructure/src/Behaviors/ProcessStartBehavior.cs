@@ -1,0 +1,86 @@
+using Quabevo.Core.Infrastructure.Extensions;
+using System;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Quabevo.Core.WPF.Infrastructure.Behaviors
+{
+    public class ProcessStartBehavior
+    {
+        #region Register Attach Property
+
+        public static readonly DependencyProperty CommandProperty =
+            DependencyProperty.RegisterAttached(
+            "Command",
+                typeof(string),
+                typeof(ProcessStartBehavior),
+                new UIPropertyMetadata(string.Empty, CommandPropertyChanged));
+
+        #endregion Register Attach Property
+
+        #region Attach Property Member
+
+        public static string GetCommand(DependencyObject obj)
+        {
+            return (string)obj.GetValue(CommandProperty);
+        }
+
+        public static void SetCommand(DependencyObject obj, string value)
+        {
+            obj.SetValue(CommandProperty, value);
+        }
+
+        private static void CommandPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            // A null or empty value leaves the element without a click action.
+            if (e.NewValue.IsNullOrEmpty()) return;
+
+            // The string is captured here, and the handler keeps this value.
+            var comStr = e.NewValue.ToString();
+
+            // Button and MenuItem use Click, so keyboard activation starts the process too. Other
+            // elements react only to a left mouse button release.
+            if (d is Button)
+            {
+                d.SaftyInvoke<Button>(element =>
+                {
+                    element.Click += (_, __) => StartProcess(comStr);
+                });
+            }
+            else if (d is MenuItem)
+            {
+                d.SaftyInvoke<MenuItem>(element =>
+                {
+                    element.Click += (_, __) => StartProcess(comStr);
+                });
+            }
+            else
+            {
+                d.SaftyInvoke<FrameworkElement>(element =>
+                {
+                    element.MouseLeftButtonUp += (_, __) => StartProcess(comStr);
+                });
+            }
+        }
+
+        #endregion Attach Property Member
+        private static void StartProcess(string cmd)
+        {
+            try
+            {
+                System.Diagnostics.Process.Start(cmd);
+            }
+            catch (Exception)
+            {
+                if (cmd.StartsWith("http://"))
+                {
+                    System.Diagnostics.Process.Start("iexplore.exe", cmd);
+                }
+                else
+                {
+                    throw;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Resources;
+
+namespace Quabevo.Core.WPF.Infrastructure.Controls
+{
+    /// <summary>
+    /// GroupBox with an icon path and a second header slot, both shown by the default style looked
+    /// up for this type.
+    /// </summary>
+    public class GroupBoxEx : GroupBox
+    {
+        public static readonly DependencyProperty IconSourceProperty;
+
+        static GroupBoxEx()
+        {
+            IconSourceProperty = DependencyProperty.Register("IconSource", typeof(string), typeof(GroupBoxEx),
+                                                             new FrameworkPropertyMetadata(@"",
+                                                                                           FrameworkPropertyMetadataOptions
+                                                                                               .AffectsRender,
+                                                                                           new
+                                                                                           PropertyChangedCallback(
+                                                                                               IconSourceChanged)));
+            ExternHeaderProperty = DependencyProperty.Register("ExternHeader", typeof(object), typeof(GroupBoxEx), new UIPropertyMetadata());
+            // Points the default style key at this type so the theme style for GroupBoxEx is used
+            // instead of GroupBox's.
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(GroupBoxEx), new FrameworkPropertyMetadata(typeof(GroupBoxEx)));
+        }
+
+        public string IconSource
+        {
+            get { return (string)GetValue(IconSourceProperty); }
+            set { SetValue(IconSourceProperty, value); }
+        }
+
+        /// <summary>
+        /// Builds a Uri from the new value and opens it as an application resource; the stream
+        /// found is not kept.
+        /// </summary>
+        private static void IconSourceChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
+        {
+            // The Uri constructor throws on null or on a string it cannot parse as a URI.
+            Uri tempUri = new Uri((string)e.NewValue);
+            StreamResourceInfo ssi = Application.GetResourceStream(tempUri);
+        }
+
+        public static readonly DependencyProperty ExternHeaderProperty;
+
+        public object ExternHeader
+        {
+            get { return (object)GetValue(ExternHeaderProperty); }
+            set { SetValue(ExternHeaderProperty, value); }
+        }
+    }
+}

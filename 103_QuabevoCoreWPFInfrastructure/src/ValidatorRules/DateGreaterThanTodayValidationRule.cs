@@ -1,0 +1,26 @@
+using System;
+using System.Globalization;
+using System.Windows.Controls;
+using Quabevo.Core.Infrastructure.Extensions;
+
+namespace Quabevo.Core.WPF.Infrastructure.ValidatorRules
+{
+    public class DateGreaterThanTodayValidationRule : BaseValidationRule
+    {
+        public override ValidationResult Validate(object value, CultureInfo cultureInfo)
+        {
+            if (!IsEnableValidate)
+                return new ValidationResult(true, null);
+
+            // Null or empty input counts as valid.
+            if (value.IsNullOrEmpty())
+                return new ValidationResult(true, null);
+
+            // A date-only value for today parses as midnight, earlier than now, so today fails.
+            if (DateTime.Parse(value.ToString()) < DateTime.Now)
+                return new ValidationResult(false, ErrorMessage);
+
+            return new ValidationResult(true, null);
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using System.Windows;
+using System.Windows.Controls;
+using Quabevo.View.Report.Common;
+using Quabevo.View.Report.Common.Models;
+using Quabevo.Core.Infrastructure;
+using Quabevo.Core.Container;
+using Media = System.Windows.Media;
+using System.Windows.Controls.Primitives;
+using Quabevo.Core.WPF.Infrastructure.Controls;
+using Quabevo.Core.WPF.Infrastructure.Framework;
+using GrapeCity.ActiveReports.SectionReportModel;
+using Quabevo.Core.WPF.Infrastructure.Resource.I18N;
+using Quabevo.Common.Report;
+using Quabevo.Core.WPF.Common;
+using GrapeCity.ActiveReports;
+
+namespace Quabevo.View.Report.PurchaseProdJournalAccount
+{
+    /// <summary>
+    /// PurchaseProdJournalAccountActiveReportView.xaml 的互動邏輯
+    /// </summary>
+    public partial class PurchaseProdJournalAccountActiveReportView : UserControl
+    {
+        public PurchaseProdJournalAccountActiveReportView()
+        {
+        }
+    }
+}
