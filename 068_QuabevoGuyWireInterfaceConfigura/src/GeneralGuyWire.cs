@@ -8,7 +8,7 @@ namespace Quabevo.GuyWire.Interface.Configurators
   {
 
     public bool Initialized { get; private set; }
-    public bool IsCompleted { get; private set; }
+    public bool IsCompleted { get; protected set; }
 
     /// <summary>
     /// Allow to create a sequence of configurators.

@@ -20,7 +20,10 @@ namespace Quabevo.GuyWire.Application
                                                                      // The event fires only once the container is
                                                                      // initialized, so raising it cannot signal
                                                                      // completion before setup has finished.
-                                                                     if (Initialized && Completed != null)
+                                                                     if (!Initialized || IsCompleted)
+                                                                         return;
+                                                                     IsCompleted = true;
+                                                                     if (Completed != null)
                                                                          Completed(this, new EventArgs());
                                                                  }
                 );

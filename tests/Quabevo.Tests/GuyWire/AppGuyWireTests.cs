@@ -1,0 +1,36 @@
+using Autofac;
+using Quabevo.GuyWire.Application;
+using Quabevo.GuyWire.Interface.Configurators;
+using Xunit;
+
+namespace Quabevo.Tests.GuyWire
+{
+    public class AppGuyWireTests
+    {
+        [Fact]
+        public void WireAndConfigureRaiseCompletedOnce()
+        {
+            var wire = new AppGuyWire();
+            var raised = 0;
+            wire.Completed += (s, e) => raised++;
+            wire.Wire();
+            wire.Wire();
+            var container = new ContainerBuilder().Build();
+            wire.Configure(container);
+            wire.Configure(container);
+            Assert.Equal(1, raised);
+            Assert.True(((IConfiguratorCompleted)wire).IsCompleted);
+        }
+
+        [Fact]
+        public void ConfigureBeforeWireDoesNothing()
+        {
+            var wire = new AppGuyWire();
+            var raised = 0;
+            wire.Completed += (s, e) => raised++;
+            wire.Configure(new ContainerBuilder().Build());
+            Assert.Equal(0, raised);
+            Assert.False(wire.IsCompleted);
+        }
+    }
+}
