@@ -29,17 +29,17 @@ namespace Quabevo.Core.Common.Helpers
         /// <summary>
         /// 获取数据库对象信息
         /// </summary>
-        /// <param name="type">0 表或索引 1 表</param>
+        /// <param name="type">0 索引 1 表</param>
         /// <param name="connStr">数据库连接</param>
         /// <returns></returns>
         private static List<DbObjectInfo> GetDbObjectList(int type, string connStr)
         {
-            // type 1 reads only tables from sqlite_master; any other value reads tables and
+            // type 1 reads only tables from sqlite_master; any other value reads only
             // indexes.
             var sql =
                 type == 1
                     ? "select * from sqlite_master where type='table'"
-                    : "select * from sqlite_master where type in ('table','index')";
+                    : "select * from sqlite_master where type='index'";
 
             var ds = SqliteHelper.Query(sql, connStr);
 
@@ -78,8 +78,8 @@ namespace Quabevo.Core.Common.Helpers
         /// </summary>
         private static List<TableCompareResult> GetTableDifferenceSql()
         {
-            var source = GetDbObjectList(0, getSourceDbConfig());
-            var target = GetDbObjectList(0, SqliteHelper.ConnectionString);
+            var source = GetDbObjectList(1, getSourceDbConfig());
+            var target = GetDbObjectList(1, SqliteHelper.ConnectionString);
             //选取两个表存在表名相同的
             var sameTable = source.SelectMany(_ => target, (a, b) => new { aItem = a, bItem = b })
                 .Where(_ => _.aItem.name == _.bItem.name).ToList();
@@ -88,7 +88,7 @@ namespace Quabevo.Core.Common.Helpers
             var result = sameTable.Select(_ => new TableCompareResult
             {
                 SourceInfo = _.aItem,
-                TargetInfo = _.aItem,
+                TargetInfo = _.bItem,
                 ErrorType = 1
             }).ToList();
             result.AddRange(sourceDiffTable.Select(_ => new TableCompareResult
@@ -140,8 +140,8 @@ namespace Quabevo.Core.Common.Helpers
 
         private static List<IndexCompareResult> GetIndexDifferenceSql()
         {
-            var source = GetDbObjectList(1, getSourceDbConfig());
-            var target = GetDbObjectList(1, SqliteHelper.ConnectionString);
+            var source = GetDbObjectList(0, getSourceDbConfig());
+            var target = GetDbObjectList(0, SqliteHelper.ConnectionString);
             //选取两个表存在表名相同的
             var sameIndexTable = source.SelectMany(_ => target, (a, b) => new { aItem = a, bItem = b })
                 .Where(_ => _.aItem.name == _.bItem.name).ToList();
@@ -150,7 +150,7 @@ namespace Quabevo.Core.Common.Helpers
             var result = sameIndexTable.Select(_ => new IndexCompareResult
             {
                 SourceInfo = _.aItem,
-                TargetInfo = _.aItem,
+                TargetInfo = _.bItem,
                 ErrorType = 1
             }).ToList();
             result.AddRange(sourceDiffIndex.Select(_ => new IndexCompareResult
@@ -208,7 +208,7 @@ namespace Quabevo.Core.Common.Helpers
                 sqlStr.AddRange(tableResult.Where(_ => _.ErrorType == 3).Select(_ => $"Drop Table if exists {_.TargetInfo.name};"));
                 //更新索引
                 sqlStr.AddRange(indexResult.Where(_ => _.ErrorType == 2).Select(_ => _.SourceInfo.sql));
-                sqlStr.AddRange(indexResult.Where(_ => _.ErrorType == 3).Select(_ => $"Drop Table if exists {_.TargetInfo.name}"));
+                sqlStr.AddRange(indexResult.Where(_ => _.ErrorType == 3).Select(_ => $"Drop Index if exists {_.TargetInfo.name}"));
                 // All statements go to SqliteHelper.Update in one call, in this order: added
                 // columns, new tables, dropped tables, then index statements. msg receives them
                 // only after that call returns.

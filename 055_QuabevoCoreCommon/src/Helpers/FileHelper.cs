@@ -3,11 +3,9 @@ using System;
 using Quabevo.Core.Common.SOACaller;
 using System.Collections.Generic;
 using System.Diagnostics;
-using Quabevo.Core.Common.Log;
 using System.Security.Principal;
 using System.Security.AccessControl;
 using ICSharpCode.SharpZipLib.Zip;
-using ICSharpCode.SharpZipLib.Checksums;
 
 namespace Quabevo.Core.Common.Helpers
 {
@@ -398,7 +396,7 @@ namespace Quabevo.Core.Common.Helpers
                     byte[] buffer = new byte[oSourceStream.Length];
                     oSourceStream.Read(buffer, 0, (int)oSourceStream.Length);
                     // The source is read whole into memory before the destination is opened.
-                    using (FileStream oDestStream = new FileStream(destFilePath, FileMode.OpenOrCreate, FileAccess.ReadWrite))
+                    using (FileStream oDestStream = new FileStream(destFilePath, FileMode.Create, FileAccess.ReadWrite))
                     {
                         oDestStream.Write(buffer, 0, buffer.Length);
                     }

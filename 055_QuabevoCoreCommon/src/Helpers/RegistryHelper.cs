@@ -163,13 +163,13 @@ namespace Quabevo.Core.Common.Helpers
         /// <summary>
         /// Reads the first line of the form "Key: value". Because of Multiline, the greedy group
         /// runs to the end of that line. For "Version: 3.2.1" with key "Version" it gives "3.2.1".
-        /// The pattern is not anchored, so a key that ends another key's name can match that other
-        /// line first. For example, "Version" can match inside "PreviewVersion", which the file
+        /// The pattern is anchored at the start of a line, so a key never matches the end of another
+        /// key's name. For example, "Version" does not match inside "PreviewVersion", which the file
         /// writes earlier.
         /// </summary>
         private static string GetMatchValue(string contents, string key)
         {
-            var value = Regex.Match(contents, $"\\s*{key}\\s*:\\s*(.*)\\s*", RegexOptions.Multiline).Groups[1].Value;
+            var value = Regex.Match(contents, $"^\\s*{key}\\s*:\\s*(.*)\\s*", RegexOptions.Multiline).Groups[1].Value;
             return value;
         }
         /// <summary>

@@ -1,4 +1,3 @@
-using Quabevo.Core.Common.Exceptions.SOACaller;
 
 namespace Quabevo.Core.Common.SOACaller.RequestInfoBase
 {

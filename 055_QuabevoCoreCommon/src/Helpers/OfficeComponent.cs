@@ -1,0 +1,10 @@
+namespace Quabevo.Core.Common.Helpers
+{
+    public enum OfficeComponent
+    {
+        Word,
+        Excel,
+        PowerPoint,
+        Outlook
+    }
+}

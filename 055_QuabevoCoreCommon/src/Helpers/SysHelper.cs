@@ -1,0 +1,64 @@
+using System;
+using Microsoft.Win32;
+
+namespace Quabevo.Core.Common.Helpers
+{
+    /// <summary>
+    /// Version of the running client and the values kept under the current user's
+    /// HKCU\SOFTWARE\Quabevo\Client registry key.
+    /// </summary>
+    public static class SysHelper
+    {
+        private const string QuabevoClientKey = @"SOFTWARE\Quabevo\Client";
+
+        public static string VersionNumber { get; set; }
+
+        /// <summary>
+        /// Release channel of the client, e.g. "alpha".
+        /// </summary>
+        public static string VersionType { get; set; }
+
+        public static string ComputerName
+        {
+            get { return Environment.MachineName; }
+        }
+
+        /// <summary>
+        /// The Windows product name from the registry; elsewhere the runtime's OS description.
+        /// </summary>
+        public static string OSProductName
+        {
+            get
+            {
+                using (var key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows NT\CurrentVersion"))
+                {
+                    var name = key?.GetValue("ProductName") as string;
+                    return string.IsNullOrEmpty(name) ? Environment.OSVersion.VersionString : name;
+                }
+            }
+        }
+
+        /// <summary>
+        /// A missing key or value gives an empty string.
+        /// </summary>
+        public static string GetRegistryCurrentUserOfQuabevoClientValue(string name)
+        {
+            using (var key = Registry.CurrentUser.OpenSubKey(QuabevoClientKey))
+            {
+                var value = key?.GetValue(name);
+                return value == null ? string.Empty : value.ToString();
+            }
+        }
+
+        /// <summary>
+        /// Creates the key when missing and stores the value as a string.
+        /// </summary>
+        public static void SetRegistryCurrentUserOfQuabevoClientValue(string name, string value)
+        {
+            using (var key = Registry.CurrentUser.CreateSubKey(QuabevoClientKey))
+            {
+                key.SetValue(name, value);
+            }
+        }
+    }
+}

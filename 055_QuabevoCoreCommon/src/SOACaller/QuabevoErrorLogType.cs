@@ -1,0 +1,10 @@
+namespace Quabevo.Core.Common.SOACaller
+{
+    /// <summary>
+    /// Part of the client an error report comes from.
+    /// </summary>
+    public enum QuabevoErrorLogType
+    {
+        MainProgram
+    }
+}
