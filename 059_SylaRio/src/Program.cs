@@ -92,7 +92,7 @@ namespace SylaRio
                 }
 
                 context = context.TrimEnd(',') + "}";
-                SOACaller.SOACaller20.SendUnloadReason(context);
+                Quabevo.Core.Common.SOACaller.SOACaller20.SendUnloadReason(context);
             }
             catch
             {
