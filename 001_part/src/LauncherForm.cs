@@ -73,7 +73,7 @@ public sealed class LauncherForm : BaseForm
 			public LauncherForm()
 			{
 				InitializeComponent();
-				messagePanel.sq(headlineLabel);
+				messagePanel.SetHeadline(headlineLabel);
 				setProgressAction = new IntAction(SetProgress);
 				setStatusAction = new StringAction(SetStatus);
 				setTextAction = new ControlStringAction(SetText);
@@ -81,11 +81,11 @@ public sealed class LauncherForm : BaseForm
 				setEnabledAction = new ControlBoolAction(SetEnabled);
 				// Registers the progress callback before the form loads, so progress reported
 				// during the first phase reaches the bar.
-				UpdateManager.ox(new UpdateManager.au(InvokeSetProgress));
-				statusLabel.Text = StringResolver.bov(-1673684236);
+				UpdateManager.SetProgressHandler(new UpdateManager.ProgressHandler(InvokeSetProgress));
+				statusLabel.Text = StringResolver.Get(-1673684236);
 				// Marks characters 41 to 49 of the help text as the link. The click handler reads
 				// this entry's LinkData, so this range must stay inside the label text.
-				helpLinkLabel.Links.Add(41, 9, StringResolver.bov(-1673684319));
+				helpLinkLabel.Links.Add(41, 9, StringResolver.Get(-1673684319));
 				// Shown as visited from the start so the link keeps a single color.
 				helpLinkLabel.Links[0].Visited = true;
 			}
@@ -147,192 +147,192 @@ public sealed class LauncherForm : BaseForm
 				helpLinkLabel = new LinkLabel();
 				percentLabel = new Label();
 				statusLabel = new Label();
-				me.SuspendLayout();
+				ContentPanel.SuspendLayout();
 				((ISupportInitialize)progressPicture).BeginInit();
 				((ISupportInitialize)completedPicture).BeginInit();
 				((ISupportInitialize)backgroundPicture).BeginInit();
 				((ISupportInitialize)errorPicture).BeginInit();
 				SuspendLayout();
-				me.BackgroundImage = (Image)resources.GetObject(StringResolver.bov(-1673684131));
-				me.Controls.Add(percentLabel);
-				me.Controls.Add(progressBar);
-				me.Controls.Add(titleLabel);
-				me.Controls.Add(errorPicture);
-				me.Controls.Add(helpLinkLabel);
-				me.Controls.Add(statusLabel);
-				me.Controls.Add(completedPicture);
-				me.Controls.Add(progressPicture);
-				me.Controls.Add(headlineLabel);
-				me.Controls.Add(messagePanel);
-				me.Controls.Add(backgroundPicture);
-				me.Location = new Point(1, 80);
-				me.Size = new Size(533, 220);
+				ContentPanel.BackgroundImage = (Image)resources.GetObject(StringResolver.Get(-1673684131));
+				ContentPanel.Controls.Add(percentLabel);
+				ContentPanel.Controls.Add(progressBar);
+				ContentPanel.Controls.Add(titleLabel);
+				ContentPanel.Controls.Add(errorPicture);
+				ContentPanel.Controls.Add(helpLinkLabel);
+				ContentPanel.Controls.Add(statusLabel);
+				ContentPanel.Controls.Add(completedPicture);
+				ContentPanel.Controls.Add(progressPicture);
+				ContentPanel.Controls.Add(headlineLabel);
+				ContentPanel.Controls.Add(messagePanel);
+				ContentPanel.Controls.Add(backgroundPicture);
+				ContentPanel.Location = new Point(1, 80);
+				ContentPanel.Size = new Size(533, 220);
 				retryButton.BackColor = Color.Transparent;
-				retryButton.BackgroundImage = (Image)resources.GetObject(StringResolver.bov(-1673684102));
+				retryButton.BackgroundImage = (Image)resources.GetObject(StringResolver.Get(-1673684102));
 				retryButton.BackgroundImageLayout = ImageLayout.Stretch;
-				retryButton.ld(StringResolver.bov(-1673684197));
-				retryButton.lg((Image)resources.GetObject(StringResolver.bov(-1673684208)));
+				retryButton.SetCaption(StringResolver.Get(-1673684197));
+				retryButton.SetDisabledImage((Image)resources.GetObject(StringResolver.Get(-1673684208)));
 				retryButton.ForeColor = Color.FromArgb(19, 112, 190);
-				retryButton.lf((Image)resources.GetObject(StringResolver.bov(-1673684172)));
+				retryButton.SetHoverImage((Image)resources.GetObject(StringResolver.Get(-1673684172)));
 				retryButton.Location = new Point(372, 306);
-				retryButton.Name = StringResolver.bov(-1673684006);
-				retryButton.ld((Image)resources.GetObject(StringResolver.bov(-1673683989)));
-				retryButton.le((Image)resources.GetObject(StringResolver.bov(-1673683984)));
+				retryButton.Name = StringResolver.Get(-1673684006);
+				retryButton.SetNormalImage((Image)resources.GetObject(StringResolver.Get(-1673683989)));
+				retryButton.SetPressedImage((Image)resources.GetObject(StringResolver.Get(-1673683984)));
 				retryButton.Size = new Size(97, 32);
 				retryButton.TabIndex = 3;
-				retryButton.ld(Color.Empty);
-				retryButton.ld(0);
+				retryButton.SetBorderColor(Color.Empty);
+				retryButton.SetBorderWidth(0);
 				retryButton.Click += new EventHandler(retryButton_Click);
 				launchButton.BackColor = Color.Transparent;
-				launchButton.BackgroundImage = (Image)resources.GetObject(StringResolver.bov(-1673684074));
+				launchButton.BackgroundImage = (Image)resources.GetObject(StringResolver.Get(-1673684074));
 				launchButton.BackgroundImageLayout = ImageLayout.Stretch;
-				launchButton.ld(StringResolver.bov(-1673684042));
-				launchButton.lg((Image)resources.GetObject(StringResolver.bov(-1673683893)));
-				launchButton.Font = new Font(StringResolver.bov(-1673683858), 9f, FontStyle.Regular, GraphicsUnit.Point, (byte)134);
+				launchButton.SetCaption(StringResolver.Get(-1673684042));
+				launchButton.SetDisabledImage((Image)resources.GetObject(StringResolver.Get(-1673683893)));
+				launchButton.Font = new Font(StringResolver.Get(-1673683858), 9f, FontStyle.Regular, GraphicsUnit.Point, (byte)134);
 				launchButton.ForeColor = Color.FromArgb(19, 112, 190);
-				launchButton.lf((Image)resources.GetObject(StringResolver.bov(-1673683869)));
+				launchButton.SetHoverImage((Image)resources.GetObject(StringResolver.Get(-1673683869)));
 				launchButton.Location = new Point(372, 306);
-				launchButton.Name = StringResolver.bov(-1673683960);
-				launchButton.ld((Image)resources.GetObject(StringResolver.bov(-1673683944)));
-				launchButton.le((Image)resources.GetObject(StringResolver.bov(-1673683908)));
+				launchButton.Name = StringResolver.Get(-1673683960);
+				launchButton.SetNormalImage((Image)resources.GetObject(StringResolver.Get(-1673683944)));
+				launchButton.SetPressedImage((Image)resources.GetObject(StringResolver.Get(-1673683908)));
 				launchButton.Size = new Size(97, 32);
 				launchButton.TabIndex = 1;
 				launchButton.Tag = string.Empty;
-				launchButton.ld(Color.Empty);
-				launchButton.ld(0);
+				launchButton.SetBorderColor(Color.Empty);
+				launchButton.SetBorderWidth(0);
 				launchButton.Click += new EventHandler(launchButton_Click);
 				cancelButton.BackColor = Color.Transparent;
-				cancelButton.BackgroundImage = (Image)resources.GetObject(StringResolver.bov(-1673683775));
+				cancelButton.BackgroundImage = (Image)resources.GetObject(StringResolver.Get(-1673683775));
 				cancelButton.BackgroundImageLayout = ImageLayout.Stretch;
-				cancelButton.ld(StringResolver.bov(-1673683743));
-				cancelButton.lg((Image)resources.GetObject(StringResolver.bov(-1673683722)));
+				cancelButton.SetCaption(StringResolver.Get(-1673683743));
+				cancelButton.SetDisabledImage((Image)resources.GetObject(StringResolver.Get(-1673683722)));
 				cancelButton.ForeColor = Color.FromArgb(19, 112, 190);
-				cancelButton.lf((Image)resources.GetObject(StringResolver.bov(-1673683815)));
+				cancelButton.SetHoverImage((Image)resources.GetObject(StringResolver.Get(-1673683815)));
 				cancelButton.Location = new Point(372, 306);
-				cancelButton.Name = StringResolver.bov(-1673683778);
-				cancelButton.ld((Image)resources.GetObject(StringResolver.bov(-1673683634)));
-				cancelButton.le((Image)resources.GetObject(StringResolver.bov(-1673683630)));
+				cancelButton.Name = StringResolver.Get(-1673683778);
+				cancelButton.SetNormalImage((Image)resources.GetObject(StringResolver.Get(-1673683634)));
+				cancelButton.SetPressedImage((Image)resources.GetObject(StringResolver.Get(-1673683630)));
 				cancelButton.Size = new Size(97, 32);
 				cancelButton.TabIndex = 1;
-				cancelButton.ld(Color.Empty);
-				cancelButton.ld(0);
+				cancelButton.SetBorderColor(Color.Empty);
+				cancelButton.SetBorderWidth(0);
 				cancelButton.Click += new EventHandler(cancelButton_Click);
-				progressBar.ack((IProgressSink)progressFillStyle);
-				progressBar.ack((ControlBase)progressBorderStyle);
+				progressBar.SetFillStyle((IProgressSink)progressFillStyle);
+				progressBar.SetBorderStyle((ControlBase)progressBorderStyle);
 				progressBar.ForeColor = SystemColors.ControlText;
 				progressBar.Location = new Point(57, 200);
-				progressBar.uk(25);
-				progressBar.ui(100);
-				progressBar.uj(1);
-				progressBar.__nf39f854517e2553ce2ea4ca1(100);
-				progressBar.__nf40580573e62ee4b5bb60bae(0);
-				progressBar.Name = StringResolver.bov(-1673683593);
-				progressBar.uh(0);
-				progressBar.ack((IProgressPart)progressHighlightStyle);
-				progressBar.__nf40580573e62ee4b5bb60bae(ItemAlignment.Near);
-				progressBar.ue(false);
+				progressBar.SetAnimationSpeed(25);
+				progressBar.SetMaximum(100);
+				progressBar.SetStep(1);
+				progressBar.SetDisplayMaximum(100);
+				progressBar.SetTextPadding(0);
+				progressBar.Name = StringResolver.Get(-1673683593);
+				progressBar.SetMinimum(0);
+				progressBar.SetHighlightStyle((IProgressPart)progressHighlightStyle);
+				progressBar.SetTextAlignment(ItemAlignment.Near);
+				progressBar.SetShowText(false);
 				progressBar.Size = new Size(411, 12);
 				progressBar.TabIndex = 0;
-				progressBar.ug(0);
-				progressFillStyle.aaq(Color.FromArgb(218, 217, 203));
-				progressFillStyle.__naf49f8fbc5eed131f99e3244((IColorSource)null);
-				progressBorderStyle.abx(Color.Transparent);
-				progressBorderStyle.abz(true);
-				progressBorderStyle.acb(ProgressBarBorderStyle.BorderKind.Flat);
-				progressHighlightStyle.api(Color.FromArgb(241, 217, 62));
-				progressHighlightStyle.__n65d0b650b17756f093c64df5((IColorSource)null);
-				progressHighlightStyle.apg(Color.FromArgb(241, 217, 62));
-				progressHighlightStyle.__n65d0b650b17756f093c64df5((ControlBase)null);
-				buttonStyle1.wy(200);
-				buttonStyle1.xa(100);
-				buttonStyle1.xc(90f);
-				buttonStyle1.ww(Color.White);
-				buttonStyle1.wu(45);
-				buttonStyle1.ws(ValueKind.Absolute);
-				buttonStyle1.ny(buttonStyle2);
-				buttonStyle2.wy(230);
-				buttonStyle2.xa(180);
-				buttonStyle2.xc(90f);
-				buttonStyle2.ww(Color.FromArgb(0, 211, 40));
-				buttonStyle2.wu(55);
-				buttonStyle2.ws(ValueKind.Relative);
-				buttonStyle2.ny(null);
-				buttonStyle3.wy(240);
-				buttonStyle3.xa(64);
-				buttonStyle3.xc(90f);
-				buttonStyle3.ww(Color.White);
-				buttonStyle3.wu(45);
-				buttonStyle3.ws(ValueKind.Absolute);
-				buttonStyle3.ny(null);
-				panelSkin.vr(Color.FromArgb(215, 215, 215));
-				panelSkin.__naf49f8fbc5eed131f99e3244((IColorSource)null);
-				panelSkin.vp(Color.FromArgb(240, 240, 240));
-				progressTickStyle.nl(Color.FromArgb(49, 129, 222));
-				progressTickStyle.__n65d0b650b17756f093c64df5((IColorSource)null);
-				progressTickStyle.__n65d0b650b17756f093c64df5((ControlBase)null);
-				buttonStyle4.wy(240);
-				buttonStyle4.xa(0);
-				buttonStyle4.xc(90f);
-				buttonStyle4.ww(Color.Silver);
-				buttonStyle4.wu(45);
-				buttonStyle4.ws(ValueKind.Relative);
-				buttonStyle4.ny(null);
-				progressTheme.aag(Color.FromArgb(147, 191, 104));
-				progressTheme.__n65d0b650b17756f093c64df5((IColorSource)null);
-				progressTheme.aai(Color.Silver);
-				progressTheme.__n65d0b650b17756f093c64df5((ControlBase)null);
-				messageStyle.sm(128);
-				messageStyle.sk(Color.White);
-				messageStyle.si(60);
-				messageStyle.sg(ValueKind.Auto);
-				messageStyle.ny(null);
-				barStyle.abf(192);
-				barStyle.abh(0);
-				barStyle.abl(Color.White);
-				barStyle.abd(ValueKind.Auto);
-				barStyle.ny(null);
-				barStyle.abj(8);
-				gaugeStyle1.ahi(255);
-				gaugeStyle1.ahk(0);
-				gaugeStyle1.aho(Color.FromArgb(147, 191, 104));
-				gaugeStyle1.ahg(ValueKind.Relative);
-				gaugeStyle1.ny(gaugeStyle2);
-				gaugeStyle1.ahm(6);
-				gaugeStyle2.ahi(240);
-				gaugeStyle2.ahk(0);
-				gaugeStyle2.aho(Color.FromArgb(147, 191, 104));
-				gaugeStyle2.ahg(ValueKind.Absolute);
-				gaugeStyle2.ny(barStyle);
-				gaugeStyle2.ahm(6);
-				borderTheme.aie(Border3DStyle.Flat);
-				colorSkin.wd(Color.FromArgb(239, 237, 119));
-				colorSkin.__n65d0b650b17756f093c64df5((IColorSource)null);
-				colorSkin.__n65d0b650b17756f093c64df5((ControlBase)null);
-				buttonSkin.tq(LabelSkin.LabelAlignment.Left);
-				buttonSkin.__naf49f8fbc5eed131f99e3244((IColorSource)null);
-				labelSkin.vf(LabelSkin.LabelAlignment.Left);
-				labelSkin.__n65d0b650b17756f093c64df5((IColorSource)null);
-				labelSkin.__n65d0b650b17756f093c64df5((ControlBase)null);
-				imageStyle.zm(Color.FromArgb(239, 237, 119));
-				imageStyle.__n65d0b650b17756f093c64df5((IColorSource)null);
-				imageStyle.__n65d0b650b17756f093c64df5((ControlBase)null);
-				scrollSkin.xl(Color.FromArgb(239, 237, 119));
-				scrollSkin.__n65d0b650b17756f093c64df5((IColorSource)null);
-				scrollSkin.__n65d0b650b17756f093c64df5((ControlBase)null);
-				errorStyle.__n65d0b650b17756f093c64df5((IColorSource)null);
-				errorStyle.xi(Color.FromArgb(255, 128, 128));
-				errorStyle.xg(Color.FromArgb(128, 255, 128));
-				errorStyle.__n65d0b650b17756f093c64df5((ControlBase)null);
-				themeBase.__naf49f8fbc5eed131f99e3244((IColorSource)null);
-				backgroundStyle.__naf49f8fbc5eed131f99e3244((IColorSource)null);
-				itemStyle.__n65d0b650b17756f093c64df5((IColorSource)null);
-				itemStyle.__n65d0b650b17756f093c64df5((ControlBase)null);
-				itemStyle.ahx(ItemStyle.RenderMode.Smooth);
-				itemStyle.ahz(true);
-				progressPicture.Image = (Image)resources.GetObject(StringResolver.bov(-1673683710));
+				progressBar.SetValue(0);
+				progressFillStyle.SetColor(Color.FromArgb(218, 217, 203));
+				progressFillStyle.SetPalette((IColorSource)null);
+				progressBorderStyle.SetBorderColor(Color.Transparent);
+				progressBorderStyle.SetRounded(true);
+				progressBorderStyle.SetBorderKind(ProgressBarBorderStyle.BorderKind.Solid);
+				progressHighlightStyle.SetStartColor(Color.FromArgb(241, 217, 62));
+				progressHighlightStyle.SetColorSource((IColorSource)null);
+				progressHighlightStyle.SetEndColor(Color.FromArgb(241, 217, 62));
+				progressHighlightStyle.SetOwner((ControlBase)null);
+				buttonStyle1.SetStartAlpha(200);
+				buttonStyle1.SetEndAlpha(100);
+				buttonStyle1.SetAngle(90f);
+				buttonStyle1.SetColor(Color.White);
+				buttonStyle1.SetGlowSize(45);
+				buttonStyle1.SetKind(ValueKind.Solid);
+				buttonStyle1.SetNext(buttonStyle2);
+				buttonStyle2.SetStartAlpha(230);
+				buttonStyle2.SetEndAlpha(180);
+				buttonStyle2.SetAngle(90f);
+				buttonStyle2.SetColor(Color.FromArgb(0, 211, 40));
+				buttonStyle2.SetGlowSize(55);
+				buttonStyle2.SetKind(ValueKind.Gradient);
+				buttonStyle2.SetNext(null);
+				buttonStyle3.SetStartAlpha(240);
+				buttonStyle3.SetEndAlpha(64);
+				buttonStyle3.SetAngle(90f);
+				buttonStyle3.SetColor(Color.White);
+				buttonStyle3.SetGlowSize(45);
+				buttonStyle3.SetKind(ValueKind.Solid);
+				buttonStyle3.SetNext(null);
+				panelSkin.SetBorderColor(Color.FromArgb(215, 215, 215));
+				panelSkin.SetPalette((IColorSource)null);
+				panelSkin.SetBackColor(Color.FromArgb(240, 240, 240));
+				progressTickStyle.SetColor(Color.FromArgb(49, 129, 222));
+				progressTickStyle.SetColorSource((IColorSource)null);
+				progressTickStyle.SetOwner((ControlBase)null);
+				buttonStyle4.SetStartAlpha(240);
+				buttonStyle4.SetEndAlpha(0);
+				buttonStyle4.SetAngle(90f);
+				buttonStyle4.SetColor(Color.Silver);
+				buttonStyle4.SetGlowSize(45);
+				buttonStyle4.SetKind(ValueKind.Gradient);
+				buttonStyle4.SetNext(null);
+				progressTheme.SetFillColor(Color.FromArgb(147, 191, 104));
+				progressTheme.SetColorSource((IColorSource)null);
+				progressTheme.SetBackColor(Color.Silver);
+				progressTheme.SetOwner((ControlBase)null);
+				messageStyle.SetAlpha(128);
+				messageStyle.SetColor(Color.White);
+				messageStyle.SetSize(60);
+				messageStyle.SetKind(ValueKind.Glow);
+				messageStyle.SetNext(null);
+				barStyle.SetStartAlpha(192);
+				barStyle.SetEndAlpha(0);
+				barStyle.SetColor(Color.White);
+				barStyle.SetKind(ValueKind.Glow);
+				barStyle.SetNext(null);
+				barStyle.SetHeight(8);
+				gaugeStyle1.SetStartAlpha(255);
+				gaugeStyle1.SetEndAlpha(0);
+				gaugeStyle1.SetColor(Color.FromArgb(147, 191, 104));
+				gaugeStyle1.SetKind(ValueKind.Gradient);
+				gaugeStyle1.SetNext(gaugeStyle2);
+				gaugeStyle1.SetHeight(6);
+				gaugeStyle2.SetStartAlpha(240);
+				gaugeStyle2.SetEndAlpha(0);
+				gaugeStyle2.SetColor(Color.FromArgb(147, 191, 104));
+				gaugeStyle2.SetKind(ValueKind.Solid);
+				gaugeStyle2.SetNext(barStyle);
+				gaugeStyle2.SetHeight(6);
+				borderTheme.SetBorderStyle(Border3DStyle.Flat);
+				colorSkin.SetColor(Color.FromArgb(239, 237, 119));
+				colorSkin.SetColorSource((IColorSource)null);
+				colorSkin.SetOwner((ControlBase)null);
+				buttonSkin.SetAlignment(LabelSkin.LabelAlignment.Left);
+				buttonSkin.SetPalette((IColorSource)null);
+				labelSkin.SetAlignment(LabelSkin.LabelAlignment.Left);
+				labelSkin.SetColorSource((IColorSource)null);
+				labelSkin.SetOwner((ControlBase)null);
+				imageStyle.SetColor(Color.FromArgb(239, 237, 119));
+				imageStyle.SetColorSource((IColorSource)null);
+				imageStyle.SetOwner((ControlBase)null);
+				scrollSkin.SetColor(Color.FromArgb(239, 237, 119));
+				scrollSkin.SetColorSource((IColorSource)null);
+				scrollSkin.SetOwner((ControlBase)null);
+				errorStyle.SetColorSource((IColorSource)null);
+				errorStyle.SetErrorColor(Color.FromArgb(255, 128, 128));
+				errorStyle.SetOkColor(Color.FromArgb(128, 255, 128));
+				errorStyle.SetOwner((ControlBase)null);
+				themeBase.SetPalette((IColorSource)null);
+				backgroundStyle.SetPalette((IColorSource)null);
+				itemStyle.SetColorSource((IColorSource)null);
+				itemStyle.SetOwner((ControlBase)null);
+				itemStyle.SetRenderMode(ItemStyle.RenderMode.AntiAlias);
+				itemStyle.SetAntiAlias(true);
+				progressPicture.Image = (Image)resources.GetObject(StringResolver.Get(-1673683710));
 				progressPicture.InitialImage = null;
 				progressPicture.Location = new Point(75, -9);
-				progressPicture.Name = StringResolver.bov(-1673683670);
+				progressPicture.Name = StringResolver.Get(-1673683670);
 				progressPicture.Size = new Size(380, 155);
 				progressPicture.TabIndex = 5;
 				progressPicture.TabStop = false;
@@ -341,7 +341,7 @@ public sealed class LauncherForm : BaseForm
 				completedPicture.Image = ImageCatalog.aqa();
 				completedPicture.InitialImage = null;
 				completedPicture.Location = new Point(271, 32);
-				completedPicture.Name = StringResolver.bov(-1673683656);
+				completedPicture.Name = StringResolver.Get(-1673683656);
 				completedPicture.Size = new Size(241, 188);
 				completedPicture.TabIndex = 8;
 				completedPicture.TabStop = false;
@@ -349,82 +349,82 @@ public sealed class LauncherForm : BaseForm
 				messagePanel.ForeColor = Color.FromArgb(56, 56, 56);
 				messagePanel.Location = new Point(0, 0);
 				messagePanel.Margin = new Padding(0);
-				messagePanel.Name = StringResolver.bov(-1673683489);
+				messagePanel.Name = StringResolver.Get(-1673683489);
 				messagePanel.Size = new Size(350, 130);
 				messagePanel.TabIndex = 9;
 				messagePanel.Visible = false;
 				headlineLabel.ForeColor = Color.FromArgb(51, 51, 51);
-				headlineLabel.aln(8);
+				headlineLabel.SetIndent(8);
 				headlineLabel.Location = new Point(0, 0);
-				headlineLabel.Name = StringResolver.bov(-1673683481);
+				headlineLabel.Name = StringResolver.Get(-1673683481);
 				headlineLabel.Size = new Size(310, 22);
 				headlineLabel.TabIndex = 10;
-				headlineLabel.Text = StringResolver.bov(-1673683472);
+				headlineLabel.Text = StringResolver.Get(-1673683472);
 				backgroundPicture.BackColor = Color.Transparent;
 				backgroundPicture.Location = new Point(0, 0);
-				backgroundPicture.Name = StringResolver.bov(-1673683567);
+				backgroundPicture.Name = StringResolver.Get(-1673683567);
 				backgroundPicture.Size = new Size(533, 220);
 				backgroundPicture.TabIndex = 7;
 				backgroundPicture.TabStop = false;
 				titleLabel.AutoSize = true;
 				titleLabel.BackColor = Color.Transparent;
-				titleLabel.Font = new Font(StringResolver.bov(-1673683547), 12f, FontStyle.Bold, GraphicsUnit.Point, (byte)134);
+				titleLabel.Font = new Font(StringResolver.Get(-1673683547), 12f, FontStyle.Bold, GraphicsUnit.Point, (byte)134);
 				titleLabel.ForeColor = Color.FromArgb(51, 51, 51);
 				titleLabel.Location = new Point(55, 46);
-				titleLabel.Name = StringResolver.bov(-1673683526);
+				titleLabel.Name = StringResolver.Get(-1673683526);
 				titleLabel.Size = new Size(110, 16);
 				titleLabel.TabIndex = 11;
-				titleLabel.Text = StringResolver.bov(-1673683381);
+				titleLabel.Text = StringResolver.Get(-1673683381);
 				errorPicture.BackColor = Color.Transparent;
 				errorPicture.ErrorImage = null;
 				errorPicture.Image = ImageCatalog.apz();
 				errorPicture.InitialImage = null;
 				errorPicture.Location = new Point(366, 92);
 				errorPicture.Margin = new Padding(0);
-				errorPicture.Name = StringResolver.bov(-1673683368);
+				errorPicture.Name = StringResolver.Get(-1673683368);
 				errorPicture.Size = new Size(216, 110);
 				errorPicture.TabIndex = 8;
 				errorPicture.TabStop = false;
 				closeButton.BackColor = Color.Transparent;
-				closeButton.BackgroundImage = (Image)resources.GetObject(StringResolver.bov(-1673683330));
+				closeButton.BackgroundImage = (Image)resources.GetObject(StringResolver.Get(-1673683330));
 				closeButton.BackgroundImageLayout = ImageLayout.Stretch;
-				closeButton.ld(StringResolver.bov(-1673683427));
-				closeButton.lg((Image)resources.GetObject(StringResolver.bov(-1673683412)));
+				closeButton.SetCaption(StringResolver.Get(-1673683427));
+				closeButton.SetDisabledImage((Image)resources.GetObject(StringResolver.Get(-1673683412)));
 				closeButton.ForeColor = Color.FromArgb(19, 112, 190);
-				closeButton.lf((Image)resources.GetObject(StringResolver.bov(-1673683250)));
+				closeButton.SetHoverImage((Image)resources.GetObject(StringResolver.Get(-1673683250)));
 				closeButton.Location = new Point(372, 306);
-				closeButton.Name = StringResolver.bov(-1673683246);
-				closeButton.ld((Image)resources.GetObject(StringResolver.bov(-1673683231)));
-				closeButton.le((Image)resources.GetObject(StringResolver.bov(-1673683324)));
+				closeButton.Name = StringResolver.Get(-1673683246);
+				closeButton.SetNormalImage((Image)resources.GetObject(StringResolver.Get(-1673683231)));
+				closeButton.SetPressedImage((Image)resources.GetObject(StringResolver.Get(-1673683324)));
 				closeButton.Size = new Size(97, 32);
 				closeButton.TabIndex = 5;
-				closeButton.ld(Color.Empty);
-				closeButton.ld(0);
+				closeButton.SetBorderColor(Color.Empty);
+				closeButton.SetBorderWidth(0);
 				closeButton.Click += new EventHandler(closeButton_Click);
 				helpLinkLabel.AutoSize = true;
 				helpLinkLabel.BackColor = Color.Transparent;
 				helpLinkLabel.LinkArea = new LinkArea(0, 0);
 				helpLinkLabel.Location = new Point(55, 75);
-				helpLinkLabel.Name = StringResolver.bov(-1673683288);
+				helpLinkLabel.Name = StringResolver.Get(-1673683288);
 				helpLinkLabel.Size = new Size(389, 84);
 				helpLinkLabel.TabIndex = 12;
-				helpLinkLabel.Text = StringResolver.bov(-1673683121);
+				helpLinkLabel.Text = StringResolver.Get(-1673683121);
 				helpLinkLabel.LinkClicked += new LinkLabelLinkClickedEventHandler(helpLinkLabel_LinkClicked);
 				percentLabel.BackColor = Color.White;
 				percentLabel.Location = new Point(438, 183);
-				percentLabel.Name = StringResolver.bov(-1673683042);
+				percentLabel.Name = StringResolver.Get(-1673683042);
 				percentLabel.Size = new Size(30, 12);
 				percentLabel.TabIndex = 13;
 				percentLabel.TextAlign = ContentAlignment.TopRight;
 				statusLabel.AutoSize = true;
 				statusLabel.BackColor = Color.Transparent;
-				statusLabel.Font = new Font(StringResolver.bov(-1673683858), 9f);
+				statusLabel.Font = new Font(StringResolver.Get(-1673683858), 9f);
 				statusLabel.ForeColor = Color.FromArgb(56, 56, 56);
 				statusLabel.Location = new Point(64, 50);
-				statusLabel.Name = StringResolver.bov(-1673683029);
+				statusLabel.Name = StringResolver.Get(-1673683029);
 				statusLabel.Size = new Size(149, 12);
 				statusLabel.TabIndex = 2;
-				statusLabel.Text = StringResolver.bov(-1673683010);
+				statusLabel.Text = StringResolver.Get(-1673683010);
 				AutoScaleDimensions = new SizeF(6f, 12f);
 				AutoScaleMode = AutoScaleMode.Font;
 				ClientSize = new Size(535, 360);
@@ -432,22 +432,22 @@ public sealed class LauncherForm : BaseForm
 				Controls.Add(closeButton);
 				Controls.Add(cancelButton);
 				Controls.Add(retryButton);
-				Icon = (Icon)resources.GetObject(StringResolver.bov(-1673682849));
+				Icon = (Icon)resources.GetObject(StringResolver.Get(-1673682849));
 				Location = new Point(0, 0);
-				ml(ImageCatalog.aqb());
+				SetTitleImage(ImageCatalog.GetLogo());
 				MaximizeBox = false;
-				Name = StringResolver.bov(-1673682834);
+				Name = StringResolver.Get(-1673682834);
 				ShowIcon = false;
-				mn(false);
+				SetMinimizable(false);
 				Text = string.Empty;
 				Load += new EventHandler(LauncherForm_Load);
-				Controls.SetChildIndex(me, 0);
+				Controls.SetChildIndex(ContentPanel, 0);
 				Controls.SetChildIndex(retryButton, 0);
 				Controls.SetChildIndex(cancelButton, 0);
 				Controls.SetChildIndex(closeButton, 0);
 				Controls.SetChildIndex(launchButton, 0);
-				me.ResumeLayout(false);
-				me.PerformLayout();
+				ContentPanel.ResumeLayout(false);
+				ContentPanel.PerformLayout();
 				((ISupportInitialize)progressPicture).EndInit();
 				((ISupportInitialize)completedPicture).EndInit();
 				((ISupportInitialize)backgroundPicture).EndInit();
@@ -472,8 +472,8 @@ public sealed class LauncherForm : BaseForm
 
 			private void SetProgress(int progress)
 			{
-				percentLabel.Text = progress + StringResolver.bov(-1673682820);
-				progressBar.ug(progress);
+				percentLabel.Text = progress + StringResolver.Get(-1673682820);
+				progressBar.SetValue(progress);
 			}
 
 			/// <summary>
@@ -588,9 +588,9 @@ public sealed class LauncherForm : BaseForm
 				ApplyState(UiState.Running);
 				if (subscribe)
 				{
-					UpdateManager.bsp().PropertyChanged += new PropertyChangedEventHandler(UpdateManager_PropertyChanged);
+					UpdateManager.GetInstance().PropertyChanged += new PropertyChangedEventHandler(UpdateManager_PropertyChanged);
 				}
-				UpdateManager.bso();
+				UpdateManager.Start();
 			}
 
 			private void ShowCompletedContent()
@@ -614,9 +614,9 @@ public sealed class LauncherForm : BaseForm
 			{
 				// Cancelling needs OK in the confirmation box. Dismissing the box leaves the
 				// update running.
-				if (MessageBox.Show(this, StringResolver.bov(-1673682828), StringResolver.bov(-1673682915), MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation) == DialogResult.OK)
+				if (MessageBox.Show(this, StringResolver.Get(-1673682828), StringResolver.Get(-1673682915), MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation) == DialogResult.OK)
 				{
-					UpdateManager.oy();
+					UpdateManager.Cancel();
 					Application.Exit();
 				}
 			}
@@ -629,14 +629,14 @@ public sealed class LauncherForm : BaseForm
 			{
 				try
 				{
-					string path = string.Format(StringResolver.bov(-1673682926), AppPaths.nu(), AppVersion.aor());
+					string path = string.Format(StringResolver.Get(-1673682926), AppPaths.GetAppDirectory(), AppVersion.GetVersion());
 					if (File.Exists(path))
 					{
 						Process.Start(path);
 					}
 					else
 					{
-						Process.Start(string.Format(StringResolver.bov(-1673682912), AppPaths.nu()));
+						Process.Start(string.Format(StringResolver.Get(-1673682912), AppPaths.GetAppDirectory()));
 					}
 				}
 				catch (Exception)
@@ -653,7 +653,7 @@ public sealed class LauncherForm : BaseForm
 				// Resets the bar before the Running layout becomes visible again, so a retry
 				// starts from 0 instead of the last value.
 				InvokeSetProgress(0);
-				UpdateStatus(StringResolver.bov(-1673684236), UiState.Running);
+				UpdateStatus(StringResolver.Get(-1673684236), UiState.Running);
 				StartUpdate(false);
 			}
 
@@ -667,7 +667,7 @@ public sealed class LauncherForm : BaseForm
 
 			private void closeButton_Click(object sender, EventArgs e)
 			{
-				ExitHelper.bge(StringResolver.bov(-1673682750));
+				ExitHelper.Run(StringResolver.Get(-1673682750));
 				Application.Exit();
 			}
 
@@ -688,7 +688,7 @@ public sealed class LauncherForm : BaseForm
 				}
 				catch (Exception)
 				{
-					MessageBox.Show(StringResolver.bov(-1673682700));
+					MessageBox.Show(StringResolver.Get(-1673682700));
 				}
 			}
 
@@ -699,28 +699,28 @@ public sealed class LauncherForm : BaseForm
 			private void ShowRunningLayout()
 			{
 				statusLabel.Location = new Point(57, 180);
-				mo(true);
+				SetBusy(true);
 			}
 
 			private void ShowFailedLayout()
 			{
-				ThreadRunner.awr(new ThreadStart(StartupTasks.awf), StringResolver.bov(-1673672231));
-				ThreadRunner.awr(new ThreadStart(ThrowStoredError), StringResolver.bov(-1673672231));
-				titleLabel.Text = StringResolver.bov(-1673682587);
+				ThreadRunner.Start(new ThreadStart(StartupTasks.awf), StringResolver.Get(-1673672231));
+				ThreadRunner.Start(new ThreadStart(ThrowStoredError), StringResolver.Get(-1673672231));
+				titleLabel.Text = StringResolver.Get(-1673682587);
 				statusLabel.Location = new Point(64, 80);
-				mo(false);
+				SetBusy(false);
 			}
 
 			private void ShowCompletedLayout()
 			{
-				titleLabel.Text = StringResolver.bov(-1673683381);
+				titleLabel.Text = StringResolver.Get(-1673683381);
 				statusLabel.Location = new Point(64, 80);
-				mo(false);
+				SetBusy(false);
 			}
 
 			private static void ThrowStoredError()
 			{
-				string path = Path.Combine(AppPaths.nu(), StringResolver.bov(-1673687664));
+				string path = Path.Combine(AppPaths.GetAppDirectory(), StringResolver.Get(-1673687664));
 				if (!File.Exists(path))
 				{
 					return;
@@ -738,48 +738,48 @@ public sealed class LauncherForm : BaseForm
 			{
 				try
 				{
-					if (e.PropertyName == StringResolver.bov(-1673672842))
+					if (e.PropertyName == StringResolver.Get(-1673672842))
 					{
 						UpdateManager manager = sender as UpdateManager;
-						switch (manager.ox())
+						switch (manager.GetPhase())
 						{
 							case UpdatePhase.Checking:
-								ThreadRunner.awr(new ThreadStart(StartupTasks.awb), StringResolver.bov(-1673672231));
-								UpdateStatus(StringResolver.bov(-1673682674), UiState.Running);
+								ThreadRunner.Start(new ThreadStart(StartupTasks.awb), StringResolver.Get(-1673672231));
+								UpdateStatus(StringResolver.Get(-1673682674), UiState.Running);
 								break;
 							case UpdatePhase.Downloading:
-								ThreadRunner.awr(new ThreadStart(StartupTasks.awc), StringResolver.bov(-1673672231));
-								UpdateStatus(StringResolver.bov(-1673682671), UiState.Running);
+								ThreadRunner.Start(new ThreadStart(StartupTasks.awc), StringResolver.Get(-1673672231));
+								UpdateStatus(StringResolver.Get(-1673682671), UiState.Running);
 								// Holds the raising thread for one second after the status text is
 								// shown, so the step stays visible before the next phase can be
 								// reported.
 								Thread.Sleep(1000);
 								break;
 							case UpdatePhase.Verifying:
-								UpdateStatus(StringResolver.bov(-1673682492), UiState.Running);
+								UpdateStatus(StringResolver.Get(-1673682492), UiState.Running);
 								break;
 							case UpdatePhase.Installing:
-								ThreadRunner.awr(new ThreadStart(StartupTasks.awd), StringResolver.bov(-1673672231));
-								UpdateStatus(StringResolver.bov(-1673682453), UiState.Running);
+								ThreadRunner.Start(new ThreadStart(StartupTasks.awd), StringResolver.Get(-1673672231));
+								UpdateStatus(StringResolver.Get(-1673682453), UiState.Running);
 								Thread.Sleep(1000);
 								break;
 							case UpdatePhase.CleaningUp:
-								UpdateStatus(StringResolver.bov(-1673682556), UiState.Running);
+								UpdateStatus(StringResolver.Get(-1673682556), UiState.Running);
 								break;
 							case UpdatePhase.Finishing:
 								// Forces the bar and label to 100 at Finishing, whatever the last
 								// reported value was, so the completed view never follows a
 								// partial percentage.
 								InvokeSetProgress(100);
-								UpdateStatus(StringResolver.bov(-1673682521), UiState.Running);
+								UpdateStatus(StringResolver.Get(-1673682521), UiState.Running);
 								Thread.Sleep(1000);
 								break;
 							case UpdatePhase.Failed:
 								UpdateStatus(string.Empty, UiState.Failed);
 								break;
 							case UpdatePhase.Completed:
-								ThreadRunner.awr(new ThreadStart(StartupTasks.awe), StringResolver.bov(-1673672231));
-								UpdateStatus(StringResolver.bov(-1673682510), UiState.Completed);
+								ThreadRunner.Start(new ThreadStart(StartupTasks.awe), StringResolver.Get(-1673672231));
+								UpdateStatus(StringResolver.Get(-1673682510), UiState.Completed);
 								break;
 						}
 					}

@@ -68,7 +68,7 @@ public sealed class LauncherForm2 : BaseForm
         enabledAction = new ControlBoolAction(SetEnabled);
         // The static progress handler is replaced by this form's ReportProgress. Only the latest
         // form receives progress.
-        UpdateMonitor.SetProgressHandler(new UpdateMonitor.ProgressHandler(ReportProgress));
+        UpdateManager.SetProgressHandler(new UpdateManager.ProgressHandler(ReportProgress));
         statusLabel.Text = StringResolver.Get(-1673684236);
         // This link covers 9 characters from offset 41 of the text set in InitializeComponent.
         // Shortening that text below 50 characters breaks the range.
@@ -154,7 +154,7 @@ public sealed class LauncherForm2 : BaseForm
     {
         switch (state)
         {
-            case UiState.Checking:
+            case UiState.Running:
                 ShowControl(cancelButton, false);
                 ShowControl(progressBar, true);
                 ShowControl(percentLabel, true);
@@ -171,7 +171,7 @@ public sealed class LauncherForm2 : BaseForm
                 // thread.
                 this.Invoke(new UiStateAction(ShowBusyLayout));
                 return;
-            case UiState.Finished:
+            case UiState.Failed:
                 ShowControl(cancelButton, false);
                 ShowControl(progressBar, false);
                 ShowControl(percentLabel, false);
@@ -188,7 +188,7 @@ public sealed class LauncherForm2 : BaseForm
                 ShowControl(infoLink, true);
                 this.Invoke(new UiStateAction(ShowFinishedLayout));
                 return;
-            case UiState.Failed:
+            case UiState.Completed:
                 ShowControl(cancelButton, false);
                 ShowControl(progressBar, false);
                 ShowControl(percentLabel, false);
@@ -232,13 +232,13 @@ public sealed class LauncherForm2 : BaseForm
     /// </summary>
     private void StartCheck(Boolean subscribe)
     {
-        SetState(UiState.Checking);
+        SetState(UiState.Running);
         if (subscribe)
         {
-            UpdateMonitor monitor = UpdateMonitor.GetInstance();
+            UpdateManager monitor = UpdateManager.GetInstance();
             monitor.PropertyChanged += OnMonitorPropertyChanged;
         }
-        UpdateMonitor.Start();
+        UpdateManager.Start();
     }
 
     /// <summary>
@@ -268,7 +268,7 @@ public sealed class LauncherForm2 : BaseForm
         {
             // The monitor is cancelled before exit so background update work is told to stop
             // first.
-            UpdateMonitor.Cancel();
+            UpdateManager.Cancel();
             // Exit happens only when the user confirms with OK. Cancel leaves the update running.
             Application.Exit();
         }
@@ -309,7 +309,7 @@ public sealed class LauncherForm2 : BaseForm
         // The bar is reset before state changes so a retry starts from 0 rather than the previous
         // run's value.
         ReportProgress(0);
-        ReportStatus(StringResolver.Get(-1673684236), UiState.Checking);
+        ReportStatus(StringResolver.Get(-1673684236), UiState.Running);
         // The handler was attached on load, so subscribing again here would deliver every phase
         // change twice.
         StartCheck(false);
@@ -596,7 +596,7 @@ public sealed class LauncherForm2 : BaseForm
         busyPicture.TabStop = false;
         errorPicture.BackColor = Color.Transparent;
         errorPicture.ErrorImage = null;
-        errorPicture.Image = (Image)ImageCatalog.GetErrorImage();
+        errorPicture.Image = (Image)ImageCatalog.aqa();
         errorPicture.InitialImage = null;
         errorPicture.Location = new Point(271, 32);
         errorPicture.Name = StringResolver.Get(-1673683656);
@@ -635,7 +635,7 @@ public sealed class LauncherForm2 : BaseForm
         titleLabel.Text = StringResolver.Get(-1673683381);
         successPicture.BackColor = Color.Transparent;
         successPicture.ErrorImage = null;
-        successPicture.Image = (Image)ImageCatalog.GetDoneImage();
+        successPicture.Image = (Image)ImageCatalog.apz();
         successPicture.InitialImage = null;
         successPicture.Location = new Point(366, 92);
         successPicture.Margin = new Padding(0);
@@ -721,7 +721,7 @@ public sealed class LauncherForm2 : BaseForm
 
     private void ShowFinishedLayout()
     {
-        ThreadRunner.Start(new ThreadStart(StartupTasks.RunPostUpdateTasks), StringResolver.Get(-1673672231));
+        ThreadRunner.Start(new ThreadStart(StartupTasks.awf), StringResolver.Get(-1673672231));
         // This runs on its own thread, so the exception it throws does not reach this form's
         // handlers.
         ThreadRunner.Start(new ThreadStart(CheckErrorFile), StringResolver.Get(-1673672231));
@@ -756,47 +756,47 @@ public sealed class LauncherForm2 : BaseForm
         {
             if (e.PropertyName == StringResolver.Get(-1673672842))
             {
-                UpdateMonitor monitor = sender as UpdateMonitor;
+                UpdateManager monitor = sender as UpdateManager;
                 // The phase is read from the sender. A handler attached to another object would
                 // fail on the null cast, and the empty catch would swallow that.
                 switch (monitor.GetPhase())
                 {
-                    case UpdatePhase.skDownloadingAppcast:
-                        ThreadRunner.Start(new ThreadStart(StartupTasks.DownloadAppcast), StringResolver.Get(-1673672231));
-                        ReportStatus(StringResolver.Get(-1673682674), UiState.Checking);
+                    case UpdatePhase.Checking:
+                        ThreadRunner.Start(new ThreadStart(StartupTasks.awb), StringResolver.Get(-1673672231));
+                        ReportStatus(StringResolver.Get(-1673682674), UiState.Running);
                         break;
-                    case UpdatePhase.skCheckingUpdates:
-                        ThreadRunner.Start(new ThreadStart(StartupTasks.CheckUpdates), StringResolver.Get(-1673672231));
-                        ReportStatus(StringResolver.Get(-1673682671), UiState.Checking);
+                    case UpdatePhase.Downloading:
+                        ThreadRunner.Start(new ThreadStart(StartupTasks.awc), StringResolver.Get(-1673672231));
+                        ReportStatus(StringResolver.Get(-1673682671), UiState.Running);
                         // This sleep runs on whatever thread raised PropertyChanged. It holds each
                         // reported phase on screen for at least a second before the next
                         // notification is handled.
                         Thread.Sleep(1000);
                         break;
-                    case UpdatePhase.skUpdatesCheckedSuccessfully:
-                        ReportStatus(StringResolver.Get(-1673682492), UiState.Checking);
+                    case UpdatePhase.Verifying:
+                        ReportStatus(StringResolver.Get(-1673682492), UiState.Running);
                         break;
-                    case UpdatePhase.skDownloadingUpdates:
-                        ThreadRunner.Start(new ThreadStart(StartupTasks.DownloadUpdates), StringResolver.Get(-1673672231));
-                        ReportStatus(StringResolver.Get(-1673682453), UiState.Checking);
+                    case UpdatePhase.Installing:
+                        ThreadRunner.Start(new ThreadStart(StartupTasks.awd), StringResolver.Get(-1673672231));
+                        ReportStatus(StringResolver.Get(-1673682453), UiState.Running);
                         Thread.Sleep(1000);
                         break;
-                    case UpdatePhase.skUpdatesDownloadedSuccsessfully:
-                        ReportStatus(StringResolver.Get(-1673682556), UiState.Checking);
+                    case UpdatePhase.CleaningUp:
+                        ReportStatus(StringResolver.Get(-1673682556), UiState.Running);
                         break;
-                    case UpdatePhase.skVerifyingUpdates:
+                    case UpdatePhase.Finishing:
                         // Verification forces the bar to 100 so the bar reads full regardless of
                         // the last download progress value.
                         ReportProgress(100);
-                        ReportStatus(StringResolver.Get(-1673682521), UiState.Checking);
+                        ReportStatus(StringResolver.Get(-1673682521), UiState.Running);
                         Thread.Sleep(1000);
                         break;
-                    case UpdatePhase.skUpToDate:
-                        ReportStatus(string.Empty, UiState.Finished);
+                    case UpdatePhase.Failed:
+                        ReportStatus(string.Empty, UiState.Failed);
                         break;
-                    case UpdatePhase.skVersionNotCompatibleOrCorrupted:
-                        ThreadRunner.Start(new ThreadStart(StartupTasks.RepairInstallation), StringResolver.Get(-1673672231));
-                        ReportStatus(StringResolver.Get(-1673682510), UiState.Failed);
+                    case UpdatePhase.Completed:
+                        ThreadRunner.Start(new ThreadStart(StartupTasks.awe), StringResolver.Get(-1673672231));
+                        ReportStatus(StringResolver.Get(-1673682510), UiState.Completed);
                         break;
                 }
             }
