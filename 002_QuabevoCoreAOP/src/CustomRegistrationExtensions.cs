@@ -31,9 +31,9 @@ namespace Quabevo.Core.AOP
                 builder.RegisterAssemblyTypes(assemblies).Where(p => p.GetInterface("Castle.DynamicProxy.IInterceptor") != null).AsSelf().AsImplementedInterfaces();//注入所有拦截器类
                 
                 //构造使用拦截器的进入接口或类
-                builder.RegisterAssemblyTypes(assemblies).Where(p => p.GetCustomAttributes(typeof(AOPInterfaceAttribute), true).Length > 0).EnableInterfaceInterceptors();
+                builder.RegisterAssemblyTypes(assemblies).Where(p => p.GetCustomAttributes(typeof(AOPInterfaceAttribute), true).Length > 0).AsImplementedInterfaces().EnableInterfaceInterceptors();
                 // Class proxies intercept only virtual methods.
-                builder.RegisterAssemblyTypes(assemblies).Where(p => p.GetCustomAttributes(typeof(AOPClassAttribute), true).Length > 0).EnableClassInterceptors();
+                builder.RegisterAssemblyTypes(assemblies).Where(p => p.GetCustomAttributes(typeof(AOPClassAttribute), true).Length > 0).AsSelf().AsImplementedInterfaces().EnableClassInterceptors();
             }
         }
 

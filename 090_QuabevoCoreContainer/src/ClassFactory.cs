@@ -2,7 +2,6 @@ using System;
 using System.Reflection;
 using Autofac;
 using Quabevo.Core.AOP;
-using System.ComponentModel;
 using System.Windows.Threading;
 using Autofac.Core;
 
