@@ -1,9 +1,10 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Data;
+using System.Data.Common;
 using System.Text;
 using NHibernate;
+using NHibernate.Engine;
 using NHibernate.SqlTypes;
 using NHibernate.UserTypes;
 
@@ -76,11 +77,11 @@ namespace Quabevo.Core.NH
             return x.GetHashCode();
         }
 
-        public object NullSafeGet(IDataReader rs, string[] names, object owner)
+        public object NullSafeGet(DbDataReader rs, string[] names, ISessionImplementor session, object owner)
         {
             // A NULL column maps to a null list, while an empty string maps to a list holding one
             // empty item.
-            var dbString = (string)NHibernateUtil.String.NullSafeGet(rs, names[0]);
+            var dbString = (string)NHibernateUtil.String.NullSafeGet(rs, names[0], session);
             if (dbString != null)
             {
                 return StringToList(dbString);
@@ -88,17 +89,17 @@ namespace Quabevo.Core.NH
             return null;
         }
 
-        public void NullSafeSet(IDbCommand cmd, object value, int index)
+        public void NullSafeSet(DbCommand cmd, object value, int index, ISessionImplementor session)
         {
             if (value != null)
             {
                 var list = (IList)value;
                 string convertedValue = ListToString(list);
-                NHibernateUtil.String.NullSafeSet(cmd, convertedValue, index);
+                NHibernateUtil.String.NullSafeSet(cmd, convertedValue, index, session);
             }
             else
             {
-                NHibernateUtil.String.NullSafeSet(cmd, value, index);
+                NHibernateUtil.String.NullSafeSet(cmd, value, index, session);
             }
         }
 

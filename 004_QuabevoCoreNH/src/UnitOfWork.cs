@@ -5,7 +5,7 @@ using System.Security.Permissions;
 using Quabevo.Core.Common.SOACaller;
 using Quabevo.Core.Common.Helpers;
 using NHibernate;
-using NHibernate.ByteCode.Castle;
+using NHibernate.Bytecode;
 using NHibernate.Cfg;
 using NHibernate.Cfg.Loquacious;
 using NHibernate.Connection;
@@ -39,9 +39,9 @@ namespace Quabevo.Core.NH
         {
             get
             {
-                // The system-data file sits under DocumentPath and uses the same password as the
-                // main store; the string is built once and cached.
-                return _systemDataConnectionString ?? (_systemDataConnectionString = string.Format("Data Source={0}QuabevoData\\Quabevo_SD.db3;password={1};UTF8Encoding=True;Version=3;Pooling=True", UrlHelper.DocumentPath, SqliteHelper.DbPwd));
+                // The system-data file sits under DocumentPath and, like the main store, has no
+                // password (the served SQLite has no codec); the string is built once and cached.
+                return _systemDataConnectionString ?? (_systemDataConnectionString = string.Format("Data Source={0}QuabevoData\\Quabevo_SD.db3;UTF8Encoding=True;Version=3;Pooling=True", UrlHelper.DocumentPath));
             }
         }
 
@@ -55,9 +55,9 @@ namespace Quabevo.Core.NH
                 if (_configuration_SD != null) return _configuration_SD;
                 _configuration_SD = GetConfiguration();
 
-                // The Castle proxy factory must be set before a session factory is built, or
+                // The proxy factory must be set before a session factory is built, or
                 // lazy-loading proxies cannot be created.
-                _configuration_SD.Proxy(p => p.ProxyFactoryFactory<ProxyFactoryFactory>());
+                _configuration_SD.Proxy(p => p.ProxyFactoryFactory<StaticProxyFactoryFactory>());
 
                 _configuration_SD.SetInterceptor(new EmptyInterceptor());
 
@@ -87,7 +87,7 @@ namespace Quabevo.Core.NH
             {
                 if (_configuration != null) return _configuration;
                 _configuration = GetConfiguration();
-                _configuration.Proxy(p => p.ProxyFactoryFactory<ProxyFactoryFactory>());
+                _configuration.Proxy(p => p.ProxyFactoryFactory<StaticProxyFactoryFactory>());
                 _configuration.SetInterceptor(new EmptyInterceptor());
 
                 _configuration.DataBaseIntegration(db =>
