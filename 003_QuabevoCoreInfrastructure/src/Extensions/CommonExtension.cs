@@ -14,19 +14,19 @@ namespace Quabevo.Core.Infrastructure.Extensions
         /// <returns></returns>
         public static Boolean[] ToBooleanArray(this Int32 integer)
         {
-            // Bits come out most significant first with no leading zeros, e.g. 5 gives "101" =
-            // {true,false,true}. A negative value yields all 32 bits, sign bit first.
+            // Index 0 is the least significant bit, with no leading zeros, e.g. 6 gives "110" =
+            // {false,true,true}. A negative value yields all 32 bits, sign bit last.
             var chars = Convert.ToString(integer, 2).ToCharArray();
             var array = new Boolean[chars.Length];
             for (int i = 0; i < chars.Length; i++)
             {
-                array[i] = chars[i] == '1';
+                array[i] = chars[chars.Length - 1 - i] == '1';
             }
             return array;
         }
 
         /// <summary>
-        /// Unlike the overload above, index 0 is the least significant bit and the array is padded
+        /// As in the overload above, index 0 is the least significant bit, and the array is padded
         /// or cut to length, e.g. 5 with length 4 gives {true,false,true,false}.
         /// </summary>
         public static Boolean[] ToBooleanArray(this Int32 integer, Int32 length)

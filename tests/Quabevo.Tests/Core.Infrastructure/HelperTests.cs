@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Threading;
+using Quabevo.Core.Common.Helpers;
+using Quabevo.Core.Common.SOACaller;
+using Quabevo.Core.Infrastructure;
+using Quabevo.Core.Infrastructure.Helpers;
+using Xunit;
+
+namespace Quabevo.Tests.Core.Infrastructure
+{
+    /// <summary>
+    /// The helpers reach their servers through the SiteSetting.xml shipped beside the program
+    /// (TradeHostSite on 127.0.0.1:8080, AcltUri on 127.0.0.1:1107); a listener answers there.
+    /// </summary>
+    public class HelperTests
+    {
+        private static void Serve(string prefix, Func<HttpListenerRequest, string, string> answer, Action run)
+        {
+            var listener = new HttpListener();
+            listener.Prefixes.Add(prefix);
+            listener.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        var ctx = listener.GetContext();
+                        var body = new StreamReader(ctx.Request.InputStream).ReadToEnd();
+                        var bytes = HttpHelper.Encoding.GetBytes(answer(ctx.Request, body) ?? "");
+                        if (ctx.Request.Url.AbsolutePath.EndsWith("download_v2"))
+                            bytes = Served.Skip(int.Parse(ctx.Request.QueryString["offset"])).ToArray();
+                        ctx.Response.ContentLength64 = bytes.Length;
+                        ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                        ctx.Response.Close();
+                    }
+                }
+                catch (Exception) { }
+            }) { IsBackground = true }.Start();
+            try { run(); } finally { listener.Close(); }
+        }
+
+        private static byte[] Served;
+
+        [Fact]
+        public void TradeHttpHelperReadsResultsAndDropsFailures()
+        {
+            var seen = new List<string>();
+            Serve(QuabevoWebApiUrl.TradeHostSite + "abizclient/", (req, body) =>
+            {
+                // The token is sent as is (Base64 may hold '+'), so it is looked for in the raw URL.
+                var token = req.RawUrl.Contains("&acToken=" + HttpHelper.CreateToken("buyer", req.QueryString["acRandomNum"]));
+                seen.Add(req.HttpMethod + " " + Path.GetFileName(req.Url.AbsolutePath.TrimEnd('/')) + " " + body + token);
+                if (req.Url.AbsolutePath.Contains("judge")) return "{\"recFlag\":\"0\",\"data\":\"Y\"}";
+                if (req.Url.AbsolutePath.Contains("getsub")) return "{\"recFlag\":\"0\",\"data\":\"[\\\"a\\\",\\\"b\\\"]\"}";
+                return "{\"recFlag\":\"1\",\"recMsg\":\"refused\"}";
+            }, () =>
+            {
+                TradeHttpHelper.ClearUserInfo();
+                Assert.False(TradeHttpHelper.JudgeSubscriptioninfo());
+                TradeHttpHelper.SetUserInfo("buyer");
+                Assert.True(TradeHttpHelper.JudgeSubscriptioninfo());
+                Assert.Equal(new[] { "a", "b" }, TradeHttpHelper.GetSubscription<string>());
+                Assert.False(TradeHttpHelper.SaveSubscription(new { id = 3 }));
+            });
+            Assert.Equal(new[] { "GET judgesubscriptioninfo True", "GET getsubscription True", "POST savesubscription.json {\"id\":3}True" }, seen);
+        }
+
+        [Theory]
+        [InlineData(false, BreakPointTaskResult.Success)]
+        [InlineData(true, BreakPointTaskResult.Faild)]
+        public void DownloadResumesFromLocalLengthAndChecksCrc(bool corrupt, BreakPointTaskResult expected)
+        {
+            var data = Enumerable.Range(0, 30000).Select(i => (byte)(i * 7)).ToArray();
+            Served = corrupt ? data.Select(b => (byte)~b).ToArray() : data;
+            var dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            var file = dir + "\\" + "backup.db";
+            File.WriteAllBytes(file, data.Take(10000).ToArray());
+            var offsets = new List<string>();
+            var done = new ManualResetEvent(false);
+            var result = BreakPointTaskResult.Cancel;
+            Serve(QuabevoWebApiUrl.AcltUri, (req, body) =>
+            {
+                offsets.Add(req.QueryString["offset"]);
+                return req.Url.AbsolutePath.EndsWith("get_last_fileName") ? "\"0##7#backup.db#" + CRC.GetCRC32(data) + "#\"" : "\"1\"";
+            }, () =>
+            {
+                var helper = new BreakPointDownloadHelper("buyer", 7, 8, p => { }, r => { result = r; done.Set(); });
+                Assert.Equal(BreakPointTaskResult.Success, helper.StartByUserId(dir, null));
+                Assert.True(done.WaitOne(20000));
+            });
+            Assert.Equal(expected, result);
+            Assert.Equal(new[] { null, null, "10000" }, offsets);
+            Assert.Equal(!corrupt, File.Exists(file));
+            if (!corrupt) Assert.Equal(data, File.ReadAllBytes(file));
+            File.Delete(file);
+        }
+    }
+}
