@@ -1,4 +1,3 @@
-using Quabevo.Core.Infrastructure.Algorithm;
 using Newtonsoft.Json;
 using Quabevo.Data.Entity.QuabevoInfo;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using Quabevo.Data.Entity.QuabevoInfo.ProductInfo;
 using System;
 
 namespace Quabevo.Data.Entity

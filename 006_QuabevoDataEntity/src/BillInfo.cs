@@ -143,6 +143,71 @@ namespace Quabevo.Data.Entity
             }
         }
 
+        /// <summary>
+        /// 供应商手机
+        /// </summary>
+        public string SupplierMobie
+        {
+            get { return _supplierMobie; }
+            set
+            {
+                _supplierMobie = value;
+                NotifyOfPropertyChange(() => SupplierMobie);
+            }
+        }
+
+        /// <summary>
+        /// 供应商电话国家区号
+        /// </summary>
+        public string SupplierTelCountryNo
+        {
+            get { return _supplierTelCountryNo; }
+            set
+            {
+                _supplierTelCountryNo = value;
+                NotifyOfPropertyChange(() => SupplierTelCountryNo);
+            }
+        }
+
+        /// <summary>
+        /// 供应商传真国家区号
+        /// </summary>
+        public string SupplierFaxCountryNo
+        {
+            get { return _supplierFaxCountryNo; }
+            set
+            {
+                _supplierFaxCountryNo = value;
+                NotifyOfPropertyChange(() => SupplierFaxCountryNo);
+            }
+        }
+
+        /// <summary>
+        /// 供应商传真
+        /// </summary>
+        public string SupplierFaxNo
+        {
+            get { return _supplierFaxNo; }
+            set
+            {
+                _supplierFaxNo = value;
+                NotifyOfPropertyChange(() => SupplierFaxNo);
+            }
+        }
+
+        /// <summary>
+        /// 供应商邮箱
+        /// </summary>
+        public string SupplierEmail
+        {
+            get { return _supplierEmail; }
+            set
+            {
+                _supplierEmail = value;
+                NotifyOfPropertyChange(() => SupplierEmail);
+            }
+        }
+
         public virtual string BankAccount
         {
             get { return _bankAccount; }
@@ -313,6 +378,91 @@ namespace Quabevo.Data.Entity
                 _ourTelNo = value;
                 NotifyOfPropertyChange(() => OurTelNo);
             }
+        }
+
+        /// <summary>
+        /// 我公司电话国家区号
+        /// </summary>
+        public virtual string OurTelCountryNo
+        {
+            get { return _ourTelCountryNo; }
+            set
+            {
+                _ourTelCountryNo = value;
+                NotifyOfPropertyChange(() => OurTelCountryNo);
+            }
+        }
+
+        /// <summary>
+        /// 我公司手机
+        /// </summary>
+        public virtual string OurMobie
+        {
+            get { return _ourMobie; }
+            set
+            {
+                _ourMobie = value;
+                NotifyOfPropertyChange(() => OurMobie);
+            }
+        }
+
+        /// <summary>
+        /// 我公司传真国家区号
+        /// </summary>
+        public virtual string OurFaxCountryNo
+        {
+            get { return _ourFaxCountryNo; }
+            set
+            {
+                _ourFaxCountryNo = value;
+                NotifyOfPropertyChange(() => OurFaxCountryNo);
+            }
+        }
+
+        /// <summary>
+        /// 我公司传真
+        /// </summary>
+        public virtual string OurFaxNo
+        {
+            get { return _ourFaxNo; }
+            set
+            {
+                _ourFaxNo = value;
+                NotifyOfPropertyChange(() => OurFaxNo);
+            }
+        }
+
+        /// <summary>
+        /// 我公司邮箱
+        /// </summary>
+        public virtual string OurEmail
+        {
+            get { return _ourEmail; }
+            set
+            {
+                _ourEmail = value;
+                NotifyOfPropertyChange(() => OurEmail);
+            }
+        }
+
+        /// <summary>
+        /// 复制我公司信息；info为null时不变
+        /// </summary>
+        public virtual void Copy(OurInfo info)
+        {
+            if (info == null)
+            {
+                return;
+            }
+            OurName = info.OurName;
+            OurContacterName = info.OurContacterName;
+            OurIsMr = info.OurIsMr;
+            OurTelCountryNo = info.OurTelCountryNo;
+            OurTelNo = info.OurTelNo;
+            OurMobie = info.OurMobie;
+            OurFaxCountryNo = info.OurFaxCountryNo;
+            OurFaxNo = info.OurFaxNo;
+            OurEmail = info.OurEmail;
         }
         /// <summary>
         /// 联系人姓名
@@ -651,6 +801,25 @@ namespace Quabevo.Data.Entity
 
 
         private IList<T> _prodInfos;
+
+        /// <summary>
+        /// 单据明细；赋值时UIProdInfos随之重建
+        /// </summary>
+        public virtual IList<T> ProdInfos
+        {
+            get { return _prodInfos; }
+            set
+            {
+                _prodInfos = value;
+                NotifyOfPropertyChange(() => ProdInfos);
+                if (_prodInfos == null)
+                {
+                    return;
+                }
+                UIProdInfos = new ObservableCollection<T>(_prodInfos);
+                NotifyOfPropertyChange(() => UIProdInfos);
+            }
+        }
         /// <summary>
         /// 用于绑定界面的单据明细
         /// </summary>
@@ -730,6 +899,19 @@ namespace Quabevo.Data.Entity
             UIProdInfos.Add(CopyFromProdInfo(prodInfo));
 
         }
+        /// <summary>
+        /// 在insertIndex处添加货品，-1为追加：先按各单据自己的AddProdInfo(ProdInfo)追加，再移到该位置
+        /// </summary>
+        public virtual void AddProdInfo(ProdInfo prodInfo, int insertIndex = -1)
+        {
+            var count = UIProdInfos.Count;
+            AddProdInfo(prodInfo);
+            if (insertIndex != -1 && UIProdInfos.Count > count)
+            {
+                UIProdInfos.Move(UIProdInfos.Count - 1, insertIndex);
+            }
+        }
+
         /// <summary>
         /// 添加单据明细货品
         /// </summary>

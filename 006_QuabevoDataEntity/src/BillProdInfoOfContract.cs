@@ -80,6 +80,20 @@ namespace Quabevo.Data.Entity
                 this.NotifyOfPropertyChange(() => this.ReferencePrice);
             }
         }
+
+        private SystemModule _systemModule;
+        /// <summary>
+        /// 所属模块
+        /// </summary>
+        public SystemModule SystemModule
+        {
+            get { return _systemModule; }
+            set
+            {
+                _systemModule = value;
+                this.NotifyOfPropertyChange(() => SystemModule);
+            }
+        }
         #endregion
         /// <summary>
         /// Intentionally empty: this entity owns no collections to reset.

@@ -6,6 +6,7 @@ namespace Quabevo.Data.Entity
     public enum ChangeCellType
     {
         ProdCustomNo,
-        ProdName
+        ProdName,
+        Name = ProdName
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using Quabevo.Core.WPF.Common.Controls;
 using Newtonsoft.Json;
 
 namespace Quabevo.Data.Entity

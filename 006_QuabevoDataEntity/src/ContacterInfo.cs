@@ -45,6 +45,83 @@ namespace Quabevo.Data.Entity
             set { _email = value; NotifyOfPropertyChange(() => Email); }
         }
 
+        private bool _isMain;
+
+        /// <summary>
+        /// 是否主联系人
+        /// </summary>
+        public virtual bool IsMain
+        {
+            get { return _isMain; }
+            set { _isMain = value; NotifyOfPropertyChange(() => IsMain); }
+        }
+
+        private string _mobie;
+
+        /// <summary>
+        /// 手机
+        /// </summary>
+        public virtual string Mobie
+        {
+            get { return _mobie; }
+            set { _mobie = value; NotifyOfPropertyChange(() => Mobie); }
+        }
+
+        private string _telNationalNo;
+
+        /// <summary>
+        /// 电话区号
+        /// </summary>
+        public virtual string TelNationalNo
+        {
+            get { return _telNationalNo; }
+            set { _telNationalNo = value; NotifyOfPropertyChange(() => TelNationalNo); }
+        }
+
+        private string _telCountryNo;
+
+        /// <summary>
+        /// 电话国家区号
+        /// </summary>
+        public virtual string TelCountryNo
+        {
+            get { return _telCountryNo; }
+            set { _telCountryNo = value; NotifyOfPropertyChange(() => TelCountryNo); }
+        }
+
+        private string _faxNationalNo;
+
+        /// <summary>
+        /// 传真区号
+        /// </summary>
+        public virtual string FaxNationalNo
+        {
+            get { return _faxNationalNo; }
+            set { _faxNationalNo = value; NotifyOfPropertyChange(() => FaxNationalNo); }
+        }
+
+        private string _faxCountryNo;
+
+        /// <summary>
+        /// 传真国家区号
+        /// </summary>
+        public virtual string FaxCountryNo
+        {
+            get { return _faxCountryNo; }
+            set { _faxCountryNo = value; NotifyOfPropertyChange(() => FaxCountryNo); }
+        }
+
+        private string _faxNo;
+
+        /// <summary>
+        /// 传真
+        /// </summary>
+        public virtual string FaxNo
+        {
+            get { return _faxNo; }
+            set { _faxNo = value; NotifyOfPropertyChange(() => FaxNo); }
+        }
+
         private string _FK_SUPPLIER_NO;
         /// <summary>
         /// 供应商编号

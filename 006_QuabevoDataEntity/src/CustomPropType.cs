@@ -13,5 +13,13 @@ namespace Quabevo.Data.Entity
         SaleCustomPropInfo,
         EnterWareCustomPropInfo,
         OutWareCustomPropInfo,
+        // Other names the callers use for the same types.
+        Prod = ProdCustomPropInfo,
+        Supplier = SupplierCustomPropInfo,
+        Customer = CustomerCustomPropInfo,
+        OrderBill = OrderBillCustomPropInfo,
+        SaleBill = SaleCustomPropInfo,
+        EnterWarehouseBill = EnterWareCustomPropInfo,
+        OutWarehouseBill = OutWareCustomPropInfo,
     }
 }

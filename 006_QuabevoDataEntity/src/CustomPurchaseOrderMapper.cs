@@ -22,6 +22,7 @@ namespace Quabevo.Data.Entity
             Map(f => f.UpdatedTime).Column("UpdatedTime");
             Map(f => f.BillNo).Column("BillNo");//单据编号
             Map(f => f.BillCustomNo).Column("BillCustomNo");//单据申请编号
+            Map(f => f.BillNoCustomPart).Column("BillNoCustomPart");//单据编号前缀（CustomBillNo用）
             Map(f => f.SupplierName).Column("SupplierName");//供应商名称
             Map(f => f.SupplierContacterName).Column("SupplierContacterName");
             Map(f => f.SupplierTelNo).Column("SupplierTelNo");//供应商联系电话

@@ -64,7 +64,7 @@ namespace Quabevo.Data.Entity
     /// <summary>
     /// 供应商的信息
     /// </summary>
-    public class CustomerInfo : NotifyEntity
+    public class CustomerInfo : NotifyEntity, ICacheEntity
     {
         /// <summary>
         /// Kept so Json.NET can build instances during deserialization.
@@ -87,6 +87,17 @@ namespace Quabevo.Data.Entity
         {
             get { return _isReferenced; }
             set { _isReferenced = value; NotifyOfPropertyChange(() => IsReferenced); }
+        }
+
+        private IList<CustomerContacterInfo> _contacterInfos = new List<CustomerContacterInfo>();
+
+        /// <summary>
+        /// 客户联系人
+        /// </summary>
+        public IList<CustomerContacterInfo> ContacterInfos
+        {
+            get { return _contacterInfos; }
+            set { _contacterInfos = value; NotifyOfPropertyChange(() => ContacterInfos); }
         }
 
         private string _customerNo;

@@ -1,5 +1,4 @@
 using System;
-using Quabevo.Core.Infrastructure.Enum;
 using Newtonsoft.Json;
 
 namespace Quabevo.Data.Entity

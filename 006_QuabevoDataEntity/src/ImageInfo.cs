@@ -1,5 +1,4 @@
 using Quabevo.Core.Infrastructure;
-using Quabevo.Data.Entity.CacheHelper;
 using Newtonsoft.Json;
 using System;
 

@@ -2,16 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.ComponentModel;
+using System.Runtime.Serialization;
 using System.Xml.Linq;
-using Quabevo.Core.Common.Exceptions;
 using Quabevo.Core.Common.Helpers;
-using Quabevo.Core.Common.Helpers.Serialization;
-using Quabevo.Core.Common.IoC;
-using Quabevo.Core.Common.Models.ComponentModel;
-using Quabevo.Core.Common.Models.Serialization;
-using Quabevo.Core.Common.Utilities;
 using Quabevo.Core.WPF;
-using Quabevo.Core.WPF.Services.Caches;
 using System.Linq.Expressions;
 using Quabevo.Core.Infrastructure;
 using DapperExtensions.Mapper;
@@ -23,6 +18,20 @@ namespace Quabevo.Data.Entity
     [Description("询价单基本信息")]
     public class InquireBillInfo : BillInfoWithProd<ProdInfoOfInquire>
     {
+        private IList<AttachmentInfoOfBill> _attachmentInfos;
+        /// <summary>
+        /// 附件
+        /// </summary>
+        public IList<AttachmentInfoOfBill> AttachmentInfos
+        {
+            get { return _attachmentInfos; }
+            set
+            {
+                _attachmentInfos = value;
+                NotifyOfPropertyChange(() => AttachmentInfos);
+            }
+        }
+
         private string _billTitle;
         private string _companyName;
         private DateTime? _inquireDate;
@@ -436,6 +445,72 @@ namespace Quabevo.Data.Entity
             {
                 this._taxRate = value;
                 NotifyOfPropertyChange(() => TaxRate);
+            }
+        }
+
+        /// <summary>
+        /// 交货方式
+        /// </summary>
+        public string DeliveryMode
+        {
+            get { return _deliveryMode; }
+            set
+            {
+                _deliveryMode = value;
+                NotifyOfPropertyChange(() => DeliveryMode);
+            }
+        }
+
+        /// <summary>
+        /// 付款方式
+        /// </summary>
+        public string PaymentMode
+        {
+            get { return _paymentMode; }
+            set
+            {
+                _paymentMode = value;
+                NotifyOfPropertyChange(() => PaymentMode);
+            }
+        }
+
+        /// <summary>
+        /// 付款约定
+        /// </summary>
+        public string PaymentConvention
+        {
+            get { return _paymentConvention; }
+            set
+            {
+                _paymentConvention = value;
+                NotifyOfPropertyChange(() => PaymentConvention);
+            }
+        }
+
+        /// <summary>
+        /// 发票类型
+        /// </summary>
+        public string InvoiceType
+        {
+            get { return _invoiceType; }
+            set
+            {
+                _invoiceType = value;
+                NotifyOfPropertyChange(() => InvoiceType);
+            }
+        }
+
+        private string _supplierCustomNo;
+        /// <summary>
+        /// 供应商自定义编号
+        /// </summary>
+        public string SupplierCustomNo
+        {
+            get { return _supplierCustomNo; }
+            set
+            {
+                _supplierCustomNo = value;
+                NotifyOfPropertyChange(() => SupplierCustomNo);
             }
         }
         /// <summary>

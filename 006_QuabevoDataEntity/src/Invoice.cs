@@ -15,6 +15,20 @@ namespace Quabevo.Data.Entity
     /// </summary>
     public class ContractInfo : BillInfoWithProd<ProdInfoOfContract>
     {
+        private IList<AttachmentInfoOfBill> _attachmentInfos;
+        /// <summary>
+        /// 附件
+        /// </summary>
+        public IList<AttachmentInfoOfBill> AttachmentInfos
+        {
+            get { return _attachmentInfos; }
+            set
+            {
+                _attachmentInfos = value;
+                NotifyOfPropertyChange(() => AttachmentInfos);
+            }
+        }
+
         #region 字段
 
         private DateTime? _contractStartDate;
@@ -46,6 +60,58 @@ namespace Quabevo.Data.Entity
             {
                 _customNo = value;
                 this.NotifyOfPropertyChange(() => CustomNo);
+            }
+        }
+
+        /// <summary>
+        /// 交货方式
+        /// </summary>
+        public virtual string DeliveryMode
+        {
+            get { return _deliveryMode; }
+            set
+            {
+                _deliveryMode = value;
+                NotifyOfPropertyChange(() => DeliveryMode);
+            }
+        }
+
+        /// <summary>
+        /// 付款方式
+        /// </summary>
+        public virtual string PaymentMode
+        {
+            get { return _paymentMode; }
+            set
+            {
+                _paymentMode = value;
+                NotifyOfPropertyChange(() => PaymentMode);
+            }
+        }
+
+        /// <summary>
+        /// 付款约定
+        /// </summary>
+        public virtual string PaymentConvention
+        {
+            get { return _paymentConvention; }
+            set
+            {
+                _paymentConvention = value;
+                NotifyOfPropertyChange(() => PaymentConvention);
+            }
+        }
+
+        /// <summary>
+        /// 供应商自定义编号
+        /// </summary>
+        public virtual string SupplierCustomNo
+        {
+            get { return _supplierCustomNo; }
+            set
+            {
+                _supplierCustomNo = value;
+                NotifyOfPropertyChange(() => SupplierCustomNo);
             }
         }
         /// <summary>

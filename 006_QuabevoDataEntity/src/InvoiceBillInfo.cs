@@ -2,24 +2,33 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Quabevo.Core.Common.Exceptions;
+using System.ComponentModel;
+using System.Runtime.Serialization;
 using Quabevo.Core.Common.Helpers;
-using Quabevo.Core.Common.Helpers.Serialization;
-using Quabevo.Core.Common.IoC;
-using Quabevo.Core.Common.Models.ComponentModel;
-using Quabevo.Core.Common.Models.Serialization;
-using Quabevo.Core.Common.Utilities;
 using Quabevo.Core.WPF;
-using Quabevo.Core.WPF.Services.Caches;
 using System.Linq.Expressions;
 using Newtonsoft.Json;
 
 namespace Quabevo.Data.Entity
 {
-    [KnownType(typeof(BillRecordInfo))]
+    [KnownType(typeof(BillRecordInfoOfInvoice))]
     [Description("收货单基本信息")]
     public class InvoiceBillInfo : BillInfo
     {
+        private IList<AttachmentInfoOfBill> _attachmentInfos;
+        /// <summary>
+        /// 附件
+        /// </summary>
+        public IList<AttachmentInfoOfBill> AttachmentInfos
+        {
+            get { return _attachmentInfos; }
+            set
+            {
+                _attachmentInfos = value;
+                NotifyOfPropertyChange(() => AttachmentInfos);
+            }
+        }
+
         private IList<BillRecordInfoOfInvoice> _billInfoOfInvoices;
         private string _invoiceNo;
         private string _invoiceType;
@@ -65,6 +74,12 @@ namespace Quabevo.Data.Entity
         {
             get { return _taxrate; }
             set { _taxrate = value; NotifyOfPropertyChange(() => TaxRate); }
+        }
+
+        public string InvoiceType
+        {
+            get { return _invoicetype; }
+            set { _invoicetype = value; NotifyOfPropertyChange(() => InvoiceType); }
         }
 
         public virtual decimal PaymentAggregateAmount

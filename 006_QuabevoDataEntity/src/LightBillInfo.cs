@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Newtonsoft.Json;
 
 namespace Quabevo.Data.Entity
@@ -96,6 +97,35 @@ namespace Quabevo.Data.Entity
             }
         }
 
+        private string _billNoCustomPart;
+        /// <summary>
+        /// 单据编号的自定义前缀
+        /// </summary>
+        public string BillNoCustomPart
+        {
+            get { return _billNoCustomPart; }
+            set
+            {
+                _billNoCustomPart = value;
+                NotifyOfPropertyChange(() => BillNoCustomPart);
+            }
+        }
+
+        /// <summary>
+        /// 显示的单据编号：有自定义前缀时替换BillNo第一个"-"前的前缀（如CG + "-20240101-0001"），否则即BillNo
+        /// </summary>
+        public virtual string CustomBillNo
+        {
+            get
+            {
+                if (string.IsNullOrEmpty(BillNoCustomPart) || string.IsNullOrEmpty(BillNo) || BillNo.IndexOf('-') < 0)
+                {
+                    return BillNo;
+                }
+                return BillNoCustomPart + BillNo.Substring(BillNo.IndexOf('-'));
+            }
+        }
+
         public string pBillNO
         {
             get { return _pbillNo; }
@@ -104,6 +134,14 @@ namespace Quabevo.Data.Entity
                 _pbillNo = value;
                 NotifyOfPropertyChange(() => pBillNO);
             }
+        }
+
+        /// <summary>
+        /// 下属单；简要单据本身没有，由各单据给出
+        /// </summary>
+        public virtual List<LightBillInfo> SubordinateInfos
+        {
+            get { return new List<LightBillInfo>(); }
         }
 
         public virtual long QuabevoUserId { set; get; }

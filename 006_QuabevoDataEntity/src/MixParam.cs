@@ -1,4 +1,3 @@
-using Quabevo.Data.Entity.QuabevoInfo.WillNew;
 using Quabevo.Core.Infrastructure;
 using DapperExtensions.Mapper;
 

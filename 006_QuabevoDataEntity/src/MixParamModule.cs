@@ -8,6 +8,11 @@ namespace Quabevo.Data.Entity
         Home,
         CheckWarehouse,
         DbGuid,
-        ProdPriceManualUpdate
+        ProdPriceManualUpdate,
+        // Other names the callers use for the same modules (SysParam holds the home page's order-day reminder).
+        SysParam = Home,
+        CheckWarehouseSetting = CheckWarehouse,
+        SysDbGuid = DbGuid,
+        IsManualUpdateProdPrice = ProdPriceManualUpdate
     }
 }

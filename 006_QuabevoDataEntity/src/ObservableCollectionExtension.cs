@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Quabevo.Data.Entity.OrganizationInfo;
-using Quabevo.Data.Entity.PurchaseInfo;
-using Quabevo.Data.Entity.SaleInfo;
 using Newtonsoft.Json;
 
 namespace Quabevo.Data.Entity

@@ -1,5 +1,3 @@
-using Common.Utilities.ObjectConvert;
-using Common.Utilities.JsonConvert;
 
 namespace Quabevo.Data.Entity
 {

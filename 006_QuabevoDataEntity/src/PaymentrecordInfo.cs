@@ -11,6 +11,34 @@ namespace Quabevo.Data.Entity
     /// </summary>
     public class PaymentrecordInfo : BillInfo
     {
+        private IList<AttachmentInfoOfBill> _attachmentInfos;
+        /// <summary>
+        /// 附件
+        /// </summary>
+        public IList<AttachmentInfoOfBill> AttachmentInfos
+        {
+            get { return _attachmentInfos; }
+            set
+            {
+                _attachmentInfos = value;
+                NotifyOfPropertyChange(() => AttachmentInfos);
+            }
+        }
+
+        private string _supplierCustomNo;
+        /// <summary>
+        /// 供应商自定义编号
+        /// </summary>
+        public string SupplierCustomNo
+        {
+            get { return _supplierCustomNo; }
+            set
+            {
+                _supplierCustomNo = value;
+                NotifyOfPropertyChange(() => SupplierCustomNo);
+            }
+        }
+
         #region 付款单特有信息
 
         private DateTime _paymentdate;

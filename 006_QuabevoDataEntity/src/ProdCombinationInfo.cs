@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
-using Quabevo.Data.Entity.Settings;
 using Quabevo.Data.Entity.ProductInfo;
 using System.Collections.ObjectModel;
 using Newtonsoft.Json;

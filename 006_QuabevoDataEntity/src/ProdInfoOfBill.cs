@@ -6,8 +6,6 @@ namespace Quabevo.Data.Entity
 
     using Newtonsoft.Json;
 
-    using Common;
-    using WpfExtension.NPOI;
 
     /// <summary>
     /// 单据里面的物品行
@@ -26,6 +24,12 @@ namespace Quabevo.Data.Entity
         private decimal? _amountUi;
         private string _remarks;
         private string _sharedForSupplierProdDisplayNo;
+        private decimal? _actualReceivedQuantity;
+        private decimal? _differentQuantity;
+        private decimal? _deductAmount;
+        private string _prodType;
+        private string _factoryPlateModel;
+        private int? _taxRate;
         #endregion
 
         #region 属性
@@ -254,6 +258,94 @@ namespace Quabevo.Data.Entity
         }
 
         /// <summary>
+        /// 实收数量
+        /// </summary>
+        public virtual decimal? ActualReceivedQuantity
+        {
+            get { return _actualReceivedQuantity; }
+            set
+            {
+                _actualReceivedQuantity = value;
+                NotifyOfPropertyChange(() => ActualReceivedQuantity);
+            }
+        }
+
+        /// <summary>
+        /// 差异数量
+        /// </summary>
+        public virtual decimal? DifferentQuantity
+        {
+            get { return _differentQuantity; }
+            set
+            {
+                _differentQuantity = value;
+                NotifyOfPropertyChange(() => DifferentQuantity);
+            }
+        }
+
+        /// <summary>
+        /// 扣款金额
+        /// </summary>
+        public decimal? DeductAmount
+        {
+            get { return _deductAmount; }
+            set
+            {
+                _deductAmount = value;
+                NotifyOfPropertyChange(() => DeductAmount);
+            }
+        }
+
+        /// <summary>
+        /// 物品行类型
+        /// </summary>
+        public string PROD_TYPE
+        {
+            get { return _prodType; }
+            set
+            {
+                _prodType = value;
+                NotifyOfPropertyChange(() => PROD_TYPE);
+            }
+        }
+
+        /// <summary>
+        /// 厂牌型号
+        /// </summary>
+        public string FactoryPlateModel
+        {
+            get { return _factoryPlateModel; }
+            set
+            {
+                _factoryPlateModel = value;
+                NotifyOfPropertyChange(() => FactoryPlateModel);
+            }
+        }
+
+        /// <summary>
+        /// 税率
+        /// </summary>
+        public int? TaxRate
+        {
+            get { return _taxRate; }
+            set
+            {
+                _taxRate = value;
+                NotifyOfPropertyChange(() => TaxRate);
+            }
+        }
+
+        /// <summary>
+        /// 物品编号：库存类单据表的FK_PROD_NO列，即UsingProdNo
+        /// </summary>
+        [JsonIgnore]
+        public string FK_PROD_NO
+        {
+            get { return UsingProdNo; }
+            set { UsingProdNo = value; }
+        }
+
+        /// <summary>
         /// 获取或设置 ChangeCellType.  当修改了UI界面的物品的值的时候，这个ChangeCellType的值会改变，如果预测框发现这个属性是修改了物品号。那么会根据物品号，
         /// 这个物品IsMainFieldInputted为空或者物品是空的时候，就会自动去设置添加的物品无法修改的时候的物品是名称（物品为空） 物品编号（物品名称为空时候）
         /// </summary>
@@ -389,7 +481,7 @@ namespace Quabevo.Data.Entity
         {
             // Only the descriptive fields are copied; product numbers, price and quantity are left
             // at whatever ProdInfo.New() sets.
-            ProdInfo info = ProdInfo.New();
+            ProdInfo info = ProdInfo.New(null);
             info.ProdCustomNo = this.ProdCustomNo;
             info.ProdName = this.ProdName;
             info.Unit = this.Unit;

@@ -1,6 +1,5 @@
 using Quabevo.Core.Common;
 using DapperExtensions.Mapper;
-using Quabevo.Core.Infrastructure.Extension;
 
 namespace Quabevo.Data.Entity
 {

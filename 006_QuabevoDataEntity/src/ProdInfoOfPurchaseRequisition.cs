@@ -1,5 +1,4 @@
 using Quabevo.Core.Common;
-using Quabevo.Core.Infrastructure.Extension;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using DapperExtensions.Mapper;
 

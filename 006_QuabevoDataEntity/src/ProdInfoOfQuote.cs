@@ -1,5 +1,4 @@
 using Quabevo.Core.Common;
-using Quabevo.Core.Infrastructure.Extension;
 using DapperExtensions.Mapper;
 using System;
 

@@ -1,4 +1,3 @@
-using Quabevo.Core.Infrastructure.Extension;
 
 namespace Quabevo.Data.Entity
 {
@@ -9,11 +8,19 @@ namespace Quabevo.Data.Entity
     {
         #region 涉及到页面数据绑定的方法和属性
 
-        /// <summary>
-        /// These backing fields are declared but nothing in this class reads them; DiscountRate in
-        /// New is set through the base member.
-        /// </summary>
         private int? _discountRate;
+        /// <summary>
+        /// 折扣率
+        /// </summary>
+        public int? DiscountRate
+        {
+            get { return _discountRate; }
+            set
+            {
+                _discountRate = value;
+                NotifyOfPropertyChange(() => DiscountRate);
+            }
+        }
 
         private decimal? _actualReceivedQuantity;
         /// <summary>

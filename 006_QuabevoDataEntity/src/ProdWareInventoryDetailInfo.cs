@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Quabevo.Data.Entity.BaseData;
 using Newtonsoft.Json;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
 

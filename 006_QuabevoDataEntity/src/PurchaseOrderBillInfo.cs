@@ -17,8 +17,22 @@ namespace Quabevo.Data.Entity
     /// Purchase order with product lines; the delivery, payment and invoice progress flags come
     /// from the server.
     /// </summary>
-    public class PurchaseOrderBillInfo : BillInfoWithProd<ProdInfoOfPurchaseOrder>
+    public class PurchaseOrderBillInfo : BillInfoWithProd<ProdInfoOfPurchaseOrder>, ICacheEntity
     {
+        private IList<AttachmentInfoOfBill> _attachmentInfos;
+        /// <summary>
+        /// 附件
+        /// </summary>
+        public IList<AttachmentInfoOfBill> AttachmentInfos
+        {
+            get { return _attachmentInfos; }
+            set
+            {
+                _attachmentInfos = value;
+                NotifyOfPropertyChange(() => AttachmentInfos);
+            }
+        }
+
         private string _deliveryaddress;
         private string _deliverycitytext;
         private string _deliverycitycode;
@@ -60,6 +74,114 @@ namespace Quabevo.Data.Entity
                 // "a\\r\\nb" becomes "a", CRLF, "b". Null and empty values are kept as they are.
                 base.Remarks = !string.IsNullOrEmpty(value) ? value.Replace("\\r\\n", "\r\n") : value;
                 base.NotifyOfPropertyChange<string>(() => this.Remarks);
+            }
+        }
+
+        /// <summary>
+        /// 其他约定：服务端的contractTerms，即本单的Remarks
+        /// </summary>
+        [JsonIgnore]
+        public string ContractTerms
+        {
+            get { return Remarks; }
+            set { Remarks = value; }
+        }
+
+        private string _deliverymode;
+        /// <summary>
+        /// 交货方式
+        /// </summary>
+        public string DeliveryMode
+        {
+            get { return _deliverymode; }
+            set
+            {
+                _deliverymode = value;
+                NotifyOfPropertyChange(() => DeliveryMode);
+            }
+        }
+
+        private bool? _isinvoced;
+        /// <summary>
+        /// 是否开票
+        /// </summary>
+        public bool? IsInvoced
+        {
+            get { return _isinvoced; }
+            set
+            {
+                _isinvoced = value;
+                NotifyOfPropertyChange(() => IsInvoced);
+            }
+        }
+
+        private string _invoicetype;
+        /// <summary>
+        /// 发票类型
+        /// </summary>
+        public string InvoiceType
+        {
+            get { return _invoicetype; }
+            set
+            {
+                _invoicetype = value;
+                NotifyOfPropertyChange(() => InvoiceType);
+            }
+        }
+
+        private int? _taxrate;
+        /// <summary>
+        /// 税率
+        /// </summary>
+        public int? TaxRate
+        {
+            get { return _taxrate; }
+            set
+            {
+                _taxrate = value;
+                NotifyOfPropertyChange(() => TaxRate);
+            }
+        }
+
+        private string _paymentmode;
+        /// <summary>
+        /// 付款方式
+        /// </summary>
+        public string PaymentMode
+        {
+            get { return _paymentmode; }
+            set
+            {
+                _paymentmode = value;
+                NotifyOfPropertyChange(() => PaymentMode);
+            }
+        }
+
+        private string _paymentconvention;
+        /// <summary>
+        /// 付款约定
+        /// </summary>
+        public string PaymentConvention
+        {
+            get { return _paymentconvention; }
+            set
+            {
+                _paymentconvention = value;
+                NotifyOfPropertyChange(() => PaymentConvention);
+            }
+        }
+
+        private string _suppliercustomno;
+        /// <summary>
+        /// 供应商自定义编号
+        /// </summary>
+        public string SupplierCustomNo
+        {
+            get { return _suppliercustomno; }
+            set
+            {
+                _suppliercustomno = value;
+                NotifyOfPropertyChange(() => SupplierCustomNo);
             }
         }
 

@@ -1,9 +1,7 @@
-using Quabevo.Core.Infrastructure.Enum;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.WPF.Common.Extensions;
 using Newtonsoft.Json;
 using System.Collections.ObjectModel;
-using Quabevo.Core.Infrastructure.Params;
 using Quabevo.Core.WPF.Common.LanguageEx;
 using Newtonsoft.Json.Converters;
 
@@ -13,7 +11,7 @@ namespace Quabevo.Data.Entity
     /// Product with stock limits, prices, images and supplier sharing data, bound to the UI through
     /// change notification.
     /// </summary>
-    public class ProdInfo : NotifyEntity
+    public class ProdInfo : NotifyEntity, ICacheEntity
     {
 
         #region NotifyProperty
@@ -114,6 +112,53 @@ namespace Quabevo.Data.Entity
             {
                 _fk_cat_code = value;
                 NotifyOfPropertyChange(() => CatCode);
+            }
+        }
+
+        /// <summary>
+        /// 分类代码的存储值（PROD_INFO.FK_CAT_CODE）；CatCode为空时读作"other"，这里读出原值
+        /// </summary>
+        [JsonIgnore]
+        public string FK_CAT_CODE
+        {
+            get { return _fk_cat_code; }
+            set { CatCode = value; }
+        }
+
+        private string _supplierNos;
+        /// <summary>
+        /// 供货供应商编号，以逗号分隔
+        /// </summary>
+        public string SupplierNos
+        {
+            get { return _supplierNos; }
+            set
+            {
+                _supplierNos = value;
+                NotifyOfPropertyChange(() => SupplierNos);
+            }
+        }
+
+        /// <summary>
+        /// SupplierNos中的各供应商编号
+        /// </summary>
+        [JsonIgnore]
+        public string[] Supplier_Nos
+        {
+            get { return (SupplierNos ?? string.Empty).Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries); }
+        }
+
+        private bool _isContracted;
+        /// <summary>
+        /// 是否有有效合同
+        /// </summary>
+        public bool IsContracted
+        {
+            get { return _isContracted; }
+            set
+            {
+                _isContracted = value;
+                NotifyOfPropertyChange(() => IsContracted);
             }
         }
         private string _categoryName;

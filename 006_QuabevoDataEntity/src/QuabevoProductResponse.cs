@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Quabevo.Data.Entity.QuabevoInfo.ProductInfo;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
 using Newtonsoft.Json;
 

@@ -10,6 +10,90 @@ namespace Quabevo.Data.Entity
     /// </summary>
     public class QuoteBillInfo : BillInfoWithProd<ProdInfoOfQuote>
     {
+        private IList<AttachmentInfoOfBill> _attachmentInfos;
+        /// <summary>
+        /// 附件
+        /// </summary>
+        public IList<AttachmentInfoOfBill> AttachmentInfos
+        {
+            get { return _attachmentInfos; }
+            set
+            {
+                _attachmentInfos = value;
+                NotifyOfPropertyChange(() => AttachmentInfos);
+            }
+        }
+
+        private string _supplierCustomNo;
+        /// <summary>
+        /// 供应商自定义编号
+        /// </summary>
+        public string SupplierCustomNo
+        {
+            get { return _supplierCustomNo; }
+            set
+            {
+                _supplierCustomNo = value;
+                NotifyOfPropertyChange(() => SupplierCustomNo);
+            }
+        }
+
+        private string _deliveryMode;
+        /// <summary>
+        /// 交货方式
+        /// </summary>
+        public string DeliveryMode
+        {
+            get { return _deliveryMode; }
+            set
+            {
+                _deliveryMode = value;
+                NotifyOfPropertyChange(() => DeliveryMode);
+            }
+        }
+
+        private string _paymentMode;
+        /// <summary>
+        /// 付款方式
+        /// </summary>
+        public string PaymentMode
+        {
+            get { return _paymentMode; }
+            set
+            {
+                _paymentMode = value;
+                NotifyOfPropertyChange(() => PaymentMode);
+            }
+        }
+
+        private string _paymentConvention;
+        /// <summary>
+        /// 付款约定
+        /// </summary>
+        public string PaymentConvention
+        {
+            get { return _paymentConvention; }
+            set
+            {
+                _paymentConvention = value;
+                NotifyOfPropertyChange(() => PaymentConvention);
+            }
+        }
+
+        private string _invoiceType;
+        /// <summary>
+        /// 发票类型
+        /// </summary>
+        public string InvoiceType
+        {
+            get { return _invoiceType; }
+            set
+            {
+                _invoiceType = value;
+                NotifyOfPropertyChange(() => InvoiceType);
+            }
+        }
+
         public string SupplierFormatContacterName
         {
             get
@@ -127,7 +211,7 @@ namespace Quabevo.Data.Entity
 
         private IList<ProdInfoOfQuote> _prodInfos;
 
-        public IList<ProdInfoOfQuote> ProdInfos
+        public override IList<ProdInfoOfQuote> ProdInfos
         {
             get { return _prodInfos; }
             set

@@ -23,6 +23,20 @@ namespace Quabevo.Data.Entity
     /// </summary>
     public class ReceiverBillInfo : BillInfoWithProd<ProdInfoOfReceiverBillInfo>
     {
+        private IList<AttachmentInfoOfBill> _attachmentInfos;
+        /// <summary>
+        /// 附件
+        /// </summary>
+        public IList<AttachmentInfoOfBill> AttachmentInfos
+        {
+            get { return _attachmentInfos; }
+            set
+            {
+                _attachmentInfos = value;
+                NotifyOfPropertyChange(() => AttachmentInfos);
+            }
+        }
+
         private Int64 _procount;
         private String _receiverprovincecode;
         private String _receiverprovincetext;
@@ -128,6 +142,76 @@ namespace Quabevo.Data.Entity
             {
                 this._isinvoced = value;
                 this.NotifyOfPropertyChange(() => this.IsInvoced);
+            }
+        }
+
+        private String _deliverymode;
+        /// <summary>
+        /// 交货方式
+        /// </summary>
+        public String DeliveryMode
+        {
+            get { return _deliverymode; }
+            set
+            {
+                _deliverymode = value;
+                NotifyOfPropertyChange(() => DeliveryMode);
+            }
+        }
+
+        private String _invoicetype;
+        /// <summary>
+        /// 发票类型
+        /// </summary>
+        public String InvoiceType
+        {
+            get { return _invoicetype; }
+            set
+            {
+                _invoicetype = value;
+                NotifyOfPropertyChange(() => InvoiceType);
+            }
+        }
+
+        private String _paymentmode;
+        /// <summary>
+        /// 付款方式
+        /// </summary>
+        public String PaymentMode
+        {
+            get { return _paymentmode; }
+            set
+            {
+                _paymentmode = value;
+                NotifyOfPropertyChange(() => PaymentMode);
+            }
+        }
+
+        private String _paymentconvention;
+        /// <summary>
+        /// 付款约定
+        /// </summary>
+        public String PaymentConvention
+        {
+            get { return _paymentconvention; }
+            set
+            {
+                _paymentconvention = value;
+                NotifyOfPropertyChange(() => PaymentConvention);
+            }
+        }
+
+        private String _suppliercustomno;
+        /// <summary>
+        /// 供应商自定义编号
+        /// </summary>
+        public String SupplierCustomNo
+        {
+            get { return _suppliercustomno; }
+            set
+            {
+                _suppliercustomno = value;
+                NotifyOfPropertyChange(() => SupplierCustomNo);
             }
         }
         /// <summary>

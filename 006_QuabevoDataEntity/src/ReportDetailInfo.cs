@@ -1,4 +1,3 @@
-using Quabevo.Core.Common.Security;
 using System;
 using Quabevo.Core.Infrastructure;
 

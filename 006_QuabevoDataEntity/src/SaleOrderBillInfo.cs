@@ -4,8 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.WPF.Common.LanguageEx;
-using Quabevo.Data.Entity.QuabevoInfo.PrintInfo;
-using Quabevo.Data.Entity.QuabevoInfo.SaleOrderInfo;
 using Quabevo.Data.Entity.SaleOrder;
 using Quabevo.Data.Entity.Warehouse;
 using Newtonsoft.Json;
@@ -16,7 +14,7 @@ namespace Quabevo.Data.Entity
     /// Sale order bill whose lines are ProdInfoOfSaleOrder. It also holds delivery address, payment
     /// and invoice status and the linked outbound bills.
     /// </summary>
-    public class SaleOrderBillInfo : BillInfoWithProd<ProdInfoOfSaleOrder>
+    public class SaleOrderBillInfo : BillInfoWithProd<ProdInfoOfSaleOrder>, ICacheEntity
     {
         private string _fk_bill_no;
 

@@ -1,7 +1,6 @@
 using Quabevo.Core.Infrastructure;
 using System;
 using System.Collections.Generic;
-using Quabevo.Core.Common.Security;
 using System.Xml.Serialization;
 using Newtonsoft.Json;
 

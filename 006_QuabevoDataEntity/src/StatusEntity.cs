@@ -1,5 +1,4 @@
 using Quabevo.Core.Infrastructure;
-using Quabevo.Data.WPF_Infrastructure;
 using System.Xml.Serialization;
 
 namespace Quabevo.Data.Entity

@@ -8,7 +8,7 @@ namespace Quabevo.Data.Entity
     /// <summary>
     /// 供应商信息。
     /// </summary>
-    public class SupplierInfo : NotifyEntity
+    public class SupplierInfo : NotifyEntity, ICacheEntity
     {
         /// <summary>
         /// JSON "inService" maps to IsReferenced; the names differ, so keep the attribute when
@@ -72,6 +72,62 @@ namespace Quabevo.Data.Entity
             {
                 _suppliername = value;
                 this.NotifyOfPropertyChange(() => SupplierName);
+            }
+        }
+
+        private string _bankAccount;
+        /// <summary>
+        /// 开户账号
+        /// </summary>
+        public string BankAccount
+        {
+            get { return _bankAccount; }
+            set
+            {
+                _bankAccount = value;
+                this.NotifyOfPropertyChange(() => BankAccount);
+            }
+        }
+
+        private string _openingBank;
+        /// <summary>
+        /// 开户银行
+        /// </summary>
+        public string OpeningBank
+        {
+            get { return _openingBank; }
+            set
+            {
+                _openingBank = value;
+                this.NotifyOfPropertyChange(() => OpeningBank);
+            }
+        }
+
+        private string _supplierCustomNo;
+        /// <summary>
+        /// 供应商自定义编号
+        /// </summary>
+        public string SupplierCustomNo
+        {
+            get { return _supplierCustomNo; }
+            set
+            {
+                _supplierCustomNo = value;
+                this.NotifyOfPropertyChange(() => SupplierCustomNo);
+            }
+        }
+
+        private bool _isContracted;
+        /// <summary>
+        /// 是否有有效合同
+        /// </summary>
+        public bool IsContracted
+        {
+            get { return _isContracted; }
+            set
+            {
+                _isContracted = value;
+                this.NotifyOfPropertyChange(() => IsContracted);
             }
         }
 

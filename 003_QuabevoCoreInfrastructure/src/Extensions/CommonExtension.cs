@@ -381,5 +381,16 @@ namespace Quabevo.Core.Infrastructure.Extensions
             var ret = obj;
             return ret;
         }
+
+        /// <summary>
+        /// Runs the action on each item in order.
+        /// </summary>
+        public static void Foreach<T>(this IEnumerable<T> source, Action<T> action)
+        {
+            foreach (var item in source)
+            {
+                action(item);
+            }
+        }
     }
 }

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using Quabevo.Core.Infrastructure.Helper;
 
 namespace Quabevo.Data.Entity.Authority
 {

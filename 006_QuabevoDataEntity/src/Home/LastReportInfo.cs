@@ -1,4 +1,3 @@
-using Quabevo.Core.Common.BaseEntitys;
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Quabevo.Core.WPF.Common.LanguageEx;
-using Quabevo.Data.Entity.Core;
-using Quabevo.Data.Entity.OmInfo.Bill;
 using Newtonsoft.Json;
 
 namespace Quabevo.Data.Entity.Home

@@ -1,6 +1,4 @@
-using Quabevo.Data.Entity.ProdCombination;
 using Newtonsoft.Json;
-using Common;
 namespace Quabevo.Data.Entity.ProductInfo
 {
     /// <summary>

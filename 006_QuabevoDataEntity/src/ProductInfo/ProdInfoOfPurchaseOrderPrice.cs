@@ -1,4 +1,3 @@
-using Quabevo.Core.Infrastructure.Extension;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using System;
 

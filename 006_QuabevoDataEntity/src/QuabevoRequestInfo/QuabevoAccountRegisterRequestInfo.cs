@@ -1,6 +1,5 @@
 using Quabevo.Core.Common.Helpers;
 using Quabevo.Core.Common.SOACaller;
-using Quabevo.Core.Common.SOACaller.Attributes;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.Infrastructure.Helpers;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
@@ -52,7 +51,7 @@ namespace Quabevo.Data.Entity.QuabevoRequestInfo
                 .ParamOptional("channel", RegistryHelper.RegistryInfo.SourceMark)
                 .Param("guid", RegistryHelper.RegistryInfo.ClientId)
                 .Param("code", verificationCode)
-                .Param("json", JsonConvertHelper.SerializeObject(account))
+                .Param("json", SOACaller.JsonConvertHelper.SerializeObject(account))
                 .Execute<QuabevoResponseInfoBase>();
         }
 

@@ -300,7 +300,7 @@ namespace Quabevo.Data.Entity.QuabevoRequestInfo
                 request.Header("X-SIGN", sb);
                 // Only signed requests carry accept-language: "ja_JP" for the JP environment,
                 // "zh_CN" for everything else.
-                request.Header("accept-language", LanguageReader.Enviroment == LanguageEnvironment.JP ? "ja_JP" : "zh_CN");
+                request.Header("accept-language", LanguageReader.Enviroment == LanguageEnvironment.JaJP ? "ja_JP" : "zh_CN");
             }
             return request;
         }

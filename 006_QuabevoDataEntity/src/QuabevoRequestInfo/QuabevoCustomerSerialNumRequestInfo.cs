@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Quabevo.Core.Common.SOACaller;
 using Quabevo.Data.Entity.QuabevoInfo;
-using Quabevo.Data.Entity.QuabevoInfo.RequestInfo;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
 
 namespace Quabevo.Data.Entity.QuabevoRequestInfo

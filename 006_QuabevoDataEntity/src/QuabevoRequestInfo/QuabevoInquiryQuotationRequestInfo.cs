@@ -1,5 +1,4 @@
 using Quabevo.Data.Entity.InquiryAndQuotation;
-using Quabevo.Data.Entity.IntegratedServices;
 
 namespace Quabevo.Data.Entity.QuabevoRequestInfo
 {

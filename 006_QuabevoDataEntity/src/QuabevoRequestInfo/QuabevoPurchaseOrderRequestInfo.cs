@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Quabevo.Core.Common.SOACaller;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Data.Entity.QuabevoInfo;
-using Quabevo.Data.Entity.QuabevoInfo.RequestInfo;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
 using Quabevo.Data.Entity.PurchaseOrder;
 

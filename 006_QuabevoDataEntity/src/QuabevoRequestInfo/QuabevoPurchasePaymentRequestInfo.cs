@@ -3,7 +3,6 @@ using Quabevo.Core.Common.SOACaller;
 using Quabevo.Core.Common.Helpers;
 using Quabevo.Data.Entity.QuabevoInfo;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
-using Quabevo.Data.Entity.PurchaseAndSale;
 
 
 namespace Quabevo.Data.Entity.QuabevoRequestInfo

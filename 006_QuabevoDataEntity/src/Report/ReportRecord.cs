@@ -187,7 +187,7 @@ namespace Quabevo.Data.Entity.Report
             _entitle = entitle;
             // In the Japanese environment the language name gets a "_jpn" suffix, so "Sales"
             // becomes "Sales_jpn"; otherwise it equals Entitle.
-            if (LanguageReader.Enviroment == LanguageEnvironment.Japan)
+            if (LanguageReader.Enviroment == LanguageEnvironment.JaJP)
             {
                 _entitleLanguageName = _entitle + "_jpn";
             }
@@ -218,7 +218,7 @@ namespace Quabevo.Data.Entity.Report
             _reportType = repoettype;
             _displayIconType = disPlayIconType;
             _entitle = entitle;
-            if (LanguageReader.Enviroment == LanguageEnvironment.Japan)
+            if (LanguageReader.Enviroment == LanguageEnvironment.JaJP)
             {
                 _entitleLanguageName = _entitle + "_jpn";
             }

@@ -1,4 +1,3 @@
-using Quabevo.Data.Entity.WareHouse;
 using Quabevo.Data.Entity.Warehouse;
 using Newtonsoft.Json;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Quabevo.Core.WPF.Common.Extensions;
 using Quabevo.Data.Entity.Warehouse;
-using Quabevo.Data.Entity.WareHouse;
 using Newtonsoft.Json;
 
 namespace Quabevo.Data.Entity.SaleOrder

@@ -11,7 +11,7 @@ namespace Quabevo.Data.Entity.Warehouse
     /// Stocktaking bill. Its product lines are held in UIProdInfos, and the product numbers of
     /// those lines are kept in ProdNos.
     /// </summary>
-    public class CheckWarehouseBillInfo : BillInfoWithProd<ProdInfoOfCheckWarehouse>
+    public class CheckWarehouseBillInfo : BillInfoWithProd<ProdInfoOfCheckWarehouse>, ICacheEntity
     {
         #region Field
 

@@ -1,17 +1,16 @@
 using System;
 using System.Collections.ObjectModel;
-using Quabevo.Core.Common.ModelInfo.Interfaces;
+using System.Linq;
 using Quabevo.Core.Infrastructure;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.WPF.Common.LanguageEx;
-using Quabevo.Data.Entity.Common;
 using Quabevo.Data.Entity.PurchaseOrder;
 using Quabevo.Data.Entity.SaleOrder;
 using Newtonsoft.Json;
 
 namespace Quabevo.Data.Entity.Warehouse
 {
-    public partial class EnterWarehouseBillInfo : BillInfoWithProd<ProdInfoOfEnterWarehouse>
+    public partial class EnterWarehouseBillInfo : BillInfoWithProd<ProdInfoOfEnterWarehouse>, ICacheEntity
     {
         /// <summary>
         /// Nullable so a record without this flag reads as null rather than false.
@@ -47,6 +46,7 @@ namespace Quabevo.Data.Entity.Warehouse
         private LightBillInfo _purchaseOrderBillInfo;
         private string _storeRoom;
         private string _fKPurchaseOrderBillNO;
+        private string _customerNo;
 
         /// <summary>
         /// Setting the type also raises change notice for EnterTypeChs, because that display text
@@ -420,6 +420,102 @@ namespace Quabevo.Data.Entity.Warehouse
                             UIProdInfos = new ObservableCollection<ProdInfoOfEnterWarehouse>(),
                             ProdNos = string.Empty
                         };
+        }
+
+        /// <summary>
+        /// 复制入库单：表头逐项复制（SupplierInfo、CustomerInfo与源单共用），物品逐条复制
+        /// </summary>
+        public static EnterWarehouseBillInfo Copy(EnterWarehouseBillInfo info)
+        {
+            var res = New();
+            res.EnterType = info.EnterType;
+            res.StoreRoom = info.StoreRoom;
+            res.OtherEnterName = info.OtherEnterName;
+            res.OtherEnterContacterName = info.OtherEnterContacterName;
+            res.FK_SUPPLIER_NO = info.FK_SUPPLIER_NO;
+            res.SupplierInfo = info.SupplierInfo;
+            res.SupplierName = info.SupplierName;
+            res.SupplierContacterName = info.SupplierContacterName;
+            res.SupplierTelNo = info.SupplierTelNo;
+            res.FK_CUSTOMER_NO = info.FK_CUSTOMER_NO;
+            res.CustomerName = info.CustomerName;
+            res.CustomerContacterName = info.CustomerContacterName;
+            res.CustomerTelNo = info.CustomerTelNo;
+            res.CustomerInfo = info.CustomerInfo;
+            res.EnterProvinceCode = info.EnterProvinceCode;
+            res.EnterProvinceText = info.EnterProvinceText;
+            res.EnterCityCode = info.EnterCityCode;
+            res.EnterCityText = info.EnterCityText;
+            res.EnterAddress = info.EnterAddress;
+            res.ProjectName = info.ProjectName;
+            res.PropValue1 = info.PropValue1;
+            res.PropValue2 = info.PropValue2;
+            res.PropValue3 = info.PropValue3;
+            res.Remarks = info.Remarks;
+            res.AggregateAmount = info.AggregateAmount;
+            if (info.UIProdInfos != null)
+            {
+                res.UIProdInfos =
+                    new ObservableCollection<ProdInfoOfEnterWarehouse>(
+                        info.UIProdInfos.ToList().Select(ProdInfoOfEnterWarehouse.Copy));
+                res.ProdNos = info.ProdNos;
+            }
+            return res;
+        }
+
+        /// <summary>
+        /// 由采购订单生成采购入库单：记下订单以便打开上级单据，订单的交货地址作为入库地址
+        /// </summary>
+        public static EnterWarehouseBillInfo Copy(PurchaseOrderBillInfo info)
+        {
+            var res = New();
+            res.EnterType = EnterType.PurchaseEnter;
+            res.FK_PURCHASE_ORDER_BILL_NO = info.BillNo;
+            res.PurchaseOrderBillInfo = info;
+            res.FK_SUPPLIER_NO = info.FK_SUPPLIER_NO;
+            res.SupplierInfo = info.SupplierInfo;
+            res.SupplierName = info.SupplierName;
+            res.SupplierContacterName = info.SupplierContacterName;
+            res.SupplierTelNo = info.SupplierTelNo;
+            res.EnterProvinceCode = info.DeliveryProvinceCode;
+            res.EnterProvinceText = info.DeliveryProvinceText;
+            res.EnterCityCode = info.DeliveryCityCode;
+            res.EnterCityText = info.DeliveryCityText;
+            res.EnterAddress = info.DeliveryAddress;
+            res.ProjectName = info.ProjectName;
+            if (info.UIProdInfos != null)
+            {
+                res.UIProdInfos =
+                    new ObservableCollection<ProdInfoOfEnterWarehouse>(
+                        info.UIProdInfos.ToList().Select(ProdInfoOfEnterWarehouse.Copy));
+                res.ProdNos = info.ProdNos;
+            }
+            return res;
+        }
+
+        /// <summary>
+        /// 由盘点单生成盘盈入库单：只取盘盈（盈亏数量大于0）的物品，没有时抛出异常
+        /// </summary>
+        public static EnterWarehouseBillInfo Copy(CheckWarehouseBillInfo info)
+        {
+            if (!info.UIProdInfos.Any(r => r.ProfitLossQuantity > 0)) throw new Exception("入库物品不能为空");
+            var res = New();
+            res.EnterDate = info.CheckDate;
+            res.EnterType = EnterType.CheckEnter;
+            res.FK_CHECKWAREHOUSE_BILL_NO = info.BillNo;
+            res.Remarks = RemarksForCheckBill;
+            res.IsDemo = info.IsDemo;
+            res.OurName = info.OurName;
+            res.OurContacterName = info.OurContacterName;
+            res.OurIsMr = info.OurIsMr;
+            res.OurTelNo = info.OurTelNo;
+
+            res.UIProdInfos =
+                new ObservableCollection<ProdInfoOfEnterWarehouse>(
+                    info.UIProdInfos.Where(r => r.ProfitLossQuantity > 0).Select(ProdInfoOfEnterWarehouse.Copy));
+            res.ProdNos = string.Join(",", res.UIProdInfos);
+            res.AggregateAmount = res.UIProdInfos.Sum(r => Round.Amount(decimal.Multiply(r.UnitPrice ?? 0m, r.Quantity ?? 0m)));
+            return res;
         }
 
         public static EnterWarehouseBillInfo Copy(PurchaseEnterWarehouseBillInfo purchaseEnterWarehouseBillInfo)

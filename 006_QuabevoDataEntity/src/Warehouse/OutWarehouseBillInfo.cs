@@ -12,7 +12,7 @@ namespace Quabevo.Data.Entity.Warehouse
     /// Outbound stock bill. Its line items are ProdInfoOfOutWarehouse copies, so editing a bill
     /// never changes the bill it was built from.
     /// </summary>
-    public class OutWarehouseBillInfo : BillInfoWithProd<ProdInfoOfOutWarehouse>
+    public class OutWarehouseBillInfo : BillInfoWithProd<ProdInfoOfOutWarehouse>, ICacheEntity
     {
         #region "属性"
 

@@ -9,8 +9,8 @@ namespace Quabevo.Data.Entity.Warehouse
     {
 
         /// <summary>
-        /// Each property maps to a column of the same name, except Id to "ID" and
-        /// EnterWarehouseBillNo to FK_ENTERWAREHOUSE_BILL_NO.
+        /// Each property maps to a column of the same name, except Id to "ID", the Delivery* address
+        /// to the Out* columns and EnterWarehouseBillNo to FK_ENTERWAREHOUSE_BILL_NO.
         /// </summary>
         public OutWarehouseMapper()
         {
@@ -34,11 +34,11 @@ namespace Quabevo.Data.Entity.Warehouse
             Map(f => f.SupplierContacterName).Column("SupplierContacterName");
             Map(f => f.SupplierTelNo).Column("SupplierTelNo");//供应商联系电话
             Map(f => f.OurContacterName).Column("OurContacterName");//本公司联系人
-            Map(f => f.OutProvinceCode).Column("OutProvinceCode");
-            Map(f => f.OutProvinceText).Column("OutProvinceText");
-            Map(f => f.OutCityCode).Column("OutCityCode");
-            Map(f => f.OutCityText).Column("OutCityText");
-            Map(f => f.OutAddress).Column("OutAddress");//出库地址
+            Map(f => f.DeliveryProvinceCode).Column("OutProvinceCode");
+            Map(f => f.DeliveryProvinceText).Column("OutProvinceText");
+            Map(f => f.DeliveryCityCode).Column("OutCityCode");
+            Map(f => f.DeliveryCityText).Column("OutCityText");
+            Map(f => f.DeliveryAddress).Column("OutAddress");//出库地址
             Map(f => f.ProdNos).Column("ProdNos");//产品物料编号
             Map(f => f.AggregateAmount).Column("AggregateAmount");//总金额
             Map(f => f.Remarks).Column("Remarks");//备注

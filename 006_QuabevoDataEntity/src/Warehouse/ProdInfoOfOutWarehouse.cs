@@ -1,7 +1,5 @@
 using System;
 using Quabevo.Core.WPF.Infrastructure.Controls;
-using Quabevo.Data.Entity.QuabevoInfo.DeliveryBillInfo;
-using Quabevo.Data.Entity.QuabevoInfo.EnterBillInfo;
 using Quabevo.Data.Entity.Warehouse;
 using Newtonsoft.Json;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
-using Quabevo.Data.Entity.Finance;
 using Newtonsoft.Json;
 
 namespace Quabevo.Data.Entity.Warehouse

@@ -1,4 +1,3 @@
-using Quabevo.Core.Infrastructure.Extension;
 using Quabevo.Core.WPF.Common.LanguageEx;
 using Quabevo.Core.WPF.Infrastructure;
 

@@ -37,6 +37,32 @@ namespace Quabevo.Core.Common.SOACaller
         /// </summary>
         public static string TradeHostSite { get; private set; }
 
+        /// <summary>
+        /// Base of the trade VO service, ending with '/'.
+        /// </summary>
+        public static string TradeVOHostSite { get; private set; }
+
+        /// <summary>
+        /// Base of the inquiry service, ending with '/'.
+        /// </summary>
+        public static string InquireUri { get; private set; }
+
+        /// <summary>
+        /// The application server as configured, without trailing slash.
+        /// </summary>
+        public static string AppServerOnly { get; private set; }
+
+        /// <summary>
+        /// The PC client's interface of the application server (AppServerOnly + "/pc/v1"); request
+        /// paths start with '/'.
+        /// </summary>
+        public static string AppServer { get; private set; }
+
+        /// <summary>
+        /// The key shared with the services (CoFuncHelper.SOAPrivateKey); empty when not set.
+        /// </summary>
+        internal static string SoaPrivateKey { get; private set; }
+
         public static void Init()
         {
             var file = Environment.GetEnvironmentVariable(SiteSettingVariable);
@@ -50,6 +76,11 @@ namespace Quabevo.Core.Common.SOACaller
             SoaClientV2 = setting.SoaUri.TrimEnd('/');
             AcltUri = setting.AcltUri.TrimEnd('/') + "/";
             TradeHostSite = setting.TradeHostSite.TrimEnd('/') + "/";
+            TradeVOHostSite = setting.TradeVOHostSite.TrimEnd('/') + "/";
+            InquireUri = setting.InquireUri.TrimEnd('/') + "/";
+            AppServerOnly = setting.AppServerUri.TrimEnd('/');
+            AppServer = AppServerOnly + "/pc/v1";
+            SoaPrivateKey = setting.SoaPrivateKey ?? string.Empty;
         }
     }
 }

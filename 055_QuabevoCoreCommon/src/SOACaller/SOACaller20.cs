@@ -1,3 +1,5 @@
+using System.Collections.Specialized;
+
 namespace Quabevo.Core.Common.SOACaller
 {
     /// <summary>
@@ -21,6 +23,39 @@ namespace Quabevo.Core.Common.SOACaller
         public static string SendUnloadReason(string unloadReason)
         {
             return HttpHelper.UpLoadDataString(QuabevoWebApiUrl.SoaUri, unloadReason);
+        }
+
+        /// <summary>
+        /// GETs the address and reads the reply as UTF-8 text; timeout in milliseconds, 0 keeps
+        /// the framework's default.
+        /// </summary>
+        public static string DownloadString(string url, int timeout)
+        {
+            return HttpHelper.DownloadDataString(url, timeout);
+        }
+
+        /// <summary>
+        /// POSTs the form (application/x-www-form-urlencoded) and reads the reply as UTF-8 text.
+        /// </summary>
+        public static string DownloadStringByPost(string url, NameValueCollection form, int timeout)
+        {
+            using (var client = new QuabevoWebClient(timeout))
+            {
+                return HttpHelper.Encoding.GetString(client.UploadValues(url, KoalaSoaCaller.PostMethodName, form));
+            }
+        }
+
+        /// <summary>
+        /// The login token of a user: Base64 of MD5(key + loginName) without padding.
+        /// </summary>
+        public static string CreateToken(string key, string loginName)
+        {
+            return HttpHelper.CreateToken(key, loginName);
+        }
+
+        public static string Create64Token(byte[] data)
+        {
+            return HttpHelper.Create64Token(data);
         }
     }
 }

@@ -143,6 +143,11 @@ namespace Quabevo.Core.Common.SOACaller
         }
 
 
+        /// <summary>
+        /// The key shared with the services; not an address, so it has no default.
+        /// </summary>
+        public string SoaPrivateKey { get; set; }
+
         private string m_TradeVOHostSite;
         public string TradeVOHostSite
         {

@@ -38,5 +38,16 @@ namespace Quabevo.Tests.Core.Infrastructure
             Assert.Null(EnumParser.ParseWithNullable<DayOfWeek>("Noday"));
             Assert.Equal(DayOfWeek.Friday, EnumParser.ParseWithNullable<DayOfWeek>("Friday"));
         }
+    
+
+        [Fact]
+        public void RoundKeepsTwoDecimalsForMoneyAndThreeForQuantitiesAndPricesHalfAwayFromZero()
+        {
+            Assert.Equal(2.35m, Round.Amount(2.345m));
+            Assert.Equal(-2.35m, Round.Amount(-2.345m));
+            Assert.Equal(6.667m, Round.Quantity(6.6665m));
+            Assert.Equal(0.063, Round.Quantity(0.0625));
+            Assert.Equal(1.001m, Round.AvgPrice(1.0005m));
+        }
     }
 }

@@ -16,6 +16,7 @@ namespace Quabevo.Tests.Core.Infrastructure
     /// The helpers reach their servers through the SiteSetting.xml shipped beside the program
     /// (TradeHostSite on 127.0.0.1:8080, AcltUri on 127.0.0.1:1107); a listener answers there.
     /// </summary>
+    [Collection("Local servers")]
     public class HelperTests
     {
         private static void Serve(string prefix, Func<HttpListenerRequest, string, string> answer, Action run)

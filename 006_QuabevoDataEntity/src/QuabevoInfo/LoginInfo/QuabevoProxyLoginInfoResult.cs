@@ -1,6 +1,5 @@
 using Quabevo.Core.Common.SOACaller.Builder;
 using Quabevo.Data.Entity.QuabevoInfo.InquiryAndQuotation;
-using Quabevo.Data.Entity.AppInfo;
 using Newtonsoft.Json;
 
 namespace Quabevo.Data.Entity.QuabevoInfo.LoginInfo
@@ -14,11 +13,11 @@ namespace Quabevo.Data.Entity.QuabevoInfo.LoginInfo
         /// Maps the login reply to the stored login record. LoginName is taken from inputName, and
         /// InputName from the reply's LoginName. ComName is null when userInfraInfo is missing.
         /// </summary>
-        public Entity.LoginInfo ToDbLoginInfo(string inputName,string password,bool hasLock,bool isVipSubAccount,bool isHuangYeUser=false)
+        public Data.Entity.LoginInfo ToDbLoginInfo(string inputName,string password,bool hasLock,bool isVipSubAccount,bool isHuangYeUser=false)
         {
             // Token is the accessToken from this reply. The lock flag and VIP sub-account flag
             // come from the caller.
-            var info = new Entity.LoginInfo()
+            var info = new Data.Entity.LoginInfo()
             {
                 UserId = UserId,
                 UserIdEnc = UserIdEnc,

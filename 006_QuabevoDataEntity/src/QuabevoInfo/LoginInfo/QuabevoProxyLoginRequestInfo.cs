@@ -85,7 +85,7 @@ namespace Quabevo.Data.Entity.QuabevoInfo.LoginInfo
             #endregion
 
             // Japanese environment sends ja_JP; every other language falls back to zh_CN.
-            request.HeaderData.Set("accept-language", LanguageReader.Enviroment == LanguageEnvironment.Jp ? "ja_JP" : "zh_CN");
+            request.HeaderData.Set("accept-language", LanguageReader.Enviroment == LanguageEnvironment.JaJP ? "ja_JP" : "zh_CN");
         }
     }
 }

@@ -1,7 +1,6 @@
 using Quabevo.Core.Common.SOACaller.Builder;
 using Quabevo.Core.WPF.Common.LanguageEx;
 using Quabevo.Data.Entity.QuabevoInfo.InquiryAndQuotation;
-using Quabevo.Data.Entity.AppInfo;
 using Newtonsoft.Json;
 using System;
 

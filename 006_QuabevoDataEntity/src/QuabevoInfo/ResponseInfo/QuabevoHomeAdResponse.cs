@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Quabevo.Data.Entity.QuabevoInfo.InquiryAndQuotation;
-using Quabevo.Data.Entity.AppInfo;
 using Quabevo.Core.Common.SOACaller.Builder;
 
 namespace Quabevo.Data.Entity.QuabevoInfo.ResponseInfo

@@ -1,6 +1,5 @@
 using Quabevo.Core.Common.SOACaller.Builder;
 using Quabevo.Data.Entity.QuabevoInfo.InquiryAndQuotation;
-using Quabevo.Data.Entity.AppInfo;
 using Newtonsoft.Json;
 
 namespace Quabevo.Data.Entity.QuabevoInfo.ResponseInfo

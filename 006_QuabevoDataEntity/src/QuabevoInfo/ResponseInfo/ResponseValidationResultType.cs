@@ -1,5 +1,4 @@
 using Quabevo.Data.Entity.QuabevoInfo.InquiryAndQuotation;
-using Quabevo.Data.Entity.AppInfo;
 using Newtonsoft.Json;
 using System;
 

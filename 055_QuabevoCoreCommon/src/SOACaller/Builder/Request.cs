@@ -139,7 +139,7 @@ namespace Quabevo.Core.Common.SOACaller.Builder {
         }
 
         /// <summary>
-        /// Only Get and Post are supported; on any failure this returns null, not an empty result.
+        /// Only Get and Post are supported; on any failure the result has no bytes (HasError).
         /// </summary>
         public DownloadResult ExecuteDownload() {
 
@@ -153,7 +153,7 @@ namespace Quabevo.Core.Common.SOACaller.Builder {
                         throw new ArgumentOutOfRangeException(method.ToString());
                 }
             } catch (Exception) {
-                return null;
+                return new DownloadResult(null, null, string.Empty);
             }
         }
 

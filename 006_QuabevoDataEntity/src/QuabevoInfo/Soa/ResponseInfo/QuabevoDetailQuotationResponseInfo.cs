@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Quabevo.Core.Common.SOACaller.Attributes;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Data.Entity.QuabevoInfo.InquiryAndQuotation;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
