@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Collections.ObjectModel;
 using Quabevo.Core.Common.Attributes;
-using Quabevo.Core.Infrastructure.Common;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Domain.Modules;
 namespace Quabevo.Domain.Modules.Bills
@@ -204,7 +203,7 @@ namespace Quabevo.Domain.Modules.Bills
             var addInfo = new RecordInfoOfPayment
             {
                 BillNo = info.BillNo,
-                Amount = info.AggregateAmount,
+                Amount = (double)info.AggregateAmount,
                 CustomBillNo = info.CustomBillNo,
             };
             newInfo.Records.Add(addInfo);

@@ -97,6 +97,14 @@ namespace Quabevo.Domain.Modules.Bills
         #region
 
         /// <summary>
+        /// Every new inquiry line, copies included, starts with a tax rate of 17.
+        /// </summary>
+        public static ProdInfoOfInquire New()
+        {
+            return new ProdInfoOfInquire { TaxRate = 17 };
+        }
+
+        /// <summary>
         /// 拷贝产品组
         /// </summary>
         public static ProdInfoOfInquire Copy(ProdInfo info)

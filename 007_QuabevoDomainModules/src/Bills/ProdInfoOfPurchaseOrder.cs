@@ -122,6 +122,11 @@ namespace Quabevo.Domain.Modules.Bills
 
         #region
 
+        public static ProdInfoOfPurchaseOrder New()
+        {
+            return new ProdInfoOfPurchaseOrder();
+        }
+
         /// <summary>
         /// 拷贝产品组
         /// </summary>

@@ -29,6 +29,11 @@ namespace Quabevo.Domain.Modules.Bills
 
         #region
 
+        public static ProdInfoOfPurchaseRequisition New()
+        {
+            return new ProdInfoOfPurchaseRequisition();
+        }
+
         /// <summary>
         /// 拷贝产品组
         /// </summary>

@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Quabevo.Domain.Infrastructure;
-using Quabevo.Domain.Modules.Partners;
 using Quabevo.Domain.Modules.Products;
-using Quabevo.Module.Interface.Infrastructure;
-using Quabevo.Module.Interface.Infrastructure.DataSource;
 
 namespace Quabevo.Domain.Modules.Bills
 {

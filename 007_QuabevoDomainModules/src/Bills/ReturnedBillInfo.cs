@@ -4,10 +4,8 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.WPF.Common;
-using Quabevo.Domain.Bills;
 using Quabevo.Domain.Modules.Products;
 using Quabevo.Domain.Modules.Suppliers;
-using Quabevo.Domain.Modules.Tariffs;
 
 namespace Quabevo.Domain.Modules.Bills
 {

@@ -1,5 +1,4 @@
 using Quabevo.Domain.Infrastructure;
-using Quabevo.Module.Interface.Infrastructure;
 using Quabevo.Core.Container;
 using Quabevo.Domain.Modules.Bills;
 using Newtonsoft.Json;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Quabevo.Core.WPF.Common;
 using Quabevo.Domain.Infrastructure;
 using Quabevo.Domain.Modules.Bills;
-using Quabevo.Domain.Modules.Tariffs;
 using Newtonsoft.Json;
 
 namespace Quabevo.Domain.Modules.QuabevoInfo

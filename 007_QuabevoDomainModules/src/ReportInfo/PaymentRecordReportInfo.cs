@@ -1,6 +1,4 @@
-using Quabevo.Core.Common.DataType;
 using Quabevo.Domain.Modules.Bills;
-using Quabevo.Module.Repository.Interface.ReportInfo;
 
 namespace Quabevo.Domain.Modules.ReportInfo
 {
