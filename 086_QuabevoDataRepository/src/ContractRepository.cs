@@ -145,7 +145,7 @@ namespace Quabevo.Data.Repository
             string YearMonthDay = DateTime.Now.ToString("yyyyMMdd");
             var sqlString = SQLBuilder.GetMaxCountSQL("BILL_CONTRACT", "BILLNO");
 
-            return this.GetDataByScalar<Int64>(sqlString, new { YearMonthDay = YearMonthDay }).GetValueOrDefault();
+            return this.GetDataByScalar<Int64>(sqlString, new { curDate = YearMonthDay }).GetValueOrDefault();
         }
 
         public ContractInfo GetContractByBillNo(string BillNo)

@@ -137,7 +137,7 @@ WHERE t1.[isdeleted] = 0").ToList();
             return GetDataByScalar<long>(SQLBuilder.GetMaxCountSQL("BILL_ENTERWAREHOUSE", "BILLNO"),
                 new
                 {
-                    date = date,
+                    curDate = date,
                 });
         }
 

@@ -206,6 +206,11 @@ namespace Quabevo.Data.Repository
         /// The amount comes back as a string, not a number.
         /// </summary>
         string ReceiverAmount(bool hasDemoDate);
+
+        /// <summary>
+        /// Live bills that are not demo data.
+        /// </summary>
+        int GetRowUserDataCount();
     }
 
     /// <summary>
@@ -219,6 +224,11 @@ namespace Quabevo.Data.Repository
         object InsertReturnedBillInfo(Entity.Returned.ReturnedBillInfo returnedBillInfo);
         void UpdateReturnedBillInfo(Entity.Returned.ReturnedBillInfo returnedBillInfo);
         void DeleteReturnedBillInfo(Entity.Returned.ReturnedBillInfo returnedBillInfo);
+
+        /// <summary>
+        /// Live bills that are not demo data.
+        /// </summary>
+        int GetRowUserDataCount();
     }
 
 

@@ -71,6 +71,11 @@ namespace Quabevo.Data.Repository
         /* Deleting ProdInfo */
         void DeleteProdInfo(ProdInfo _prodInfo);
 
+        /// <summary>
+        /// Soft-deletes every product in the recycle bin.
+        /// </summary>
+        void ClearRecycle();
+
         /* Get warehouseInfo by prodInfo */
         ProdInfo GetWarehouseInfo(ProdInfo prodInfo);
 

@@ -26,7 +26,7 @@ namespace Quabevo.Data.Repository
 
             var sqlString = SQLBuilder.GetMaxCountSQL("BILL_Inquire", "BILLNO");
 
-            return (long?)this.GetDataByScalar<Int64>(sqlString, new { YearMonthDay = YearMonthDay });
+            return (long?)this.GetDataByScalar<Int64>(sqlString, new { curDate = YearMonthDay });
         }
 
         public IEnumerable<InquireBillInfo> GetViewList()

@@ -184,7 +184,7 @@ FROM   (SELECT (SELECT a.diffrenceamount
         public long GetMaxCount()
         {
             var date = System.DateTime.Now.ToString("yyyyMMdd");
-            return GetDataByScalar<long>(SQLBuilder.GetMaxCountSQL("BILL_INVOICE", "BILLNO"), new {BillNO = date}).GetValueOrDefault();
+            return GetDataByScalar<long>(SQLBuilder.GetMaxCountSQL("BILL_INVOICE", "BILLNO"), new {curDate = date}).GetValueOrDefault();
         }
 
         /// <summary>

@@ -145,7 +145,7 @@ WHERE  a.isdeleted = 0").ToList();
             // a missing result becomes 0.
             string count = DateTime.Now.ToString("yyyyMMdd");
             string strSql = SQLBuilder.GetMaxCountSQL("BILL_PAYMENTRECORD", "BILLNO");
-            return GetDataByScalar<Int64>(strSql, new { count = count }).GetValueOrDefault();
+            return GetDataByScalar<Int64>(strSql, new { curDate = count }).GetValueOrDefault();
         }
 
         /// <summary>

@@ -37,7 +37,7 @@ namespace Quabevo.Data.Repository
             // style text.
             string date=System.DateTime.Now.ToString("yyyyMMdd");
             return GetDataByScalar<long>(SQLBuilder.GetMaxCountSQL("BILL_PURCHASE_REQUISITION", "BILLNO"),
-                new { @date = date });
+                new { curDate = date });
         }
 
         /// <summary>

@@ -99,8 +99,8 @@ namespace Quabevo.Data.Repository
         }
 
         /// <summary>
-        /// BillType tags each row's role: 5 is this bill, 4 its order number, 3 and 2 come from the
-        /// purchase order table, and 6 are warehouse-entry bills sharing the same order number.
+        /// BillType tags each row's role: 5 is this bill, 4 its order number, 1 and 3 the order's
+        /// requisition and quote, and 8 are warehouse-entry bills sharing the same order number.
         /// Rows with null numbers are not filtered out.
         /// </summary>
         public List<LightBillInfo> GetLightBillInfo(string billNo)
@@ -110,11 +110,11 @@ namespace Quabevo.Data.Repository
 union all
 select FK_PURCHASE_ORDER_BILL_NO  as BillNO,4 as BillType from  BILL_RECEIVER  where BillNO=@BillNO
 union all
-select t2.FK_PURCHASE_REQUISITION_BILL_NO  as BillNO,3 as BillType from  BILL_RECEIVER t1 join BILL_PURCHASE_ORDER t2 on t1.FK_PURCHASE_ORDER_BILL_NO=t2.FK_PURCHASE_REQUISITION_BILL_NO where t1.BillNO=@BillNO
+select t2.FK_PURCHASE_REQUISITION_BILL_NO  as BillNO,1 as BillType from  BILL_RECEIVER t1 join BILL_PURCHASE_ORDER t2 on t1.FK_PURCHASE_ORDER_BILL_NO=t2.BillNo where t1.BillNO=@BillNO
 union all
-select t2.FK_QUOTE_BILL_NO  as BillNO,2 as BillType from  BILL_RECEIVER t1  join BILL_PURCHASE_ORDER t2 on t1.FK_PURCHASE_ORDER_BILL_NO=t2.FK_QUOTE_BILL_NO where t1.BillNO=@BillNO
+select t2.FK_QUOTE_BILL_NO  as BillNO,3 as BillType from  BILL_RECEIVER t1  join BILL_PURCHASE_ORDER t2 on t1.FK_PURCHASE_ORDER_BILL_NO=t2.BillNo where t1.BillNO=@BillNO
 union all
-select t1.BillNo  as BillNO,6  as BillType from  BILL_ENTERWAREHOUSE t1 inner join 
+select t1.BillNo  as BillNO,8  as BillType from  BILL_ENTERWAREHOUSE t1 inner join 
 (
  select FK_PURCHASE_ORDER_BILL_NO,3 from  BILL_RECEIVER  where BillNO=@BillNO
 ) c on c.FK_PURCHASE_ORDER_BILL_NO=t1.FK_PURCHASE_ORDER_BILL_NO", new {BillNO = billNo}).ToList();
@@ -130,7 +130,7 @@ select t1.BillNo  as BillNO,6  as BillType from  BILL_ENTERWAREHOUSE t1 inner jo
                 GetDataByScalar<long>(SQLBuilder.GetMaxCountSQL("BILL_RECEIVER", "BILLNO"),
                                      new
                                      {
-                                         MaxRulestring = maxRuleString,
+                                         curDate = maxRuleString,
                                      });
         }
 
@@ -160,6 +160,14 @@ select t1.BillNo  as BillNO,6  as BillType from  BILL_ENTERWAREHOUSE t1 inner jo
                 GetList<string>(string.Format("SELECT cast(ifnull(total(AggregateAmount),0) as decimal)  FROM BILL_RECEIVER where IsDeleted=0 {0}",hasDemoDate?"":"and ifnull(IsDemo,0)=0"))
                     .
                     SingleOrDefault();
+        }
+
+        /// <summary>
+        /// Undeleted bills whose IsDemo is not set; a null IsDemo counts as user data.
+        /// </summary>
+        public int GetRowUserDataCount()
+        {
+            return (int)(GetDataByScalar<long>("select count(*) from BILL_RECEIVER where IsDeleted=0 and ifnull(IsDemo,0)=0") ?? 0);
         }
 
         public IEnumerable<ReceiverBillInfo> GetViewListSearchByProduct(string ProdName)

@@ -86,13 +86,36 @@ namespace Quabevo.Data.Repository
             return returnedBillInfos;
         }
 
+        /// <summary>
+        /// The bill chain of a returned bill: 7 is this bill, 5 the receiver bill it returns goods
+        /// of, 4 that receiver's purchase order; missing links give no row.
+        /// </summary>
+        public List<LightBillInfo> GetLightBillInfo(string billNo)
+        {
+            return GetList<LightBillInfo>(
+                @"select BillNo as BillNO,7 as BillType from  BILL_RETURNED  where BillNo=@BillNO and IsDeleted=0
+union all
+select FK_RECEIVER_BILL_NO as BillNO,5 as BillType from  BILL_RETURNED  where BillNo=@BillNO and IsDeleted=0 and FK_RECEIVER_BILL_NO is not null
+union all
+select t2.FK_PURCHASE_ORDER_BILL_NO as BillNO,4 as BillType from  BILL_RETURNED t1 join BILL_RECEIVER t2 on t1.FK_RECEIVER_BILL_NO=t2.BillNo
+where t1.BillNo=@BillNO and t1.IsDeleted=0 and t2.IsDeleted=0 and t2.FK_PURCHASE_ORDER_BILL_NO is not null", new { BillNO = billNo }).ToList();
+        }
+
         //获取退货单最大号
         public long? GetMaxCount()
         {
             // Today's date as yyyyMMdd, such as 20240105, is passed as the bill number prefix for
             // the maximum lookup.
             string newBillNo = DateTime.Now.ToString("yyyyMMdd");
-            return GetDataByScalar<long>(SQLBuilder.GetMaxCountSQL("BILL_RETURNED", "BILLNO"), new { BillNo = newBillNo });
+            return GetDataByScalar<long>(SQLBuilder.GetMaxCountSQL("BILL_RETURNED", "BILLNO"), new { curDate = newBillNo });
+        }
+
+        /// <summary>
+        /// Undeleted bills whose IsDemo is not set; a null IsDemo counts as user data.
+        /// </summary>
+        public int GetRowUserDataCount()
+        {
+            return (int)(GetDataByScalar<long>("select count(*) from BILL_RETURNED where IsDeleted=0 and ifnull(IsDemo,0)=0") ?? 0);
         }
 
         //添加退货单

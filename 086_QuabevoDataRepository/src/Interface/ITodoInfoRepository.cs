@@ -26,5 +26,9 @@ namespace Quabevo.Data.Repository.Interface
         TodoInfo GetMirror(TodoInfo item, bool IsRelatedDataInclude = true);
 
         void IgnoreRemind(TodoInfo info);
+
+        object Add(TodoInfo info);
+
+        bool Modify(TodoInfo info);
     }
 }

@@ -60,6 +60,42 @@ namespace Quabevo.Data.Repository.Report
 
         }
 
+        public ReportRecord GetMirror(long id)
+        {
+            return GetEntityById(id);
+        }
+
+        public ReportRecord GetReportRecord(string reportKey)
+        {
+            return GetList("select * from REPORT_RECORD where Entitle=@reportKey and IsDeleted=0", new { reportKey }).FirstOrDefault();
+        }
+
+        public void DeleteRecord(ReportRecord info)
+        {
+            if (info == null) return;
+            Remove(info);
+        }
+
+        public void ModifyRecord(ReportRecord info)
+        {
+            Modify(info);
+        }
+
+        public void InsertRecord(ReportRecord info)
+        {
+            Add(info);
+        }
+
+        public int GetCommonReportCount()
+        {
+            return (int)(GetDataByScalar<long>("select count(*) from REPORT_RECORD where IsCommon=1 and IsDeleted=0") ?? 0);
+        }
+
+        public IEnumerable<ReportRecord> GetViewList()
+        {
+            return GetList("select * from REPORT_RECORD where IsDeleted=0").ToList();
+        }
+
         private string FilePath
         {
             get
