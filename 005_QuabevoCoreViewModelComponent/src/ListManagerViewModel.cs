@@ -87,7 +87,7 @@ namespace Quabevo.Core.ViewModelComponent
         /// <param name="infos">列表集合</param>
         /// <param name="sortField">排序字段</param>
         /// <param name="sortDirection">排序方向</param>
-        public virtual void InitInfoCollectionView(ObservableCollection<T> infos, string sortField, ListSortDirection sortDirection = ListSortDirection.Descending)
+        public virtual void InitInfoCollectionView(IList<T> infos, string sortField, ListSortDirection sortDirection = ListSortDirection.Descending)
         {
             InitInfoCollectionView(infos, Tuple.Create(sortField, sortDirection));
         }
@@ -97,7 +97,7 @@ namespace Quabevo.Core.ViewModelComponent
         /// </summary>
         /// <param name="infos">列表集合</param>
         /// <param name="sortFields">排序条件</param>
-        public virtual void InitInfoCollectionView(System.Collections.ObjectModel.ObservableCollection<T> infos, params Tuple<string, ListSortDirection>[] sortFields)
+        public virtual void InitInfoCollectionView(IList<T> infos, params Tuple<string, ListSortDirection>[] sortFields)
         {
             if (infos == null) {
                 return;
@@ -208,6 +208,58 @@ namespace Quabevo.Core.ViewModelComponent
             }
 
             return CheckedInfos.ToList();
+        }
+
+        /// <summary>
+        ///     加载的记录集合（列表视图的来源）
+        /// </summary>
+        protected IList<T> _infos;
+
+        /// <summary>
+        ///     把记录加入列表来源；已在其中的或类型不符的不加
+        /// </summary>
+        public virtual void AddInfo(object info)
+        {
+            var item = info as T;
+            var infos = InfoCollectionView == null ? _infos : InfoCollectionView.SourceCollection as IList<T>;
+            if (item == null || infos == null || infos.Contains(item)) {
+                return;
+            }
+
+            infos.Add(item);
+            RefreshUnobservedSource(infos);
+        }
+
+        /// <summary>
+        ///     从列表来源中移除记录
+        /// </summary>
+        public virtual void RemoveInfo(object info)
+        {
+            var item = info as T;
+            var infos = InfoCollectionView == null ? _infos : InfoCollectionView.SourceCollection as IList<T>;
+            if (item == null || infos == null || !infos.Remove(item)) {
+                return;
+            }
+
+            RefreshUnobservedSource(infos);
+        }
+
+        // A plain list raises no change events, so the view is refreshed by hand.
+        private void RefreshUnobservedSource(IList<T> infos)
+        {
+            if (!(infos is INotifyCollectionChanged) && InfoCollectionView != null) {
+                InfoCollectionView.Refresh();
+            }
+
+            NotifyAll();
+        }
+
+        /// <summary>
+        ///     通知列表的所有绑定属性已变化
+        /// </summary>
+        public virtual void NotifyAll()
+        {
+            NotifyOfPropertyChange(string.Empty);
         }
 
         /// <summary>

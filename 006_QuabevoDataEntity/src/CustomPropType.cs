@@ -13,6 +13,7 @@ namespace Quabevo.Data.Entity
         SaleCustomPropInfo,
         EnterWareCustomPropInfo,
         OutWareCustomPropInfo,
+        Wm,
         // Other names the callers use for the same types.
         Prod = ProdCustomPropInfo,
         Supplier = SupplierCustomPropInfo,

@@ -1,9 +1,6 @@
 using Quabevo.Core.Common.Helpers;
-using Quabevo.Core.Common.Infrastructure;
 using Quabevo.Data.Service.Interface;
 using System.Windows;
-using Quabevo.Data.Entity.Portal;
-using Quabevo.Data.Repository.Interface.Portal;
 
 namespace Quabevo.Data.Service
 {

@@ -11,8 +11,6 @@ using Quabevo.Core.ViewModelComponent.Special;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.Warehouse;
 using Quabevo.Core.Container;
-using Quabevo.Data.Entity;
-using Quabevo.Data.Entity.Warehouse;
 using Quabevo.Data.Repository;
 using Quabevo.Data.Service.Interface;
 

@@ -13,9 +13,11 @@ namespace Quabevo.Data.Service
     public class CommonParamService : ICommonParamService, ICommonHandler<CommonParam>
     {
         public ICommonParamRepository CommonParamRepository;
-        public CommonParamService(ICommonParamRepository _CommonParamRepository)
+        public ICoding_RuleRepository Coding_RuleRepository;
+        public CommonParamService(ICommonParamRepository _CommonParamRepository, ICoding_RuleRepository _coding_RuleRepository)
         {
             CommonParamRepository = _CommonParamRepository;
+            Coding_RuleRepository = _coding_RuleRepository;
         }
 
         public IEnumerable<CommonParam> GetList()
@@ -124,8 +126,8 @@ namespace Quabevo.Data.Service
         /// </summary>
         public CommonParam GetRelativeEntity(CommonParam Entity)
         {
-            // Always returns null, so there is no related data to load.
-            return null;
+            // A parameter has no related data, so the entity comes back as given.
+            return Entity;
         }
 
 
@@ -158,6 +160,34 @@ namespace Quabevo.Data.Service
             using (var unitWork = new UnitOfWork())
             {
                 CommonParamRepository.SaveInfo(info);
+                unitWork.Complete();
+            }
+        }
+
+        public IEnumerable<CommonParam> GetDepartmentParams(bool includeNone = true)
+        {
+            return GetParams(CommonParamType.Department, includeNone);
+        }
+
+        public Entity.Infrastructure.Coding_Rule GetCodingRule()
+        {
+            return Coding_RuleRepository.GetCodingRule();
+        }
+
+        public void InitCodingRule(Entity.Infrastructure.Coding_Rule codingRule)
+        {
+            using (var unitWork = new UnitOfWork())
+            {
+                Coding_RuleRepository.InitCodingRule(codingRule);
+                unitWork.Complete();
+            }
+        }
+
+        public void UpdateCodingRule(Entity.Infrastructure.Coding_Rule codingRule)
+        {
+            using (var unitWork = new UnitOfWork())
+            {
+                Coding_RuleRepository.UpdateCodingRule(codingRule);
                 unitWork.Complete();
             }
         }

@@ -125,9 +125,12 @@ namespace Quabevo.Data.Service
             return deliveryAddressRepository.GetMirror(item.Id);
         }
 
+        /// <summary>
+        /// An address has no related data, so the entity comes back as given.
+        /// </summary>
         public DeliveryAddress GetRelativeEntity(DeliveryAddress Entity)
         {
-            return null;
+            return Entity;
         }
 
         #region Operationt Methods

@@ -139,7 +139,7 @@ namespace Quabevo.Data.Service
                 {
                     // A saved bill marked deleted is soft-deleted and dropped from the cache; it
                     // is not removed from the database.
-                    if (currentInfo.IsDeleted)
+                    if (currentInfo.IsDeleted == true)
                     {
                         DeleteEnterWarehouseBillInfo(currentInfo);
                         Cache<EnterWarehouseBillInfo>.Remove(currentInfo);
@@ -237,7 +237,7 @@ namespace Quabevo.Data.Service
         /// </summary>
         public Dictionary<string, decimal?> UpdateProdLatestEnterWarehousePrice(EnterWarehouseBillInfo currentInfo)
         {
-            if (currentInfo.IsDeleted)
+            if (currentInfo.IsDeleted == true)
             {
                 return UpdateProdLatestEnterWarehousePriceForDelete(currentInfo);
             }

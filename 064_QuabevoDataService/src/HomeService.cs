@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Quabevo.Core.AOP.Cache;
 using Quabevo.Core.Common;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.Warehouse;

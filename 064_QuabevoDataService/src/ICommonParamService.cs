@@ -51,5 +51,17 @@ namespace Quabevo.Data.Service
         void Save(List<CommonParam> infos);
         void Save(CommonParam item);
 
+        /// <summary>
+        /// Departments are the parameters of type Department; includeNone appends the "无" entry.
+        /// </summary>
+        IEnumerable<CommonParam> GetDepartmentParams(bool includeNone = true);
+
+        /// <summary>
+        /// The product numbering rule; null while none is stored.
+        /// </summary>
+        Quabevo.Data.Entity.Infrastructure.Coding_Rule GetCodingRule();
+        void InitCodingRule(Quabevo.Data.Entity.Infrastructure.Coding_Rule codingRule);
+        void UpdateCodingRule(Quabevo.Data.Entity.Infrastructure.Coding_Rule codingRule);
+
     }
 }

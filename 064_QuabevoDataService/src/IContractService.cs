@@ -25,5 +25,7 @@ namespace Quabevo.Data.Service
         ContractInfo GetContractByBillNo(string BillNo);
 
         long GetValidContractsCount();
+        long GetMaxCount();
+        void Save(ContractInfo item);
     }
 }

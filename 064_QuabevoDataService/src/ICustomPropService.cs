@@ -4,7 +4,6 @@ using System.Collections.Generic;
 namespace Quabevo.Data.Service
 {
     using Quabevo.Data.Entity;
-    using Entity;
 
     /// <summary>
     /// Service for user-defined columns on products, suppliers and customers.

@@ -39,5 +39,6 @@ namespace Quabevo.Data.Service
         /// that were affected.
         /// </summary>
         List<Quabevo.Data.Entity.Warehouse.WarehouseInfo> SaveWithCache(Quabevo.Data.Entity.Warehouse.EnterWarehouseBillInfo currentInfo, Dictionary<string, decimal> prodsDeltaQuantity);
+        long GetMaxCount();
     }
 }

@@ -36,5 +36,7 @@ namespace Quabevo.Data.Service
         /// Lists inquiries tied to the given quabevoUserId that are candidates for deletion.
         /// </summary>
         IEnumerable<InquireBillInfo> GetQuabevoNeedDelList(long quabevoUserId);
+        long GetMaxCount();
+        void Save(InquireBillInfo billIndfo);
     }
 }

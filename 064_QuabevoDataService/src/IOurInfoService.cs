@@ -12,5 +12,7 @@ namespace Quabevo.Data.Service
         /// Returns object, so callers must cast the inserted result themselves.
         /// </summary>
         object InsertOurInfo(OurInfo _ourInfo);
+        long GetMaxCount();
+        void Save(OurInfo item);
     }
 }

@@ -12,8 +12,9 @@ namespace Quabevo.Data.Service
         string PaymentrecordAmount(bool hasDemoDate);
         /// <summary>
         /// Here resultsPerPage defaults to 0, unlike the 1000 used by inquiry and quote listings.
+        /// isForRowCount is taken from callers that name it; the rows fetched do not depend on it.
         /// </summary>
-        IEnumerable<PaymentrecordInfo> GetViewList(bool ispage = false, int page = 0, int resultsPerPage = 0);
+        IEnumerable<PaymentrecordInfo> GetViewList(bool ispage = false, int page = 0, int resultsPerPage = 0, bool isForRowCount = true);
         List<RecordInfoOfPayment> GetRecordInfoOfPaymentsByBillNo(string billNo);
         List<InvoiceInfoOfPayment> GetInvoiceInfoOfPaymentByBillNo(string billNo);
         IList<AttachmentInfoOfBill> GetAttachmentInfoByBillNo(string BillNo);
@@ -37,5 +38,7 @@ namespace Quabevo.Data.Service
         List<PaymentrecordInfo> GetPaymentInfoByInvoice(string InvoiceNo);
         bool HasInvoice(string InvoiceNo);
         void DeleteInvoiceByInvoiceNo(string invoiceNo);
+        long GetMaxCount();
+        void Save(PaymentrecordInfo item);
     }
 }

@@ -208,6 +208,23 @@ namespace Quabevo.Data.Service
         void SaveWithCache(ProdInfo item);
 
         /// <summary>
+        /// Saves on the database only: insert, update, or delete when IsDeleted is set.
+        /// </summary>
+        void Save(ProdInfo item);
+
+        IEnumerable<ProdInfo> GetProdInfosFromRecycle();
+
+        /// <summary>
+        /// Deletes every product of the recycle bin.
+        /// </summary>
+        void ClearRecycle();
+
+        /// <summary>
+        /// True when a bill holds the product.
+        /// </summary>
+        bool CheckBillReferenced(ProdInfo info);
+
+        /// <summary>
         /// Returns the product filled in with its warehouse data.
         /// </summary>
         ProdInfo GetWarehouseInfo(ProdInfo prodInfo);

@@ -34,5 +34,7 @@ namespace Quabevo.Data.Service
         /// True when another bill refers to this requisition.
         /// </summary>
         bool HasRelevantBill(string billNo);
+        long GetMaxCount();
+        void Save(PurchaseRequisitionBillInfo billIndfo);
     }
 }

@@ -28,6 +28,7 @@ namespace Quabevo.Data.Service
         List<Entity.QuoteBillInfo> GetCompareQuotesByInquireBillNo(string inquireBillNo);
         long OrderedQuoteCount();
         void UpdateMainBillInfo(QuoteBillInfo item);
+        void Save(QuoteBillInfo billIndfo);
     }
 
     /// <summary>
@@ -36,6 +37,8 @@ namespace Quabevo.Data.Service
     public enum LoadType
     {
         Me,
-        OtherModule
+        OtherModule,
+        // The module's own (first page) load, as ListDataFactory asks for it.
+        Resert = Me
     }
 }

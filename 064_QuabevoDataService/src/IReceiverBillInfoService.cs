@@ -25,5 +25,7 @@ namespace Quabevo.Data.Service
         /// </summary>
         int GetRowUserDataCount();
         void UpdateReceiverBillMainInfo(ReceiverBillInfo receiverBill);
+        long GetMaxCount();
+        void Save(ReceiverBillInfo currentInfo);
     }
 }

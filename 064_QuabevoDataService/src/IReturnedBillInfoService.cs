@@ -18,5 +18,7 @@ namespace Quabevo.Data.Service
         /// </summary>
         IEnumerable<T> GetListByCondition<T>(string columnName, object value, bool isEqual = false, bool removeDelete = true) where T : class, Quabevo.Core.Common.Helpers.IEntity;
         int GetRowUserDataCount();
+        long GetMaxCount();
+        void Save(ReturnedBillInfo currentInfo);
     }
 }

@@ -87,5 +87,31 @@
             /// </summary>
             IEnumerable<ContacterInfo> GetContacterInfos(string supplierNo, bool includeNone = false);
             bool CheckSupplierExsit(string SupplierName);
+
+            void Save(SupplierInfo item);
+            long GetMaxCount();
+            /// <summary>
+            /// Marks the supplier and its contacts deleted (gone from the recycle bin too) and clears
+            /// its attachment folder.
+            /// </summary>
+            void DeleteSuppliernfo(SupplierInfo _currentInfo);
+            IEnumerable<SupplierInfo> GetSupplierInfosFromRecycle();
+            void ClearRecycle();
+
+            IEnumerable<SupplierGroupInfo> GetSupplierGroupInfos();
+            SupplierGroupInfo GetSupplierGroupInfoByCode(string GroupCode);
+            SupplierGroupInfo GetSupplierGroupInfosByName(string GroupName);
+            /// <summary>
+            /// Builds the next group code in the given format, e.g. "D6".
+            /// </summary>
+            string GenerateGroupCode(string format);
+            object AddSupplierGroupInfos(SupplierGroupInfo SupplierGroup);
+            void UpdateSupplierGroupInfos(SupplierGroupInfo SupplierGroup);
+
+            /// <summary>
+            /// The main contacts of the supplier with this Id; includeNone adds the [None] entry.
+            /// </summary>
+            IEnumerable<ContacterInfo> getMainContacterInfos(long supplierId, bool includeNone = false);
+            IList<KeyValuePair<int, SupplierInfo>> GetLastSupplierInfosList();
         }
     }

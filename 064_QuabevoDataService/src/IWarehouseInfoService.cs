@@ -18,5 +18,14 @@ namespace Quabevo.Data.Service
         /// Rebuilds stock levels rather than applying deltas.
         /// </summary>
         void RecalcWarehouse();
+        IEnumerable<WarehouseInfo> GetViewList(bool ispage = false, int page = 0, int resultsPerPage = 1000);
+        int GetRowCount(bool IsincludeDeleted = false);
+        long CountNegative();
+        long CountOver();
+        long CountUnder();
+        /// <summary>
+        /// True when a stock-in or stock-out bill lists the product of this stock row.
+        /// </summary>
+        bool CheckBillReferenced(WarehouseInfo info);
     }
 }

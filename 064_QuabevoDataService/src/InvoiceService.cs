@@ -235,7 +235,7 @@ namespace Quabevo.Data.Service
         /// <summary>
         /// 使用Dapper查询发票记录
         /// </summary>
-        public IList<InvoiceBillInfo> GetViewList(bool ispage = false, int page = 0, int resultsPerPage = 0)
+        public IList<InvoiceBillInfo> GetViewList(bool ispage = false, int page = 0, int resultsPerPage = 0, bool isForRowCount = true)
         {
             // A resultsPerPage of 0 falls back to InvoiceFirstLoadCount from AppSetting. For
             // example, (false, 0, 0) loads the first batch at that size.

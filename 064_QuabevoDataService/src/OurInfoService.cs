@@ -39,7 +39,7 @@ namespace Quabevo.Data.Service
         /// This explicit interface implementation returns 0 when the repository gives null. The
         /// public GetMaxCount below passes the null through.
         /// </summary>
-        long Service.Interface.ICommonHandler<OurInfo>.GetMaxCount()
+        long IOurInfoService.GetMaxCount()
         {
             var count = ourInfoRepository.GetMaxCount();
             return count.HasValue ? count.Value : 0; ;
@@ -54,11 +54,11 @@ namespace Quabevo.Data.Service
         }
 
         /// <summary>
-        /// This always returns null.
+        /// The company info has no related data, so the entity comes back as given.
         /// </summary>
         public OurInfo GetRelativeEntity(OurInfo Entity)
         {
-            return null;
+            return Entity;
         }
 
         public object InsertOurInfo(OurInfo _ourInfo)

@@ -2,16 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Quabevo.Core.AOP;
-using Quabevo.Core.Common.Enum;
+using Quabevo.Core.Common.Helpers;
 using Quabevo.Core.Container;
 using Quabevo.Core.Container.Attributes;
+using Quabevo.Core.DapperWrapper;
 using Quabevo.Core.Infrastructure;
 using Quabevo.Core.ViewModelComponent.Special;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.Warehouse;
 using Quabevo.Data.Repository;
 using Quabevo.Data.Service.Interface;
-using Quabevo.Core.Common.Log;
 
 namespace Quabevo.Data.Service
 {
@@ -129,7 +129,7 @@ namespace Quabevo.Data.Service
                 // an update. Any other Id inserts a new bill.
                 if (currentInfo.Id > 0)
                 {
-                    if (currentInfo.IsDeleted)
+                    if (currentInfo.IsDeleted == true)
                     {
                         DeleteOutWarehouseBillInfo(currentInfo);
                         Cache<OutWarehouseBillInfo>.Remove(currentInfo);

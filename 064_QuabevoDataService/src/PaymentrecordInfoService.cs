@@ -63,7 +63,7 @@ namespace Quabevo.Data.Service
             return this.invoiceOfPaymentRepository.GetInvoiceInfoOfPayments().ToList<InvoiceInfoOfPayment>();
         }
 
-        public virtual IEnumerable<PaymentrecordInfo> GetViewList(bool ispage = false, int page = 0, int resultsPerPage = 0)
+        public virtual IEnumerable<PaymentrecordInfo> GetViewList(bool ispage = false, int page = 0, int resultsPerPage = 0, bool isForRowCount = true)
         {
             // A resultsPerPage of 0 falls back to the configured first-load count. For example,
             // with InvoiceFirstLoadCount = 50, GetViewList() asks the repository for 50 rows.

@@ -11,8 +11,6 @@ using Quabevo.Data.Entity.QuabevoInfo;
 using Quabevo.Data.Entity.Warehouse;
 using Quabevo.Data.Repository;
 using Quabevo.Data.Service.Interface;
-using Quabevo.Data.Service.Pur;
-using Quabevo.Data.Service.Sale;
 using Quabevo.Core.AOP;
 using System.Text.RegularExpressions;
 
@@ -299,6 +297,60 @@ namespace Quabevo.Data.Service
             }
         }
 
+        /// <summary>
+        /// The same dispatch as SaveWithCache, on the database only; callers keep their own lists
+        /// in step. A null item is ignored.
+        /// </summary>
+        public void Save(ProdInfo item)
+        {
+            if (item == null)
+            {
+                return;
+            }
+            if (item.Id > 0)
+            {
+                if (item.IsDeleted)
+                {
+                    this.DeleteProdInfo(item);
+                }
+                else
+                {
+                    this.UpdateProdInfo(item);
+                }
+            }
+            else
+            {
+                this.InsertProdInfo(item);
+            }
+        }
+
+        #region 回收站
+        /// <summary>
+        /// Products in the recycle bin carry Status.Recycle and are not deleted.
+        /// </summary>
+        public IEnumerable<ProdInfo> GetProdInfosFromRecycle()
+        {
+            return this.prodInfoRepository.GetListByCondition<ProdInfo>("Status", (int)Status.Recycle, true);
+        }
+
+        public void ClearRecycle()
+        {
+            using (var unitOfWork = new UnitOfWork())
+            {
+                this.prodInfoRepository.ClearRecycle();
+                unitOfWork.Complete();
+            }
+        }
+
+        /// <summary>
+        /// True when a bill holds the product, as CheckBillCoreReferenced tells.
+        /// </summary>
+        public bool CheckBillReferenced(ProdInfo info)
+        {
+            return CheckBillCoreReferenced(info);
+        }
+        #endregion
+
         #region 用来做复用优化
         public void SaveWithCache(ProdInfo item)
         {
@@ -546,14 +598,49 @@ namespace Quabevo.Data.Service
             prodInfoRepository.UpdateProdInfo(prodInfo);
         }
 
+        /// <summary>
+        /// The default supplier of a product is the first number in its SupplierNos. A product
+        /// without suppliers gets this one; with bOverride the supplier is moved or put first,
+        /// otherwise it is only added at the end when missing, so an existing default stays.
+        /// </summary>
         public void SetDefaultSuppliers(IList<string> prodnos, SupplierInfo supplier, bool bOverride = false)
         {
-
+            if (prodnos == null || supplier == null || string.IsNullOrEmpty(supplier.SupplierNo))
+            {
+                return;
+            }
+            foreach (var prodInfo in prodnos.Distinct().Select(GetProdInfo).Where(x => x != null))
+            {
+                var supplierNos = (prodInfo.SupplierNos ?? "").Split(',').Where(x => x != "").ToList();
+                if (supplierNos.FirstOrDefault() == supplier.SupplierNo || (!bOverride && supplierNos.Contains(supplier.SupplierNo)))
+                {
+                    continue;
+                }
+                supplierNos.Remove(supplier.SupplierNo);
+                supplierNos.Insert(bOverride ? 0 : supplierNos.Count, supplier.SupplierNo);
+                prodInfo.SupplierNos = string.Join(",", supplierNos);
+                SetDefaultSupplier(prodInfo, supplier);
+            }
         }
 
 
+        /// <summary>
+        /// The unit price of the order line becomes the product's purchase price; a line without
+        /// price or without a stored product changes nothing.
+        /// </summary>
         public void SavePurchaseOrderPrice(ProdInfoOfPurchaseOrder prodInfoOfPurchaseOrder)
         {
+            if (prodInfoOfPurchaseOrder == null || !prodInfoOfPurchaseOrder.UnitPrice.HasValue)
+            {
+                return;
+            }
+            var prodInfo = GetProdInfo(prodInfoOfPurchaseOrder.ProdNo);
+            if (prodInfo == null)
+            {
+                return;
+            }
+            prodInfo.OrderPrice = prodInfoOfPurchaseOrder.UnitPrice;
+            UpdateProdInfo(prodInfo);
         }
 
         #endregion

@@ -92,17 +92,17 @@ namespace Quabevo.Data.Service
         }
 
         /// <summary>
-        /// Row counting and related-entity loading are not supported for invoices; calling either
-        /// always throws.
+        /// A purchase invoice has no related data, so GetRelativeEntity gives the entity back as
+        /// it is.
         /// </summary>
         public int GetRowCount(bool IsincludeDeleted = false)
         {
-            throw new NotSupportedException();
+            return _repository.GetRowCount(IsincludeDeleted);
         }
 
         public PurchaseInvoiceBillInfo GetRelativeEntity(PurchaseInvoiceBillInfo Entity)
         {
-            throw new NotSupportedException();
+            return Entity;
         }
         #endregion
     }

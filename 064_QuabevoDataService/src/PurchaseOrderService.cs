@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Quabevo.Core.Common;
-using Quabevo.Core.Component;
 using Quabevo.Core.Container;
 using Quabevo.Core.DapperWrapper;
 using Quabevo.Core.ViewModelComponent.Special;
-using Quabevo.Core.ViewModelComponent.ViewInterface;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.Warehouse;
 using Quabevo.Data.Repository;
@@ -274,7 +272,7 @@ namespace Quabevo.Data.Service
             {
                 // A deleted order also loses its product lines, payments and invoices; see
                 // DeletePurchaseOrder.
-                if (item.IsDeleted)
+                if (item.IsDeleted == true)
                 {
                     DeletePurchaseOrder(item);
                     Cache<PurchaseOrderBillInfo>.Remove(item);

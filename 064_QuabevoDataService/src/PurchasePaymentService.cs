@@ -92,17 +92,17 @@ namespace Quabevo.Data.Service
         }
 
         /// <summary>
-        /// Row counting and related-entity loading are not supported for payments; calling either
-        /// always throws.
+        /// A purchase payment has no related data, so GetRelativeEntity gives the entity back as
+        /// it is.
         /// </summary>
         public int GetRowCount(bool IsincludeDeleted = false)
         {
-            throw new NotSupportedException();
+            return _repository.GetRowCount(IsincludeDeleted);
         }
 
         public PurchasePaymentBillInfo GetRelativeEntity(PurchasePaymentBillInfo Entity)
         {
-            throw new NotSupportedException();
+            return Entity;
         }
         #endregion
     }

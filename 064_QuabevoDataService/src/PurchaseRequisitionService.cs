@@ -1,13 +1,10 @@
 namespace Quabevo.Data.Service {
 	using Quabevo.Core.Common;
-	using Quabevo.Core.Common.Exception;
-	using Quabevo.Core.Common.Extensions;
 	using Quabevo.Core.Common.Helpers;
 	using Quabevo.Core.Container;
 	using Quabevo.Core.DapperWrapper;
 	using Quabevo.Core.Infrastructure;
 	using Quabevo.Core.ViewModelComponent;
-	using Quabevo.Core.ViewModelComponent.BaseViewModels;
 	using Quabevo.Core.ViewModelComponent.Special;
 	using Quabevo.Data.Entity;
 	using Quabevo.Data.Repository;

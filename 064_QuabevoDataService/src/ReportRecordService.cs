@@ -57,9 +57,12 @@ namespace Quabevo.Data.Service
             return ReportRecordRepository.GetMirror(item.Id);
         }
 
+        /// <summary>
+        /// A saved report setting has no related data, so the entity comes back as given.
+        /// </summary>
         public ReportRecord GetRelativeEntity(ReportRecord Entity)
         {
-            throw new System.NotImplementedException();
+            return Entity;
         }
 
         public ReportRecord GetReportRecord(string reportKey)

@@ -178,7 +178,7 @@ namespace Quabevo.Data.Service
             if (item.Id > 0)
             {
                 //存在主键则是更新或删除，否则是新增
-                if (item.IsDeleted)
+                if (item.IsDeleted == true)
                 {
                     DeleteSaleOrder(item);
                     Cache<SaleOrderBillInfo>.Remove(item);

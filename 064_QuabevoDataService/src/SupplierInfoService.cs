@@ -3,17 +3,13 @@ using System.Linq;
 using Quabevo.Core.Common.Helpers;
 using Quabevo.Core.Common.SOACaller;
 using Quabevo.Core.DapperWrapper;
-using Quabevo.Core.WPF.Common.Events;
-using Quabevo.Core.WPF.Common.Helpers;
 using Quabevo.Core.Container;
 using Quabevo.Core.ViewModelComponent.Special;
 using Quabevo.Data.Entity;
-using Quabevo.Data.Enum;
 using Quabevo.Data.Repository;
 using Quabevo.Data.Service.Interface;
 using System.IO;
 using System;
-using Quabevo.Core.DapperWrapper.Entity;
 using Quabevo.Core.AOP;
 
 
@@ -28,11 +24,13 @@ namespace Quabevo.Data.Service
     {
         public ISupplierInfoRepository supplierInfoRepository;
         public IContacterInfoRepository contacterInfoRepository;
+        public ISupplierGroupInfoRepository supplierGroupInfoRepository;
 
-        public SupplierInfoService(ISupplierInfoRepository _supplierInfoRepository, IContacterInfoRepository _contacterInfoRepository)
+        public SupplierInfoService(ISupplierInfoRepository _supplierInfoRepository, IContacterInfoRepository _contacterInfoRepository, ISupplierGroupInfoRepository _supplierGroupInfoRepository)
         {
             supplierInfoRepository = _supplierInfoRepository;
             contacterInfoRepository = _contacterInfoRepository;
+            supplierGroupInfoRepository = _supplierGroupInfoRepository;
         }
 
 
@@ -159,7 +157,7 @@ namespace Quabevo.Data.Service
         /// Order: the database delete commits first, then the attachment folder is cleared, then
         /// cached products that list this supplier are rewritten.
         /// </summary>
-        private void DeleteSuppliernfo(SupplierInfo _currentInfo)
+        public void DeleteSuppliernfo(SupplierInfo _currentInfo)
         {
             ///数据库操作放在单一事物中
             using (UnitOfWork unitOfWork = new UnitOfWork())
@@ -435,6 +433,120 @@ namespace Quabevo.Data.Service
         public int GetCount()
         {
             return this.GetRowCount();
+        }
+
+        /// <summary>
+        /// The same dispatch as SaveWithCache, on the database only; callers keep their own lists
+        /// in step. A null item is ignored.
+        /// </summary>
+        public void Save(SupplierInfo item)
+        {
+            if (item == null)
+            {
+                return;
+            }
+            if (item.Id > 0)
+            {
+                if (item.IsDeleted)
+                {
+                    this.DeleteSuppliernfo(item);
+                }
+                else
+                {
+                    this.UpdateSuppliernfo(item);
+                }
+            }
+            else
+            {
+                this.InsertSupplierInfo(item);
+            }
+        }
+
+        public long GetMaxCount()
+        {
+            return supplierInfoRepository.GetMaxCount() ?? 0;
+        }
+
+        #region 回收站
+        /// <summary>
+        /// Suppliers in the recycle bin carry Status.Recycle and are not deleted.
+        /// </summary>
+        public IEnumerable<SupplierInfo> GetSupplierInfosFromRecycle()
+        {
+            return supplierInfoRepository.GetListByCondition<SupplierInfo>("Status", (int)Status.Recycle, true);
+        }
+
+        /// <summary>
+        /// Deletes every supplier of the recycle bin, one by one as DeleteSuppliernfo does.
+        /// </summary>
+        public void ClearRecycle()
+        {
+            foreach (var item in GetSupplierInfosFromRecycle().ToList())
+            {
+                this.DeleteSuppliernfo(item);
+            }
+        }
+        #endregion
+
+        #region 供应商组
+        public IEnumerable<SupplierGroupInfo> GetSupplierGroupInfos()
+        {
+            return supplierGroupInfoRepository.GetSupplierGroupInfos();
+        }
+
+        public SupplierGroupInfo GetSupplierGroupInfoByCode(string GroupCode)
+        {
+            return supplierGroupInfoRepository.GetSupplierGroupInfoByCode(GroupCode);
+        }
+
+        public SupplierGroupInfo GetSupplierGroupInfosByName(string GroupName)
+        {
+            return supplierGroupInfoRepository.GetSupplierGroupInfosByName(GroupName);
+        }
+
+        public string GenerateGroupCode(string format)
+        {
+            return supplierGroupInfoRepository.GenerateGroupCode(format);
+        }
+
+        public object AddSupplierGroupInfos(SupplierGroupInfo SupplierGroup)
+        {
+            object ret;
+            using (UnitOfWork unitOfWork = new UnitOfWork())
+            {
+                ret = supplierGroupInfoRepository.AddSupplierGroupInfos(SupplierGroup);
+                unitOfWork.Complete();
+            }
+            return ret;
+        }
+
+        public void UpdateSupplierGroupInfos(SupplierGroupInfo SupplierGroup)
+        {
+            using (UnitOfWork unitOfWork = new UnitOfWork())
+            {
+                supplierGroupInfoRepository.UpdateSupplierGroupInfos(SupplierGroup);
+                unitOfWork.Complete();
+            }
+        }
+        #endregion
+
+        /// <summary>
+        /// The main contacts of the supplier with this Id (deleted suppliers included); an unknown
+        /// Id gives no contact, plus the "无" entry when includeNone is set.
+        /// </summary>
+        public IEnumerable<ContacterInfo> getMainContacterInfos(long supplierId, bool includeNone = false)
+        {
+            var supplier = GetListByCondition("Id", supplierId, true, false).FirstOrDefault();
+            return GetMainContacterInfos(supplier == null ? null : supplier.SupplierNo, includeNone);
+        }
+
+        /// <summary>
+        /// The suppliers last changed first, each paired with its place in that order.
+        /// </summary>
+        public IList<KeyValuePair<int, SupplierInfo>> GetLastSupplierInfosList()
+        {
+            return supplierInfoRepository.GetSupplierInfosList().OrderByDescending(x => x.UpdatedTime)
+                .Select((x, i) => new KeyValuePair<int, SupplierInfo>(i, x)).ToList();
         }
     }
 }

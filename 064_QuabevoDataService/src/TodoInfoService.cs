@@ -55,8 +55,25 @@ namespace Quabevo.Data.Service
 
         #region ICommonHandler<TodoInfo> 成员
 
+        /// <summary>
+        /// A positive Id updates the row (a set IsDeleted is saved with it), any other Id inserts
+        /// one. A null item is ignored.
+        /// </summary>
         public void Save(TodoInfo item)
         {
+            if (item == null) return;
+            using (var unitOfWork = new UnitOfWork())
+            {
+                if (item.Id > 0)
+                {
+                    TodoInfoRepository.Modify(item);
+                }
+                else
+                {
+                    TodoInfoRepository.Add(item);
+                }
+                unitOfWork.Complete();
+            }
         }
 
         public int GetRowCount(bool IsincludeDeleted = false)
@@ -70,6 +87,14 @@ namespace Quabevo.Data.Service
         {
             // The related-data flag is ignored, and true is always passed.
             return TodoInfoRepository.GetMirror(item, true);
+        }
+
+        /// <summary>
+        /// A reminder has no related data, so the entity comes back as given.
+        /// </summary>
+        public TodoInfo GetRelativeEntity(TodoInfo Entity)
+        {
+            return Entity;
         }
 
         public DateTime? GetCheckWarehouseData()

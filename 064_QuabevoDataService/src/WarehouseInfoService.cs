@@ -4,11 +4,8 @@ using System.Linq;
 using Quabevo.Core.Common.Helpers;
 using Quabevo.Core.DapperWrapper;
 using Quabevo.Core.Container;
-using Quabevo.Core.WPF.Common.Events;
-using Quabevo.Core.WPF.Common.ViewModel;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.Warehouse;
-using Quabevo.Data.Enum;
 using Quabevo.Data.Repository;
 
 namespace Quabevo.Data.Service
@@ -28,6 +25,53 @@ namespace Quabevo.Data.Service
         public IEnumerable<WarehouseInfo> GetList()
         {
             return _billInfoRepository.GetList();
+        }
+
+        /// <summary>
+        /// With ispage, page (from 0) of resultsPerPage rows; otherwise every stock row.
+        /// </summary>
+        public IEnumerable<WarehouseInfo> GetViewList(bool ispage = false, int page = 0, int resultsPerPage = 1000)
+        {
+            var list = GetList();
+            return ispage ? list.Skip(page * resultsPerPage).Take(resultsPerPage) : list;
+        }
+
+        public int GetRowCount(bool IsincludeDeleted = false)
+        {
+            return _billInfoRepository.GetRowCount(IsincludeDeleted);
+        }
+
+        /// <summary>
+        /// Stock rows below zero, above the upper or below the lower limit; a missing quantity or
+        /// limit never counts.
+        /// </summary>
+        public long CountNegative()
+        {
+            return GetList().LongCount(x => x.NowQuantity < 0);
+        }
+
+        public long CountOver()
+        {
+            return GetList().LongCount(x => x.NowQuantity > x.UpperQuantity);
+        }
+
+        public long CountUnder()
+        {
+            return GetList().LongCount(x => x.NowQuantity < x.LowerQuantity);
+        }
+
+        /// <summary>
+        /// True when a stock-in or stock-out bill that is not deleted lists the product.
+        /// </summary>
+        public bool CheckBillReferenced(WarehouseInfo info)
+        {
+            if (info == null)
+            {
+                return false;
+            }
+            var prodNo = "%" + info.FK_PROD_NO + "%";
+            return _billInfoRepository.GetListByCondition<EnterWarehouseBillInfo>("ProdNos", prodNo).Any()
+                || _billInfoRepository.GetListByCondition<OutWarehouseBillInfo>("ProdNos", prodNo).Any();
         }
 
     

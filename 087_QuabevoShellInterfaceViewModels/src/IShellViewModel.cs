@@ -116,5 +116,21 @@ namespace Quabevo.Shell.Interface.ViewModels
         /// Takes a supplier name, contact name and telephone number, all as plain strings.
         /// </summary>
         void ShowRecommend(string supplierName, string supplierContacterName, string supplierContacterTelNo);
+
+        /// <summary>
+        /// 商品/供应商选择等子界面，显示在壳的选择区域中
+        /// </summary>
+        IScreenViewModel ProdSelectChildViewModel { get; set; }
+
+        void OpenSelectionContentControl();
+
+        void CloseSelectionContentControl();
+
+        /// <summary>
+        /// 在首页打开消息中心的指定页签
+        /// </summary>
+        void OpenMessageCenterInHomeView(string tabName);
+
+        void NotifyOfPropertyChange(string propertyName);
     }
 }

@@ -189,7 +189,7 @@ namespace Quabevo.Shell.Interface.ViewModels
                     {
                         // Runs on the loading worker thread. The user picks between entering a
                         // code and cancelling.
-                        var result = Views.MessageDialogView.ShowDialogEx(screeViewModel.SelfView, quabevoResponse.ErrMsg, Views.MessageDialogButton.OkCancel, Views.MessageDialogImage.Warning, LanguageReader.GetValue("InputIdentifyCode"), null, LanguageReader.GetValue("PromptingMessage"), Views.CloseWindowCommand.IsCancel);
+                        var result = Views.MessageDialogView.ShowDialogEx(screeViewModel.SelfView, quabevoResponse.ErrMsg, Views.MessageDialogButton.OKCancel, Views.MessageDialogImage.Warning, LanguageReader.GetValue("InputIdentifyCode"), null, LanguageReader.GetValue("PromptingMessage"), Views.CloseWindowCommand.Cancel);
                         if (result == Views.MessageDialogResultEx.Cancel)
                         {
                             // Nulling the response while setting IsNoShowDialog makes the error
@@ -269,13 +269,13 @@ namespace Quabevo.Shell.Interface.ViewModels
                             // The dialog is anchored to the active window, falling back to the
                             // main window when no window is active.
                             var window = (Application.Current.Windows.OfType<Window>().FirstOrDefault(x => x.IsActive) ?? Application.Current.MainWindow);
-                            var expired = Views.MessageDialogView.ShowDialogEx(window, quabevoResponse.ErrMsg, Views.MessageDialogButton.Ok,
+                            var expired = Views.MessageDialogView.ShowDialogEx(window, quabevoResponse.ErrMsg, Views.MessageDialogButton.OK,
                                 Views.MessageDialogImage.Warning, ScreenViewModel.GetLanguageValue("RenewNow"), null,
-                                ScreenViewModel.GetLanguageValue("PromptingMessage"), Views.CloseWindowCommand.IsCancel);
+                                ScreenViewModel.GetLanguageValue("PromptingMessage"), Views.CloseWindowCommand.Cancel);
                             const string url = "http://wpa.qq.com/msgrd?v=3&uin=100000001&site=qq&menu=yes";
                             try
                             {
-                                if (expired == Views.MessageDialogResultEx.Ok)
+                                if (expired == Views.MessageDialogResultEx.OK)
                                 {
                                     // Process.Start opens the address with the shell's default
                                     // handler. Any exception from it, or from the login path, is
@@ -331,7 +331,7 @@ namespace Quabevo.Shell.Interface.ViewModels
                     {
                         // These keys are passed to the dialog as they are, without going through
                         // LanguageReader.
-                        var result = Views.MessageDialogView.ShowDialogEx(screeViewModel.SelfView, quabevoResponse.ErrMsg, Views.MessageDialogButton.OkCancel, Views.MessageDialogImage.Warning, "InputIdentifyCode", null, "PromptingMessage", Views.CloseWindowCommand.IsCancel);
+                        var result = Views.MessageDialogView.ShowDialogEx(screeViewModel.SelfView, quabevoResponse.ErrMsg, Views.MessageDialogButton.OKCancel, Views.MessageDialogImage.Warning, "InputIdentifyCode", null, "PromptingMessage", Views.CloseWindowCommand.Cancel);
                         if (result == Views.MessageDialogResultEx.Cancel)
                         {
                             screeViewModel.IsNoShowDialog = true;
@@ -394,7 +394,7 @@ namespace Quabevo.Shell.Interface.ViewModels
                         quabevoResponse = quabevoAction();
                         if ((quabevoResponse != null) && (quabevoResponse.ReturnCode == ResponseReturnCode.OutOfVisitingFrequency))
                         {
-                            var result = Views.MessageDialogView.ShowDialogEx(screeViewModel.SelfView, quabevoResponse.ErrMsg, Views.MessageDialogButton.OkCancel, Views.MessageDialogImage.Warning, "InputIdentifyCode", null, "PromptingMessage", Views.CloseWindowCommand.IsCancel);
+                            var result = Views.MessageDialogView.ShowDialogEx(screeViewModel.SelfView, quabevoResponse.ErrMsg, Views.MessageDialogButton.OKCancel, Views.MessageDialogImage.Warning, "InputIdentifyCode", null, "PromptingMessage", Views.CloseWindowCommand.Cancel);
                             if (result == Views.MessageDialogResultEx.Cancel)
                             {
                                 screeViewModel.IsNoShowDialog = true;
@@ -460,7 +460,7 @@ namespace Quabevo.Shell.Interface.ViewModels
                         quabevoResponse = quabevoAction();
                         if ((quabevoResponse != null) && (quabevoResponse.ReturnCode == ResponseReturnCode.OutOfVisitingFrequency))
                         {
-                            var result = Views.MessageDialogView.ShowDialogEx(screeViewModel.SelfView, quabevoResponse.ErrMsg, Views.MessageDialogButton.OkCancel, Views.MessageDialogImage.Warning, "InputIdentifyCode", null, "PromptingMessage", Views.CloseWindowCommand.IsCancel);
+                            var result = Views.MessageDialogView.ShowDialogEx(screeViewModel.SelfView, quabevoResponse.ErrMsg, Views.MessageDialogButton.OKCancel, Views.MessageDialogImage.Warning, "InputIdentifyCode", null, "PromptingMessage", Views.CloseWindowCommand.Cancel);
                             if (result == Views.MessageDialogResultEx.Cancel)
                             {
                                 screeViewModel.IsNoShowDialog = true;

@@ -72,10 +72,10 @@ namespace Quabevo.Shell.Interface.ViewModels
 
             foreach (var item in ScreenViewModels)
             {
-                // Matches any T in Add mode when Add is requested, or same mode with the same
+                // Matches any T in New mode when New is requested, or same mode with the same
                 // edited object; a null obj matches any instance in that mode. Non-T items make
                 // the property read false.
-                var value = item.SaftyGetProperty<bool, T>(x => x.DetailViewModelMode == DetailViewModelMode.Add && detailViewModelMode == DetailViewModelMode.Add
+                var value = item.SaftyGetProperty<bool, T>(x => x.DetailViewModelMode == DetailViewModelMode.New && detailViewModelMode == DetailViewModelMode.New
                                                                     || x.DetailViewModelMode == detailViewModelMode && (obj == null || obj.Equals(x.GetCurrentInfo())));
                 // No break, so when several screens match, the last one in ScreenViewModels wins;
                 // null when none match.
@@ -148,6 +148,29 @@ namespace Quabevo.Shell.Interface.ViewModels
         }
 
         /// <summary>
+        /// 显示容器界面
+        /// </summary>
+        public static void ShowContainer<T>() where T : IContainerManagerViewModel
+        {
+            T container = ClassFactory.GetInstance<T>();
+            ShellViewModel.ShowScreenInMe(container);
+        }
+
+        /// <summary>
+        /// 显示只读详细界面；不给记录时由只读界面自己取其列表的当前记录
+        /// </summary>
+        public static void ShowReadDetail<T>(object obj = null) where T : IReadDetailViewModel
+        {
+            T detailViewModel = ClassFactory.GetInstance<T>();
+            detailViewModel.DetailViewModelMode = DetailViewModelMode.ReadOnly;
+            detailViewModel.InitRead(obj);
+            IContainerManagerViewModel detailVMContainerViewModel = detailViewModel.ContainerViewModel;
+
+            ShellViewModel.ShowScreenInMe(detailVMContainerViewModel);
+            detailVMContainerViewModel.ShowScreenInMe(detailViewModel);
+        }
+
+        /// <summary>
         /// 显示详细界面
         /// </summary>
         /// <typeparam name="T">详细界面类型</typeparam>
@@ -170,7 +193,7 @@ namespace Quabevo.Shell.Interface.ViewModels
         /// <param name="action">关闭前事件触发</param>
         public static void ShowDetail(IDetailViewModel detailViewModel, DetailViewModelMode mode, object obj = null, Action<object> action = null)
         {
-            // Mode is set before Init so Init can branch on Add, Display and the other modes.
+            // Mode is set before Init so Init can branch on New, ReadOnly and the other modes.
             detailViewModel.DetailViewModelMode = mode;
             detailViewModel.Init(obj, action);
             IContainerManagerViewModel detailVMContainerViewModel = detailViewModel.ContainerViewModel;
@@ -205,7 +228,7 @@ namespace Quabevo.Shell.Interface.ViewModels
                 if (reportWindowContainerManagerViewModel != null)
                 {
                     // Coming from another container, back returns there. Within the same
-                    // container, a Display-mode detail is flagged not to go back, and the edit
+                    // container, a ReadOnly-mode detail is flagged not to go back, and the edit
                     // modes are not.
                     if (reportWindowContainerManagerViewModel != detailViewModel.ContainerViewModel)
                     {
@@ -214,7 +237,7 @@ namespace Quabevo.Shell.Interface.ViewModels
                     }
                     else
                     {
-                        if (mode == DetailViewModelMode.Display)
+                        if (mode == DetailViewModelMode.ReadOnly)
                         {
                             detailViewModel.IsNotBackPrev = true;
                         }

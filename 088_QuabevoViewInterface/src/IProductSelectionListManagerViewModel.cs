@@ -1,4 +1,5 @@
 using Quabevo.Core.ViewModelComponent.ViewModels;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 
 namespace Quabevo.View.Interface
 {

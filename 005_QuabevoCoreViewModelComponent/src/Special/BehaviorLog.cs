@@ -8,7 +8,6 @@ using System.Collections.Concurrent;
 using System.Threading;
 using System.Threading.Tasks;
 using Quabevo.Core.Common.SOACaller;
-using Quabevo.Core.Common.SOACaller.Helpers;
 using Quabevo.Data.Entity.QuabevoInfo;
 using Quabevo.Core.Infrastructure.Extensions;
 using System.Windows.Threading;

@@ -5,13 +5,13 @@ using System.Windows;
 using System.Windows.Input;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.WPF.Common;
+using LanguageEx = Quabevo.Core.WPF.Common.LanguageEx;
 using Quabevo.Core.WPF.Common.Extensions;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Service;
 using Quabevo.Special.Theme.Views;
 using Caliburn.Micro;
-using Constants = Quabevo.Data.Entity.Constants;
 using Quabevo.Core.ViewModelComponent.Special;
 
 namespace Quabevo.Core.ViewModelComponent.ViewModels
@@ -217,7 +217,7 @@ namespace Quabevo.Core.ViewModelComponent.ViewModels
             }
         }
 
-        public void Validate(RoutedEventArgs e)
+        public virtual void Validate(RoutedEventArgs e)
         {
             if (IsValidatePassed(e))
                 IsEnableValidate = false;

@@ -12,6 +12,7 @@ using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.ViewModelComponent.Special;
 using Quabevo.Core.WPF.Common;
+using LanguageEx = Quabevo.Core.WPF.Common.LanguageEx;
 using Quabevo.Core.WPF.Common.Extensions;
 using Quabevo.Core.WPF.Infrastructure.Behaviors;
 using Quabevo.Core.WPF.Infrastructure.Controls;
@@ -23,7 +24,6 @@ using Quabevo.Data.Entity.Authority;
 using Quabevo.Data.Service;
 using Quabevo.Special.Theme.Views;
 using Caliburn.Micro;
-using Constants = Quabevo.Data.Entity.Constants;
 
 namespace Quabevo.Core.ViewModelComponent.ViewModels
 {
@@ -32,7 +32,7 @@ namespace Quabevo.Core.ViewModelComponent.ViewModels
     /// loading, error and permission flags, popup panels, child window handling, access logging and
     /// slide panel animation.
     /// </summary>
-    public abstract class ScreenViewModel : Conductor<IScreenViewModel>.Collection.OneActive, IScreenViewModel
+    public abstract class ScreenViewModel : Conductor<IScreenViewModel>.Collection.OneActive, IScreenViewModel, ILoadingV2
     {
         private readonly List<IWeakEventListener> _weakEventListeners = new List<IWeakEventListener>();
 

@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using Microsoft.Win32;
 
 namespace Quabevo.Core.Common.Helpers
@@ -17,6 +18,16 @@ namespace Quabevo.Core.Common.Helpers
         /// Release channel of the client, e.g. "alpha".
         /// </summary>
         public static string VersionType { get; set; }
+
+        /// <summary>
+        /// False until the data caches have finished loading; editing screens wait for it.
+        /// </summary>
+        public static bool Canmodify { get; set; }
+
+        /// <summary>
+        /// Signalled once, when the caches have loaded, and stays open for every later waiter.
+        /// </summary>
+        public static EventWaitHandle canmodifyWaitHanlder = new EventWaitHandle(false, EventResetMode.ManualReset);
 
         public static string ComputerName
         {

@@ -42,6 +42,15 @@ namespace Quabevo.Core.Common.SOACaller
             }
         }
 
+        /// <summary>
+        /// The OEM (distribution) mark the installer stores beside the client settings; empty when
+        /// none was written.
+        /// </summary>
+        public static string OEMInfo
+        {
+            get { return SysHelper.GetRegistryCurrentUserOfQuabevoClientValue("OEMInfo"); }
+        }
+
         public static string ComputerName
         {
             get { return SysHelper.ComputerName; }

@@ -34,6 +34,37 @@ namespace Quabevo.Core.Common.SOACaller
         public static string QuabevoInstallPath { get; private set; }
 
         /// <summary>
+        /// The temp folder under the data folder for attachment copies and downloads; it is
+        /// created when missing, since callers write into it directly.
+        /// </summary>
+        public static string TempDocumentPath
+        {
+            get
+            {
+                var path = WithSeparator(Path.Combine(DocumentPath, "Temp"));
+                Directory.CreateDirectory(path);
+                return path;
+            }
+        }
+
+        /// <summary>
+        /// A new unique name for a temp file or folder.
+        /// </summary>
+        public static string GetGuid()
+        {
+            return Guid.NewGuid().ToString();
+        }
+
+        /// <summary>
+        /// The root of the stored bill attachments (a folder per bill number below it), in the
+        /// data folder that AttachmentInfo re-roots old paths onto; no trailing separator.
+        /// </summary>
+        public static string GetAttachmentPath()
+        {
+            return Path.Combine(DocumentPath, "QuabevoData", "Attachment");
+        }
+
+        /// <summary>
         /// Takes the installation folder from the loaded client settings; an empty value keeps the
         /// current one.
         /// </summary>

@@ -1,4 +1,3 @@
-using Quabevo.Core.Common.Log;
 using Quabevo.Core.Container;
 using Quabevo.Core.DapperWrapper;
 using Quabevo.Core.ViewModelComponent.Special;

@@ -10,8 +10,9 @@ namespace Quabevo.Data.Service.Interface
     {
         /// <summary>
         /// Here resultsPerPage defaults to 0, unlike the 1000 used by receipt and return listings.
+        /// isForRowCount is taken from callers that name it; the rows fetched do not depend on it.
         /// </summary>
-        IList<InvoiceBillInfo> GetViewList(bool ispage = false, int page = 0, int resultsPerPage = 0);
+        IList<InvoiceBillInfo> GetViewList(bool ispage = false, int page = 0, int resultsPerPage = 0, bool isForRowCount = true);
         /// <summary>
         /// Returns whether the purchase order with this bill number has been invoiced.
         /// </summary>
@@ -34,5 +35,7 @@ namespace Quabevo.Data.Service.Interface
         /// </summary>
         BillRecordInfoOfInvoice GetLatestBillRecord(string purchaseOrderBillNo);
         InvoiceBillInfo GetInvoiceInfoByBillNo(string BillNo);
+        long GetMaxCount();
+        void Save(InvoiceBillInfo item);
     }
 }

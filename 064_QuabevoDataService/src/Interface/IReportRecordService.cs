@@ -1,7 +1,6 @@
 using Quabevo.Data.Entity.Report;
 using Quabevo.Core.Common.Helpers;
 using System.Collections.Generic;
-using Quabevo.Data.Entity.Report.ForCustomer;
 
 namespace Quabevo.Data.Service.Interface
 {

@@ -1,4 +1,4 @@
-using Quabevo.Core.ViewModelComponent.ViewModels;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 
 namespace Quabevo.View.Interface.Contract
 {

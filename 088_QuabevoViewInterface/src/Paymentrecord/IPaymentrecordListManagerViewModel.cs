@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Windows;
-using Quabevo.Core.ViewModelComponent.ViewModels.Interfaces;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Data.Entity;
 

@@ -3,7 +3,7 @@ namespace Quabevo.View.Interface.PurchaseOrderBill
     /// <summary>
     /// 属性过滤筛选窗口接口
     /// </summary>
-    public interface IImportPurchaseOrderListExcelFilterDialogViewModel : Core.ViewModelComponent.ViewModels.IScreenViewModel
+    public interface IImportPurchaseOrderListExcelFilterDialogViewModel : Core.ViewModelComponent.Interfaces.IScreenViewModel
     {
         /// <summary>
         /// 加载中

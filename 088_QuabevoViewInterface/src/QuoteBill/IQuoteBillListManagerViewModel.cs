@@ -1,9 +1,7 @@
 using System.Windows;
-using Quabevo.Core.Common.Utilities;
 using Caliburn.Micro;
-using Quabevo.Core.Common.Enums;
 using Quabevo.Core.ViewModelComponent.ViewModels;
-using Quabevo.Core.ViewModelComponent.ViewModels.Interfaces;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 
 namespace Quabevo.View.Interface.QuoteBill
 {

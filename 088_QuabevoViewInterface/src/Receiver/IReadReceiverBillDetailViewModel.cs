@@ -1,5 +1,5 @@
 using Caliburn.Micro;
-using Quabevo.Core.ViewModelComponent.ViewModels;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 
 namespace Quabevo.View.Interface.Receiver
 {

@@ -1,5 +1,5 @@
 using System.Windows;
-using Quabevo.Core.ViewModelComponent.ViewModels.Interfaces;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 
 namespace Quabevo.View.Interface.Receiver

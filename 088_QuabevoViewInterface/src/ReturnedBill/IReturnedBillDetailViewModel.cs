@@ -3,7 +3,7 @@ namespace Quabevo.View.Interface.ReturnedBill
     /// <summary>
     /// 退料编辑接口
     /// </summary>
-    public interface IReturnedBillDetailViewModel : Core.ViewModelComponent.ViewModels.IDetailViewModel
+    public interface IReturnedBillDetailViewModel : Core.ViewModelComponent.Interfaces.IDetailViewModel
     {
 
         /// <summary>

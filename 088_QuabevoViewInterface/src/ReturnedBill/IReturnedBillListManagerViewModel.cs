@@ -1,4 +1,4 @@
-using Quabevo.Core.ViewModelComponent.ViewModels.Interfaces;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 
 namespace Quabevo.View.Interface.ReturnedBill

@@ -59,10 +59,10 @@ namespace Quabevo.Core.WPF.Infrastructure.Behaviors
             if (fileType.IsNullOrEmpty()) return url;
             switch (LanguageReader.Enviroment)
             {
-                case LanguageEnvironment.English:
+                case LanguageEnvironment.EnUS:
                     url = url.Insert(url.LastIndexOf(fileType), "_en");
                     break;
-                case LanguageEnvironment.Japanese:
+                case LanguageEnvironment.JaJP:
                     url = url.Insert(url.LastIndexOf(fileType), "_jp");
                     break;
                 // Any other language keeps the unsuffixed file.

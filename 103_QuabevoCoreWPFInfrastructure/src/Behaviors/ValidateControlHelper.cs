@@ -6,7 +6,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Interactivity;
 using System.Windows.Media.Animation;
-using Quabevo.Core.Infrastructure.Exceptions;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Microsoft.Windows.Controls;
 using DatePicker = Microsoft.Windows.Controls.DatePicker;

@@ -9,7 +9,6 @@ using System.Windows.Media.Imaging;
 using System.Windows.Resources;
 using Quabevo.Core.Common.SOACaller;
 using Quabevo.Core.Infrastructure.Extensions;
-using Quabevo.Core.Infrastructure.Exceptions;
 using Size = System.Windows.Size;
 
 namespace Quabevo.Core.WPF.Infrastructure.Controls

@@ -8,14 +8,10 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls
     using System.Windows.Controls;
     using System.Windows.Controls.Primitives;
     using System.Windows.Data;
-    using System.Windows.Controls.Input;
     using System.Windows.Input;
 
-    using Quabevo.Core.WPF.Infrastructure.Extensions;
-    using Quabevo.Core.WPF.Infrastructure.Themes;
     using Quabevo.Core.Infrastructure.Extensions;
     using Quabevo.Core.WPF.Common.Extensions;
-    using Quabevo.Core.WPF.Common.Helpers;
     using System.ComponentModel;
     using System.Reflection;
 

@@ -864,7 +864,10 @@ namespace Quabevo.Special.Theme.Views
         /// <summary>
         /// 仅显示确认按钮
         /// </summary>
-        OK
+        OK,
+
+        // Other names the callers use for the same buttons.
+        YesNo = OKCancel
     }
 
     /// <summary>
@@ -911,7 +914,10 @@ namespace Quabevo.Special.Theme.Views
         /// <summary>
         /// 取消
         /// </summary>
-        Cancel
+        Cancel,
+
+        // Other names the callers use for the same results.
+        Yes = OK
     }
 
     /// <summary>

@@ -1,0 +1,195 @@
+using System;
+using System.ComponentModel;
+using Quabevo.Core.ViewModelComponent.Interfaces;
+using Quabevo.Data.Entity;
+
+namespace Quabevo.Core.ViewModelComponent.ViewModels
+{
+    /// <summary>
+    /// Base for a detail screen over one record of type T. Init keeps the object handed in as
+    /// AnotherInfo and loads CurrentInfo by DetailViewModelMode: New calls LoadNewInfo, Modify calls
+    /// LoadModifyInfo (the handed-in record by default), ReadOnly calls LoadReadOnlyInfo. On close
+    /// the callback given to Init receives CurrentInfo when it was saved, otherwise null.
+    /// </summary>
+    public abstract class DetailViewModel<T> : DetailViewModelBase, IDetailViewModel
+        where T : Entity
+    {
+        protected T _currentInfo;
+
+        protected object _anotherInfo;
+
+        protected bool _savedSuccess;
+
+        protected string _newDiaplayName;
+
+        protected string _modifyDiaplayName;
+
+        protected string _readDiaplayName;
+
+        protected ICollectionView _infoCollectionView;
+
+        public DetailViewModelMode DetailViewModelMode { get; set; }
+
+        public bool IsNotBackPrev { get; set; }
+
+        public Action<object> ActionWhenTryClose { get; set; }
+
+        /// <summary>
+        /// 当前编辑的记录
+        /// </summary>
+        public virtual T CurrentInfo
+        {
+            get { return _currentInfo; }
+            set
+            {
+                _currentInfo = value;
+                NotifyOfPropertyChange(() => CurrentInfo);
+            }
+        }
+
+        /// <summary>
+        /// The object handed to Init or InitRead (a record, or data to build a new one from).
+        /// </summary>
+        public object AnotherInfo
+        {
+            get { return _anotherInfo; }
+            set { _anotherInfo = value; }
+        }
+
+        /// <summary>
+        /// The list view the read screen moves through.
+        /// </summary>
+        public ICollectionView InfoCollectionView
+        {
+            get { return _infoCollectionView; }
+            set
+            {
+                _infoCollectionView = value;
+                NotifyOfPropertyChange(() => InfoCollectionView);
+            }
+        }
+
+        public virtual string InfoNo
+        {
+            get { return null; }
+        }
+
+        public virtual bool CanSave
+        {
+            get { return true; }
+        }
+
+        public object GetCurrentInfo()
+        {
+            return CurrentInfo;
+        }
+
+        public virtual void Init(object info, Action<object> actionWhenTryClose)
+        {
+            _anotherInfo = info;
+            ActionWhenTryClose = actionWhenTryClose;
+            _savedSuccess = false;
+            switch (DetailViewModelMode)
+            {
+                case DetailViewModelMode.New:
+                    LoadNewInfo();
+                    DisplayName = _newDiaplayName ?? DisplayName;
+                    break;
+                case DetailViewModelMode.Modify:
+                    LoadModifyInfo();
+                    DisplayName = _modifyDiaplayName ?? DisplayName;
+                    break;
+                case DetailViewModelMode.ReadOnly:
+                    LoadReadOnlyInfo(info);
+                    DisplayName = _readDiaplayName ?? DisplayName;
+                    break;
+            }
+            NotifyCurrentChanged();
+        }
+
+        public virtual void InitRead(object obj)
+        {
+            DetailViewModelMode = DetailViewModelMode.ReadOnly;
+            Init(obj, ActionWhenTryClose);
+        }
+
+        public virtual void LoadNewInfo()
+        {
+        }
+
+        public virtual void LoadModifyInfo()
+        {
+            _currentInfo = _anotherInfo as T;
+        }
+
+        public virtual void LoadReadOnlyInfo(object info)
+        {
+            _currentInfo = info as T;
+        }
+
+        public virtual void NotifyCurrentChanged()
+        {
+            NotifyOfPropertyChange(() => CurrentInfo);
+        }
+
+        /// <summary>
+        /// Replaces CurrentInfo with a copy marked IsCopy, for the new-record screen that follows.
+        /// </summary>
+        public virtual void Copy()
+        {
+            if (_currentInfo == null)
+                return;
+            var copy = (T)_currentInfo.Copy();
+            copy.IsCopy = true;
+            _currentInfo = copy;
+        }
+
+        public virtual void BackListManager()
+        {
+            TryClose();
+        }
+
+        public virtual void RefreshData()
+        {
+            NotifyCurrentChanged();
+        }
+
+        protected override void OnSave()
+        {
+            _savedSuccess = true;
+        }
+
+        public virtual bool CanLeaveWithClose()
+        {
+            return CanLeave();
+        }
+
+        public virtual void Modify()
+        {
+            DetailViewModelMode = DetailViewModelMode.Modify;
+            Init(_currentInfo, ActionWhenTryClose);
+        }
+
+        public virtual void ShowSuccess(string msg)
+        {
+            if (MessagePopUpPanel != null)
+                MessagePopUpPanel.Show(msg);
+        }
+
+        public virtual void RefreshPropInfos()
+        {
+            NotifyCurrentChanged();
+        }
+
+        protected override void OnDeactivate(bool close)
+        {
+            base.OnDeactivate(close);
+            if (close && ActionWhenTryClose != null)
+            {
+                var action = ActionWhenTryClose;
+                ActionWhenTryClose = null;
+                action(_savedSuccess ? CurrentInfo : null);
+            }
+        }
+    }
+}

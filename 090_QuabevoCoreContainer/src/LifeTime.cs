@@ -1,0 +1,13 @@
+namespace Quabevo.Core.Container
+{
+    /// <summary>
+    /// Lifetime an <see cref="ImplementsAttribute"/> asks for.
+    /// </summary>
+    public enum LifeTime
+    {
+        /// <summary>
+        /// One shared instance.
+        /// </summary>
+        Singleton
+    }
+}
