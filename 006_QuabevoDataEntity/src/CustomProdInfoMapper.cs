@@ -9,8 +9,8 @@ namespace Quabevo.Data.Entity
             // Column names match property names one to one; renaming a property needs the column
             // string kept.
             Table("PROD_INFO");
-            // Ids are assigned by the caller; inserting without one relies on the default value.
-            Map(f => f.Id).Column("Id").Key(KeyType.Assigned);
+            // The database assigns Id on insert; callers never set it and treat Id 0 as new.
+            Map(f => f.Id).Column("Id").Key(KeyType.Identity);
             Map(f => f.IsDeleted).Column("IsDeleted");
             Map(f => f.AddedTime).Column("AddedTime");
             Map(f => f.UpdatedTime).Column("UpdatedTime");

@@ -23,8 +23,8 @@ namespace Quabevo.Data.Entity
         public CustomSupplierMapper()
         {
             Table("SUPPLIER_INFO");
-            // Id is assigned, so equality here and keys in the table can disagree.
-            Map(f => f.Id).Column("Id").Key(KeyType.Assigned);
+            // The database assigns Id on insert; callers never set it and treat Id 0 as new.
+            Map(f => f.Id).Column("Id").Key(KeyType.Identity);
             Map(f => f.IsDeleted).Column("IsDeleted");
             Map(f => f.AddedTime).Column("AddedTime");
             Map(f => f.UpdatedTime).Column("UpdatedTime");

@@ -66,8 +66,8 @@ namespace Quabevo.Data.Entity
         {
             // Table name is used exactly as written, mixed case included.
             Table("CUSTOMER_contacter_INFO");
-            // Assigned key: Id must be set by the caller before insert.
-            Map(f => f.Id).Column("Id").Key(KeyType.Assigned);
+            // The database assigns Id on insert; callers never set it.
+            Map(f => f.Id).Column("Id").Key(KeyType.Identity);
             Map(f => f.IsDeleted).Column("IsDeleted");
             Map(f => f.AddedTime).Column("AddedTime");
             Map(f => f.UpdatedTime).Column("UpdatedTime");

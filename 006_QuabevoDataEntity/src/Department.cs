@@ -38,9 +38,8 @@ namespace Quabevo.Data.Entity
         public DepartmentMapper()
         {
             Table("INFRA_DEPARTMENT");
-            // Assigned key: the caller must set Id before insert, since the database does not
-            // generate it.
-            Map(f => f.Id).Column("ID").Key(KeyType.Assigned);
+            // The database assigns Id on insert; SaveInfo adds when Id is 0 and updates otherwise.
+            Map(f => f.Id).Column("ID").Key(KeyType.Identity);
             Map(f => f.IsDeleted).Column("IsDeleted");
             Map(f => f.AddedTime).Column("AddedTime");
             Map(f => f.UpdatedTime).Column("UpdatedTime");

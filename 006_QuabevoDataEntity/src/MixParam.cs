@@ -72,8 +72,8 @@ namespace Quabevo.Data.Entity
         public MixParamMapper()
         {
             Table("INFRA_MIX_PARAM");
-            // Assigned key: Id must be set by the caller before insert.
-            Map(f => f.Id).Column("ID").Key(KeyType.Assigned);
+            // The database assigns Id on insert; SaveParam adds when Id is 0 and updates otherwise.
+            Map(f => f.Id).Column("ID").Key(KeyType.Identity);
             Map(f => f.IsDeleted).Column("IsDeleted");
             Map(f => f.AddedTime).Column("AddedTime");
             Map(f => f.UpdatedTime).Column("UpdatedTime");

@@ -933,6 +933,8 @@ CREATE TABLE [PROD_CATEGORY_INFO] (
     [ParentCatCode] TEXT,
     [IsDemo] INTEGER NOT NULL ON CONFLICT REPLACE DEFAULT 0 -- raw SQL
 );
+-- The category "other" (其他) that products without a category read as; ProdInfoService.GetProdCategorys expects it.
+INSERT INTO [PROD_CATEGORY_INFO] ([CatCode], [CategoryName], [Level]) VALUES ('other', '其他', 1);
 
 CREATE TABLE [PROD_INFO] (
     [Id] INTEGER PRIMARY KEY,

@@ -39,8 +39,8 @@ namespace Quabevo.Data.Repository
         public IEnumerable<CommonParam> GetParams(CommonParamType paramType)
         {
             // The type is matched by its enum name as text, the same form the duplicate checks
-            // use.
-            return this.GetListByCondition<CommonParam>(r => r.ParamType, paramType.ToString());
+            // use; parameters deleted (IsDeleted set by Save) are left out.
+            return this.GetListByCondition<CommonParam>(r => r.ParamType, paramType.ToString(), isDeleted: true);
         }
 
         /// <summary>

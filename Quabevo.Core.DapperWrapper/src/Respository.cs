@@ -4,6 +4,7 @@ using System.Data;
 using System.Data.SQLite;
 using System.Linq;
 using System.Linq.Expressions;
+using System.Text.RegularExpressions;
 using Dapper;
 using DapperExtensions.Mapper;
 using Quabevo.Core.Common.Helpers;
@@ -82,7 +83,7 @@ namespace Quabevo.Core.DapperWrapper
 
         public int Execute(string sql, object param = null)
         {
-            return Run((connection, transaction) => connection.Execute(sql, param, transaction));
+            return Run((connection, transaction) => connection.Execute(Bind(sql, param), param, transaction));
         }
 
         /// <summary>
@@ -90,7 +91,7 @@ namespace Quabevo.Core.DapperWrapper
         /// </summary>
         public int ExecuteEx(string sql, IDbConnection conn, IDbTransaction tran, object param = null)
         {
-            return conn.Execute(sql, param, tran);
+            return conn.Execute(Bind(sql, param), param, tran);
         }
 
         public IEnumerable<T> GetList()
@@ -125,7 +126,7 @@ namespace Quabevo.Core.DapperWrapper
                 // Reading the mapping registers how rows fill TOut.
                 var unused = EntityMap<TOut>.Mapper;
             }
-            return Run((connection, transaction) => connection.Query<TOut>(sql, param, transaction));
+            return Run((connection, transaction) => connection.Query<TOut>(Bind(sql, param), param, transaction));
         }
 
         /// <summary>
@@ -133,7 +134,7 @@ namespace Quabevo.Core.DapperWrapper
         /// </summary>
         public TS? GetDataByScalar<TS>(string sql, object param = null) where TS : struct
         {
-            var value = Run((connection, transaction) => connection.ExecuteScalar(sql, param, transaction));
+            var value = Run((connection, transaction) => connection.ExecuteScalar(Bind(sql, param), param, transaction));
             return value == null || value is DBNull ? (TS?)null : (TS)Convert.ChangeType(value, typeof(TS));
         }
 
@@ -215,6 +216,19 @@ namespace Quabevo.Core.DapperWrapper
                 key.PropertyInfo.SetValue(entity, Convert.ChangeType(id, type));
             }
             return key.PropertyInfo.GetValue(entity);
+        }
+
+        /// <summary>
+        /// The served SQLite binds parameter names case-sensitively, the program's SQLite ignored case
+        /// (@ID binds a member Id): the SQL's names are spelled as the parameter object's.
+        /// </summary>
+        private static string Bind(string sql, object param)
+        {
+            var names = param == null ? new string[0]
+                : param is DynamicParameters ? ((DynamicParameters)param).ParameterNames
+                : param is IDictionary<string, object> ? ((IDictionary<string, object>)param).Keys
+                : param.GetType().GetProperties().Select(p => p.Name);
+            return names.Aggregate(sql, (text, name) => Regex.Replace(text, "(?<=[@:$])" + Regex.Escape(name) + @"(?!\w)", name, RegexOptions.IgnoreCase));
         }
 
         private static DynamicParameters Parameters(T entity, IEnumerable<IPropertyMap> columns)

@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using System.Linq;
+using Quabevo.Data.Entity;
+using Quabevo.Data.Service;
+using Xunit;
+
+namespace Quabevo.Tests.Data
+{
+    /// <summary>
+    /// Adding suppliers, products and customers needs ClassFactory (PrimaryNumChecker): they are written as the
+    /// repositories write them, then edited through the services.
+    /// </summary>
+    public class PartnerTests : DataTest
+    {
+        [Fact]
+        public void SupplierEditReplacesItsContacts()
+        {
+            var service = Get<ISupplierInfoService>();
+            var acme = Seed(new SupplierInfo { SupplierNo = "GYS-1", SupplierName = "Acme" });
+            var bolt = Seed(new SupplierInfo { SupplierNo = "GYS-2", SupplierName = "Bolt" });
+            Assert.NotEqual(acme.Id, bolt.Id);
+            acme.Remarks = "main";
+            acme.ContacterInfos = new List<ContacterInfo> { new ContacterInfo { ContacterName = "Li", TelNo = "1" }, new ContacterInfo { ContacterName = "无" } };
+            service.Save(acme);
+            acme.ContacterInfos = new List<ContacterInfo> { new ContacterInfo { ContacterName = "Wu", TelNo = "2" } };
+            service.Save(acme);
+            var read = service.GetMirror(new SupplierInfo { SupplierNo = "GYS-1" });
+            Assert.Equal("main", read.Remarks);
+            Assert.Equal("Wu", read.ContacterInfos.Single().ContacterName);
+            bolt.SupplierName = "Acme";
+            Assert.True(service.CheckIsSameInNormal(bolt));
+        }
+
+        [Fact]
+        public void ProductTakesItsCategoryAndStock()
+        {
+            var service = Get<IProdInfoService>();
+            var first = Seed(new ProdInfo { ProdNo = "SP-1", ProdName = "Bolt" });
+            Seed(new ProdInfo { ProdNo = "SP-2", ProdName = "Nut", DescItem = "M4", Unit = "pc" });
+            var category = new ProdCategoryInfo { CategoryName = "Metal", Level = 1 };
+            category.CatCode = service.GenerateCatCode(category, null);
+            service.InsertProdCategory(category);
+            first.CatCode = category.CatCode;
+            service.Save(first);
+            Get<IWarehouseInfoService>().UpdateWarehouse(new Dictionary<string, decimal> { { "SP-1", 7 } });
+            var read = service.GetMirror(new ProdInfo { ProdNo = "SP-1" });
+            Assert.Equal("020000", read.FK_CAT_CODE);
+            Assert.Equal("Metal", read.CategoryName);
+            Assert.Equal(7, read.NowQuantity);
+            Assert.Equal(new[] { "020000", "other" }, service.GetProdCategorys().Select(x => x.CatCode));
+            Assert.True(service.CheckIsSameInNormal(new ProdInfo { ProdName = "Nut", DescItem = "M4", Unit = "pc" }));
+        }
+
+        [Fact]
+        public void CustomerEditReplacesContactsAndDeleteIsSoft()
+        {
+            var service = Get<ICustomerInfoService>();
+            var customer = Seed(new CustomerInfo { CustomerNo = "KH-1", CustomerName = "Zed" });
+            customer.ContacterInfos = new List<CustomerContacterInfo> { new CustomerContacterInfo { ContacterName = "Li" } };
+            service.SaveWithCache(customer);
+            customer.ContacterInfos = new List<CustomerContacterInfo> { new CustomerContacterInfo { ContacterName = "Wu", TelNo = "2" } };
+            service.SaveWithCache(customer);
+            Assert.Equal("Wu", service.GetMirror(new CustomerInfo { CustomerNo = "KH-1" }).ContacterName);
+            Assert.True(service.IsNameSame(new CustomerInfo { CustomerName = "Zed" }));
+            customer.IsDeleted = true;
+            service.SaveWithCache(customer);
+            Assert.Equal(0, service.GetRowCount());
+            Assert.False(service.IsNameSame(new CustomerInfo { CustomerName = "Zed" }));
+        }
+    }
+}
