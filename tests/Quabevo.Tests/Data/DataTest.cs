@@ -24,6 +24,8 @@ namespace Quabevo.Tests.Data
 
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "QuabevoData-" + Guid.NewGuid());
 
+        private readonly string _connectionString = SqliteHelper.ConnectionString;
+
         protected DataTest()
         {
             Directory.CreateDirectory(_folder);
@@ -36,6 +38,7 @@ namespace Quabevo.Tests.Data
 
         public void Dispose()
         {
+            SqliteHelper.ConnectionString = _connectionString;
             Directory.Delete(_folder, true);
         }
 
