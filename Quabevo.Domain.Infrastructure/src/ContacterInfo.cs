@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
+using Quabevo.Domain.Infrastructure;
 
-namespace Quabevo.Domain.Infrastructure
+namespace Quabevo.Domain.Modules.Suppliers
 {
     /// <summary>
     /// 供应商/客户联系人

@@ -28,6 +28,21 @@ namespace Quabevo.Domain.Modules.Bills
 
         public virtual IList<ProdInfoOfEnterWarehouse> UIProdInfos { get; set; }
 
+        private LightBillInfo _superiorInfo;
+
+        /// <summary>
+        /// 上级单据
+        /// </summary>
+        public virtual LightBillInfo SuperiorInfo
+        {
+            get { return _superiorInfo; }
+            set
+            {
+                _superiorInfo = value;
+                NotifyOfPropertyChange(() => SuperiorInfo);
+            }
+        }
+
         /// <summary>
         /// 入库产品；赋值时UIProdInfos随之重建
         /// </summary>

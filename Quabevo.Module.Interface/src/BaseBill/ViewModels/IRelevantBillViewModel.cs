@@ -1,0 +1,11 @@
+using Quabevo.Core.ViewModelComponent.Interfaces;
+
+namespace Quabevo.Module.Interface.BaseBill.ViewModels
+{
+    /// <summary>
+    /// 相关单据界面。
+    /// </summary>
+    public interface IRelevantBillViewModel : IDetailViewModel
+    {
+    }
+}

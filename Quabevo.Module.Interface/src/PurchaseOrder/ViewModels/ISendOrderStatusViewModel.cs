@@ -1,0 +1,11 @@
+using Quabevo.Core.ViewModelComponent.Interfaces;
+
+namespace Quabevo.Module.Interface.PurchaseOrder.ViewModels
+{
+    /// <summary>
+    /// 发送订单状态。
+    /// </summary>
+    public interface ISendOrderStatusViewModel : IDetailViewModel
+    {
+    }
+}
