@@ -67,6 +67,16 @@ namespace Quabevo.Data.Entity
         private string _fkSupplierNo;
 
         /// <summary>
+        /// 附件; the bill kinds that keep attachments override it with a notifying property.
+        /// </summary>
+        public virtual IList<AttachmentInfoOfBill> AttachmentInfos { get; set; }
+
+        /// <summary>
+        /// 供应商自定义编号
+        /// </summary>
+        public virtual string SupplierCustomNo { get; set; }
+
+        /// <summary>
         /// 供应商代码
         /// </summary>   
         [JsonProperty("supplierCode")]
@@ -909,6 +919,41 @@ namespace Quabevo.Data.Entity
             if (insertIndex != -1 && UIProdInfos.Count > count)
             {
                 UIProdInfos.Move(UIProdInfos.Count - 1, insertIndex);
+            }
+        }
+
+        /// <summary>
+        /// 添加多个货品：按AddProdInfo(ProdInfo)逐个追加，null表示没有货品
+        /// </summary>
+        public virtual void AddProdInfos(IList<ProdInfo> prodInfos)
+        {
+            if (prodInfos == null)
+            {
+                return;
+            }
+            foreach (var prodInfo in prodInfos)
+            {
+                AddProdInfo(prodInfo);
+            }
+        }
+
+        /// <summary>
+        /// 全选添加货品：逐个追加，每追加一行就以新行和它的货品调用afterAdd
+        /// </summary>
+        public virtual void AddSelectAllProdInfos(IList<ProdInfo> prodInfos, Action<T, ProdInfo> afterAdd)
+        {
+            if (prodInfos == null)
+            {
+                return;
+            }
+            foreach (var prodInfo in prodInfos)
+            {
+                var count = UIProdInfos.Count;
+                AddProdInfo(prodInfo);
+                if (afterAdd != null && UIProdInfos.Count > count)
+                {
+                    afterAdd(UIProdInfos[UIProdInfos.Count - 1], prodInfo);
+                }
             }
         }
 

@@ -134,6 +134,12 @@ namespace Quabevo.Data.Entity
         }
 
         /// <summary>
+        /// 供应商Id
+        /// </summary>
+        [JsonIgnore]
+        public virtual long FK_SUPPLIER_ID { get; set; }
+
+        /// <summary>
         /// Email is ignored here: a contact with only an email still counts as null.
         /// </summary>
         public virtual bool IsNotNull

@@ -19,7 +19,7 @@ namespace Quabevo.Data.Entity
         /// <summary>
         /// 附件
         /// </summary>
-        public IList<AttachmentInfoOfBill> AttachmentInfos
+        public override IList<AttachmentInfoOfBill> AttachmentInfos
         {
             get { return _attachmentInfos; }
             set
@@ -105,7 +105,7 @@ namespace Quabevo.Data.Entity
         /// <summary>
         /// 供应商自定义编号
         /// </summary>
-        public virtual string SupplierCustomNo
+        public override string SupplierCustomNo
         {
             get { return _supplierCustomNo; }
             set

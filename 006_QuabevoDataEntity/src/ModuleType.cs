@@ -73,5 +73,15 @@ namespace Quabevo.Data.Entity
         Report_SalePayInvoiceAggregateBasic, //收款汇总表
         Report_SalePayInvoiceDetailBasic, //收款明细表
         Report_WarehouseInventoryDetail,
+
+        /// <summary>
+        /// The print kinds of the older warehouse and order bills, as the print preview logs them:
+        /// Withdrawal an enter bill, InOut, Direct and Other out bills, Order an order bill.
+        /// </summary>
+        Withdrawal,
+        InOut,
+        Direct,
+        Other,
+        Order,
     }
 }

@@ -405,6 +405,21 @@ namespace Quabevo.Data.Entity
                 NotifyOfPropertyChange(() => IsIgnoreRemind);
             }
         }
+
+        private bool _isBillSelected;
+        /// <summary>
+        /// 单据是否已选该货品
+        /// </summary>
+        [JsonIgnore]
+        public bool IsBillSelected
+        {
+            get { return _isBillSelected; }
+            set
+            {
+                _isBillSelected = value;
+                NotifyOfPropertyChange(() => IsBillSelected);
+            }
+        }
         #region ProdInfo
         private int? _disableFlag;
 

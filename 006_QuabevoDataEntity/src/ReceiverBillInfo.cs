@@ -27,7 +27,7 @@ namespace Quabevo.Data.Entity
         /// <summary>
         /// 附件
         /// </summary>
-        public IList<AttachmentInfoOfBill> AttachmentInfos
+        public override IList<AttachmentInfoOfBill> AttachmentInfos
         {
             get { return _attachmentInfos; }
             set
@@ -205,7 +205,7 @@ namespace Quabevo.Data.Entity
         /// <summary>
         /// 供应商自定义编号
         /// </summary>
-        public String SupplierCustomNo
+        public override String SupplierCustomNo
         {
             get { return _suppliercustomno; }
             set

@@ -298,6 +298,29 @@ namespace Quabevo.Data.Entity
         }
 
         /// <summary>
+        /// 最近单据时间: the latest UpdatedTime of the supplier's bills (read by GetSupplierInfosList), null without bills
+        /// </summary>
+        [JsonIgnore]
+        public System.DateTime? LastBillTime { get; set; }
+
+        /// <summary>
+        /// 分组; a supplier without a group is shown under the "other" group
+        /// </summary>
+        [JsonIgnore]
+        public SupplierGroupInfo GroupInfo { get; set; }
+
+        /// <summary>
+        /// Puts a supplier that has no group into the "other" group before it is listed.
+        /// </summary>
+        public void InitGroupInfo()
+        {
+            if (GroupInfo == null)
+            {
+                GroupInfo = new SupplierGroupInfo { GroupCode = "other", GroupName = "其他" };
+            }
+        }
+
+        /// <summary>
         /// Never returns null: the getter creates an empty list on first read. Assigning null
         /// resets it, and the next read creates a new list.
         /// </summary>

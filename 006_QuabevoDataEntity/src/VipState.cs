@@ -9,5 +9,6 @@ namespace Quabevo.Data.Entity
         NOT_OPEN,
         OPENED,
         EXPIRED,
+        Expiring,
     }
 }

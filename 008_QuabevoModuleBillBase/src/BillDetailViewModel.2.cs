@@ -8,6 +8,7 @@ using System.IO;
 using Caliburn.Micro;
 using Quabevo.View.Interface;
 using Quabevo.Core.ViewModelComponent.ViewModels;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Data.Service;
 using Quabevo.Data.Entity;
 using Quabevo.Shell.Interface.ViewModels;
@@ -34,7 +35,7 @@ using Quabevo.Data.Entity.Warehouse;
 
 namespace Quabevo.Module.Bill.Base
 {
-    public abstract class BillDetailViewModel<T>
+    public abstract partial class BillDetailViewModel<T>
         : DetailViewModel<T>
         where T : BillInfo
     {
@@ -829,16 +830,16 @@ namespace Quabevo.Module.Bill.Base
             // same option is never stored twice.
             if (commonParamName.IsNullOrEmpty())
                 return;
-            var commonParam = new CommonParam() { ParamName = commonParamName, PARAM_ORDER = (int)commonParamType, PARAM_TYPE = commonParamType.ToString() };
+            var commonParam = new CommonParam() { ParamName = commonParamName, ParamOrder = (int)commonParamType, ParamType = commonParamType.ToString() };
             // The existence check runs before the OrderNo is computed, so a duplicate costs no
             // extra query.
-            bool isExists = CommonParamService.CheckCommonParam(commonParam.PARAM_TYPE, commonParam.ParamName);
+            bool isExists = CommonParamService.CheckCommonParam(commonParam.ParamTypeEnum, commonParam.ParamName);
             if (isExists)
                 return;
             // The new option goes 10 after the current highest OrderNo. For example, a highest
             // value of 30 gives 40. Max over an empty list of nullable ints returns null, so the
             // first option gets 10.
-            commonParam.OrderNo = (CommonParamService.GetParams(commonParamType.ToString(), false).Max(x => x.OrderNo) ?? 0) + 10;
+            commonParam.OrderNo = (CommonParamService.GetParams(commonParamType, false).Max(x => x.OrderNo) ?? 0) + 10;
             CommonParamService.Save(commonParam);
         }
 
@@ -1914,7 +1915,7 @@ namespace Quabevo.Module.Bill.Base
                                                                 // nothing here.
                                                                 if (HasChanged) return;
                                                                 HasChanged = true;
-                                                            });
+                                                            }, this);
             ClassFactory.GetInstance<IShellViewModel>().NotifyOfPropertyChange("IsSelectChildViewModelVisible");
         }
 

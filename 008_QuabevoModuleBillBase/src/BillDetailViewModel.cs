@@ -844,7 +844,7 @@ namespace Quabevo.Module.Bill.Base
                     {
                         // A unit mismatch lets the user cancel. Answering No returns the check
                         // response and skips the association call.
-                        if (MessageDialogResult.No ==
+                        if (MessageDialogResult.Cancel ==
                             MessageDialogView.ShowWarning(SelfView, checkResponse.ErrMsg,
                                 MessageDialogButton.YesNo))
                             return checkResponse;

@@ -45,7 +45,7 @@ namespace Quabevo.Module.Bill.Base
             // that moment.
             var selectProdNos = _currentInfo.UIProdInfos.Select(c => c.ProdNo);
             prodInfos.ForEach(x => x.IsBillSelected = selectProdNos.Contains(x.ProdNo));
-            viewModel.InitInfoCollectionView(() => { return prodInfos; }, GetFuncRelateFilter(), item =>
+            viewModel.InitInfoCollectionView(() => { return prodInfos.ToObservableCollection(); }, GetFuncRelateFilter(), item =>
             {
                 if (item == null) return;
                 var selectedProdInfo = (ProdInfo)item;
@@ -306,7 +306,7 @@ namespace Quabevo.Module.Bill.Base
                 {
                     if (this.CurrentInfo.UIProdInfos.FirstOrDefault() != null)
                         this.InitAutoCompleteSupList();
-                });
+                }, this);
                 this.CurrentInfo.UIProdInfos.Foreach(item =>
                 {
                     item.SubscribeNotify((sender, e) =>
@@ -314,7 +314,7 @@ namespace Quabevo.Module.Bill.Base
                         // Only the first edit sets the flag; later edits leave it as it is.
                         if (HasChanged) return;
                         HasChanged = true;
-                    });
+                    }, this);
                 });
                 // Adding or removing rows changes which suppliers can deliver, so the supplier
                 // list is rebuilt; it also marks the bill as changed.
@@ -323,7 +323,7 @@ namespace Quabevo.Module.Bill.Base
                     this.InitAutoCompleteSupList();
                     if (HasChanged) return;
                     HasChanged = true;
-                });
+                }, this);
             }
             // A supplier change reloads the product list for autocomplete.
             CurrentInfo.SubscribeNotify((s, e) =>
@@ -335,7 +335,7 @@ namespace Quabevo.Module.Bill.Base
                         this.InitAutoCompleteProdList();
                         break;
                 }
-            });
+            }, this);
 
             //默认为新建或修改模式,子视图进行初始化(放在View中加载完成可以异步打开,提升用户体验)
             if (DetailViewModelMode == DetailViewModelMode.New || DetailViewModelMode == DetailViewModelMode.Modify)

@@ -7,19 +7,14 @@ using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.ViewModelComponent.ViewModels;
-using Quabevo.Core.ViewModelComponent.ViewModels.Validations;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
 using Quabevo.Data.Entity.QuabevoRequestInfo;
-using Quabevo.Data.Entity.Enums;
-using Quabevo.Data.Entity.Filters;
-using Quabevo.Data.Service.Filters;
 using Quabevo.Special.Theme.Views;
 using Quabevo.Shell.Interface.ViewModels;
 using System.Windows;
 using System.Windows.Input;
 using Quabevo.Special.Theme;
-using Quabevo.Core.WPF.Common.Converters;
 using Caliburn.Micro;
 
 namespace Quabevo.Module.Bill.Base
@@ -41,7 +36,7 @@ namespace Quabevo.Module.Bill.Base
         /// <param name="infos">单据信息集合</param>
         /// <param name="sortField">排序字段</param>
         /// <param name="sortDirection">排序方向</param>
-        public override void InitInfoCollectionView(ObservableCollection<T> infos, string sortField, ListSortDirection sortDirection = ListSortDirection.Descending)
+        public override void InitInfoCollectionView(IList<T> infos, string sortField, ListSortDirection sortDirection = ListSortDirection.Descending)
         {
             // Sorts and builds the view in the base first, so the search project setup runs
             // against an initialised view.
@@ -54,7 +49,7 @@ namespace Quabevo.Module.Bill.Base
         /// </summary>
         /// <param name="infos"></param>
         /// <param name="sortFields"></param>
-        public override void InitInfoCollectionView(ObservableCollection<T> infos, params Tuple<string, ListSortDirection>[] sortFields)
+        public override void InitInfoCollectionView(IList<T> infos, params Tuple<string, ListSortDirection>[] sortFields)
         {
             // The base builds and sorts the view before the total is announced, so the first
             // notification already sees the loaded rows.
@@ -226,7 +221,7 @@ namespace Quabevo.Module.Bill.Base
             var vipInfo = result.Result;
             // A missing membership record is treated the same as a membership that was never
             // opened.
-            if ((vipInfo == null) || (vipInfo.VipState == VipState.NotOpen))//未开通会员
+            if ((vipInfo == null) || (vipInfo.VipState == VipState.NOT_OPEN))//未开通会员
             {
                 QuabevoResponseInfoBase quabevoResponse = null;
                 MessageDialogView.ShowDialogEx(SelfView, ScreenViewModel.GetLanguageValue("SaftyManageNotOpenMsg"), MessageDialogButton.OKCancel, MessageDialogImage.Warning, null, null, ScreenViewModel.GetLanguageValue("PromptingMessage"));
@@ -242,7 +237,7 @@ namespace Quabevo.Module.Bill.Base
                         MessageDialogView.ShowDialogEx(SelfView, ScreenViewModel.GetLanguageValue("NetworkErrorThenTryMsg"), MessageDialogButton.OKCancel, MessageDialogImage.Warning, null, null, ScreenViewModel.GetLanguageValue("PromptingMessage"));
                 });
             }
-            else if ((vipInfo != null) && (vipInfo.VipState == VipState.Expiring || vipInfo.VipState == VipState.Expired))
+            else if ((vipInfo != null) && (vipInfo.VipState == VipState.Expiring || vipInfo.VipState == VipState.EXPIRED))
             {
                 // Only an OK answer to the expiry dialog opens the renewal contact page.
                 var result1 = MessageDialogView.ShowDialogEx(SelfView, ScreenViewModel.GetLanguageValue("SaftyManageExpiredMsg"), MessageDialogButton.OKCancel, MessageDialogImage.Warning, ScreenViewModel.GetLanguageValue("RenewNow"), null, ScreenViewModel.GetLanguageValue("PromptingMessage"));

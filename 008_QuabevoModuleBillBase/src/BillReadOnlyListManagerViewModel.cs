@@ -3,7 +3,6 @@ using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent.Interfaces; 
 using Quabevo.Core.ViewModelComponent.ViewModels;  
 using Quabevo.Data.Entity;
-using Quabevo.Data.Entity.Enums;
 using Caliburn.Micro;
 
 namespace Quabevo.Module.Bill.Base

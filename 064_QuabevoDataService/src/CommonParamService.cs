@@ -76,6 +76,11 @@ namespace Quabevo.Data.Service
             return results;
         }
 
+        public IEnumerable<CommonParam> GetParams(string paramType, bool includeNone = true)
+        {
+            return GetParams((CommonParamType)System.Enum.Parse(typeof(CommonParamType), paramType), includeNone);
+        }
+
         /// <summary>
         /// Every branch calls SaveInfo, so Id and IsDeleted do not change what is done here. A null
         /// item is ignored.

@@ -37,6 +37,11 @@ namespace Quabevo.Data.Service
         IList<UnitParam> GetUnitParams(bool includeNone = true);
 
         IEnumerable<CommonParam> GetParams(CommonParamType paramType, bool includeNone = true);
+
+        /// <summary>
+        /// The same by the type's name, e.g. "DeliveryModeParam".
+        /// </summary>
+        IEnumerable<CommonParam> GetParams(string paramType, bool includeNone = true);
         /// <summary>
         /// 检查参数使用情况（是否被引用）
         /// </summary>

@@ -18,6 +18,10 @@ namespace Quabevo.Data.Service
         /// Several orders may share a custom number, so a list is returned.
         /// </summary>
         List<PurchaseOrderBillInfo> GetPurchaseOrderByCustomNo(string customBillNo);
+        /// <summary>
+        /// The orders with this bill number, empty when there is none.
+        /// </summary>
+        List<PurchaseOrderBillInfo> GetPurchaseOrderByBillNo(string billNo);
         PurchaseOrderBillInfo GetLatestBillInfo();
         List<ProdInfoOfPurchaseOrder> GetProdInfoOfOrders(string billNo);
         #endregion

@@ -39,6 +39,8 @@ namespace Quabevo.Data.Service
         Me,
         OtherModule,
         // The module's own (first page) load, as ListDataFactory asks for it.
-        Resert = Me
+        Resert = Me,
+        // The whole list, loaded as for the other modules.
+        All = OtherModule
     }
 }

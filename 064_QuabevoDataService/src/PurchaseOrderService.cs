@@ -76,6 +76,12 @@ namespace Quabevo.Data.Service
             return _purchaseOrderRepository.GetPurchaseOrderBillInfosbyCustomBillNo(customBillNo);
         }
 
+        public List<PurchaseOrderBillInfo> GetPurchaseOrderByBillNo(string billNo)
+        {
+            var info = _purchaseOrderRepository.GetPurchaseOrderBillInfo(billNo);
+            return info == null ? new List<PurchaseOrderBillInfo>() : new List<PurchaseOrderBillInfo> { info };
+        }
+
         public PurchaseOrderBillInfo GetLatestBillInfo()
         {
             return _purchaseOrderRepository.GetLatestBillInfo();

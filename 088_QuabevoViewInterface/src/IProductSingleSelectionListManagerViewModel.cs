@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Quabevo.Data.Entity;
 
 namespace Quabevo.View.Interface
@@ -16,6 +17,14 @@ namespace Quabevo.View.Interface
         /// 客户编号
         /// </summary>
         String CustomerNo { get; set; }
+        /// <summary>
+        /// 全选：收到所有选中的货品
+        /// </summary>
+        Action<IList<ProdInfo>> SelectAllAction { get; set; }
+        /// <summary>
+        /// 新增货品，prodInfo为替换的单据货品
+        /// </summary>
+        void New(ProdInfo prodInfo = null);
 
     }
 }

@@ -13,5 +13,13 @@ namespace Quabevo.Core.Infrastructure.Helpers
         {
             get { return Path.Combine(UrlHelper.DocumentPath, "QuabevoData", "Template"); }
         }
+
+        /// <summary>
+        /// Opens a saved workbook with the program the system associates with its file type.
+        /// </summary>
+        public static void OpenExcel(string fileName)
+        {
+            System.Diagnostics.Process.Start(fileName);
+        }
     }
 }

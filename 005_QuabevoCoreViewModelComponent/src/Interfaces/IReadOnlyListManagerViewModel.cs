@@ -16,7 +16,7 @@ namespace Quabevo.Core.ViewModelComponent.Interfaces
         /// <summary>
         /// One sort property with its direction, descending unless given.
         /// </summary>
-        void InitInfoCollectionView(Func<ObservableCollection<T>> queryInfosFunc ,
+        void InitInfoCollectionView(Func<IList<T>> queryInfosFunc ,
                                     string infosSortDesc,
                                     ListSortDirection sortDirection = ListSortDirection.Descending,
                                     Action<object> selectedAction = null);
@@ -24,13 +24,13 @@ namespace Quabevo.Core.ViewModelComponent.Interfaces
         /// <summary>
         /// Several sort keys as property-name and direction pairs, applied in the order given.
         /// </summary>
-        void InitInfoCollectionView(Func<ObservableCollection<T>> queryInfosFunc,
+        void InitInfoCollectionView(Func<IList<T>> queryInfosFunc,
                                     Action<object> selectedAction = null, params Tuple<string,ListSortDirection>[] infosSortDescs);
 
         /// <summary>
         /// Same as the multi-key overload, with an extra filter predicate on the view.
         /// </summary>
-        void InitInfoCollectionView(Func<ObservableCollection<T>> queryInfosFunc,
+        void InitInfoCollectionView(Func<IList<T>> queryInfosFunc,
                                     Func<object, bool> filterFunc,
                                     Action<object> selectedAction = null,
                                     params Tuple<string, ListSortDirection>[] infosSortDescs);

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.ComponentModel;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Data.Entity;
@@ -179,6 +181,29 @@ namespace Quabevo.Core.ViewModelComponent.ViewModels
         public virtual void RefreshPropInfos()
         {
             NotifyCurrentChanged();
+        }
+
+        /// <summary>
+        /// The record's custom properties; CustomPropertyNames holds their names at the same indexes.
+        /// </summary>
+        public IList<CustomPropInfo> CustomPropInfos { get; set; }
+
+        public ObservableCollection<string> CustomPropertyNames { get; set; }
+
+        /// <summary>
+        /// Tells the view that the custom properties changed, so the buttons bound to them are re-evaluated.
+        /// </summary>
+        public void HandleCustomRemoveButtonState()
+        {
+            NotifyOfPropertyChange(() => CustomPropInfos);
+            NotifyOfPropertyChange(() => CustomPropertyNames);
+        }
+
+        /// <summary>
+        /// Opens the editor of the custom property at index; the screens with custom properties override it.
+        /// </summary>
+        public virtual void OpenCustomPropSelectionChildView(int index)
+        {
         }
 
         protected override void OnDeactivate(bool close)

@@ -297,6 +297,14 @@ namespace Quabevo.Core.ViewModelComponent.ViewModels
         public bool IsLeave { get; set; }
 
         /// <summary>
+        /// The same question when leaving by cancel (isExit false) or by exiting; the base asks alike in both cases.
+        /// </summary>
+        public virtual bool CanLeave(bool isExit)
+        {
+            return CanLeave();
+        }
+
+        /// <summary>
         /// Asks for confirmation only for bill details with unsaved changes; every other case
         /// returns true. IsLeave keeps the last answer.
         /// </summary>

@@ -98,7 +98,7 @@ namespace Quabevo.Core.ViewModelComponent.ViewModels {
         /// Rebuilds the view from a fresh query with one sort key; a null query leaves the view
         /// unchanged, though selectedAction is still stored.
         /// </summary>
-        public virtual void InitInfoCollectionView(Func<ObservableCollection<T>> queryInfosAction,
+        public virtual void InitInfoCollectionView(Func<IList<T>> queryInfosAction,
             string infosSortDesc, ListSortDirection sortDirection = ListSortDirection.Descending, Action<object> selectedAction = null) {
             if (selectedAction != null)
                 this.SelectedAction = selectedAction;
@@ -126,7 +126,7 @@ namespace Quabevo.Core.ViewModelComponent.ViewModels {
             }
         }
 
-        public virtual void InitInfoCollectionView(Func<ObservableCollection<T>> queryInfosAction,
+        public virtual void InitInfoCollectionView(Func<IList<T>> queryInfosAction,
             Func<object, bool> func, Action<object> selectedAction = null, params Tuple<string, ListSortDirection>[] infosSortDescs) {
             if (selectedAction != null)
                 this.SelectedAction = selectedAction;
@@ -157,7 +157,7 @@ namespace Quabevo.Core.ViewModelComponent.ViewModels {
             }
         }
 
-        public virtual void InitInfoCollectionView(Func<ObservableCollection<T>> queryInfosAction,
+        public virtual void InitInfoCollectionView(Func<IList<T>> queryInfosAction,
             Action<object> selectedAction = null, params Tuple<string, ListSortDirection>[] infosSortDescs) {
             if (selectedAction != null)
                 this.SelectedAction = selectedAction;

@@ -10,7 +10,7 @@ namespace Quabevo.Data.Entity.Returned
         /// <summary>
         /// 供应商自定义编号
         /// </summary>
-        public string SupplierCustomNo
+        public override string SupplierCustomNo
         {
             get { return _supplierCustomNo; }
             set

@@ -54,13 +54,13 @@ namespace Quabevo.Module.Bill.Base.Authority
 
             switch (vipInfo.VipState)
             {
-                case VipState.Expired:
+                case VipState.EXPIRED:
                     // An expired add-on always blocks printing, whatever the user answers in the
                     // renewal dialog.
                     ShowExpriedDialogEx();
 
                     return false;
-                case VipState.NotOpen:
+                case VipState.NOT_OPEN:
                     // Printing is allowed only if the user accepts activation and the request
                     // succeeds. Available, expiring and any other states pass without a message.
                     return ShowNotOpenDialogEx();
@@ -81,7 +81,7 @@ namespace Quabevo.Module.Bill.Base.Authority
                               ScreenViewModel.GetLanguageValue("ValueAddedNotOpenMsg"), MessageDialogButton.YesNo, MessageDialogImage.Error,
                               null, null, ScreenViewModel.GetLanguageValue("PromptingMessage"));
 
-            if (result == MessageDialogResultEx.Yes)
+            if (result == MessageDialogResultEx.OK)
             {
                 QuabevoResponseInfoBase createVipMessResponse = null;
 
@@ -126,7 +126,7 @@ namespace Quabevo.Module.Bill.Base.Authority
             // Execute.
             try
             {
-                if (result == MessageDialogResultEx.Yes)
+                if (result == MessageDialogResultEx.OK)
                     System.Diagnostics.Process.Start(url);
             }
             catch (Exception)

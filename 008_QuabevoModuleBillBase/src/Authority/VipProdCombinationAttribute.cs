@@ -48,10 +48,10 @@ namespace Quabevo.Module.Bill.Base.Authority
             // Any state other than Expired or NotOpen lets the feature run.
             switch (list.VipState)
             {
-                case VipState.Expired:
+                case VipState.EXPIRED:
                     ShowExpriedDialogEx();
                     return false;
-                case VipState.NotOpen:
+                case VipState.NOT_OPEN:
                     return ShowNotOpenDialogEx();
             }
             return true;
@@ -69,7 +69,7 @@ namespace Quabevo.Module.Bill.Base.Authority
             if (dlgO == null)
                 dlgO = Application.Current.MainWindow;
             MessageDialogResultEx result = MessageDialogView.ShowDialogEx(dlgO, ScreenViewModel.GetLanguageValue("ValueAddedNotOpenMsg"), MessageDialogButton.YesNo, MessageDialogImage.Warning, null, null, ScreenViewModel.GetLanguageValue("PromptingMessage"));
-            if (result == MessageDialogResultEx.Yes)
+            if (result == MessageDialogResultEx.OK)
             {
                 QuabevoResponseInfoBase result1 = null;
                 result1 = QuabevoStoreRoomInfoRequestInfo.CreateVipMess();
@@ -103,7 +103,7 @@ namespace Quabevo.Module.Bill.Base.Authority
             {
                 // Only a Yes result opens the renewal link; any exception from starting the
                 // process is swallowed, so the caller's flow continues.
-                if (result == MessageDialogResultEx.Yes)
+                if (result == MessageDialogResultEx.OK)
                     System.Diagnostics.Process.Start(purcharseUrl);
             }
             catch (Exception)

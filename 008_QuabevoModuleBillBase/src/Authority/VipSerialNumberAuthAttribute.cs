@@ -53,17 +53,17 @@ namespace Quabevo.Module.Bill.Base.Authority
 
             switch (vipInfo.VipState)
             {
-                case VipState.Expired:
+                case VipState.EXPIRED:
                     // An expired add-on always blocks, whatever the user answers in the renewal
                     // dialog.
                     ShowExpriedDialogEx();
 
                     return false;
-                case VipState.NotOpen:
+                case VipState.NOT_OPEN:
                     // The feature stays blocked unless the user accepts activation and the request
                     // succeeds.
                     return ShowNotOpenDialogEx();
-                case VipState.Avaliable:
+                case VipState.OPENED:
                 // An active or soon-to-expire add-on passes, but the user is still told that
                 // serial-number management is handled on the web portal. Any other state passes
                 // silently.
@@ -91,7 +91,7 @@ namespace Quabevo.Module.Bill.Base.Authority
                               ScreenViewModel.GetLanguageValue("ValueAddedOfSerialNumberNotOpenMsg"), MessageDialogButton.YesNo, MessageDialogImage.Error,
                               null, null, ScreenViewModel.GetLanguageValue("PromptingMessage"));
 
-            if (result == MessageDialogResultEx.Yes)
+            if (result == MessageDialogResultEx.OK)
             {
                 QuabevoResponseInfoBase createVipMessResponse = null;
 
@@ -140,7 +140,7 @@ namespace Quabevo.Module.Bill.Base.Authority
             // depend on whether the link opened.
             try
             {
-                if (result == MessageDialogResultEx.Yes)
+                if (result == MessageDialogResultEx.OK)
                     System.Diagnostics.Process.Start(url);
             }
             catch (Exception)

@@ -122,7 +122,7 @@ namespace Quabevo.Module.Bill.Base.ControlViews
 
         private void ReadBillInfo(object sender, RoutedEventArgs e)
         {
-            Core.ViewModelComponent.ViewModels.IReadDetailViewModel dialog = null;
+            Core.ViewModelComponent.Interfaces.IReadDetailViewModel dialog = null;
             // Both buttons in the row share this handler. Their DataContext is the row's
             // LightBillInfo.
             LightBillInfo lightBillInfo = (sender as Button).DataContext as LightBillInfo;
@@ -179,7 +179,7 @@ namespace Quabevo.Module.Bill.Base.ControlViews
                         dialog = Core.Container.ClassFactory.GetInstance<IOnlyReadPurchaseRequisitionBillDetailViewModel>();
                         if (dialog != null)
                         {
-                            dialog.DetailViewModelMode = Core.ViewModelComponent.ViewModels.DetailViewModelMode.OnlyRead;
+                            dialog.DetailViewModelMode = Core.ViewModelComponent.ViewModels.DetailViewModelMode.ReadOnly;
                             dialog.InitRead(model);
                             ViewManager.ShowDialog(dialog);
                         }
@@ -192,7 +192,7 @@ namespace Quabevo.Module.Bill.Base.ControlViews
                         InquireBillInfo model = inquireService.GetInquireBillInfo(lightBillInfo.BillNo);
                         if (dialog != null)
                         {
-                            dialog.DetailViewModelMode = Core.ViewModelComponent.ViewModels.DetailViewModelMode.OnlyRead;
+                            dialog.DetailViewModelMode = Core.ViewModelComponent.ViewModels.DetailViewModelMode.ReadOnly;
                             dialog.InitRead(model);
                             ViewManager.ShowDialog(dialog);
                         }
@@ -205,7 +205,7 @@ namespace Quabevo.Module.Bill.Base.ControlViews
                         QuoteBillInfo model = quoteService.GetQuoteBillInfo(lightBillInfo.BillNo);
                         if (dialog != null)
                         {
-                            dialog.DetailViewModelMode = Core.ViewModelComponent.ViewModels.DetailViewModelMode.OnlyRead;
+                            dialog.DetailViewModelMode = Core.ViewModelComponent.ViewModels.DetailViewModelMode.ReadOnly;
                             dialog.InitRead(model);
                             ViewManager.ShowDialog(dialog);
                         }
@@ -219,7 +219,7 @@ namespace Quabevo.Module.Bill.Base.ControlViews
                         PurchaseOrderBillInfo model = purchaseOrderService.GetPurchaseOrderByBillNo(lightBillInfo.BillNo).FirstOrDefault();
                         if (dialog != null)
                         {
-                            dialog.DetailViewModelMode = Core.ViewModelComponent.ViewModels.DetailViewModelMode.OnlyRead;
+                            dialog.DetailViewModelMode = Core.ViewModelComponent.ViewModels.DetailViewModelMode.ReadOnly;
                             dialog.InitRead(model);
                             ViewManager.ShowDialog(dialog);
                         }
@@ -233,7 +233,7 @@ namespace Quabevo.Module.Bill.Base.ControlViews
                         lightBillInfo = paymentrecordInfoService.GetListByCondition<PaymentrecordInfo>("BillNo", lightBillInfo.BillNo).FirstOrDefault();
                         if (lightBillInfo != null)
                         {
-                            ViewManager.ShowDetailDialog<IOnlyReadPaymentrecordDetailViewModel>(Core.ViewModelComponent.ViewModels.DetailViewModelMode.OnlyRead, lightBillInfo, null);
+                            ViewManager.ShowDetailDialog<IOnlyReadPaymentrecordDetailViewModel>(Core.ViewModelComponent.ViewModels.DetailViewModelMode.ReadOnly, lightBillInfo, null);
                         }
                     }
                     break;
@@ -243,7 +243,7 @@ namespace Quabevo.Module.Bill.Base.ControlViews
                         lightBillInfo = enterWarehouseBillInfoService.GetListByCondition<EnterWarehouseBillInfo>("BillNo", lightBillInfo.BillNo).FirstOrDefault();
                         if (lightBillInfo != null)
                         {
-                            ViewManager.ShowDetailDialog<IOnlyReadEnterWarehouseBillDetailViewModel>(Core.ViewModelComponent.ViewModels.DetailViewModelMode.OnlyRead, lightBillInfo, null);
+                            ViewManager.ShowDetailDialog<IOnlyReadEnterWarehouseBillDetailViewModel>(Core.ViewModelComponent.ViewModels.DetailViewModelMode.ReadOnly, lightBillInfo, null);
                         }
                     }
                     break;
@@ -253,7 +253,7 @@ namespace Quabevo.Module.Bill.Base.ControlViews
                         lightBillInfo = enterWarehouseBillInfoService.GetListByCondition<OutWarehouseBillInfo>("BillNo", lightBillInfo.BillNo).FirstOrDefault();
                         if (lightBillInfo != null)
                         {
-                            ViewManager.ShowDetailDialog<IOnlyReadOutWarehouseBillDetailViewModel>(Core.ViewModelComponent.ViewModels.DetailViewModelMode.OnlyRead, lightBillInfo, null);
+                            ViewManager.ShowDetailDialog<IOnlyReadOutWarehouseBillDetailViewModel>(Core.ViewModelComponent.ViewModels.DetailViewModelMode.ReadOnly, lightBillInfo, null);
                         }
                     }
                     break;
@@ -263,7 +263,7 @@ namespace Quabevo.Module.Bill.Base.ControlViews
                         lightBillInfo = enterWarehouseBillInfoService.GetListByCondition<CheckWarehouseBillInfo>("BillNo", lightBillInfo.BillNo).FirstOrDefault();
                         if (lightBillInfo != null)
                         {
-                            ViewManager.ShowDetailDialog<IOnlyReadCheckWarehouseBillDetailViewModel>(Core.ViewModelComponent.ViewModels.DetailViewModelMode.OnlyRead, lightBillInfo, null);
+                            ViewManager.ShowDetailDialog<IOnlyReadCheckWarehouseBillDetailViewModel>(Core.ViewModelComponent.ViewModels.DetailViewModelMode.ReadOnly, lightBillInfo, null);
                         }
                     }
                     break;

@@ -1,14 +1,7 @@
 using Quabevo.Module.Interface.BaseBill.ViewModels;
-using Quabevo.Domain.Modules.Bills;
-using Quabevo.Core.NH.Repository;
-using Quabevo.Domain.Infrastructure.RepositoryTaskStack;
-using Quabevo.Core.WPF.ViewModel;
+using Quabevo.Data.Entity;
 using Quabevo.Domain.Modules.Products;
-using Quabevo.Domain.Application;
-using Quabevo.Domain.Modules.Contact;
-using Quabevo.Domain.Infrastructure.Messages;
 using Quabevo.Core.Common;
-using Quabevo.Domain.Infrastructure.ParamsManagement;
 namespace Quabevo.Module.Bill.Base.ViewModels
 {
     /// <summary>
@@ -22,7 +15,7 @@ namespace Quabevo.Module.Bill.Base.ViewModels
             get { return null; }
         }
 
-        protected override void LoadNewestCommonParam(Domain.Infrastructure.ParamsManagement.CommonParamType paramType, Domain.Infrastructure.ParamsManagement.CommonParam param)
+        protected override void LoadNewestCommonParam(CommonParamType paramType, CommonParam param)
         {
         }
 

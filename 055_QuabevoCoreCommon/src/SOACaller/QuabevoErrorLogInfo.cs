@@ -37,6 +37,14 @@ namespace Quabevo.Core.Common.SOACaller
         }
 
         /// <summary>
+        /// A report of an exception: its full text (type, message and stack) is the message.
+        /// </summary>
+        public static QuabevoErrorLogInfo New(long userId, long memberId, string loginName, Exception ex, QuabevoErrorLogType errorType)
+        {
+            return New(userId, memberId, loginName, ex == null ? null : ex.ToString(), errorType, string.Empty, string.Empty);
+        }
+
+        /// <summary>
         /// Posts the report as JSON to SoaClientV2 + "/client_error_log". Reporting never breaks
         /// the caller: any failure gives false.
         /// </summary>

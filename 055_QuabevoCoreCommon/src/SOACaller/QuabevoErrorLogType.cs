@@ -5,6 +5,8 @@ namespace Quabevo.Core.Common.SOACaller
     /// </summary>
     public enum QuabevoErrorLogType
     {
-        MainProgram
+        MainProgram,
+        // Startup configuration and the local print settings.
+        StartConfig
     }
 }

@@ -65,6 +65,26 @@ namespace Quabevo.Core.Common.SOACaller
         }
 
         /// <summary>
+        /// The folder of a module's print templates (e.g. "PurchaseOrderBill"), under the data folder beside
+        /// the Excel templates.
+        /// </summary>
+        public static string GetTemplatepath(string moduleName)
+        {
+            return WithSeparator(Path.Combine(DocumentPath, "QuabevoData", "PrintTemplate", moduleName));
+        }
+
+        /// <summary>
+        /// The file of the saved page setup that every print template shares; its folder is created when
+        /// missing, since callers write the file directly.
+        /// </summary>
+        public static string GetPrintConfigPath()
+        {
+            var folder = Path.Combine(DocumentPath, "QuabevoData");
+            Directory.CreateDirectory(folder);
+            return Path.Combine(folder, "PrintConfig.xml");
+        }
+
+        /// <summary>
         /// Takes the installation folder from the loaded client settings; an empty value keeps the
         /// current one.
         /// </summary>

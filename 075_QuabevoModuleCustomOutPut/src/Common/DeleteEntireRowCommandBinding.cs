@@ -34,7 +34,7 @@ namespace Quabevo.Module.CustomOutPut.Common
                 return;
 
             string delMessage = "确定要删除吗？如需恢复，请手动新增。";
-            if (MessageDialogView.ShowWarning(SelfView, delMessage, MessageDialogButton.YesNo) == MessageDialogResult.No)
+            if (MessageDialogView.ShowWarning(SelfView, delMessage, MessageDialogButton.YesNo) == MessageDialogResult.Cancel)
                 return;
 
             int oldActiveRowIndex = _gcSpreadp.ActiveSheet.ActiveRowIndex;

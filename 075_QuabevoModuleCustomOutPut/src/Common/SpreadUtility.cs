@@ -12,7 +12,6 @@ using GrapeCity.CalcEngine.Expressions;
 using MessageBox = System.Windows.MessageBox;
 using Point = System.Windows.Point;
 using System.Windows.Threading;
-using GrapeCity.CalcEngine.Rewriter;
 using DataTable = System.Data.DataTable;
 
 namespace Quabevo.Module.CustomOutPut.Common

@@ -12,6 +12,11 @@ namespace Quabevo.View.Interface.Infrastructure
         void LoadNew(Action<object> action);
 
         /// <summary>
+        /// Opens the detail view for a new entry of the parameter kind T.
+        /// </summary>
+        void LoadNew<T>(Action<object> action) where T : CommonParam;
+
+        /// <summary>
         /// Opens the detail view on an existing entry and reports the outcome through the callback.
         /// </summary>
         void LoadModify(CommonParam info,Action<object> action);

@@ -43,7 +43,11 @@ namespace Fluent
 
         public static readonly DependencyProperty SelectedColorProperty = DependencyProperty.Register(
             "SelectedColor", typeof(Color?), typeof(ColorGallery),
-            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnSelectedColorChanged));
+
+        /// <summary>Raised (bubbling) each time SelectedColor changes.</summary>
+        public static readonly RoutedEvent SelectedColorChangedEvent = EventManager.RegisterRoutedEvent(
+            "SelectedColorChanged", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(ColorGallery));
 
         public static readonly DependencyProperty AutomaticColorProperty = DependencyProperty.Register(
             "AutomaticColor", typeof(Color?), typeof(ColorGallery), new FrameworkPropertyMetadata(null));
@@ -52,6 +56,18 @@ namespace Fluent
             "IsAutomaticColorButtonVisible", typeof(bool), typeof(ColorGallery), new FrameworkPropertyMetadata(true));
 
         private readonly Dictionary<int, int[]> _tints = new Dictionary<int, int[]>();
+
+        public event RoutedEventHandler SelectedColorChanged
+        {
+            add { AddHandler(SelectedColorChangedEvent, value); }
+            remove { RemoveHandler(SelectedColorChangedEvent, value); }
+        }
+
+        private static void OnSelectedColorChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var gallery = (ColorGallery)d;
+            gallery.RaiseEvent(new RoutedEventArgs(SelectedColorChangedEvent, gallery));
+        }
 
         public ColorGalleryMode Mode
         {

@@ -7,6 +7,8 @@ namespace GrapeCity.Windows.SpreadSheet.Data
     public interface IFormatter
     {
         string Format(object obj);
+
+        string FormatString { get; }
     }
 
     public class GeneralFormatter : IFormatter

@@ -43,6 +43,12 @@ namespace GrapeCity.Windows.SpreadSheet.Data
             }
         }
 
+        /// <summary>The blocks overlapping the given one (-1 meaning all rows or all columns).</summary>
+        public IEnumerator GetEnumerator(int row, int column, int rowCount, int columnCount)
+        {
+            return _spans.FindAll(s => s.Intersects(row, column, rowCount, columnCount)).GetEnumerator();
+        }
+
         public IEnumerator<CellRange> GetEnumerator()
         {
             return _spans.GetEnumerator();

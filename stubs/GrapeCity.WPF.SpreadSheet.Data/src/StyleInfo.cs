@@ -126,5 +126,18 @@ namespace GrapeCity.Windows.SpreadSheet.Data
 
     public class StyleInfoCollection : Collection<StyleInfo>
     {
+        /// <summary>The style with this name, or null.</summary>
+        public StyleInfo Find(string name)
+        {
+            foreach (var style in this)
+            {
+                if (style.Name == name)
+                {
+                    return style;
+                }
+            }
+
+            return null;
+        }
     }
 }

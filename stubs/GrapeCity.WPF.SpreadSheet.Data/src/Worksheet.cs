@@ -180,6 +180,11 @@ namespace GrapeCity.Windows.SpreadSheet.Data
             _spanModel.Add(range);
         }
 
+        public void AddSpanCell(int row, int column, int rowCount, int columnCount)
+        {
+            AddSpanCell(new CellRange(row, column, rowCount, columnCount), SheetArea.Cells);
+        }
+
         public void RemoveSpanCell(int row, int column)
         {
             _spanModel.Remove(row, column);
@@ -210,6 +215,12 @@ namespace GrapeCity.Windows.SpreadSheet.Data
             Shift(true, row, count);
             RowCount += count;
             OnRowChanged(SheetChangedEventAction.RowsInserted, row, count);
+        }
+
+        /// <summary>Inserts rows in an area; the cells and the row header share the sheet's rows, column header rows are not kept apart.</summary>
+        public void AddRows(int row, int count, SheetArea area)
+        {
+            AddRows(row, count);
         }
 
         /// <summary>Removes rows at row: later rows, their styles and spans move up.</summary>

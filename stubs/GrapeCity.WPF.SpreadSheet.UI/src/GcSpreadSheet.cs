@@ -144,6 +144,11 @@ namespace GrapeCity.Windows.SpreadSheet.UI
             InvalidateVisual();
         }
 
+        public void InvalidateFloatingObjects(params FloatingObject[] floatingObjects)
+        {
+            InvalidateVisual();
+        }
+
         public void InvalidateFloatingObjects()
         {
             InvalidateVisual();

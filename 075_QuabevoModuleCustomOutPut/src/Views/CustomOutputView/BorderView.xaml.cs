@@ -1,7 +1,5 @@
 using Quabevo.Module.CustomOutPut.Common;
-using Quabevo.Module.CustomOutPut.SpreadComponent;
 using GrapeCity.Windows.SpreadSheet.Data;
-using GrapeCity.Windows.SpreadSheet.UI.Dialogs;
 using System;
 using System.Collections.Generic;
 using System.Windows;

@@ -285,7 +285,7 @@ namespace Quabevo.Module.CustomOutPut.Views.CustomOutputView
         private bool? ShowPrintDialog(PrintInfo printInfo)
         {
             _pageSetupControl.SelectedView = _pageSetupControl.PageView;
-            var dialog=new DialogWindow()
+            var dialog=new DialogWindow(this)
             {
                 Title = LanguageReader.GetValue("PrintSetting"),
                 DialogControl = _pageSetupControl
@@ -419,7 +419,7 @@ namespace Quabevo.Module.CustomOutPut.Views.CustomOutputView
         //删除模版
         public void DeleteTemplate()
         {
-            var dgResult = MessageDialogView.ShowDialog(this, "ConfirmDeleteAndCannotRecoveryMsg", LanguageReader.GetValue("PromptingMessage"));
+            var dgResult = MessageDialogView.ShowDialog(this, "ConfirmDeleteAndCannotRecoveryMsg", LanguageReader.GetValue("PromptingMessage"), MessageDialogButton.OKCancel);
             if (dgResult != MessageDialogResult.OK)
             {
                 return; //取消删除

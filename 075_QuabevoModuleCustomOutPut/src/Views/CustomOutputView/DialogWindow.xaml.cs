@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Shapes;
-using Quabevo.Core.Infrastructure.UIComponent.Attribute;
-using Quabevo.Core.WPF.Infrastructure.UIComponent;
 using Quabevo.Core.WPF.Common.LanguageEx;
 using Quabevo.Module.CustomOutPut.Common;
 using Quabevo.Module.CustomOutPut.Views.PrintView;
@@ -12,8 +10,6 @@ using Quabevo.Core.Container;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using System.IO;
-using Quabevo.Core.Common.Exceptions;
-using Quabevo.Core.WPF.Common.UIComponent;
 using Quabevo.Core.Common.SOACaller;
 
 namespace Quabevo.Module.CustomOutPut.Views.CustomOutputView

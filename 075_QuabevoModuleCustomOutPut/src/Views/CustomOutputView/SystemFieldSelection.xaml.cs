@@ -140,7 +140,7 @@ namespace Quabevo.Module.CustomOutPut.Views.CustomOutputView
                 else
                 {
                     // 选择其他单据属性，再试一下
-                    Special.Theme.Views.MessageDialogView.ShowWarning(Owner, "PleaseSelectOtherFieldMsg", Special.Theme.Views.MessageDialogButton.Ok);
+                    Special.Theme.Views.MessageDialogView.ShowWarning(Owner, "PleaseSelectOtherFieldMsg", Special.Theme.Views.MessageDialogButton.OK);
                     // Returning here keeps the dialog open so the user can pick another field.
                     return;
                 }
