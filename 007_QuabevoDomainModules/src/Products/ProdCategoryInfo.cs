@@ -38,6 +38,11 @@ namespace Quabevo.Domain.Modules.Products
         }
 
         /// <summary>
+        /// 上级分类 (PROD_CATEGORY_INFO.ParentCatCode)
+        /// </summary>
+        public virtual ProdCategoryInfo ParentCategoryInfo { get; set; }
+
+        /// <summary>
         /// 当前分类级别
         /// </summary>
         public virtual int Level

@@ -1,5 +1,3 @@
-using Quabevo.Core.Infrastructure.Attributes;
-using Quabevo.Domain.Modules.ReminderSchedule;
 using Quabevo.Module.Interface.Home.Repositories;
 using Quabevo.Module.Repository.Interface;
 

@@ -1,5 +1,6 @@
 using Quabevo.Core.Infrastructure.Extensions;
-using Quabevo.Module.Interface.Home.ViewModels;
+using Quabevo.Data.Service;
+using Quabevo.View.Interface.Home;
 using Quabevo.Shell.Interface.ViewModels;
 using Caliburn.Micro;
 namespace Quabevo.Module.Home.Specific

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Quabevo.Module.Home.ViewModels;
-using Quabevo.Core.WPF.Common.Converters.Primitives;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Module.Interface.Home.ViewModels;

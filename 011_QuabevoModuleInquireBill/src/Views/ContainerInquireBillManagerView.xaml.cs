@@ -1,10 +1,7 @@
 using System.Windows.Automation.Peers;
 using Quabevo.Core.WPF.Infrastructure;
-using Quabevo.Core.WPF.Infrastructure.Automation.Peer;
 using Quabevo.Core.WPF.Infrastructure.Controls.TreeViewEx;
 using Quabevo.Module.InquireBill.ViewModels;
-using Quabevo.Module.Interface.Base.ViewModels;
-using Quabevo.Module.Interface.Home.Views;
 using Autofac;
 using Caliburn.Micro;
 using Quabevo.Core.ViewModelComponent.ViewModels;

@@ -1,4 +1,3 @@
-using Quabevo.Core.WPF.Infrastructure.Converts;
 using System.Windows;
 
 namespace Quabevo.Module.InquireBill.Views

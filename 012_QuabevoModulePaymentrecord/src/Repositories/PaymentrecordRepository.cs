@@ -1,7 +1,6 @@
 using Quabevo.Core.Container;
 using Quabevo.Core.Infrastructure.Helpers;
 
-using Quabevo.Domain.Infrastructure.Modules.Common;
 using Quabevo.Module.Bill.Base;
 
 using Quabevo.Module.Interface.Paymentrecord.Repositories;

@@ -2,7 +2,6 @@ namespace Quabevo.Module.Product.ViewModels
 {
 	using Quabevo.Core.ViewModelComponent.ViewModels;
     using Quabevo.Domain.Modules.Suppliers;
-	using Quabevo.Module.Interface.Supplier.Dtos;
 
     /// <summary>
     /// Exposes the supplier for a product's bill history, readable and settable.

@@ -1,5 +1,4 @@
 using System;
-using Quabevo.Domain.Modules.Contacters;
 using Quabevo.Domain.Modules.Bills;
 
 namespace Quabevo.Module.PurchaseOrder.ViewModels

@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using Microsoft.Windows.Controls;
-using Quabevo.Core.ViewModelComponent.Events;
 using Quabevo.Domain.Modules.Bills;
 
 

@@ -2,8 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Data;
 using Quabevo.Module.Interface.QuoteBill;
-using Quabevo.Core.Common.Enums;
-using Quabevo.Domain.Infrastructure.Enums;
 
 namespace Quabevo.Module.QuoteBill.Specific
 {

@@ -12,7 +12,7 @@ namespace Quabevo.Module.QuoteBill.Specific
     {
 
         public static readonly DependencyProperty BalloonTextProperty =
-            DependencyProperty.Register("BalloonText", typeof (string), typeof (Core.WPF.Infrastructure.Controls.NotifyBalloon),
+            DependencyProperty.Register("BalloonText", typeof (string), typeof (QuoteNotifyBalloon),
                                         new FrameworkPropertyMetadata(""));
 
         public string BalloonText

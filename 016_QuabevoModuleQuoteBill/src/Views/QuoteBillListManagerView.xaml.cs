@@ -1,24 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
-using Quabevo.Core.Common.Navigation;
-using Quabevo.Core.WPF.Infrastructure.View;
-using Quabevo.Core.WPF.Infrastructure.Views.Controls;
-using Quabevo.Module.Interface.QuoteBill.Views;
 using System.Reflection;
-using Quabevo.Core.Infrastructure.Components;
-using Quabevo.Core.Infrastructure.Events;
-using Quabevo.Core.Infrastructure.Services;
-using Quabevo.Core.NH.Datatables;
-using Quabevo.Core.WPF.Common.ViewModels;
 using Quabevo.Domain.Modules;
-using Quabevo.Module.Interface.BaseBill.Views;
-using Quabevo.Module.QuoteBill.ViewModels;
-using Quabevo.Module.Repository.Interface.BaseBill.Datatables;
-using Quabevo.Module.Interface.Supplier.Views;
 using Caliburn.Micro;
-using Quabevo.Module.Interface.Product.Views;
-using Quabevo.Module.Interface.PurchaseOrder.Views;
-using Quabevo.Module.Interface.Home.Views;
 using Quabevo.Domain.Infrastructure;
 
 namespace Quabevo.Module.QuoteBill.Views

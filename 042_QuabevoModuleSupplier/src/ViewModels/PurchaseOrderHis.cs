@@ -3,16 +3,11 @@ using System.Windows;
 using System.Windows.Controls;
 using Caliburn.Micro;
 using Quabevo.Core.Infrastructure;
-using Quabevo.Domain.CastleModel;
-using Quabevo.Domain.Dto;
 using Quabevo.Domain.Infrastructure;
-using Quabevo.Domain.Loader;
 using Quabevo.Shell.Interface;
 using Quabevo.Module.Interface.Contract;
-using Quabevo.Module.Interface.Supplier.ViewModels.Dialogs;
 using Quabevo.Module.Interface.Supplier.ViewModels;
 using Quabevo.Module.Interface.Supplier;
-using Quabevo.Domain.DbModel.Entities;
 using Quabevo.Core.WPF.Infrastructure;
 
 namespace Quabevo.Module.Supplier.ViewModels

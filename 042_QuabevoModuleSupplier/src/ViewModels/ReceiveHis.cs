@@ -1,5 +1,4 @@
 using System;
-using Quabevo.Module.Interface.Supplier.Infrastructure;
 using Quabevo.Domain.Modules.Products;
 
 namespace Quabevo.Module.Supplier.ViewModels

@@ -2,7 +2,6 @@
 
 using System.Windows;
 using Quabevo.Core.WPF.Common;
-using Quabevo.Core.WPF.Infrastructure.Components.Buttons.WPFToolkitExtended;
 
 #endregion
 

@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using Quabevo.Module.Supplier.Properties;
 
 namespace Quabevo.Module.Supplier.Views
 {

@@ -1,7 +1,6 @@
 using System.Windows.Controls;
 using System.Security.Permissions;
 using System.Windows;
-using Quabevo.Module.WarehouseBill.ViewModels;
 using Microsoft.Windows.Controls;
 
 

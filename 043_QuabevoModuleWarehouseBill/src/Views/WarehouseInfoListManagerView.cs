@@ -2,14 +2,10 @@ using System.Windows;
 using System.Windows.Controls;
 using Quabevo.Core.WPF.Infrastructure;
 using System.Windows.Controls.Primitives;
-using Quabevo.Module.Interface.WarehouseBill.ViewInterfaces;
-using Quabevo.Module.Interface.WarehouseBill.Processors;
 using Quabevo.Core.WPF.Common;
 using Quabevo.Module.Interface.WarehouseBill;
 using Quabevo.Module.Interface.BaseBill;
 using Quabevo.Module.Interface;
-using Quabevo.Module.Interface.ViewInterfaces;
-using Quabevo.Module.Interface.Processors;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Microsoft.Windows.Controls;
 
