@@ -11,6 +11,7 @@ using Autofac;
 using Caliburn.Micro;
 using Quabevo.Domain.Modules.ReportInfo;
 using Quabevo.Core.Infrastructure.Extensions;
+using PaymentrecordReportAggregateInfo = Quabevo.Data.Entity.PaymentrecordReportAggregateInfo;
 
 namespace Quabevo.Module.Report.PaymentrecordAggregate
 {

@@ -1,5 +1,4 @@
 using System.Windows;
-using Quabevo.Core.WPF.Infrastructure.ConstIndicator;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 
 namespace Quabevo.Module.Report.ProductOrderJournalAccount

@@ -1,12 +1,7 @@
 using System.Windows.Controls;
 using Quabevo.Core.WPF.Infrastructure;
 using Quabevo.Core.WPF.Infrastructure.Commands;
-using Quabevo.Core.WPF.Infrastructure.Toolbox;
 using GrapeCity.ActiveReports;
-using GrapeCity.ActiveReports.Interfaces;
-using GrapeCity.ActiveReports.Document.Section;
-using GrapeCity.ActiveReports.SectionReportModel;
-using Quabevo.Core.ViewModelComponent.Infra;
 
 
 namespace Quabevo.Module.Report.PurchaseProdDetail

@@ -9,6 +9,7 @@ using Quabevo.Module.Interface.Report;
 using Quabevo.Core.Container;
 using Quabevo.Module.Interface.Report.ViewModels;
 using Quabevo.Core.ViewModelComponent.ViewModels;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 using Autofac;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Module.Interface.Report.Repositories;

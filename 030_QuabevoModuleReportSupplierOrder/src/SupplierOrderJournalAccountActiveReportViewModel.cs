@@ -6,7 +6,6 @@ using System.Text;
 using Autofac;
 using Caliburn.Micro;
 using Quabevo.Core.Infrastructure.Extensions;
-using Quabevo.Core.Infrastructure.Initialization;
 using Quabevo.Domain.Infrastructure;
 using Quabevo.Domain.Modules.ReportInfo;
 using Quabevo.Module.Interface.Report.Repositories;

@@ -13,7 +13,6 @@ using Quabevo.Module.Report.ViewModels;
 using Quabevo.Domain.Modules.ReportInfo;
 using System.IO;
 using System.Windows;
-using Quabevo.Core.ViewModelComponent.Events;
 using Quabevo.Module.Report.Events;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Core.WPF.Infrastructure.Commands;

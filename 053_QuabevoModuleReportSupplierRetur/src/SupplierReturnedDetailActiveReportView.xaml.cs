@@ -1,6 +1,5 @@
 namespace Quabevo.Module.Report.SupplierReturnedDetail
 {
-    using Quabevo.Core.WPF.Infrastructure.BaseViews;
     public partial class SupplierReturnedDetailActiveReportView
     {
         public SupplierReturnedDetailActiveReportView()

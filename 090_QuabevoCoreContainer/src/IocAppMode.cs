@@ -5,6 +5,8 @@ namespace Quabevo.Core.Container
         /// <summary>
         /// Explicit value 2; stored or compared numbers depend on it staying fixed.
         /// </summary>
-        New = 2
+        New = 2,
+        ForceNew,
+        StateLess
     }
 }

@@ -98,6 +98,14 @@ namespace Quabevo.Domain.Modules.Products
         }
 
         /// <summary>
+        /// 分类代码：所属分类的 CatCode（只读，不存储）
+        /// </summary>
+        public virtual string CatCode
+        {
+            get { return _categoryInfo == null ? null : _categoryInfo.CatCode; }
+        }
+
+        /// <summary>
         /// 参考价格
         /// </summary>
         public virtual decimal? ReferencePrice

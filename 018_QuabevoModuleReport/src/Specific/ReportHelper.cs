@@ -25,6 +25,18 @@ namespace Quabevo.Module.Report.Specific
 
         private static string _templatePath;
 
+        /// <summary>
+        /// Folder of the .rdlc templates: the debug folder in a debug build, else the release one.
+        /// </summary>
+        public static string TemplatePath
+        {
+#if DEBUG
+            get { return DebugTemplatePath; }
+#else
+            get { return ReleaseTemplatePath; }
+#endif
+        }
+
         public static void SendReportError(Exception ex)
         {
             var product = "Normal";
@@ -38,12 +50,12 @@ namespace Quabevo.Module.Report.Specific
             }
             // The message body joins the full exception text, the product tag and the current log
             // message, one per line.
-            var info = QuabevoErrorReportInfo.New(Home.Specific.LoginStoring.UserId, Home.Specific.LoginStoring.MemberId,
-                                               Home.Specific.LoginStoring.LoginName,
+            var info = QuabevoErrorLogInfo.New(Data.Service.LoginStoring.UserId, Data.Service.LoginStoring.MemberId,
+                                               Data.Service.LoginStoring.LoginName,
                                                string.Format("CustomQuestionText:{0}\r\n{1}\r\n{2}", ex.ToString(),product, LogHelper.CurrentLogMessage),
-                                               "00", "", "");
+                                               QuabevoErrorLogType.MainProgram, "", "");
 
-            SOASysHelper.SendErrorReport<QuabevoErrorReportInfo>(info);
+            info.Request();
         }
 
         /// <summary>

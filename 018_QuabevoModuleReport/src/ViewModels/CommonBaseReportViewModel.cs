@@ -2,20 +2,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Windows;
 using Quabevo.Core.Infrastructure.Helpers;
-using Quabevo.Core.ViewModelComponent.Helpers;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Core.WPF.Common.Threads;
-using Quabevo.Domain.Modules.Bank;
-using Quabevo.Domain.Modules.Modify;
-using Quabevo.Domain.Modules.Operation;
 using Quabevo.Domain.Modules.Products;
-using Quabevo.Domain.Modules.ReceiveAndPay;
-using Quabevo.Domain.Modules.ReceiveAndPay.Members;
 using Quabevo.Domain.Modules.Report;
-using Quabevo.Domain.Modules.Stock;
-using Quabevo.Domain.Modules.Supplier;
-using Quabevo.Domain.Modules.Supplier.SuppUnits;
-using Quabevo.Domain.Modules.Users;
 using Quabevo.Module.Interface.Product.Repositories;
 using Quabevo.Module.Interface.Product.ViewModels;
 using Quabevo.Module.Interface.Report;
@@ -26,7 +16,6 @@ using Quabevo.Module.Report.Specific;
 using Quabevo.Module.Repository.Interface;
 using Quabevo.Special.Theme.Views;
 using GrapeCity.ActiveReports;
-using GrapeCity.ActiveReports.SectionReportModel;
 using Caliburn.Micro;
 using Quabevo.Module.Interface.Infrastructure.Repositories;
 using Quabevo.Domain.Infrastructure;
@@ -59,8 +48,8 @@ namespace Quabevo.Module.Report.ViewModels
         public IList<string> SupplierSource { get; set; }
         private string _selectedSupplier;
         /// <summary>
-        /// Read-only here; no member of this class ever assigns the backing field, so it stays null
-        /// unless a derived class overrides the getter.
+        /// The supplier picked for the chart; derived reports override the setter to rebuild the
+        /// chart data first.
         /// </summary>
         public virtual string SelectedSupplier
         {
@@ -68,19 +57,28 @@ namespace Quabevo.Module.Report.ViewModels
             {
                 return _selectedSupplier;
             }
+            set
+            {
+                _selectedSupplier = value;
+                NotifyOfPropertyChange(() => SelectedSupplier);
+            }
         }
 
         public IList<string> ProductSource { get; set; }
         private string _selectedProduct;
         /// <summary>
-        /// Same as SelectedSupplier: nothing in this class sets the field, so the base getter
-        /// returns null.
+        /// The product picked for the chart, as SelectedSupplier.
         /// </summary>
         public virtual string SelectedProduct
         {
             get
             {
                 return _selectedProduct;
+            }
+            set
+            {
+                _selectedProduct = value;
+                NotifyOfPropertyChange(() => SelectedProduct);
             }
         }
     }

@@ -10,11 +10,9 @@ using Quabevo.Domain.Modules.Products;
 using Quabevo.Module.Interface.Product.Repositories;
 using Quabevo.Module.Interface.Product.ViewModels;
 using System.Collections;
-using Quabevo.Core.WPF.Common.Helpers;
 using System.ComponentModel;
 using Quabevo.Module.Interface.Contract.Repositories;
 using Quabevo.Domain.Modules.Bills;
-using Quabevo.Core.WPF.Common.Classes;
 
 namespace Quabevo.Module.Report.ViewModels
 {
@@ -58,6 +56,11 @@ namespace Quabevo.Module.Report.ViewModels
             {
                 return _selectedProdCategories;
             }
+            private set
+            {
+                _selectedProdCategories = value;
+                NotifyOfPropertyChange(() => SelectedProdCategories);
+            }
         }
 
         public ObservableCollection<ProdInfo> SelectedProds
@@ -66,6 +69,45 @@ namespace Quabevo.Module.Report.ViewModels
             {
                 return _selectedProds;
             }
+            private set
+            {
+                _selectedProds = value;
+                NotifyOfPropertyChange(() => SelectedProds);
+            }
+        }
+
+        /// <summary>
+        /// Both selections start empty, so the condition methods can read them at once.
+        /// </summary>
+        protected override void OnInitialize()
+        {
+            base.OnInitialize();
+            SelectedProds = new ObservableCollection<ProdInfo>();
+            SelectedProdCategories = new ObservableCollection<ProdCategoryInfo>();
+        }
+
+        /// <summary>
+        /// Fills the project list with "全部" followed by every project name used on a purchase order,
+        /// receipt, return or warehouse entry, and selects "全部".
+        /// </summary>
+        protected void InitSearchProject()
+        {
+            var names = new List<string> { "全部" };
+            var table = GetData("select distinct ProjectName from (" +
+                                "select ProjectName from BILL_PURCHASE_ORDER where isDeleted=0 union " +
+                                "select ProjectName from BILL_RECEIVER where isDeleted=0 union " +
+                                "select ProjectName from BILL_RETURNED where isDeleted=0 union " +
+                                "select ProjectName from BILL_ENTERWAREHOUSE where isDeleted=0" +
+                                ") where ProjectName is not null and ProjectName<>'' order by ProjectName");
+            if (table != null)
+            {
+                names.AddRange(table.Rows.Cast<System.Data.DataRow>().Select(x => x["ProjectName"].ToString()));
+            }
+            _projectNames = names;
+            _projectSelected = names[0];
+            NotifyOfPropertyChange(() => ProjectNames);
+            NotifyOfPropertyChange(() => ProjectNamesString);
+            NotifyOfPropertyChange(() => ProjectSelected);
         }
 
         protected string GetProjectCondition()
@@ -89,7 +131,7 @@ namespace Quabevo.Module.Report.ViewModels
             IProductSelectionListManagerViewModel viewModel = IocApp.Get<IProductSelectionListManagerViewModel>();
             // The candidate list is sorted by category then name and leaves out products already
             // selected, matched by ProdInfoComparer, so the same product cannot be added twice.
-            viewModel.InitInfoCollectionView(() => RefreshContractStatus(GetSearchedCatProds().OrderBy(x => x.CategoryInfo.CategoryFullName).ThenBy(x => x.ProdName).ToList().Except(_selectedProds, new ProdInfoComparer()).ToList()), null, ListSortDirection.Descending, x =>
+            viewModel.InitInfoCollectionView(() => RefreshContractStatus(GetSearchedCatProds().OrderBy(x => x.CategoryInfo.CategoryFullName).ThenBy(x => x.ProdName).ToList().Except(_selectedProds, new ProdInfoComparer()).ToList()).ToObservableCollection(), null, ListSortDirection.Descending, x =>
             {
                 CloseChildView();
                 if (x == null)
@@ -113,7 +155,7 @@ namespace Quabevo.Module.Report.ViewModels
         {
             IProductMultiSelectionListManagerViewModel viewModel = IocApp.Get<IProductMultiSelectionListManagerViewModel>();
             viewModel.IsDisplayNewButton = false;
-            viewModel.InitInfoCollectionView(() => RefreshContractStatus(GetSearchedCatProds().OrderBy(x => x.CategoryInfo.CategoryFullName).ThenBy(x => x.ProdName).ToList().Except(_selectedProds, new ProdInfoComparer()).ToList()), null, ListSortDirection.Descending, x =>
+            viewModel.InitInfoCollectionView(() => RefreshContractStatus(GetSearchedCatProds().OrderBy(x => x.CategoryInfo.CategoryFullName).ThenBy(x => x.ProdName).ToList().Except(_selectedProds, new ProdInfoComparer()).ToList()).ToObservableCollection(), null, ListSortDirection.Descending, x =>
             {
                 CloseChildView();
                 if (x == null)
@@ -137,7 +179,7 @@ namespace Quabevo.Module.Report.ViewModels
         {
             // 先得到所有产品再筛选
             _productRepository = _productRepository ?? IocApp.Get<IProductRepository>();
-            var list = _productRepository.Query<ProdInfo>(x => x.Status == StatusEnum.Normal.GetValue()).List();
+            var list = _productRepository.Query<ProdInfo>(x => (int)x.Status == -1).List();
             if (SelectedProdCategories.Any())
             {
                 // Only the first selected category is used. Trailing zeros are trimmed so a code

@@ -60,6 +60,27 @@ namespace Quabevo.Module.Report.ViewModels
             SelectedProdCategories = new ObservableCollection<ProdCategoryInfo>();
         }
 
+        /// <summary>
+        /// When the report was opened for a product (PassConditionInfo), that product becomes the
+        /// only selected one, the period runs from 1 January of this year to today and the report
+        /// runs once; the condition is then cleared, so later activations keep the user's filters.
+        /// </summary>
+        protected void InitSearchCondition()
+        {
+            if (PassConditionInfo != null)
+            {
+                SelectedProds.Clear();
+                SelectedProds.Add(PassConditionInfo as ProdInfo);
+                var now = DateTime.Now;
+                StartDate = new DateTime(now.Year, 1, 1);
+                EndDate = now.Date;
+                NotifyOfPropertyChange(() => StartDate);
+                NotifyOfPropertyChange(() => EndDate);
+                PassConditionInfo = null;
+                Report(true);
+            }
+        }
+
         #region 打开产品选择视图
 
         public void OpenProductSelectionChildView()
@@ -70,7 +91,7 @@ namespace Quabevo.Module.Report.ViewModels
             // sorted by category full name, then product name, before contract flags are set.
             vm.InitInfoCollectionView(() =>
                 RefreshContractStatus(
-                    GetSearchedCatProds().OrderBy(x => x.CategoryInfo.CategoryFullName).ThenBy(x => x.ProdName).ToList().Except(_selectedProds, new ProdInfoComparer()).ToList()),
+                    GetSearchedCatProds().OrderBy(x => x.CategoryInfo.CategoryFullName).ThenBy(x => x.ProdName).ToList().Except(_selectedProds, new ProdInfoComparer()).ToList()).ToObservableCollection(),
                 null,
                 ListSortDirection.Descending, x =>
                 {
@@ -98,7 +119,7 @@ namespace Quabevo.Module.Report.ViewModels
             vm.IsDisplayNewButton = false;
             vm.InitInfoCollectionView(() =>
                 RefreshContractStatus(
-                    GetSearchedCatProds().OrderBy(x => x.CategoryInfo.CategoryFullName).ThenBy(x => x.ProdName).ToList().Except(_selectedProds, new ProdInfoComparer()).ToList()),
+                    GetSearchedCatProds().OrderBy(x => x.CategoryInfo.CategoryFullName).ThenBy(x => x.ProdName).ToList().Except(_selectedProds, new ProdInfoComparer()).ToList()).ToObservableCollection(),
                 null,
                 ListSortDirection.Descending,
                 x =>

@@ -6,6 +6,7 @@ using System.Linq;
 using Microsoft.Reporting.WinForms;
 using Quabevo.Core.Container;
 using Quabevo.Core.NH;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Core.WPF.Common.Extensions;
 using Quabevo.Core.WPF.Infrastructure;
@@ -182,7 +183,7 @@ namespace Quabevo.Module.Report.ViewModels
                 // same product twice.
                 return RefreshContractStatus(products.OrderBy(x => x.CategoryInfo.CategoryFullName).ThenBy(x => x.ProdName).ToList().Except(_selectedProds, new ProdInfoComparer()).ToList());
             }
-            vm.InitInfoCollectionView(dataSource, null, ListSortDirection.Descending, x =>
+            vm.InitInfoCollectionView(() => dataSource().ToObservableCollection(), null, ListSortDirection.Descending, x =>
             {
                 this.CloseChildView();
                 if (x == null)

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
-using Quabevo.Core.Common.Extensions;
 using Quabevo.Core.Container;
 using Quabevo.Core.ViewModelComponent.ViewModels;
-using Quabevo.Core.ViewModelComponent.ViewModels.CommunicationVM;
 using Quabevo.Core.WPF.Common.Extensions;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Domain.Modules.Bills;
@@ -43,6 +41,27 @@ namespace Quabevo.Module.Report.ViewModels
         }
 
         /// <summary>
+        /// When the report was opened for a supplier (PassConditionInfo), that supplier becomes the
+        /// only selected one, the period runs from 1 January of this year to today and the report
+        /// runs once; the condition is then cleared, so later activations keep the user's filters.
+        /// </summary>
+        protected void InitSearchCondition()
+        {
+            if (PassConditionInfo != null)
+            {
+                SelectedSuppliers.Clear();
+                SelectedSuppliers.Add(PassConditionInfo as SupplierInfo);
+                var now = DateTime.Now;
+                StartDate = new DateTime(now.Year, 1, 1);
+                EndDate = now.Date;
+                NotifyOfPropertyChange(() => StartDate);
+                NotifyOfPropertyChange(() => EndDate);
+                PassConditionInfo = null;
+                Report(true);
+            }
+        }
+
+        /// <summary>
         /// 仕入先 子ビューを開く
         /// </summary>
         public void OpenMultiSelectionSupplierChildView()
@@ -52,7 +71,7 @@ namespace Quabevo.Module.Report.ViewModels
             vm.IsDisplayNewButton = false;
             // The list callback rebuilds the choices, so suppliers that are already selected are
             // never offered again and contract flags are always current.
-            vm.InitInfoCollectionView(() => this.RefreshContractStatus(GetSuppplierInfos().ToList()), sortPropertyName: "SupplierNo", sortDirection: ListSortDirection.Descending, closeAction: x =>
+            vm.InitInfoCollectionView(() => this.RefreshContractStatus(GetSuppplierInfos().ToList()).ToObservableCollection(), infosSortDesc: "SupplierNo", sortDirection: ListSortDirection.Descending, selectedAction: x =>
             {
                 this.CloseChildView();
                 if(x != null)
@@ -74,7 +93,7 @@ namespace Quabevo.Module.Report.ViewModels
             _supplierRepository = _supplierRepository ?? IocApp.Get<ISupplierRepository>();
             // Suppliers with Status -1 are never listed. Selected ones are removed by
             // SupplierInfoComparer, so a removed supplier is offered again.
-            return _supplierRepository.Query<SupplierInfo>(x => x.Status != -1).List().Except(_selectedSuppliers, new SupplierInfoComparer()).ToList();
+            return _supplierRepository.Query<SupplierInfo>(x => (int)x.Status != -1).List().Except(_selectedSuppliers, new SupplierInfoComparer()).ToList();
         }
 
         /// <summary>

@@ -43,7 +43,7 @@ namespace Quabevo.Module.Report.ViewModels
 
             //设置过滤器信息头
             Filter = new ReportFilter[1];
-            Filter[0] = new ReportFilter
+            ((ReportFilter[])Filter)[0] = new ReportFilter
             {
                 Time = string.Format("汇总期间：{0}-{1}", StartDate.ToString("yyyy年MM月dd日"), EndDate.ToString("yyyy年MM月dd日")),
             };
@@ -128,7 +128,7 @@ namespace Quabevo.Module.Report.ViewModels
 
             //重置过滤器信息头
             Filter = new ReportFilter[1];
-            Filter[0] = new ReportFilter
+            ((ReportFilter[])Filter)[0] = new ReportFilter
             {
                 Time = string.Format("汇总期间：{0}-{1}", StartDate.ToString("yyyy年MM月dd日"), EndDate.ToString("yyyy年MM月dd日")),
             };

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using Quabevo.Core.Container;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Core.WPF.Common.Extensions;
 using Quabevo.Core.WPF.Infrastructure;
@@ -121,7 +122,7 @@ namespace Quabevo.Module.Report.ViewModels
             suppliers_vm.IsDisplayNewButton = false;
             // The callback receives the picked suppliers; anything that is not a list of suppliers
             // is ignored after closing the child view.
-            suppliers_vm.InitInfoCollectionView(GetSuppliersFunc, "SupplierNo", ListSortDirection.Descending, x =>
+            suppliers_vm.InitInfoCollectionView(() => GetSuppliersFunc().ToObservableCollection(), "SupplierNo", ListSortDirection.Descending, x =>
             {
                 this.CloseChildView();
                 if (x == null) { return; }
@@ -142,7 +143,7 @@ namespace Quabevo.Module.Report.ViewModels
             _supplierRepository = _supplierRepository ?? IocApp.Get<ISupplierRepository>(IocAppMode.StateLess);
             _supplierRepository.ClearSession();
             // Already selected suppliers are excluded so the same supplier cannot be added twice.
-            return RefreshContractStatus(_supplierRepository.Query<SupplierInfo>(p => p.Status == -1).List().Except(_selectedSuppliers, new SupplierInfoComparer()).ToList());
+            return RefreshContractStatus(_supplierRepository.Query<SupplierInfo>(p => (int)p.Status == -1).List().Except(_selectedSuppliers, new SupplierInfoComparer()).ToList());
         }
 
         private List<SupplierInfo> RefreshContractStatus(List<SupplierInfo> list)

@@ -85,6 +85,31 @@ namespace Quabevo.Core.Common.SOACaller
         }
 
         /// <summary>
+        /// The folder of the downloaded report libraries and templates (a sub folder per report), under the data folder.
+        /// </summary>
+        public static string GetReleaseReportPath()
+        {
+            return WithSeparator(Path.Combine(DocumentPath, "QuabevoData", "Report"));
+        }
+
+        /// <summary>
+        /// The report folder that a debug build reads, beside the release one.
+        /// </summary>
+        public static string GetDebugReportPath()
+        {
+            return WithSeparator(Path.Combine(DocumentPath, "QuabevoData", "DebugReport"));
+        }
+
+        /// <summary>
+        /// A downloaded report's library in its folder: Quabevo.View.Report.&lt;language name&gt;.dll, or
+        /// Quabevo.Module.Report.&lt;entitle&gt;.dll for the older report module, which passes no language name.
+        /// </summary>
+        public static string GetReleaseReportAssemblyPath(string entitle, string entitleLanguageName = null)
+        {
+            return Path.Combine(GetReleaseReportPath() + entitle, (entitleLanguageName == null ? "Quabevo.Module.Report." + entitle : "Quabevo.View.Report." + entitleLanguageName) + ".dll");
+        }
+
+        /// <summary>
         /// Takes the installation folder from the loaded client settings; an empty value keeps the
         /// current one.
         /// </summary>

@@ -24,5 +24,13 @@ namespace Quabevo.Tests.Core.Common
             Assert.Contains("adapter down", log);
             Assert.Contains("refused", log);
         }
+
+        [Fact]
+        public void ReportLibraryPathNamesTheOlderModuleWithoutALanguageName()
+        {
+            var folder = System.IO.Path.Combine(UrlHelper.GetReleaseReportPath(), "Sales");
+            Assert.Equal(System.IO.Path.Combine(folder, "Quabevo.Module.Report.Sales.dll"), UrlHelper.GetReleaseReportAssemblyPath("Sales"));
+            Assert.Equal(System.IO.Path.Combine(folder, "Quabevo.View.Report.Sale.dll"), UrlHelper.GetReleaseReportAssemblyPath("Sales", "Sale"));
+        }
     }
 }
