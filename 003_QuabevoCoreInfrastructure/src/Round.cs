@@ -35,7 +35,7 @@ namespace Quabevo.Core.Infrastructure
         /// <summary>
         /// A unit price.
         /// </summary>
-        public static decimal Price3(decimal value)
+        public static decimal Price3(this decimal value)
         {
             return Decimal(value, PriceDigits);
         }

@@ -42,7 +42,7 @@ namespace Quabevo.Core.ViewModelComponent
 
         public ICollectionView SearchOrderBillNoCollectionView { get; set; }
 
-        private ICollectionView _infoCollectionView;
+        protected ICollectionView _infoCollectionView;
 
         /// <summary>
         ///     Infos的集合视图
@@ -50,7 +50,7 @@ namespace Quabevo.Core.ViewModelComponent
         public virtual ICollectionView InfoCollectionView
         {
             get { return _infoCollectionView; }
-            protected set
+            set
             {
                 _infoCollectionView = value;
                 NotifyOfPropertyChange(() => InfoCollectionView);
@@ -97,6 +97,15 @@ namespace Quabevo.Core.ViewModelComponent
         /// </summary>
         /// <param name="infos">列表集合</param>
         /// <param name="sortFields">排序条件</param>
+        public virtual void InitInfoCollectionView(Func<IList<T>> queryInfosFunc, params Tuple<string, ListSortDirection>[] sortInfos)
+        {
+            if (queryInfosFunc == null) {
+                return;
+            }
+
+            InitInfoCollectionView(queryInfosFunc(), sortInfos);
+        }
+
         public virtual void InitInfoCollectionView(IList<T> infos, params Tuple<string, ListSortDirection>[] sortFields)
         {
             if (infos == null) {
@@ -123,6 +132,8 @@ namespace Quabevo.Core.ViewModelComponent
             InfoCollectionView.CollectionChanged += (_, __) =>
             {
                 IsRefreshAutoCompleteItems = true;
+                // A count given through the ListCount setter holds only until the rows change.
+                _listCount = null;
 
                 NotifyOfPropertyChange(() => ListCount);
                 NotifyOfPropertyChange(() => HasRows);
@@ -173,6 +184,14 @@ namespace Quabevo.Core.ViewModelComponent
                 IsAllSelected = ListCount != 0 && SelectedInfos != null && InfoCollectionView.Cast<object>().All(item => SelectedInfos.Contains(item));
                 _isAllSelectedTriggeredByProgram = false;
             }
+        }
+
+        /// <summary>
+        ///     去掉集合视图的Filter，显示全部
+        /// </summary>
+        public void InfoCollectionViewFilter()
+        {
+            InfoCollectionViewFilter(null);
         }
 
         /// <summary>
@@ -270,6 +289,62 @@ namespace Quabevo.Core.ViewModelComponent
         }
 
         /// <summary>
+        ///     刷新列表：重新应用过滤排序并通知绑定
+        /// </summary>
+        public virtual void RefreshData()
+        {
+            if (InfoCollectionView != null) {
+                InfoCollectionView.Refresh();
+            }
+
+            NotifyAll();
+        }
+
+        /// <summary>
+        ///     左侧过滤菜单选中项变化：按其标记重新过滤
+        /// </summary>
+        public virtual void FilterSelectedItemChanged(RoutedPropertyChangedEventArgs<object> e = null)
+        {
+            if (e != null) {
+                LeftFilterKey = e.NewValue as string;
+            }
+
+            FilterInfos();
+        }
+
+        /// <summary>
+        ///     数据是否还在分批加载中；加载完时子类置为false
+        /// </summary>
+        protected bool isloading = true;
+
+        /// <summary>
+        ///     加载完成：ListCount取总记录数
+        /// </summary>
+        protected void SetListCount()
+        {
+            isloading = false;
+            ListCount = InfosCount;
+        }
+
+        /// <summary>
+        ///     清除搜索条件
+        /// </summary>
+        public bool IsClearFilter { get; set; }
+
+        /// <summary>
+        ///     界面是否已加载
+        /// </summary>
+        public bool IsViewLoaded { get; set; }
+
+        /// <summary>
+        ///     日期过滤时比较的日期；有日期的单据列表重写
+        /// </summary>
+        protected virtual DateTime FilterCompareDate(T info)
+        {
+            return default(DateTime);
+        }
+
+        /// <summary>
         /// picker 取消事件
         /// </summary>
         public void Cancel()
@@ -361,6 +436,8 @@ namespace Quabevo.Core.ViewModelComponent
 
         private int _infosCount;
 
+        private int? _listCount;
+
         /// <summary>
         ///     HasRows
         /// </summary>
@@ -371,8 +448,18 @@ namespace Quabevo.Core.ViewModelComponent
         /// </summary>
         public int ListCount
         {
+            set
+            {
+                _listCount = value;
+                NotifyOfPropertyChange(() => ListCount);
+                NotifyOfPropertyChange(() => HasRows);
+            }
             get
             {
+                if (_listCount.HasValue) {
+                    return _listCount.Value;
+                }
+
                 // Count is the number of rows after filtering, not the size of the source
                 // collection; views that are not ListCollectionView report 0.
                 if (InfoCollectionView is ListCollectionView) {

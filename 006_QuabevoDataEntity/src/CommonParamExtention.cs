@@ -70,6 +70,16 @@ namespace Quabevo.Data.Entity
         }
 
         /// <summary>
+        /// 参数类型: another name for ParamType (the column PARAM_TYPE)
+        /// </summary>
+        [JsonIgnore]
+        public string PARAM_TYPE
+        {
+            get { return ParamType; }
+            set { ParamType = value; }
+        }
+
+        /// <summary>
         /// 参数类型Enum
         /// </summary>
         public CommonParamType ParamTypeEnum

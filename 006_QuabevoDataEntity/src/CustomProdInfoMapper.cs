@@ -33,6 +33,7 @@ namespace Quabevo.Data.Entity
             Map(f => f.FK_CAT_CODE).Column("FK_CAT_CODE");
             Map(f => f.OrderPrice).Column("OrderPrice");
             Map(f => f.SalePrice).Column("SalePrice");
+            Map(f => f.Status).Column("Status");
         }
     }
 }

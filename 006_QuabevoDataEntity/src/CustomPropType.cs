@@ -22,5 +22,12 @@ namespace Quabevo.Data.Entity
         SaleBill = SaleCustomPropInfo,
         EnterWarehouseBill = EnterWareCustomPropInfo,
         OutWarehouseBill = OutWareCustomPropInfo,
+        SaleOrder = SaleCustomPropInfo,
+        备料退货单表头 = OutWareCustomPropInfo,
+        // New meanings, after the existing values.
+        All = 8,
+        基础档案 = 9,
+        SaleOrderDetail = 10,
+        CheckWarehouseBill = 11,
     }
 }

@@ -49,6 +49,8 @@ namespace Quabevo.Data.Entity
             // with the rest of the bill.
             Map(f => f.EmailSendedTo).Column("EmailSendedTo");
             Map(f => f.EmailSendedTime).Column("EmailSendedTime");
+            Map(f => f.IsIgnoreRemind).Column("IsIgnoreRemind");
+            Map(f => f.CustomContractNo).Column("CustomContractNo");
         }
     }
 }

@@ -104,6 +104,14 @@ namespace Quabevo.Data.Entity
             }
         }
         /// <summary>
+        /// 参考价: another name for ReferencePrice
+        /// </summary>
+        public virtual decimal? OriginalPrice
+        {
+            get { return ReferencePrice; }
+            set { ReferencePrice = value; }
+        }
+        /// <summary>
         /// 重写ToString()方法,返回产品名称.
         /// </summary>
         /// <returns>string</returns>

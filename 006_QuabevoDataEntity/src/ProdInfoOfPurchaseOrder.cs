@@ -33,6 +33,20 @@ namespace Quabevo.Data.Entity
             }
         }
 
+        private decimal? _deliveryCompletedQuantity;
+        /// <summary>
+        /// 要货量已完成的数量
+        /// </summary>
+        public virtual decimal? DeliveryCompletedQuantity
+        {
+            get { return _deliveryCompletedQuantity; }
+            set
+            {
+                _deliveryCompletedQuantity = value;
+                NotifyOfPropertyChange(() => DeliveryCompletedQuantity);
+            }
+        }
+
         /// <summary>
         /// Outstanding quantity, clamped at 0, with null taken as 0. Ordered 5, delivered 2 gives
         /// 3; delivered 7 gives 0.
@@ -87,6 +101,16 @@ namespace Quabevo.Data.Entity
         public static ProdInfoOfPurchaseOrder Copy(ProdInfoOfQuotation info)
         {
             ProdInfoOfPurchaseOrder bill = Copy<ProdInfoOfPurchaseOrder, ProdInfoOfQuotation>(info);
+
+            return bill;
+        }
+
+        /// <summary>
+        /// Lets a contract line become a purchase order line.
+        /// </summary>
+        public static ProdInfoOfPurchaseOrder Copy(ProdInfoOfContract info)
+        {
+            ProdInfoOfPurchaseOrder bill = Copy<ProdInfoOfPurchaseOrder, ProdInfoOfContract>(info);
 
             return bill;
         }
@@ -178,6 +202,7 @@ namespace Quabevo.Data.Entity
             Map(f => f.AddedTime).Column("AddedTime");
             Map(f => f.UpdatedTime).Column("UpdatedTime");
             Map(f => f.ReceiverQuantity).Column("ReceiverQuantity");
+            Map(f => f.DeliveryCompletedQuantity).Column("DeliveryCompletedQuantity");
         }
     }
 }

@@ -619,6 +619,32 @@ namespace Quabevo.Data.Entity
         }
 
         /// <summary>
+        /// Makes an order from a contract: supplier, terms, total and product lines; the contract's
+        /// CustomNo becomes the order's CustomContractNo.
+        /// </summary>
+        public static PurchaseOrderBillInfo Copy(ContractInfo info)
+        {
+            PurchaseOrderBillInfo order = New();
+            order.FK_SUPPLIER_NO = info.FK_SUPPLIER_NO;
+            order.SupplierName = info.SupplierName;
+            order.SupplierContacterName = info.SupplierContacterName;
+            order.SupplierTelNo = info.SupplierTelNo;
+            order.SupplierInfo = info.SupplierInfo;
+            order.ProjectName = info.ProjectName;
+            order.DeliveryMode = info.DeliveryMode;
+            order.PaymentMode = info.PaymentMode;
+            order.PaymentConvention = info.PaymentConvention;
+            order.CustomContractNo = info.CustomNo;
+            order.AggregateAmount = info.AggregateAmount;
+            if (info.UIProdInfos != null)
+            {
+                order.UIProdInfos = (from f in info.UIProdInfos select ProdInfoOfPurchaseOrder.Copy(f)).ToList<ProdInfoOfPurchaseOrder>().ToObservableCollection<ProdInfoOfPurchaseOrder>();
+                order.ProdNos = info.ProdNos;
+            }
+            return order;
+        }
+
+        /// <summary>
         /// ProdNos is a comma-joined list kept alongside UIProdInfos. For example, "P1" followed by
         /// "P2" becomes "P1,P2". A null prodInfo is ignored.
         /// </summary>
@@ -649,6 +675,114 @@ namespace Quabevo.Data.Entity
 
         [JsonProperty("isDeleted")]
         public bool? IsDeleted { get; set; }
+
+        private bool _isIgnoreRemind;
+        /// <summary>
+        /// 是否忽略提醒信息
+        /// </summary>
+        public bool IsIgnoreRemind
+        {
+            get { return _isIgnoreRemind; }
+            set
+            {
+                _isIgnoreRemind = value;
+                NotifyOfPropertyChange(() => IsIgnoreRemind);
+            }
+        }
+
+        private string _customContractNo;
+        /// <summary>
+        /// 来源合同编号（合同的CustomNo）
+        /// </summary>
+        public string CustomContractNo
+        {
+            get { return _customContractNo; }
+            set
+            {
+                _customContractNo = value;
+                NotifyOfPropertyChange(() => CustomContractNo);
+            }
+        }
+
+        /// <summary>
+        /// True only when Remarks is non-empty, as for SupplierInfo.
+        /// </summary>
+        public bool HasDetailInfo
+        {
+            get { return !string.IsNullOrEmpty(Remarks); }
+        }
+
+        private bool _isSendEmail;
+        /// <summary>
+        /// 已通过邮件发送
+        /// </summary>
+        public bool IsSendEmail
+        {
+            get { return _isSendEmail; }
+            set
+            {
+                _isSendEmail = value;
+                NotifyOfPropertyChange(() => IsSendEmail);
+            }
+        }
+
+        private bool _isSendFax;
+        /// <summary>
+        /// 已通过传真发送
+        /// </summary>
+        public bool IsSendFax
+        {
+            get { return _isSendFax; }
+            set
+            {
+                _isSendFax = value;
+                NotifyOfPropertyChange(() => IsSendFax);
+            }
+        }
+
+        private bool _isSendPost;
+        /// <summary>
+        /// 已邮寄
+        /// </summary>
+        public bool IsSendPost
+        {
+            get { return _isSendPost; }
+            set
+            {
+                _isSendPost = value;
+                NotifyOfPropertyChange(() => IsSendPost);
+            }
+        }
+
+        private string _otherSend;
+        /// <summary>
+        /// 其他发送方式
+        /// </summary>
+        public string OtherSend
+        {
+            get { return _otherSend; }
+            set
+            {
+                _otherSend = value;
+                NotifyOfPropertyChange(() => OtherSend);
+            }
+        }
+
+        /// <summary>
+        /// 摘要：首个货品名称及项数
+        /// </summary>
+        public string ProdAbstract
+        {
+            get
+            {
+                if (this.ProdInfos == null || this.ProdInfos.Count == 0)
+                {
+                    return string.Empty;
+                }
+
+                return this.ProdInfos[0].ProdName + "等 " + this.ProdInfos.Count + "项";
+            }
+        }
 
         [JsonProperty("interchangeStatus")]
         public int InterchangeStatus

@@ -366,6 +366,90 @@ namespace Quabevo.Data.Entity
             set { _warehouseRemarks = value; NotifyOfPropertyChange(() => WarehouseRemarks); }
         }
 
+        private Status _status = Status.Normal;
+        /// <summary>
+        /// 状态（普通/已回收）
+        /// </summary>
+        public Status Status
+        {
+            get { return _status; }
+            set
+            {
+                _status = value;
+                NotifyOfPropertyChange(() => Status);
+            }
+        }
+
+        private decimal? _originalQuantity;
+        /// <summary>
+        /// 期初数量
+        /// </summary>
+        public decimal? OriginalQuantity
+        {
+            get { return _originalQuantity; }
+            set
+            {
+                _originalQuantity = value;
+                NotifyOfPropertyChange(() => OriginalQuantity);
+            }
+        }
+
+        private decimal? _originalUnitPrice;
+        /// <summary>
+        /// 期初单价
+        /// </summary>
+        public decimal? OriginalUnitPrice
+        {
+            get { return _originalUnitPrice; }
+            set
+            {
+                _originalUnitPrice = value;
+                NotifyOfPropertyChange(() => OriginalUnitPrice);
+            }
+        }
+
+        private string _aBCCategory;
+        /// <summary>
+        /// ABC分类
+        /// </summary>
+        public string ABCCategory
+        {
+            get { return _aBCCategory; }
+            set
+            {
+                _aBCCategory = value;
+                NotifyOfPropertyChange(() => ABCCategory);
+            }
+        }
+
+        private string _categorysingleName;
+        /// <summary>
+        /// 分类名称（不含上级）
+        /// </summary>
+        public string CategorysingleName
+        {
+            get { return _categorysingleName; }
+            set
+            {
+                _categorysingleName = value;
+                NotifyOfPropertyChange(() => CategorysingleName);
+            }
+        }
+
+        private System.Collections.Generic.IList<PhotoInfoOfProd> _photos;
+        /// <summary>
+        /// 图片; never null, the getter creates an empty list on first read
+        /// </summary>
+        public System.Collections.Generic.IList<PhotoInfoOfProd> Photos
+        {
+            get { return _photos ?? (_photos = new System.Collections.Generic.List<PhotoInfoOfProd>()); }
+            set
+            {
+                _photos = value;
+                NotifyOfPropertyChange(() => Photos);
+            }
+        }
+
         public virtual bool WarningFlag
         {
             // Compares localized text, so every status other than the one read for "Normal" raises

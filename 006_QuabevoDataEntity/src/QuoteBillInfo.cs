@@ -434,7 +434,7 @@ namespace Quabevo.Data.Entity
         /// <param name="info"></param>
         /// <param name="modify">如果为null，直接新建</param>
         /// <returns></returns>
-        public static QuoteBillInfo Copy(InquireBillInfo info, QuoteBillInfo modify)
+        public static QuoteBillInfo Copy(InquireBillInfo info, QuoteBillInfo modify = null)
         {
             // When modify is given, its supplier fields are kept and only the inquiry link, title
             // and product lines are replaced; product lines are kept as they were when the inquiry

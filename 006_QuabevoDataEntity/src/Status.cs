@@ -13,6 +13,11 @@ namespace Quabevo.Data.Entity
         /// <summary>
         /// 普通(默认)
         /// </summary>
-        Normal = -1
+        Normal = -1,
+
+        /// <summary>
+        /// 未设置
+        /// </summary>
+        None = 0
     }
 }

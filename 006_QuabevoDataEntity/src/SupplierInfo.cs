@@ -364,6 +364,198 @@ namespace Quabevo.Data.Entity
             }
         }
 
+        private Status _status = Status.Normal;
+        /// <summary>
+        /// 状态（普通/已回收）
+        /// </summary>
+        public Status Status
+        {
+            get { return _status; }
+            set
+            {
+                _status = value;
+                this.NotifyOfPropertyChange(() => Status);
+            }
+        }
+
+        /// <summary>
+        /// 经办人: another name for PurchaserName
+        /// </summary>
+        [JsonIgnore]
+        public string HandlerName
+        {
+            get { return PurchaserName; }
+            set { PurchaserName = value; }
+        }
+
+        private string _groupCode;
+        /// <summary>
+        /// 分组编码
+        /// </summary>
+        public string GROUP_CODE
+        {
+            get { return _groupCode; }
+            set
+            {
+                _groupCode = value;
+                this.NotifyOfPropertyChange(() => GROUP_CODE);
+            }
+        }
+
+        private string _groupName;
+        /// <summary>
+        /// 分组名称
+        /// </summary>
+        public string GroupName
+        {
+            get { return _groupName; }
+            set
+            {
+                _groupName = value;
+                this.NotifyOfPropertyChange(() => GroupName);
+            }
+        }
+
+        private string _mobie;
+        /// <summary>
+        /// 主联系人手机
+        /// </summary>
+        public string Mobie
+        {
+            get { return _mobie; }
+            set
+            {
+                _mobie = value;
+                this.NotifyOfPropertyChange(() => Mobie);
+            }
+        }
+
+        private string _comTelCountryNo;
+        /// <summary>
+        /// 主联系人电话区号
+        /// </summary>
+        public string ComTelCountryNo
+        {
+            get { return _comTelCountryNo; }
+            set
+            {
+                _comTelCountryNo = value;
+                this.NotifyOfPropertyChange(() => ComTelCountryNo);
+            }
+        }
+
+        private string _comTelNo;
+        /// <summary>
+        /// 主联系人电话
+        /// </summary>
+        public string ComTelNo
+        {
+            get { return _comTelNo; }
+            set
+            {
+                _comTelNo = value;
+                this.NotifyOfPropertyChange(() => ComTelNo);
+            }
+        }
+
+        private string _aBCCategory;
+        /// <summary>
+        /// ABC分类
+        /// </summary>
+        public string ABCCategory
+        {
+            get { return _aBCCategory; }
+            set
+            {
+                _aBCCategory = value;
+                this.NotifyOfPropertyChange(() => ABCCategory);
+            }
+        }
+
+        private string _formatAddress;
+        /// <summary>
+        /// 所在地区
+        /// </summary>
+        public string FormatAddress
+        {
+            get { return _formatAddress; }
+            set
+            {
+                _formatAddress = value;
+                this.NotifyOfPropertyChange(() => FormatAddress);
+            }
+        }
+
+        private string _businessAddress;
+        /// <summary>
+        /// 经营地址
+        /// </summary>
+        public string BusinessAddress
+        {
+            get { return _businessAddress; }
+            set
+            {
+                _businessAddress = value;
+                this.NotifyOfPropertyChange(() => BusinessAddress);
+            }
+        }
+
+        private string _businessModeText;
+        /// <summary>
+        /// 经营模式
+        /// </summary>
+        public string BusinessModeText
+        {
+            get { return _businessModeText; }
+            set
+            {
+                _businessModeText = value;
+                this.NotifyOfPropertyChange(() => BusinessModeText);
+            }
+        }
+
+        private string _registeredCapital;
+        /// <summary>
+        /// 注册资本
+        /// </summary>
+        public string RegisteredCapital
+        {
+            get { return _registeredCapital; }
+            set
+            {
+                _registeredCapital = value;
+                this.NotifyOfPropertyChange(() => RegisteredCapital);
+            }
+        }
+
+        private string _registeredCapitalUnitText;
+        /// <summary>
+        /// 注册资本单位
+        /// </summary>
+        public string RegisteredCapitalUnitText
+        {
+            get { return _registeredCapitalUnitText; }
+            set
+            {
+                _registeredCapitalUnitText = value;
+                this.NotifyOfPropertyChange(() => RegisteredCapitalUnitText);
+            }
+        }
+
+        private string _registeredCapitalCurrencyText;
+        /// <summary>
+        /// 注册资本币种
+        /// </summary>
+        public string RegisteredCapitalCurrencyText
+        {
+            get { return _registeredCapitalCurrencyText; }
+            set
+            {
+                _registeredCapitalCurrencyText = value;
+                this.NotifyOfPropertyChange(() => RegisteredCapitalCurrencyText);
+            }
+        }
+
         public override void ResetObservableCollection()
         {
         }

@@ -10,5 +10,7 @@ namespace Quabevo.Data.Entity
         OPENED,
         EXPIRED,
         Expiring,
+        // 已失效: a new state the view part (045) checks
+        Invalid = 5,
     }
 }

@@ -496,9 +496,10 @@ CREATE TABLE [BILL_PURCHASE_ORDER] (
     [ProjectName] TEXT,
     [EmailSendedTo] TEXT,
     [EmailSendedTime] DATETIME,
+    [CustomContractNo] TEXT,
     [FK_QUOTE_BILL_NO] TEXT, -- raw SQL
     [FK_PURCHASE_REQUISITION_BILL_NO] TEXT, -- raw SQL
-    [IsIgnoreRemind] INTEGER DEFAULT 0, -- raw SQL
+    [IsIgnoreRemind] INTEGER DEFAULT 0,
     [IsDemo] INTEGER NOT NULL ON CONFLICT REPLACE DEFAULT 0 -- raw SQL
 );
 
@@ -746,8 +747,10 @@ CREATE TABLE [BILL_WAREHOUSE_INFO] (
     [UpperQuantity] NUMERIC,
     [LowerQuantity] NUMERIC,
     [NowQuantity] NUMERIC,
+    [Remarks] TEXT,
+    [IsIgnoreRemind] INTEGER DEFAULT 0,
     [ProdNo] TEXT, -- raw SQL
-    [OriginalQuantity] NUMERIC, -- raw SQL
+    [OriginalQuantity] NUMERIC,
     [OriginalUnitPrice] NUMERIC -- raw SQL
 );
 
@@ -958,7 +961,7 @@ CREATE TABLE [PROD_INFO] (
     [FK_CAT_CODE] TEXT,
     [OrderPrice] NUMERIC,
     [SalePrice] NUMERIC,
-    [Status] INTEGER DEFAULT -1, -- raw SQL
+    [Status] INTEGER DEFAULT -1,
     [LatestEnterWarehousePrice] NUMERIC, -- raw SQL
     [IsDemo] INTEGER NOT NULL ON CONFLICT REPLACE DEFAULT 0 -- raw SQL
 );
@@ -1058,7 +1061,7 @@ CREATE TABLE [SUPPLIER_INFO] (
     [PropValue3] TEXT,
     [PropValue4] TEXT,
     [PropValue5] TEXT,
-    [Status] INTEGER DEFAULT -1, -- raw SQL
+    [Status] INTEGER DEFAULT -1,
     [SupplierCustomNo] TEXT, -- raw SQL
     [IsDemo] INTEGER NOT NULL ON CONFLICT REPLACE DEFAULT 0 -- raw SQL
 );

@@ -12,7 +12,11 @@ namespace Quabevo.Data.Service
         /// </summary>
         LoadData,
         RefreshData,
-        RefreshCount
+        RefreshCount,
+        // The first load of a list.
+        Init = LoadData,
+        // The data changed and the list is refreshed.
+        Updated = RefreshData
     }
 
     /// <summary>

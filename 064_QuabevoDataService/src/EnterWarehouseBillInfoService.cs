@@ -165,6 +165,24 @@ namespace Quabevo.Data.Service
         /// <summary>
         /// Needs EnterDate to have a value, since the custom number is derived from it.
         /// </summary>
+        public void Save(List<EnterWarehouseBillInfo> infos)
+        {
+            using (var unitWork = new UnitOfWork())
+            {
+                foreach (var info in infos)
+                {
+                    InsertEnterWarehouseBillInfo(info);
+                    Cache<EnterWarehouseBillInfo>.Add(info);
+                }
+                unitWork.Complete();
+            }
+        }
+
+        public IList<ProdInfoOfEnterWarehouse> GetProdsOfReceverToEnter()
+        {
+            return _prodInfoOfRepository.GetProdsOfReceverToEnter();
+        }
+
         private void InsertEnterWarehouseBillInfo(EnterWarehouseBillInfo currentInfo)
         {
             //生成订单编号

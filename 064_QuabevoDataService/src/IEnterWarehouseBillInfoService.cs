@@ -40,5 +40,15 @@ namespace Quabevo.Data.Service
         /// </summary>
         List<Quabevo.Data.Entity.Warehouse.WarehouseInfo> SaveWithCache(Quabevo.Data.Entity.Warehouse.EnterWarehouseBillInfo currentInfo, Dictionary<string, decimal> prodsDeltaQuantity);
         long GetMaxCount();
+
+        /// <summary>
+        /// Inserts the new bills with their lines in one unit of work (the batch conversion).
+        /// </summary>
+        void Save(List<Quabevo.Data.Entity.Warehouse.EnterWarehouseBillInfo> infos);
+
+        /// <summary>
+        /// The received lines not yet entered, FK_BILL_NO being the receipt bill's number.
+        /// </summary>
+        IList<Quabevo.Data.Entity.Warehouse.ProdInfoOfEnterWarehouse> GetProdsOfReceverToEnter();
     }
 }

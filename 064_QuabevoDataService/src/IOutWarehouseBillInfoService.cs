@@ -47,5 +47,10 @@ namespace Quabevo.Data.Service
         /// that were affected.
         /// </summary>
         List<Quabevo.Data.Entity.Warehouse.WarehouseInfo> SaveWithCache(Quabevo.Data.Entity.Warehouse.OutWarehouseBillInfo currentInfo, Dictionary<string, decimal> prodsDeltaQuantity);
+
+        /// <summary>
+        /// Inserts the new bills with their lines in one unit of work (the batch conversion).
+        /// </summary>
+        void Save(List<Entity.Warehouse.OutWarehouseBillInfo> infos);
     }
 }

@@ -187,6 +187,14 @@ namespace Quabevo.Data.Service
         /// </summary>
         void AddRelation(Quabevo.Data.Entity.ProdInfo _prodInfo,IList<SupplierInfo> _supplierInfo);
         /// <summary>
+        /// Links the supplier to the products with these numbers (numbers of no product are passed over).
+        /// </summary>
+        void AddRelation(SupplierInfo supplier, IList<string> prodNos);
+        /// <summary>
+        /// The photos of a product.
+        /// </summary>
+        IList<PhotoInfoOfProd> GetPhotoInfoOfProd(string prodNo);
+        /// <summary>
         /// Removes the link between one product and one supplier.
         /// </summary>
         void RemoveRelation(ProdInfo _prodInfo, SupplierInfo _supplierInfo);

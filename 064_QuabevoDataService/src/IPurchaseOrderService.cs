@@ -19,6 +19,10 @@ namespace Quabevo.Data.Service
         /// </summary>
         List<PurchaseOrderBillInfo> GetPurchaseOrderByCustomNo(string customBillNo);
         /// <summary>
+        /// The orders made from the contract with this custom number.
+        /// </summary>
+        List<PurchaseOrderBillInfo> GetPurchaseOrderByCustomContractNo(string customContractNo);
+        /// <summary>
         /// The orders with this bill number, empty when there is none.
         /// </summary>
         List<PurchaseOrderBillInfo> GetPurchaseOrderByBillNo(string billNo);

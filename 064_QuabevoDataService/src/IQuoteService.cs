@@ -41,6 +41,11 @@ namespace Quabevo.Data.Service
         // The module's own (first page) load, as ListDataFactory asks for it.
         Resert = Me,
         // The whole list, loaded as for the other modules.
-        All = OtherModule
+        All = OtherModule,
+        // The first page, quickly.
+        Quick = Me,
+        Full = OtherModule,
+        // The whole product list.
+        ProdInfo = OtherModule
     }
 }

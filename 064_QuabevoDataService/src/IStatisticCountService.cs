@@ -40,5 +40,10 @@ namespace Quabevo.Data.Service
         /// Returns null when no update has been recorded.
         /// </summary>
         DateTime? GetLastUpdateTime();
+
+        /// <summary>
+        /// The stock of each product recalculated from the live stock-in and stock-out lines.
+        /// </summary>
+        IList<Entity.Warehouse.WarehouseInfo> GetAllWarehouseInfos();
     }
 }

@@ -580,6 +580,54 @@ namespace Quabevo.Data.Service
 
         #endregion
 
+        #region 库存
+
+        private IWarehouseInfoService _warehouseInfoService;
+
+        private IWarehouseInfoService WarehouseInfoService
+        {
+            get { return _warehouseInfoService ?? (_warehouseInfoService = ClassFactory.GetInstance<IWarehouseInfoService>()); }
+        }
+        public List<WarehouseInfo> WarehouseBillInfos { get; set; }
+        public event DataRoutedEventHandler WarehouseDataLoaded;
+
+        /// <summary>
+        /// Reloads the stock rows into WarehouseBillInfos, keeping the list instance the views are
+        /// bound to: Quick the first page, otherwise all rows. isRefresh raises WarehouseDataLoaded (Init).
+        /// </summary>
+        public List<WarehouseInfo> LoadWarehouseBills(bool isOtherModulelLoad = true, bool isRefresh = false, LoadType loadType = LoadType.OtherModule)
+        {
+            var tempInfos = WarehouseInfoService.GetViewList(loadType == LoadType.Quick, 0, 1000).ToList();
+            lock (_warehouseLock)
+            {
+                if (WarehouseBillInfos != null)
+                    WarehouseBillInfos.Clear();
+                else
+                    WarehouseBillInfos = new List<WarehouseInfo>();
+                WarehouseBillInfos.AddRange(tempInfos);
+            }
+            if (isRefresh && WarehouseDataLoaded != null)
+            {
+                WarehouseDataLoaded(this, new DataRoutedEventArgs { DataRoutedType = DataRoutedType.Init });
+            }
+            return WarehouseBillInfos;
+        }
+
+        private readonly object _warehouseLock = new object();
+
+        public void SaveData(WarehouseInfo info)
+        {
+            if (WarehouseBillInfos == null) return;
+
+            var index = WarehouseBillInfos.FindIndex(x => x.Id == info.Id);
+            if (index >= 0)
+                WarehouseBillInfos[index] = info;
+            else
+                WarehouseBillInfos.Add(info);
+        }
+
+        #endregion
+
         #region 出库单
 
         private IOutWarehouseBillInfoService _outWarehouseService;
@@ -1170,6 +1218,14 @@ namespace Quabevo.Data.Service
             get { return _receiverService ?? (_receiverService = ClassFactory.GetInstance<IReceiverBillInfoService>()); }
         }
         public List<ReceiverBillInfo> ReceiverBillInfos { get; set; }
+        /// <summary>
+        /// The receipt bills as another module (the batch conversion to stock-in bills) loads them.
+        /// </summary>
+        public List<ReceiverBillInfo> LoadReceivers(bool IsConverted)
+        {
+            return LoadReceivers(IsConverted, false);
+        }
+
         public List<ReceiverBillInfo> LoadReceivers(bool isOtherModulelLoad = true, bool isRefresh = false, LoadType loadType = LoadType.OtherModule)
         {
             if (!isOtherModulelLoad)

@@ -154,6 +154,19 @@ namespace Quabevo.Data.Service
             return result;
         }
 
+        public void Save(List<OutWarehouseBillInfo> infos)
+        {
+            using (var scope = new UnitOfWork())
+            {
+                foreach (var info in infos)
+                {
+                    InsertOutWarehouseBillInfo(info);
+                    Cache<OutWarehouseBillInfo>.Add(info);
+                }
+                scope.Complete();
+            }
+        }
+
         private void InsertOutWarehouseBillInfo(OutWarehouseBillInfo currentInfo)
         {
             // The custom number is derived from OutDate, so OutDate must be set before inserting;

@@ -524,6 +524,16 @@ namespace Quabevo.Data.Service
             }
         }
 
+        public void AddRelation(SupplierInfo supplier, IList<string> prodNos)
+        {
+            AddRelation(supplier, prodNos.Select(GetProdInfo).Where(x => x != null).ToList());
+        }
+
+        public IList<PhotoInfoOfProd> GetPhotoInfoOfProd(string prodNo)
+        {
+            return Quabevo.Core.Container.ClassFactory.GetInstance<IPhotoInfoOfProdRepository>().GetPhotoInfos(prodNo);
+        }
+
         public void AddRelation(ProdInfo prodInfo, IList<SupplierInfo> _supplierInfo)
         {
             if (prodInfo == null)

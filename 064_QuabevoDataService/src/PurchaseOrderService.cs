@@ -76,6 +76,11 @@ namespace Quabevo.Data.Service
             return _purchaseOrderRepository.GetPurchaseOrderBillInfosbyCustomBillNo(customBillNo);
         }
 
+        public List<PurchaseOrderBillInfo> GetPurchaseOrderByCustomContractNo(string customContractNo)
+        {
+            return _purchaseOrderRepository.GetListByCondition<PurchaseOrderBillInfo>("CustomContractNo", customContractNo, true).ToList();
+        }
+
         public List<PurchaseOrderBillInfo> GetPurchaseOrderByBillNo(string billNo)
         {
             var info = _purchaseOrderRepository.GetPurchaseOrderBillInfo(billNo);

@@ -76,5 +76,10 @@ namespace Quabevo.Data.Service
         {
             return _statisticCountRepository.GetLastUpdateTime();
         }
+
+        public IList<Entity.Warehouse.WarehouseInfo> GetAllWarehouseInfos()
+        {
+            return Quabevo.Core.Container.ClassFactory.GetInstance<IWarehouseInfoRepository>().GetRecalcedList();
+        }
     }
 }

@@ -99,9 +99,15 @@ namespace Quabevo.Shell.Interface.ViewModels
                 }
                 return;
             }
-            if (!requestErrorType.HasValue || (requestErrorType == Quabevo.Shell.Interface.ViewModels.ScreenViewModelExtension.RequestErrorType.Default))
+            if (requestErrorType == ScreenViewModelExtension.RequestErrorType.Notification)
             {
-                if (quabevoResponse.ReturnCode == ResponseReturnCode.TokenFail)
+                // Shown as plain information, not as a warning.
+                Quabevo.Special.Theme.Views.MessageDialogView.ShowDialog(screeViewModel.SelfView, quabevoResponse.ErrMsg);
+            }
+            else if (requestErrorType != Quabevo.Shell.Interface.ViewModels.ScreenViewModelExtension.RequestErrorType.Save)
+            {
+                // BreakRequest ends here on TokenFail: no login prompt and no repeated request.
+                if (quabevoResponse.ReturnCode == ResponseReturnCode.TokenFail && requestErrorType != ScreenViewModelExtension.RequestErrorType.BreakRequest)
                 {
                     bool value;
                     // After a successful login the same request is sent again with the same
@@ -169,7 +175,7 @@ namespace Quabevo.Shell.Interface.ViewModels
         /// noCompletdAction, when given, replaces ErrorHandle on failure. It still runs after the
         /// special return-code handling, and receives the response, which may be null.
         /// </summary>
-        public static void QuabevoRequest(this ScreenViewModel screeViewModel, Func<QuabevoResponseInfoBase> quabevoAction, Action<QuabevoResponseInfoBase> completdAction, RequestErrorType? requestErrorType = null, string loadingMsg = null, Action<QuabevoResponseInfoBase> noCompletdAction = null)
+        public static void QuabevoRequest(this ScreenViewModel screeViewModel, Func<QuabevoResponseInfoBase> quabevoAction, Action<QuabevoResponseInfoBase> completdAction, RequestErrorType? errorType = null, string loadingMsg = null, Action<QuabevoResponseInfoBase> noCompletdAction = null)
         {
             QuabevoResponseInfoBase quabevoResponse = null;
             var loading = loadingMsg;
@@ -309,7 +315,7 @@ namespace Quabevo.Shell.Interface.ViewModels
                 }
                 else
                 {
-                    LoadingHelper.ErrorHandle(screeViewModel, quabevoResponse, quabevoAction, completdAction, requestErrorType);
+                    LoadingHelper.ErrorHandle(screeViewModel, quabevoResponse, quabevoAction, completdAction, errorType);
                 }
             }
             );
@@ -505,12 +511,19 @@ namespace Quabevo.Shell.Interface.ViewModels
 
         /// <summary>
         /// A null RequestErrorType is handled the same as Default. Save enables the detailed
-        /// validation-message display.
+        /// validation-message display; Notification shows the message as information;
+        /// BreakRequest shows it without asking for login again; the others are handled as Default.
         /// </summary>
         public enum RequestErrorType
         {
             Default = 1,
-            Save = 2
+            Save = 2,
+            BreakRequest,
+            StaySelf,
+            Notification,
+            BizFail,
+            IgnoreDataResult,
+            Operation
         }
     }
 }

@@ -56,5 +56,15 @@ namespace Quabevo.View.Interface
         /// 联系电话快找供应商
         /// </summary>
         void QuickFindSupplier();
+
+        /// <summary>
+        /// 刷新列表
+        /// </summary>
+        void NotifyAll();
+
+        /// <summary>
+        /// 导出
+        /// </summary>
+        void Export();
     }
 }

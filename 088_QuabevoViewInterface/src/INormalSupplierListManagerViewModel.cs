@@ -29,5 +29,15 @@ namespace Quabevo.View.Interface
         /// <param name="page">The page.</param>
         /// <param name="isResetView">if set to <c>true</c> [is reset view].</param>
         void LoadData(int page, bool isResetView = false);
+
+        /// <summary>
+        /// 刷新列表
+        /// </summary>
+        void NotifyAll();
+
+        /// <summary>
+        /// 导出
+        /// </summary>
+        void Export();
     }
 }

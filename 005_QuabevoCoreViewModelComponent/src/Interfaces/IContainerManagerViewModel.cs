@@ -21,6 +21,8 @@ namespace Quabevo.Core.ViewModelComponent.Interfaces
         /// </summary>
         void ShowScreenInMe(IScreenViewModel screen);
 
+        void ActivateItem(IScreenViewModel item);
+
         bool CanLeaveWithClose();
 
         long? InfosCount { get; set; }

@@ -26,6 +26,8 @@ namespace Quabevo.Core.ViewModelComponent.Interfaces
 
         bool CanLeaveWithClose();
 
+        bool CanLeave(bool isExit = false);
+
         void Modify();
 
         void ShowSuccess(string msg);

@@ -23,6 +23,11 @@ namespace Quabevo.Core.ViewModelComponent.Interfaces
         /// </summary>
         void InfoCollectionViewFilter(Func<Object, bool> func);
 
+        /// <summary>
+        /// Removes the filter, so every item is shown.
+        /// </summary>
+        void InfoCollectionViewFilter();
+
         void AddInfo(object info);
 
         void RemoveInfo(object info);
@@ -41,6 +46,13 @@ namespace Quabevo.Core.ViewModelComponent.Interfaces
         void InitCustomPropInfos(string propNameDeleted = null);
 
         void ReLoadData();
+
+        void RefreshData();
+
+        /// <summary>
+        /// The left filter menu picked the item whose mark is e.NewValue.
+        /// </summary>
+        void FilterSelectedItemChanged(RoutedPropertyChangedEventArgs<object> e = null);
 
         bool CanLeave();
     }

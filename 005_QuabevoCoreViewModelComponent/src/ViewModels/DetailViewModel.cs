@@ -76,9 +76,24 @@ namespace Quabevo.Core.ViewModelComponent.ViewModels
             get { return null; }
         }
 
+        private bool _canSave = true;
+
         public virtual bool CanSave
         {
-            get { return true; }
+            get { return _canSave; }
+            set
+            {
+                _canSave = value;
+                NotifyOfPropertyChange(() => CanSave);
+            }
+        }
+
+        /// <summary>
+        /// Whether the detail section has anything to show; the screens with detail fields override it.
+        /// </summary>
+        protected virtual bool IsDetailInfoHasValue()
+        {
+            return false;
         }
 
         public object GetCurrentInfo()
@@ -156,6 +171,15 @@ namespace Quabevo.Core.ViewModelComponent.ViewModels
             NotifyCurrentChanged();
         }
 
+        /// <summary>
+        /// Loads the record's related entities; the base has none, so requestCompleted runs at once.
+        /// </summary>
+        public virtual void LoadRelativeEntity(object obj, Action requestCompleted = null)
+        {
+            if (requestCompleted != null)
+                requestCompleted();
+        }
+
         protected override void OnSave()
         {
             _savedSuccess = true;
@@ -189,6 +213,11 @@ namespace Quabevo.Core.ViewModelComponent.ViewModels
         public IList<CustomPropInfo> CustomPropInfos { get; set; }
 
         public ObservableCollection<string> CustomPropertyNames { get; set; }
+
+        /// <summary>
+        /// The module whose custom properties the record has; none by default.
+        /// </summary>
+        protected virtual CustomPropType CustomPropModuleType { get { return (CustomPropType) (-1); } }
 
         /// <summary>
         /// Tells the view that the custom properties changed, so the buttons bound to them are re-evaluated.

@@ -299,7 +299,7 @@ namespace Quabevo.Core.ViewModelComponent.ViewModels
         /// <summary>
         /// The same question when leaving by cancel (isExit false) or by exiting; the base asks alike in both cases.
         /// </summary>
-        public virtual bool CanLeave(bool isExit)
+        public virtual bool CanLeave(bool isExit = false)
         {
             return CanLeave();
         }

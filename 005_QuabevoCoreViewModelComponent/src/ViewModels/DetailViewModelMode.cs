@@ -7,6 +7,7 @@ namespace Quabevo.Core.ViewModelComponent.ViewModels
     {
         New=1,
         Modify=2,
-        ReadOnly=3
+        ReadOnly=3,
+        List=4
     }
 }

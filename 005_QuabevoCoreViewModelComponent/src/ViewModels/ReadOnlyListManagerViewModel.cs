@@ -246,7 +246,7 @@ namespace Quabevo.Core.ViewModelComponent.ViewModels {
         /// <summary>
         /// Clears the search text and runs AfterInitAction at most once, nulling it after the call.
         /// </summary>
-        public virtual void RefreshData() {
+        public override void RefreshData() {
             SearchString = String.Empty;
 
             if (AfterInitAction != null) {

@@ -144,6 +144,14 @@ namespace Quabevo.Core.ViewModelComponent.ViewModels
             val = val.Replace(@"\r", "\r");
             return val.IsNullOrEmpty() ? val : val.Replace(@"\n", "\n");
         }
+
+        /// <summary>
+        /// The keys are unique across the categories of LanguageCategorize, so the value is the key's.
+        /// </summary>
+        public static string GetLanguageValue(string category, string key)
+        {
+            return GetLanguageValue(key);
+        }
         #endregion
 
         public virtual IContainerManagerViewModel ContainerViewModel { get; set; }

@@ -8,7 +8,11 @@ namespace Quabevo.Data.Entity.QuabevoInfo
         IoError=0,
         Error,
         Cancel,
-        Success
+        Success,
+        /// <summary>
+        /// 已准备好，尚未开始传输
+        /// </summary>
+        IsPrepare = 4
     }
 
 }

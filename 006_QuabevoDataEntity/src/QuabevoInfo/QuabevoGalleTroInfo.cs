@@ -58,6 +58,11 @@ namespace Quabevo.Data.Entity.QuabevoInfo
         Rejected_Revised = 7,
 
         InfoIncomplete = 8,
+
+        // Names the view part (045) uses: Suspend is the frozen state, Closed a new state.
+        Suspend = Frozen,
+
+        Closed = 9,
     }
     #endregion
 }

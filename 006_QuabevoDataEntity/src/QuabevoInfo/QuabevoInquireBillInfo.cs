@@ -59,6 +59,42 @@ namespace Quabevo.Data.Entity.QuabevoInfo
         }
 
         /// <summary>
+        /// Builds the request body from a local inquiry bill, as Convert(InquiryInfo) does.
+        /// QuoteDeadlineDate must have a value and UIProdInfos must be non-null.
+        /// </summary>
+        public static QuabevoInquireBillInfo Convert(InquireBillInfo info)
+        {
+            var newInfo = new QuabevoInquireBillInfo()
+            {
+                LoginName = info.QuabevoLoginName,
+
+                InfoTitle = info.BillTitle,
+                EffectiveTime = info.QuoteDeadlineDate.Value,
+                ProdInfos = info.UIProdInfos.Select(p => QuabevoProdInfoOfInquire.Convert(p)).ToList<QuabevoProdInfoOfInquire>(),
+                CustPurchaseCond = new Dictionary<string, object>(),
+                DeliveryProvinceCode = info.DeliveryProvinceCode,
+                DeliveryCityCode = info.DeliveryCityCode,
+                TaxFlag = "0",
+                TaxRate = null,
+                //联系人
+                ComName = info.OurName,
+                UserName = info.OurContacterName,
+                Gender = info.OurIsMr ? "1" : "0",
+                Mobile = "",
+                TelCountryNo="",//此字段为空用于接口校验
+                ComTel = info.OurTelNo,
+                Email = "",
+                TempAttIds = new List<long>()
+
+            };
+            if (info.Remarks.IsNotNullOrEmpty())
+            {
+                newInfo.CustPurchaseCond["询价说明"] = info.Remarks;
+            }
+            return newInfo;
+        }
+
+        /// <summary>
         /// 用户ID
         /// </summary>
         [JsonProperty("clientId")]

@@ -35,6 +35,25 @@ namespace Quabevo.Data.Entity.QuabevoInfo
         }
 
         /// <summary>
+        /// Converts a line of a local inquiry bill, as Convert(ProdInfoOfInquiry) does; the
+        /// category is the line's platform category QuabevoCatCode.
+        /// </summary>
+        public static QuabevoProdInfoOfInquire Convert(ProdInfoOfInquire info)
+        {
+            var newInfo = new QuabevoProdInfoOfInquire()
+            {
+                ProdName = info.ProdName,
+                ItemSpec = info.DescItem + info.Remarks,
+                UnitText = info.Unit,
+                CatCode = info.QuabevoCatCode,
+                Quantity = info.Quantity.ToString(),
+                TempPhotoIds = new List<long>()
+            };
+
+            return newInfo;
+        }
+
+        /// <summary>
         /// Platform product id. It stays 0 for items built by Convert.
         /// </summary>
         [JsonProperty("prodId")]

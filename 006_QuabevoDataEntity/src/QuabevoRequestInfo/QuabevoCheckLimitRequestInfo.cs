@@ -26,6 +26,17 @@ namespace Quabevo.Data.Entity.QuabevoRequestInfo
             /// 销售出库
             /// </summary>
             OutWarehouse,
+            // Names the view part (045) checks. The name is the route, so each is a member of its
+            // own (an alias would make ToString pick either name).
+            Bill,
+            OutBill,
+            CheckWarehouseBill,
+            CheckStartWarehouseBill,
+            CreateOutWarehouse,
+            Prod,
+            ProdInfo,
+            SpecialStoreroomMonadCount,
+            SpecialStoreroomCurrentMonthCount,
         }
        
         /// <summary>

@@ -89,6 +89,28 @@ namespace Quabevo.Data.Entity.QuabevoRequestInfo
         }
 
         /// <summary>
+        /// 为供应商添加可供单品
+        /// </summary>
+        /// <param name="supplierNo"></param>
+        /// <param name="prodNo"></param>
+        /// <returns></returns>
+        public static QuabevoResponseInfoBase AddAvailableProd(string supplierNo, string prodNo)
+        {
+            return QuabevoAppSeverRequestBuilder.Post("/suppliers/{0}/prods/{1}", supplierNo, prodNo).Execute<QuabevoResponseInfoBase>();
+        }
+
+        /// <summary>
+        /// 删除供应商的可供单品
+        /// </summary>
+        /// <param name="supplierNo"></param>
+        /// <param name="prodNo"></param>
+        /// <returns></returns>
+        public static QuabevoResponseInfoBase DeleteAvailableProd(string supplierNo, string prodNo)
+        {
+            return QuabevoAppSeverRequestBuilder.Delete("/suppliers/{0}/prods/{1}", supplierNo, prodNo).Execute<QuabevoResponseInfoBase>();
+        }
+
+        /// <summary>
         /// 搜索供应商(名称/邮箱)
         /// </summary>
         /// <param name="key"></param>

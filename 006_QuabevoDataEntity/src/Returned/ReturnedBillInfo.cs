@@ -174,6 +174,18 @@ namespace Quabevo.Data.Entity.Returned
             }
         }
 
+        private string _operator;
+        /// <summary>
+        /// 经办人
+        /// </summary>
+        public virtual string Operator
+        {
+            get { return _operator; }
+            set { _operator = value;
+            NotifyOfPropertyChange(() => Operator);
+            }
+        }
+
         private string _fkReceiverBillNo;
         /// <summary>
         /// 对应的客户订单号

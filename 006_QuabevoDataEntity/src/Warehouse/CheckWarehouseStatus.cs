@@ -6,6 +6,10 @@ namespace Quabevo.Data.Entity.Warehouse
     public enum CheckWarehouseStatus
     {
         Checking,
-        Checked
+        Checked,
+        // Other names the view part (045) uses for the same states.
+        Start = Checking,
+        Finish = Checked,
+        Success = Checked
     }
 }

@@ -14,6 +14,16 @@ namespace Quabevo.Data.Entity.Warehouse
         ProduceEnter,
         OutSourceEnter,
         ProductionReturnEnter,
-        SubcontractingReturnEnter
+        SubcontractingReturnEnter,
+
+        // Names the view part (045) uses: a synonym shares the value of the member it stands for,
+        // a new meaning gets a new value after the existing ones.
+        其他 = OtherEnter,
+        EnterFromCheck = CheckEnter,
+        Return = SaleEnter,
+        EnterFromAllocate = AllocateEnter,
+        上次入库 = 9,
+        Common_Kind = 10,
+        Customer = 11
     }
 }

@@ -494,6 +494,35 @@ namespace Quabevo.Data.Entity.Warehouse
         }
 
         /// <summary>
+        /// 由收货单生成采购入库单：收货单的采购订单号，收货地址作为入库地址
+        /// </summary>
+        public static EnterWarehouseBillInfo Copy(ReceiverBillInfo info)
+        {
+            var res = New();
+            res.EnterType = EnterType.PurchaseEnter;
+            res.FK_PURCHASE_ORDER_BILL_NO = info.FK_PURCHASE_ORDER_BILL_NO;
+            res.FK_SUPPLIER_NO = info.FK_SUPPLIER_NO;
+            res.SupplierInfo = info.SupplierInfo;
+            res.SupplierName = info.SupplierName;
+            res.SupplierContacterName = info.SupplierContacterName;
+            res.SupplierTelNo = info.SupplierTelNo;
+            res.EnterProvinceCode = info.ReceiverProvinceCode;
+            res.EnterProvinceText = info.ReceiverProvinceText;
+            res.EnterCityCode = info.ReceiverCityCode;
+            res.EnterCityText = info.ReceiverCityText;
+            res.EnterAddress = info.DeliveryAddress;
+            res.ProjectName = info.ProjectName;
+            if (info.UIProdInfos != null)
+            {
+                res.UIProdInfos =
+                    new ObservableCollection<ProdInfoOfEnterWarehouse>(
+                        info.UIProdInfos.ToList().Select(ProdInfoOfEnterWarehouse.Copy));
+                res.ProdNos = info.ProdNos;
+            }
+            return res;
+        }
+
+        /// <summary>
         /// 由盘点单生成盘盈入库单：只取盘盈（盈亏数量大于0）的物品，没有时抛出异常
         /// </summary>
         public static EnterWarehouseBillInfo Copy(CheckWarehouseBillInfo info)

@@ -29,6 +29,22 @@ namespace Quabevo.Data.Entity.Warehouse
         [Description("委外领料")]
         OutSourceOut = 6,
         [Description("生产领料")]
-        ProductionPickingOut = 7
+        ProductionPickingOut = 7,
+
+        // Names the view part (045) uses: a synonym shares the value of the member it stands for,
+        // a new meaning gets a new value after the existing ones.
+        Allocate = AllocateOut,
+        Sale = SellingOut,
+        ReturnPurchase = ReturnedOut,
+        Produce = ProductionPickingOut,
+        ProcessOut = ProductionPickingOut,
+        [Description("退料")]
+        EndMaterialReturn = 8,
+        [Description("供应商")]
+        Supplier = 9,
+        [Description("仓库")]
+        Warehouse = 10,
+        [Description("备料")]
+        OutWarehouse = 11
     }
 }

@@ -90,6 +90,141 @@ namespace Quabevo.Data.Entity.Warehouse
             }
         }
 
+        /// <summary>
+        /// 货品编号: another name for FK_PROD_NO (the column ProdNo follows FK_PROD_NO by trigger)
+        /// </summary>
+        public virtual string ProdNo
+        {
+            get { return FK_PROD_NO; }
+            set { FK_PROD_NO = value; }
+        }
+
+        private decimal? _originalQuantity;
+        /// <summary>
+        /// 期初数量
+        /// </summary>
+        public virtual decimal? OriginalQuantity
+        {
+            get { return _originalQuantity; }
+            set
+            {
+                _originalQuantity = value;
+                this.NotifyOfPropertyChange(() => OriginalQuantity);
+            }
+        }
+
+        private string _remarks;
+        /// <summary>
+        /// 备注
+        /// </summary>
+        public virtual string Remarks
+        {
+            get { return _remarks; }
+            set
+            {
+                _remarks = value;
+                this.NotifyOfPropertyChange(() => Remarks);
+            }
+        }
+
+        private bool _isIgnoreRemind;
+        /// <summary>
+        /// 是否忽略提醒信息
+        /// </summary>
+        public virtual bool IsIgnoreRemind
+        {
+            get { return _isIgnoreRemind; }
+            set
+            {
+                _isIgnoreRemind = value;
+                this.NotifyOfPropertyChange(() => IsIgnoreRemind);
+            }
+        }
+
+        private ProdInfo _prodInfo;
+        /// <summary>
+        /// 货品（显示用，不保存）
+        /// </summary>
+        public virtual ProdInfo ProdInfo
+        {
+            get { return _prodInfo; }
+            set
+            {
+                _prodInfo = value;
+                this.NotifyOfPropertyChange(() => ProdInfo);
+            }
+        }
+
+        private string _prodCustomNo;
+        /// <summary>
+        /// 货品自定义编号（显示用）
+        /// </summary>
+        public virtual string ProdCustomNo
+        {
+            get { return _prodCustomNo; }
+            set
+            {
+                _prodCustomNo = value;
+                this.NotifyOfPropertyChange(() => ProdCustomNo);
+            }
+        }
+
+        private string _prodName;
+        /// <summary>
+        /// 货品名称（显示用）
+        /// </summary>
+        public virtual string ProdName
+        {
+            get { return _prodName; }
+            set
+            {
+                _prodName = value;
+                this.NotifyOfPropertyChange(() => ProdName);
+            }
+        }
+
+        private string _descItem;
+        /// <summary>
+        /// 规格型号（显示用）
+        /// </summary>
+        public virtual string DescItem
+        {
+            get { return _descItem; }
+            set
+            {
+                _descItem = value;
+                this.NotifyOfPropertyChange(() => DescItem);
+            }
+        }
+
+        private string _unit;
+        /// <summary>
+        /// 单位（显示用）
+        /// </summary>
+        public virtual string Unit
+        {
+            get { return _unit; }
+            set
+            {
+                _unit = value;
+                this.NotifyOfPropertyChange(() => Unit);
+            }
+        }
+
+        private string _categoryFullName;
+        /// <summary>
+        /// 分类名称（显示用）
+        /// </summary>
+        public virtual string CategoryFullName
+        {
+            get { return _categoryFullName; }
+            set
+            {
+                _categoryFullName = value;
+                this.NotifyOfPropertyChange(() => CategoryFullName);
+            }
+        }
+
         //显示预警图标
         public virtual bool WarningFlag
         {

@@ -20,6 +20,9 @@ namespace Quabevo.Data.Entity.Warehouse
             Map(f => f.LowerQuantity).Column("LowerQuantity");
             // Status and WarningFlag are derived values and are not mapped to columns.
             Map(f => f.NowQuantity).Column("NowQuantity");
+            Map(f => f.Remarks).Column("Remarks");
+            Map(f => f.IsIgnoreRemind).Column("IsIgnoreRemind");
+            Map(f => f.OriginalQuantity).Column("OriginalQuantity");
         }
     }
 }

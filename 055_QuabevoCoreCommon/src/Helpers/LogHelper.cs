@@ -89,7 +89,7 @@ namespace Quabevo.Core.Common.Helpers
         /// <param name="ex">错误异常</param>
         /// <param name="title">标题</param>
         /// <param name="isThread">线程信息</param>
-        public static string CollectError(Exception ex, string title = null, bool isThread = false)
+        public static string CollectError(this Exception ex, string title = null, bool isThread = false)
         {
             try
             {

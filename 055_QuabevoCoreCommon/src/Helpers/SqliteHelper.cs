@@ -55,7 +55,7 @@ namespace Quabevo.Core.Common.Helpers
         /// Runs the statements in order in one transaction: all or none take effect. Blank entries
         /// and marker lines starting with '#' are skipped.
         /// </summary>
-        public static void Update(List<string> sqlList)
+        public static void Update(IEnumerable<string> sqlList)
         {
             using (var conn = new SQLiteConnection(ConnectionString))
             {

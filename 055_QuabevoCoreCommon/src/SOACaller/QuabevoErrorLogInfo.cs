@@ -22,7 +22,7 @@ namespace Quabevo.Core.Common.SOACaller
         {
         }
 
-        public static QuabevoErrorLogInfo New(long userId, long memberId, string loginName, string message, QuabevoErrorLogType errorType, string remark1, string remark2)
+        public static QuabevoErrorLogInfo New(long userId, long memberId, string loginName, string message, QuabevoErrorLogType errorType, string remark1 = "", string remark2 = "")
         {
             return new QuabevoErrorLogInfo
             {

@@ -7,6 +7,14 @@ namespace Quabevo.Core.Common.SOACaller
     {
         MainProgram,
         // Startup configuration and the local print settings.
-        StartConfig
+        StartConfig,
+        // The local database.
+        Db,
+        // The QR code login.
+        Qr,
+        // A part of the program that failed to load.
+        CanNotLoadAssembly,
+        // Reported by the shell's bootstrapper.
+        Sd
     }
 }

@@ -63,6 +63,11 @@ namespace Quabevo.Core.Common.SOACaller
         /// </summary>
         internal static string SoaPrivateKey { get; private set; }
 
+        /// <summary>
+        /// The mail (SMTP) server of the error reports.
+        /// </summary>
+        public static string MailHost { get; private set; }
+
         public static void Init()
         {
             var file = Environment.GetEnvironmentVariable(SiteSettingVariable);
@@ -81,6 +86,7 @@ namespace Quabevo.Core.Common.SOACaller
             AppServerOnly = setting.AppServerUri.TrimEnd('/');
             AppServer = AppServerOnly + "/pc/v1";
             SoaPrivateKey = setting.SoaPrivateKey ?? string.Empty;
+            MailHost = setting.MailHost;
         }
     }
 }

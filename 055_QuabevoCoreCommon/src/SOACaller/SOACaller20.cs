@@ -1,4 +1,6 @@
 using System.Collections.Specialized;
+using System.IO;
+using Quabevo.Core.Common.SOACaller.Builder;
 
 namespace Quabevo.Core.Common.SOACaller
 {
@@ -56,6 +58,29 @@ namespace Quabevo.Core.Common.SOACaller
         public static string Create64Token(byte[] data)
         {
             return HttpHelper.Create64Token(data);
+        }
+
+        /// <summary>
+        /// Uploads a file (a photo or an attachment of a published bill) as multipart POST to
+        /// SoaClientV2 + "/upload_file", under fileName or else its own name; returns the id the
+        /// service gives the file, 0 when the upload fails.
+        /// </summary>
+        public static long UploadFile(string filePath, string fileName = null)
+        {
+            return RequestBuilder.Post(QuabevoWebApiUrl.SoaClientV2 + "/upload_file")
+                .Param("file", fileName ?? Path.GetFileName(filePath), File.ReadAllBytes(filePath))
+                .ExecuteUpload<long>();
+        }
+
+        /// <summary>
+        /// GETs a stored file of the user by its id from SoaClientV2 + "/download_file"; type names
+        /// the kind of file ("att" an attachment). Null when the download fails.
+        /// </summary>
+        public static byte[] DownloadFile(long userId, string fileId, string type)
+        {
+            return RequestBuilder.Get(QuabevoWebApiUrl.SoaClientV2 + "/download_file")
+                .Param("userId", userId.ToString()).Param("id", fileId).Param("type", type)
+                .ExecuteDownload().Bytes;
         }
     }
 }

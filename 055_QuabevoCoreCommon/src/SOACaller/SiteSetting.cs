@@ -25,7 +25,8 @@ namespace Quabevo.Core.Common.SOACaller
                 QuotationUri = "http://203.0.113.39:8888",
                 TradeHostSite = "http://www.tradeportal.example/Sn/SN.B2BTrade/StaticService.asmx",
                 TradeVOHostSite = "http://www.tradeportal.example/Sn/SN.B2BTrade/TradeVOService.asmx",
-                HostSite = "http://www.tradeportal.example/Sn/SN.IP/ContractBringService.asmx"
+                HostSite = "http://www.tradeportal.example/Sn/SN.IP/ContractBringService.asmx",
+                MailHost = "mail.tradeportal.example"
             };
             return setting;
         }
@@ -76,6 +77,7 @@ namespace Quabevo.Core.Common.SOACaller
             setting.TradeHostSite = setting.TradeHostSite ?? "http://www.tradeportal.example/Sn/SN.B2BTrade/StaticService.asmx";
             setting.TradeVOHostSite = setting.TradeVOHostSite ??  "http://www.tradeportal.example/Sn/SN.B2BTrade/TradeVOService.asmx";
             setting.HostSite = setting.HostSite ?? "http://www.tradeportal.example/Sn/SN.IP/ContractBringService.asmx";
+            setting.MailHost = setting.MailHost ?? "mail.tradeportal.example";
             return setting;
         }
 
@@ -147,6 +149,8 @@ namespace Quabevo.Core.Common.SOACaller
         /// The key shared with the services; not an address, so it has no default.
         /// </summary>
         public string SoaPrivateKey { get; set; }
+
+        public string MailHost { get; set; }
 
         private string m_TradeVOHostSite;
         public string TradeVOHostSite

@@ -15,6 +15,31 @@ namespace Quabevo.Core.Common.SOACaller
             DocumentPath = WithSeparator(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), "Quabevo"));
             AppDataLocalPath = WithSeparator(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Quabevo"));
             QuabevoInstallPath = WithSeparator(AppDomain.CurrentDomain.BaseDirectory);
+            MyDocumentPath = WithSeparator(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments));
+            DesktopPath = WithSeparator(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
+        }
+
+        /// <summary>
+        /// The user's documents folder itself.
+        /// </summary>
+        public static string MyDocumentPath { get; private set; }
+
+        /// <summary>
+        /// The user's desktop folder.
+        /// </summary>
+        public static string DesktopPath { get; private set; }
+
+        /// <summary>
+        /// The page the web views show without a connection, relative to the installation folder.
+        /// </summary>
+        public const string OfflineURL = "Offline.html";
+
+        /// <summary>
+        /// The mail server of the error reports, as configured (MailHost in SiteSetting.xml).
+        /// </summary>
+        public static string MailHost
+        {
+            get { return QuabevoWebApiUrl.MailHost; }
         }
 
         /// <summary>

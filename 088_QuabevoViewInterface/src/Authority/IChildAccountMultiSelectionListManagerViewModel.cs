@@ -31,5 +31,6 @@ namespace Quabevo.View.Interface.Authority
         Supplier = 0,
         Customer = 1,
         StoreRoom = 2,
+        VipPrintTemplate = 3,
     }
 }

@@ -5,7 +5,7 @@ using Quabevo.Data.Entity;
 
 namespace Quabevo.View.Interface.SaleOrderBill
 {
-    public interface IBatchSalePayListManagerViewModel : IListManagerViewModel
+    public interface IBatchSalePayListManagerViewModel : IListManagerViewModel, IScreenViewModel
     {
         /// <summary>
         /// Opens the batch payment screen for the given sale bills; the callback runs when the

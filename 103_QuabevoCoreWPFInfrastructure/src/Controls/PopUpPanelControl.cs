@@ -45,6 +45,11 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls
         }
 
         /// <summary>
+        /// Further views that the panel's template shows beside the message.
+        /// </summary>
+        public System.Collections.ObjectModel.Collection<UIElement> AdditionalViews { get; } = new System.Collections.ObjectModel.Collection<UIElement>();
+
+        /// <summary>
         /// Only a change to true starts the timer; a change to false leaves the Visibility as it
         /// was.
         /// </summary>

@@ -69,6 +69,11 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls
         public static readonly DependencyProperty SelectAllOnGotFocusProperty =
         DependencyProperty.Register("SelectAllOnGotFocus", typeof(bool), typeof(TextBoxEx), new PropertyMetadata(false));
         /// <summary>
+        /// 加载后自动获取焦点
+        /// </summary>
+        public static readonly DependencyProperty AutoFocusProperty =
+        DependencyProperty.Register("AutoFocus", typeof(bool), typeof(TextBoxEx), new PropertyMetadata(false, OnAutoFocusChanged));
+        /// <summary>
         /// 水印属性
         /// </summary>
         public static readonly DependencyProperty WatermarkProperty =
@@ -543,6 +548,24 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls
         {
             get { return (bool)GetValue(SelectAllOnGotFocusProperty); }
             set { SetValue(SelectAllOnGotFocusProperty, value); }
+        }
+
+        public bool AutoFocus
+        {
+            get { return (bool)GetValue(AutoFocusProperty); }
+            set { SetValue(AutoFocusProperty, value); }
+        }
+
+        // The box takes the keyboard focus once it is loaded, while AutoFocus is still set then.
+        private static void OnAutoFocusChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            d.SaftyInvoke<TextBoxEx>(t =>
+                {
+                    if (t.AutoFocus)
+                    {
+                        t.Loaded += delegate { if (t.AutoFocus) { t.Focus(); } };
+                    }
+                });
         }
 
 

@@ -156,6 +156,12 @@ namespace Microsoft.Windows.Controls
             }
         }
 
+        /// <summary>Brings the row of the item into view; no cells are drawn here, so the column adds nothing.</summary>
+        public void ScrollIntoView(object item, DataGridColumn column)
+        {
+            ScrollIntoView(item);
+        }
+
         protected virtual void OnColumnDisplayIndexChanged(DataGridColumnEventArgs e)
         {
             var handler = ColumnDisplayIndexChanged;

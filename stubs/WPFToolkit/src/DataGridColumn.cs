@@ -1,4 +1,5 @@
 // Stand-in for the WPF Toolkit's DataGrid columns (Microsoft.Windows.Controls): header, width, visibility and display order; draws no cells.
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -6,8 +7,7 @@ using System.Windows.Markup;
 
 namespace Microsoft.Windows.Controls
 {
-    /// <summary>x:Name on a column in XAML sets its ColumnName.</summary>
-    [RuntimeNameProperty("ColumnName")]
+    /// <summary>x:Name on a column in XAML gives the view a field and, through the name scope, the ColumnName.</summary>
     public abstract class DataGridColumn : DependencyObject
     {
         public static readonly DependencyProperty HeaderProperty = DependencyProperty.Register(
@@ -30,8 +30,27 @@ namespace Microsoft.Windows.Controls
 
         private bool _settingDisplayIndexSilently;
 
-        /// <summary>The column's name, as given by x:Name.</summary>
-        public string ColumnName { get; set; }
+        private string _columnName;
+
+        /// <summary>The column's name: the one set, else its x:Name in the name scope above the owning grid.</summary>
+        public string ColumnName
+        {
+            get { return _columnName ?? NameInScope(); }
+            set { _columnName = value; }
+        }
+
+        private string NameInScope()
+        {
+            for (DependencyObject d = DataGridOwner; d != null; d = LogicalTreeHelper.GetParent(d))
+            {
+                var scope = NameScope.GetNameScope(d) as NameScope;
+                if (scope != null)
+                {
+                    return scope.Where(p => p.Value == this).Select(p => p.Key).FirstOrDefault();
+                }
+            }
+            return null;
+        }
 
         public object Header
         {

@@ -104,5 +104,20 @@ namespace Quabevo.Tests.Core.Common
             Assert.Equal("{\"LoginName\":\"采购员\"}", DESHelper.Decode(text));
             Assert.ThrowsAny<Exception>(() => DESHelper.Decode(Convert.ToBase64String(new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 })));
         }
+
+        [Fact]
+        public void UploadedFileGetsTheServiceIdAndDownloadReadsItBack()
+        {
+            var file = Path.GetTempFileName();
+            File.WriteAllText(file, "PK");
+            Serve((req, body) => req.Url.AbsolutePath.EndsWith("/upload_file") ? (body.Contains("filename=\"quote.xls\"") ? "42" : null)
+                : req.QueryString["id"] == "42" && req.QueryString["userId"] == "7" ? "PK" : null, () =>
+            {
+                Assert.Equal(42, SOACaller20.UploadFile(file, "quote.xls"));
+                Assert.Equal("PK", HttpHelper.Encoding.GetString(SOACaller20.DownloadFile(7, "42", "att")));
+            });
+            Assert.Equal(0, SOACaller20.UploadFile(file));
+            File.Delete(file);
+        }
     }
 }

@@ -100,5 +100,30 @@ namespace Quabevo.Tests.Core.Infrastructure
             if (!corrupt) Assert.Equal(data, File.ReadAllBytes(file));
             File.Delete(file);
         }
+
+        [Fact]
+        public void ExcelHelperFormatsCellsAsThePrintedBillsShowThem()
+        {
+            Assert.Equal(new[] { 0, 25, 26, 32 }, new[] { "A", "Z", "AA", "AG" }.Select(ExcelHelper.GetColIndexByLetter));
+            Assert.Equal("壹仟零伍元叁角整", 1005.3m.CurrencyToChineseUpper());
+            Assert.Equal("壹拾万零壹佰元零伍分", 100100.05m.CurrencyToChineseUpper());
+            Assert.Equal("壹亿零伍元整", 100000005m.CurrencyToChineseUpper());
+            Assert.Equal("零元整", 0m.CurrencyToChineseUpper());
+            Assert.Equal("86-12345678", ExcelHelper.FormatFaxTelephone("12345678", "", "86"));
+            Assert.Equal("", ExcelHelper.FormatDateTime(null));
+            Assert.Equal("2024-03-05", ((DateTime?)new DateTime(2024, 3, 5)).FormatDateTime());
+        }
+
+        [Fact]
+        public void SystemHelperTakesTheFileCrcAndProbesWriteAccess()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "a.db"), "123456789");
+            Assert.Equal(0xCBF43926L, SystemHelper.GetCrcCodeFromFile(Path.Combine(folder, "a.db")));
+            Assert.True(SystemHelper.CheckCanWrite(folder));
+            Assert.False(SystemHelper.CheckCanWrite(Path.Combine(folder, "missing")));
+            Directory.Delete(folder, true);
+        }
     }
 }

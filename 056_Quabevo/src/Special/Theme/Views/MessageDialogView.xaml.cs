@@ -222,7 +222,9 @@ namespace Quabevo.Special.Theme.Views
             // Information and Success share the success icon through the chained assignment.
             MessageDialogImgDic[MessageDialogImage.Information] =
             MessageDialogImgDic[MessageDialogImage.Success] = "pack://application:,,,/Quabevo.Special.Theme;Component/Resources/Images/MessageIcon/success_48.png";
+            MessageDialogImgDic[MessageDialogImage.Question] =
             MessageDialogImgDic[MessageDialogImage.Warning] = "pack://application:,,,/Quabevo.Special.Theme;Component/Resources/Images/MessageIcon/wrong_48.png";
+            MessageDialogImgDic[MessageDialogImage.Forbid] =
             MessageDialogImgDic[MessageDialogImage.Error] = "pack://application:,,,/Quabevo.Special.Theme;Component/Resources/Images/MessageIcon/error_48.png";
             // None maps to null, which leaves the image empty. Every MessageDialogImage value
             // needs an entry here, or the dictionary lookup when building the dialog throws
@@ -240,6 +242,8 @@ namespace Quabevo.Special.Theme.Views
         private static MessageDialogView _messageDialogView;
 
         private static bool _isClose;
+
+        private static bool _cancelClicked;
 
         #endregion
 
@@ -350,6 +354,9 @@ namespace Quabevo.Special.Theme.Views
             // Stored in the static before showing, because Msg_Closing may set it to true while
             // the dialog is open and the return value is decided from it afterwards.
             _isClose = isClose;
+            _cancelClicked = false;
+            // An OK dialog given a second caption shows that button too; clicking it gives Custom1.
+            var isCustom1 = messageDialog == MessageDialogButton.OK && cancelContent != null;
             dialogResult = null;
             // The result is read after Invoke returns, so it only holds the user's choice if the
             // delegate has finished by then.
@@ -363,7 +370,7 @@ namespace Quabevo.Special.Theme.Views
                         CancelContent = LanguageReader.GetValue(cancelContent) ?? LanguageReader.GetValue("Cancel"),
                         Message = LanguageReader.GetValue(message),
                         DisplayName = title,
-                        OKCancelVisibility = messageDialog == MessageDialogButton.OKCancel ? Visibility.Visible : Visibility.Collapsed,
+                        OKCancelVisibility = messageDialog == MessageDialogButton.OKCancel || isCustom1 ? Visibility.Visible : Visibility.Collapsed,
                         MessageDialogImageSource = MessageDialogImgDic[messageDialogImage],
                         MessageLink = messageLink,
                         MessageLinkUri = messageLinkUri,
@@ -404,6 +411,8 @@ namespace Quabevo.Special.Theme.Views
             // A null result, from a skipped dialog or a window closed without a result, counts as
             // not confirmed.
             var result = (dialogResult.HasValue && dialogResult.Value) ? MessageDialogResultEx.OK : MessageDialogResultEx.Cancel;
+            if (isCustom1 && _cancelClicked)
+                return MessageDialogResultEx.Custom1;
             // When _isClose is set, every non-OK outcome, a Cancel click included, is reported as
             // Close rather than Cancel.
             if (!_isClose)
@@ -730,6 +739,7 @@ namespace Quabevo.Special.Theme.Views
         {
             // Setting DialogResult on a modal window also closes it, so no Close call is needed
             // here.
+            _cancelClicked = true;
             this.DialogResult = false;
         }
 
@@ -898,7 +908,17 @@ namespace Quabevo.Special.Theme.Views
         /// <summary>
         /// 没有图标
         /// </summary>
-        None
+        None,
+
+        /// <summary>
+        /// 询问
+        /// </summary>
+        Question,
+
+        /// <summary>
+        /// 禁止
+        /// </summary>
+        Forbid
     }
 
     /// <summary>
@@ -954,7 +974,12 @@ namespace Quabevo.Special.Theme.Views
         /// <summary>
         /// Defines the Close.
         /// </summary>
-        Close
+        Close,
+
+        /// <summary>
+        /// The second button, when it carries its own caption.
+        /// </summary>
+        Custom1
     }
 
     #endregion

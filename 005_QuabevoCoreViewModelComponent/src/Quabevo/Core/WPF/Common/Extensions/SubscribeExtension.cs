@@ -18,10 +18,18 @@ namespace Quabevo.Core.WPF.Common.Extensions
         /// Does nothing when obj does not implement INotifyPropertyChanged, so any object can be
         /// passed.
         /// </summary>
-        public static void SubscribeNotify(this Object obj, Action<Object, PropertyChangedEventArgs> handler, ScreenViewModel listenerHostViewModel)
+        public static void SubscribeNotify(this Object obj, Action<Object, PropertyChangedEventArgs> handler, ScreenViewModel listenerHostViewModel = null)
         {
             var implemented = obj as INotifyPropertyChanged;
             if (implemented == null) return;
+
+            // Without a host screen to own a weak listener, the handler is attached directly and
+            // lives as long as obj.
+            if (listenerHostViewModel == null)
+            {
+                implemented.PropertyChanged += (sender, e) => handler(sender, e);
+                return;
+            }
 
             // Add delegate to avoid gc
             var weakListener = new NotifyWeakEventListener.PropertyChanged(handler);

@@ -1,0 +1,6 @@
+namespace Quabevo.View.Interface
+{
+    public interface ICustomerSharedMultiSelectionListManagerViewModel : ICustomerMultiSelectionListManagerViewModel
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Quabevo.View.Interface.Infrastructure.DataBackupAndRecover
+{
+    public interface IUpLoadLocalDataSimpleViewModel : IUpLoadLocalDataViewModel
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using Quabevo.Data.Entity;
+using Quabevo.Core.ViewModelComponent.Interfaces;
+
+namespace Quabevo.View.Interface.Invoice
+{
+    public interface IInvoiceSelectionListManagerViewModel : IReadOnlyListManagerViewModel<InvoiceBillInfo>, IScreenViewModel
+    {
+    }
+}

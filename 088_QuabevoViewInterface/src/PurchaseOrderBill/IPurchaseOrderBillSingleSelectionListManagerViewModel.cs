@@ -1,0 +1,8 @@
+using Quabevo.Core.ViewModelComponent.Interfaces;
+
+namespace Quabevo.View.Interface.PurchaseOrderBill
+{
+    public interface IPurchaseOrderBillSingleSelectionListManagerViewModel : IPurchaseOrderBillSelectionListManagerViewModel, IScreenViewModel
+    {
+    }
+}

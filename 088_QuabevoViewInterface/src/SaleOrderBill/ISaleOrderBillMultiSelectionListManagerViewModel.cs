@@ -1,0 +1,7 @@
+using Quabevo.Core.ViewModelComponent.Interfaces;
+namespace Quabevo.View.Interface.SaleOrderBill
+{
+    public interface ISaleOrderBillMultiSelectionListManagerViewModel : ISaleOrderBillSelectionListManagerViewModel, IScreenViewModel
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using Quabevo.Core.ViewModelComponent.Interfaces;
+
+namespace Quabevo.View.Interface.WarehouseBill
+{
+    public interface IWarehouseInfoListManagerViewModel : IListManagerViewModel
+    {
+        void NotifyAll();
+        void PopUpMessage(string msg);
+    }
+}
