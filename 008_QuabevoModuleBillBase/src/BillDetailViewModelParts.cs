@@ -1,4 +1,8 @@
 using System;
+using System.IO;
+using Microsoft.Win32;
+using NPOI.SS.UserModel;
+using Quabevo.Core.Infrastructure.Helpers;
 using Quabevo.Core.Container;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Service;
@@ -41,6 +45,93 @@ namespace Quabevo.Module.Bill.Base
                 CurrentInfo.OurTelNo = ourInfo.OurTelNo;
             }
             IsOurNameEdit = string.IsNullOrEmpty(CurrentInfo.OurName);
+        }
+
+        private bool _isReadOnly;
+
+        public bool IsReadOnly
+        {
+            get { return _isReadOnly; }
+            set
+            {
+                _isReadOnly = value;
+                NotifyOfPropertyChange(() => IsReadOnly);
+            }
+        }
+
+        private bool _isApprove;
+
+        public bool IsApprove
+        {
+            get { return _isApprove; }
+            set
+            {
+                _isApprove = value;
+                NotifyOfPropertyChange(() => IsApprove);
+            }
+        }
+
+        /// <summary>
+        /// 单据流水号：已有单据数加一，左补零到 digits 位
+        /// </summary>
+        protected string GenerateSerialNo(long count, int digits, DateTime date)
+        {
+            return (count + 1).ToString().PadLeft(digits, '0');
+        }
+
+        /// <summary>
+        /// 刷新列表中界面数据
+        /// </summary>
+        protected void RefreshCollection()
+        {
+            if (ContainerViewModel == null || ContainerViewModel.ListManagerViewModel == null || ContainerViewModel.ListManagerViewModel.InfoCollectionView == null) return;
+            ContainerViewModel.ListManagerViewModel.InfoCollectionView.Refresh();
+        }
+
+        /// <summary>
+        /// 导出所用的 Excel 模板（完整路径）
+        /// </summary>
+        public virtual string ExportExcelTemplatePath { get { return null; } }
+
+        /// <summary>
+        /// 导出文件的默认名称
+        /// </summary>
+        public virtual string ExportExcelDefaultName { get { return null; } }
+
+        /// <summary>
+        /// 导入所用的 Excel 模板
+        /// </summary>
+        public virtual string ImportExcelTemplatePath { get { return null; } }
+
+        /// <summary>
+        /// 把单据写入由模板读出的工作簿
+        /// </summary>
+        public virtual void ExportToExcel(IWorkbook template)
+        {
+        }
+
+        /// <summary>
+        /// 从工作簿读入单据
+        /// </summary>
+        public virtual void ImportFromExcel(IWorkbook template)
+        {
+        }
+
+        /// <summary>
+        /// 读模板、写入单据、另存到用户选的文件并打开
+        /// </summary>
+        public virtual void Export()
+        {
+            var extension = Path.GetExtension(ExportExcelTemplatePath);
+            var dialog = new SaveFileDialog { FileName = ExportExcelDefaultName, DefaultExt = extension, Filter = "Excel|*" + extension };
+            if (dialog.ShowDialog() != true) return;
+            IWorkbook template;
+            using (var fs = new FileStream(ExportExcelTemplatePath, FileMode.Open, FileAccess.Read))
+                template = WorkbookFactory.Create(fs);
+            ExportToExcel(template);
+            using (var fs = new FileStream(dialog.FileName, FileMode.Create, FileAccess.Write))
+                template.Write(fs);
+            ExcelHelper.OpenExcel(dialog.FileName);
         }
     }
 

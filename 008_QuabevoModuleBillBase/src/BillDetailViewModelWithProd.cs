@@ -26,6 +26,7 @@ namespace Quabevo.Module.Bill.Base
         where T : BillInfoWithProd<TProd>
         where TProd : ProdInfoOfBill, new()
     {
+        protected override ProdInfoOfBill NewProdInfo { get { return new TProd(); } }
 
         #region 货品选择视图
         /// <summary>

@@ -97,6 +97,56 @@ namespace Quabevo.Module.Bill.Base
         {
         }
 
+        private Dictionary<string, string> _billStatuses;
+        public Dictionary<string, string> BillStatuses
+        {
+            get { return _billStatuses; }
+            set
+            {
+                this._billStatuses = value;
+                NotifyOfPropertyChange(() => BillStatuses);
+            }
+        }
+
+        private Dictionary<string, string> _projectNames;
+        public Dictionary<string, string> ProjectNames
+        {
+            get { return _projectNames; }
+            set
+            {
+                this._projectNames = value;
+                NotifyOfPropertyChange(() => ProjectNames);
+            }
+        }
+
+        /// <summary>
+        /// 项目改名后，把列表中各单据该属性的旧值改为新值
+        /// </summary>
+        protected void ModifyCollectionInfo(string projectOldName, string projectNewName, string propertyName = "ProjectName")
+        {
+            var property = typeof(T).GetProperty(propertyName);
+            if (property == null || Infos == null) return;
+            foreach (var info in Infos.Where(r => Equals(property.GetValue(r, null), projectOldName)))
+                property.SetValue(info, projectNewName, null);
+            if (InfoCollectionView != null) InfoCollectionView.Refresh();
+        }
+
+        /// <summary>
+        /// 项目没有被单据引用时才可删除
+        /// </summary>
+        protected bool CanDeleteProject(string projectName)
+        {
+            return Quabevo.Core.Container.ClassFactory.GetInstance<Quabevo.Data.Service.IProjectService>().CanDeleteProject(projectName);
+        }
+
+        protected virtual string FilterAllManagerKeyEn { get { return null; } }
+
+        protected virtual string FilterAllKeyEn { get { return null; } }
+
+        protected virtual string FilterMonthKeyEn { get { return null; } }
+
+        protected virtual string FilterTodayKeyEn { get { return null; } }
+
         /// <summary>
         /// 当搜索关键字不在搜索条件中时重置搜索关键字
         /// </summary>

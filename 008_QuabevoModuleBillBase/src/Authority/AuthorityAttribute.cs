@@ -20,6 +20,12 @@ namespace Quabevo.Module.Bill.Base.Authority{
         /// </summary>
         private ModuleAuthority module;
 
+        public AuthorityAttribute() { }
+
+        public AuthorityAttribute(ModuleAuthority module) {
+            this.module = module;
+        }
+
         /// <summary>
         /// 权限控制
         /// </summary>
