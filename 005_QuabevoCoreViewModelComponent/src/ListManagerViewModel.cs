@@ -844,6 +844,24 @@ namespace Quabevo.Core.ViewModelComponent
 
         public virtual void Export()
         {
+            ExcelTemplateExport.Run(ExportExcelTemplatePath, ExportExcelDefaultName, ExportToExcel);
+        }
+
+        /// <summary>
+        /// 导出所用的 Excel 模板（完整路径）
+        /// </summary>
+        protected virtual string ExportExcelTemplatePath { get { return null; } }
+
+        /// <summary>
+        /// 导出文件的默认名称
+        /// </summary>
+        protected virtual string ExportExcelDefaultName { get { return null; } }
+
+        /// <summary>
+        /// 把列表写入由模板读出的工作簿
+        /// </summary>
+        protected virtual void ExportToExcel(NPOI.SS.UserModel.IWorkbook template)
+        {
         }
 
         public virtual bool HasChanged

@@ -87,52 +87,6 @@ namespace Quabevo.Module.Bill.Base
             if (ContainerViewModel == null || ContainerViewModel.ListManagerViewModel == null || ContainerViewModel.ListManagerViewModel.InfoCollectionView == null) return;
             ContainerViewModel.ListManagerViewModel.InfoCollectionView.Refresh();
         }
-
-        /// <summary>
-        /// 导出所用的 Excel 模板（完整路径）
-        /// </summary>
-        public virtual string ExportExcelTemplatePath { get { return null; } }
-
-        /// <summary>
-        /// 导出文件的默认名称
-        /// </summary>
-        public virtual string ExportExcelDefaultName { get { return null; } }
-
-        /// <summary>
-        /// 导入所用的 Excel 模板
-        /// </summary>
-        public virtual string ImportExcelTemplatePath { get { return null; } }
-
-        /// <summary>
-        /// 把单据写入由模板读出的工作簿
-        /// </summary>
-        public virtual void ExportToExcel(IWorkbook template)
-        {
-        }
-
-        /// <summary>
-        /// 从工作簿读入单据
-        /// </summary>
-        public virtual void ImportFromExcel(IWorkbook template)
-        {
-        }
-
-        /// <summary>
-        /// 读模板、写入单据、另存到用户选的文件并打开
-        /// </summary>
-        public virtual void Export()
-        {
-            var extension = Path.GetExtension(ExportExcelTemplatePath);
-            var dialog = new SaveFileDialog { FileName = ExportExcelDefaultName, DefaultExt = extension, Filter = "Excel|*" + extension };
-            if (dialog.ShowDialog() != true) return;
-            IWorkbook template;
-            using (var fs = new FileStream(ExportExcelTemplatePath, FileMode.Open, FileAccess.Read))
-                template = WorkbookFactory.Create(fs);
-            ExportToExcel(template);
-            using (var fs = new FileStream(dialog.FileName, FileMode.Create, FileAccess.Write))
-                template.Write(fs);
-            ExcelHelper.OpenExcel(dialog.FileName);
-        }
     }
 
     public abstract partial class BillDetailViewModel<T, TProd>

@@ -9,6 +9,7 @@ using Quabevo.Core.WPF.Common;
 using Quabevo.Core.WPF.Common.Threads;
 using Caliburn.Micro;
 using Quabevo.Core.Container;
+using Quabevo.GuyWire.Application;
 using Quabevo.View.Base;
 using Quabevo.Core.Common.Helpers;
 using Quabevo.Core.Common.SOACaller;
@@ -26,7 +27,6 @@ using Quabevo.View.Report.Specific;
 using Quabevo.View.Interface.Infrastructure.SpecFunc;
 using Quabevo.View.Infrastructure.ViewModels.SpecFunc;
 using Quabevo.View.Report.ViewModels.ReportShop;
-using Quabevo.Shell.Interface.ViewModels.GenericViews.MenuFunction;
 using System.IO;
 using Quabevo.Core.Infrastructure.Extensions;
 using System.Text.RegularExpressions;
@@ -80,6 +80,7 @@ namespace Quabevo.Shell
                 // The local SQLite data must exist before the data-service assemblies are
                 // registered and the shell starts to load data.
                 this.ChkUserPathQuabevoFile();
+                this.ExecuteUpdate();
 
                 Quabevo.View.Base.ViewLoader.RegisterAssemblies();
 
@@ -100,6 +101,7 @@ namespace Quabevo.Shell
                 ClassFactory.RegisterTypeSingleInstance<EventAggregator, IEventAggregator>();
 
                 RegisterHome();
+                this.LoadSdCache();
 
                 _loadingView = new Views.StartLoadingView();
                 // The loading window is shown on the UI thread while the shell window is built; it
@@ -118,7 +120,10 @@ namespace Quabevo.Shell
 
                 // Follow-up shell work runs in the background so the main window can show before
                 // it finishes.
-                WpfTask.FactoryStartNew(() => _shellViewModel.GuyWireCompleted());
+                var guyWire = new AppGuyWire();
+                guyWire.Completed += (sender, e) => WpfTask.FactoryStartNew(() => _shellViewModel.GuyWireCompleted());
+                guyWire.Wire();
+                guyWire.Configure(ClassFactory.GetContainer());
             }
             catch (Exception ex) {
                 QuabevoErrorLogInfo.New(0, 0, null, ex, QuabevoErrorLogType.StartConfig).Request();
@@ -192,6 +197,7 @@ namespace Quabevo.Shell
 
             ClassFactory.RegisterTypeInstancePerDependency<CustomSerialNumSettingViewModel, ICustomSerialNumSettingViewModel>();
             ClassFactory.RegisterTypeInstancePerDependency<ProdPriceUpdateConfigViewModel, IProdPriceUpdateConfigViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<CheckWarehouseConfigViewModel, ICheckWarehouseConfigViewModel>();
         }
 
         private void RegisterReport() {

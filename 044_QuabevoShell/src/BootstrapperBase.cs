@@ -25,7 +25,6 @@ using Quabevo.View.Interface.Report.ViewModels;
 using Quabevo.View.Specific;
 using Quabevo.View.Interface.Infrastructure.SpecFunc;
 using Quabevo.Shell.ViewModels.GenericViews.MenuFunction;
-using Quabevo.Shell.Interface.ViewModels.GenericViews.MenuFunction;
 using Quabevo.Core.ViewModelComponent.Special;
 
 namespace Quabevo.Shell

@@ -17,6 +17,8 @@ using Quabevo.Data.Service;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.Special.Theme.Views;
 using Quabevo.View.Interface.Home;
+using QuabevoRequestInfo = Quabevo.Data.Entity.QuabevoRequestInfo;
+using JsonConvertHelper = Quabevo.Core.Common.SOACaller.JsonConvertHelper;
 
 namespace Quabevo.View
 {
@@ -175,12 +177,12 @@ namespace Quabevo.View
 
             public static QuabevoBackupInfo GetLastBackupInfo()
             {
-                return GetLastBackupInfo(QuabevoBackupFileType.InServer);
+                return GetLastBackupInfo(QuabevoBackupFileType.DownloadFile);
             }
 
             public static QuabevoBackupInfo PrepareBackupFile()
             {
-                return GetLastBackupInfo(QuabevoBackupFileType.PreparedForBackup);
+                return GetLastBackupInfo(QuabevoBackupFileType.UploadFile);
             }
 
             private static QuabevoBackupInfo GetLastBackupInfo(QuabevoBackupFileType backupFileTypetype)

@@ -12,6 +12,7 @@ using Quabevo.Data.Service;
 using Quabevo.View.Interface.Infrastructure.DataBackupAndRecover;
 using Quabevo.View.Home.Specific;
 using Quabevo.Core.Infrastructure.Extensions;
+using LoginStoring = Quabevo.Data.Service.LoginStoring;
 
 namespace Quabevo.View
 {

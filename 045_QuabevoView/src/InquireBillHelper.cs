@@ -1,9 +1,7 @@
-using Quabevo.View.Interface.Enterprise;
 using Quabevo.Core.Container;
 using Quabevo.Special.Theme.Views;
 using System.Windows;
 using Quabevo.Core.Infrastructure.Extensions;
-using Quabevo.Data.Entity.QuabevoBuy;
 using Quabevo.Data.Service;
 
 namespace Quabevo.View

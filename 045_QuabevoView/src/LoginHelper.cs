@@ -17,10 +17,8 @@ using Quabevo.Data.Service;
 using Quabevo.Data.Entity.QuabevoInfo.LoginInfo;
 using Quabevo.Data.Entity.QuabevoRequestInfo;
 using Quabevo.Module.Bill.Base.Authority;
-using Quabevo.Special.Theme.Models;
 using Quabevo.Special.Theme.Views;
 using Quabevo.View.Login.Specific;
-using Quabevo.View.Realtime.Business.Message;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.View.Home.Specific;
 using Quabevo.View.Home.Views;
@@ -30,6 +28,7 @@ using Quabevo.View.Interface.InquiryAndQuotation;
 using Quabevo.View.Interface.PurchaseOrderBill;
 using Quabevo.View.Interface.SaleOrderBill;
 using Quabevo.View.Interface.WarehouseBill;
+using LoginStoring = Quabevo.Data.Service.LoginStoring;
 
 namespace Quabevo.View
 {

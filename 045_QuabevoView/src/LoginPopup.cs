@@ -8,6 +8,7 @@ using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.View.Home.Specific;
 using Quabevo.Core.Container;
 using Quabevo.Data.Service;
+using LoginStoring = Quabevo.Data.Service.LoginStoring;
 
 namespace Quabevo.View
 {

@@ -5,14 +5,13 @@ using Quabevo.Core.Container;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.WPF.Common.LanguageEx;
 using Quabevo.Data.Entity;
-using Quabevo.Data.Entity.QuabevoBuy;
 using Quabevo.Data.Entity.QuabevoInfo;
 using Quabevo.Special.Theme.Views;
-using Quabevo.View.Data;
 using Quabevo.View.Home.Specific;
-using Quabevo.View.Interface.Enterprise;
 using Quabevo.View.Interface.Home;
 using Caliburn.Micro;
+using LoginStoring = Quabevo.Data.Service.LoginStoring;
+using ComStatus = Quabevo.Data.Entity.QuabevoInfo.ComStatus;
 
 namespace Quabevo.View
 {

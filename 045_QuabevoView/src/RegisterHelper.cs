@@ -1,7 +1,5 @@
 using System;
 using Quabevo.Core.Common.Helpers;
-using Quabevo.Core.WPF.Details.Prompt;
-using Quabevo.Core.WPF.Details.Prompt.Models;
 using Quabevo.Data.Entity.QuabevoInfo;
 using Quabevo.Data.Service;
 using Quabevo.Data.Entity.QuabevoInfo.LoginInfo;
@@ -15,7 +13,8 @@ using Quabevo.View.Interface.Home;
 using Quabevo.Data.Entity.QuabevoRequestInfo;
 using Quabevo.View.Home.Specific;
 using Quabevo.Core.Infrastructure.Extensions;
-using Quabevo.Core.WPF.Infrastructure.ViewModels;
+using LoginStoring = Quabevo.Data.Service.LoginStoring;
+using JsonConvertHelper = Quabevo.Core.Common.SOACaller.JsonConvertHelper;
 
 namespace Quabevo.View
 {

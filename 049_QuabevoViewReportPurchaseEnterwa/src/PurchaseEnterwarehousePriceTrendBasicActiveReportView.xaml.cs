@@ -3,11 +3,9 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using Quabevo.Core.WPF.Infrastructure.Controls;
-using Quabevo.Core.WPF.Infrastructure.Controls.SearchPanel;
 using Quabevo.View.Report.PurchaseEnterwarehousePriceTrendBasic.CustomOutput;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Service.Base;
-using Quabevo.Data.Entity.Base;
 
 namespace Quabevo.View.Report.PurchaseEnterwarehousePriceTrendBasic
 {

@@ -213,7 +213,7 @@ namespace Quabevo.View.Report.PurchaseEnterwarehousePriceTrendBasic
 
         public override void ExportToXls()
         {
-            var moduleType = ModuleType.PurchaseEnterwarehousePriceTrendBasic;
+            var moduleType = ModuleType.Report_PurchaseEnterwarehousePriceTrendBasic;
 
             PrintDataHelper.CheckSystemFile(moduleType);
 

@@ -12,7 +12,6 @@ using Quabevo.Data.Entity.QuabevoRequestInfo;
 using Quabevo.Data.Entity.ReportInfo;
 using Quabevo.Data.Service.Base;
 using Quabevo.Shell.Interface.ViewModels;
-using Quabevo.View.Interface.General.ViewModels;
 using Quabevo.View.Interface.Report.ViewModels;
 using Quabevo.View.PrintData;
 using Quabevo.View.Report.CustomOutput;
@@ -121,7 +120,7 @@ namespace Quabevo.View.Report.PurchaseOrderTraceBasic_jpn
         /// </summary>
         public override void ExportToXls()
         {
-            var module = ModuleType.PurchaseOrderAndPaymentAndDeliveredInvoiceAndEnterBill;
+            var module = ModuleType.Report_PurchaseOrderTraceBasic;
             PrintDataHelper.CheckSystemFile(module);
             var printTemplate = PrintDataHelper.PrinteTemplates.FirstOrDefault(x => x.Module == module.ToString());
             // With no template registered for this module, the export does nothing and shows no
@@ -209,7 +208,7 @@ namespace Quabevo.View.Report.PurchaseOrderTraceBasic_jpn
             string supplierNos = GetFilterSupplierNos();
             string billNos = GetFilterPurchaseOrderNos();
             string projects = GetFilterProjects();
-            this.QuabevoRequest(()=>QuabevoReportRequestInfo.GetPurchaseOrderTraceBasic(startDate, endDate, supplierNos, billNos,projects),
+            this.QuabevoRequest(()=>QuabevoReportRequestInfo.GetPurchaseOrderTraceBasic(startDate, endDate, supplierNos, billNos,projects, null, null),
                                         x=> x.SaftyInvoke<QuabevoPurchaseOrderTraceInfoResponse>(quabevoResponse =>
                                         {
                                             _list = quabevoResponse.Infos;

@@ -6,6 +6,10 @@ using Quabevo.View.PrintData;
 using Quabevo.View.Report.CustomOutput;
 using Quabevo.View.Report.ViewModels;
 using System;
+using System.Data;
+using System.Data.SQLite;
+using Quabevo.Core.Common.Helpers;
+using Quabevo.Data.Entity.Warehouse;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
@@ -114,7 +118,7 @@ namespace Quabevo.View.Report.RevenueAndExpenditureChart
             //与采购时的不同 这个时不需要带条件的查询因为图表有范围查询这个查询是直接跳转使用的时候直接查询
             if (PassConditionInfo == null)
             {
-                Report(isSearch: true);
+                Report(needQuery: true);
             }
         }
         /// <summary>
@@ -140,7 +144,7 @@ namespace Quabevo.View.Report.RevenueAndExpenditureChart
         /// </summary>
         public override void ExportToXls()
         {
-            var moduleType = ModuleType.ExportRevenueAndExpenditureChart;
+            var moduleType = ModuleType.Report_RevenueAndExpenditureChart;
             // The template path is checked after this call; a missing custom template falls back
             // to the database default.
             PrintDataHelper.CheckSystemFile(moduleType);
@@ -176,8 +180,65 @@ namespace Quabevo.View.Report.RevenueAndExpenditureChart
                 // Cleared before querying so later activations do not reset the range or query
                 // again.
                 PassConditionInfo = null;
-                Report(isSearch: true);
+                Report(needQuery: true);
             }
+        }
+
+        /// <summary>
+        /// 查询统计区间内的收入（销售出库单金额）与支出（采购入库单金额），按所选交易时间类型（日、月、季）汇总
+        /// </summary>
+        public override void InitTableData()
+        {
+            const string sql = @"select t.BillDate BillDate, sum(t.Revenue) Revenue, sum(t.Expenditure) Expenditure
+from
+(
+select date(o.OutDate) BillDate, o.AggregateAmount Revenue, 0 Expenditure from BILL_OUTWAREHOUSE o
+where o.IsDeleted=0 and o.OutType=@saleOut and o.OutDate>=date(@start) and o.OutDate<date(@end,'+1 day')
+union all
+select date(e.EnterDate) BillDate, 0 Revenue, e.AggregateAmount Expenditure from BILL_ENTERWAREHOUSE e
+where e.IsDeleted=0 and e.EnterType=@purchaseEnter and e.EnterDate>=date(@start) and e.EnterDate<date(@end,'+1 day')
+) t
+group by t.BillDate";
+            var dataTable = new DataTable();
+            using (var connection = new SQLiteConnection(SqliteHelper.ConnectionString))
+            using (var command = new SQLiteCommand(sql, connection))
+            {
+                command.Parameters.AddWithValue("@saleOut", (int)OutType.SellingOut);
+                command.Parameters.AddWithValue("@purchaseEnter", (int)EnterType.PurchaseEnter);
+                command.Parameters.AddWithValue("@start", StartDate.ToString("yyyy-MM-dd"));
+                command.Parameters.AddWithValue("@end", EndDate.ToString("yyyy-MM-dd"));
+                new SQLiteDataAdapter(command).Fill(dataTable);
+            }
+
+            _list = new List<RevenueAndExpenditureInfo>();
+            foreach (DataRow row in dataTable.Rows)
+            {
+                var date = DateTime.Parse(row["BillDate"].ToString());
+                string label;
+                switch (SelectedDateType)
+                {
+                    case "月":
+                        label = date.ToString("yyyy-MM");
+                        break;
+                    case "季":
+                        label = SysHelper.CalcSeason(date);
+                        break;
+                    default:
+                        label = date.ToString("yyyy-MM-dd");
+                        break;
+                }
+                var info = _list.FirstOrDefault(x => x.Date == label);
+                if (info == null)
+                {
+                    info = new RevenueAndExpenditureInfo { Date = label };
+                    _list.Add(info);
+                }
+                info.Revenue += FormatMoney(Convert.ToDecimal(row["Revenue"]));
+                info.Expenditure += FormatMoney(Convert.ToDecimal(row["Expenditure"]));
+            }
+            DataSourceFirst = _list;
+            InitCurrentInfoForXls(string.Format("统计区间：{0:D}-{1:D}", StartDate, EndDate), _list,
+                _list.Sum(x => x.Revenue), _list.Sum(x => x.Expenditure));
         }
 
         /// <summary>
@@ -185,7 +246,7 @@ namespace Quabevo.View.Report.RevenueAndExpenditureChart
         /// </summary>
         public override void ReportWithoutQuery()
         {
-            Report(isSearch: true);
+            Report(needQuery: true);
         }
     }
 }

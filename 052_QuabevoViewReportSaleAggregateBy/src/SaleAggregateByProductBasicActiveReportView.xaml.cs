@@ -11,7 +11,6 @@ using Quabevo.Data.Entity.QuabevoRequestInfo;
 using Quabevo.Data.Entity.ReportInfo;
 using Quabevo.View.Report.ViewModels;
 using Quabevo.Shell.Interface.ViewModels;
-using Quabevo.View.Report.Primitives.SaleAggregate;
 using Quabevo.View.Interface.Report.ViewModels;
 
 namespace Quabevo.View.Report.SaleAggregateByProductBasic_jpn

@@ -4,7 +4,6 @@ using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
 using Quabevo.Data.Entity.QuabevoRequestInfo;
 using Quabevo.Data.Entity.ReportInfo;
-using Quabevo.Shell.Interface.Dialogs;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using System;
@@ -14,26 +13,14 @@ using System.Windows;
 using Caliburn.Micro;
 using Quabevo.Core.Infrastructure;
 using Quabevo.Core.Infrastructure.Extensions;
-using Quabevo.Core.Infrastructure.Utilities;
-using Quabevo.Data.Service.Units;
 using Quabevo.View.Report.ViewModels;
-using Quabevo.View.Report.Primitives.SaleAggregate;
 using Quabevo.View.Interface.Report.ViewModels;
 using Quabevo.Core.Container;
 using System.Collections;
 using Quabevo.View.PrintData;
 using Quabevo.View.Report.CustomOutput;
 using System.IO;
-using Quabevo.View.Report.QuabevoSO.QueryCondition;
-using Quabevo.View.Report.QueryExtension;
-using Quabevo.View.Shell.Extensions;
-using Quabevo.View.PrintData.PrintSetting;
-using Quabevo.View.Report.SaleAggregateProd.CustomOutput;
-using Quabevo.View.Report.SaleAggregateSalesScope.CustomOutput;
-using Quabevo.View.Report.Base.CustomOutput;
-using Quabevo.View.Report.Interface;
 using Quabevo.View.Report.SaleAggregateByProductBasic_jpn.CustomOutput;
-using Quabevo.View.PrintData.ExportSetting;
 
 namespace Quabevo.View.Report.SaleAggregateByProductBasic_jpn
 {
@@ -75,8 +62,8 @@ namespace Quabevo.View.Report.SaleAggregateByProductBasic_jpn
             VisibilityDictionary.Add(new ReportVisibilityConfig(GetLanguageValue("ProductNo"), GetLanguageValue("ProductNo")));
             VisibilityDictionary.Add(new ReportVisibilityConfig(GetLanguageValue("SpecificationModel"), GetLanguageValue("SpecificationModel")));
             // Exactly five product custom properties are expected here; indexing 0 to 4 throws
-            // when fewer are returned for CustomPropType.Prid.
-            var customlist = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.Prid).ToList();
+            // when fewer are returned for CustomPropType.ProdCustomPropInfo.
+            var customlist = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.ProdCustomPropInfo).ToList();
 
             // A custom property column is offered only when its name is set, and it starts hidden;
             // the key ProdPropValueN has to match the detail field the report binds to.
@@ -112,7 +99,7 @@ namespace Quabevo.View.Report.SaleAggregateByProductBasic_jpn
                     // them as column headers; this also relies on five entries existing.
                     case "DataSet_ProdCustomProp":
 
-                        var propList = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.Prid).ToList();
+                        var propList = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.ProdCustomPropInfo).ToList();
                         var data = new ProdCustomProp()
                         {
                             PropValue1 = propList[0].PropName,
@@ -138,7 +125,7 @@ namespace Quabevo.View.Report.SaleAggregateByProductBasic_jpn
 
             this.QuabevoRequest(delegate          
             {
-                return QuabevoReportRequestInfo.GetSaleAggregateByProductBasic(start, endDate, catCategoryCodes: catCodes, filterProdNos: prodNos);
+                return QuabevoReportRequestInfo.GetSaleAggregateByProductBasic(start, endDate, catCode: catCodes, prodNo: prodNos);
             }, 
             delegate(QuabevoResponseInfoBase x)
             {              
@@ -179,7 +166,7 @@ namespace Quabevo.View.Report.SaleAggregateByProductBasic_jpn
        
         public override void ExportToXls()
         {
-            var module = ModuleType.SaleAggregateByProductBasic;
+            var module = ModuleType.Report_SaleAggregateByProductBasic;
             PrintDataHelper.CheckSystemFile(module);
             // Export silently does nothing when no print template is registered for this module.
             var templete = PrintDataHelper.PrinteTemplates.FirstOrDefault(x => x.Module == module.ToString());

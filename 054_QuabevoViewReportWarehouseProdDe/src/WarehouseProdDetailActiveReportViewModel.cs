@@ -9,7 +9,6 @@ using Autofac;
 using Caliburn.Micro;
 using Quabevo.View.Interface;
 using Quabevo.View.Interface.Report;
-using Quabevo.View.Report.Support;
 using Quabevo.View.Interface.Report.ViewModels;
 using Quabevo.View.Report.ViewModels;
 using Quabevo.Core.Container;
@@ -20,7 +19,6 @@ using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.Warehouse;
 using Quabevo.Data.Service;
 using Quabevo.Data.Service.Interface;
-using Quabevo.Core.Infrastructure.Helper;
 
 /// <summary>
 /// 功能描述：物品出入库汇总表（按供应商）
@@ -76,7 +74,7 @@ public class WarehouseProdDetailActiveReportViewModel : PurchaseActiveReportView
     {
         // The condition is only stored if the product is found; for an unknown ProdNo the report
         // opens with its normal default query.
-        var pinfo = Quabevo.Core.Container.ClassFactory.GetInstance<IProdInfoService>().GetProdInfo(info.ProdNo);
+        var pinfo = Quabevo.Core.Container.ClassFactory.GetInstance<IProdInfoService>().GetProdInfo(info.FK_PROD_NO);
         if (pinfo != null)
         {
             this.PassConditionInfo = pinfo;

@@ -5,15 +5,11 @@ using Quabevo.Core.Container;
 using Quabevo.Core.Infrastructure;
 using Quabevo.Core.WPF.Infrastructure;
 using Quabevo.Core.WPF.Infrastructure.Controls;
-using Quabevo.Core.WPF.Infrastructure.MVVM;
-using Quabevo.Core.WPF.Infrastructure.Utils;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Service;
 using Quabevo.Data.Service.Base;
 using Quabevo.View.Interface;
-using Quabevo.View.Interface.Base;
 using GrapeCity.ActiveReports;
-using GrapeCity.ActiveReports.SectionReportModel;
 
 namespace Quabevo.View.Report.ProductOrderJournal
 {

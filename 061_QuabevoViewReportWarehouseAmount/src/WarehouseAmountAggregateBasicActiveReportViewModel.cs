@@ -133,7 +133,7 @@ namespace Quabevo.View.Report.WarehouseAmountAggregateBasic
         /// </summary>
         public override void ExportToXls()
         {
-            var moduleType = ModuleType.WarehouseAmountAggregateBasic;
+            var moduleType = ModuleType.Report_WarehouseAmountAggregateBasic;
             // Export is silently skipped when no print template is registered for this module.
             PrintDataHelper.CheckSystemFile(moduleType);
             var printTemplateInfo = PrintDataHelper.PrinteTemplates.FirstOrDefault(x => x.Module == moduleType.ToString());
@@ -153,7 +153,7 @@ namespace Quabevo.View.Report.WarehouseAmountAggregateBasic
             // This expects the product custom property list to hold at least five entries. Fewer
             // entries throw on indexing. Only properties with a non-empty name become toggleable
             // columns.
-            List<CustomPropInfo> customPropInfos = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.ProdCustomProp).ToList();
+            List<CustomPropInfo> customPropInfos = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.ProdCustomPropInfo).ToList();
             if (!customPropInfos[0].PropName.IsNullOrEmpty())
                 VisibilityDictionary.Add(new ReportVisibilityConfig(customPropInfos[0].PropName, "ProdPropValue1"));
             if (!customPropInfos[1].PropName.IsNullOrEmpty())
@@ -185,7 +185,7 @@ namespace Quabevo.View.Report.WarehouseAmountAggregateBasic
                 switch (args.DataSetName)
                 {
                     case "DataSet_ProdCustomProp":
-                        List<CustomPropInfo> customPropInfos = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.ProdCustomProp).ToList();
+                        List<CustomPropInfo> customPropInfos = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.ProdCustomPropInfo).ToList();
                         var data = new ProdCustomProp() { PropValue1 = customPropInfos[0].PropName, PropValue2 = customPropInfos[1].PropName, PropValue3 = customPropInfos[2].PropName, PropValue4 = customPropInfos[3].PropName, PropValue5 = customPropInfos[4].PropName };
 
                         args.Data = new List<ProdCustomProp> { data };

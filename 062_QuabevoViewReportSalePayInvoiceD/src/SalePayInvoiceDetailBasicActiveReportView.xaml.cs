@@ -1,4 +1,3 @@
-using Quabevo.Core.Infrastructure.UserInfo;
 using Quabevo.Data.Entity.ReportInfo;
 using Quabevo.View.Report.ViewModels;
 using System.Windows;

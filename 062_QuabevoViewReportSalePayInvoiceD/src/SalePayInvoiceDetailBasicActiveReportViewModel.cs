@@ -131,7 +131,7 @@ namespace Quabevo.View.Report.SalePayInvoiceDetailBasic
         public override void ExportToXls()
         {
             //如果有自定义的报表输出模板，则自定义报表输出
-            ModuleType moduleType = ModuleType.SalePayInvoiceDetailBasic;
+            ModuleType moduleType = ModuleType.Report_SalePayInvoiceDetailBasic;
             PrintDataHelper.CheckSystemFile(moduleType);
             PrintTemplateInfo printTemplateInfo = PrintDataHelper.PrinteTemplates.FirstOrDefault(x => x.Module == moduleType.ToString());
             // If no template exists for this module, the export ends silently and nothing is

@@ -1,11 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
-using Quabevo.Core.WPF.Infrastructure.ActiveReportsViewer;
 using Quabevo.Core.WPF.Infrastructure.Controls;
-using Quabevo.Core.WPF.Infrastructure.ExportExcel;
 using Quabevo.Data.Entity;
 using GrapeCity.ActiveReports.Viewer.Wpf;
-using Quabevo.Core.WPF.Infrastructure.PdfExport;
 namespace Quabevo.View.Report.SupplierPaymentRecordJournalAccount
 {
     /// <summary>

@@ -7,13 +7,11 @@ using System.Text;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Core.Infrastructure;
 using Quabevo.Data.Entity;
-using Quabevo.View.Interface.Data.ViewModels;
 using Quabevo.View.Interface.Report.ViewModels;
 using Quabevo.View.Report.ViewModels;
 using System.IO;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Data.Service.Interface;
-using Quabevo.View.Interface.Report.Views;
 
 namespace Quabevo.View.Report.PurchaseProdAggregate
 {

@@ -7,7 +7,6 @@ using Autofac;
 using Caliburn.Micro;
 using Quabevo.View.Report.Specific;
 using Quabevo.View.Report.ViewModels;
-using Quabevo.View.Interface.Report.Common;
 using Quabevo.View.Interface.Report.ViewModels;
 using GrapeCity.ActiveReports;
 using Quabevo.Data.Entity;

@@ -116,7 +116,7 @@ namespace Quabevo.View.Report.PurchaseEnterwarehouseAggregateBasic
         /// </summary>
         public override void ExportToXls()
         {
-            var moduleType = ModuleType.PurchaseEnterwarehouseAggregateBasic;
+            var moduleType = ModuleType.Report_PurchaseEnterwarehouseAggregateBasic;
             PrintData.PrintDataHelper.CheckSystemFile(moduleType);
             var currentTemplate = PrintData.PrintDataHelper.PrinteTemplates.FirstOrDefault(x => x.Module == moduleType.ToString());
             if (currentTemplate == null)
@@ -168,7 +168,7 @@ namespace Quabevo.View.Report.PurchaseEnterwarehouseAggregateBasic
 
             // Expects at least three purchase-order custom-property entries. The same empty-name
             // rule applies.
-            var prodPropNames1 = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.PurchaseOrder).ToList();
+            var prodPropNames1 = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.OrderBillCustomPropInfo).ToList();
             if (!prodPropNames1[0].PropName.IsNullOrEmpty())
             {
                 VisibilityDictionary.Add(new ReportVisibilityConfig(prodPropNames1[0].PropName, "PurchasePropValue1", false));
@@ -217,7 +217,7 @@ namespace Quabevo.View.Report.PurchaseEnterwarehouseAggregateBasic
                     case "DataSet_PurchaseCustomProp":
                         var prodPropNames1 =
                         ClassFactory.GetInstance<IHomeReportManagerViewModel>()
-                            .QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.PurchaseOrder)
+                            .QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.OrderBillCustomPropInfo)
                             .ToList();
                         var customProp1 = new PurchaseCustomProp
                         {

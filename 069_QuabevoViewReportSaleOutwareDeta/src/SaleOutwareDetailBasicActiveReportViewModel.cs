@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows;
+using System.ComponentModel.Composition;
 using Quabevo.Core.Container;
 using Quabevo.Core.Infrastructure;
 using Quabevo.Core.Infrastructure.Extensions;
@@ -190,7 +191,7 @@ namespace Quabevo.View.Report.SaleOutwareDetailBasic_jpn
             VisibilityDictionary.Add(new ReportVisibilityConfig(ScreenViewModel.GetLanguageValue("SpecificationModel"), ScreenViewModel.GetLanguageValue("SpecificationModel")));
 
             //初始化自定义列
-            var infos = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.Product).ToList();
+            var infos = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.ProdCustomPropInfo).ToList();
             // Custom product columns are added in slot order, 1 to 5, and only for slots whose
             // name is set. Each one is mapped to a ProdPropValueN report field and is hidden by
             // default.
@@ -251,7 +252,7 @@ namespace Quabevo.View.Report.SaleOutwareDetailBasic_jpn
                             args.Data = reportVisiltity;
                             break;
                         case "DataSet_CustomProp":
-                            var infos = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.Product).ToList();
+                            var infos = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.ProdCustomPropInfo).ToList();
                             // Passes the five product custom property names to the report as
                             // column headers. It relies on the same first five product entries as
                             // InitialBaseVisibilityDictionary.
@@ -281,7 +282,7 @@ namespace Quabevo.View.Report.SaleOutwareDetailBasic_jpn
             var summaryDate = string.Format(ScreenViewModel.GetLanguageValue("StatisticalInterval"), StartDate, EndDate);
             // Used only if DisplayTableIndex is outside 0 to 2. Each case below replaces it with
             // the module type for its layout.
-            var moduleType = ModuleType.AgglomerateSOOWDetailBasic;
+            var moduleType = ModuleType.Report_SaleOutwareDetailBasicOfDefault;
             // Nothing is exported for an empty result. This check also keeps the First() calls in
             // the grouped branches from running on an empty sequence.
             if (_list.Count == 0)
@@ -298,7 +299,7 @@ namespace Quabevo.View.Report.SaleOutwareDetailBasic_jpn
             switch (DisplayTableIndex)
             {
                 case 0:
-                    moduleType = ModuleType.SOOWDetailBasic;
+                    moduleType = ModuleType.Report_SaleOutwareDetailBasicOfDefault;
                     foreach (var info in _list)
                     {
                         // A null quantity counts as 0 in both the grand total and the group
@@ -309,7 +310,7 @@ namespace Quabevo.View.Report.SaleOutwareDetailBasic_jpn
                     InitCurrentInfoForXls(summaryDate, _list, summaryQuantity, summaryAmount);
                     break;
                 case 1:
-                    moduleType = ModuleType.SOOWDetailProduct;
+                    moduleType = ModuleType.Report_SaleOutwareDetailBasicOfProd;
                     var list1 = _list.OrderBy(x => x.ProdName).ThenBy(x => x.ProdCustomNo);
                     // Starts from the first sorted key, so the first row always falls into the
                     // running subtotal and never opens a subtotal before it.
@@ -349,7 +350,7 @@ namespace Quabevo.View.Report.SaleOutwareDetailBasic_jpn
                     InitCurrentInfoForXls(summaryDate, summaryInfos, summaryQuantity, summaryAmount);
                     break;
                 case 2:
-                    moduleType = ModuleType.SOOWDetailCustomer;
+                    moduleType = ModuleType.Report_SaleOutwareDetailBasicOfCustomer;
                     var list2 = _list.OrderBy(x => x.CustomerName);
                     var nextNo2 = list2.First().CustomerName;
                     foreach (var info in list2)
@@ -413,7 +414,7 @@ namespace Quabevo.View.Report.SaleOutwareDetailBasic_jpn
             string projects = GetFilterProjects();
             string storeRoom = GetFilterStoreRooms();
 
-            this.QuabevoRequest(() => QuabevoReportRequestInfo.GetSaleOutwareDetailDetail(startDate, endDate, catCodes, prodNos, customers, projects, storeRoom),
+            this.QuabevoRequest(() => QuabevoReportRequestInfo.GetSaleOutwareDetailDetail(startDate, endDate, catCodes, prodNos, customers, projects, storeRoom, null, null),
                 x => x.SaftyInvoke<QuabevoSaleOutwareDetailDetailInfoResponse>(quabevoResponse =>
                 {
                     // The report source and the list used by the export and chart are replaced

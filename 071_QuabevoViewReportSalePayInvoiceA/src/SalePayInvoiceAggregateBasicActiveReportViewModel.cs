@@ -159,7 +159,7 @@ namespace Quabevo.View.Report.SalePayInvoiceAggregateBasic_jpn
 
         public override void ExportToXls()
         {
-            var moduleType = ModuleType.TraderClientReceiveAmountMakeInvoiceReport;
+            var moduleType = ModuleType.Report_SalePayInvoiceAggregateBasic;
             PrintDataHelper.CheckSystemFile(moduleType);
             // If no template matches this module, the export silently does nothing.
             var template = PrintDataHelper.PrinteTemplates.FirstOrDefault(x => x.Module == moduleType.ToString());

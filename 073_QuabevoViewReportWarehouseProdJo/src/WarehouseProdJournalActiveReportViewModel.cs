@@ -112,7 +112,7 @@ namespace Quabevo.View.Report.WarehouseProdJournal
         public override void ExportToXls()
         {
             var summaryDate = string.Format("统计区间：{0:D}-{1:D}", StartDate, EndDate);
-            ModuleType moduleType = ModuleType.WarehouseProdJournal;
+            ModuleType moduleType = ModuleType.Report_WarehouseProdJournal;
             // With no rows, nothing is exported. This also guarantees that First() in the subtotal
             // branches always has an element.
             if (_list.Count == 0)
@@ -132,7 +132,7 @@ namespace Quabevo.View.Report.WarehouseProdJournal
             {
                 case 0:
 
-                    moduleType = ModuleType.WarehouseProdJournal;
+                    moduleType = ModuleType.Report_WarehouseProdJournal;
                     foreach (var item in _list)
                     {
                         summaryEnterQuantity += item.EnterQuantity ?? 0;
@@ -147,7 +147,7 @@ namespace Quabevo.View.Report.WarehouseProdJournal
                 // Each subtotal mode picks its own ModuleType, so a separate Excel template is
                 // looked up for it. The running group sums are kept apart from the grand totals.
                 case 1://按物品小计
-                    moduleType = ModuleType.WarehouseProdParamJournal;
+                    moduleType = ModuleType.Report_WarehouseProdJournalOfProd;
                     // Rows are sorted by product name, then product number, so that all rows of
                     // one product number sit together. A subtotal row is emitted each time the
                     // product number changes from the previous row. Example: numbers A, A, B give
@@ -221,7 +221,7 @@ namespace Quabevo.View.Report.WarehouseProdJournal
                     break;
                 case 2:
 
-                    moduleType = ModuleType.WarehouseProdProjectJournal;
+                    moduleType = ModuleType.Report_WarehouseProdJournalOfProject;
                     // Rows are grouped by project name. InitTableData turns empty project names
                     // into null, so rows without a project sort together and form one group.
                     var projdatas = _list.OrderBy(x => x.ProjectName);
@@ -278,7 +278,7 @@ namespace Quabevo.View.Report.WarehouseProdJournal
                 summaryOutQuantity, summaryOutAmount);
                     break;
                 case 3:
-                    moduleType = ModuleType.WarehouseProdMonthJournal;
+                    moduleType = ModuleType.Report_WarehouseProdJournalOfMonth;
                     // Rows are grouped by the BillMonth string in ordinal sort order, so months
                     // only come out in calendar order if the server's strings sort that way.
                     var monthdatas = _list.OrderBy(x => x.BillMonth);
@@ -360,7 +360,7 @@ namespace Quabevo.View.Report.WarehouseProdJournal
             // Five product custom properties are expected in this list, and indexes 0 to 4 are
             // read directly. Only the properties that have a name become optional columns, and
             // these are hidden by default through the false argument.
-            var customProps = ClassFactory.GetInstance<Quabevo.View.Interface.Report.ViewModels.IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.Product).ToList();
+            var customProps = ClassFactory.GetInstance<Quabevo.View.Interface.Report.ViewModels.IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.ProdCustomPropInfo).ToList();
             if (!customProps[0].PropName.IsNullOrEmpty())
                 base.VisibilityDictionary.Add(new ReportVisibilityConfig(customProps[0].PropName, "ProdPropValue1", false));
             if (!customProps[1].PropName.IsNullOrEmpty())
@@ -404,7 +404,7 @@ namespace Quabevo.View.Report.WarehouseProdJournal
                     case "DataSet_ProdCustomProp":
                         // The same five product property names are passed to the report as the
                         // column captions for ProdPropValue1 to ProdPropValue5.
-                        List<CustomPropInfo> customProps=Quabevo.Core.Container.ClassFactory.GetInstance<Quabevo.View.Interface.Report.ViewModels.IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.Product).ToList();
+                        List<CustomPropInfo> customProps=Quabevo.Core.Container.ClassFactory.GetInstance<Quabevo.View.Interface.Report.ViewModels.IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.ProdCustomPropInfo).ToList();
                         var prodProp = new ProdCustomProp
                         {
                             PropValue1 = customProps[0].PropName,

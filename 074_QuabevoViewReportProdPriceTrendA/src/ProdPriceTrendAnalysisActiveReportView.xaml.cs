@@ -5,24 +5,11 @@ using System.Windows.Media.Animation;
 using GrapeCity.ActiveReports;
 using System.Windows.Resources;
 using System.Reflection.Emit;
-using Quabevo.Core.BaseService.Implement.Component.SqlDaoSupport;
-using Quabevo.Data.Service.Common.Request;
 using Quabevo.Core.Container;
-using Quabevo.Report.Infrastructure.Components;
-using Quabevo.Core.GlobalResource;
-using Quabevo.Core.Kernel.Components.Container;
 using Quabevo.Core.WPF.Infrastructure;
-using Quabevo.Core.WPF.Infrastructure.Components.WindowManager;
-using Quabevo.Shell.Interface.Components;
 using Quabevo.View.Interface;
-using Quabevo.View.Interface.Components;
-using Quabevo.Core.Log;
-using Quabevo.Report.Infrastructure.Service;
-using com.rp.trans;
 using GrapeCity.ActiveReports.Export.Excel;
-using Quabevo.Core.WPF.Infrastructure.Components;
 using GrapeCity.ActiveReports.Document;
-using Quabevo.Report.Infrastructure;
 using Quabevo.View.Report.ProdPriceTrendAnalysis_jpn;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 namespace Quabevo.View.Report.ProdPriceTrendAnalysis_jpn
@@ -37,6 +24,7 @@ namespace Quabevo.View.Report.ProdPriceTrendAnalysis_jpn
         /// </summary>
         public ProdPriceTrendAnalysisActiveReportView()
         {
+            InitializeComponent();
         }
     }
 }

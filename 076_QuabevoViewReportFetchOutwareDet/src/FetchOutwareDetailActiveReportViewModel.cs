@@ -297,7 +297,7 @@ namespace Quabevo.View.Report.FetchOutwareDetail_jpn
         public override void ExportToXls()
         {
             var summaryDate = string.Format(ScreenViewModel.GetLanguageValue("StatisticalInterval"), StartDate, EndDate);
-            var moduleType = ModuleType.FetchOutwareDetail;
+            var moduleType = ModuleType.Report_FetchOutwareDetail;
             // Nothing is exported when the last query returned no rows. This early return also
             // protects the First() calls in the grouped cases.
             if (_list.Count == 0)
@@ -315,7 +315,7 @@ namespace Quabevo.View.Report.FetchOutwareDetail_jpn
                 // With no grouping the raw list is exported unchanged and only the grand totals
                 // are computed.
                 case 0:
-                    moduleType = ModuleType.FetchOutwareDetail;
+                    moduleType = ModuleType.Report_FetchOutwareDetail;
                     foreach (var info in _list)
                     {
                         quantity += info.Quantity ?? 0;
@@ -326,7 +326,7 @@ namespace Quabevo.View.Report.FetchOutwareDetail_jpn
                     break;
 
                 case 1:
-                    moduleType = ModuleType.FetchOutwareDetailProd;
+                    moduleType = ModuleType.Report_FetchOutwareDetailOfProd;
                     // Rows are sorted by name but the subtotal break is on ProdCustomNo, so rows
                     // sharing a code stay together only when each code maps to one name; a code
                     // under two names gets two subtotal rows.
@@ -381,7 +381,7 @@ namespace Quabevo.View.Report.FetchOutwareDetail_jpn
 
                     break;
                 case 2:
-                    moduleType = ModuleType.FetchOutwareDetailDepartment;
+                    moduleType = ModuleType.Report_FetchOutwareDetailOfDepartment;
                     // Department grouping relies on the OrderBy keeping equal departments
                     // adjacent. The string == comparison is ordinal and case-sensitive, so names
                     // differing only in case form separate groups.
@@ -422,7 +422,7 @@ namespace Quabevo.View.Report.FetchOutwareDetail_jpn
                     InitCurrentInfoForXls(summaryDate, list, quantity, amount);
                     break;
                 case 3:
-                    moduleType = ModuleType.FetchOutwareDetailPerson;
+                    moduleType = ModuleType.Report_FetchOutwareDetailOfEmployee;
                     // Same pattern as the product and department cases, keyed on UsePerson, with
                     // the label in the UsePerson column.
                     var listByPerson = _list.OrderBy(x => x.UsePerson);
@@ -501,7 +501,7 @@ namespace Quabevo.View.Report.FetchOutwareDetail_jpn
             var projects = GetFilterProjects();
             var totalFlag = GetFilterTotalFlag();
             var storeRoom = this.GetFilterStoreRooms();
-            this.QuabevoRequest(() => QuabevoReportRequestInfo.GetFetchOutwareDetail(startDate, endDate, catCodes, prodNos, departments, employees, projects, totalFlag, storeRoom),
+            this.QuabevoRequest(() => QuabevoReportRequestInfo.GetFetchOutwareDetail(startDate, endDate, catCodes, prodNos, departments, employees, projects, totalFlag, storeRoom, null, null),
                 x => x.SaftyInvoke<QuabevoFetchOutwareDetailDetailInfoResponse>(quabevoResponse =>
                                                                                  {
                                                                                      // The response list replaces both the working list

@@ -12,7 +12,6 @@ using Caliburn.Micro;
 using Quabevo.Core.Container;
 using Quabevo.Core.Infrastructure;
 using Quabevo.View.Report.ViewModels;
-using Quabevo.Core.Infrastructure.Collections;
 using Quabevo.Data.Entity;
 using Quabevo.Core.WPF.Common.Extensions;
 using System.Dynamic;
@@ -165,7 +164,7 @@ namespace Quabevo.View.Report.ProductOrderJournalAccount
                      {
                          var supplierList = RefreshContractStatus(GetSuppplierInfos().ToList());
                          supplierList.ForEach(info => info.InitGroupInfo());
-                         return supplierList;
+                         return supplierList.ToObservableCollection();
                      },
                      "SupplierNo",
                      ListSortDirection.Descending,
@@ -192,7 +191,7 @@ namespace Quabevo.View.Report.ProductOrderJournalAccount
 
             //过滤掉已经用到的supplier
             return _supplierInfoService.GetSupplierInfosList(false, 0, 1000)
-                .Where(x => x.Status == Status.Valid).ToList().Except(
+                .Where(x => x.Status == Status.Normal).ToList().Except(
                     _selectedSuppliers,
                     new SupplierInfoComparer())
                     .ToList();
@@ -440,7 +439,7 @@ namespace Quabevo.View.Report.ProductOrderJournalAccount
                         SupplierName = item["SupplierName"].ToString(),
                         BillDate = ((ConvertDateTimeToNullable(item["BillDate"])) ?? DateTime.Now).ToString("yyyy-MM-dd"),
                         BillNo = item["BillNo"].ToString(),
-                        CustomBillNo = item["CustomBillNo"].ToString(),
+                        BillCustomNo = item["CustomBillNo"].ToString(),
                         ProdNo = item["ProdNo"].ToString(),
                         ProdCustomNo = item["ProdCustomNo"].ToString(),
                         ProdName = item["ProdName"].ToString(),

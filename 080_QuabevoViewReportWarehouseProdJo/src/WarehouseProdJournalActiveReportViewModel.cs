@@ -88,7 +88,7 @@ namespace Quabevo.View.Report.WarehouseProdJournal_jpn
             // summary code never see null before the first response.
             _currentInfo = new CommonTuple<string, IList<WarehouseFlowDetailInfo>, double, decimal, double, decimal>();
             _currentInfo.Second = new List<WarehouseFlowDetailInfo>();
-            _list = DataSourceFirst = new List<WarehouseFlowDetailInfo>();
+            DataSourceFirst = _list = new List<WarehouseFlowDetailInfo>();
             DataSourceSecond = new List<ProdInfo>();
             // BillTypes is built lazily. Raising the change notice makes the view read it before
             // the selection is set.
@@ -126,7 +126,7 @@ namespace Quabevo.View.Report.WarehouseProdJournal_jpn
                     StartDate, EndDate);
             // This default only matters if DisplayTableIndex is outside 0–3. In that case
             // _currentInfo keeps whatever an earlier call or OnInitialize left in it.
-            var type = ModuleType.PurchaseAndSaleAggregationStatementsForNoTax;
+            var type = ModuleType.Report_WarehouseProdJournal;
             // With nothing to export, the method returns before the grouping branches, which call
             // First() on the sorted list.
             if (_list.Count == 0)
@@ -145,7 +145,7 @@ namespace Quabevo.View.Report.WarehouseProdJournal_jpn
             switch (DisplayTableIndex)
             {
                 case 0:
-                    type = ModuleType.PurchaseAndSaleAggregationStatementsForNoTax;
+                    type = ModuleType.Report_WarehouseProdJournal;
                     foreach (var dto in _list)
                     {
                         // Null quantities and amounts count as zero, so a partial row still adds
@@ -160,7 +160,7 @@ namespace Quabevo.View.Report.WarehouseProdJournal_jpn
                     InitCurrentInfoForXls(skey, _list, summaryEnterQuantities, summaryEnterAmounts, summaryOutQuantities, summaryOutAmounts);
                     break;
                 case 1:
-                    type = ModuleType.PurchaseAndSaleProdStatementsForNoTax;
+                    type = ModuleType.Report_WarehouseProdJournalOfProd;
                     var dtosForProd = _list.OrderBy(x => x.ProdName).ThenBy(x => x.ProdCustomNo);
                     // Calling First() cannot throw here because an empty _list has already
                     // returned above.
@@ -222,7 +222,7 @@ namespace Quabevo.View.Report.WarehouseProdJournal_jpn
                     InitCurrentInfoForXls(skey, infos, summaryEnterQuantities, summaryEnterAmounts, summaryOutQuantities, summaryOutAmounts);
                     break;
                 case 2:
-                    type = ModuleType.PurchaseAndSaleProjectStatementsForNoTax;
+                    type = ModuleType.Report_WarehouseProdJournalOfProject;
                     var dtosForProject = _list.OrderBy(x => x.ProjectName);
                     // After InitTableData, ProjectName is null rather than empty. projectCompera
                     // may therefore be null, and IsNullOrEmpty is used instead of a member call.
@@ -276,7 +276,7 @@ namespace Quabevo.View.Report.WarehouseProdJournal_jpn
                     InitCurrentInfoForXls(skey, infos, summaryEnterQuantities, summaryEnterAmounts, summaryOutQuantities, summaryOutAmounts);
                     break;
                 case 3:
-                    type = ModuleType.PurchaseAndSaleByMonthStatementsForNoTax;
+                    type = ModuleType.Report_WarehouseProdJournalOfMonth;
                     var dtosForMonth = _list.OrderBy(x => x.BillMonth);
                     // BillMonth is compared as a string, so the sort order above is ordinal or
                     // culture text order, not calendar order.
@@ -361,7 +361,7 @@ namespace Quabevo.View.Report.WarehouseProdJournal_jpn
             VisibilityDictionary.Add(new ReportVisibilityConfig(ScreenViewModel.GetLanguageValue("SpecificationModel"), ScreenViewModel.GetLanguageValue("SpecificationModel"), true));
             // Products have five custom property slots. Only the slots with a name get a
             // visibility entry, keyed by the ProdPropValue field the report binds to.
-            var prodCustomProps = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.ProdCustomProp).ToList();
+            var prodCustomProps = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.ProdCustomPropInfo).ToList();
             if (!prodCustomProps[0].PropName.IsNullOrEmpty())
             {
                 VisibilityDictionary.Add(new ReportVisibilityConfig(prodCustomProps[0].PropName, "ProdPropValue1", false));
@@ -422,7 +422,7 @@ namespace Quabevo.View.Report.WarehouseProdJournal_jpn
                         }
                     case "DataSet_ProdCustomProp":
                         {
-                            var prodCustomProps = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.ProdCustomProp).ToList();
+                            var prodCustomProps = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.ProdCustomPropInfo).ToList();
                             // The five custom property names fill the report's column headers in
                             // slot order, one to five.
                             ProdCustomProp reportProdCustomProp = new ProdCustomProp
@@ -454,7 +454,7 @@ namespace Quabevo.View.Report.WarehouseProdJournal_jpn
             string subTotalFlag = GetFilterSubTotalFlag();
             string storeRoom = GetFilterStoreRooms();
             this.QuabevoRequest(() => QuabevoReportRequestInfo.GetWarehouseProdJournal(startDate, endDate, catCodes, prodNos, type, supppliers,
-                                                                                  projects, departments, customers, subTotalFlag, storeRoom),
+                                                                                  projects, departments, customers, subTotalFlag, storeRoom, null, null, null, null),
                 x => x.SaftyInvoke<QuabevoWarehouseFlowDetailInfoResponse>(quabevoResponse =>
                 {
                     _list = quabevoResponse.Infos;

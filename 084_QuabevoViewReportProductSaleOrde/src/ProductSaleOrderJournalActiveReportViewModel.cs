@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
+using System.ComponentModel.Composition;
 
 using Caliburn.Micro;
 using GrapeCity.ActiveReports;
@@ -210,7 +211,7 @@ namespace Quabevo.View.Report.ProductSaleOrderJournal_jpn
         public override void ExportToXls()
         {
             var statisticalInterval = string.Format(ScreenViewModel.GetLanguageValue("StatisticalInterval"), StartDate, EndDate);
-            ModuleType moduleType = ModuleType.SaleOrderJournal_jpn;
+            ModuleType moduleType = ModuleType.Report_ProductSaleOrderJournalOfDefault;
             // Returning on an empty list also guards the First() calls in the grouped branches
             // below, which would throw on an empty sequence.
             if (_list.Count == 0)
@@ -231,7 +232,7 @@ namespace Quabevo.View.Report.ProductSaleOrderJournal_jpn
 
             if (SelectedDisplayConfig == ScreenViewModel.GetLanguageValue("Default"))
             {
-                moduleType = ModuleType.SaleOrderJournal_jpn;
+                moduleType = ModuleType.Report_ProductSaleOrderJournalOfDefault;
                 foreach (ProductSaleOrderJournalAccountDetailInfo info in _list)
                 {
                     // A null quantity counts as 0 in both the group subtotal and the grand total.
@@ -244,7 +245,7 @@ namespace Quabevo.View.Report.ProductSaleOrderJournal_jpn
             }
             else if (SelectedDisplayConfig == ScreenViewModel.GetLanguageValue("StatisticalFromProduct"))
             {
-                moduleType = ModuleType.SaleOrderJournalForProduct;
+                moduleType = ModuleType.Report_ProductSaleOrderJournalOfProd;
                 var replenishInfos =
                     _list.OrderBy(x => x.ProdName).ThenBy(x => x.ProdCustomNo);
                 string saleSubTotalValue = replenishInfos.First().ProdCustomNo;
@@ -290,7 +291,7 @@ namespace Quabevo.View.Report.ProductSaleOrderJournal_jpn
             }
             else if (SelectedDisplayConfig == ScreenViewModel.GetLanguageValue("StatisticalFromCustomer"))
             {
-                moduleType = ModuleType.SaleOrderJournalForCustomer;
+                moduleType = ModuleType.Report_ProductSaleOrderJournalOfCustomer;
                 var replenishInfos =
                     _list.OrderBy(x => x.CustomerName);
                 string saleSubTotalValue = replenishInfos.First().CustomerName;
@@ -330,7 +331,7 @@ namespace Quabevo.View.Report.ProductSaleOrderJournal_jpn
             }
             else if (SelectedDisplayConfig == ScreenViewModel.GetLanguageValue("StatisticalFromProject"))
             {
-                moduleType = ModuleType.SaleOrderJournalForDepartment;
+                moduleType = ModuleType.Report_ProductSaleOrderJournalOfProject;
                 var replenishInfos =
                     _list.OrderBy(x => x.ProjectName);
                 string saleSubTotalValue = replenishInfos.First().ProjectName;
@@ -437,7 +438,7 @@ namespace Quabevo.View.Report.ProductSaleOrderJournal_jpn
             ScreenViewModel.GetLanguageValue("SaleProductRemark"), false));
             // 销售自定义
             customPropInfos = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos
-                   .Where(info => info.ModuleType == CustomPropType.Sale).ToList();
+                   .Where(info => info.ModuleType == CustomPropType.SaleCustomPropInfo).ToList();
             if (!customPropInfos[0].PropName.IsNullOrEmpty())
             {
                 VisibilityDictionary.Add(new ReportVisibilityConfig(customPropInfos[0].PropName, "SalePropValue1", false));
@@ -470,7 +471,7 @@ namespace Quabevo.View.Report.ProductSaleOrderJournal_jpn
             // The response is handled by ap, which replaces both _list and DataSourceFirst with
             // the returned rows.
             this.QuabevoRequest(() => QuabevoReportRequestInfo.GetProductSaleOrderJournalOfDefault(startDate, endDate, catCode,
-            prodNos, customerNos, projects, totalFlag), (x => x.SaftyInvoke<QuabevoProductSaleOrderJournalAccountDetailInfoResponse>(ap)));
+            prodNos, customerNos, projects, totalFlag, null, null), (x => x.SaftyInvoke<QuabevoProductSaleOrderJournalAccountDetailInfoResponse>(ap)));
         }
 
         /// <summary>
@@ -519,7 +520,7 @@ namespace Quabevo.View.Report.ProductSaleOrderJournal_jpn
                         {
                             // 销售自定义属性
                             List<CustomPropInfo> customPropInfos = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos
-                              .Where(info => info.ModuleType == CustomPropType.Sale).ToList();
+                              .Where(info => info.ModuleType == CustomPropType.SaleCustomPropInfo).ToList();
                             // Sale properties reuse the purchase property type, and only its first
                             // three values are set.
                             var purCustomProp = new PurchaseCustomProp

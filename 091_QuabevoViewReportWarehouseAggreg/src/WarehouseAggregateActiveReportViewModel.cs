@@ -163,7 +163,7 @@ namespace Quabevo.View.Report.WarehouseAggregate_jpn
 
         public override void ExportToXls()
         {
-            ModuleType moduleType = ModuleType.WarehouseAggregate;
+            ModuleType moduleType = ModuleType.Report_WarehouseAggregate;
 
             PrintDataHelper.CheckSystemFile(moduleType);
 

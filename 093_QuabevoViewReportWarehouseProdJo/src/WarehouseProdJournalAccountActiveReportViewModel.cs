@@ -17,9 +17,7 @@ using System.Windows.Controls;
 using System.Text;
 using Quabevo.Core.Infrastructure;
 using Quabevo.Data.Service.Interface;
-using Quabevo.Data.Entity.Enums;
 using Quabevo.Core.WPF.Infrastructure.Controls;
-using Quabevo.Core.WPF.Infrastructure.Interfaces;
 using Quabevo.View.Interface;
 using Quabevo.View.Interface.Report.ViewModels;
 
@@ -423,7 +421,7 @@ namespace Quabevo.View.Report.WarehouseProdJournalAccount
                 {
                     supplierInfo.InitGroupInfo();
                 }
-                return list;
+                return list.ToObservableCollection();
             }, "SupplierNo", ListSortDirection.Descending, x =>
             {
                 CloseChildView();
@@ -444,10 +442,10 @@ namespace Quabevo.View.Report.WarehouseProdJournalAccount
         protected IList<SupplierInfo> GetSuppplierInfos()
         {
             _supplierInfoService = _supplierInfoService ?? ClassFactory.GetInstance<ISupplierInfoService>();
-            // Only the first 1000 suppliers are fetched, and of those only audited ones are
-            // offered.
+            // Only the first 1000 suppliers are fetched, and of those only normal (not recycled)
+            // ones are offered.
             return
-                _supplierInfoService.GetSupplierInfosList(false, 0, 1000).Where(x => x.Status == StatusEnum.AUDITED).ToList()
+                _supplierInfoService.GetSupplierInfosList(false, 0, 1000).Where(x => x.Status == Status.Normal).ToList()
                     .Except(_selectedSuppliers, new SupplierInfoComparer())
                     .ToList();
         }

@@ -1,6 +1,7 @@
 using Quabevo.Core.Container;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent.ViewModels;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Service;
 using Quabevo.View.Interface.Report.ViewModels;

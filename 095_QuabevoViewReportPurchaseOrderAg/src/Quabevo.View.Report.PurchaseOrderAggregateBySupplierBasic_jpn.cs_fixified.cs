@@ -85,7 +85,7 @@ namespace Quabevo.View.Report.PurchaseOrderAggregateBySupplierBasic_jpn
 
         public override void ExportToXls()
         {
-            var fromType = ModuleType.PurchaseOrderAggregateBySupplierBasic;
+            var fromType = ModuleType.Report_PurchaseOrderAggregateBySupplierBasic;
             PrintData.PrintDataHelper.CheckSystemFile(fromType);
             var template = PrintData.PrintDataHelper.PrinteTemplates.FirstOrDefault(x => x.Module == fromType.ToString());
             // With no template registered for this module, the export does nothing.

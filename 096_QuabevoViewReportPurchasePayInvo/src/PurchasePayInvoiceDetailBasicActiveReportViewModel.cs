@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel.Composition;
 using System.IO;
 using Quabevo.Core.Infrastructure;
-using Quabevo.Core.Infrastructure.Constants;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Data.Entity;
 using Quabevo.Shell.Interface.ViewModels;
@@ -10,14 +9,10 @@ using Quabevo.View.Report.CustomOutput;
 using Quabevo.View.Report.PurchasePayInvoiceDetailBasic_jpn.CustomOutput;
 using Quabevo.View.Report.ViewModels;
 using System.Collections.Generic;
-using Quabevo.Data.Entity.Constants;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
-using Quabevo.Core.ViewModelComponent.Infrastructure.Events;
 using Quabevo.Data.Entity.QuabevoRequestInfo;
-using Quabevo.Data.Entity.Utility;
 using System.Linq;
-using Quabevo.Data.Service.Reports;
 using Quabevo.Data.Service.Base;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Data.Entity.ReportInfo;
@@ -100,7 +95,7 @@ namespace Quabevo.View.Report.PurchasePayInvoiceDetailBasic_jpn
 
         public override void ExportToXls()
         {
-            var module = ModuleType.PurchasePayInvoiceDetailBasicReport;
+            var module = ModuleType.Report_PurchasePayInvoiceDetailBasic;
             Quabevo.View.PrintData.PrintDataHelper.CheckSystemFile(module);
             var currentTemplate = Quabevo.View.PrintData.PrintDataHelper.PrinteTemplates.FirstOrDefault(x => x.Module == module.ToString());
             if (currentTemplate == null)

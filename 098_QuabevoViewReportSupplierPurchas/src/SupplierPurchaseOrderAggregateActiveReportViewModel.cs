@@ -1,6 +1,7 @@
 using Quabevo.Core.Infrastructure;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Service.Interface;
+using Quabevo.View.Report.ViewModels;
 using System;
 using System.Collections.Generic;
 using System.Linq;

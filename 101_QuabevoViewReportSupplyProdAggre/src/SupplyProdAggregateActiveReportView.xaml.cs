@@ -5,7 +5,6 @@ using Caliburn.Micro;
 using Quabevo.Data.Entity;
 using GrapeCity.ActiveReports.Viewer.Wpf;
 using Quabevo.Core.Infrastructure.Extensions;
-using Quabevo.Core.WPF.Infrastructure.ViewModels;
 
 namespace Quabevo.View.Report.SupplyProdAggregate
 {

@@ -1,16 +1,10 @@
 using System.Windows;
 using System.Windows.Controls;
-using Quabevo.View.Report.Common;
-using Quabevo.View.Report.Common.Models;
 using Quabevo.Core.Infrastructure;
 using Quabevo.Core.Container;
 using Media = System.Windows.Media;
 using System.Windows.Controls.Primitives;
 using Quabevo.Core.WPF.Infrastructure.Controls;
-using Quabevo.Core.WPF.Infrastructure.Framework;
-using GrapeCity.ActiveReports.SectionReportModel;
-using Quabevo.Core.WPF.Infrastructure.Resource.I18N;
-using Quabevo.Common.Report;
 using Quabevo.Core.WPF.Common;
 using GrapeCity.ActiveReports;
 

@@ -396,7 +396,7 @@ namespace Quabevo.View.Report.PurchaseProdJournalAccount
                 {
                     s.InitGroupInfo();
                 }
-                return getSuppplierInfos;
+                return getSuppplierInfos.ToObservableCollection();
             }, "SupplierNo", ListSortDirection.Descending,
                 x =>
                 {
@@ -417,7 +417,7 @@ namespace Quabevo.View.Report.PurchaseProdJournalAccount
         {
             _supplierInfoService = _supplierInfoService ?? ClassFactory.GetInstance<ISupplierInfoService>();
             //exceptWith用来排重
-            return _supplierInfoService.GetSupplierInfosList(false, 0, 1000).Where(x => x.Status == -1).ToList().Except(_selectedSuppliers, new SupplierInfoComparer()).ToList();
+            return _supplierInfoService.GetSupplierInfosList(false, 0, 1000).Where(x => x.Status == Status.Normal).ToList().Except(_selectedSuppliers, new SupplierInfoComparer()).ToList();
         }
 
         protected string GetSuppplierCondition()

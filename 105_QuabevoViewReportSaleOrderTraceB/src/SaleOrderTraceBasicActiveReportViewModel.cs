@@ -4,21 +4,17 @@ using System;
 using Quabevo.Shell.Interface.ViewModels;
 using System.Collections.Generic;
 using System.Linq;
-using Quabevo.Core.ViewModelComponent.Info;
 using Quabevo.Data.Entity;
 using Quabevo.Core.Container;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
 using Quabevo.View.Report.CustomOutput;
 using Quabevo.Core.ViewModelComponent.ViewModels;
-using Quabevo.Data.Entity.QuabevoInfo.RequestInfo.CommandInfo;
 using System.Windows.Controls;
 using Quabevo.Data.Entity.QuabevoRequestInfo;
 using Quabevo.Data.Entity.ReportInfo;
 using Quabevo.Core.Infrastructure;
-using Quabevo.View.PrintData.Common;
 using Quabevo.View.PrintData;
 using Quabevo.View.Interface.Report.ViewModels;
-using Quabevo.Core.WPF.Infrastructure.Events;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Data.Service.Base;
 
@@ -127,7 +123,7 @@ namespace Quabevo.View.Report.SaleOrderTraceBasic
         /// </summary>
         public override void ExportToXls()
         {
-            ModuleType moduleType = ModuleType.SaleOrderTracingReport;
+            ModuleType moduleType = ModuleType.Report_SaleOrderTraceBasic;
             //主要用于在打印时检验文件是否存在
             PrintDataHelper.CheckSystemFile(moduleType);
             // Without a template for this module the export silently does nothing.
@@ -145,7 +141,7 @@ namespace Quabevo.View.Report.SaleOrderTraceBasic
             base.InitialBaseVisibilityDictionary();
             // This assumes at least five sale-order custom properties; fewer throws at the index
             // access.
-            List<CustomPropInfo> listProp = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.SaleOrder).ToList();
+            List<CustomPropInfo> listProp = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.SaleCustomPropInfo).ToList();
             // A custom property column is offered only when its name is set; unnamed slots are
             // left out of the column chooser.
             if (!(listProp[0].PropName).IsNullOrEmpty())
@@ -189,7 +185,7 @@ namespace Quabevo.View.Report.SaleOrderTraceBasic
                 switch (args.DataSetName)
                 {
                     case "DataSet_CustomerCustomProp":
-                        List<CustomPropInfo> listProp = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.SaleOrder).ToList();
+                        List<CustomPropInfo> listProp = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.SaleCustomPropInfo).ToList();
                         // The five property names become the column captions in the report, in
                         // slot order 1 to 5.
                         SupplierCustomProp prop_SupplierCustomProp = new SupplierCustomProp

@@ -394,13 +394,13 @@ namespace Quabevo.View.Report.SupplierOrderTraceDetail
                 {
                     SelectedOrders = new ObservableCollection<PurchaseOrderBillInfo>();
                 }
-                return list
+                return new ObservableCollection<PurchaseOrderBillInfo>(list
                     .Where(p => p.PurchaseOrderDate >= StartDate
                              && p.PurchaseOrderDate < EndDate.AddDays(1)
                              && (SelectedSuppliers.Count <= 0 || SelectedSuppliers.Select(x => x.SupplierNo).Contains(p.FK_SUPPLIER_NO))
                              && !SelectedOrders.Select(x => x.BillNo).Contains(p.BillNo))
                     .OrderByDescending(item => item.BillNo)
-                    .ToList();
+                    .ToList());
             }, info => true, x =>
             {
                 CloseChildView();
@@ -473,7 +473,7 @@ namespace Quabevo.View.Report.SupplierOrderTraceDetail
         public void NewOpenMultiSelectionSupplierChildView()
         {
             var view = ClassFactory.GetInstance<ISupplierInfoSelectionListManagerViewModel>();
-            view.InitInfoCollectionView(() => RefreshContractStatus(GetSuppplierInfos().ToList()), "SupplierNo", ListSortDirection.Descending, x =>
+            view.InitInfoCollectionView(() => new ObservableCollection<SupplierInfo>(RefreshContractStatus(GetSuppplierInfos().ToList())), "SupplierNo", ListSortDirection.Descending, x =>
             {
                 CloseChildView();
 

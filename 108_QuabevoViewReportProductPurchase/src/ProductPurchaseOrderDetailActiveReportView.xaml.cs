@@ -6,13 +6,10 @@ using Quabevo.Core.WPF.Infrastructure.Controls;
 using Caliburn.Micro;
 using Quabevo.Core.Infrastructure;
 using Quabevo.Core.ViewModelComponent;
-using Quabevo.View.Report.Base;
 using GrapeCity.ActiveReports.Viewer;
 using Quabevo.View.Interface;
 using Microsoft.Win32;
-using Quabevo.View.Report.Base.Document;
 using Quabevo.Data.Entity.Report;
-using Quabevo.Data.Service.Query;
 
 
 namespace Quabevo.View.Report.ProductPurchaseOrderDetail

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Text;
-using Quabevo.Core.Infrastructure.Enums;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Data.Entity;
@@ -11,8 +10,6 @@ using Quabevo.Data.Service.Interface;
 using Quabevo.View.Interface.Report.ViewModels;
 using Quabevo.View.Report.ViewModels;
 using Caliburn.Micro;
-using Quabevo.Core.Infrastructure.Constants;
-using Quabevo.Core.WPF.Infrastructure.Common;
 
 namespace Quabevo.View.Report.ProductReturnedDetail
 {

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
-using Quabevo.Data.Entity.Common;
 using Quabevo.Data.Service.Interface;
 using Autofac;
 using Quabevo.Core.Infrastructure.Extensions;

@@ -245,5 +245,39 @@ namespace Quabevo.Core.ViewModelComponent.ViewModels
                 action(_savedSuccess ? CurrentInfo : null);
             }
         }
+
+        /// <summary>
+        /// 导出所用的 Excel 模板（完整路径）
+        /// </summary>
+        public virtual string ExportExcelTemplatePath { get { return null; } }
+
+        /// <summary>
+        /// 导出文件的默认名称
+        /// </summary>
+        public virtual string ExportExcelDefaultName { get { return null; } }
+
+        /// <summary>
+        /// 导入所用的 Excel 模板
+        /// </summary>
+        public virtual string ImportExcelTemplatePath { get { return null; } }
+
+        /// <summary>
+        /// 把单据写入由模板读出的工作簿
+        /// </summary>
+        public virtual void ExportToExcel(NPOI.SS.UserModel.IWorkbook template)
+        {
+        }
+
+        /// <summary>
+        /// 从工作簿读入单据
+        /// </summary>
+        public virtual void ImportFromExcel(NPOI.SS.UserModel.IWorkbook template)
+        {
+        }
+
+        public virtual void Export()
+        {
+            ExcelTemplateExport.Run(ExportExcelTemplatePath, ExportExcelDefaultName, ExportToExcel);
+        }
     }
 }

@@ -154,7 +154,7 @@ namespace Quabevo.View.Base
             ClassFactory.RegisterTypeInstancePerDependency<CProdCategorySelectionViewModel, ICProdCategorySelectionViewModel>();
 
             //产品清单管理
-            ClassFactory.RegisterTypeSingleInstance<AvailableProdListManagerViewModel, Interface.Product.IAvailableProdListManagerViewModel>();
+            ClassFactory.RegisterTypeSingleInstance<Product.ViewModels.AvailableProdListManagerViewModel, Interface.Product.IAvailableProdListManagerViewModel>();
             // These product list managers are shared. Their loaded lists and filters stay in
             // memory as long as the application runs.
             ClassFactory.RegisterTypeSingleInstance<AssociatedProdListManagerViewModel, Interface.Product.IAssociatedProdListManagerViewModel>();
@@ -329,7 +329,7 @@ namespace Quabevo.View.Base
             ClassFactory.RegisterTypeInstancePerDependency<SalePaymentBillDetailViewModel, ISalePaymentBillDetailViewModel>();
 
             //批量销售付款列表界面（基本功能不编写）
-            ClassFactory.RegisterTypeInstancePerDependency<BatchSalePayListManagerViewModel, IBatchSalePayListManagerViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<BatchSalePayListManagerViewModel, Interface.SaleOrderBill.IBatchSalePayListManagerViewModel>();
             #endregion
 
             #region 销售发票功能

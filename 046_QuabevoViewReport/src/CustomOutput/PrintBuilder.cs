@@ -286,7 +286,7 @@ namespace Quabevo.View.Report.CustomOutput
                 // The product, supplier and customer lists are indexed 0 to 4, and the purchase
                 // and sale lists 0 to 2. A list with fewer entries than that throws
                 // ArgumentOutOfRangeException before any column is touched.
-                var customPropInfosProduct = Quabevo.Core.Container.ClassFactory.GetInstance<Quabevo.View.Interface.Report.ViewModels.IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.Product).ToList();
+                var customPropInfosProduct = Quabevo.Core.Container.ClassFactory.GetInstance<Quabevo.View.Interface.Report.ViewModels.IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.ProdCustomPropInfo).ToList();
                 List<ReportVisibilityConfig> customPropsProductConfigs = new List<ReportVisibilityConfig>
                 {
                     new ReportVisibilityConfig(customPropInfosProduct[0].PropName, "ProdPropValue1", false) {ChineseName="物品自定义字段1"} ,
@@ -368,7 +368,7 @@ namespace Quabevo.View.Report.CustomOutput
 
                 #region 采购单自定义项
 
-                var customPropInfosPurchase = Quabevo.Core.Container.ClassFactory.GetInstance<Quabevo.View.Interface.Report.ViewModels.IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.Purchase).ToList();
+                var customPropInfosPurchase = Quabevo.Core.Container.ClassFactory.GetInstance<Quabevo.View.Interface.Report.ViewModels.IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.OrderBillCustomPropInfo).ToList();
                 List<ReportVisibilityConfig> customPropsPurchaseConfigs = new List<ReportVisibilityConfig>
                 {
                     new ReportVisibilityConfig(customPropInfosPurchase[0].PropName, "PurchasePropValue1", false){ChineseName="采购订单自定义字段1"} ,
@@ -394,7 +394,7 @@ namespace Quabevo.View.Report.CustomOutput
 
                 #region 销售单自定义项
 
-                var customPropInfosSale = Quabevo.Core.Container.ClassFactory.GetInstance<Quabevo.View.Interface.Report.ViewModels.IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.Sale).ToList();
+                var customPropInfosSale = Quabevo.Core.Container.ClassFactory.GetInstance<Quabevo.View.Interface.Report.ViewModels.IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.SaleCustomPropInfo).ToList();
                 List<ReportVisibilityConfig> customPropsSaleConfigs = new List<ReportVisibilityConfig>
                 {
                     new ReportVisibilityConfig(customPropInfosSale[0].PropName, "SalePropValue1", false){ChineseName="销售订单自定义字段1"} ,

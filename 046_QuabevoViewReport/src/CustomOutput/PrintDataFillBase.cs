@@ -100,7 +100,7 @@ namespace Quabevo.View.Report.CustomOutput
             var firstRowIndex = 0;
             foreach (var dc in dt.Columns)
             {
-                if (_templateDataType == TemplateDataType.Template)
+                if (_templateDataType == TemplateDataType.Load)
                 {
                     PrintBuilder.SetSpreadSheetValue(spreadSheet, (DataColumn)dc, "*", ref firstRowIndex);
                 }
@@ -122,7 +122,7 @@ namespace Quabevo.View.Report.CustomOutput
             var dt1 = ds.Tables["基本信息"];
             foreach (var dc in dt1.Columns)
             {
-                if (_templateDataType == TemplateDataType.Template)
+                if (_templateDataType == TemplateDataType.Load)
                 {
                     PrintBuilder.SetSpreadSheetValue(spreadSheet, (DataColumn)dc, "#", ref firstRowIndex);
                 }
@@ -134,7 +134,7 @@ namespace Quabevo.View.Report.CustomOutput
             }
             // Custom names are cleared only after both tables have been mapped, so every marker
             // placement runs first.
-            if (_templateDataType == TemplateDataType.Template)
+            if (_templateDataType == TemplateDataType.Load)
             {
                 spreadSheet.ClearCustomNames();
             }

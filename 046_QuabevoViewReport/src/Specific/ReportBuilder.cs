@@ -69,7 +69,7 @@ namespace Quabevo.View.Report.Specific
                 // 2、加载显示窗体
                 string viewTypename = string.Format("Quabevo.View.Report.{0}.{1}ActiveReportViewModel", report.EntitleLanguageName, report.Entitle);
                 BaseActiveReportViewModel rpt =
-                    asse.CreateInstance(viewTypename, true, BindingFlags.Default, null, new object[0], null, null) as BaseActiveReportViewModel;
+                    asse.CreateInstance(viewTypename, true, BindingFlags.Default, null, new object[1], null, null) as BaseActiveReportViewModel;
                 if (rpt == null)
                 {
                     return false;

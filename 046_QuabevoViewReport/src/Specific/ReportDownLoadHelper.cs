@@ -94,8 +94,8 @@ namespace Quabevo.View.Report.Specific
 
             if (!AppVersionHelper.CheckIsNewestVersion(AppVersionHelper.GetVersionInRegist(), _currentReportRecord.ClientVersion))
             {
-                var result = MessageDialogView.ShowWarning(_selfView, "当前软件版本过低，无法使用该报表，下载并覆盖安装软件新版本即可使用！", "下载最新版");
-                if (result == MessageDialogResult.确定)
+                var result = MessageDialogView.ShowWarning(_selfView, "当前软件版本过低，无法使用该报表，下载并覆盖安装软件新版本即可使用！", "下载最新版", "");
+                if (result == MessageDialogResult.OK)
                 {
                     try
                     {
@@ -141,7 +141,7 @@ namespace Quabevo.View.Report.Specific
                 }
                 catch
                 {
-                    MessageDialogView.ShowWarning(_selfView, "系统需要重启后才能安装该报表，立即重启软件。", MessageDialogButton.确定);
+                    MessageDialogView.ShowWarning(_selfView, "系统需要重启后才能安装该报表，立即重启软件。", MessageDialogButton.OK);
                     ClassFactory.GetInstance<IShellViewModel>().ReStart();
                     return;
                 }
@@ -154,7 +154,7 @@ namespace Quabevo.View.Report.Specific
                 _bytesLength = _currentReportRecord.Size * 1024;
 
 
-                _webAsyncClient = new QuabevoWebClient();
+                _webAsyncClient = new QuabevoWebClient(0);
 
                 if (_timer == null)
                 {
@@ -168,7 +168,7 @@ namespace Quabevo.View.Report.Specific
 
                             UIThread.Invoke(() => _childView.Close());
 
-                            MessageDialogView.ShowWarning(_selfView, "下载失败，请检查当前网络是否通畅!", MessageDialogButton.确定);
+                            MessageDialogView.ShowWarning(_selfView, "下载失败，请检查当前网络是否通畅!", MessageDialogButton.OK);
                         };
                 }
                 _webAsyncClient.DownloadProgressChanged += WebClientDownloadProgressChanged;
@@ -186,7 +186,7 @@ namespace Quabevo.View.Report.Specific
             {
                 ReportHelper.SendReportError(ex);
                 _downloadStatus = DownloadStatus.下载失败;
-                MessageDialogView.ShowWarning(_selfView, "抱歉，应用环境中出现异常，建议重试或联系客服人员，客服热线：400-0000-000", MessageDialogButton.确定);
+                MessageDialogView.ShowWarning(_selfView, "抱歉，应用环境中出现异常，建议重试或联系客服人员，客服热线：400-0000-000", MessageDialogButton.OK);
                 _childView.Close();
             }
         }
@@ -199,7 +199,7 @@ namespace Quabevo.View.Report.Specific
                 _downloadStatus = DownloadStatus.下载失败;
                 _timer.Stop();
                 UIThread.Invoke(() => _childView.Close());
-                MessageDialogView.ShowWarning(_selfView, "抱歉，应用环境中出现异常，建议重试或联系客服人员，客服热线：400-0000-000", MessageDialogButton.确定);
+                MessageDialogView.ShowWarning(_selfView, "抱歉，应用环境中出现异常，建议重试或联系客服人员，客服热线：400-0000-000", MessageDialogButton.OK);
                 return;
             }
             else
@@ -248,7 +248,7 @@ namespace Quabevo.View.Report.Specific
                         {
                             ReportHelper.SendReportError(ex);
                             _downloadStatus = DownloadStatus.下载失败;
-                            MessageDialogView.ShowWarning(_selfView, "抱歉，应用环境中出现异常，建议重试或联系客服人员，客服热线：400-0000-000", MessageDialogButton.确定);
+                            MessageDialogView.ShowWarning(_selfView, "抱歉，应用环境中出现异常，建议重试或联系客服人员，客服热线：400-0000-000", MessageDialogButton.OK);
                             return;
                         }
 
@@ -282,7 +282,7 @@ namespace Quabevo.View.Report.Specific
 
             _downloadStatus = DownloadStatus.用户取消;
 
-            if (MessageDialogResult.取消 == MessageDialogView.ShowWarning(_selfView, "确认要取消吗？", MessageDialogButton.确定取消))
+            if (MessageDialogResult.Cancel == MessageDialogView.ShowWarning(_selfView, "确认要取消吗？", MessageDialogButton.OKCancel))
             {
                 WpfTask.ThreadStart(() =>
                     {
@@ -299,7 +299,7 @@ namespace Quabevo.View.Report.Specific
                         if (File.Exists(_binFullTempPath)) //如果文件已经存在则要删除
                             File.Delete(_binFullTempPath);
 
-                        _webAsyncClient = new QuabevoWebClient();
+                        _webAsyncClient = new QuabevoWebClient(0);
 
                         _webAsyncClient.DownloadProgressChanged += WebClientDownloadProgressChanged;
 

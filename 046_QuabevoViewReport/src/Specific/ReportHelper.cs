@@ -5,10 +5,8 @@ using System.Net.NetworkInformation;
 using System.Reflection;
 using System.Windows;
 using Quabevo.Core.Common.Helpers;
-using Quabevo.Core.Common.Injection;
 using Quabevo.Core.Common.SOACaller;
 using Quabevo.Core.Container;
-using Quabevo.Core.Infrastructure.Defaults;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent;
 using Quabevo.Core.ViewModelComponent.Interfaces;
@@ -22,7 +20,6 @@ using Quabevo.Data.Entity.Report;
 using Quabevo.Data.Repository.Interface;
 using Quabevo.Data.Service;
 using Quabevo.Module.Bill.Base.Authority;
-using Quabevo.Module.Bill.Base.Common;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.Special.Theme.Views;
 using Quabevo.View.Interface;
@@ -298,7 +295,7 @@ namespace Quabevo.View.Report.Specific {
                 ClassFactory.GetInstance<IReportShopListManagerViewModel>().OpenReportShop(((report == null) 
                                 ? "" 
                                 : report.ReportType), "", () => {
-                            ShowReportDetail(ClassFactory.GetInstance<IHomeReportManagerViewModel>().SelfView, report.Entitle, DetailViewModelMode.Show, report);
+                            ShowReportDetail(ClassFactory.GetInstance<IHomeReportManagerViewModel>().SelfView, report.Entitle, DetailViewModelMode.ReadOnly, report);
                         });
             });
         }

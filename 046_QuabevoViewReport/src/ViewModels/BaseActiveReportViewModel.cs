@@ -100,7 +100,7 @@ namespace Quabevo.View.Report.ViewModels
         #endregion
 
         #region Properties
-        public abstract string DataSources { get; }
+        public virtual string DataSources { get { return string.Empty; } }
 
         public bool Isalreadyloading
         {
@@ -672,7 +672,7 @@ namespace Quabevo.View.Report.ViewModels
                 // 从明细单据跳到经营分析查看订单,back到明细界面
                 if (ViewManager.TargetModel is IReportShopDetailViewModel)
                 {
-                    ReportHelper.ShowReportDetail(SelfView, _reportRecord.Entitle, DetailViewModelMode.Edit, _reportRecord);
+                    ReportHelper.ShowReportDetail(SelfView, _reportRecord.Entitle, DetailViewModelMode.Modify, _reportRecord);
                     return;
                 }
 
@@ -1692,6 +1692,22 @@ namespace Quabevo.View.Report.ViewModels
             {
                 result = result.Substring(0, result.Length - 1);
             }
+            return result;
+        }
+
+        /// <summary>
+        /// The selected suppliers' names, quoted for an SQL "in (...)" list; empty when none is selected.
+        /// </summary>
+        protected string GetSupplierConditionOfName()
+        {
+            var result = string.Empty;
+            result = SelectedSuppliers.Aggregate(result, (current, info) => current + ("'" + info.SupplierName.Replace("'", "''") + "',"));
+
+            if (result.IsNotNullOrEmpty())
+            {
+                result = result.Substring(0, result.Length - 1);
+            }
+
             return result;
         }
 

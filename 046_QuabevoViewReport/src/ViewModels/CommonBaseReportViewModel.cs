@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using GrapeCity.ActiveReports;
 
 using Quabevo.Core.ViewModelComponent.ViewModels;
+using Quabevo.Data.Service.Interface;
 
 namespace Quabevo.View.Report.ViewModels
 {
@@ -18,6 +19,11 @@ namespace Quabevo.View.Report.ViewModels
         protected LocateDataSourceEventHandler LocateDataSource { get; set; }
 
         private string _selectedSupplier;
+
+        /// <summary>
+        /// The report records service a report receives in its constructor argument.
+        /// </summary>
+        protected IReportRecordService ReportRecordService { get; set; }
         #endregion
 
         #region Functions

@@ -603,7 +603,7 @@ namespace Quabevo.View.Report.ViewModels
 
         private void ChildViewClosed(object sender, EventArgs e)
         {
-            if (_downloadStatus == DownloadStatus.Downloading)
+            if (_downloadStatus == DownloadStatus.下载中)
                 WebClientCancel();
         }
 
@@ -623,7 +623,7 @@ namespace Quabevo.View.Report.ViewModels
         [LoginAuthor]
         public void Download(object obj)
         {
-            if (obj == null || _downloadStatus == DownloadStatus.Successed)
+            if (obj == null || _downloadStatus == DownloadStatus.安装中)
                 return;
             if (obj is ReportBaseViewModel)
             {
@@ -661,7 +661,7 @@ namespace Quabevo.View.Report.ViewModels
                 catch
                 {
                     MessageDialogView.ShowWarning(SelfView, "系统需要重启后才能安装该报表，立即重启软件。",
-                        MessageDialogButton.Ok);
+                        MessageDialogButton.OK);
                     ClassFactory.GetInstance<IShellViewModel>().ReStart(null);
                     return;
                 }
@@ -675,37 +675,37 @@ namespace Quabevo.View.Report.ViewModels
                 _webClient.DownloadProgressChanged += WebClientDownloadProgressChanged;
                 _webClient.DownloadFileCompleted += WebClientDownloadFileCompleted;
                 _webClient.DownloadFileAsync(new Uri(_currentReportRecord.DownLoadAddress), _binFullTempPath);
-                _downloadStatus = DownloadStatus.Downloading;
+                _downloadStatus = DownloadStatus.下载中;
             }
             catch (Exception e)
             {
                 ReportHelper.SendReportError(e);
-                _downloadStatus = DownloadStatus.Error;
+                _downloadStatus = DownloadStatus.下载失败;
                 MessageDialogView.ShowWarning(SelfView, "抱歉，应用环境中出现异常，建议重试或联系客服人员，客服热线：400-000-0000 转1",
-                    MessageDialogButton.Ok);
+                    MessageDialogButton.OK);
                 _childView.Close();
             }
         }
 
         private void WebClientDownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
-            if (e.Error != null && _downloadStatus != DownloadStatus.Canceled)
+            if (e.Error != null && _downloadStatus != DownloadStatus.用户取消)
             {
-                _downloadStatus = DownloadStatus.Error;
+                _downloadStatus = DownloadStatus.下载失败;
                 UIThread.Invoke(() => _childView.Close());
                 MessageDialogView.ShowWarning(SelfView, "抱歉，应用环境中出现异常，建议重试或联系客服人员，客服热线：400-000-0000 转1",
-                    MessageDialogButton.Ok);
+                    MessageDialogButton.OK);
                 return;
             }
 
-            if (_downloadStatus == DownloadStatus.Canceled)
+            if (_downloadStatus == DownloadStatus.用户取消)
                 return;
 
             WpfTask.ThreadStart(() =>
             {
                 try
                 {
-                    _downloadStatus = DownloadStatus.Successed;
+                    _downloadStatus = DownloadStatus.安装中;
                     UIThread.Invoke(() => _childView.Close());
 
                     //CRC完整性验证
@@ -726,15 +726,15 @@ namespace Quabevo.View.Report.ViewModels
                         _quabevoDataPathTemp);
 
                     _currentReportRecord.IsDownloaded = true;
-                    _downloadStatus = DownloadStatus.Unused;
+                    _downloadStatus = DownloadStatus.已下载;
                     MessageDialogView.ShowSuccess(SelfView, "安装成功，快体验一下吧！");
                 }
                 catch (Exception ex)
                 {
                     ReportHelper.SendReportError(ex);
-                    _downloadStatus = DownloadStatus.Error;
+                    _downloadStatus = DownloadStatus.下载失败;
                     MessageDialogView.ShowWarning(SelfView, "抱歉，应用环境中出现异常，建议重试或联系客服人员，客服热线：400-000-0000 转1",
-                        MessageDialogButton.Ok);
+                        MessageDialogButton.OK);
                     return;
                 }
 
@@ -763,7 +763,7 @@ namespace Quabevo.View.Report.ViewModels
         {
             _webClient.CancelAsync();
             _webClient.Dispose();
-            _downloadStatus = DownloadStatus.Canceled;
+            _downloadStatus = DownloadStatus.用户取消;
             if (MessageDialogResult.Cancel ==
                 MessageDialogView.ShowWarning(SelfView, "确认要取消吗？", MessageDialogButton.OKCancel))
             {
@@ -786,7 +786,7 @@ namespace Quabevo.View.Report.ViewModels
                     _webClient.DownloadFileCompleted += WebClientDownloadFileCompleted;
                     _webClient.DownloadFileAsync(new Uri(_currentReportRecord.DownLoadAddress), _binFullTempPath);
 
-                    _downloadStatus = DownloadStatus.Downloading;
+                    _downloadStatus = DownloadStatus.下载中;
                 });
             }
         }

@@ -4,10 +4,8 @@ using System.Linq;
 using Quabevo.Core.Container;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.View.Interface;
-using Quabevo.Core.Infrastructure.Mediator;
 using Quabevo.Core.WPF.Common.Extensions;
 using Quabevo.Core.WPF.Infrastructure.Controls;
-using Quabevo.View.Report.Common;
 using Quabevo.Data.Entity;
 using Caliburn.Micro;
 using System.Collections.ObjectModel;
@@ -123,7 +121,7 @@ namespace Quabevo.View.Report.ViewModels
                 .ToList().Except(_selectedProds, new ProdInfoComparer())
                 .ToList()
 
-            ));
+            ), null);
             ActivateItem(vm);
 
             this._childView.WindowState = ChildViewState.Open;
@@ -140,7 +138,7 @@ namespace Quabevo.View.Report.ViewModels
                 .ToList().Except(_selectedProds, new ProdInfoComparer())
                 .ToList()
 
-            ));
+            ), null);
             ActivateItem(vm);
 
             this._childView.WindowState = ChildViewState.Open;

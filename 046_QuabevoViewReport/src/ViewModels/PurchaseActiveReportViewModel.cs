@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Quabevo.Core.Common.ViewModelUtils;
 using Quabevo.Core.Container;
 using Quabevo.Core.Infrastructure.Extensions;
-using Quabevo.Core.Infrastructure.Utils;
 using Quabevo.Core.ViewModelComponent;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.WPF.Common.Extensions;
@@ -17,7 +15,6 @@ using Quabevo.View.Interface.SaleOrderBill;
 using Caliburn.Micro;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
-using Quabevo.Core.Common.Extensions;
 
 namespace Quabevo.View.Report.ViewModels
 {

@@ -1,6 +1,5 @@
 using Quabevo.Core.Container;
 using Quabevo.Core.ViewModelComponent.Interfaces;
-using Quabevo.Core.WPF.Infrastructure.ViewModels;
 using Quabevo.Data.Entity;
 using Quabevo.View.Interface;
 using Quabevo.Data.Service;

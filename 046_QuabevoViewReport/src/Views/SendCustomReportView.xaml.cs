@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Quabevo.Core.WPF.Common.Extents;
 
 namespace Quabevo.View.Report.Views
 {

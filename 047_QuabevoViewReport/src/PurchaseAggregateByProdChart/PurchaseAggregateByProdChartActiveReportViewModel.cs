@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Quabevo.View.PrintData.SelectionHelper;
 using Quabevo.Data.Entity;
 using Quabevo.Core.Infrastructure;
 using Quabevo.Core.Infrastructure.Extensions;
@@ -110,7 +109,7 @@ namespace Quabevo.View.Report.PurchaseAggregateByProdChart
 
         public override void ExportToXls()
         {
-            ModuleType moduleType = ModuleType.PurchaseAggregateByProdChartReport;
+            ModuleType moduleType = ModuleType.Report_PurchaseAggregateByProdChart;
             PrintData.PrintDataHelper.CheckSystemFile(moduleType);
             PrintTemplateInfo tempInfo = GetCustomPrintTemplate(moduleType.ToString());
             // When the custom template file is not on disk, the default template stored in the

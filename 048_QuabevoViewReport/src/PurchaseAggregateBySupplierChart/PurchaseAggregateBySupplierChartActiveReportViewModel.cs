@@ -100,7 +100,7 @@ namespace Quabevo.View.Report.PurchaseAggregateBySupplierChart {
 		}
 
 		public override void ExportToXls() {
-			ModuleType moduleType = ModuleType.PurchaseOrderAggregateBySupplierBasic;
+			ModuleType moduleType = ModuleType.Report_PurchaseAggregateBySupplierChart;
 			PrintDataHelper.CheckSystemFile(moduleType);
 			var customPrintTemplateInfo = GetCustomPrintTemplate(moduleType.ToString());
 			if (!File.Exists(customPrintTemplateInfo.AbTemplatePath)) {

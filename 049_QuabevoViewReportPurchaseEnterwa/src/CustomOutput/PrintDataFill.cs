@@ -4,10 +4,7 @@ using System.Data;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Service.Base;
 using Quabevo.View.Base;
-using Quabevo.View.FlowDoc;
 using Quabevo.View.Report.CustomOutput;
-using Quabevo.View.Sale;
-using Quabevo.View.Warehousing;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 
 namespace Quabevo.View.Report.PurchaseEnterwarehousePriceTrendBasic.CustomOutput

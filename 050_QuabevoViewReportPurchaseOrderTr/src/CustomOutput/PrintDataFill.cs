@@ -8,7 +8,6 @@ using Quabevo.Core.Infrastructure;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Service.Base;
-using Quabevo.View.Interface.General.ViewModels;
 using Quabevo.View.Report.CustomOutput;
 
 namespace Quabevo.View.Report.PurchaseOrderTraceBasic_jpn.CustomOutput

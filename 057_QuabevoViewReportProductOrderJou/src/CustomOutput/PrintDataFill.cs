@@ -58,7 +58,7 @@ namespace Quabevo.View.Report.ProductOrderJournal.CustomOutput
         decimal? Amount = iterInfo.Amount;
         switch (ModuleType)
         {
-          case ModuleType.客户公司信息_按流水账:
+          case ModuleType.Report_ProductOrderJournalOfDefault:
             //日期、客户公司OutbAccount、联系人、联系电话、合同号
             dt.Rows.Add(new object[] { iterInfo.BillDate,//交货日期
                           iterInfo.DeliveryDeadlineDate,//交货期限
@@ -89,7 +89,7 @@ namespace Quabevo.View.Report.ProductOrderJournal.CustomOutput
                           iterInfo.OurContacterName,//联系人
                           iterInfo.OurTelNo});//联系电话
             break;
-          case ModuleType.产品_按流水账:
+          case ModuleType.Report_ProductOrderJournalOfProd:
 
             // Same fields as the customer-company layout, but product columns lead, so the
             // metadata field order for this module must start with product code.
@@ -122,7 +122,7 @@ namespace Quabevo.View.Report.ProductOrderJournal.CustomOutput
                           iterInfo.OurContacterName,//联系人
                           iterInfo.OurTelNo});//联系电话
             break;
-          case ModuleType.供应商客户公司货品表_按流水账:
+          case ModuleType.Report_ProductOrderJournalOfSupplier:
 
             // A zero quantity is stored as null here so the cell prints blank instead of 0; the
             // other two layouts keep 0.
@@ -155,7 +155,7 @@ namespace Quabevo.View.Report.ProductOrderJournal.CustomOutput
                           iterInfo.OurContacterName,//联系人
                           iterInfo.OurTelNo});//联系电话
             break;
-          case ModuleType.招招公司_按流水账:
+          case ModuleType.Report_ProductOrderJournalOfProject:
             //日期、客户公司OutbAccount、联系人、联系电话、合同号
             dt.Rows.Add(new object[]{iterInfo.ProjectName,//项目
                           iterInfo.BillDate,//交货日期
@@ -218,26 +218,26 @@ namespace Quabevo.View.Report.ProductOrderJournal.CustomOutput
       //name,合计数量，合计金额
         switch (ModuleType)
         {
-          case ModuleType.客户公司信息_按流水账:
+          case ModuleType.Report_ProductOrderJournalOfDefault:
             // First is the grouping name, Third the total quantity and Fourth the total amount,
             // all taken from the caller rather than summed from the detail rows.
             dsBasic.Rows.Add(new object[]{_currentInfo.First,//供应商公司
             _currentInfo.Third,//合计数量
             _currentInfo.Fourth});//合计金额
             break;
-          case ModuleType.产品_按流水账:
+          case ModuleType.Report_ProductOrderJournalOfProd:
             dsBasic.Rows.Add(new object[]{_currentInfo.First,//供应商公司
              _currentInfo.Third,//合计数量
              _currentInfo.Fourth});//合计金额
             break;
-          case ModuleType.供应商客户公司货品表_按流水账:
+          case ModuleType.Report_ProductOrderJournalOfSupplier:
             dsBasic.Rows.Add(new object[]{_currentInfo.First,//供应商公司
               _currentInfo.Third,//合计数量
               _currentInfo.Fourth});//合计金额
             break;
           // All four modules add the same header row; an unlisted module leaves the header table
           // without a row.
-          case ModuleType.招招公司_按流水账:
+          case ModuleType.Report_ProductOrderJournalOfProject:
             dsBasic.Rows.Add(new object[]{_currentInfo.First,//供应商公司
               _currentInfo.Third,//合计数量
               _currentInfo.Fourth});//合计金额

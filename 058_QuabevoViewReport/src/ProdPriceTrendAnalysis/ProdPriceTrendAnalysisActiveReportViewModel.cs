@@ -4,16 +4,11 @@ using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.ReportInfo;
-using Quabevo.Data.Service.Request;
 using Quabevo.Shell.Interface.ViewModels;
-using Quabevo.View.Interface.Report.Enums;
 using Quabevo.View.Interface.Report.ViewModels;
 using Caliburn.Micro;
 using GrapeCity.ActiveReports;
-using GrapeCity.Windows.SpreadSheet.Commands;
 using GrapeCity.Windows.SpreadSheet.Data;
-using GrapeCity.Windows.SpreadSheet.PageLayout;
-using GrapeCity.Windows.SpreadSheet.Print;
 using Quabevo.View.Report.CustomOutput;
 using Quabevo.Core.Infrastructure;
 using Quabevo.View.PrintData;
@@ -25,7 +20,6 @@ using System.Data;
 using System.Linq;
 using Quabevo.Data.Entity.QuabevoRequestInfo;
 using Quabevo.View.Report.ViewModels;
-using Quabevo.Core.WPF.Infrastructure.Popups;
 
 namespace Quabevo.View.Report.ProdPriceTrendAnalysis
 {
@@ -189,7 +183,7 @@ namespace Quabevo.View.Report.ProdPriceTrendAnalysis
             // on activation after applying the condition, so only one report runs either way.
             if (PassConditionInfo == null)
             {
-                Report(isImmediatelyShow: true);
+                Report(needQuery: true);
             }
         }
 
@@ -222,7 +216,7 @@ namespace Quabevo.View.Report.ProdPriceTrendAnalysis
 
             PassConditionInfo = null;
 
-            Report(isImmediatelyShow: true);
+            Report(needQuery: true);
         }
 
         protected override void GenerateReportContent(bool needQuery = true)
@@ -361,7 +355,7 @@ namespace Quabevo.View.Report.ProdPriceTrendAnalysis
         {
             // Index 0 uses the purchase-order template and fill. Any other index uses the
             // goods-receipt ones.
-            ModuleType moduleType = ReportTypeSelectedIndex == 0 ? ModuleType.PurchaseOrderBillBasic : ModuleType.PurchaseEnterwarehouseTraceBasic;
+            ModuleType moduleType = ReportTypeSelectedIndex == 0 ? ModuleType.Report_ProdPriceTrendAnalysis : ModuleType.Report_PurchaseEnterwarehouseTraceBasic;
             PrintDataHelper.CheckSystemFile(moduleType);
             var printTemplateInfo = PrintDataHelper.PrinteTemplates.FirstOrDefault(
                 x => x.Module == moduleType.ToString());

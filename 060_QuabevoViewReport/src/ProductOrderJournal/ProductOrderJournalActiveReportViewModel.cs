@@ -1,15 +1,12 @@
 using Quabevo.Core.Infrastructure;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent.ViewModels;
-using Quabevo.Core.WPF.Behaviors;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
 using Quabevo.Data.Entity.ReportInfo;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.View.Report.CustomOutput;
 using Quabevo.View.Report;
-using Quabevo.View.Report.Behaviors;
-using Quabevo.View.Report.UserControls;
 using Quabevo.View.Report.ViewModels;
 using System;
 using System.Collections.Generic;
@@ -24,10 +21,7 @@ using Quabevo.Data.Entity.QuabevoRequestInfo;
 using Quabevo.Core.Container;
 using Quabevo.View.Interface.Report.ViewModels;
 using Quabevo.View.PrintData;
-using GrapeCity.ActiveReports.Export.Excel.Section;
 using GrapeCity.ActiveReports;
-using GrapeCity.ActiveReports.SectionReportModel;
-using Quabevo.View.Report.Helper;
 using Quabevo.View.Report.ProductOrderJournal_jpn.CustomOutput;
 namespace Quabevo.View.Report.ProductOrderJournal
 {
@@ -212,7 +206,7 @@ namespace Quabevo.View.Report.ProductOrderJournal
 
             string summaryDate = string.Format(ScreenViewModel.GetLanguageValue("StatisticalInterval"), StartDate, EndDate);
 
-            var moduleType = ModuleType.ProductOrderJournal;
+            var moduleType = ModuleType.Report_ProductOrderJournalOfDefault;
             // Nothing is exported for an empty result. The subtotal branches below also read
             // First() and would fail on an empty list.
             if (_list.Count == 0)
@@ -228,7 +222,7 @@ namespace Quabevo.View.Report.ProductOrderJournal
 
             if (_selectedDisplayConfig == ScreenViewModel.GetLanguageValue("Default"))
             {
-                moduleType = ModuleType.ProductOrderJournal;
+                moduleType = ModuleType.Report_ProductOrderJournalOfDefault;
 
                 foreach (var item in _list)
                 {
@@ -240,7 +234,7 @@ namespace Quabevo.View.Report.ProductOrderJournal
             }
             else if (_selectedDisplayConfig == ScreenViewModel.GetLanguageValue("StatisticalFromProduct"))
             {
-                moduleType = ModuleType.ProductOrderJournalFromProduct;
+                moduleType = ModuleType.Report_ProductOrderJournalOfProd;
 
                 var sortList = _list.OrderBy(x => x.ProdName).ThenBy(x => x.ProdCustomNo);
 
@@ -296,7 +290,7 @@ namespace Quabevo.View.Report.ProductOrderJournal
             }
             else if (_selectedDisplayConfig == ScreenViewModel.GetLanguageValue("StatisticalFromSupplier"))
             {
-                moduleType = ModuleType.ProductOrderJournalFromSupplier;
+                moduleType = ModuleType.Report_ProductOrderJournalOfSupplier;
 
                 var sortList = _list.OrderBy(x => x.SupplierName);
 
@@ -336,7 +330,7 @@ namespace Quabevo.View.Report.ProductOrderJournal
             }
             else if (_selectedDisplayConfig == ScreenViewModel.GetLanguageValue("StatisticalFromProject"))
             {
-                moduleType = ModuleType.ProductOrderJournalFromProject;
+                moduleType = ModuleType.Report_ProductOrderJournalOfProject;
 
                 var sortList = _list.OrderBy(x => x.ProjectName);
 
@@ -422,7 +416,7 @@ namespace Quabevo.View.Report.ProductOrderJournal
 
 
             //产品自定义属性
-            var propInfos = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.Product).ToList();
+            var propInfos = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.ProdCustomPropInfo).ToList();
             // The five product custom-property slots are read by position, so the response must
             // hold at least five Product entries. A slot with an empty name adds no column. Each
             // slot is bound to the fixed field ProdPropValue1 to ProdPropValue5, matching its
@@ -455,7 +449,7 @@ namespace Quabevo.View.Report.ProductOrderJournal
 
             //订单自定义属性
 
-            var orderPropInfos = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.Purchase).ToList();
+            var orderPropInfos = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.OrderBillCustomPropInfo).ToList();
             // Purchase custom properties work the same way as the product ones but have three
             // slots, so at least three Purchase entries are needed.
             if (!orderPropInfos[0].PropName.IsNullOrEmpty())
@@ -489,7 +483,7 @@ namespace Quabevo.View.Report.ProductOrderJournal
             var totalFlag = GetFilterTotalFlag();
             this.QuabevoRequest(() =>
             {
-                return QuabevoReportRequestInfo.GetProductOrderJournalOfDefault(startDate, endDate, catCode, prodNos, supplierNos, projects, totalFlag);
+                return QuabevoReportRequestInfo.GetProductOrderJournalOfDefault(startDate, endDate, catCode, prodNos, supplierNos, projects, totalFlag, null, null);
             }, x =>
             {
                 x.SaftyInvoke<QuabevoProductOrderJournalAccountDetailInfoResponse>(Initialize);
@@ -534,7 +528,7 @@ namespace Quabevo.View.Report.ProductOrderJournal
                         // The header labels for the product custom properties are taken from the
                         // same first five Product entries that InitCustomProp uses, so column
                         // names and visibility keys stay aligned.
-                        var propInfos = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.Product).ToList();
+                        var propInfos = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.ProdCustomPropInfo).ToList();
 
                         var customProp = new ProdCustomProp
                         {
@@ -549,7 +543,7 @@ namespace Quabevo.View.Report.ProductOrderJournal
                     case "DataSet_PurchaseCustomProp":
                         // The labels for the three purchase custom-property columns come from the
                         // first three Purchase entries.
-                        var orderPropInfos = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.Purchase).ToList();
+                        var orderPropInfos = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.OrderBillCustomPropInfo).ToList();
 
                         var customOrderProp = new PurchaseCustomProp
                         {

@@ -5,7 +5,6 @@ using Quabevo.Core.Container;
 using Quabevo.Core.Infrastructure;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Core.WPF.Infrastructure;
-using Quabevo.Data.Service.Report;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Service.Base;
 using Quabevo.View.Report.CustomOutput;
@@ -58,7 +57,7 @@ namespace Quabevo.View.Report.FetchOutwareDetail_jpn.CustomOutput
                 switch (ModuleType)
                 {
                     //领用申请汇总（按客户汇总）
-                    case ModuleType.FetchApplyDetailCustom:
+                    case ModuleType.Report_FetchOutwareDetail:
                         // Customer grouping puts bill date and bill number first.
                         _tableDT.Rows.Add(
                             info.BillDate,
@@ -83,7 +82,7 @@ namespace Quabevo.View.Report.FetchOutwareDetail_jpn.CustomOutput
                         break;
                     // Product grouping puts the product columns first and the bill date and number
                     // after the five property values.
-                    case ModuleType.FetchApplyDetailProd:
+                    case ModuleType.Report_FetchOutwareDetailOfProd:
                         _tableDT.Rows.Add(
                             info.ProdCustomNo,
                             info.ProdName,
@@ -107,7 +106,7 @@ namespace Quabevo.View.Report.FetchOutwareDetail_jpn.CustomOutput
                         break;
                     // Department grouping leads with department then person, so UseDepartment is
                     // not repeated further down the list.
-                    case ModuleType.FetchApplyDetailDepartment:
+                    case ModuleType.Report_FetchOutwareDetailOfDepartment:
                         _tableDT.Rows.Add(
                             info.UseDepartment,
                             info.UsePerson,
@@ -130,7 +129,7 @@ namespace Quabevo.View.Report.FetchOutwareDetail_jpn.CustomOutput
                             info.OurContacterName);
                         break;
                     // Same layout as the department case with person and department swapped.
-                    case ModuleType.FetchApplyDetailPerson:
+                    case ModuleType.Report_FetchOutwareDetailOfEmployee:
                         _tableDT.Rows.Add(
                             info.UsePerson,
                             info.UseDepartment,

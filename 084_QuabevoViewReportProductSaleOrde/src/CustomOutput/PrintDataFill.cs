@@ -63,7 +63,7 @@ namespace Quabevo.View.Report.ProductSaleOrderJournal_jpn.CustomOutput
                 // table keeps its columns but has no data.
                 switch (ModuleType)
                 {
-                    case ModuleType.ProductSaleOrderJournalToDate:
+                    case ModuleType.Report_ProductSaleOrderJournalOfDefault:
 
                         _dt.Rows.Add(row.BillDate    //'日期'
                         , row.BillCustomNo//'受注                                    
@@ -90,7 +90,7 @@ namespace Quabevo.View.Report.ProductSaleOrderJournal_jpn.CustomOutput
 
                         break;
 
-                    case ModuleType.ProductSaleOrderJournalPieceProduct:
+                    case ModuleType.Report_ProductSaleOrderJournalOfProd:
 
                         _dt.Rows.Add(row.ProdCustomNo//'产品编号
                         , row.ProdName//'产品名称
@@ -115,7 +115,7 @@ namespace Quabevo.View.Report.ProductSaleOrderJournal_jpn.CustomOutput
                         , row.ContacterName
                         , row.Remarks);
                         break;
-                    case ModuleType.ProductSaleOrderJournalByCustomer:
+                    case ModuleType.Report_ProductSaleOrderJournalOfCustomer:
 
                         // A zero quantity becomes null so the cell prints blank in this view. The
                         // date and product views keep zero as a number.
@@ -145,7 +145,7 @@ namespace Quabevo.View.Report.ProductSaleOrderJournal_jpn.CustomOutput
                         , row.ContacterName
                         , row.Remarks);
                         break;
-                    case ModuleType.ProductSaleOrderJournalByPayment:
+                    case ModuleType.Report_ProductSaleOrderJournalOfProject:
                         double? dTypeValue0 = row.Quantity != null && row.Quantity == 0
                             ? (double?) null
                             : row.Quantity;
@@ -204,25 +204,25 @@ namespace Quabevo.View.Report.ProductSaleOrderJournal_jpn.CustomOutput
             // must put its columns in that order.
             switch (ModuleType)
             {
-                case ModuleType.ProductSaleOrderJournalToDate:
+                case ModuleType.Report_ProductSaleOrderJournalOfDefault:
                     _infoDt.Rows.Add(_currentInfo.First    //日期查询条件
                     , _currentInfo.Third //合计数量
                     , _currentInfo.Fourth //合计金额
                         );
                     break;
-                case ModuleType.ProductSaleOrderJournalPieceProduct:
+                case ModuleType.Report_ProductSaleOrderJournalOfProd:
                     _infoDt.Rows.Add(_currentInfo.First
                         , _currentInfo.Third //合计数量
                         , _currentInfo.Fourth //合计金额
                         );
                     break;
-                case ModuleType.ProductSaleOrderJournalByCustomer:
+                case ModuleType.Report_ProductSaleOrderJournalOfCustomer:
                     _infoDt.Rows.Add(_currentInfo.First    //得意先
                         , _currentInfo.Third //得意先合計数量
                         , _currentInfo.Fourth //得意先合計金額
                         );
                     break;
-                case ModuleType.ProductSaleOrderJournalByPayment:
+                case ModuleType.Report_ProductSaleOrderJournalOfProject:
                     _infoDt.Rows.Add(_currentInfo.First    //付款条件
                         , _currentInfo.Third //付款条件合計数量
                         , _currentInfo.Fourth //付款条件合計金額

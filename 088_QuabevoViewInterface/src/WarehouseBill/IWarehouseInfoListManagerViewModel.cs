@@ -6,5 +6,6 @@ namespace Quabevo.View.Interface.WarehouseBill
     {
         void NotifyAll();
         void PopUpMessage(string msg);
+        int InfosCount { get; set; }
     }
 }

@@ -3,12 +3,9 @@ using System.Linq;
 using Quabevo.View.Report.CustomOutput;
 using Quabevo.Data.Entity;
 using System.Data;
-using Quabevo.Data.Entity.Utility;
 using Quabevo.Core.Infrastructure;
 using Quabevo.Core.WPF.Infrastructure.Controls;
-using Quabevo.Data.Entity.Constants;
 using Quabevo.Core.Infrastructure.Extensions;
-using Quabevo.Core.Infrastructure.Extensions.DataSetExtensions;
 using Quabevo.Data.Service.Base;
 
 namespace Quabevo.View.Report.PurchasePayInvoiceDetailBasic_jpn.CustomOutput

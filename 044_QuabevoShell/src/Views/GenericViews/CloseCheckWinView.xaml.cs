@@ -1,13 +1,9 @@
-using Quabevo.Core.WPF.Infrastructure.Common.Extension;
-using Quabevo.Core.WPF.Infrastructure.Common.Troubleshooting;
 using Quabevo.Data.Service;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Quabevo.Core.Infrastructure.Common.Logging;
-using Quabevo.Data.Entity.POS;
 
 namespace Quabevo.Shell.Views.GenericViews
 {

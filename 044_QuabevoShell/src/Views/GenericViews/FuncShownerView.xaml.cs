@@ -9,7 +9,6 @@ namespace Quabevo.Shell.Views.GenericViews
     using System.Windows.Threading;
 
     using Quabevo.Core.Common.SOACaller;
-    using Quabevo.Shell.Specific;
 
     /// <summary>
     /// FuncShownerView.xaml 的交互逻辑

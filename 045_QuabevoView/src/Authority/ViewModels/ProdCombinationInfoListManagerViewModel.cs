@@ -9,10 +9,8 @@ using Quabevo.Core.Common;
 using Quabevo.Core.Container;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent;
-using Quabevo.Core.ViewModelComponent.Attributes;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.ViewModelComponent.ViewModels;
-using Quabevo.Core.WPF.Common.Controls;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
@@ -107,22 +105,22 @@ namespace Quabevo.View.Authority.ViewModels
             // The action runs only when VIP info has been loaded and its state is neither NoOpen
             // nor Overdue. Before the first load completes, every gated action shows the "not
             // opened" warning.
-            if (_vipInfo == null || _vipInfo.VipState == VipState.NoOpen)
+            if (_vipInfo == null || _vipInfo.VipState == VipState.NOT_OPEN)
             {
                 /*未开通*/
                 MessageDialogView.ShowWarning(SelfView, "如需试用bom功能，请访问高级版：<a href=erp.vendor.example/home>https://erp.vendor.example/home</a> 客服：400-000-0000", MessageDialogButton.OK);
                 return;
             }
-            else if (_vipInfo.VipState == VipState.Overdue)
+            else if (_vipInfo.VipState == VipState.EXPIRED)
             {
                 /*过期*/
-                var result = MessageDialogView.ShowDialogEx(SelfView, string.Format("主账号：{0}{1}", LoginStoring.MainLoginName, GetLanguageValue("ValueAddedExpiredMsg")), MessageDialogButton.OK, MessageDialogImage.Sad, GetLanguageValue("RenewNow"), null, GetLanguageValue("PromptingMessage"), CloseWindowCommand.Custom);
+                var result = MessageDialogView.ShowDialogEx(SelfView, string.Format("主账号：{0}{1}", LoginStoring.MainLoginName, GetLanguageValue("ValueAddedExpiredMsg")), MessageDialogButton.OK, MessageDialogImage.Warning, GetLanguageValue("RenewNow"), null, GetLanguageValue("PromptingMessage"), CloseWindowCommand.Cancel);
                 string url = "http://wpa.qq.com/msgrd?v=3&uin=10000&site=qq&menu=yes";
                 try
                 {
                     // The browser is opened only if the user picks the renew button. A failure to
                     // start it is swallowed so the dialog flow is not interrupted.
-                    if (result == MessageDialogResultEx.Yes)
+                    if (result == MessageDialogResultEx.OK)
                     { System.Diagnostics.Process.Start(url); }
 
                 }
@@ -184,7 +182,7 @@ namespace Quabevo.View.Authority.ViewModels
                     return;
                 var detailViewModel = ClassFactory.GetInstance<IProdCombinationInfoDetailViewModel>();
                 detailViewModel.ContainerViewModel = ContainerViewModel;
-                detailViewModel.DetailViewModelMode = DetailViewModelMode.Edit;
+                detailViewModel.DetailViewModelMode = DetailViewModelMode.Modify;
                 // The original list item is captured for the completion callback, so
                 // ModifyCompleted receives both the edited result and the item it came from.
                 detailViewModel.Init(currentInfo, x => ModifyCompleted(x, currentInfo));

@@ -69,14 +69,14 @@ namespace Quabevo.View.Authority.ViewModels
                     {
 
                         string prompttMsg = string.Format("主账号：{0}{1}", LoginStoring.MainLoginName, GetLanguageValue("ValueAddedExpiredMsg"));
-                        var dialog = MessageDialogView.ShowDialogEx(this.SelfView, prompttMsg, MessageDialogButton.OK, MessageDialogImage.Warning, GetLanguageValue("RenewNow"), null, GetLanguageValue("PromptingMessage"), CloseWindowCommand.AllowToClose);
+                        var dialog = MessageDialogView.ShowDialogEx(this.SelfView, prompttMsg, MessageDialogButton.OK, MessageDialogImage.Warning, GetLanguageValue("RenewNow"), null, GetLanguageValue("PromptingMessage"), CloseWindowCommand.Cancel);
 
                         string url = @"http://wpa.qq.com/msgrd?v=3&uin=10000000&site=qq&menu=yes";
                         // A failure to start the renewal link is ignored so the close still
                         // happens.
                         try
                         {
-                            if (dialog == MessageDialogResultEx.Yes)
+                            if (dialog == MessageDialogResultEx.OK)
                             {
                                 Process.Start(url);
                             }
@@ -118,12 +118,12 @@ namespace Quabevo.View.Authority.ViewModels
             if (_vipInfo == null || _vipInfo.IsExpired)
             {
                 string prompttMsg = string.Format("主账号：{0}{1}", LoginStoring.MainLoginName, GetLanguageValue("ValueAddedExpiredMsg"));
-                var dialog = MessageDialogView.ShowDialogEx(this.SelfView, prompttMsg, MessageDialogButton.OK, MessageDialogImage.Warning, GetLanguageValue("RenewNow"), null, GetLanguageValue("PromptingMessage"), CloseWindowCommand.AllowToClose);
+                var dialog = MessageDialogView.ShowDialogEx(this.SelfView, prompttMsg, MessageDialogButton.OK, MessageDialogImage.Warning, GetLanguageValue("RenewNow"), null, GetLanguageValue("PromptingMessage"), CloseWindowCommand.Cancel);
 
                 string url = @"http://wpa.qq.com/msgrd?v=3&uin=10000000&site=qq&menu=yes";
                 try
                 {
-                    if (dialog == MessageDialogResultEx.Yes)
+                    if (dialog == MessageDialogResultEx.OK)
                     {
                         Process.Start(url);
                     }

@@ -8,6 +8,7 @@ using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
 using Quabevo.Data.Entity.QuabevoRequestInfo;
 using Quabevo.Shell.Interface.ViewModels;
+using QuabevoRequestInfo = Quabevo.Data.Entity.QuabevoRequestInfo;
 
 namespace Quabevo.View.Base.Behaviors
 {
@@ -143,7 +144,7 @@ namespace Quabevo.View.Base.Behaviors
                             // ProdInfoOfBill; the cell type tells the row which cell caused the
                             // change.
                             var prod = autobox.DataContext as ProdInfoOfBill;
-                            prod.CellType = ChangeCellType.ProdLost;
+                            prod.CellType = ChangeCellType.ProdCustomNo;
                             if (selectedInfo != null)
                             {
                                 // Both a match and a miss are applied only when the drop-down is

@@ -1,7 +1,6 @@
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using System.Windows;
 using System.Windows.Controls;
-using Quabevo.Core.WPF.Infrastructure.ViewModels.Main;
 
 namespace Quabevo.View.Base.Common
 {

@@ -1,6 +1,4 @@
 using System.Windows.Controls;
-using Quabevo.Core.Common.Utils;
-using Quabevo.Data.Entity.Bill;
 
 namespace Quabevo.View.Base.ValidationRules
 {

@@ -1,7 +1,6 @@
 using System.Globalization;
 using System.Windows.Controls;
 using Quabevo.Core.ViewModelComponent.Interfaces;
-using Quabevo.Core.Infrastructure.Languages;
 using Quabevo.Core.WPF.Common.LanguageEx;
 using Quabevo.Core.WPF.Infrastructure.ValidatorRules;
 

@@ -7,6 +7,7 @@ using Quabevo.View.Interface.Contract;
 using Caliburn.Micro;
 using System;
 using System.Reflection;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 
 namespace Quabevo.View.Contract.ViewModels
 {
@@ -49,7 +50,7 @@ namespace Quabevo.View.Contract.ViewModels
             }
         }
 
-        protected override void ChangeActiveItem(Quabevo.Core.ViewModelComponent.ViewModels.IScreenViewModel newItem, bool closePrevious)
+        protected override void ChangeActiveItem(Quabevo.Core.ViewModelComponent.Interfaces.IScreenViewModel newItem, bool closePrevious)
         {
             // Base runs first so the shell reads the new active item when it re-evaluates
             // visibility.

@@ -1,10 +1,8 @@
 using Quabevo.Core.Common;
 using Quabevo.Core.Common.SOACaller;
-using Quabevo.Core.Context;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Core.WPF.Common.Extensions;
 using Quabevo.Core.WPF.Common.LanguageEx;
-using Quabevo.Core.WPF.Controls.DirectServiceResource;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Repository.Common;
 using Quabevo.Data.Service;
@@ -12,26 +10,17 @@ using Quabevo.Module.Bill.Base;
 using Quabevo.Special.Theme.Views;
 using Quabevo.View.Interface;
 using Quabevo.View.Interface.Contract;
-using Quabevo.View.Interface.Purchase;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.ServiceModel;
-using Quabevo.Core.ViewModelComponent.Validaty;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.Core.Container;
-using Quabevo.Core.WPF.Controls.UserMessageHelpService;
-using Quabevo.Core.ViewModelComponent.Permission;
-using Quabevo.Shell.Interface.Routers;
 using Caliburn.Micro;
-using Quabevo.Core.Infrastructure.Notifaction;
-using Quabevo.Core.Infrastructure.Exceptions;
-using Quabevo.View.Interface.System;
-using Quabevo.Core.MessageQueue.Notification;
 using System.Windows;
 using Quabevo.Core.Infrastructure.Extensions;
-using Quabevo.Core.Logging;
 using System.Linq.Expressions;
 
 namespace Quabevo.View.Contract.ViewModels
@@ -156,7 +145,7 @@ namespace Quabevo.View.Contract.ViewModels
             if (DetailViewModelMode == DetailViewModelMode.Modify)
             {
                 var listViewModel = ClassFactory.GetInstance<IContractListManagerViewModel>();
-                listViewModel.RemoveInfo();
+                listViewModel.RemoveInfo(_anotherInfo);
                 listViewModel.AddInfo(_currentInfo);
             }
             if (DetailViewModelMode == DetailViewModelMode.Modify)
@@ -199,7 +188,7 @@ namespace Quabevo.View.Contract.ViewModels
                         break;
                 }
 
-            });
+            }, this);
         }
 
         protected override void OnViewLoaded(object view)
@@ -222,7 +211,7 @@ namespace Quabevo.View.Contract.ViewModels
                             }
 
                             this.HasChanged = true;
-                        }));
+                        }, this));
                 this._currentInfo.UIProdInfos.SubscribeCollectionNotify(
                     (sender, e) =>
                     {
@@ -232,7 +221,7 @@ namespace Quabevo.View.Contract.ViewModels
                         }
 
                         this.HasChanged = true;
-                    });
+                    }, this);
             }
         }
 
@@ -287,7 +276,7 @@ namespace Quabevo.View.Contract.ViewModels
             this.NotifyOfPropertyChange(()=>IsReadOnly);
             // In read mode both product and supplier editing are turned off. IsReadOnly is raised
             // again because the mode has just been set by the base load.
-            if (DetailViewModelMode == DetailViewModelMode.Read)
+            if (DetailViewModelMode == DetailViewModelMode.ReadOnly)
             {
                 CanEditProd = false;
                 CanEditSupplier = false;
@@ -353,7 +342,7 @@ namespace Quabevo.View.Contract.ViewModels
             SupplierInfo supplierInfo = ListDataFactory.GetInstance().OtherModelLoadSupplierInfos().FirstOrDefault(tr => tr.SupplierNo == _currentInfo.SupplierInfo.SupplierNo);
             // The same substring matching applies here, so products whose numbers appear inside
             // others are also refreshed.
-            IEnumerable<ProdInfo> list = ListDataFactory.GetInstance().UILoadpros(LoadType.OnlyReturnNecessaryInfo).Where(tr => (_currentInfo.ProdNos.Contains(tr.ProdNo)));
+            IEnumerable<ProdInfo> list = ListDataFactory.GetInstance().UILoadpros(LoadType.OtherModule).Where(tr => (_currentInfo.ProdNos.Contains(tr.ProdNo)));
             this.RefreshContractStatus(list, supplierInfo);
         }
 
@@ -390,7 +379,7 @@ namespace Quabevo.View.Contract.ViewModels
             // the read-only dialog opens.
             CurrentInfo.SupplierInfo = supplierInfoService.GetSupplierBySupplierNo(CurrentInfo.FK_SUPPLIER_NO);
             CurrentInfo.SupplierInfo.ContacterInfos = supplierInfoService.getMainContacterInfos(CurrentInfo.SupplierInfo.Id).ToList();
-            ViewManager.ShowDetailDialog<IOnlyReadSupplierDetailViewModel>(DetailViewModelMode.Read, CurrentInfo.SupplierInfo,null);
+            ViewManager.ShowDetailDialog<IOnlyReadSupplierDetailViewModel>(DetailViewModelMode.ReadOnly, CurrentInfo.SupplierInfo,null);
 
         }
 
@@ -572,7 +561,7 @@ namespace Quabevo.View.Contract.ViewModels
             if (DetailViewModelMode == DetailViewModelMode.Modify)
             {
                 var listViewModel = ClassFactory.GetInstance<IContractListManagerViewModel>();
-                listViewModel.RemoveInfo();
+                listViewModel.RemoveInfo(_anotherInfo);
                 listViewModel.AddInfo(_currentInfo);
             }
             _currentInfo.ProdInfos = temp;
@@ -609,7 +598,7 @@ namespace Quabevo.View.Contract.ViewModels
             if (DetailViewModelMode == DetailViewModelMode.Modify)
             {
                 var listViewModel = ClassFactory.GetInstance<IContractListManagerViewModel>();
-                listViewModel.RemoveInfo();
+                listViewModel.RemoveInfo(_anotherInfo);
                 listViewModel.AddInfo(_currentInfo);
             }
             #endregion
@@ -698,7 +687,7 @@ namespace Quabevo.View.Contract.ViewModels
             AutoCompleteProdList = new List<ProdInfo>();
             // The autocomplete list leaves out every product already selected, so a product cannot
             // be added twice through it.
-            AutoCompleteProdList.AddRange(ListDataFactory.GetInstance().UILoadpros(LoadType.OnlyReturnNecessaryInfo).Where(x => SelectedProds.All(select => select.ProdNo != x.ProdNo)));
+            AutoCompleteProdList.AddRange(ListDataFactory.GetInstance().UILoadpros(LoadType.OtherModule).Where(x => SelectedProds.All(select => select.ProdNo != x.ProdNo)));
             NotifyOfPropertyChange(() => AutoCompleteProdList);
         }
 

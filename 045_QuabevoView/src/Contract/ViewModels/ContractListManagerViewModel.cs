@@ -13,7 +13,7 @@ using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent;
 using Quabevo.Core.ViewModelComponent.Special;
 using Quabevo.Core.ViewModelComponent.ViewModels;
-using Quabevo.Core.ViewModelComponent.ViewModels.Interfaces;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.WPF.Infrastructure;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Core.WPF.Infrastructure.Controls.TreeViewEx;
@@ -167,7 +167,7 @@ namespace Quabevo.View.Contract.ViewModels
         public void ReadPurchaseOrderBill(PurchaseOrderHis info)
         {
             var vm = ClassFactory.GetInstance<IOnlyReadPurchaseOrderBillDetailViewModel>();
-            var purchaseOrderBillInfo = purchaseOrderService.GetPurchaseOrderByBillNo(info.BillNo).FirstOrDefault();
+            var purchaseOrderBillInfo = purchaseOrderService.GetPurchaseOrderBillInfo(info.BillNo);
             vm.DetailViewModelMode = DetailViewModelMode.ReadOnly;
             vm.InitRead(purchaseOrderBillInfo);
             ViewManager.ShowDialog(vm);
@@ -209,13 +209,13 @@ namespace Quabevo.View.Contract.ViewModels
 
         public void ContractListManagerViewModel_ContractDataLoaded(object sender, DataRoutedEventArgs e)
         {
-            if (e.DataRoutedType == DataRoutedType.UpdateUI)
+            if (e.DataRoutedType == DataRoutedType.RefreshData)
             {
                 InfoCollectionView.Refresh();
             }
             // Reload on the UI thread with a wait cursor. Any exception from the load is
             // swallowed, and the finally block always restores the cursor.
-            if (e.DataRoutedType == DataRoutedType.GetDataModules)
+            if (e.DataRoutedType == DataRoutedType.LoadData)
             {
                 UIThread.Invoke(() =>
                 {
@@ -370,7 +370,7 @@ namespace Quabevo.View.Contract.ViewModels
 
         public override void New()
         {
-            ViewManager.ShowDetail<IContractDetailViewModel>(DetailViewModelMode.Create);
+            ViewManager.ShowDetail<IContractDetailViewModel>(DetailViewModelMode.New);
         }
 
         public override void Read()
@@ -537,7 +537,7 @@ namespace Quabevo.View.Contract.ViewModels
         /// <param name="info"></param>
         public void Copy(PurchaseOrderHis info)
         {
-            var purchaseOrderBillInfo = purchaseOrderService.GetPurchaseOrderByBillNo(info.BillNo).FirstOrDefault();
+            var purchaseOrderBillInfo = purchaseOrderService.GetPurchaseOrderBillInfo(info.BillNo);
             // The copy is built from a mirror, then opened in Create mode, so saving produces a
             // new order and the source order stays unchanged.
             purchaseOrderBillInfo = purchaseOrderService.GetMirror(purchaseOrderBillInfo);
@@ -545,7 +545,7 @@ namespace Quabevo.View.Contract.ViewModels
             {
                 return;
             }
-            ViewManager.ShowDetail<IPurchaseOrderBillDetailViewModel>(DetailViewModelMode.Create, purchaseOrderBillInfo);
+            ViewManager.ShowDetail<IPurchaseOrderBillDetailViewModel>(DetailViewModelMode.New, purchaseOrderBillInfo);
         }
 
         /// <summary>
@@ -626,7 +626,7 @@ namespace Quabevo.View.Contract.ViewModels
 
             // Choosing "New" while a create form is already active does nothing, so the open form
             // is not replaced.
-            if (selectMark == "New" && containerViewModel is IDetailViewModel && (containerViewModel as IDetailViewModel).DetailViewModelMode == DetailViewModelMode.Create)
+            if (selectMark == "New" && containerViewModel is IDetailViewModel && (containerViewModel as IDetailViewModel).DetailViewModelMode == DetailViewModelMode.New)
             {
                 return;
             }
@@ -639,7 +639,7 @@ namespace Quabevo.View.Contract.ViewModels
                     return;
                 }
 
-                if ((containerViewModel as IDetailViewModel).DetailViewModelMode != DetailViewModelMode.Create)
+                if ((containerViewModel as IDetailViewModel).DetailViewModelMode != DetailViewModelMode.New)
                 {
                     if ((containerViewModel as IDetailViewModel).SaftyGetProperty<bool, IDetailViewModel>(detailViewModel => detailViewModel.CanLeave(false)))
                     {

@@ -1,7 +1,6 @@
 using Quabevo.View.Interface.Contract;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Data.Service;
-using Quabevo.Core.Common.BillCommon.Enums;
 
 namespace Quabevo.View.Contract.ViewModels
 {
@@ -20,7 +19,7 @@ namespace Quabevo.View.Contract.ViewModels
         {
             // Set after the base constructor runs, so this mode replaces whatever mode the base
             // sets.
-            this.DetailViewModelMode = DetailViewModelMode.PartReadOnlyMode;
+            this.DetailViewModelMode = DetailViewModelMode.ReadOnly;
         }
         #endregion
     }

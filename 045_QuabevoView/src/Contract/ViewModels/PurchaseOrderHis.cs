@@ -1,13 +1,9 @@
 using System;
 using Quabevo.Core.ViewModelComponent.ViewModels;
-using Quabevo.Module.Bill.Base.Common.Interface.Bill;
 using Quabevo.Data.Service;
-using Quabevo.Core.ViewModelComponent.Common;
 using Caliburn.Micro;
-using Quabevo.Module.Bill.Base.BillInteractionProvider.Common;
 using Quabevo.Data.Entity;
 using Quabevo.Core.Infrastructure.Helpers;
-using Quabevo.Core.Infrastructure.ViewModel;
 using System.Windows;
 
 namespace Quabevo.View.Contract.ViewModels

@@ -13,7 +13,6 @@ using NPOI.SS.UserModel;
 using Quabevo.Core.Common;
 using Quabevo.Special.Theme.Views;
 using Quabevo.View.Interface.PurchaseOrderBill;
-using Quabevo.Core.Common.Extension;
 using Quabevo.Shell.Interface.ViewModels;
 
 namespace Quabevo.View.Contract.ViewModels
@@ -96,7 +95,7 @@ namespace Quabevo.View.Contract.ViewModels
                     else
                     {
                         sheet.GetRow(beginCellNo + i).GetCell(ExcelHelper.GetColIndexByLetter("V"))
-                            .SetCellValue(_currentInfo.UIProdInfos[i].UnitPrice.GetValueOrDefault());
+                            .SetCellValue((double)_currentInfo.UIProdInfos[i].UnitPrice.GetValueOrDefault());
                     }
 
                 }
@@ -202,14 +201,14 @@ namespace Quabevo.View.Contract.ViewModels
         {
             base.Copy();
             // The copied CurrentInfo opens as a new contract in add mode.
-            ViewManager.ShowDetail<IContractDetailViewModel>(DetailViewModelMode.Add, CurrentInfo, null);
+            ViewManager.ShowDetail<IContractDetailViewModel>(DetailViewModelMode.New, CurrentInfo, null);
         }
 
         #endregion
 
         public void Order()
         {
-            ViewManager.ShowDetail<IPurchaseOrderBillDetailViewModel>(DetailViewModelMode.Add, PurchaseOrderBillInfo.Copy(CurrentInfo), null);
+            ViewManager.ShowDetail<IPurchaseOrderBillDetailViewModel>(DetailViewModelMode.New, PurchaseOrderBillInfo.Copy(CurrentInfo), null);
         }
 
         public void OrderSelectedItem(string prodNo = null)
@@ -220,7 +219,7 @@ namespace Quabevo.View.Contract.ViewModels
                 // product, so the screen keeps only that item afterwards. If no item matches, the
                 // order starts with no items.
                 CurrentInfo.ProdInfos = CurrentInfo.ProdInfos.Where((info) => info.ProdNo == prodNo).ToList();
-                ViewManager.ShowDetail<IPurchaseOrderBillDetailViewModel>(DetailViewModelMode.Add, PurchaseOrderBillInfo.Copy(CurrentInfo), null);
+                ViewManager.ShowDetail<IPurchaseOrderBillDetailViewModel>(DetailViewModelMode.New, PurchaseOrderBillInfo.Copy(CurrentInfo), null);
                 return;
             }
             //选定单个的判断
@@ -234,7 +233,7 @@ namespace Quabevo.View.Contract.ViewModels
             var contract = ContractInfo.Copy(CurrentInfo);
             contract.ProdInfos =
                 CurrentInfo.ProdInfos.Where(info => info.IsSelected).ToList();
-            ViewManager.ShowDetail<IPurchaseOrderBillDetailViewModel>(DetailViewModelMode.Add, PurchaseOrderBillInfo.Copy(contract), null);
+            ViewManager.ShowDetail<IPurchaseOrderBillDetailViewModel>(DetailViewModelMode.New, PurchaseOrderBillInfo.Copy(contract), null);
         }
         public object GetRelativeEntity(object obj)
         {

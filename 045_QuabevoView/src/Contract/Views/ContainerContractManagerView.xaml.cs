@@ -2,8 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Windows.Controls;
 using Quabevo.Core.WPF.Infrastructure.Controls.TreeViewEx;
-using Quabevo.Core.Common.BillCommon.Enums;
-using Quabevo.Core.Infrastructure.Event;
 
 namespace Quabevo.View.Contract.Views
 {

@@ -2,8 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Quabevo.View.Contract.ViewModels;
 using Quabevo.View.Interface.Contract;
-using Quabevo.Core.ViewModelComponent.Common.Enum;
-using Quabevo.Core.Infrastructure.Commands;
 using System.Windows.Media.Animation;
 using Quabevo.Core.Infrastructure.Helpers;
 using System;

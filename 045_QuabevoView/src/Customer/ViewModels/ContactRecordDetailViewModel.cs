@@ -3,19 +3,16 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Input;
-using Quabevo.Common;
 using Quabevo.Core.Container;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Core.WPF.Common;
 using Quabevo.Core.WPF.Common.Extensions;
 using Quabevo.Core.WPF.Common.LanguageEx;
-using Quabevo.Core.WPF.Infrastructure.UiTypeEditors.Attr;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
 using Quabevo.Data.Entity.QuabevoRequestInfo;
 using Quabevo.Shell.Interface.ViewModels;
-using Quabevo.View.CodeTableSupport;
 using Quabevo.View.Interface;
 using Caliburn.Micro;
 

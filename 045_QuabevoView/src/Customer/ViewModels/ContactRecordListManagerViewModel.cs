@@ -9,11 +9,10 @@ using System.Collections.ObjectModel;
 using Quabevo.Core.Container;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
-using Quabevo.Data.Entity.QuabevoInfoCollection;
 using Quabevo.Module.Bill.Base.Authority;
-using Quabevo.Core.Infrastructure.BillClassInfo;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.Special.Theme.Views;
+using QuabevoRequestInfo = Quabevo.Data.Entity.QuabevoRequestInfo;
 
 namespace Quabevo.View.Customer.ViewModels
 {

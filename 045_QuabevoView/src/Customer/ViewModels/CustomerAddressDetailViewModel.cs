@@ -1,25 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Quabevo.Core.Common.Resources;
 using Quabevo.Core.Container;
 using Quabevo.Core.ViewModelComponent.ViewModels;
-using Quabevo.Core.WPF.Common.Helper;
-using Quabevo.Core.WPF.Common.Resources;
 using Quabevo.Data.Entity;
-using Quabevo.Data.Entity.QuabevoInfo.RequestInfo;
 using Quabevo.Data.Entity.QuabevoRequestInfo;
 using Quabevo.Data.Entity.SystemAdminParam;
 
 using Quabevo.Module.Bill.Base.Authority;
-using Quabevo.View.Interface.Config.Setting;
 using Quabevo.View.Interface.Customer;
-using Quabevo.View.Interface.Search;
-using Quabevo.View.Interface.ShellMain;
-using Quabevo.View.Interface.SystemConfig.SystemAdmin;
 using Quabevo.View.Customer.Views;
-using Quabevo.Core.Common.Extension;
-using Quabevo.Data.Entity.Customer;
 using Quabevo.View.Infrastructure.ViewModels;
 using System.Windows.Controls;
 using System.Windows;

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Input;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.ViewModelComponent.ViewModels;
-using Quabevo.Core.ViewModelComponent.Views;
 using Quabevo.Core.WPF.Infrastructure;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Service;
@@ -12,10 +11,8 @@ using Quabevo.Module.Bill.Base.Authority;
 using Quabevo.Module.Bill.Base.ViewModels;
 using Quabevo.Module.Bill.Base.Views;
 using Quabevo.Shell.Interface;
-using Quabevo.View.Base.Customer;
 using Quabevo.Core.Container;
 using Quabevo.View.Interface;
-using Quabevo.View.Interface.NameMgmt.Module.Bill.Base;
 using Quabevo.Core.Infrastructure;
 
 using NPOI.POIFS.Properties;

@@ -11,13 +11,11 @@ using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Core.WPF.Common.Extensions;
 using Quabevo.Core.WPF.Common.LanguageEx;
 using Quabevo.Core.WPF.Infrastructure.Controls;
-using Quabevo.Core.WPF.Infrastructure.Services;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.QuabevoEnum;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
 using Quabevo.Data.Entity.QuabevoRequestInfo;
 using Quabevo.Data.Entity.SystemAdminParam;
-using Quabevo.Data.Repository.QuabevoInfo;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.Special.Theme.Views;
 using Quabevo.View.Interface;
@@ -340,7 +338,7 @@ namespace Quabevo.View.Customer.ViewModels
                     if (this.DetailViewModelMode == DetailViewModelMode.New)
                     {
                         // The server-assigned number is put on the new customer.
-                        this.CurrentInfo.CustomerNo = x.SaftyGetProperty(adr => adr.PrimaryNo);
+                        this.CurrentInfo.CustomerNo = x.SaftyGetProperty<string, QuabevoAddResponse>(adr => adr.PrimaryNo);
                     }
                     //保存窗体设置
                     var setting = AppSetting.LoadData();
@@ -349,7 +347,7 @@ namespace Quabevo.View.Customer.ViewModels
                     // Refreshes the shared list so it shows the saved customer.
                     ClassFactory.GetInstance<ICustomerListManagerViewModel>().InitData();
                     NavigateView();
-                }, ScreenViewModelExtension.RequestErrorType.SaveFailed);
+                }, ScreenViewModelExtension.RequestErrorType.Save);
         }
         private void NavigateView()
         {

@@ -510,7 +510,7 @@ namespace Quabevo.View.Customer.ViewModels
                 return;
             }
             var readViewModel = ClassFactory.GetInstance<IReadCustomerDetailViewModel>();
-            readViewModel.DetailViewModelMode = DetailViewModelMode.Read;
+            readViewModel.DetailViewModelMode = DetailViewModelMode.ReadOnly;
             readViewModel.Init(info, null);
 
             ContainerViewModel.ActivateItem2(readViewModel);
@@ -524,13 +524,13 @@ namespace Quabevo.View.Customer.ViewModels
         public override void Modify()
         {
             var info = GetCurrentInfo();
-            if (!info.HasItemSelected(ContainerViewModel.MessagePopUpPanel))
+            if (!ViewHelper.HasItemSelected(info, ContainerViewModel.MessagePopUpPanel))
             {
                 return;
             }
 
             var viewModel = ClassFactory.GetInstance<ICustomerDetailViewModel>();
-            viewModel.DetailViewModelMode = DetailViewModelMode.Edit;
+            viewModel.DetailViewModelMode = DetailViewModelMode.Modify;
             viewModel.Init(info, x => CloseChildView());
 
             ContainerViewModel.ActivateItem2(viewModel);
@@ -547,7 +547,7 @@ namespace Quabevo.View.Customer.ViewModels
         public override void Delete()
         {
             var infos = GetCurrentInfos();
-            if (!infos.HasItemsSelected(ContainerViewModel.MessagePopUpPanel))
+            if (!ViewHelper.HasItemsSelected(infos, ContainerViewModel.MessagePopUpPanel))
             {
                 return;
             }
@@ -602,7 +602,7 @@ namespace Quabevo.View.Customer.ViewModels
         public void AssignChildAccount()
         {
             var info = GetCurrentInfo();
-            if (!info.HasItemSelected(ContainerViewModel.MessagePopUpPanel))
+            if (!ViewHelper.HasItemSelected(info, ContainerViewModel.MessagePopUpPanel))
             {
                 return;
             }
@@ -631,7 +631,7 @@ namespace Quabevo.View.Customer.ViewModels
         public void OpenContactRecord()
         {
             var info = GetCurrentInfo();
-            if (!info.HasItemSelected(ContainerViewModel.MessagePopUpPanel))
+            if (!ViewHelper.HasItemSelected(info, ContainerViewModel.MessagePopUpPanel))
             {
                 return;
             }
@@ -720,7 +720,7 @@ namespace Quabevo.View.Customer.ViewModels
                         // as the local name.
                         if (quabevoResponse.FailNum != 0)
                         {
-                            var dialogResult = MessageDialogView.ShowDialog(SelfView, string.Format(ScreenViewModel.GetLanguageValue("ImportPartSupplierSuccessfullyMsg"), quabevoResponse.SuccessNum, quabevoResponse.FailNum), MessageDialogButton.OKCancel, MessageDialogImage.Information, ScreenViewModel.GetLanguageValue("Download"), null, ScreenViewModel.GetLanguageValue("PromptingMessage"), CloseWindowCommand.Yellow);
+                            var dialogResult = MessageDialogView.ShowDialog(SelfView, string.Format(ScreenViewModel.GetLanguageValue("ImportPartSupplierSuccessfullyMsg"), quabevoResponse.SuccessNum, quabevoResponse.FailNum), MessageDialogButton.OKCancel, MessageDialogImage.Information, ScreenViewModel.GetLanguageValue("Download"), null, ScreenViewModel.GetLanguageValue("PromptingMessage"), CloseWindowCommand.Cancel);
                             if (dialogResult == MessageDialogResult.OK)
                             {
                                 this.QuabevoRequest(() => QuabevoCustomerRequestInfo.DownloadError(quabevoResponse.RealFileName), quabevoResponse1 =>
@@ -865,7 +865,7 @@ namespace Quabevo.View.Customer.ViewModels
         {
             // Shared products exist only for customers bound two-way. Any other binding state
             // stops with a warning.
-            if (customerInfo.BindTwoWay != global::Quabevo.Data.Entity.BindTwoWay.Bind)
+            if (customerInfo.BindTwoWay != global::Quabevo.Data.Entity.BindTwoWay.TwoWay)
             {
                 MessageDialogView.ShowWarning(SelfView, "客户没有双向绑定采购平台账号。");
                 return;

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using Quabevo.Core.Common;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.ViewModelComponent.ViewModels;
-using Quabevo.Core.ViewModelComponent.Views;
 using Quabevo.Core.WPF.Infrastructure;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Service;
@@ -16,14 +15,10 @@ using Quabevo.Core.WPF.Common;
 using Quabevo.Core.Infrastructure;
 using Quabevo.Module.Bill.Base.ViewModels;
 using Quabevo.Module.Bill.Base.Views;
-using Quabevo.View.Base.ViewModels;
-using Quabevo.View.Interface.NameMgmt.Module.Bill.Base;
 using System.Security.Permissions;
 using System.Security;
 using Quabevo.View.Customer.Views;
-using Quabevo.View.Customer.DataMapping;
 using Quabevo.View.Base.Specific;
-using Quabevo.View.Customer.Specific;
 using Quabevo.Core.Infrastructure.Extensions;
 
 namespace Quabevo.View.Customer.ViewModels
@@ -56,7 +51,7 @@ namespace Quabevo.View.Customer.ViewModels
         /// </summary>
         public ReadCustomerDetailViewModel()
         {
-            DetailViewModelMode = DetailViewModelMode.Read;
+            DetailViewModelMode = DetailViewModelMode.ReadOnly;
         }
 
         public override void InitRead(object obj)

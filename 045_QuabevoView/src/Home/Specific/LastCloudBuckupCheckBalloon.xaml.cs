@@ -7,6 +7,7 @@ using Quabevo.Core.Container;
 using Quabevo.Core.ViewModelComponent.Special;
 using Quabevo.Core.WPF.Common.Threads;
 using Quabevo.Core.WPF.Infrastructure.Controls;
+using Quabevo.Data.Service;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.Special.Theme.Views;
 using Quabevo.View.Interface.Home;

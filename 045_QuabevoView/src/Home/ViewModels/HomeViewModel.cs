@@ -684,15 +684,15 @@ namespace Quabevo.View.Home.ViewModels
                                         Window window = Application.Current.Windows.OfType<Window>().FirstOrDefault(x => x.IsActive)
                                                                    ?? Application.Current.MainWindow;
                                         var result = MessageDialogView.ShowDialogEx(window, quabevoDataResultResponse.ErrMsg,
-                                                                         MessageDialogButton.Need,
+                                                                         MessageDialogButton.OK,
                                                                          MessageDialogImage.None,
                                                                          GetLanguageValue("RenewNow"), null,
                                                                          GetLanguageValue("PromptingMessage"),
-                                                                        CloseWindowCommand.No);// 关闭弹出框不再默认退出程序
+                                                                        CloseWindowCommand.Cancel);// 关闭弹出框不再默认退出程序
                                         var txtUrl = "http://wpa.qq.com/msgrd?v=3&uin=100000000&site=qq&menu=yes";
                                         try
                                         {
-                                            if (result == MessageDialogResultEx.Btn1)
+                                            if (result == MessageDialogResultEx.OK)
                                                 System.Diagnostics.Process.Start(txtUrl);
                                             else
                                             {
@@ -739,14 +739,14 @@ namespace Quabevo.View.Home.ViewModels
                                                                                Window window = Application.Current.Windows.OfType<Window>().FirstOrDefault(x => x.IsActive)
                                                                                                ?? Application.Current.MainWindow;
                                                                                var result = MessageDialogView.ShowDialogEx(window, string.Format(LanguageReader.GetValue("MainAccountLastExpiredMsg"), lastDays),
-                                                                                                                MessageDialogButton.Need,
+                                                                                                                MessageDialogButton.OK,
                                                                                                                 MessageDialogImage.None,
                                                                                                                 GetLanguageValue("RenewNow"), null,
                                                                                                                 GetLanguageValue("PromptingMessage"),
-                                                                                                                CloseWindowCommand.No);// 关闭弹出框不再默认退出程序
+                                                                                                                CloseWindowCommand.Cancel);// 关闭弹出框不再默认退出程序
                                                                                try
                                                                                {
-                                                                                   if (result == MessageDialogResultEx.Btn1)
+                                                                                   if (result == MessageDialogResultEx.OK)
                                                                                        System.Diagnostics.Process.Start(txtUrl);
                                                                                }
                                                                                catch (Exception)

@@ -2,10 +2,8 @@ namespace Quabevo.View.Home.ViewModels
 {
 	#region namespace
 
-    using Quabevo.Core.Common.Resources;
     using Quabevo.Core.Container;
     using Quabevo.Core.ViewModelComponent.ViewModels;
-    using Quabevo.Core.WPF.Common.Resources;
     using Quabevo.Data.Entity.Home;
     using Quabevo.Module.Bill.Base.Authority;
     using Quabevo.View.Home.Views;

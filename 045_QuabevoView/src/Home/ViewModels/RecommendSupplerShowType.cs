@@ -1,7 +1,4 @@
 using System.ComponentModel.DataAnnotations;
-using Quabevo.Data.Entity.Supplier.SearchArgs;
-using Quabevo.Data.Entity.Resource;
-using Quabevo.View.Base.Tools;
 
 namespace Quabevo.View.Home.ViewModels
 {

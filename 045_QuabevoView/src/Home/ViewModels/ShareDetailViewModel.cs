@@ -4,7 +4,6 @@ using Quabevo.Core.ViewModelComponent.Special;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.View.Interface.Home;
-using Quabevo.Shell.Interface.Common;
 using Quabevo.View.Home.Views;
 namespace Quabevo.View.Home.ViewModels
 {

@@ -1,8 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Quabevo.Data.Entity;
-using Quabevo.View.Interface.Home.Views;
-using Quabevo.Core.Common.Utility;
 
 namespace Quabevo.View.Home.Views
 {

@@ -6,13 +6,11 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Caliburn.Micro;
 using Quabevo.Core.WPF.Common.Threads;
-using Quabevo.Shell.Interface.Common;
 using System.Threading;
 using Quabevo.Core.ViewModelComponent.Special;
 using System.Windows.Threading;
 using Quabevo.Core.WPF.Infrastructure.Behaviors;
 using Quabevo.Shell.Interface.ViewModels;
-using Quabevo.Core.ViewModelComponent.Services;
 
 namespace Quabevo.View.Home.Views
 {

@@ -8,6 +8,7 @@ using Quabevo.Core.Common.SOACaller;
 using Quabevo.Core.Infrastructure.Helpers;
 using Quabevo.Data.Entity.QuabevoInfo;
 using Quabevo.View.Home.Specific;
+using LoginStoring = Quabevo.Data.Service.LoginStoring;
 
 namespace Quabevo.View.Infrastructure.Specific
 {
@@ -36,7 +37,7 @@ namespace Quabevo.View.Infrastructure.Specific
             : base(progressChangeAction, completedAction)
         {
             //获取下载信息
-            GetLastBackupInfo(QuabevoBackupFileType.Server);
+            GetLastBackupInfo(QuabevoBackupFileType.DownloadFile);
         }
 
         /// <summary>
@@ -45,7 +46,7 @@ namespace Quabevo.View.Infrastructure.Specific
         public BreakPointDownloadHelper()
         {
             //获取下载信息
-            GetLastBackupInfo(QuabevoBackupFileType.ServerTemp);
+            GetLastBackupInfo(QuabevoBackupFileType.GetInfo);
         }
 
         #endregion
@@ -65,7 +66,7 @@ namespace Quabevo.View.Infrastructure.Specific
             if (IsCancel) return BreakPointTaskResult.Cancel;
             // An offset of -1 comes from GetFileDataLength when the local file could not be
             // opened, so no request is sent without a place to write.
-            if (!queued || offset == -1) return BreakPointTaskResult.Failed;
+            if (!queued || offset == -1) return BreakPointTaskResult.Error;
 
             var requestInfo = QuabevoDownloadV2RequestInfo.New(offset, LoginStoring.UserId, LoginStoring.Token);
             // This clears a stale cancel flag before the new transfer thread starts reading it.
@@ -164,14 +165,14 @@ namespace Quabevo.View.Infrastructure.Specific
                             //检查是否完成下载
                             CompletedAction(crc == _crc
                                 ? BreakPointTaskResult.Success
-                                : BreakPointTaskResult.Failed);
+                                : BreakPointTaskResult.Error);
 
                         }
                         else
                         {
-                            // A short read without a cancel is reported as Failed and is not
+                            // A short read without a cancel is reported as Error and is not
                             // retried, because no exception was raised.
-                            CompletedAction(IsCancel ? BreakPointTaskResult.Cancel : BreakPointTaskResult.Failed);
+                            CompletedAction(IsCancel ? BreakPointTaskResult.Cancel : BreakPointTaskResult.Error);
                         }
                     };
                     StartTaskCannotCanel(run);
@@ -187,7 +188,7 @@ namespace Quabevo.View.Infrastructure.Specific
                 // The retry count lives on the base class and is never reset here, so the limit of
                 // 3 covers the whole task, not each call.
                 ReTryCount++;
-                if (ReTryCount > 3) CompletedAction(BreakPointTaskResult.Failed);
+                if (ReTryCount > 3) CompletedAction(BreakPointTaskResult.Error);
                 else ContinueTask();
             }
         }
@@ -226,7 +227,7 @@ namespace Quabevo.View.Infrastructure.Specific
         public override BreakPointTaskResult StartCloudWork(string filePath, string fileNamelocal)
         {
             //如果没有下载信息则直接退出
-            if (FileInfo == null) return BreakPointTaskResult.Failed;
+            if (FileInfo == null) return BreakPointTaskResult.Error;
 
             base.StartCloudWork(filePath, fileNamelocal);
 
@@ -240,13 +241,13 @@ namespace Quabevo.View.Infrastructure.Specific
             try
             {
                 // If opening the file fails, the -1 offset is passed on, and GetData turns it into
-                // Failed.
+                // Error.
                 result = GetData(GetFileDataLength());
             }
             catch (Exception e)
             {
                 SendErrorLog(e);
-                return BreakPointTaskResult.Failed;
+                return BreakPointTaskResult.Error;
             }
             return result;
         }
@@ -321,7 +322,7 @@ namespace Quabevo.View.Infrastructure.Specific
             catch (Exception e)
             {
                 SendErrorLog(e);
-                return BreakPointTaskResult.Failed;
+                return BreakPointTaskResult.Error;
             }
             return result;
         }

@@ -8,6 +8,7 @@ using Quabevo.Core.Common.Helpers;
 using Quabevo.Core.Common.SOACaller;
 using Quabevo.Data.Entity.QuabevoInfo;
 using Quabevo.View.Home.Specific;
+using LoginStoring = Quabevo.Data.Service.LoginStoring;
 
 namespace Quabevo.View.Infrastructure.Specific
 {

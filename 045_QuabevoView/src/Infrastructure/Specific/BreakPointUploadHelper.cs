@@ -4,6 +4,7 @@ using System.Net;
 using Quabevo.Core.Common.SOACaller;
 using Quabevo.Data.Entity.QuabevoInfo;
 using Quabevo.View.Home.Specific;
+using LoginStoring = Quabevo.Data.Service.LoginStoring;
 
 namespace Quabevo.View.Infrastructure.Specific
 {
@@ -37,7 +38,7 @@ namespace Quabevo.View.Infrastructure.Specific
             : base(progressChangeAction, completedAction)
         {
             //获取上传信息
-            GetLastBackupInfo(QuabevoBackupFileType.Client);
+            GetLastBackupInfo(QuabevoBackupFileType.UploadFile);
         }
 
         #endregion
@@ -54,7 +55,7 @@ namespace Quabevo.View.Infrastructure.Specific
             var queued = QueueRequest();
             // A cancel takes priority over a failed queue attempt, as in the download helper.
             if (IsCancel) return BreakPointTaskResult.Cancel;
-            if (!queued) return BreakPointTaskResult.Failed;
+            if (!queued) return BreakPointTaskResult.Error;
             //设置http请求
             var requestInfo = QuabevoUploadV2RequestInfo.New(_currentUploadName, LoginStoring.UserId, LoginStoring.Token);
             var multiPart = new MultiPartParameter();
@@ -114,7 +115,7 @@ namespace Quabevo.View.Infrastructure.Specific
                     // Failed attempts count against the same limit of 3. ContinueTask asks the
                     // server how much it already holds before sending again.
                     ReTryCount++;
-                    if (ReTryCount > 3) CompletedAction(BreakPointTaskResult.Failed);
+                    if (ReTryCount > 3) CompletedAction(BreakPointTaskResult.Error);
                     else ContinueTask();
                     return;
                 }
@@ -129,7 +130,7 @@ namespace Quabevo.View.Infrastructure.Specific
                 switch (check)
                 {
                     case 0:
-                        CompletedAction(BreakPointTaskResult.Failed);
+                        CompletedAction(BreakPointTaskResult.Error);
                         break;
                     case 1:
                         CompletedAction(BreakPointTaskResult.Success);
@@ -145,7 +146,7 @@ namespace Quabevo.View.Infrastructure.Specific
             {
                 SendErrorLog(ex);
                 DisposeStream();
-                CompletedAction(BreakPointTaskResult.Failed);
+                CompletedAction(BreakPointTaskResult.Error);
             }
         }
 
@@ -259,9 +260,9 @@ namespace Quabevo.View.Infrastructure.Specific
             base.StartCloudWork(filePath, fileNamelocal);
 
             //检查本地文件是否存在
-            if (!File.Exists(filePath)) return BreakPointTaskResult.Failed;
+            if (!File.Exists(filePath)) return BreakPointTaskResult.Error;
             _currentUploadName = GenrateFileName(fileNamelocal);
-            if (_currentUploadName == null) return BreakPointTaskResult.Failed;
+            if (_currentUploadName == null) return BreakPointTaskResult.Error;
             var offset = GetFileDataLength();
             BreakPointTaskResult result;
             try
@@ -272,7 +273,7 @@ namespace Quabevo.View.Infrastructure.Specific
             catch (Exception e)
             {
                 SendErrorLog(e);
-                return BreakPointTaskResult.Failed;
+                return BreakPointTaskResult.Error;
             }
             finally
             {
@@ -300,7 +301,7 @@ namespace Quabevo.View.Infrastructure.Specific
             catch (Exception e)
             {
                 SendErrorLog(e);
-                return BreakPointTaskResult.Failed;
+                return BreakPointTaskResult.Error;
             }
             finally
             {

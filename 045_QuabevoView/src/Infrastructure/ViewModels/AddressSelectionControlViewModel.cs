@@ -10,6 +10,7 @@ using Quabevo.Data.Service;
 using Quabevo.View.Interface;
 using Quabevo.View.Interface.Infrastructure.ControlViewModels;
 using GrapeCity.Viewer.Common;
+using System.Collections.ObjectModel;
 
 namespace Quabevo.View.Infrastructure.ViewModels
 {

@@ -15,6 +15,7 @@ using Quabevo.Core.Infrastructure;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.Container;
 using Quabevo.Shell.Interface;
+using QuabevoRequestInfo = Quabevo.Data.Entity.QuabevoRequestInfo;
 
 // ReSharper disable CheckNamespace
 namespace Quabevo.View.Infrastructure.ViewModels
@@ -249,7 +250,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
                 // state.
                 TryClose(true);
                 if (SavedBackAction != null) SavedBackAction();
-            }, ScreenViewModelExtension.RequestErrorType.SaveError);
+            }, ScreenViewModelExtension.RequestErrorType.Save);
         }
 
         public UserAuthorityInfo CurrentInfo

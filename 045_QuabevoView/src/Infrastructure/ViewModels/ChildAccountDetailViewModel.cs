@@ -10,11 +10,13 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
+using QuabevoRequestInfo = Quabevo.Data.Entity.QuabevoRequestInfo;
+using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
 
 namespace Quabevo.View.Infrastructure.ViewModels
 {
     /// <summary>
-    /// Dialog for creating a sub-account. Save only sends a request in AddNew mode, and any other
+    /// Dialog for creating a sub-account. Save only sends a request in New mode, and any other
     /// mode does nothing.
     /// </summary>
     internal class ChildAccountDetailViewModel : ConfigDetailViewModel<ChildAccountInfo>, IChildAccountDetailViewModel
@@ -43,7 +45,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
         public void LoadNew(Action<object> actionWhenTryClose)
         {
             this.Init(null, actionWhenTryClose);
-            this.DetailViewModelMode = DetailViewModelMode.AddNew;
+            this.DetailViewModelMode = DetailViewModelMode.New;
             this.DisplayName = GetLanguageValue("Add") + this.ModuleName;
             // New accounts default to Gender "1". CurrentInfo.IsMan is raised so the bound gender
             // control picks up that default.
@@ -102,7 +104,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
             {
                 return;
             }
-            if (DetailViewModelMode != DetailViewModelMode.AddNew)
+            if (DetailViewModelMode != DetailViewModelMode.New)
             {
                 return;
             }
@@ -121,10 +123,10 @@ namespace Quabevo.View.Infrastructure.ViewModels
                     this._savedSuccess = true;
                     // A result that is missing or cannot be converted gives a safely converted Id
                     // instead of throwing.
-                    CurrentInfo.Id = x.SaftyGetProperty(ar => ar.Result.SafelyConvertTo<long>());
+                    CurrentInfo.Id = x.SaftyGetProperty<long, QuabevoDataResultResponse>(ar => ar.Result.SafelyConvertTo<long>());
                     this.TryClose();
                 },
-                ScreenViewModelExtension.RequestErrorType.Saving);
+                ScreenViewModelExtension.RequestErrorType.Save);
         }
     }
 }

@@ -13,6 +13,7 @@ using Quabevo.Data.Entity.Authority;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.View.Interface.Authority;
 using Quabevo.Core.ViewModelComponent.ViewModels;
+using QuabevoRequestInfo = Quabevo.Data.Entity.QuabevoRequestInfo;
 
 // ReSharper disable CheckNamespace
 namespace Quabevo.View.Infrastructure.ViewModels

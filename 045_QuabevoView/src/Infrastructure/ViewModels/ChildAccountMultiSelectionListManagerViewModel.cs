@@ -1,10 +1,6 @@
 using Quabevo.Core.Infrastructure.Extensions;
-using Quabevo.Core.ViewModelComponent.Authority;
-using Quabevo.Core.WPF.Infrastructure.ListAssistance;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.Authority;
-using Quabevo.Shell.Interface.AuthorityOfChildAccount;
-using Quabevo.Shell.Interface.DataAssistance;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.View.Interface;
 using Quabevo.View.Interface.Authority;
@@ -13,6 +9,8 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
+using QuabevoRequestInfo = Quabevo.Data.Entity.QuabevoRequestInfo;
+using Quabevo.Core.Container;
 
 namespace Quabevo.View.Infrastructure.ViewModels
 {

@@ -119,6 +119,26 @@ namespace Quabevo.View.Infrastructure.ViewModels
         }
 
         /// <summary>
+        /// 新建某一类参数（T）时，调用的方法
+        /// </summary>
+        /// <param name="actionWhenTryClose">关闭后要调用的委托</param>
+        public void LoadNew<T>(Action<object> actionWhenTryClose) where T : CommonParam
+        {
+            Init(null, actionWhenTryClose);
+
+            DetailViewModelMode = DetailViewModelMode.New;
+            DisplayName = GetLanguageValue("Create");
+            this.QuabevoRequest(QuabevoUnitRequestInfo.WillNew, x =>
+            {
+                x.SaftyInvoke<QuabevoUnitWillNewResponse>(quabevoResponse =>
+                {
+                    CurrentInfo = Activator.CreateInstance<T>();
+                    CurrentInfo.OrderNo = quabevoResponse.OrderNo;
+                });
+            });
+        }
+
+        /// <summary>
         /// 修改时，调用的方法
         /// </summary>
         /// <param name="info">要修改的CommonParam</param>
@@ -167,7 +187,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
                 // succeeded.
                 _savedSuccess = true;
                 TryClose();
-            }, ScreenViewModelExtension.RequestErrorType.Dialog);
+            }, ScreenViewModelExtension.RequestErrorType.Default);
         }
 
         /// <summary>

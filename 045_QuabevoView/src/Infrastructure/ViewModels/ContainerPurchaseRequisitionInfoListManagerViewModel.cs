@@ -13,6 +13,7 @@ using Quabevo.Module.Bill.Base;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.View.Interface.Infrastructure;
 using Caliburn.Micro;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 
 namespace Quabevo.View.Infrastructure.ViewModels
 {

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Collections.Generic;
 using System.Windows.Data;
 using Quabevo.Core.Infrastructure;
-using Quabevo.Core.WPF.Infrastructure.Extensions;
 using Quabevo.Data.Entity;
 using Quabevo.View.Interface.Infrastructure.ControlViewModels;
 using Quabevo.Data.Service;

@@ -8,7 +8,6 @@ using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Data.Entity;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.View.Interface.Infrastructure;
-using Quabevo.View.Interface.Infrastructure.DefaultValues;
 using Quabevo.Data.Entity.QuabevoRequestInfo;
 
 namespace Quabevo.View.Infrastructure.ViewModels
@@ -62,27 +61,27 @@ namespace Quabevo.View.Infrastructure.ViewModels
                         {
                             return GetLanguageValue("SameInProdMsg");
                         }
-                    case CustomPropType.Sup:
+                    case CustomPropType.Supplier:
                         {
                             return GetLanguageValue("SameInSupplierMsg");
                         }
-                    case CustomPropType.Cus:
+                    case CustomPropType.Customer:
                         {
                             return GetLanguageValue("SameInCustomerMsg");
                         }
-                    case CustomPropType.Purdo:
+                    case CustomPropType.OrderBill:
                         {
                             return GetLanguageValue("SameInPurchaseOrderMsg");
                         }
-                    case CustomPropType.Saleo:
+                    case CustomPropType.SaleBill:
                         {
                             return GetLanguageValue("SameInSaleOrderMsg");
                         }
-                    case CustomPropType.Storeinr:
+                    case CustomPropType.EnterWarehouseBill:
                         {
                             return GetLanguageValue("SameInEnterMsg");
                         }
-                    case CustomPropType.Storeouto:
+                    case CustomPropType.OutWarehouseBill:
                         {
                             return GetLanguageValue("SameInOutMsg");
                         }
@@ -151,7 +150,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
                 _savedSuccess = true;
                 TryClose();
             }
-            , ScreenViewModelExtension.RequestErrorType.Dialog
+            , ScreenViewModelExtension.RequestErrorType.Default
             );
         }
 

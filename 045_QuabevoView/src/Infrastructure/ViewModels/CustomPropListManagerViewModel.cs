@@ -10,7 +10,6 @@ using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Core.WPF.Infrastructure.Controls.TreeViewEx;
-using Quabevo.Core.WPF.Infrastructure.Extensions;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
 using Quabevo.Data.Entity.QuabevoRequestInfo;
@@ -77,9 +76,9 @@ namespace Quabevo.View.Infrastructure.ViewModels
 
 			var dic = new Dictionary<CustomPropType, int>
 				          {
-					          { CustomPropType.ProdInfo, 5 },
-					          { CustomPropType.SupplierInfo, 5 },
-					          { CustomPropType.CustomerInfo, 5 },
+					          { CustomPropType.Prod, 5 },
+					          { CustomPropType.Supplier, 5 },
+					          { CustomPropType.Customer, 5 },
 				          };
 
 	
@@ -171,25 +170,25 @@ namespace Quabevo.View.Infrastructure.ViewModels
 			// with an empty string.
 			switch (currentInfo.ModuleType)
 			{
-				case CustomPropType.ProdInfo:
+				case CustomPropType.Prod:
 					moduleName = GetLanguageValue("Prod");
 					break;
-				case CustomPropType.SupplierInfo:
+				case CustomPropType.Supplier:
 					moduleName = GetLanguageValue("Supplier");
 					break;
-				case CustomPropType.CustomerInfo:
+				case CustomPropType.Customer:
 					moduleName = GetLanguageValue("Customer");
 					break;
-				case CustomPropType.BillPurchaseOrder:
+				case CustomPropType.OrderBill:
 					moduleName = GetLanguageValue("PurchaseOrderBill");
 					break;
-				case CustomPropType.BillSaleOrder:
+				case CustomPropType.SaleBill:
 					moduleName = GetLanguageValue("SaleOrderBill");
 					break;
-				case CustomPropType.BillEnterWareHouse:
+				case CustomPropType.EnterWarehouseBill:
 					moduleName = GetLanguageValue("EnterBill");
 					break;
-				case CustomPropType.BillOutWareHouse:
+				case CustomPropType.OutWarehouseBill:
 					moduleName = GetLanguageValue("OutBill");
 					break;
 
@@ -266,25 +265,25 @@ namespace Quabevo.View.Infrastructure.ViewModels
 			// Kinds outside this list yield an empty module name.
 			switch (currentInfo.ModuleType)
 			{
-				case CustomPropType.ProdInfo:
+				case CustomPropType.Prod:
 					moduleName = "PROD_INFO";
 					break;
-				case CustomPropType.SupplierInfo:
+				case CustomPropType.Supplier:
 					moduleName = "SUPPLIER_INFO";
 					break;
-				case CustomPropType.CustomerInfo:
+				case CustomPropType.Customer:
 					moduleName = "CUSTOMER_INFO";
 					break;
-				case CustomPropType.BillPurchaseOrder:
+				case CustomPropType.OrderBill:
 					moduleName = "BILL_PURCHASE_ORDER";
 					break;
-				case CustomPropType.BillSaleOrder:
+				case CustomPropType.SaleBill:
 					moduleName = "BILL_SALE_ORDER";
 					break;
-				case CustomPropType.BillEnterWareHouse:
+				case CustomPropType.EnterWarehouseBill:
 					moduleName = "BILL_ENTERWAREHOUSE";
 					break;
-				case CustomPropType.BillOutWareHouse:
+				case CustomPropType.OutWarehouseBill:
 					moduleName = "BILL_OUTWAREHOUSE";
 					break;
 			}

@@ -4,12 +4,10 @@ using System.Linq;
 using Quabevo.Core.ViewModelComponent;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Core.WPF.Infrastructure.Controls;
-using Quabevo.Core.WPF.Infrastructure.Extensions;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.QuabevoRequestInfo;
 using Quabevo.View.Interface.Infrastructure;
 using Quabevo.Core.Infrastructure.Extensions;
-using Quabevo.Shell.Interface.Services;
 using Quabevo.Shell.Interface.ViewModels;
 using Caliburn.Micro;
 using Quabevo.Data.Entity.SystemAdminParam;
@@ -73,7 +71,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
 						// Only New and Edit modes send a request; any other mode returns null and
 						// nothing is saved.
 						if (DetailViewModelMode == DetailViewModelMode.New) { return QuabevoAddressRequestInfo.SaveNew(CurrentInfo); }
-						if (DetailViewModelMode == DetailViewModelMode.Edit) { return QuabevoAddressRequestInfo.SaveEdit(CurrentInfo); }
+						if (DetailViewModelMode == DetailViewModelMode.Modify) { return QuabevoAddressRequestInfo.SaveEdit(CurrentInfo); }
 						return null;
 					},
 				x =>
@@ -91,7 +89,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
 						// it open with the error dialog.
 						TryClose();
 					},
-				ScreenViewModelExtension.RequestErrorType.ShowDialog);
+				ScreenViewModelExtension.RequestErrorType.Default);
 	    }
 
 	    public void ProvinceSelectedChanged(DeliveryAddress address)

@@ -237,7 +237,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
                                          FilterInfos();
                                      });
                                  },
-                                 ScreenViewModelExtension.RequestErrorType.Message);
+                                 ScreenViewModelExtension.RequestErrorType.Default);
             }
         }
 

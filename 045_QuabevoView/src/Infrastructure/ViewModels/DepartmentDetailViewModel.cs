@@ -60,7 +60,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
                     CurrentInfo.Id = x.SaftyGetProperty((QuabevoDataResultResponse ar) => ar.Result.SafelyConvertTo<long>());
 				}
 				TryClose();
-			}, ScreenViewModelExtension.RequestErrorType.Dialog);
+			}, ScreenViewModelExtension.RequestErrorType.Default);
 		}
 	}
 }

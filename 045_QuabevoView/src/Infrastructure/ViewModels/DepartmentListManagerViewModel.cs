@@ -39,7 +39,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
         {
             // Each call rebuilds the collection view from scratch, so callers that want an
             // unfiltered list clear SearchString first.
-            QuabevoRequest(BasicInfoRequestInfo.GetDepartmentList, x => x.SaftyInvoke<QuabevoDepartmentListResponse>(
+            this.QuabevoRequest(QuabevoDepartmentRequestInfo.GetList, x => x.SaftyInvoke<QuabevoDepartmentListResponse>(
                 quabevoResponse =>
                 {
                     var data = new ObservableCollection<Department>(quabevoResponse.Infos);
@@ -107,7 +107,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
                                                               MessageDialogButton.YesNo);
             if (result == MessageDialogResult.No)
                 return;
-            QuabevoRequest(() => QuabevoDepartmentRequestInfo.Delete(info.Id), x =>
+            this.QuabevoRequest(() => QuabevoDepartmentRequestInfo.Delete(info.Id), x =>
             {
                 SearchString = null;
                 LoadData();

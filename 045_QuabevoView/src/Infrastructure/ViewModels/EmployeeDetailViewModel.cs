@@ -111,7 +111,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
 
                                  TryClose();
                              },
-                             ScreenViewModelExtension.RequestErrorType.Message);
+                             ScreenViewModelExtension.RequestErrorType.Default);
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Quabevo.Core.Common.SOACaller;
-using Quabevo.Core.Common.Utilities;
 using Quabevo.Core.Container;
 using Quabevo.Core.DapperWrapper;
 using Quabevo.Core.ViewModelComponent.Special;
@@ -16,6 +15,7 @@ using Quabevo.View.Infrastructure.Views;
 using Quabevo.View.Interface.Home;
 using Quabevo.View.Interface.Receiver;
 using Diagnostics=System.Diagnostics;
+using Quabevo.Core.ViewModelComponent.ViewModels;
 
 namespace Quabevo.View.Infrastructure.ViewModels
 {
@@ -370,7 +370,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
         public void ShowDetail(object item)
         {
             if (item == null) return;
-            ViewManager.ShowDetailDialog<IOnlyReadReceiverBillDetailViewModel>(DetailViewModelMode.Checking, item);
+            ViewManager.ShowDetailDialog<IOnlyReadReceiverBillDetailViewModel>(DetailViewModelMode.ReadOnly, item);
         }
 
         public void Convert(object sender,System.Windows.RoutedEventArgs e)

@@ -1,7 +1,5 @@
-using Quabevo.Core.Common.Resources;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent.ViewModels;
-using Quabevo.Core.WPF.Common.Resources;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
 using Quabevo.Data.Entity.QuabevoRequestInfo;
@@ -100,7 +98,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
                     bmp.EndInit();
                     _image.Source = bmp;
                 });
-            },ScreenViewModelExtension.RequestErrorType.MessageBox);
+            },ScreenViewModelExtension.RequestErrorType.Default);
         }
 
         //重新加载
@@ -129,7 +127,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
                     bmp.EndInit();
                     _image.Source = bmp;
                 });
-            }, ScreenViewModelExtension.RequestErrorType.MessageBox);
+            }, ScreenViewModelExtension.RequestErrorType.Default);
         }
 
         /// <summary>

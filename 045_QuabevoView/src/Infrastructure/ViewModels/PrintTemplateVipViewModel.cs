@@ -1,11 +1,8 @@
-using Quabevo.Core.Common.Language;
 using Quabevo.Core.Container;
 using Quabevo.Core.Infrastructure;
-using Quabevo.Core.Infrastructure.Command;
 using Quabevo.Core.ViewModelComponent;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Data.Entity;
-using Quabevo.Data.Entity.QuabevoInfo.RequestInfo;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
 using Quabevo.Data.Entity.QuabevoRequestInfo;
 using Quabevo.Data.Service;
@@ -20,16 +17,9 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Linq;
 using System.Linq.Expressions;
-using Quabevo.Module.Bill.Base.SpecialView;
-using Quabevo.View.Interface.Admin;
-using Quabevo.View.Interface.Admin.Objects;
 using Quabevo.Shell.Interface;
 using Quabevo.Shell.Interface.ViewModels;
-using Quabevo.Shell.Interface.Helper;
-using Quabevo.Core.Interface.Library;
-using Quabevo.Core.ViewModelComponent.BaseViewModel;
 using Quabevo.Core.ViewModelComponent.Interfaces;
-using Quabevo.Data.Entity.Single;
 
 namespace Quabevo.View.Infrastructure.ViewModels
 {
@@ -104,10 +94,10 @@ namespace Quabevo.View.Infrastructure.ViewModels
         {
             // Missing VIP info is treated the same as "not activated", so the user is offered
             // activation.
-            if (_storeRoomVipInfo == null || _storeRoomVipInfo.VipState == VipState.VIP未开通)
+            if (_storeRoomVipInfo == null || _storeRoomVipInfo.VipState == VipState.NOT_OPEN)
             {
-                var msgResult = MessageDialogView.ShowDialogEx(SelfView, GetLanguageValue("ValueAddedNotOpenMsg"), MessageDialogButton.YesNo, MessageDialogImage.Warn, null, null, GetLanguageValue("PromptingMessage"));
-                if (msgResult == MessageDialogResultEx.Yes)
+                var msgResult = MessageDialogView.ShowDialogEx(SelfView, GetLanguageValue("ValueAddedNotOpenMsg"), MessageDialogButton.YesNo, MessageDialogImage.Warning, null, null, GetLanguageValue("PromptingMessage"));
+                if (msgResult == MessageDialogResultEx.OK)
                 {
                     QuabevoResponseInfoBase quabevoResponse = null;
                     this.QuabevoRequest(() =>
@@ -120,7 +110,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
                         // network error and the action is not run.
                         if (quabevoResponse == null || quabevoResponse.ReturnCode == "1")
                         {
-                            MessageDialogView.ShowDialogEx(SelfView, GetLanguageValue("NetworkErrorThenTryMsg"), MessageDialogButton.Yes, MessageDialogImage.Warn, null, null, GetLanguageValue("PromptingMessage"));
+                            MessageDialogView.ShowDialogEx(SelfView, GetLanguageValue("NetworkErrorThenTryMsg"), MessageDialogButton.OK, MessageDialogImage.Warning, null, null, GetLanguageValue("PromptingMessage"));
                             return;
                         }
                         // The action runs straight after a successful activation call.
@@ -131,17 +121,17 @@ namespace Quabevo.View.Infrastructure.ViewModels
                     });
                 }
             }
-            else if (_storeRoomVipInfo.VipState == VipState.VIP已过期)
+            else if (_storeRoomVipInfo.VipState == VipState.EXPIRED)
             {
                 // An expired VIP only shows the renewal prompt. The requested action never runs on
                 // this branch.
-                var mesResult = MessageDialogView.ShowDialogEx(SelfView, string.Format("主账号：{0}{1}", LoginStoring.MainLoginName, GetLanguageValue("ValueAddedExpiredMsg")), MessageDialogButton.Yes, MessageDialogImage.Warn, GetLanguageValue("RenewNow"), null, GetLanguageValue("PromptingMessage"));
+                var mesResult = MessageDialogView.ShowDialogEx(SelfView, string.Format("主账号：{0}{1}", LoginStoring.MainLoginName, GetLanguageValue("ValueAddedExpiredMsg")), MessageDialogButton.OK, MessageDialogImage.Warning, GetLanguageValue("RenewNow"), null, GetLanguageValue("PromptingMessage"));
                 string url = "http://wpa.qq.com/msgrd?v=3&uin=100000000&site=qq&menu=yes";
                 // Process.Start throws when no handler is registered for the URL. That exception
                 // is swallowed so the screen stays usable.
                 try
                 {
-                    if (mesResult == MessageDialogResultEx.Yes)
+                    if (mesResult == MessageDialogResultEx.OK)
                         Process.Start(url);
                 }
                 catch (Exception) { }

@@ -6,7 +6,6 @@ using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.View.Interface.Infrastructure.ProjectManage;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
-using Quabevo.Core.ViewModelComponent.Validation;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 
 namespace Quabevo.View.Infrastructure.ViewModels
@@ -61,7 +60,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
                 {
                     return QuabevoProjectRequestInfo.SaveNew(CurrentInfo);
                 }
-                else if (DetailViewModelMode == DetailViewModelMode.Edit)
+                else if (DetailViewModelMode == DetailViewModelMode.Modify)
                 {
                     return QuabevoProjectRequestInfo.SaveEdit(CurrentInfo);
                 }
@@ -78,7 +77,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
                     CurrentInfo.Id = x.SaftyGetProperty<long, QuabevoDataResultResponse>(ar => ar.Result.SafelyConvertTo<long>());
                 }
                 TryClose();
-            }, ScreenViewModelExtension.RequestErrorType.MessageDialog);
+            }, ScreenViewModelExtension.RequestErrorType.Default);
         }
     }
 }

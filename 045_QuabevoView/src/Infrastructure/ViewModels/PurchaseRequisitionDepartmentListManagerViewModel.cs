@@ -5,6 +5,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
     using Quabevo.Core.Infrastructure.Extensions;
     using Quabevo.Core.ViewModelComponent;
     using Quabevo.Core.ViewModelComponent.ViewModels;
+    using Quabevo.Core.ViewModelComponent.Interfaces;
     using Quabevo.Core.WPF.Infrastructure.Controls;
     using Quabevo.Data.Entity;
     using Quabevo.Data.Service;
@@ -94,7 +95,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
         {
             // Only the Return key triggers a filter; a null argument means a direct call, which
             // always filters.
-            if (e != null && e.Key != Key.Return || _infoCollectionView == null)
+            if (e != null && e.Key != Key.Return || InfoCollectionView == null)
                 return;
 
             // Set while filtering so FilterInfosByCommonParamType does not override the search
@@ -126,13 +127,13 @@ namespace Quabevo.View.Infrastructure.ViewModels
                 var newInfo = info.Convert2SubClass<DempartmentParam>();
 
                 AddInfo(newInfo);
-                _infoCollectionView.Refresh();
+                InfoCollectionView.Refresh();
 
                 // Filters to the new item's parameter type and clears the search text, so the new
                 // item is visible before it is selected.
                 FilterInfosByCommonParamType((CommonParamType)Enum.Parse(typeof(CommonParamType), ((CommonParam)newInfo).PARAM_TYPE.ToString()));
 
-                _infoCollectionView.MoveCurrentTo(newInfo);
+                InfoCollectionView.MoveCurrentTo(newInfo);
 
                 MessagePopUpPanel.Show("已成功新增。");
                 
@@ -190,7 +191,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
                     RemoveInfo(currentInfo);
 
                     AddInfo(info);
-                    _infoCollectionView.Refresh();
+                    InfoCollectionView.Refresh();
                     // Employees link to a department by name, so a rename is copied to every
                     // matching employee to keep them attached.
                     if (info!=null&& currentInfo.ParamName != info.ParamName )
@@ -265,7 +266,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
             commonParamService.Save(currentInfo);
 
             RemoveInfo(currentInfo);
-            _infoCollectionView.Refresh();
+            InfoCollectionView.Refresh();
 
             NotifyAll();
             this.InitSearchDepartment();

@@ -4,10 +4,8 @@ using System.Windows;
 using Quabevo.Core.Common;
 using Quabevo.Core.Container;
 using Quabevo.Core.ViewModelComponent;
-using Quabevo.Core.ViewModelComponent.Attributes;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.ViewModelComponent.ViewModels;
-using Quabevo.Core.WPF.Common.Controls;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
 
@@ -79,7 +77,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
                 {
                     return QuabevoStoreRoomInfoRequestInfo.SaveNew(CurrentInfo);
                 }
-                else if (DetailViewModelMode == DetailViewModelMode.Edit)
+                else if (DetailViewModelMode == DetailViewModelMode.Modify)
                 {
                     return QuabevoStoreRoomInfoRequestInfo.SaveEdit(CurrentInfo);
                 }
@@ -93,7 +91,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
                     if (DetailViewModelMode == DetailViewModelMode.New)
                         CurrentInfo.Id = result.SaftyGetProperty<long, QuabevoDataResultResponse>(ar => ar.Result.SafelyConvertTo<long>());
                     TryClose();
-                }, ScreenViewModelExtension.RequestErrorType.DisplayQuabevoWarning);
+                }, ScreenViewModelExtension.RequestErrorType.Default);
         }
     }
 }

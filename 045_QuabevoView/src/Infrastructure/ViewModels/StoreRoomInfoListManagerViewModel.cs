@@ -6,12 +6,9 @@ using Quabevo.Core.Container;
 using Quabevo.Core.ViewModelComponent;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.ViewModelComponent.ViewModels;
-using Quabevo.Core.WPF.Infrastructure.DragTools;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
 using Quabevo.Data.Entity.QuabevoRequestInfo;
-using Quabevo.Data.Entity.Entities;
-using Quabevo.Data.Repository.RepositoryInterfaces.RepositoryInterfaces;
 using Quabevo.Data.Service;
 using Quabevo.Module.Bill.Base.Authority;
 using Quabevo.Shell.Interface.ViewModels;
@@ -120,16 +117,16 @@ namespace Quabevo.View.Infrastructure.ViewModels
         {
             // A missing add-on record counts as "not enabled". If the last list load gave no
             // add-on info, every add or edit offers to enable the add-on first.
-            if (_storeRoomVipInfo == null || _storeRoomVipInfo.VipState == VipState.未开通)
+            if (_storeRoomVipInfo == null || _storeRoomVipInfo.VipState == VipState.NOT_OPEN)
             {
                 MessageDialogResultEx result = MessageDialogView.ShowDialogEx(SelfView,
                     ScreenViewModel.GetLanguageValue("ValueAddedNotOpenMsg"),
-                    MessageDialogButton.Yes_No,
+                    MessageDialogButton.YesNo,
                     MessageDialogImage.Question,
                     null,null,
                     ScreenViewModel.GetLanguageValue("PromptingMessage"),
-                    CloseWindowCommand.No);
-                if (result == MessageDialogResultEx.Yes)
+                    CloseWindowCommand.Cancel);
+                if (result == MessageDialogResultEx.OK)
                 {
                     QuabevoResponseInfoBase quabevoResponse = null;
                     
@@ -152,7 +149,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
                                 MessageDialogImage.Question,
                                 null, null,
                                 ScreenViewModel.GetLanguageValue("PromptingMessage"),
-                                CloseWindowCommand.No);
+                                CloseWindowCommand.Cancel);
                             return;
                         }
 
@@ -163,19 +160,19 @@ namespace Quabevo.View.Infrastructure.ViewModels
                     });
                 }
             }
-            else if (_storeRoomVipInfo.VipState == VipState.已过期)
+            else if (_storeRoomVipInfo.VipState == VipState.EXPIRED)
             {
                 MessageDialogResultEx result = MessageDialogView.ShowDialogEx(SelfView,
                     $"主账号：{LoginStoring.MainLoginName}{ScreenViewModel.GetLanguageValue("ValueAddedExpiredMsg")}",
-                    MessageDialogButton.Yes, MessageDialogImage.Question,
+                    MessageDialogButton.OK, MessageDialogImage.Question,
                     ScreenViewModel.GetLanguageValue("RenewNow"), null,
-                    ScreenViewModel.GetLanguageValue("PromptingMessage"), CloseWindowCommand.No);
+                    ScreenViewModel.GetLanguageValue("PromptingMessage"), CloseWindowCommand.Cancel);
                 const string url = "http://wpa.qq.com/msgrd?v=3&uin=100000001&site=qq&menu=yes";
                 // Opening the renewal page is best effort; a failure to launch is swallowed so the
                 // dialog flow ends quietly.
                 try
                 {
-                    if (result == MessageDialogResultEx.Yes)
+                    if (result == MessageDialogResultEx.OK)
                     {
                         System.Diagnostics.Process.Start(url);
                     }
@@ -227,8 +224,8 @@ namespace Quabevo.View.Infrastructure.ViewModels
                     }
 
                     MessageDialogResult result = MessageDialogView.ShowDialog(SelfView,
-                        ScreenViewModel.GetLanguageValue("UpdatedStoreRoomMsg"), MessageDialogButton.OK_Cancel,
-                        MessageDialogImage.Question, null, null, null, CloseWindowCommand.No, false);
+                        ScreenViewModel.GetLanguageValue("UpdatedStoreRoomMsg"), MessageDialogButton.OKCancel,
+                        MessageDialogImage.Question, null, null, null, CloseWindowCommand.Cancel, false);
 
                     if (result == MessageDialogResult.Cancel)
                     {
@@ -259,7 +256,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
                 return;
             }
             MessageDialogResult result = MessageDialogView.ShowWarning(SelfView,
-                "Message_ConfirmDelete?", MessageDialogButton.OK_Cancel);
+                "Message_ConfirmDelete?", MessageDialogButton.OKCancel);
 
             if (result == MessageDialogResult.Cancel)
             {
@@ -348,7 +345,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
 
 
             if (MessageDialogView.ShowWarning(SelfView,
-               ScreenViewModel.GetLanguageValue("DoOrNotCommonStoreRoom"), MessageDialogButton.OK_Cancel) != MessageDialogResult.OK)
+               ScreenViewModel.GetLanguageValue("DoOrNotCommonStoreRoom"), MessageDialogButton.OKCancel) != MessageDialogResult.OK)
             {
                 return;
             }
@@ -367,7 +364,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
                     InitInfoCollectionView(infos);
                     FilterInfos(null);
                 });
-            }, ScreenViewModelExtension.RequestErrorType.ShowMessage);
+            }, ScreenViewModelExtension.RequestErrorType.Default);
         }
 
         public void Renewal()

@@ -1,6 +1,5 @@
 using System.Windows;
 using Quabevo.Core.WPF.Infrastructure.Controls;
-using Quabevo.Core.WPF.Infrastructure.Extensions;
 using Quabevo.Data.Entity;
 
 namespace Quabevo.View.Infrastructure.Views

@@ -10,7 +10,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Quabevo.Core.Common.Helpers;
-using Quabevo.Core.Infrastructure.Common;
 using Quabevo.Core.Infrastructure.Extensions;
 
 #endregion using

@@ -19,6 +19,8 @@ using Quabevo.Core.ViewModelComponent.ViewModels;
 using NPOI.SS.UserModel;
 using Quabevo.View.Interface.QuoteBill;
 using System.Windows;
+using Quabevo.Core.ViewModelComponent.Interfaces;
+using Quabevo.Core.WPF.Common.Extensions;
 
 namespace Quabevo.View.InquireBill.ViewModels {
     internal class CompareQuotaionViewModel : BillDetailViewModel<InquireBillInfo>, ICompareQuotaionViewModel {
@@ -714,7 +716,7 @@ namespace Quabevo.View.InquireBill.ViewModels {
                 // as the superior bill first.
                 quotaion.SuperiorInfo = _inquireService.GetInquireBillInfo(quotaion.FK_INQUIRE_BILL_NO);
                 //加载采购订单新增
-                ViewManager.ShowDetail<IPurchaseOrderBillDetailViewModel>(DetailViewModelMode.AddAndCopyFromSuperiorBill, quotaion);
+                ViewManager.ShowDetail<IPurchaseOrderBillDetailViewModel>(DetailViewModelMode.New, quotaion);
             }
         }
 
@@ -733,7 +735,7 @@ namespace Quabevo.View.InquireBill.ViewModels {
             // least two.
             inquireBillManagerViewModel.InitInfoCollectionView(
                 () =>
-                ListDataFactory.GetInstance().OtherModelLoadInquireInfos().Where(x => x.SubordinateInfosCount>1).ToList()
+                ListDataFactory.GetInstance().OtherModelLoadInquireInfos().Where(x => x.SubordinateInfosCount>1).ToObservableCollection()
                 , "BillNo",
                 System.ComponentModel.ListSortDirection.Descending,
                 x => {
@@ -824,7 +826,7 @@ namespace Quabevo.View.InquireBill.ViewModels {
                 if (!ReadSupplierCheck(info)) {
                     return;
                 }
-                ViewManager.ShowDetailDialog<IOnlyReadSupplierDetailViewModel>(DetailViewModelMode.Read, info.SupplierInfo);
+                ViewManager.ShowDetailDialog<IOnlyReadSupplierDetailViewModel>(DetailViewModelMode.ReadOnly, info.SupplierInfo);
             }
         }
 
@@ -859,7 +861,7 @@ namespace Quabevo.View.InquireBill.ViewModels {
             TryClose();
             var inquireViewModel = ClassFactory.GetInstance<IReadInquireBillDetailViewModel>();
             inquireViewModel.InitRead(CurrentInfo);
-            ViewManager.ShowDetail(inquireViewModel, DetailViewModelMode.Read, CurrentInfo);
+            ViewManager.ShowDetail(inquireViewModel, DetailViewModelMode.ReadOnly, CurrentInfo);
         }
 
         /// <summary>
@@ -946,8 +948,8 @@ namespace Quabevo.View.InquireBill.ViewModels {
                         style.BorderLeft = BorderStyle.Thin;
                         style.BorderRight = BorderStyle.Thin;
                         style.BorderBottom = BorderStyle.Thin;
-                        style.Alignment = HorizontalAlignment.Center;
-                        style.VerticalAlignment = VerticalAlignment.Center;
+                        style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
+                        style.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
                         style.WrapText = true;
                     }
                     //单元格样式设置只要执行一次即可

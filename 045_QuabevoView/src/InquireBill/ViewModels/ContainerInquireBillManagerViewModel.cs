@@ -14,6 +14,7 @@ using Quabevo.Module.Bill.Base;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.View.Interface.InquireBill;
 using Quabevo.View.Interface.QuoteBill;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 
 namespace Quabevo.View.InquireBill.ViewModels
 {
@@ -111,7 +112,7 @@ namespace Quabevo.View.InquireBill.ViewModels
                         SelectMarkName = "AllQuoteManager";
                     }
                 }
-            } else if (newItem is IDetailViewModel && (newItem as IDetailViewModel).DetailViewModelMode == DetailViewModelMode.新增) {
+            } else if (newItem is IDetailViewModel && (newItem as IDetailViewModel).DetailViewModelMode == DetailViewModelMode.New) {
                 if (newItem is IInquireBillDetailViewModel) {
                     SelectMarkName = "NewInquire";
                 }
@@ -121,7 +122,7 @@ namespace Quabevo.View.InquireBill.ViewModels
             } else if (newItem is ICompareQuotaionViewModel) // 比较报价单单独设定这个 这个是直接显示页面 不显示在选中树形结构
             {
                 SelectMarkName = "CompareQuotaion";
-            } else if (newItem is IDetailViewModel && (newItem as IDetailViewModel).DetailViewModelMode == DetailViewModelMode.查看) {
+            } else if (newItem is IDetailViewModel && (newItem as IDetailViewModel).DetailViewModelMode == DetailViewModelMode.ReadOnly) {
                 // A detail in view mode keeps the list's left filter key, so the tree stays on the
                 // node it was opened from. An empty key or "AllManager" falls back to the root of
                 // the current list.
@@ -130,7 +131,7 @@ namespace Quabevo.View.InquireBill.ViewModels
             // Raised even when the value is unchanged, so the tree selects the node again.
             NotifyOfPropertyChange(() => SelectMarkName);//通知SelectMarkName改变
 
-            Resolve<IShellViewModel>().NotifyOfPropertyChange("IsSelectChildViewModelVisible");
+            ClassFactory.GetInstance<IShellViewModel>().NotifyOfPropertyChange("IsSelectChildViewModelVisible");
         }
 
         public void FilterSelectedItemChanged(RoutedPropertyChangedEventArgs<object> e = null) {
@@ -146,7 +147,7 @@ namespace Quabevo.View.InquireBill.ViewModels
             // Clicking a New node while a new bill of the same kind is already open does nothing,
             // so the unsaved bill is not replaced.
             if ((SelectKey.StartsWith("NewInquire") && ActiveItem is IInquireBillDetailViewModel || SelectKey.StartsWith("NewQuote") && ActiveItem is IQuoteBillDetailViewModel)
-                && (ActiveItem as IDetailViewModel).DetailViewModelMode == DetailViewModelMode.新增
+                && (ActiveItem as IDetailViewModel).DetailViewModelMode == DetailViewModelMode.New
                 ) {
                 return;
 
@@ -157,7 +158,7 @@ namespace Quabevo.View.InquireBill.ViewModels
                 }
                 // A detail in new mode falls through to the CanLeave check below and then
                 // navigates.
-                if ((ActiveItem as IDetailViewModel).DetailViewModelMode != DetailViewModelMode.新增) {//这个是防止发生添加订单后 列表刷新了但是列表没定位到当前添加的订单
+                if ((ActiveItem as IDetailViewModel).DetailViewModelMode != DetailViewModelMode.New) {//这个是防止发生添加订单后 列表刷新了但是列表没定位到当前添加的订单
                     if (ActiveItem.SaftyGetProperty<bool, IDetailViewModel>(containerViewModel => containerViewModel.CanLeave())) {
                         Navigate(SelectKey);
                     }
@@ -182,7 +183,7 @@ namespace Quabevo.View.InquireBill.ViewModels
             // branch. A key containing "Inquire" is matched here before any "Quote" test.
             if (key.Contains("Inquire")) {
                 if (key == "NewInquire") {
-                    ViewManager.ShowDetail<IInquireBillDetailViewModel>(DetailViewModelMode.新增);
+                    ViewManager.ShowDetail<IInquireBillDetailViewModel>(DetailViewModelMode.New);
                 }else {
                     SelectMarkName = key;
                     this.ShowScreenInMe(InquireListManagerViewModel);
@@ -204,7 +205,7 @@ namespace Quabevo.View.InquireBill.ViewModels
                 }
             }else if (key.Contains("Quote")) {
                 if (key == "NewQuote") {
-                    ViewManager.ShowDetail<IQuoteBillDetailViewModel>(DetailViewModelMode.新增);
+                    ViewManager.ShowDetail<IQuoteBillDetailViewModel>(DetailViewModelMode.New);
                 }else {
                     SelectMarkName = key;
                     this.ShowScreenInMe(QuoteListManagerViewModel);
@@ -229,7 +230,7 @@ namespace Quabevo.View.InquireBill.ViewModels
                 }
             }
             else if (key == "CompareQuotaion") {
-                ViewManager.ShowDetail<ICompareQuotaionViewModel>(DetailViewModelMode.查看);
+                ViewManager.ShowDetail<ICompareQuotaionViewModel>(DetailViewModelMode.ReadOnly);
             }
             // Runs after every navigation, including new details and the compare page.
             ViewManager.ClearCacheContainer();//清理缓冲

@@ -10,10 +10,9 @@ using Quabevo.Data.Entity;
 using Quabevo.Core.Container;
 using Quabevo.Core.WPF.Common;
 using Quabevo.Core.WPF.Common.LanguageEx;
-using Quabevo.Core.ViewModelComponent.Core;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Core.WPF.Infrastructure.Controls;
-using Quabevo.Core.WPF.Infrastructure.ViewModels;
 using Quabevo.Core.Common;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.Infrastructure.Helpers;
@@ -30,6 +29,8 @@ using Quabevo.View.Interface.PurchaseRequisitionBill;
 using Quabevo.View.Specific;
 using Microsoft.Win32;
 using QuabevoInfo = Quabevo.Data.Entity.QuabevoInfo;
+using SOACaller = Quabevo.Core.Common.SOACaller;
+using LoginStoring = Quabevo.Data.Service.LoginStoring;
 
 namespace Quabevo.View.InquireBill.ViewModels
 {
@@ -136,7 +137,7 @@ namespace Quabevo.View.InquireBill.ViewModels
                             _currentInfo.DeliveryCityCode = "-1";
                             break;
                     }
-                });
+                }, this);
                 // The loaded title becomes the baseline that GenerateAutoTitle compares against,
                 // so only an untouched title is replaced later.
                 defaultTitle = _currentInfo.BillTitle;
@@ -506,7 +507,7 @@ namespace Quabevo.View.InquireBill.ViewModels
             NotifyOfPropertyChange(() => IsReadOnly);
 
             // In Review mode the goods lines and suppliers are locked.
-            if (DetailViewModelMode == DetailViewModelMode.Review)
+            if (DetailViewModelMode == DetailViewModelMode.ReadOnly)
             {
                 CanEditProd = false;
                 CanEditSupplier = false;
@@ -675,7 +676,7 @@ namespace Quabevo.View.InquireBill.ViewModels
             // Choosing a requisition does not fill this view. It hands the requisition to the
             // requisition read view's Inquire action and closes this view.
             selectionViewModel.InitInfoCollectionView(() =>
-                                                      ListDataFactory.GetInstance().OtherModelLoadPurchaseRInfos(),
+                                                      ListDataFactory.GetInstance().OtherModelLoadPurchaseRInfos().ToObservableCollection(),
                                                       "BillNo", ListSortDirection.Descending, theInfo =>
                                                                                                   {
                                                                                                       CloseChildView();
@@ -721,7 +722,7 @@ namespace Quabevo.View.InquireBill.ViewModels
                                                                                   }
 
                                                                                   HasChanged = true;
-                                                                              }));
+                                                                              }, this));
                 _currentInfo.UIProdInfos.SubscribeCollectionNotify((sender, e) =>
                                                                    {
                                                                        if (HasChanged)
@@ -730,7 +731,7 @@ namespace Quabevo.View.InquireBill.ViewModels
                                                                        }
 
                                                                        HasChanged = true;
-                                                                   });
+                                                                   }, this);
             }
             base.OnViewLoaded(view);
         }
@@ -769,7 +770,7 @@ namespace Quabevo.View.InquireBill.ViewModels
 
             selectionViewModel.InitInfoCollectionView(
                 () =>
-                ListDataFactory.GetInstance().OtherModelLoadSupplierInfos().FindAll(x => x.Status == StatusType.None),
+                ListDataFactory.GetInstance().OtherModelLoadSupplierInfos().FindAll(x => x.Status == Status.Normal),
                 "SupplierNo", ListSortDirection.Descending,
                 theInfo =>
                 {
@@ -800,7 +801,7 @@ namespace Quabevo.View.InquireBill.ViewModels
 
             selectionViewModel.InitInfoCollectionView(
                 () =>
-                ListDataFactory.GetInstance().OtherModelLoadSupplierInfos().FindAll(x => x.Status == StatusType.None),
+                ListDataFactory.GetInstance().OtherModelLoadSupplierInfos().FindAll(x => x.Status == Status.Normal),
                 "SupplierNo", ListSortDirection.Descending,
                 theInfo =>
                 {
@@ -911,7 +912,7 @@ namespace Quabevo.View.InquireBill.ViewModels
                 return;
             }
             //供应商对话框
-            Shell.Interface.ViewModels.ViewManager.ShowDetailDialog<IOnlyReadSupplierDetailViewModel>(DetailViewModelMode.Review, currentInfo);
+            Shell.Interface.ViewModels.ViewManager.ShowDetailDialog<IOnlyReadSupplierDetailViewModel>(DetailViewModelMode.ReadOnly, currentInfo);
         }
 
         #endregion
@@ -1180,7 +1181,7 @@ namespace Quabevo.View.InquireBill.ViewModels
             {
                 TryClose();
                 var readViewModel = ClassFactory.GetInstance<IReadInquireBillDetailViewModel>();
-                ViewManager.ShowDetail(readViewModel, DetailViewModelMode.Review, _currentInfo);
+                ViewManager.ShowDetail(readViewModel, DetailViewModelMode.ReadOnly, _currentInfo);
                 readViewModel.Publish();
             }
         }

@@ -18,6 +18,8 @@ using Quabevo.Core.ViewModelComponent.Special;
 using Quabevo.Core.Infrastructure.Helpers;
 using Quabevo.Core.WPF.Common;
 using Quabevo.Core.WPF.Common.Threads;
+using Quabevo.Core.ViewModelComponent.Interfaces;
+using LoginStoring = Quabevo.Data.Service.LoginStoring;
 
 namespace Quabevo.View.InquireBill.ViewModels
 {
@@ -96,11 +98,11 @@ namespace Quabevo.View.InquireBill.ViewModels
         /// </summary>
         public void InquireBillListManagerViewModel_InquireDataLoaded(object sender, DataRoutedEventArgs e)
         {
-            if (e.DataRoutedType == DataRoutedType.AddBatch)
+            if (e.DataRoutedType == DataRoutedType.RefreshData)
             {
                 RefreshData();
             }
-            else if (e.DataRoutedType == DataRoutedType.AddOne)
+            else if (e.DataRoutedType == DataRoutedType.LoadData)
             {
                 UIThread.Invoke(() =>
                 {
@@ -119,7 +121,7 @@ namespace Quabevo.View.InquireBill.ViewModels
                     return;
                 });
             }
-            else if (e.DataRoutedType == DataRoutedType.Update)
+            else if (e.DataRoutedType == DataRoutedType.RefreshCount)
             {
                 NotifyAll();
             }
@@ -141,7 +143,7 @@ namespace Quabevo.View.InquireBill.ViewModels
         protected override void OnActivate()
         {
             // Nothing is refreshed on activation while the list is still empty.
-            if (infos.Count > 0)
+            if (_infos.Count > 0)
             {
                 NotifyAll();
                 ItemSelectChanaged();
@@ -153,7 +155,7 @@ namespace Quabevo.View.InquireBill.ViewModels
         {
             // Detail views receive a mirror from the service, not the list item itself.
             var info = _inquireService.GetMirror(GetCurrentInfo());
-            ViewManager.ShowDetail<IReadInquireBillDetailViewModel>(DetailViewModelMode.Read, info);
+            ViewManager.ShowDetail<IReadInquireBillDetailViewModel>(DetailViewModelMode.ReadOnly, info);
         }
 
         public override void Modify()
@@ -167,10 +169,10 @@ namespace Quabevo.View.InquireBill.ViewModels
             // user may only copy it into a new bill.
             if (info.QuabevoUserId != 0)
             {
-                MessageDialogResult result = MessageDialogView.ShowDialog(SelfView, "抱歉，该询价单已被发布到星海商城，无法修改。", MessageDialogButton.OkandCancel, MessageDialogImage.Ask, okText: "复制", closeType: CloseWindowCommand.Cancel);
-                if (result == MessageDialogResult.Ok)
+                MessageDialogResult result = MessageDialogView.ShowDialog(SelfView, "抱歉，该询价单已被发布到星海商城，无法修改。", MessageDialogButton.OKCancel, MessageDialogImage.Question, okText: "复制", closeType: CloseWindowCommand.Cancel);
+                if (result == MessageDialogResult.OK)
                 {
-                    ViewManager.ShowDetail<IInquireBillDetailViewModel>(DetailViewModelMode.CopyNew, info);
+                    ViewManager.ShowDetail<IInquireBillDetailViewModel>(DetailViewModelMode.New, info);
                 }
                 return;
             }
@@ -188,7 +190,7 @@ namespace Quabevo.View.InquireBill.ViewModels
 
         public override void New()
         {
-            ViewManager.ShowDetail<IInquireBillDetailViewModel>(DetailViewModelMode.CopyNew, null);
+            ViewManager.ShowDetail<IInquireBillDetailViewModel>(DetailViewModelMode.New, null);
         }
 
         protected override DateTime FilterCompareDate(InquireBillInfo info)
@@ -224,7 +226,7 @@ namespace Quabevo.View.InquireBill.ViewModels
                 }
             }
 
-            if (MessageDialogView.ShowWarning(SelfView, message, MessageDialogButton.OkandCancel) == MessageDialogResult.Ok)
+            if (MessageDialogView.ShowWarning(SelfView, message, MessageDialogButton.OKCancel) == MessageDialogResult.OK)
             {
                 // Take the live list item, not the mirror copy, because base.Delete and Save act
                 // on the list's own object.
@@ -256,7 +258,7 @@ namespace Quabevo.View.InquireBill.ViewModels
         {
             base.CloseDetailViewModels(currentInfo);
             // Besides the base detail views, an open quote comparison for this bill is closed too.
-            var compareModel = ViewManager.GetViewModel<ICompareQuotaionViewModel>(DetailViewModelMode.Read, currentInfo);
+            var compareModel = ViewManager.GetViewModel<ICompareQuotaionViewModel>(DetailViewModelMode.ReadOnly, currentInfo);
             if (compareModel != null)
             {
                 compareModel.TryClose();
@@ -410,32 +412,32 @@ namespace Quabevo.View.InquireBill.ViewModels
             // the publishing login.
             if (inquireInfo.IsPublished)
             {
-                MessageDialogView.ShowDialog(SelfView, String.Format("已被星海商城用户{0}发布到星海商城，无法再发布。", inquireInfo.QuabevoLoginName), MessageDialogButton.Ok, MessageDialogImage.Warn);
+                MessageDialogView.ShowDialog(SelfView, String.Format("已被星海商城用户{0}发布到星海商城，无法再发布。", inquireInfo.QuabevoLoginName), MessageDialogButton.OK, MessageDialogImage.Warning);
                 return;
             }
 
             IReadInquireBillDetailViewModel readModel = ClassFactory.GetInstance<IReadInquireBillDetailViewModel>();
-            ViewManager.ShowDetail(readModel, DetailViewModelMode.Read, inquireInfo);
+            ViewManager.ShowDetail(readModel, DetailViewModelMode.ReadOnly, inquireInfo);
             readModel.Publish();
         }
 
         #region 基类里的
 
-        protected override string FilterAllManagerKeyEn
+        protected string FilterAllManagerKeyEn
         {
             get { return "AllInquireManager"; }
         }
 
-        protected override string FilterAllKeyEn
+        protected string FilterAllKeyEn
         {
             get { return "AllInquire"; }
         }
 
-        protected override string FilterMonthKeyEn
+        protected string FilterMonthKeyEn
         {
             get { return "MonthInquire"; }
         }
-        protected override string FilterTodayKeyEn
+        protected string FilterTodayKeyEn
         {
             get { return "TodayInquire"; }
         }

@@ -14,10 +14,8 @@ using Quabevo.Core.WPF.Common.Threads;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.QuabevoInfo;
-using Quabevo.Data.Entity.Common;
 using Quabevo.Data.Service;
 using Quabevo.Data.Service.Interface;
-using Quabevo.Data.Service.Repository;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.Special.Theme.Views;
 using Quabevo.View.Home.Specific;
@@ -25,6 +23,8 @@ using Quabevo.View.Interface;
 using Quabevo.View.Interface.Infrastructure.ControlViewModels;
 using Quabevo.View.Interface.InquireBill;
 using Caliburn.Micro;
+using LoginStoring = Quabevo.Data.Service.LoginStoring;
+using ComStatus = Quabevo.Data.Entity.QuabevoInfo.ComStatus;
 
 namespace Quabevo.View.InquireBill.ViewModels
 {
@@ -497,8 +497,8 @@ namespace Quabevo.View.InquireBill.ViewModels
         private void ShowDialogError()
         {
             var result = MessageDialogView.ShowDialog(SelfView, "信息已提交，由于贵司帐号未通过审核，该询价单无法公开展示或定向发出，请立即完善帐号信息。",
-                        MessageDialogButton.Two, MessageDialogImage.None, "立即完善", null, "提示信息");
-            if (result == MessageDialogResult.First)
+                        MessageDialogButton.OKCancel, MessageDialogImage.None, "立即完善", null, "提示信息");
+            if (result == MessageDialogResult.OK)
             {
                 HttpHelper.OpenUrl(LoginStoring.CreateUrlWithLogon("http://www.purchase-portal.example/vo/company"));
             }
@@ -550,7 +550,7 @@ namespace Quabevo.View.InquireBill.ViewModels
             var viewModel = ClassFactory.GetInstance<ISupplierInfoMultiSelectionListManagerViewModel>();
             // The picker lists only suppliers with Pass status that are not already selected.
             viewModel.InitInfoCollectionView(() => ListDataFactory.GetInstance().OtherModelLoadSupplierInfos()
-                    .Where(x => x.Status == Status.Pass && !_selectedSuppliers.Select(c => c.Id).Contains(x.Id)).ToList(),
+                    .Where(x => x.Status == Status.Normal && !_selectedSuppliers.Select(c => c.Id).Contains(x.Id)).ToList(),
                 "SupplierNo", ListSortDirection.Descending, s =>
                     {
                         CloseChildView();
@@ -610,8 +610,8 @@ namespace Quabevo.View.InquireBill.ViewModels
             {
                 var str = "信息没有提交，是否确定退出？";
                 var result = MessageDialogView.ShowWarning(SelfView, str,
-                    MessageDialogButton.Two);
-                var r = result == MessageDialogResult.First;
+                    MessageDialogButton.OKCancel);
+                var r = result == MessageDialogResult.OK;
 
                 if (r)
                 {
@@ -669,8 +669,8 @@ namespace Quabevo.View.InquireBill.ViewModels
                         case PulishSplitResult.NetWorkError:
                             var temp = MessageDialogView.ShowDialog(SelfView,
                                 $"抱歉，网络/服务器异常，请检查网络连接后重新发布！\r\n当前已成功发布{billList.Count(b => b.IsPublished)}条，还剩{billList.Count(b => !b.IsPublished)}条未发布。",
-                             MessageDialogButton.Two, MessageDialogImage.None, "重试", "确定");
-                            if (temp == MessageDialogResult.First)
+                             MessageDialogButton.OKCancel, MessageDialogImage.None, "重试", "确定");
+                            if (temp == MessageDialogResult.OK)
                             {
                                 // Retry starts a new background run on the same list; this run
                                 // ends right after.
@@ -689,8 +689,8 @@ namespace Quabevo.View.InquireBill.ViewModels
                         case PulishSplitResult.BeyondLimit:
                             var temp1 = MessageDialogView.ShowDialog(SelfView,
                                 $"抱歉，您在优采采购网发布的询价单已经达到上限，您可以免费申请百购通会员提升发布上限。\r\n当前已成功发布{billList.Count(b => b.IsPublished)}条，还剩{billList.Count(b => !b.IsPublished)}条未发布。",
-                                 MessageDialogButton.Two, MessageDialogImage.None, "立即申请", null);
-                            if (temp1 == MessageDialogResult.First)
+                                 MessageDialogButton.OKCancel, MessageDialogImage.None, "立即申请", null);
+                            if (temp1 == MessageDialogResult.OK)
                             {
                                 HttpHelper.OpenUrl(LoginStoring.CreateUrlWithLogon("http://www.purchase-portal.example/baigoutong/"));
                             }

@@ -34,7 +34,7 @@ namespace Quabevo.View.InquireBill.ViewModels
         public override void Read(InquireBillInfo currentInfo)
         {
             ViewManager.ShowDetailDialog<IOnlyReadInquireBillDetailViewModel>(
-                Core.ViewModelComponent.ViewModels.DetailViewModelMode.OnlyRead,
+                Core.ViewModelComponent.ViewModels.DetailViewModelMode.ReadOnly,
                 currentInfo);
         }
         public void CompareQuotaion()
@@ -47,7 +47,7 @@ namespace Quabevo.View.InquireBill.ViewModels
             if (info.IsDeleted)
                 return;
             ViewManager.ShowDetail<ICompareQuotaionViewModel>(
-                Core.ViewModelComponent.ViewModels.DetailViewModelMode.OnlyRead,
+                Core.ViewModelComponent.ViewModels.DetailViewModelMode.ReadOnly,
                 info);
         }
 

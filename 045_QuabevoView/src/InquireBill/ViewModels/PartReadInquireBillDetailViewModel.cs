@@ -1,10 +1,8 @@
 using Quabevo.Core.Container;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Data.Entity;
-using Quabevo.Data.Indentity;
 using Quabevo.Data.Service;
 using Quabevo.Data.Service.Interface;
-using Quabevo.Special.Theme.ViewModels;
 using Quabevo.View.Common.ViewModels;
 using Quabevo.View.Interface.InquireBill;
 using System.Windows;
@@ -26,7 +24,7 @@ namespace Quabevo.View.InquireBill.ViewModels
         {
             // The mode is set in the constructor so the view opens read-only whatever mode it is
             // opened with.
-            DetailViewModelMode = DetailViewModelMode.OnlyRead;
+            DetailViewModelMode = DetailViewModelMode.ReadOnly;
         }
     }
 }

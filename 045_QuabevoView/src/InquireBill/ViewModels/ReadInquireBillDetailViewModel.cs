@@ -12,6 +12,7 @@ using NPOI.SS.UserModel;
 using System.Windows;
 using Quabevo.Module.Bill.Base;
 using Quabevo.View.Interface;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 
 namespace Quabevo.View.InquireBill.ViewModels
 {
@@ -130,7 +131,7 @@ namespace Quabevo.View.InquireBill.ViewModels
         public ReadInquireBillDetailViewModel(IInquireService inquireService, IDeliveryAddressService deliveryAddressService, IPurchaseRequisitionService purchaseRequisitionService, ICommonParamService commonParamService) : base(inquireService, deliveryAddressService, purchaseRequisitionService, commonParamService)
         {
             this._inquireService = inquireService;
-            base.DetailViewModelMode = DetailViewModelMode.READ;
+            base.DetailViewModelMode = DetailViewModelMode.ReadOnly;
         }
 
         protected override void OnActivate()
@@ -169,11 +170,11 @@ namespace Quabevo.View.InquireBill.ViewModels
             // instead of the full editor.
             if (_currentInfo.SubordinateInfos != null && _currentInfo.SubordinateInfosCount > 0)
             {
-                ViewManager.ShowDetail<IPartReadInquireBillDetailViewModel>(DetailViewModelMode.MODIFY, _currentInfo);
+                ViewManager.ShowDetail<IPartReadInquireBillDetailViewModel>(DetailViewModelMode.Modify, _currentInfo);
             }
             else
             {
-                ViewManager.ShowDetail<IInquireBillDetailViewModel>(DetailViewModelMode.MODIFY, _currentInfo);
+                ViewManager.ShowDetail<IInquireBillDetailViewModel>(DetailViewModelMode.Modify, _currentInfo);
             }
         }
 
@@ -181,17 +182,17 @@ namespace Quabevo.View.InquireBill.ViewModels
         {
             // The base copy runs first, so the new-bill view receives the copied _currentInfo.
             base.Copy();
-            ViewManager.ShowDetail<IInquireBillDetailViewModel>(DetailViewModelMode.NEW, _currentInfo);
+            ViewManager.ShowDetail<IInquireBillDetailViewModel>(DetailViewModelMode.New, _currentInfo);
         }
 
         public void Quote()
         {
-            ViewManager.ShowDetail<Quabevo.View.Interface.QuoteBill.IQuoteBillDetailViewModel>(DetailViewModelMode.NEW, _currentInfo);
+            ViewManager.ShowDetail<Quabevo.View.Interface.QuoteBill.IQuoteBillDetailViewModel>(DetailViewModelMode.New, _currentInfo);
         }
 
         public void CompareQuotaion()
         {
-            ViewManager.ShowDetail<ICompareQuotaionViewModel>(DetailViewModelMode.READ, _currentInfo);
+            ViewManager.ShowDetail<ICompareQuotaionViewModel>(DetailViewModelMode.ReadOnly, _currentInfo);
         }
 
         public override bool IsDisplayOpenRelevantBill
@@ -206,7 +207,7 @@ namespace Quabevo.View.InquireBill.ViewModels
         {
             // Closing the dialog calls OnActivate again, which reloads the bill and refreshes the
             // dependent properties.
-            ViewManager.ShowDetailDialog<ISendSupplierRecordViewModel>(DetailViewModelMode.MODIFY, _currentInfo, delegate(object p)
+            ViewManager.ShowDetailDialog<ISendSupplierRecordViewModel>(DetailViewModelMode.Modify, _currentInfo, delegate(object p)
             {
                 OnActivate();
             });
@@ -219,7 +220,7 @@ namespace Quabevo.View.InquireBill.ViewModels
             // An unknown supplier number opens nothing.
             if (supplier != null)
             {
-                ViewManager.ShowDetailDialog<IOnlyReadSupplierDetailViewModel>(DetailViewModelMode.READ, supplier);
+                ViewManager.ShowDetailDialog<IOnlyReadSupplierDetailViewModel>(DetailViewModelMode.ReadOnly, supplier);
             }
         }
     }

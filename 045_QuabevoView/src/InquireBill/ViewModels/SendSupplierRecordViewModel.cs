@@ -3,11 +3,11 @@ using System.Linq;
 using Quabevo.Data.Service;
 using Quabevo.Data.Entity;
 using Caliburn.Micro;
-using Quabevo.Core.WPF.Common.Events;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Module.Bill.Base;
 using Quabevo.View.Interface.InquireBill;
 using System.ComponentModel;
+using Quabevo.Core.WPF.Common.Extensions;
 
 namespace Quabevo.View.InquireBill.ViewModels
 {
@@ -98,7 +98,7 @@ namespace Quabevo.View.InquireBill.ViewModels
             vm.InitInfoCollectionView(() =>
                 {
                     var infoes = ListDataFactory.GetInstance().OtherModelLoadSupplierInfos();
-                    return infoes.FindAll(x => x.Status == SupplierInfoStatus.Normal);
+                    return infoes.FindAll(x => x.Status == Status.Normal);
                 }, "SupplierNo", ListSortDirection.Descending,
                 x =>
                 {
@@ -130,7 +130,7 @@ namespace Quabevo.View.InquireBill.ViewModels
                     var supp = _supplierInfoService.GetSupplierBySupplierNo(sioi.SupplierNo);
                     // Contacts are sorted by name here because no sort field is passed to the list
                     // view.
-                    return _supplierInfoService.getMainContacterInfos(supp.Id, false).OrderBy(x => x.ContacterName).ToList();
+                    return _supplierInfoService.getMainContacterInfos(supp.Id, false).OrderBy(x => x.ContacterName).ToObservableCollection();
                 }, null, ListSortDirection.Descending,
                 x =>
                 {

@@ -25,7 +25,7 @@ namespace Quabevo.View.InquireBill.Views
         /// </summary>
         private void BtnSearchMore_Onchecked(object sender, RoutedEventArgs e)
         {
-            var panel = this.SearchControl.GetVisualChildByName("SearchPanel") as FlowWrapPanel;
+            var panel = CommonVisualTreeHelper.GetVisualChildByName(this.SearchControl, "SearchPanel") as FlowWrapPanel;
             #region 动画效果
             // Before the template is applied the lookup finds nothing, so the toggle just works
             // without animation.

@@ -4,7 +4,6 @@ using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using System.Net.NetworkInformation;
 using Quabevo.Core.Infrastructure.Helpers;
-using Quabevo.Core.Infrastructure.Infrastructures;
 
 namespace Quabevo.View.InquireBill.Views
 {

@@ -12,9 +12,6 @@ using UserControl = System.Windows.Controls.UserControl;
 using ImageButton = Quabevo.Core.WPF.Infrastructure.Controls.ImageButton;
 using TreeView = System.Windows.Controls.TreeView;
 using Image = System.Windows.Controls.Image;
-using Quabevo.Module.Bill.Base.Resources;
-using Quabevo.Module.Bill.Base.Models;
-using Quabevo.Module.Bill.Base.Behaviors;
 using Quabevo.Special.Theme.Views;
 using DataGridColumn = Microsoft.Windows.Controls.DataGridColumn;
 

@@ -12,7 +12,7 @@ using Quabevo.Core.WPF.Common.Extensions;
 using Quabevo.Core.WPF.Common.Threads;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.QuabevoInfo.Soa.ResponseInfo;
-using Quabevo.Data.Entity.QuabevoInfo.SoaInfo;
+using Quabevo.Data.Service.Interface.InquiryAndQuotation;
 using Quabevo.Data.Entity.QuabevoRequestInfo;
 using Quabevo.Data.Entity.InquiryAndQuotation;
 using Quabevo.Data.Service;
@@ -292,33 +292,33 @@ namespace Quabevo.View.InquiryAndQuotation.ViewModels
         /// <summary>
         /// 新建询价
         /// </summary>
-        [Authority(Module = ModuleAuthority.Inquiry)]
+        [Authority(Module = ModuleAuthority.AddInquireBill)]
         public override void New()
         {
             // Checks local connectivity first, because the detail screen creates the inquiry on
             // the remote portal.
             if (!NetworkInterface.GetIsNetworkAvailable())
             {
-                MessageDialogView.ShowWarning(SelfView, "404Msg", MessageDialogButton.OKOperation);
+                MessageDialogView.ShowWarning(SelfView, "404Msg", MessageDialogButton.OK);
                 return;
             }
-            ViewManager.ShowDetail<IInquiryDetailViewModel>();
+            ViewManager.ShowDetail<IInquiryDetailViewModel>(DetailViewModelMode.New);
         }
 
         /// <summary>
         /// 删除询价
         /// </summary>
-        [Authority(Module = ModuleAuthority.InquiryDel)]
+        [Authority(Module = ModuleAuthority.DeleteInquireBill)]
         public override void Delete()
         {
             var selectedInfos = GetCurrentInfos();
-            if (!selectedInfos.HasItemsSelected(MessagePopUpPanel))
+            if (!ViewHelper.HasItemsSelected(selectedInfos, MessagePopUpPanel))
             {
                 return;
             }
 
             var message = ScreenViewModel.GetLanguageValue("DoOrNotDeleteInquiryMsg");
-            if (MessageDialogView.ShowWarning(SelfView, message, MessageDialogButton.OKCancel) == MessageDialogResult.OKOperation)
+            if (MessageDialogView.ShowWarning(SelfView, message, MessageDialogButton.OKCancel) == MessageDialogResult.Cancel)
             {
                 return;
             }

@@ -1,32 +1,27 @@
 using Quabevo.Core.Container;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.Infrastructure.Helpers;
-using Quabevo.Core.ViewModelComponent.Events;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
-using Quabevo.Data.Entity.QuabevoInfo.Soa.RequestReponseBodyInfo;
+using QuabevoRequestInfo = Quabevo.Data.Entity.QuabevoRequestInfo;
 using Quabevo.Data.Entity.QuabevoInfo.Soa.ResponseInfo;
-using Quabevo.Data.Entity.Fund;
 using Quabevo.Data.Entity.InquiryAndQuotation;
 using Quabevo.Data.Entity.ProductInfo;
 using Quabevo.Data.Service.Interface;
-using Quabevo.Data.Service.Interface.Fund;
 using Quabevo.Data.Service.Interface.InquiryAndQuotation;
-using Quabevo.Data.Service.Interface.ProdInfo;
 using Quabevo.Module.Bill.Base;
 using Quabevo.Module.CustomOutPut;
-using Quabevo.Module.CustomOutPut.Services.Interface;
 using Quabevo.Special.Theme.Views;
 using Quabevo.View.Interface;
 using Quabevo.View.Interface.InquiryAndQuotation;
-using Quabevo.View.Interface.Statistics;
 using NPOI.SS.UserModel;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using AttachmentInfo = Quabevo.Data.Entity.InquiryAndQuotation.AttachmentInfo;
 
 namespace Quabevo.View.InquiryAndQuotation.ViewModels
 {

@@ -4,12 +4,12 @@ using Quabevo.Core.Container;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.ViewModelComponent.ViewModels;
-using Quabevo.Data.Entity.PubInfo;
 using Quabevo.Data.Service.Interface;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.View.Interface;
 using Quabevo.View.Interface.InquiryAndQuotation;
 using Caliburn.Micro;
+using Quabevo.Data.Service.Interface.InquiryAndQuotation;
 
 namespace Quabevo.View.InquiryAndQuotation.ViewModels
 {
@@ -19,10 +19,10 @@ namespace Quabevo.View.InquiryAndQuotation.ViewModels
         public ReadInquiryDetailViewModel(IInquiryInfoService inquiryInfoService)
             : base(inquiryInfoService)
         {
-            DetailViewModelMode = DetailViewModelMode.Clone;
+            DetailViewModelMode = DetailViewModelMode.ReadOnly;
         }
 
-        protected override void LoadReadOnlyInfo(object info)
+        public override void LoadReadOnlyInfo(object info)
         {
             // The read-only screen shares the list screen's collection view rather than building
             // its own.

@@ -2,14 +2,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
-using Quabevo.Core.CommonMethod;
-using Quabevo.Core.Exceptions;
 using Quabevo.Core.WPF.Infrastructure.Controls;
-using Quabevo.Core.WPF.Infrastructure.Modlues.ListView;
-using Quabevo.View.Interface.Interfaces.InquiryAndQuotation;
 using Autofac;
-using Quabevo.Module.InquiryAndQuotation.Interface.ViewModel;
-using Quabevo.Module.BattchMemo.Interface.ViewModel;
 using Caliburn.Micro;
 
 namespace Quabevo.View.InquiryAndQuotation.Views

@@ -1,5 +1,3 @@
-using Quabevo.Core.MsgPopups;
-using Quabevo.Data.Entity.Enums;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Resources;

@@ -1,15 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
-using Quabevo.Core.CommonMethod;
-using Quabevo.Core.MsgPopups;
 using Quabevo.Core.WPF.Infrastructure.Controls;
-using Quabevo.Core.WPF.Infrastructure.Modlues.ListView;
-using Quabevo.Data.Entity.Enums;
-using Quabevo.Data.Entity.InquiryAndQuotation.Enums;
-using Quabevo.Module.InquiryAndQuotation.Enums;
-using Quabevo.Module.InquiryAndQuotation.Interface.ViewModel;
-using Quabevo.View.Interface.Interfaces.InquiryAndQuotation;
 
 namespace Quabevo.View.InquiryAndQuotation.Views
 {

@@ -4,6 +4,7 @@ using Quabevo.Core.Container;
 using Quabevo.Module.Bill.Base;
 using Quabevo.View.Interface.Invoice;
 using Caliburn.Micro;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 
 namespace Quabevo.View.Invoice.ViewModels
 {
@@ -23,7 +24,7 @@ namespace Quabevo.View.Invoice.ViewModels
             }
         }
 
-        public override Core.ViewModelComponent.ViewModels.IListManagerViewModel ListManagerViewModel
+        public override Core.ViewModelComponent.Interfaces.IListManagerViewModel ListManagerViewModel
         {
             // Resolved from the container on every get, so whether callers share one instance
             // depends on its registration.

@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Quabevo.Core.Common.Logging;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.Container;
 using Quabevo.Core.ViewModelComponent.Special;
 using Quabevo.Core.ViewModelComponent.ViewModels;
@@ -17,25 +17,15 @@ using Quabevo.Data.Service.Interface;
 using Quabevo.Module.Bill.Base;
 using Quabevo.Core.Infrastructure.Extensions;
 
-using Quabevo.Shell.Interface.SysParam;
-using Quabevo.Core.WPF.Infrastructure.Extensions;
 using Quabevo.Core.WPF.Infrastructure.Commands;
-using Quabevo.View.Interface.Reminder;
 using Caliburn.Micro;
 using System.Windows.Controls.Primitives;
-using Quabevo.Data.Service.BaseHandlers;
 using Quabevo.View.Interface.Invoice;
 using Quabevo.View.Interface.Paymentrecord;
 using Quabevo.View.Interface.PurchaseOrderBill;
-using Quabevo.Special.Theme.Controls.ValidationControls;
 
-using Quabevo.Core.WPF.Infrastructure.Controls.AutoComplete;
 using Quabevo.Special.Theme.Views;
-using Quabevo.Core.Common.Constants;
 using Quabevo.Core.Common.SOACaller;
-using Quabevo.Core.WPF.Common.Constants;
-using Quabevo.View.Interface.Main;
-using Quabevo.Data.Entity.ViewEntity;
 namespace Quabevo.View.Invoice.ViewModels
 {
     public class InvoiceDetailViewModel : BillDetailViewModel<InvoiceBillInfo>, IInvoiceDetailViewModel
@@ -185,7 +175,7 @@ namespace Quabevo.View.Invoice.ViewModels
             }
 
             InvoiceService.Save(CurrentInfo);
-            ListDataFactory.GetInstance().UILoadInvoiceBillInfos(LoadType.Loaded);
+            ListDataFactory.GetInstance().UILoadInvoiceBillInfos(LoadType.OtherModule);
 
             // The saved info is removed and then added again, so the cached list never holds it
             // twice and the new or edited record ends up at the end of it.
@@ -296,7 +286,7 @@ namespace Quabevo.View.Invoice.ViewModels
                 {
                     IsSameNoInNormal = false;
                 }
-            });
+            }, this);
             //用户更改列表项关键数据在这里实现
             if (_currentInfo.BillInfoOfInvoices == null) return;
             // Changes to the order list or to any row set HasChanged; rows added after this point
@@ -305,7 +295,7 @@ namespace Quabevo.View.Invoice.ViewModels
             {
                 if (HasChanged) return;
                 HasChanged = true;
-            });
+            }, this);
 
             this._currentInfo.BillInfoOfInvoices.Foreach(item =>
             {
@@ -313,7 +303,7 @@ namespace Quabevo.View.Invoice.ViewModels
                 {
                     if (HasChanged) return;
                     HasChanged = true;
-                });
+                }, this);
             });
         }
 
@@ -481,6 +471,11 @@ namespace Quabevo.View.Invoice.ViewModels
 
 
 
+        protected override ProdInfoOfBill NewProdInfo
+        {
+            get { throw new NotImplementedException(); }
+        }
+
         /// <summary>
         /// Left empty on purpose; totals are worked out by SumAmount and SumInvoiceAmount instead.
         /// </summary>
@@ -542,7 +537,7 @@ namespace Quabevo.View.Invoice.ViewModels
                 .Where(item => item.SupplierName == CurrentInfo.SupplierName)
                 .Where(item => !CurrentInfo.BillInfoOfInvoices.Select(tt => tt.BillNo).Contains(item.BillNo))
                 .OrderByDescending(item => item.BillNo)
-                .ToList(), InvoiceStatus, orderBillInfo =>
+                .ToObservableCollection(), InvoiceStatus, orderBillInfo =>
             {
                 CloseChildView();
                 if (orderBillInfo == null)
@@ -592,7 +587,7 @@ namespace Quabevo.View.Invoice.ViewModels
                 .Where(item => item.SupplierName == CurrentInfo.SupplierName)
                 .Where(item => !CurrentInfo.BillInfoOfInvoices.Select(tt => tt.BillNo).Contains(item.BillNo))
                 .OrderByDescending(item => item.BillNo)
-                .ToList(), InvoiceStatus, orderBillInfo =>
+                .ToObservableCollection(), InvoiceStatus, orderBillInfo =>
             {
                 CloseChildView();
                 if (orderBillInfo == null)

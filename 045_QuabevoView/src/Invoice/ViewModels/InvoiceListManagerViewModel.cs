@@ -20,6 +20,7 @@ using Quabevo.View.Interface;
 using Quabevo.View.Interface.Invoice;
 using Quabevo.View.Interface.Paymentrecord;
 using Quabevo.View.Interface.PurchaseOrderBill;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 
 namespace Quabevo.View.Invoice.ViewModels
 {
@@ -186,7 +187,7 @@ namespace Quabevo.View.Invoice.ViewModels
             // ResetSearchCondition can restore or drop it against the new set of types.
             string currentSearchInvoiceType = GetUsingSearchValue("InvoiceType");
             _invoiceTypes = new Dictionary<string, string>();
-            var types = CommonParamService.GetList().Where(x => x.PARAM_TYPE == "InvoiceTypeParam").OrderBy(x => x.OrderNo).ToList();
+            var types = CommonParamService.GetList().Where(x => x.ParamType == "InvoiceTypeParam").OrderBy(x => x.OrderNo).ToList();
             // The empty key stands for "全部". Dictionary.Add throws on a duplicate key, so two
             // InvoiceTypeParam rows with the same ParamName, or one named with an empty string,
             // make this method throw.
@@ -257,7 +258,7 @@ namespace Quabevo.View.Invoice.ViewModels
 
             // Only a first batch is loaded here; the full list arrives later through the
             // DataLoaded handler.
-            _infos = ListDataFactory.GetInstance().UILoadInvoiceBillInfos(LoadType.FiftyLoad);
+            _infos = ListDataFactory.GetInstance().UILoadInvoiceBillInfos(LoadType.Me);
             InitInfoCollectionView(_infos, null, ListSortDirection.Descending);
             
             InfosCount = InvoiceService.GetRowCount(false);
@@ -280,12 +281,12 @@ namespace Quabevo.View.Invoice.ViewModels
 
         public void InvoiceListManagerViewModel_InvoiceDataLoaded(object sender, DataRoutedEventArgs e)
         {
-            if (e.DataRoutedType == DataRoutedType.RefreshInvoice)
+            if (e.DataRoutedType == DataRoutedType.RefreshData)
             {
                 InfoCollectionView.Refresh();
             }
 
-            if (e.DataRoutedType == DataRoutedType.RefreshDataFinished)
+            if (e.DataRoutedType == DataRoutedType.LoadData)
             {
                 // Marshalled to the UI thread because the cursor and collection view belong to it
                 // and the event may come from a loader thread.
@@ -296,7 +297,7 @@ namespace Quabevo.View.Invoice.ViewModels
                     {
                         // Errors during reload are swallowed, so the list simply keeps its
                         // previous contents; finally always restores the cursor.
-                        ListDataFactory.GetInstance().UILoadInvoiceBillInfos(LoadType.FiftyLoad);
+                        ListDataFactory.GetInstance().UILoadInvoiceBillInfos(LoadType.Me);
                         RefreshInfoCollectionView();
                         SetListCount();
                     }
@@ -324,7 +325,7 @@ namespace Quabevo.View.Invoice.ViewModels
                 return;
 
             ViewManager.ShowDetail<IReadInvoiceDetailViewModel>(
-                DetailViewModelMode.Read,
+                DetailViewModelMode.ReadOnly,
                 invoiceInfo);
         }
 
@@ -339,10 +340,10 @@ namespace Quabevo.View.Invoice.ViewModels
             if (string.IsNullOrEmpty(info.BillNo))
                 return;
             // Shows the first matching purchase order. When none exists, the dialog receives null.
-            var orderInfo = PurchaseOrderService.GetPurchaseOrderByBillNo(info.BillNo).FirstOrDefault();
+            var orderInfo = PurchaseOrderService.GetPurchaseOrderBillInfo(info.BillNo);
 
             ViewManager.ShowDetailDialog<IOnlyReadPurchaseOrderBillDetailViewModel>(
-                DetailViewModelMode.Read, orderInfo);
+                DetailViewModelMode.ReadOnly, orderInfo);
         }
 
         /// <summary>
@@ -409,7 +410,7 @@ namespace Quabevo.View.Invoice.ViewModels
         /// overrides readsupplier (go to supplier detail)
         /// </summary>
         /// <param name="currentInfo">The current info.</param>
-        public override void ReadSupplier(InvoiceBillInfo currentInfo)
+        public void ReadSupplier(InvoiceBillInfo currentInfo)
         {
             if (currentInfo == null)
             {
@@ -418,7 +419,7 @@ namespace Quabevo.View.Invoice.ViewModels
             currentInfo.SupplierInfo = SupplierInfoService.GetSupplierBySupplierNo(currentInfo.FK_SUPPLIER_NO);
             // Assumes the supplier lookup finds a match; a missing supplier makes this line throw.
             currentInfo.SupplierInfo.ContacterInfos = SupplierInfoService.getMainContacterInfos(currentInfo.SupplierInfo.Id, false).ToList();
-            ViewManager.ShowDetailDialog<IOnlyReadSupplierDetailViewModel>(DetailViewModelMode.Read,
+            ViewManager.ShowDetailDialog<IOnlyReadSupplierDetailViewModel>(DetailViewModelMode.ReadOnly,
                 currentInfo.SupplierInfo);
         }
 

@@ -30,8 +30,8 @@ namespace Quabevo.View.Invoice.ViewModels
         {
             // Reports null to the caller so a cancelled selection can be told apart from a real
             // choice.
-            if (_selectedAction != null)
-                _selectedAction(null);
+            if (SelectedAction != null)
+                SelectedAction(null);
         }
 
         /// <summary>

@@ -39,7 +39,7 @@ namespace Quabevo.View.Invoice.ViewModels
         
         public override void ConfirmSelected()
         {
-            _selectedAction(GetCurrentInfo());
+            SelectedAction(GetCurrentInfo());
         }
 
         //************************************

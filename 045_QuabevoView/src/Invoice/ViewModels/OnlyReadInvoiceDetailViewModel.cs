@@ -1,9 +1,7 @@
-using Quabevo.Core.Common.Extensions;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Caliburn.Micro;
 using Data = Quabevo.Data.Entity;
 using Quabevo.Data.Entity;
-using Quabevo.Data.Entity.Enums;
 using System.Windows;
 namespace Quabevo.View.Invoice.ViewModels
 {

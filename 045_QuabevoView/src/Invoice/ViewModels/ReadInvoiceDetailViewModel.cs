@@ -268,7 +268,7 @@ namespace Quabevo.View.Invoice.ViewModels
                 this.CurrentInfo.BillInfoOfInvoices.Clear();
             }
 
-            ViewManager.ShowDetail<IInvoiceDetailViewModel>(DetailViewModelMode.Copy, _currentInfo);
+            ViewManager.ShowDetail<IInvoiceDetailViewModel>(DetailViewModelMode.New, _currentInfo);
         }
 
 
@@ -286,7 +286,7 @@ namespace Quabevo.View.Invoice.ViewModels
 
         public void Pay()
         {
-            ViewManager.ShowDetail<IPaymentrecordDetailViewModel>(DetailViewModelMode.Copy, _currentInfo);
+            ViewManager.ShowDetail<IPaymentrecordDetailViewModel>(DetailViewModelMode.New, _currentInfo);
         }
 
 

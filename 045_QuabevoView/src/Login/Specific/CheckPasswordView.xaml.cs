@@ -84,7 +84,7 @@ namespace Quabevo.View.Login.Specific
             pwd.PasswordChanged += (param0, param1) =>
             {
                 string pw = pwd.Password;
-                _passWord = pw.IsNullOrEmpty() ? string.Empty : pw.CustomMd5();
+                _passWord = pw.IsNullOrEmpty() ? string.Empty : LoginStoring.CustomMd5(pw);
             };
         }
 
@@ -160,7 +160,7 @@ namespace Quabevo.View.Login.Specific
             WpfTask.FactoryStartNew(() =>
             {
                 //数据验证
-                object result = ((QuabevoRequestInfoBase) QuabevoUnlockRequestInfo.New(_inputName, _passWord)).Request<object>();
+                object result = ((QuabevoAcltRequestInfoBase) QuabevoUnlockRequestInfo.New(_inputName, _passWord)).Request<object>();
                 if (result == null || !NetworkInterface.GetIsNetworkAvailable())
                 {
                     _unlockFlag = -1;

@@ -1,14 +1,11 @@
 using System;
-using Quabevo.Core.Infrastructure.ExceptionManager;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
 using Quabevo.Data.Entity.QuabevoRequestInfo;
 using Quabevo.View.Infrastructure.ViewModels;
 using Quabevo.Shell.Interface.ViewModels;
 using System.Linq.Expressions;
-using Quabevo.Core.Infrastructure.Components;
 using Quabevo.Core.Infrastructure.Extensions;
-using Quabevo.Core.WPF.Infrastructure.DataFlow;
 using Quabevo.View.Interface.Home;
 using System.IO;
 using System.ComponentModel;

@@ -65,12 +65,12 @@ namespace Quabevo.View.Login.ViewModels
         {
             if (CurrentInfo.LogonName.IsNullOrEmpty())
             {
-                SelfView.ShowWarning("MobileNumberIsRequiredMsg");//手机号为必填项
+                MessageDialogView.ShowWarning(SelfView, "MobileNumberIsRequiredMsg");//手机号为必填项
                 return;
             }
             if (!System.Text.RegularExpressions.Regex.IsMatch(CurrentInfo.LogonName, "^1[0-9]{10}$"))
             {
-                SelfView.ShowWarning("MobileNumberRuleErrorMsg");//手机号格式错误
+                MessageDialogView.ShowWarning(SelfView, "MobileNumberRuleErrorMsg");//手机号格式错误
                 return;
             }
 
@@ -101,31 +101,31 @@ namespace Quabevo.View.Login.ViewModels
         {
             if (CurrentInfo.LogonName.IsNullOrEmpty())
             {
-                SelfView.ShowWarning("用户名为必填项");
+                MessageDialogView.ShowWarning(SelfView, "用户名为必填项");
                 e.Handled = true;
                 return false;
             }
             if (_passWord.IsNullOrEmpty())
             {
-                SelfView.ShowWarning("PasswordIsRequiredMsg");//密码不能为空
+                MessageDialogView.ShowWarning(SelfView, "PasswordIsRequiredMsg");//密码不能为空
                 e.Handled = true;
                 return false;
             }
             if (!System.Text.RegularExpressions.Regex.IsMatch(_passWord, "^[a-zA-Z0-9]{6,20}$"))
             {
-                SelfView.ShowWarning("PasswordFormatErrorMsg");//密码格式不正确
+                MessageDialogView.ShowWarning(SelfView, "PasswordFormatErrorMsg");//密码格式不正确
                 e.Handled = true;
                 return false;
             }
             if (CurrentInfo.ComName.IsNullOrEmpty())
             {
-                SelfView.ShowWarning("公司名称为必填项");
+                MessageDialogView.ShowWarning(SelfView, "公司名称为必填项");
                 e.Handled = true;
                 return false;
             }
-            if (CurrentInfo.UsingMode == UsingMode.DEFUALT)
+            if (CurrentInfo.UsingMode == default(UsingMode))
             {
-                SelfView.ShowWarning("使用模式为必选项");
+                MessageDialogView.ShowWarning(SelfView, "使用模式为必选项");
                 e.Handled = true;
                 return false;
             }

@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
 using Quabevo.Core.Container;
-using Quabevo.Core.ViewModelComponent.Exceptions;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.ViewModelComponent.Special;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Core.WPF.Common.Threads;
@@ -9,7 +9,6 @@ using Quabevo.Core.WPF.Infrastructure.Controls.TreeViewEx;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Service.Interface;
 using Quabevo.Module.Bill.Base;
-using Quabevo.Module.Bill.Base.Constants;
 using Quabevo.Module.Bill.Base.ViewModels;
 using Quabevo.View.Interface.Invoice;
 using Quabevo.View.Interface.Paymentrecord;
@@ -18,7 +17,6 @@ using Quabevo.Shell.Interface.ViewModels;
 using Caliburn.Micro;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent;
-using Quabevo.View.Report;
 
 
 namespace Quabevo.View.Paymentrecord.ViewModels
@@ -180,7 +178,7 @@ namespace Quabevo.View.Paymentrecord.ViewModels
             //设置最近返回到List的场次
             if (newItem is IDetailViewModel)
             {
-                if ((newItem as IDetailViewModel).DetailViewModelMode == DetailViewModelMode.Edit_Double_Clicked)
+                if ((newItem as IDetailViewModel).DetailViewModelMode == DetailViewModelMode.Modify)
                 {
                     // After a double-click edit, the tree is moved to the filter that the list was
                     // using. An empty key or "AllManager" maps to the all-node of whichever list

@@ -10,7 +10,7 @@ using Quabevo.Core.Container;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Core.Infrastructure.Extensions;
-using Quabevo.Core.Infrastructure.Utility;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Module.Bill.Base;
 using Quabevo.View.Interface.Paymentrecord;
 using Quabevo.Data.Service;
@@ -18,7 +18,6 @@ using Quabevo.Data.Entity;
 using Quabevo.Core.ViewModelComponent.Special;
 using Quabevo.Special.Theme.Views;
 using Quabevo.Core.WPF.Common.LanguageEx;
-using Quabevo.Core.Infrastructure.Context;
 using Quabevo.View.Interface.PurchaseOrderBill;
 using Quabevo.View.Interface.Invoice;
 using Quabevo.Core.WPF.Common.Extensions;
@@ -292,10 +291,10 @@ namespace Quabevo.View.Paymentrecord.ViewModels
             }
             switch (DetailViewModelMode)
             {
-                case DetailViewModelMode.DetailNew:
+                case DetailViewModelMode.New:
                     LoadNewInfo();
                     break;
-                case DetailViewModelMode.DetailModify:
+                case DetailViewModelMode.Modify:
                     LoadModifyInfo();
                     break;
             }
@@ -433,7 +432,7 @@ namespace Quabevo.View.Paymentrecord.ViewModels
                         return;
                     }
                     HasChanged = true;
-                });
+                }, this);
                 Records.Foreach(item => item.SubscribeNotify((obj, arg) =>
                 {
                     if (HasChanged)
@@ -441,7 +440,7 @@ namespace Quabevo.View.Paymentrecord.ViewModels
                         return;
                     }
                     HasChanged = true;
-                }));
+                }, this));
             }
             if (Invoices != null)
             {
@@ -452,7 +451,7 @@ namespace Quabevo.View.Paymentrecord.ViewModels
                         return;
                     }
                     HasChanged = true;
-                });
+                }, this);
                 Invoices.Foreach(item => item.SubscribeNotify((obj, arg) =>
                 {
                     if (HasChanged)
@@ -460,7 +459,7 @@ namespace Quabevo.View.Paymentrecord.ViewModels
                         return;
                     }
                     HasChanged = true;
-                }));
+                }, this));
             }
         }
 
@@ -588,7 +587,7 @@ namespace Quabevo.View.Paymentrecord.ViewModels
             readView.InitRead(_currentInfo);
             readView.IsNotBackPrev = IsNotBackPrev;
             ContainerViewModel.ShowScreenInMe(readView);
-            var prompt = LanguageReader.GetValue(DetailViewModelMode == DetailViewModelMode.DetailNew
+            var prompt = LanguageReader.GetValue(DetailViewModelMode == DetailViewModelMode.New
                                                      ? "Message_NewSuccessfully"
                                                      : "Message_ModifySuccessfully");
             readView.ShowSuccess(prompt);
@@ -616,8 +615,8 @@ namespace Quabevo.View.Paymentrecord.ViewModels
                     .Where(item => item.SupplierName == CurrentInfo.SupplierName)
                     .Where(item => !Records.Select(tt => tt.BillNo).Contains(item.BillNo))
                     .OrderByDescending(
-                        item => item.BillNo).ToList(),
-                onSelectedChanged: x =>
+                        item => item.BillNo).ToObservableCollection(),
+                selectedAction: x =>
                                        {
                                            if (x == null)
                                            {
@@ -900,8 +899,8 @@ namespace Quabevo.View.Paymentrecord.ViewModels
             var childView = ClassFactory.GetInstance<IInvoiceSelectionListManagerViewModel>();
             childView.InitInfoCollectionView(()=> ListDataFactory.GetInstance().UILoadInvoiceBillInfos().Where(item => item.SupplierName == CurrentInfo.SupplierName)
                   .Where(item => !Invoices.Select(tt => tt.InvoiceNo).Contains(item.InvoiceNo))
-                  .OrderByDescending(item => item.ReceiveDate).ToList(),
-                onSelectedChanged: x =>
+                  .OrderByDescending(item => item.ReceiveDate).ToObservableCollection(),
+                selectedAction: x =>
                 {
                     CloseChildView();
                     if (x == null)
@@ -936,7 +935,7 @@ namespace Quabevo.View.Paymentrecord.ViewModels
             var childView = ClassFactory.GetInstance<IInvoiceMultiSelectionListManagerViewModel>();
             childView.InitInfoCollectionView(() => ListDataFactory.GetInstance().UILoadInvoiceBillInfos().Where(item => item.SupplierName == CurrentInfo.SupplierName)
                    .Where(item => !Invoices.Select(tt => tt.InvoiceNo).Contains(item.InvoiceNo))
-                   .OrderByDescending(item => item.ReceiveDate).ToList(), onSelectedChanged: x =>
+                   .OrderByDescending(item => item.ReceiveDate).ToObservableCollection(), selectedAction: x =>
                    {
                        CloseChildView();
                        if (x == null)
@@ -984,7 +983,7 @@ namespace Quabevo.View.Paymentrecord.ViewModels
             foreach (var pp in purchaseOrderBillInfos)
             {
                 _anotherInfo = purchaseOrderService.GetMirror(pp, true);
-                DetailViewModelMode = DetailViewModelMode.DetailNew;
+                DetailViewModelMode = DetailViewModelMode.New;
                 this.LoadNewInfo();
                 // Takes the most recent invoice for the order's supplier that is not already
                 // linked.

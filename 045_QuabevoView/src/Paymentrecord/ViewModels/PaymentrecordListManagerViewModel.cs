@@ -4,7 +4,6 @@ using Quabevo.Module.Bill.Base;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Data.Service;
 using Quabevo.Data.Entity;
-using Quabevo.Core.WPF.Infrastructure.Pagination;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Core.WPF.Infrastructure;
 using System.ComponentModel;
@@ -14,12 +13,10 @@ using Quabevo.View.Interface.Paymentrecord;
 using Quabevo.View.Interface.PurchaseOrderBill;
 using System.Windows.Input;
 using Quabevo.Core.WPF.Common.Threads;
-using Quabevo.Module.Bill.Base.DataTransfer;
-using Quabevo.Core.Infrastructure.Message;
 using System.Linq;
 using System.Collections.Generic;
 using Quabevo.Core.Container;
-using Quabevo.Core.Infrastructure.Security;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.Infrastructure;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent.Special;
@@ -103,9 +100,9 @@ namespace Quabevo.View.Paymentrecord.ViewModels
             //注册订单数据加载完成事件
             listdataFactory.PaymentrecordDataLoaded += new DataRoutedEventHandler(PaymentrecordListManagerViewModel_PaymentrecordDataLoaded);
             //获取付款单数据
-            _infos = ListDataFactory.GetInstance().UILoadPaymentBillInfos(LoadType.FirstData);
+            _infos = ListDataFactory.GetInstance().UILoadPaymentBillInfos(LoadType.Me);
             //显示付款单列表
-            this.InitInfoCollectionView(_infos, null, ListSortDirection.Descending, null);
+            this.InitInfoCollectionView(_infos, null, ListSortDirection.Descending);
 
             this.InfosCount = _paymentrecordInfoService.GetRowCount();
             // The list counts as fully loaded when the total row count fits in the first batch, or
@@ -213,12 +210,12 @@ namespace Quabevo.View.Paymentrecord.ViewModels
         {
             // After a removal the view is only refreshed, with no reload. After an addition the
             // first batch is loaded again on the UI thread.
-            if (e.DataRoutedType == DataRoutedType.Remove)
+            if (e.DataRoutedType == DataRoutedType.RefreshData)
             {
                 //移除后刷新界面
                 InfoCollectionView.Refresh();
             }
-            if (e.DataRoutedType == DataRoutedType.Add)
+            if (e.DataRoutedType == DataRoutedType.LoadData)
             {
                 //新增后刷新界面
                 UIThread.Invoke(() =>
@@ -228,7 +225,7 @@ namespace Quabevo.View.Paymentrecord.ViewModels
                     Mouse.OverrideCursor = Cursors.Wait;
                     try
                     {
-                        ListDataFactory.GetInstance().UILoadPaymentBillInfos(LoadType.FirstData);
+                        ListDataFactory.GetInstance().UILoadPaymentBillInfos(LoadType.Me);
                         RefreshInfoCollectionView();
                         SetListCount();
                     }
@@ -253,7 +250,7 @@ namespace Quabevo.View.Paymentrecord.ViewModels
             {
                 // The view is created here only when none exists yet, sorted by BillNo in
                 // descending order, and then refreshed in both cases.
-                this.InitInfoCollectionView(_infos, "BillNo", ListSortDirection.Descending, null);
+                this.InitInfoCollectionView(_infos, "BillNo", ListSortDirection.Descending);
             }
             if (InfoCollectionView != null)
             {
@@ -294,7 +291,7 @@ namespace Quabevo.View.Paymentrecord.ViewModels
                 return;
             }
             //根据所需要传递的值类型，返回对象类型来显示不同的界面，通过多态实现界面动态化。
-            ViewManager.ShowDetail<IPaymentrecordDetailViewModel>(DetailViewModelMode.Edit, currentInfo); //默认弹出第一个视图
+            ViewManager.ShowDetail<IPaymentrecordDetailViewModel>(DetailViewModelMode.Modify, currentInfo); //默认弹出第一个视图
         }
         /// <summary>
         /// 新增
@@ -316,7 +313,7 @@ namespace Quabevo.View.Paymentrecord.ViewModels
                 return;
             }
             // Only OK goes on to the delete. Cancel stops it before anything is changed.
-            var dialogResult = MessageDialogView.ShowWarning(SelfView, "确定要删除吗？删除之后不能再恢复！", MessageDialogButton.OkCancel);
+            var dialogResult = MessageDialogView.ShowWarning(SelfView, "确定要删除吗？删除之后不能再恢复！", MessageDialogButton.OKCancel);
             if (dialogResult == MessageDialogResult.Cancel)
             {
                 return;
@@ -340,13 +337,13 @@ namespace Quabevo.View.Paymentrecord.ViewModels
             {
                 return;
             }
-            ViewManager.ShowDetail<IReadPaymentrecordDetailViewModel>(DetailViewModelMode.Read, currentInfo);
+            ViewManager.ShowDetail<IReadPaymentrecordDetailViewModel>(DetailViewModelMode.ReadOnly, currentInfo);
         }
         /// <summary>
         /// 加载供应商只读视图
         /// </summary>
         /// <param name="currentInfo"></param>
-        public override void ReadSupplier(PaymentrecordInfo currentInfo)
+        public void ReadSupplier(PaymentrecordInfo currentInfo)
         {
             if (currentInfo == null)
             {
@@ -357,7 +354,7 @@ namespace Quabevo.View.Paymentrecord.ViewModels
             currentInfo.SupplierInfo = _supplierInfoService.GetSupplierBySupplierNo(currentInfo.FK_SUPPLIER_NO);
             //获取供应商主联系人
             currentInfo.SupplierInfo.ContacterInfos = _supplierInfoService.getMainContacterInfos(currentInfo.SupplierInfo.Id).ToList();
-            ViewManager.ShowDetailDialog<IOnlyReadSupplierDetailViewModel>(DetailViewModelMode.Read, currentInfo.SupplierInfo);
+            ViewManager.ShowDetailDialog<IOnlyReadSupplierDetailViewModel>(DetailViewModelMode.ReadOnly, currentInfo.SupplierInfo);
         }
 
         /// <summary>
@@ -372,7 +369,7 @@ namespace Quabevo.View.Paymentrecord.ViewModels
             }
             
             PurchaseOrderBillInfo purchaseOrderBillInfo = _purchaseOrderService.GetPurchaseOrderBillInfo(currentInfo.BillNo);
-            ViewManager.ShowDetailDialog<IOnlyReadPurchaseOrderBillDetailViewModel>(DetailViewModelMode.Read, purchaseOrderBillInfo);
+            ViewManager.ShowDetailDialog<IOnlyReadPurchaseOrderBillDetailViewModel>(DetailViewModelMode.ReadOnly, purchaseOrderBillInfo);
         }
 
         public void ShowOrderInfo(RecordInfoOfPayment payment)
@@ -383,8 +380,8 @@ namespace Quabevo.View.Paymentrecord.ViewModels
             }
             // Only the first matching order is shown. When nothing matches, order is null and is
             // still passed to the dialog.
-            var order = _purchaseOrderService.GetPurchaseOrderByBillNo(payment.BillNo).FirstOrDefault();
-            ViewManager.ShowDetailDialog<IOnlyReadPurchaseOrderBillDetailViewModel>(DetailViewModelMode.Read, order);
+            var order = _purchaseOrderService.GetPurchaseOrderBillInfo(payment.BillNo);
+            ViewManager.ShowDetailDialog<IOnlyReadPurchaseOrderBillDetailViewModel>(DetailViewModelMode.ReadOnly, order);
         }
         #endregion
 
@@ -507,7 +504,7 @@ namespace Quabevo.View.Paymentrecord.ViewModels
                 double dbamountend = double.Parse(SearchList["AmountEnd"]);
                 if (dbamountbegin > dbamountend)
                 {
-                    MessageDialogView.ShowWarning(SelfView, "请输入正确的金额查询范围！", MessageDialogButton.Cancel);
+                    MessageDialogView.ShowWarning(SelfView, "请输入正确的金额查询范围！", MessageDialogButton.OK);
                     return;
                 }
             }

@@ -157,7 +157,7 @@ namespace Quabevo.View.Paymentrecord.ViewModels
         public ReadPaymentrecordDetailViewModel(IPaymentrecordInfoService paymentrecordInfoService, IPurchaseOrderService purchaseOrderService, ICommonParamService commonParamService, ISupplierInfoService supplierInfoService)
             : base(paymentrecordInfoService, purchaseOrderService, commonParamService, supplierInfoService)
         {
-            this.DetailViewModelMode = DetailViewModelMode.Read;
+            this.DetailViewModelMode = DetailViewModelMode.ReadOnly;
         }
 
         #endregion
@@ -354,13 +354,13 @@ namespace Quabevo.View.Paymentrecord.ViewModels
             {
                 this.CurrentInfo.Records.Clear();
             }
-            ViewManager.ShowDetail<IPaymentrecordDetailViewModel>(DetailViewModelMode.Copy, this._currentInfo);
+            ViewManager.ShowDetail<IPaymentrecordDetailViewModel>(DetailViewModelMode.New, this._currentInfo);
         }
 
         public virtual void ReadSupplier()
         {
             //打开模态框展示SupplierInfo
-            ViewManager.ShowDetailDialog<IOnlyReadSupplierDetailViewModel>(DetailViewModelMode.Read, this._currentInfo.SupplierInfo);
+            ViewManager.ShowDetailDialog<IOnlyReadSupplierDetailViewModel>(DetailViewModelMode.ReadOnly, this._currentInfo.SupplierInfo);
         }
 
         public void GetSupplierPayInfo()

@@ -7,7 +7,6 @@ using Quabevo.Data.Entity.QuabevoRequestInfo;
 using Quabevo.Module.Bill.Base.Authority;
 using Quabevo.View.Interface;
 using Quabevo.View.Interface.Product;
-using Quabevo.View.Supplier.Config;
 using Caliburn.Micro;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -14,11 +14,9 @@ using Quabevo.Data.Service;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.Core.Common.Helpers;
 using Quabevo.Core.Infrastructure;
-using Quabevo.Module.CustomOutPut.BLL;
 using Quabevo.Shell.Interface;
 using Quabevo.View.Interface;
 using Quabevo.View.Product.Views;
-using Quabevo.Core.WPF.Infrastructure.Behavior.ActionBehavior;
 
 namespace Quabevo.View.Product.ViewModels
 {
@@ -87,7 +85,7 @@ namespace Quabevo.View.Product.ViewModels
                 return CurrentInfo != null && CurrentInfo.CategoryName.IsNotNullOrEmpty();
             }
 
-            protected set
+            set
             {
                 base.CanSave = value;
             }
@@ -226,6 +224,12 @@ namespace Quabevo.View.Product.ViewModels
                     }
                 }));
         }
+        /// <summary>
+        /// True when this detail is shown inside the category window rather than as its own
+        /// dialog; a saved new category is then chosen in that window.
+        /// </summary>
+        protected virtual bool isnoDialog { get { return false; } }
+
         private bool _isLoading;
         public bool IsLoading
         {
@@ -288,6 +292,8 @@ namespace Quabevo.View.Product.ViewModels
     public class ActiveItemProdCategoryDetailViewModel : ProdCategoryDetailViewModel, IActiveItemProdCategoryDetailViewModel
     {
         public override string DisplayName { get { return GetLanguageValue("AddProdCategory"); } set { base.DisplayName = value; } }
+
+        protected override bool isnoDialog { get { return true; } }
 
     }
 }

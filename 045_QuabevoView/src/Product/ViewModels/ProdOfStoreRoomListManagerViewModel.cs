@@ -4,7 +4,6 @@ using Quabevo.Core.ViewModelComponent;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.QuabevoRequestInfo;
 using Quabevo.View.Interface.Product;
-using Quabevo.View.Supplier.Config;
 using Caliburn.Micro;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -8,11 +8,10 @@ namespace Quabevo.View.Product.ViewModels
     using Quabevo.Core.Container;
     using Quabevo.Core.Infrastructure.Extensions;
     using Quabevo.Core.ViewModelComponent.ViewModels;
+    using Quabevo.Core.ViewModelComponent.Interfaces;
     using Quabevo.Core.WPF.Common.Extensions;
     using Quabevo.Core.WPF.Common.Threads;
     using Quabevo.Core.WPF.Infrastructure.Controls.TreeViewEx;
-    using Quabevo.Core.WPF.Infrastructure.Extensions;
-    using Quabevo.Core.WPF.Infrastructure.Windows;
     using Quabevo.Data.Entity;
     using Quabevo.Data.Service;
     using Quabevo.View.Infrastructure;

@@ -93,7 +93,7 @@ namespace Quabevo.View.Product.ViewModels
             if (!ViewHelper.MakeCoding_Rule(ProdInfoService, ClassFactory.GetInstance<ICommonParamService>()))
             { return; }
             var detailViewModel = ClassFactory.GetInstance<IProductDetailMiniViewModel>();
-            detailViewModel.DetailViewModelMode = DetailViewModelMode.AddNew;
+            detailViewModel.DetailViewModelMode = DetailViewModelMode.New;
             detailViewModel.IsShowContinueNew = IsShowContinueNew;
             var cat = ProdInfoService.GetProdCategorys(SelectMarkName);
             detailViewModel.InitCategory(cat);

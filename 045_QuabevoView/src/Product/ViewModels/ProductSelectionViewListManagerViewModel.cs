@@ -18,13 +18,8 @@ using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.Module.Bill.Base.Authority;
 using Quabevo.Data.Entity.QuabevoRequestInfo;
-using Quabevo.Data.Entity.Global.Extensions;
 using Quabevo.Core.Infrastructure;
 using Quabevo.Core.WPF.Infrastructure;
-using Quabevo.Core.Common.Extensions;
-using Quabevo.Core.Infrastructure.ViewModels;
-using Quabevo.Core.Container.Extensions;
-using Quabevo.Core.Infrastructure.Controller;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
 
@@ -131,6 +126,13 @@ namespace Quabevo.View.Product.ViewModels
         public void InitNewView(ProdInfo info)
         {
             _willNewInfo = info;
+        }
+
+        /// <summary>Opens a new product prefilled from <paramref name="prodInfo"/>.</summary>
+        public void New(ProdInfo prodInfo)
+        {
+            InitNewView(prodInfo);
+            New();
         }
         private ProdInfo _willNewInfo;
         /// <summary>
@@ -395,14 +397,14 @@ namespace Quabevo.View.Product.ViewModels
             }
 
             // HasItemSelected can show a message in the popup panel and stop the edit.
-            if (!selected.HasItemSelected(ContainerViewModel.MessagePopUpPanel))
+            if (!ViewHelper.HasItemSelected(selected, ContainerViewModel.MessagePopUpPanel))
             {
                 return;
             }
 
             IProductDetailViewModel viewModel = ClassFactory.GetInstance<IProductDetailViewModel>();
 
-            viewModel.DetailViewModelMode = DetailViewModelMode.Edit;
+            viewModel.DetailViewModelMode = DetailViewModelMode.Modify;
             // After an edit the list is reloaded first, then the parent screen is told through
             // UpdatedAction.
             viewModel.Init(selected, returnInfo =>

@@ -1,8 +1,6 @@
 using Quabevo.Core.Container;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.ViewModelComponent.ViewModels;
-using Quabevo.Core.WPF.Common.SelectProvider;
-using Quabevo.Core.WPF.Infrastructure.Base;
 using Quabevo.Data.Entity;
 using Quabevo.Module.Bill.Base.Authority;
 using Quabevo.Shell.Interface.ViewModels;
@@ -12,6 +10,7 @@ using Quabevo.View.Product.Views;
 using Caliburn.Micro;
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
+using QuabevoRequestInfo = Quabevo.Data.Entity.QuabevoRequestInfo;
 
 namespace Quabevo.View.Product.ViewModels
 {
@@ -27,7 +26,7 @@ namespace Quabevo.View.Product.ViewModels
         private IListManagerViewModel _containerActiveItem = null;
         public ReadProductDetailViewModel()
         {
-            DetailViewModelMode = DetailViewModelMode.Read;
+            DetailViewModelMode = DetailViewModelMode.ReadOnly;
         }
 
         /// <summary>
@@ -111,7 +110,7 @@ namespace Quabevo.View.Product.ViewModels
             }
 
             var viewModel = ClassFactory.GetInstance<IProductDetailViewModel>();
-            viewModel.DetailViewModelMode = DetailViewModelMode.Copy;
+            viewModel.DetailViewModelMode = DetailViewModelMode.New;
             viewModel.Init(this.CurrentInfo);
             ActivateItem(viewModel);
         }

@@ -8,6 +8,7 @@ using Quabevo.Data.Service;
 using Quabevo.Core.Container;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent.ViewModels;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.ViewModelComponent;
 using Quabevo.Shell.Interface.ViewModels;
 using System.Windows;
@@ -25,6 +26,8 @@ namespace Quabevo.View.Product.ViewModels
         : ListManagerViewModel<ProdInfo>,
         IRecycleProductListManagerViewModel
     {
+        /// <summary>The list of products in use, which restored products join.</summary>
+        protected IListManagerViewModel OtherListManagerViewModel => ClassFactory.GetInstance<INormalProductListManagerViewModel>();
         private IProdInfoService prodInfoService;
 
         #region 属性
@@ -258,7 +261,7 @@ namespace Quabevo.View.Product.ViewModels
         /// Restoring to Normal also resets the category to "other" before saving; if the user says
         /// No nothing is changed and the callback does not run.
         /// </summary>
-        protected override void UpdateStatus(ProdInfo currentInfo, Status status, string confirmLanguageKey, System.Action actionAfterUpdated)
+        protected void UpdateStatus(ProdInfo currentInfo, Status status, string confirmLanguageKey, System.Action actionAfterUpdated)
         {
             MessageDialogResult dialogResult = MessageDialogView.ShowWarning(SelfView,confirmLanguageKey, MessageDialogButton.YesNo);
 

@@ -1,5 +1,4 @@
 using Quabevo.Core.Container;
-using Quabevo.Core.WPF.Infrastructure.Base;
 using Quabevo.Core.WPF.Infrastructure.Controls.TreeViewEx;
 using Quabevo.Data.Entity;
 using Quabevo.View.Interface;

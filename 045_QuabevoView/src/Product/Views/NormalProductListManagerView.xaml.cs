@@ -143,7 +143,7 @@ namespace Quabevo.View.Product.Views
             // SearchPanel lives inside the ContentControl's DataTemplate, so it has no generated
             // field and must be found in the visual tree. If the template is not applied yet,
             // nothing happens.
-            var flowWrapPanel = SearchControl.GetVisualChildByName("SearchPanel") as FlowWrapPanel;
+            var flowWrapPanel = CommonVisualTreeHelper.GetVisualChildByName(SearchControl, "SearchPanel") as FlowWrapPanel;
             if (flowWrapPanel == null)
             {
                 return;

@@ -1,7 +1,6 @@
 using System.Windows;
 using Quabevo.Core.Common;
 using Quabevo.Core.WPF.Infrastructure.Controls;
-using Quabevo.Core.WPF.Infrastructure.WPFBusyIndicator;
 using Quabevo.Data.Entity;
 
 namespace Quabevo.View.Product.Views

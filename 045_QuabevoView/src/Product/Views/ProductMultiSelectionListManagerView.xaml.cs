@@ -1,4 +1,3 @@
-using Quabevo.Shell.Product.ViewModels.SelectionViewModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;

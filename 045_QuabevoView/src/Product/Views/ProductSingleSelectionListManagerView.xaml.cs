@@ -146,7 +146,7 @@ namespace Quabevo.View.Product.Views
         /// Column order is persisted on every reorder, separately from visibility, which is only
         /// stored on Save or Reset.
         /// </summary>
-        private void ProductSelectionListManagerDataGrid_OnColumnDisplayIndexChanged(object sender, DataGridColumnEventArgs e)
+        private void ProductSelectionListManagerDataGrid_OnColumnDisplayIndexChanged(object sender, Microsoft.Windows.Controls.DataGridColumnEventArgs e)
         {
             // The early return skips saving when the sender is not a DataGrid.
             var dataGrid = sender as DataGrid;

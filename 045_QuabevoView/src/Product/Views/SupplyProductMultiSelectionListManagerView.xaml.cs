@@ -62,7 +62,7 @@ namespace Quabevo.View.Product.Views
 
 			// Persist visibility only after every column above has been updated, so the saved
 			// state matches the whole dialog.
-			SupplyProductMultiSelectionListManagerDataGrid.SaveVisilibityConfig();
+			DataGridColumnHelper.SaveVisilibityConfig(SupplyProductMultiSelectionListManagerDataGrid);
 
 			// Runs while the menu is visible, so this plays the hide storyboard and closes the
 			// menu after saving.
@@ -120,7 +120,7 @@ namespace Quabevo.View.Product.Views
 			if (dataGrid == null)
 				return;
             // Column order is saved on every display index change.
-            dataGrid.SaveIndexConfig();
+            DataGridColumnHelper.SaveIndexConfig(dataGrid);
 		}
 	}
 }

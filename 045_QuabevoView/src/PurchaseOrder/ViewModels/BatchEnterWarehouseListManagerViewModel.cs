@@ -12,9 +12,7 @@ using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
 using Quabevo.Data.Entity.QuabevoRequestInfo;
-using Quabevo.Data.Entity.Purchase;
 using Quabevo.Data.Entity.PurchaseOrder;
-using Quabevo.Data.Entity.Resource;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.Special.Theme.Views;
 using Quabevo.Data.Entity.Warehouse;
@@ -251,7 +249,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
             }
             else if (prodInfo.AmountUi != null && prodInfo.Quantity != 0)
             {
-                prodInfo.UnitPrice = (prodInfo.AmountUi.Value / prodInfo.Quantity.Value).Price3();
+                prodInfo.UnitPrice = Round.Price3(prodInfo.AmountUi.Value / prodInfo.Quantity.Value);
             }
             SumAggregateAmount(purchaseEnterWarehouseBillInfo);
         }
@@ -267,7 +265,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
             {
                // Both operands are already known to be non-null here; the fallback to 0 never
                // applies.
-               prodInfo.AmountUi = ((prodInfo.Quantity ?? 0) * (prodInfo.UnitPrice ?? 0)).Amount();
+               prodInfo.AmountUi = Round.Amount((prodInfo.Quantity ?? 0) * (prodInfo.UnitPrice ?? 0));
             }
             SumAggregateAmount(purchaseEnterWarehouseBillInfo);
         }
@@ -277,7 +275,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
             // The bill total counts only inputted lines, each rounded through Amount before
             // summing.
             purchaseEnterWarehouseBillInfo.AggregateAmount =
-          purchaseEnterWarehouseBillInfo.UIProdInfos.Where(r => r.IsInputted).Sum(x => x.Amount.Amount());
+          purchaseEnterWarehouseBillInfo.UIProdInfos.Where(r => r.IsInputted).Sum(x => Round.Amount(x.Amount));
         }
         #endregion
 
@@ -354,7 +352,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
                 // A success message becomes the value passed to the close callback.
                 this.returnValue = GetLanguageValue("Message_NewSuccessfully");
                 this.TryClose();
-            }, ScreenViewModelExtension.RequestErrorType.DialogMsgWithOk);
+            }, ScreenViewModelExtension.RequestErrorType.Default);
         }
 
         public void Cancel()

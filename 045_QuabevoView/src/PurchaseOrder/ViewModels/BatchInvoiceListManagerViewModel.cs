@@ -4,14 +4,12 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Quabevo.Core.Container;
-using Quabevo.Core.Infrastructure.Behaviors;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent;
 using Quabevo.Data.Entity;
 using Quabevo.View.Interface.PurchaseOrderBill;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Core.WPF.Infrastructure.Behaviors;
-using Quabevo.Core.Infrastructure.Validation;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -213,15 +211,14 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
         public void Save()
         {
             var vm = ClassFactory.GetInstance<IPurchaseOrderBillListManagerViewModel>();
-            // Empty or zero rows are skipped; only rows with a real amount notify the order list,
-            // keyed by bill number.
+            // Empty or zero rows are skipped; only rows with a real amount notify the order list.
             foreach (var prodInfo in Infos)
             {
                 if (prodInfo.Amount != null)
                 {
                     if (prodInfo.Amount != 0)
                     {
-                        vm.NotifyInvoiceListChanged(prodInfo.FK_BILL_NO);
+                        vm.NotifyInvoiceListChanged();
                     }
                 }
             }

@@ -4,14 +4,12 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Quabevo.Core.Container;
-using Quabevo.Core.Infrastructure.Behaviors;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent;
 using Quabevo.Data.Entity;
 using Quabevo.View.Interface.PurchaseOrderBill;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Core.WPF.Infrastructure.Behaviors;
-using Quabevo.Core.Infrastructure.Validation;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -211,7 +209,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
                 {
                     if (prodInfo.Amount != 0)
                     {
-                        vm.NotifyPaymentListChanged(prodInfo.FK_BILL_NO);
+                        vm.NotifyPaymentListChanged();
                     }
                 }
             }

@@ -6,23 +6,16 @@ using Quabevo.Core.Container;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.WPF.Common.Extensions;
 using Quabevo.Core.WPF.Infrastructure.Controls;
-using Quabevo.Core.WPF.Infrastructure.EntityUiExtension;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
-using Quabevo.Shell.Interface.Proxy.DomainProxy;
 using Quabevo.Shell.Interface.ViewModels;
-using Quabevo.Shell.Interface.ViewModels.BusinessLookupService;
 using Quabevo.View.Interface.Common;
 using Quabevo.View.Interface.PurchaseOrderBill;
-using Quabevo.View.Interface.View.Reporting;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using System.Windows;
 using Quabevo.View.Interface;
-using Quabevo.View.Interface.PurchaseOrderBill.Views;
 using Quabevo.Data.Entity.QuabevoRequestInfo;
-using Quabevo.Data.Service.RequestService;
-using Quabevo.Module.CustomOutPut.Constants;
 using Quabevo.Core.ViewModelComponent;
 
 

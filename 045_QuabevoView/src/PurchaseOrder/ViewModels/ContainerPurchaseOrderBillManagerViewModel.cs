@@ -2,10 +2,7 @@ using System.Reflection;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Data.Repository;
 using Quabevo.Module.Bill.Base;
-using Quabevo.View.Interface.AccPayable;
-using Quabevo.View.Interface.AccReceivable;
 using Quabevo.View.Interface.PurchaseOrderBill;
-using Quabevo.View.Interface.SaleOrder;
 using Caliburn.Micro;
 
 namespace Quabevo.View.PurchaseOrder.ViewModels

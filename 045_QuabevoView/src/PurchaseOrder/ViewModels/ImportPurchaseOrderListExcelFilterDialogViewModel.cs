@@ -18,12 +18,10 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
     using Quabevo.Core.WPF.Common;
     using Quabevo.Core.WPF.Common.Threads;
     using Quabevo.Core.WPF.Common.Extensions;
-    using Quabevo.Core.WPF.Common.Extensions.CollectionExtensions;
     using Quabevo.Core.ViewModelComponent.ViewModels;
     using Quabevo.Core.Infrastructure;
 
     using Quabevo.Data.Entity;
-    using Quabevo.Data.Entity.Enum;
     using Quabevo.Data.Service;
     using Quabevo.View.Base;
     using Quabevo.View.Interface;
@@ -33,8 +31,8 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
     using Quabevo.Core.Container;
     using Quabevo.View.Interface.Home;
     using Quabevo.View.Interface.Infrastructure;
-    using Quabevo.Module.Bill.Framework;
     using Quabevo.View.Interface.Supplier;
+    using Quabevo.Core.ViewModelComponent.Interfaces;
 
     /// <summary>
     /// 导入关闭页视图模型
@@ -114,7 +112,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
                             this.NotifyOfPropertyChange(() => CanImport);
                             this.NotifyOfPropertyChange(() => CanOpenPreview);
                         }
-                    });
+                    }, this);
                 }
             }
         }
@@ -157,7 +155,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
                     item.InitGroupInfo();
                 }
 
-                return allSupplierInfos;
+                return allSupplierInfos.ToObservableCollection();
             },
                 null,
                 x =>

@@ -1,17 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Quabevo.Core.ViewModelComponent.MetaData;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Service;
 using Quabevo.View.Interface.PurchaseOrderBill;
-using Quabevo.Data.Entity.Enum;
-using Quabevo.Core.WPF.Common.ViewModels;
 using System.ComponentModel;
-using Quabevo.Core.Common.Utils;
 using Quabevo.Data.Service.Interface;
-using Quabevo.View.Interface.PurchaseRequisition;
 using Quabevo.Core.Container;
 
 namespace Quabevo.View.PurchaseOrder.ViewModels

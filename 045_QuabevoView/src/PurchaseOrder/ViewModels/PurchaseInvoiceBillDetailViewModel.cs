@@ -43,11 +43,11 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
             this.QuabevoRequest(() =>
                                  {
                                      // Any mode other than Add or Edit produces no request.
-                                     if (DetailViewModelMode == DetailViewModelMode.Add)
+                                     if (DetailViewModelMode == DetailViewModelMode.New)
                                      {
                                          return QuabevoPurchaseInvoiceRequestInfo.SaveNew(CurrentInfo.FK_BILL_NO, CurrentInfo);
                                      }
-                                     else if (DetailViewModelMode == DetailViewModelMode.Edit)
+                                     else if (DetailViewModelMode == DetailViewModelMode.Modify)
                                      {
                                          return QuabevoPurchaseInvoiceRequestInfo.SaveEdit(CurrentInfo.FK_BILL_NO, CurrentInfo);
                                      }
@@ -55,7 +55,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
                                  }, x =>
                                         {
                                             _savedSuccess = true;
-                                            string message = LanguageReader.GetValue(DetailViewModelMode == DetailViewModelMode.Add ? "Message_NewSuccessfully" : "Message_ModifySuccessfully");
+                                            string message = LanguageReader.GetValue(DetailViewModelMode == DetailViewModelMode.New ? "Message_NewSuccessfully" : "Message_ModifySuccessfully");
                                             ContainerViewModel.MessagePopUpPanel.Show(message);
 
                                             // If the container is not active, the screen just

@@ -24,7 +24,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
 		/// The title always comes from the language resource; a value assigned is kept in the base
 		/// but not returned here.
 		/// </summary>
-		public override string DisplayName { get { return "DeliveredInvoice".GetLanguageValue(); } set { base.DisplayName = value; } }
+		public override string DisplayName { get { return ScreenViewModel.GetLanguageValue("DeliveredInvoice"); } set { base.DisplayName = value; } }
 
 		public override IContainerManagerViewModel ContainerViewModel
 		{
@@ -157,7 +157,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
 			}
 
 			// 确认删除
-			if (MessageDialogView.ShowWarning(SelfView, "Message_ConfirmDelete?", MessageDialogButton.OkCancel) == MessageDialogResult.Cancel)
+			if (MessageDialogView.ShowWarning(SelfView, "Message_ConfirmDelete?", MessageDialogButton.OKCancel) == MessageDialogResult.Cancel)
 				return;
 
 			// 请求删除

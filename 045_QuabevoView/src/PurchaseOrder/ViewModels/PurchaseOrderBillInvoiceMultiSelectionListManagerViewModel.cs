@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Quabevo.Core.Container.WorkUnitOfs;
 using Quabevo.Core.ViewModelComponent.ViewModels;
-using Quabevo.Core.WPF.Common.ViewModels;
-using Quabevo.Core.WPF.Infrastructure.Common.ViewModels;
 using Quabevo.Data.Entity;
-using Quabevo.Data.Entity.Enum;
 using Quabevo.Data.Service;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.View.Interface.PurchaseOrderBill;
@@ -171,10 +167,10 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
 
         public override void Cancel()
         {
-            if (this._selectedAction != null)
+            if (this.SelectedAction != null)
             {
                 // Null is passed on cancel so the caller can tell it apart from a selection.
-                this._selectedAction(null);
+                this.SelectedAction(null);
             }
         }
 

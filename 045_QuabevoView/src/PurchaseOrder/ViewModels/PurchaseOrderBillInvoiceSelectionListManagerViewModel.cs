@@ -46,13 +46,13 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
             if (InfoCollectionView != null && InfoCollectionView.IsEmpty)// 查询不到数据是显示所有数据
             {
                 SetSearchValue("InvoiceStatus", "");
-                InfoCollectionViewFilter();
+                InfoCollectionViewFilter(_funcInfoCollectionFilterMember);
             }
         }
 
         public override void ConfirmSelected()
         {
-            _selectedAction(GetCurrentInfo());
+            SelectedAction(GetCurrentInfo());
         }
 
         IList<BillRecordInfoOfInvoice> allinvoices;
@@ -66,7 +66,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
             }
             if (string.IsNullOrEmpty(SearchString) && GetSearchValue("InvoiceStatus").IsNullOrEmpty())
             {
-                InfoCollectionViewFilter();
+                InfoCollectionViewFilter(_funcInfoCollectionFilterMember);
             }
             else
             {

@@ -20,7 +20,6 @@ using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
 using Quabevo.Data.Service;
 using System.IO;
-using Quabevo.Special.Theme.Windows;
 using Quabevo.Core.WPF.Common.Extensions;
 using Quabevo.Core.WPF.Common.Threads;
 using Quabevo.Core.WPF.Infrastructure.Controls;
@@ -248,7 +247,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
         }
         protected override CustomPropType CustomPropModuleType
         {
-            get { return CustomPropType.PurchaseOrder; }
+            get { return CustomPropType.OrderBill; }
         }
 
         public override IContainerManagerViewModel ContainerViewModel
@@ -341,7 +340,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
             //检查授权
             var authority = new AuthorityAttribute()
             {
-                Module = ModuleAuthority.PurchaseOrderViewList,
+                Module = ModuleAuthority.ReadPurchaseOrderBill,
                 IsNoMsg = true
             };
 
@@ -591,7 +590,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
 
         #region OperateFunction
 
-        [Authority(Module = ModuleAuthority.PurchaseOrderReceipt)]
+        [Authority(Module = ModuleAuthority.AddEnterBill)]
         public void BatchEnterWarehouse()
         {
             if (CheckIsSearchDeleted())
@@ -599,7 +598,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
                 return;
             }
             // The limit check runs before the selection check.
-            if (IsOverLimit(QuabevoCheckLimitRequestInfo.ParamModule.Stock_InCount))
+            if (IsOverLimit(QuabevoCheckLimitRequestInfo.ParamModule.EnterWarehouse))
             {
                 return;
             }
@@ -638,7 +637,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
             OpenChildView(batchEnterWarehouseListManager);
         }
 
-        [Authority(Module = ModuleAuthority.PurchaseOrderViewList)]
+        [Authority(Module = ModuleAuthority.ReadPurchaseOrderBill)]
         public void FilterSelectedItemChanged(RoutedPropertyChangedEventArgs<object> e = null)
         {
             // Key starts as empty, not null. It stays empty when NewValue is something other than
@@ -1076,15 +1075,15 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
         #endregion Filter
 
         #region Add
-        [Authority(Module = ModuleAuthority.PurchaseOrderAdd)]
+        [Authority(Module = ModuleAuthority.AddPurchaseOrderBill)]
         public override void New()
         {
             ViewHelper.ShowCustomSerialNumSettingOnce();
             ViewManager.ShowDetail<IPurchaseOrderBillDetailViewModel>(DetailViewModelMode.New);
         }
 
-        [Authority(Module = ModuleAuthority.SaleOrderViewList)]
-        [Authority(Module = ModuleAuthority.PurchaseOrderAdd)]
+        [Authority(Module = ModuleAuthority.ReadSaleOrderBill)]
+        [Authority(Module = ModuleAuthority.AddPurchaseOrderBill)]
         public void CreateFromSaleOrderBill()
         {
             if (CheckIsSearchDeleted())
@@ -1122,7 +1121,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
 
         #region Modify
 
-        [Authority(Module = ModuleAuthority.PurchaseOrderModify)]
+        [Authority(Module = ModuleAuthority.ModifyPurchaseOrderBill)]
         public override void Modify()
         {
             if (CheckIsSearchDeleted())
@@ -1156,7 +1155,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
 
         #region Delete
 
-        [Authority(Module = ModuleAuthority.PurchaseOrderDelete)]
+        [Authority(Module = ModuleAuthority.DeletePurchaseOrderBill)]
         public override void Delete()
         {
             if (CheckIsSearchDeleted())
@@ -1364,7 +1363,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
         }
 
         #region Import
-        [Authority(Module = ModuleAuthority.PurchaseOrderAdd)]
+        [Authority(Module = ModuleAuthority.AddPurchaseOrderBill)]
         public override void Import()
         {
             if (CheckIsSearchDeleted())

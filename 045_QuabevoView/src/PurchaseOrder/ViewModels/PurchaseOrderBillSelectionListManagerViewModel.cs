@@ -36,6 +36,13 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
 
         public Action<PurchaseOrderBillInfo, ObservableCollection<PurchaseOrderBillInfo>> SelectedAction { get; set; }
 
+        public void InitInfoCollectionView(Func<ObservableCollection<PurchaseOrderBillInfo>> queryInfosAction,
+            params Tuple<string, ListSortDirection>[] infosSortDescs)
+        {
+            if (queryInfosAction == null) return;
+            InitInfoCollectionView(queryInfosAction(), infosSortDescs);
+        }
+
         protected override void OnActivate()
         {
             base.OnActivate();

@@ -57,7 +57,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
         public override void ConfirmSelected()
         {
             // Hands the current item to the caller's selection callback.
-            _selectedAction(GetCurrentInfo());
+            SelectedAction(GetCurrentInfo());
         }
         private IList<RecordInfoOfPayment> RecordInfos;
         public override void FilterInfos(System.Windows.Input.KeyEventArgs e = null)

@@ -10,8 +10,6 @@ using Quabevo.Core.WPF.Common;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.QuabevoInfo;
 using Quabevo.Data.Entity.QuabevoRequestInfo;
-using Quabevo.Data.Entity.QuabevoRequestInfo.QuabevoManagement;
-using Quabevo.Data.Entity.QuabevoRequestInfo.QuabevoSales;
 using Quabevo.Module.Bill.Base.Authority;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.Special.Theme.Views;

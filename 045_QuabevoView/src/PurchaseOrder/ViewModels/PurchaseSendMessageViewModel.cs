@@ -12,6 +12,7 @@ using Quabevo.View.Interface.PurchaseOrderBill;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Caliburn.Micro;
 
 namespace Quabevo.View.PurchaseOrder.ViewModels
 {

@@ -15,6 +15,7 @@ using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Core.WPF.Common.Threads;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Data.Entity;
+using Quabevo.Data.Service;
 using Quabevo.Data.Entity.QuabevoInfo;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
 using Quabevo.Data.Entity.Infrastructure;
@@ -27,6 +28,7 @@ using Quabevo.Special.Theme.Views;
 using Quabevo.View.Interface.PurchaseOrderBill;
 using Quabevo.View.Interface.SaleOrderBill;
 using Quabevo.View.Interface.WarehouseBill;
+using QuabevoRequestInfo = Quabevo.Data.Entity.QuabevoRequestInfo;
 
 namespace Quabevo.View.PurchaseOrder.ViewModels
 {
@@ -39,6 +41,22 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
         {
             // The read screen always opens in ReadOnly mode. Editing goes through Modify, which
             // opens a separate detail view in Modify mode.
+            this.DetailViewModelMode = DetailViewModelMode.ReadOnly;
+        }
+
+        /// <summary>
+        /// The services are handed on to the order detail; the print service is not kept, since
+        /// printing goes through PrintBuilder.
+        /// </summary>
+        public ReadPurchaseOrderBillDetailViewModel(IPurchaseOrderService repository,
+            ISysAdminParamService sysAdminParamService,
+            ICommonParamService commonParamService,
+            IProdInfoService prodInfoService,
+            ISupplierInfoService supplierInfoService,
+            ICustomOutPutService customOutPutService,
+            IPurchaseRequisitionService purchaseRequisitionService)
+            : base(repository, sysAdminParamService, commonParamService, prodInfoService, supplierInfoService, purchaseRequisitionService)
+        {
             this.DetailViewModelMode = DetailViewModelMode.ReadOnly;
         }
 
@@ -127,7 +145,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
         /// <summary>
         /// 修改
         /// </summary>
-        [AuthorityAttribute(Module = ModuleAuthority.PurchaseOrderModify)]
+        [AuthorityAttribute(Module = ModuleAuthority.ModifyPurchaseOrderBill)]
         public override void Modify()
         {
             if (this.CurrentInfo == null) { return; }
@@ -144,17 +162,17 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
         /// <summary>
         /// 新增
         /// </summary>
-        [AuthorityAttribute(Module = ModuleAuthority.PurchaseOrder)]
+        [AuthorityAttribute(Module = ModuleAuthority.AddPurchaseOrderBill)]
         public void New()
         {
             ViewHelper.ShowCustomSerialNumSettingOnce();
-            ViewManager.ShowDetail<IPurchaseOrderBillDetailViewModel>(DetailViewModelMode.NewWithDefaultData, null, null);
+            ViewManager.ShowDetail<IPurchaseOrderBillDetailViewModel>(DetailViewModelMode.New, null, null);
         }
 
         /// <summary>
         /// 复制
         /// </summary>
-        [AuthorityAttribute(Module = ModuleAuthority.PurchaseOrder)]
+        [AuthorityAttribute(Module = ModuleAuthority.AddPurchaseOrderBill)]
         public override void Copy()
         {
             // The unassociated-product check runs before the web-data check, so such a bill gets
@@ -173,17 +191,17 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
             // base.Copy runs before the new detail view opens, and the current bill is passed as
             // the source for the new bill's default data.
             base.Copy();
-            ViewManager.ShowDetail<IPurchaseOrderBillDetailViewModel>(DetailViewModelMode.NewWithDefaultData, this.CurrentInfo, null);
+            ViewManager.ShowDetail<IPurchaseOrderBillDetailViewModel>(DetailViewModelMode.New, this.CurrentInfo, null);
         }
 
         /// <summary>
         /// 快捷入库
         /// </summary>
-        [AuthorityAttribute(Module = ModuleAuthority.WarehouseBillManagement)]
+        [AuthorityAttribute(Module = ModuleAuthority.AddEnterBill)]
         public void QuickDelivery()
         {
             // The bill-count limit is checked first; over the limit nothing else runs.
-            if (IsOverLimit(QuabevoRequestInfo.QuabevoCheckLimitRequestInfo.ParamModule.BillCount)) return;
+            if (IsOverLimit(QuabevoRequestInfo.QuabevoCheckLimitRequestInfo.ParamModule.EnterWarehouse)) return;
 
             if (this.CurrentInfo == null) { return; }
             if (this.CurrentInfo.IsHasProdUnAssociated)
@@ -218,7 +236,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
             });
         }
 
-        [AuthorityAttribute(Module = ModuleAuthority.PurchaseOrder)]
+        [AuthorityAttribute(Module = ModuleAuthority.ModifyPurchaseOrderBill)]
         public void NewPayment()
         {
             // The payment is built from the current order. The callback refreshes related entities
@@ -226,7 +244,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
             PurchasePaymentBillInfo payment = new PurchasePaymentBillInfo(this.CurrentInfo);
 
             IPurchasePaymentBillDetailViewModel viewModel = ClassFactory.GetInstance<IPurchasePaymentBillDetailViewModel>();
-            viewModel.DetailViewModelMode = DetailViewModelMode.NewWithDefaultData;
+            viewModel.DetailViewModelMode = DetailViewModelMode.New;
             viewModel.Init(payment, o =>
             {
                 PurchasePaymentBillInfo info = o as PurchasePaymentBillInfo;
@@ -239,7 +257,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
             this.ContainerViewModel.OpenSelectionContentControl();
         }
 
-        [AuthorityAttribute(Module = ModuleAuthority.PurchaseOrder)]
+        [AuthorityAttribute(Module = ModuleAuthority.ModifyPurchaseOrderBill)]
         public void NewInvoice()
         {
             // Same pattern as NewPayment: only a returned PurchaseInvoiceBillInfo refreshes
@@ -247,7 +265,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
             PurchaseInvoiceBillInfo invoice = new PurchaseInvoiceBillInfo(this.CurrentInfo);
 
             IPurchaseInvoiceBillDetailViewModel viewModel = ClassFactory.GetInstance<IPurchaseInvoiceBillDetailViewModel>();
-            viewModel.DetailViewModelMode = DetailViewModelMode.NewWithDefaultData;
+            viewModel.DetailViewModelMode = DetailViewModelMode.New;
             viewModel.Init(invoice, o =>
             {
                 PurchaseInvoiceBillInfo info = o as PurchaseInvoiceBillInfo;
@@ -279,7 +297,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
                     QuabevoSupplierDetailResponse supplierInfo = QuabevoRequestInfo.QuabevoSupplierRequestInfo.GetDetail(this.CurrentInfo.FK_SUPPLIER_NO);
                     supplier = supplierInfo.Info;
                 }
-                return QuabevoRequestInfo.QuabevoCustomPrintRequestInfo.GetList(ModuleType.BillOrder);
+                return QuabevoRequestInfo.QuabevoCustomPrintRequestInfo.GetList(ModuleType.PurchaseOrderBill);
             }, response =>
             {
                 response.SaftyInvoke<QuabevoCustomPrintListResponse>(quabevoResponse =>
@@ -290,7 +308,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
                     var vipInfo = au.GetVipInfo();
                     // Without an active VIP, meaning no info, closed, or VipOverduedBefore, the
                     // system default template is used; otherwise the user's custom default.
-                    if (vipInfo == null || vipInfo.VipState == VipState.VipClose || vipInfo.VipState == VipState.VipOverduedBefore)
+                    if (vipInfo == null || vipInfo.VipState == VipState.NOT_OPEN || vipInfo.VipState == VipState.EXPIRED)
                     {
                         printTemplate = tempLists.FirstOrDefault(x => x.IsDefault == true);
                     }
@@ -359,7 +377,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
                 }
                 // WillNew returns the template to start the new design from. Its content is then
                 // downloaded by Id like any other template.
-                return QuabevoRequestInfo.QuabevoCustomPrintRequestInfo.WillNew(ModuleType.BillOrder);
+                return QuabevoRequestInfo.QuabevoCustomPrintRequestInfo.WillNew(ModuleType.PurchaseOrderBill);
             }, response =>
             {
                 response.SaftyInvoke<QuabevoCustomPrintDetailResponse>(quabevoResponse =>
@@ -487,7 +505,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
                     QuabevoSupplierDetailResponse supplierInfo = QuabevoRequestInfo.QuabevoSupplierRequestInfo.GetDetail(this.CurrentInfo.FK_SUPPLIER_NO);
                     supplier = supplierInfo.Info;
                 }
-                return QuabevoRequestInfo.QuabevoCustomPrintRequestInfo.GetList(ModuleType.BillOrder);
+                return QuabevoRequestInfo.QuabevoCustomPrintRequestInfo.GetList(ModuleType.PurchaseOrderBill);
             }, ar =>
             {
                 ar.SaftyInvoke<QuabevoCustomPrintListResponse>(quabevoResponse =>
@@ -659,7 +677,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
                             ScreenViewModel.GetLanguageValue("ReSend"),
                             null,
                             null,
-                            CloseWindowCommand.Minimize,
+                            CloseWindowCommand.Cancel,
                             false,
                              "不再提示", false);
                     // Cancel is the button labelled ReSend. It reruns the whole export and send
@@ -716,18 +734,18 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
                     // SMS needs an active VIP with at least one remaining quantity. Only a missing
                     // or VipOverduedBefore state also triggers CreateVipMess on a background task,
                     // while a closed VIP or zero quantity just shows the dialog.
-                    if (smsVipInfo == null || smsVipInfo.VipState == VipState.VipOverduedBefore || smsVipInfo.VipState == VipState.VipClose || smsVipInfo.VipWarehouseQuantity < 1)
+                    if (smsVipInfo == null || smsVipInfo.VipState == VipState.EXPIRED || smsVipInfo.VipState == VipState.NOT_OPEN || smsVipInfo.VipWarehouseQuantity < 1)
                     {
-                        if (smsVipInfo == null || smsVipInfo.VipState == VipState.VipOverduedBefore)
+                        if (smsVipInfo == null || smsVipInfo.VipState == VipState.EXPIRED)
                         {
                             WpfTask.FactoryStartNew(() =>
                             {
                                 QuabevoRequestInfo.QuabevoSendMessageRequestInfo.CreateVipMess();
                             });
                         }
-                        MessageDialogResultEx result = MessageDialogView.ShowDialogEx(this.SelfView, "短信提醒VIP服务未开通或已到期，请联系客服400-000-0000(转1) 或 致电13800000000", MessageDialogButton.OK, MessageDialogImage.Warning, ScreenViewModel.GetLanguageValue("RenewNow"), null, ScreenViewModel.GetLanguageValue("PromptingMessage"), CloseWindowCommand.Close);
+                        MessageDialogResultEx result = MessageDialogView.ShowDialogEx(this.SelfView, "短信提醒VIP服务未开通或已到期，请联系客服400-000-0000(转1) 或 致电13800000000", MessageDialogButton.OK, MessageDialogImage.Warning, ScreenViewModel.GetLanguageValue("RenewNow"), null, ScreenViewModel.GetLanguageValue("PromptingMessage"), CloseWindowCommand.Cancel);
                         // The custom button is the RenewNow option.
-                        if (result == MessageDialogResultEx.CustomButton)
+                        if (result == MessageDialogResultEx.OK)
                         {
                             this.OpenQQ();
                         }
@@ -916,13 +934,13 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
         /// <summary>
         /// 发送给供应商
         /// </summary>
-        [AuthorityAttribute(Module = ModuleAuthority.PurchaseOrder)]
+        [AuthorityAttribute(Module = ModuleAuthority.ModifyPurchaseOrderBill)]
         public void SendToSupplier()
         {
             if (this.CurrentInfo == null) { return; }
 
             //判断是否可以进行发送给供应商
-            if (this.CurrentInfo.SupplierTwoWayBindFlag != BindTwoWay.Checked)
+            if (this.CurrentInfo.SupplierTwoWayBindFlag != BindTwoWay.TwoWay)
             {
                 MessageDialogView.ShowWarning(this.SelfView, "和该供应商互相绑定易商账号即可发送，详询客服：13800000000（微信同号）。");
                 return;
@@ -940,7 +958,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
         /// <summary>
         /// 取消订单
         /// </summary>
-        [AuthorityAttribute(Module = ModuleAuthority.PurchaseOrder)]
+        [AuthorityAttribute(Module = ModuleAuthority.ModifyPurchaseOrderBill)]
         public void CancelOrder()
         {
             if (this.CurrentInfo == null) { return; }
@@ -976,7 +994,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
         /// <summary>
         /// 知晓详情
         /// </summary>
-        [AuthorityAttribute(Module = ModuleAuthority.PurchaseOrderLog)]
+        [AuthorityAttribute(Module = ModuleAuthority.ReadPurchaseOrderBill)]
         public void OpenOrderLog()
         {
             if (this.CurrentInfo == null) { return; }
@@ -993,7 +1011,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
         /// 打开单商品选择子视图
         /// </summary>
         /// <param name="prodInfoOfBill"></param>
-        [AuthorityAttribute(Module = ModuleAuthority.ProductManagement)]
+        [AuthorityAttribute(Module = ModuleAuthority.ReadProduct)]
         public void OpenProductSingleSelectionChildView(ProdInfoOfPurchaseOrder prodInfoOfBill)
         {
             //因为ProdInfoOfPurchaseOrder达不到再呈现ProdInfoOfBill的要求

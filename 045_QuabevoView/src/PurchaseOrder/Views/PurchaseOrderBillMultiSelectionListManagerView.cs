@@ -49,7 +49,7 @@ namespace Quabevo.View.PurchaseOrder.Views {
                 : Visibility.Collapsed;
             // Persist only after every column's visibility is set, so the saved state matches what
             // is shown.
-            PurchaseOrderBillSingleSelectionListManagerDataGrid.SaveVisilibityConfig();
+            DataGridColumnHelper.SaveVisilibityConfig(PurchaseOrderBillSingleSelectionListManagerDataGrid);
             // The menu is open when Save or Reset is clicked, so this toggle closes it.
             HideOrDisplayColumnConfig();
         }
@@ -105,7 +105,7 @@ namespace Quabevo.View.PurchaseOrder.Views {
                 return;
             }
             // Column order is saved on every move, not by the Save button.
-            dg.SaveIndexConfig();
+            DataGridColumnHelper.SaveIndexConfig(dg);
         }
     }
 }

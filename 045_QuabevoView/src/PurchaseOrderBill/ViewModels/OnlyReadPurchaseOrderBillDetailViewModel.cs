@@ -5,11 +5,9 @@ namespace Quabevo.View.PurchaseOrderBill.ViewModels
     using Quabevo.Core.WPF.Common;
     using Quabevo.Core.ViewModelComponent;
     using Quabevo.Data.Entity;
-    using Quabevo.Data.Entity.Enum;
     using Quabevo.Data.Service;
-    using Quabevo.Module.Bill.Framework.Implements;
+    using Quabevo.View.PurchaseOrder.ViewModels;
     using Quabevo.View.Interface.PurchaseOrderBill;
-    using Quabevo.Core.WPF.Common.Extensions.CollectionExtensions;
     using Quabevo.Core.WPF.Infrastructure;
     using Quabevo.Core.WPF.Infrastructure.Controls;
     using Quabevo.Core.WPF.Common.Extensions;

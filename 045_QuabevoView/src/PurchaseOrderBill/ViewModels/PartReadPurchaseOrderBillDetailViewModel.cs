@@ -1,15 +1,11 @@
 using Quabevo.View.Interface;
-using Quabevo.Core.ViewModelComponent.MetaData;
 using Quabevo.Data.Service;
 using Quabevo.Data.Entity;
 using System.Windows;
 using Quabevo.Shell.Interface.ViewModels;
-using Quabevo.Data.Entity.Enum;
-using Quabevo.Core.Common.ViewModels;
 using Quabevo.View.Interface.PurchaseOrderBill;
 using Quabevo.View.PurchaseOrder.ViewModels;
 using Quabevo.Data.Service.Interface;
-using Quabevo.View.Interface.PurchaseRequisition;
 namespace Quabevo.View.PurchaseOrderBill.ViewModels
 {
     /// <summary>

@@ -13,6 +13,7 @@ using Quabevo.Module.Bill.Base;
 using Quabevo.View.Interface.PurchaseRequisitionBill;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.View.Interface.Report.ViewModels;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 namespace Quabevo.View.PurchaseRequisitionBill.ViewModels
 {
 	/// <summary>

@@ -19,7 +19,7 @@ namespace Quabevo.View.PurchaseRequisitionBill.ViewModels
         {
             // The mode is set to OnlyRead here, yet Modify opens this screen with Modify mode;
             // which one applies depends on how the base class applies the mode passed in.
-            DetailViewModelMode = Core.ViewModelComponent.ViewModels.DetailViewModelMode.OnlyRead;
+            DetailViewModelMode = Core.ViewModelComponent.ViewModels.DetailViewModelMode.ReadOnly;
         }
     }
 }

@@ -17,7 +17,7 @@ using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Service;
 using Quabevo.Module.Bill.Base;
-using Quabevo.Special.Theme.ComponentModel;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Special.Theme.Views;
 using Quabevo.View.Interface;
 using Quabevo.View.Interface.Infrastructure;
@@ -180,7 +180,7 @@ namespace Quabevo.View.PurchaseRequisitionBill.ViewModels
                             if (HasChanged)
                                 return;
                             HasChanged = true;
-                        });
+                        }, this);
                     };
                 uiProdInfos.Foreach(actionProdInfos);
                 CurrentInfo.UIProdInfos.SubscribeCollectionNotify((sender, e) =>
@@ -188,7 +188,7 @@ namespace Quabevo.View.PurchaseRequisitionBill.ViewModels
                     if (HasChanged)
                         return;
                     HasChanged = true;
-                });
+                }, this);
             }
         }
 

@@ -85,7 +85,7 @@ namespace Quabevo.View.PurchaseRequisitionBill.ViewModels
         /// </summary>
         public override void Read(PurchaseRequisitionBillInfo currentInfo)
         {
-            ViewManager.ShowDetailDialog<IOnlyReadPurchaseRequisitionBillDetailViewModel>(DetailViewModelMode.Read, currentInfo, null);
+            ViewManager.ShowDetailDialog<IOnlyReadPurchaseRequisitionBillDetailViewModel>(DetailViewModelMode.ReadOnly, currentInfo, null);
         }
         #endregion
     }

@@ -1,5 +1,4 @@
 using Quabevo.Core.Container;
-using Quabevo.Core.ViewModelComponent.Views;
 using Quabevo.View.Interface.PurchaseOrderBill;
 using Quabevo.View.Interface.PurchaseRequisitionBill;
 
@@ -66,7 +65,7 @@ namespace Quabevo.View.PurchaseRequisitionBill.ViewModels
             : base(purchaseRequisitionService, sysAdminParamService, commonParamService,prodInfoService, outWarehouseBillInfoService,purchaseOrderService)
         {
             // Set after the base constructor runs, so this mode replaces whatever the base set.
-            DetailViewModelMode = Core.ViewModelComponent.ViewModels.DetailViewModelMode.OnlyRead;
+            DetailViewModelMode = Core.ViewModelComponent.ViewModels.DetailViewModelMode.ReadOnly;
         }
         #endregion
 
@@ -128,7 +127,7 @@ namespace Quabevo.View.PurchaseRequisitionBill.ViewModels
             // The base copy runs first, then a new detail screen opens in Copy mode seeded from
             // the current bill.
             base.Copy();
-            Shell.Interface.ViewModels.ViewManager.ShowDetail<IPurchaseRequisitionBillDetailViewModel>(Core.ViewModelComponent.ViewModels.DetailViewModelMode.Copy, _currentInfo);
+            Shell.Interface.ViewModels.ViewManager.ShowDetail<IPurchaseRequisitionBillDetailViewModel>(Core.ViewModelComponent.ViewModels.DetailViewModelMode.New, _currentInfo);
         }
 
         /// <summary>
@@ -143,7 +142,7 @@ namespace Quabevo.View.PurchaseRequisitionBill.ViewModels
                     return;
             // The purchase order screen opens in Copy mode, so the order starts from the
             // requisition's data.
-            Shell.Interface.ViewModels.ViewManager.ShowDetail<IPurchaseOrderBillDetailViewModel>(Core.ViewModelComponent.ViewModels.DetailViewModelMode.Copy, _currentInfo);
+            Shell.Interface.ViewModels.ViewManager.ShowDetail<IPurchaseOrderBillDetailViewModel>(Core.ViewModelComponent.ViewModels.DetailViewModelMode.New, _currentInfo);
         }
         /// <summary>
         /// 询价方法
@@ -151,7 +150,7 @@ namespace Quabevo.View.PurchaseRequisitionBill.ViewModels
         public void Inquire()
         {
             // Opens an inquiry in Copy mode from the current bill, with no status check.
-            Shell.Interface.ViewModels.ViewManager.ShowDetail<View.Interface.InquireBill.IInquireBillDetailViewModel>(Core.ViewModelComponent.ViewModels.DetailViewModelMode.Copy, _currentInfo);
+            Shell.Interface.ViewModels.ViewManager.ShowDetail<View.Interface.InquireBill.IInquireBillDetailViewModel>(Core.ViewModelComponent.ViewModels.DetailViewModelMode.New, _currentInfo);
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Module.Bill.Base;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.View.Interface.QuoteBill;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 
 namespace Quabevo.View.QuoteBill.ViewModels
 {

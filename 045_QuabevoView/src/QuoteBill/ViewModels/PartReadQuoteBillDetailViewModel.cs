@@ -16,7 +16,7 @@ namespace Quabevo.View.QuoteBill.ViewModels
             : base(inquireService, quoteService, prodInfoService,commonParamService)
         {
             //将详情页设置为只读状态
-            DetailViewModelMode = DetailViewModelMode.Read;
+            DetailViewModelMode = DetailViewModelMode.ReadOnly;
         }
 
        

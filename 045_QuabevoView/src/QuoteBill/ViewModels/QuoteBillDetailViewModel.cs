@@ -15,6 +15,8 @@ using Quabevo.View.Interface;
 using Quabevo.Module.Bill.Base;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Special.Theme.Views;
+using Quabevo.Core.ViewModelComponent.Interfaces;
+using SOACaller = Quabevo.Core.Common.SOACaller;
 
 namespace Quabevo.View.QuoteBill.ViewModels
 {
@@ -150,7 +152,7 @@ namespace Quabevo.View.QuoteBill.ViewModels
             this.NotifyOfPropertyChange(() => IsReadOnly);
             // Products are locked once the quote is tied to an inquiry, since its items come from
             // that inquiry; read mode locks them as well.
-            if (CurrentInfo.SuperiorInfo != null || DetailViewModelMode == DetailViewModelMode.Read)
+            if (CurrentInfo.SuperiorInfo != null || DetailViewModelMode == DetailViewModelMode.ReadOnly)
             {
                 CanEditProd = false;
             }
@@ -182,7 +184,7 @@ namespace Quabevo.View.QuoteBill.ViewModels
                         if ((this.HasChanged))
                             return;
                         this.HasChanged = true;
-                    });
+                    }, this);
                 });
 
                 CurrentInfo.UIProdInfos.SubscribeCollectionNotify((sender, e) =>
@@ -190,7 +192,7 @@ namespace Quabevo.View.QuoteBill.ViewModels
                     if ((this.HasChanged))
                         return;
                     this.HasChanged = true;
-                });
+                }, this);
             }
 
             InitAutoCompleteSupList();
@@ -275,7 +277,7 @@ namespace Quabevo.View.QuoteBill.ViewModels
             if (otherInquireInfo != null)
                 _inquireService.RefreshQuoteCount(otherInquireInfo);
 
-            ListDataFactory.GetInstance().RefreshInquires(Data.Service.DataRoutedType.OtherModelRefresh);
+            ListDataFactory.GetInstance().RefreshInquires(Data.Service.DataRoutedType.RefreshData);
         }
 
         protected void UpdateProdsReference()
@@ -308,7 +310,7 @@ namespace Quabevo.View.QuoteBill.ViewModels
 
                 // A bill saved as new switches the list manager's filter to all quotes so it shows
                 // up there; the call is late-bound through dynamic.
-                vm.FilterSelectedItemChanged(null, new System.Windows.RoutedPropertyChangedEventArgs<System.Object>(null, BillFilterType.AllQuoteManager));
+                vm.FilterSelectedItemChanged(null, new System.Windows.RoutedPropertyChangedEventArgs<System.Object>(null, "AllQuoteManager"));
             }
 
         }
@@ -318,7 +320,7 @@ namespace Quabevo.View.QuoteBill.ViewModels
             IInquireBillSelectionListManagerViewModel selectorManager = ClassFactory.GetInstance<IInquireBillSelectionListManagerViewModel>();
             selectorManager.InitInfoCollectionView(() =>
             {
-                return Data.Service.ListDataFactory.GetInstance().OtherModelLoadInquireInfos();
+                return Data.Service.ListDataFactory.GetInstance().OtherModelLoadInquireInfos().ToObservableCollection();
             }, "BillNo", System.ComponentModel.ListSortDirection.Descending, x =>
             {
                 CloseChildView();
@@ -497,14 +499,14 @@ namespace Quabevo.View.QuoteBill.ViewModels
         #region 查看供应商详情
         public void ReadSupplier()
         {
-            ViewManager.ShowDetailDialog<IOnlyReadSupplierDetailViewModel>(DetailViewModelMode.Read, CurrentInfo.SupplierInfo);
+            ViewManager.ShowDetailDialog<IOnlyReadSupplierDetailViewModel>(DetailViewModelMode.ReadOnly, CurrentInfo.SupplierInfo);
         }
         #endregion
 
         #region 查看询价单详情
         public void ReadInquireBill()
         {
-            ViewManager.ShowDetailDialog<IOnlyReadInquireBillDetailViewModel>(DetailViewModelMode.Read, CurrentInfo.SuperiorInfo);
+            ViewManager.ShowDetailDialog<IOnlyReadInquireBillDetailViewModel>(DetailViewModelMode.ReadOnly, CurrentInfo.SuperiorInfo);
         }
         #endregion
 

@@ -15,7 +15,7 @@ using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.Infrastructure.Helpers;
 using Quabevo.Core.ViewModelComponent.Special;
 using Quabevo.Core.ViewModelComponent.ViewModels;
-using Quabevo.Core.ViewModelComponent.ViewModels.Interfaces;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.WPF.Common.Extensions;
 using Quabevo.Core.WPF.Common.Threads;
 using Quabevo.Core.WPF.Infrastructure.Controls;
@@ -23,7 +23,6 @@ using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.QuabevoInfo;
 using Quabevo.Data.Service;
 using Quabevo.Module.Bill.Base;
-using Quabevo.Shell.Interface.Dispatcher;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.Special.Theme.Views;
 using Quabevo.View.Home.Specific;
@@ -31,6 +30,7 @@ using Quabevo.View.Interface.Home;
 using Quabevo.View.Interface.InquireBill;
 using Quabevo.View.Interface.QuoteBill;
 using Quabevo.View.QuoteBill.Specific;
+using LoginStoring = Quabevo.Data.Service.LoginStoring;
 
 namespace Quabevo.View.QuoteBill.ViewModels
 {
@@ -160,11 +160,11 @@ namespace Quabevo.View.QuoteBill.ViewModels
 
         public void QuoteBillListManagerViewModel_QuoteDataLoaded(object sender, DataRoutedEventArgs e)
         {
-            if (e.DataRoutedType == DataRoutedType.Add)
+            if (e.DataRoutedType == DataRoutedType.RefreshData)
             {
                 RefreshData();
             }
-            if (e.DataRoutedType == DataRoutedType.Modify)
+            if (e.DataRoutedType == DataRoutedType.LoadData)
             {
                 UIThread.Invoke(()=>
                                     {
@@ -205,14 +205,14 @@ namespace Quabevo.View.QuoteBill.ViewModels
         //目的：加载数据
         private void InitializeData()
         {
-            _infos = ListDataFactory.GetInstance().UILoadQuoteBillInfos(LoadType.Root);
+            _infos = ListDataFactory.GetInstance().UILoadQuoteBillInfos(LoadType.Me);
           
 
         }
 
         protected override void OnActivate()
         {
-            if (infos.Count > 0)
+            if (_infos.Count > 0)
             {
                 NotifyAll();
                 ItemSelectChanaged();
@@ -315,10 +315,10 @@ namespace Quabevo.View.QuoteBill.ViewModels
                 _inquireService.RefreshQuoteCount(relatedInfo);
 
             //刷新询价界面
-            ListDataFactory.GetInstance().RefreshInquires(DataRoutedType.Delete);
+            ListDataFactory.GetInstance().RefreshInquires(DataRoutedType.RefreshData);
         }
 
-        public override void ReadSupplier(QuoteBillInfo currentInfo)
+        public void ReadSupplier(QuoteBillInfo currentInfo)
         {
             if (!this.ReadSupplierCheck(currentInfo))
                 return;
@@ -483,23 +483,23 @@ namespace Quabevo.View.QuoteBill.ViewModels
 
 
         #region 重写FilterInfos方法
-        protected override string FilterAllManagerKeyEn
+        protected string FilterAllManagerKeyEn
         {
             get { return "AllQuoteManager"; }
         }
 
 
-        protected override string FilterAllKeyEn
+        protected string FilterAllKeyEn
         {
             get { return "AllQuote"; }
         }
 
-        protected override string FilterMonthKeyEn
+        protected string FilterMonthKeyEn
         {
             get { return "MonthQuote"; }
         }
 
-        protected override string FilterTodayKeyEn
+        protected string FilterTodayKeyEn
         {
             get { return "TodayQuote"; }
         }

@@ -76,13 +76,13 @@ namespace Quabevo.View.QuoteBill.ViewModels
 
         public override void Read(QuoteBillInfo currentInfo)
         {
-            ViewManager.ShowDetailDialog<IOnlyReadQuoteBillDetailViewModel>(Core.ViewModelComponent.ViewModels.DetailViewModelMode.OnlyRead, currentInfo);
+            ViewManager.ShowDetailDialog<IOnlyReadQuoteBillDetailViewModel>(Core.ViewModelComponent.ViewModels.DetailViewModelMode.ReadOnly, currentInfo);
         }
 
         public virtual void ReadSupplier(QuoteBillInfo currentInfo)
         {
             // Opens the supplier attached to the quote, not the quote itself.
-            ViewManager.ShowDetailDialog<IOnlyReadSupplierDetailViewModel>(Core.ViewModelComponent.ViewModels.DetailViewModelMode.OnlyRead, currentInfo.SupplierInfo);
+            ViewManager.ShowDetailDialog<IOnlyReadSupplierDetailViewModel>(Core.ViewModelComponent.ViewModels.DetailViewModelMode.ReadOnly, currentInfo.SupplierInfo);
         }
     }
 }

@@ -4,7 +4,6 @@ using System.Linq;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Service;
 using Quabevo.Shell.Interface.ViewModels;
-using Quabevo.Special.Theme.Commands;
 using Quabevo.Special.Theme.Views;
 using Quabevo.View.Interface;
 using Quabevo.View.Interface.PurchaseOrderBill;
@@ -13,10 +12,7 @@ using Quabevo.Core.Container;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Core.Infrastructure;
 using NPOI.SS.UserModel;
-using Quabevo.Data.Repository.QueryParam;
-using Quabevo.Core.Infrastructure.Common.Info;
 using Quabevo.Core.Infrastructure.Helpers;
-using Quabevo.Core.Infrastructure.Tools;
 using Quabevo.Module.Bill.Base;
 
 namespace Quabevo.View.QuoteBill.ViewModels
@@ -260,7 +256,7 @@ namespace Quabevo.View.QuoteBill.ViewModels
         {
             // Kept on this class because the base constructor does not receive the supplier
             // service.
-            DetailViewModelMode = DetailViewModelMode.Read;
+            DetailViewModelMode = DetailViewModelMode.ReadOnly;
 
             _inquireService = inquireService;
             _quoteService = quoteService;
@@ -379,7 +375,7 @@ namespace Quabevo.View.QuoteBill.ViewModels
             // The base runs first, then the editor opens in Copy mode with this bill as the
             // source.
             base.Copy();
-            ViewManager.ShowDetail<IQuoteBillDetailViewModel>(DetailViewModelMode.Copy, _currentInfo);
+            ViewManager.ShowDetail<IQuoteBillDetailViewModel>(DetailViewModelMode.New, _currentInfo);
         }
 
         /// <summary>
@@ -393,7 +389,7 @@ namespace Quabevo.View.QuoteBill.ViewModels
                 return;
 
             // Copy mode seeds the new purchase order from this quote.
-            ViewManager.ShowDetail<IPurchaseOrderBillDetailViewModel>(DetailViewModelMode.Copy, _currentInfo);
+            ViewManager.ShowDetail<IPurchaseOrderBillDetailViewModel>(DetailViewModelMode.New, _currentInfo);
         }
 
         /// <summary>
@@ -417,7 +413,7 @@ namespace Quabevo.View.QuoteBill.ViewModels
             if (!ReadSupplierCheck())
                 return;
 
-            ViewManager.ShowDetailDialog<IOnlyReadSupplierDetailViewModel>(DetailViewModelMode.Read, CurrentInfo.SupplierInfo);
+            ViewManager.ShowDetailDialog<IOnlyReadSupplierDetailViewModel>(DetailViewModelMode.ReadOnly, CurrentInfo.SupplierInfo);
         }
 
         /// <summary>
@@ -431,7 +427,7 @@ namespace Quabevo.View.QuoteBill.ViewModels
             if (!_currentInfo.IsSupplierSaved && CanSupplierSave)
             {
                 if (MessageDialogView.ShowWarning(SelfView, "该供应商还未保存到供应商库，建议您先对供应商进行入库，否则无法生成采购订单，现在立即入库？",
-                    MessageDialogButton.OkCancel) == MessageDialogResult.Cancel)
+                    MessageDialogButton.OKCancel) == MessageDialogResult.Cancel)
                     return false;
 
                 SaveSupplierInfo();
@@ -458,7 +454,7 @@ namespace Quabevo.View.QuoteBill.ViewModels
                 // Confirming appends this quote's contact to the existing supplier. It does not
                 // clear the contacts already there.
                 if (MessageDialogView.ShowWarning(SelfView, "该供应商在供应商库已存在，确定要覆盖供应商库里的全部信息？",
-                    MessageDialogButton.OkCancel) == MessageDialogResult.Cancel)
+                    MessageDialogButton.OKCancel) == MessageDialogResult.Cancel)
                     return;
 
                 //联系人字段可能为null

@@ -8,7 +8,6 @@ using Quabevo.Data.Entity;
 using Caliburn.Micro;
 using Quabevo.Data.Service;
 using Quabevo.Core.Infrastructure.Helpers;
-using Quabevo.Core.WPF.Infrastructure.Extension;
 using System.Windows.Data;
 
 

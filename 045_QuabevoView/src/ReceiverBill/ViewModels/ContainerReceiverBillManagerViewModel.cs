@@ -4,25 +4,17 @@ using System.Windows;
 using System.Windows.Controls;
 using Quabevo.Core.Container;
 using Quabevo.Core.Infrastructure.Extensions;
-using Quabevo.Core.ViewModelComponent.Extensions;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.ViewModelComponent.ViewModels;
-using Quabevo.Core.WPF.Common.Commands;
 using Quabevo.Core.WPF.Common.Threads;
 using Quabevo.Core.WPF.Infrastructure;
 using Quabevo.Core.WPF.Infrastructure.Commands;
 using Quabevo.Core.WPF.Infrastructure.Controls.TreeViewEx;
-using Quabevo.Core.WPF.Infrastructure.Messages;
-using Quabevo.Core.WPF.Infrastructure.Notifiers;
 using Quabevo.Data.Entity.Returned;
 using Quabevo.Data.Entity.Warehouse;
 using Quabevo.Data.Repository;
-using Quabevo.Data.Repository.Implement;
 using Quabevo.Data.Service;
 using Quabevo.Module.Bill.Base;
-using Quabevo.Module.Bill.Base.Entity;
-using Quabevo.Module.CustomOutPut.Implement;
-using Quabevo.Module.CustomOutPut.Interface;
-using Quabevo.Module.CustomOutPut.ViewModel;
 using Quabevo.Shell.Interface;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.View.Interface.Receiver;
@@ -32,7 +24,6 @@ using Quabevo.View.Interface.WarehouseBill;
 using Quabevo.View.WarehouseBill.ViewModels;
 using Caliburn.Micro;
 using Quabevo.Special.Theme.Views;
-using Quabevo.Data.Entity.Warehouse.Helpers;
 using Quabevo.Core.ViewModelComponent.Special;
 
 
@@ -207,7 +198,7 @@ namespace Quabevo.View.ReceiverBill.ViewModels
                     SelectMarkName = "NewReturned";
             }
             else if (newItem is IDetailViewModel &&
-                  (newItem as IDetailViewModel).DetailViewModelMode == DetailViewModelMode.Browse)
+                  (newItem as IDetailViewModel).DetailViewModelMode == DetailViewModelMode.ReadOnly)
             {
                 // A Browse detail keeps its list's left filter highlighted. An empty or generic
                 // filter falls back to that list's own "all" node.
@@ -315,7 +306,7 @@ namespace Quabevo.View.ReceiverBill.ViewModels
                 {
                     case "AllReceiver":
                     case "AllReceiverManager":
-                        ReceiverListManagerViewModel.InfoCollectionViewFilter();
+                        ReceiverListManagerViewModel.InfoCollectionViewFilter(null);
                         break;
                 }
                 receiverList.LeftFilterKey = key;
@@ -344,7 +335,7 @@ namespace Quabevo.View.ReceiverBill.ViewModels
                 {
                     case "AllReturned":
                     case "AllReturnedManager":
-                        ReturnedListManagerViewModel.InfoCollectionViewFilter();
+                        ReturnedListManagerViewModel.InfoCollectionViewFilter(null);
                         break;
                 }
                 returnedList.LeftFilterKey = key;
@@ -426,7 +417,7 @@ namespace Quabevo.View.ReceiverBill.ViewModels
                 ViewManager.ShowDetail(detail, DetailViewModelMode.New, obj);
                 // The out type is set after ShowDetail, so CurrentInfo must already exist once the
                 // detail is shown in New mode.
-                detail.CurrentInfo.OutType = OutType.销售退货出货;
+                detail.CurrentInfo.OutType = OutType.ReturnedOut;
             }
         }
         /// <summary>

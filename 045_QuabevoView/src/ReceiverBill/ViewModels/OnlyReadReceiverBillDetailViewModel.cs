@@ -19,7 +19,7 @@ namespace Quabevo.View.ReceiverBill.ViewModels
             ICommonParamService commonParamService)
             : base(receiverBillInfoService, supplierInfoService, purchaseOrderService, commonParamService)
         {
-            DetailViewModelMode = DetailViewModelMode.OnlyRead;
+            DetailViewModelMode = DetailViewModelMode.ReadOnly;
         }
     }
 }

@@ -73,7 +73,7 @@ namespace Quabevo.View.ReceiverBill.ViewModels
             ICommonParamService commonParamService)
             : base(receiverBillInfoService, supplierInfoService, purchaseOrderService, commonParamService)
         {
-            DetailViewModelMode = DetailViewModelMode.OnlyRead;
+            DetailViewModelMode = DetailViewModelMode.ReadOnly;
         }
 
         #region IReadDetailViewModel 成员
@@ -183,7 +183,7 @@ namespace Quabevo.View.ReceiverBill.ViewModels
                 return;
             }
 
-            ViewManager.ShowDetail<IReceiverBillDetailViewModel>(DetailViewModelMode.Edit, _currentInfo);
+            ViewManager.ShowDetail<IReceiverBillDetailViewModel>(DetailViewModelMode.Modify, _currentInfo);
         }
 
         public void Return()
@@ -220,7 +220,7 @@ namespace Quabevo.View.ReceiverBill.ViewModels
         /// </summary>
         public void ReadSupplier()
         {
-            ViewManager.ShowDetailDialog<IOnlyReadSupplierDetailViewModel>(DetailViewModelMode.OnlyRead, CurrentInfo.SupplierInfo);
+            ViewManager.ShowDetailDialog<IOnlyReadSupplierDetailViewModel>(DetailViewModelMode.ReadOnly, CurrentInfo.SupplierInfo);
         }
 
         public override string ExportExcelTemplatePath

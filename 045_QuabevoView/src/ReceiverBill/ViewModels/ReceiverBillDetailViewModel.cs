@@ -18,6 +18,7 @@ using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.View.Interface.Supplier;
 using Quabevo.Core.WPF.Common.Extensions;
 using System.Windows.Controls;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 
 namespace Quabevo.View.ReceiverBill.ViewModels
 {
@@ -87,7 +88,7 @@ namespace Quabevo.View.ReceiverBill.ViewModels
                             _currentInfo.ReceiverCityCode = "-1";
                             break;
                     }
-                });
+                }, this);
             }
         }
         public bool CanEditProd
@@ -229,7 +230,7 @@ namespace Quabevo.View.ReceiverBill.ViewModels
             CanCopyFrom = false;
             // A bill with a superior bill, or one opened read-only, keeps its product lines
             // locked.
-            if (CurrentInfo.SuperiorInfo != null || DetailViewModelMode == DetailViewModelMode.Read)
+            if (CurrentInfo.SuperiorInfo != null || DetailViewModelMode == DetailViewModelMode.ReadOnly)
             {
                 CanEditProd = false;
             }
@@ -251,7 +252,7 @@ namespace Quabevo.View.ReceiverBill.ViewModels
                             return;
                         }
                         HasChanged = true;
-                    });
+                    }, this);
                 });
                 CurrentInfo.UIProdInfos.SubscribeCollectionNotify((sender, e) =>
                 {
@@ -260,11 +261,11 @@ namespace Quabevo.View.ReceiverBill.ViewModels
                         return;
                     }
                     HasChanged = true;
-                });
+                }, this);
             }
         }
 
-        public override void SaveFromAnotherBill(object info)
+        public void SaveFromAnotherBill(object info)
         {
             _anotherInfo = info;
             LoadNewInfo();
@@ -363,7 +364,7 @@ namespace Quabevo.View.ReceiverBill.ViewModels
 
         private bool IsAllQuantityZero()
         {
-            return UIProdInfos.All(x => x.ActualReceivedQuantity == null
+            return CurrentInfo.UIProdInfos.All(x => x.ActualReceivedQuantity == null
                                         || x.ActualReceivedQuantity == 0);
         }
 
@@ -410,7 +411,7 @@ namespace Quabevo.View.ReceiverBill.ViewModels
             ReceiverBillInfoService.Save(_currentInfo);
             SaveOthers();
             var prodInfoService = ClassFactory.GetInstance<IProdInfoService>();
-            prodInfoService.SetDefaultSuppliers(this.UIProdInfos.Select(tr => tr.ProdNo).ToList(), CurrentInfo.SupplierInfo, false);
+            prodInfoService.SetDefaultSuppliers(this.CurrentInfo.UIProdInfos.Select(tr => tr.ProdNo).ToList(), CurrentInfo.SupplierInfo, false);
             var supplierListManagerViewModel= ClassFactory.GetInstance<INormalSupplierListManagerViewModel>();
             supplierListManagerViewModel.LoadCommonParamList();
             SupplierInfoService.SetSuppliersDefaultValue(CurrentInfo.SupplierInfo, CurrentInfo);
@@ -504,6 +505,11 @@ namespace Quabevo.View.ReceiverBill.ViewModels
             }
         }
 
+        protected override ProdInfoOfBill NewProdInfo
+        {
+            get { return ProdInfoOfReceiverBillInfo.New(); }
+        }
+
         /// <summary>
         /// 统计整单金额
         /// </summary>
@@ -547,7 +553,7 @@ namespace Quabevo.View.ReceiverBill.ViewModels
         {
             // Only lines of this product with no unit price get the reference price, so prices the
             // user typed are kept.
-            var addPriceItems = UIProdInfos.Where(x => x.ProdNo == prod.ProdNo && x.UnitPrice == null).ToList();
+            var addPriceItems = CurrentInfo.UIProdInfos.Where(x => x.ProdNo == prod.ProdNo && x.UnitPrice == null).ToList();
             if (addPriceItems == null || !addPriceItems.Any())
             {
                 return;
@@ -573,16 +579,16 @@ namespace Quabevo.View.ReceiverBill.ViewModels
         public override Func<object, bool> FuncSupFilter()
         {
             // With no product on the first line there is no filter, and every supplier is shown.
-            if (string.IsNullOrEmpty(UIProdInfos[0].ProdNo))
+            if (string.IsNullOrEmpty(CurrentInfo.UIProdInfos[0].ProdNo))
             {
                 return null;
             }
             // Collects the distinct, non-empty supplier numbers of every product on the bill; the
             // filter returned below keeps only those suppliers.
-            ProdSupplierNos = (from c in (CurrentInfo.UIProdInfos.SelectMany(c => ListDataFactory.GetInstance().UILoadpros(LoadType.Edit), (c, p) => new { c, p })).
+            ProdSupplierNos = (from c in (CurrentInfo.UIProdInfos.SelectMany(c => ListDataFactory.GetInstance().UILoadpros(LoadType.OtherModule), (c, p) => new { c, p })).
                 Where(a => a.c.ProdNo == a.p.ProdNo).SelectMany(a => a.p.Supplier_Nos, (a, s) => new { a, s })
-                              select s).Distinct().Where(x => x != null && x != "").ToList();
-            return x => ProdSupplierNos.Contains(((Quabevo.Data.Entity.BasicEntry)x).Code);
+                              select c.s).Distinct().Where(x => x != null && x != "").ToList();
+            return x => ProdSupplierNos.Contains(((Quabevo.Data.Entity.SupplierInfo)x).SupplierNo);
 
         }
         protected override void LoadLastestInfo(string supplierName)

@@ -8,11 +8,10 @@ using Quabevo.View.Interface.Receiver;
 using Quabevo.Data.Entity;
 using Quabevo.Core.Infrastructure.Extensions;
 using System.Windows.Controls;
-using Quabevo.Core.ViewModelComponent.ViewModels.Interfaces;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.Data.Service;
 using System.Windows.Input;
-using Quabevo.Core.ViewModelComponent.Extensions;
 using Quabevo.Module.Bill.Base;
 using Quabevo.Core.ViewModelComponent.Special;
 using System.Data;
@@ -91,7 +90,7 @@ namespace Quabevo.View.ReceiverBill.ViewModels
             // is not missed.
             ListDataFactory.GetInstance().ReceiverDataLoaded += new DataRoutedEventHandler(ReceiverListManagerViewModel_ReceiverDataLoaded);
             
-            ListDataFactory.GetInstance().LoadReceivers(true, true, LoadType.FirstLoad);
+            ListDataFactory.GetInstance().LoadReceivers(true, true, LoadType.Me);
 
             // When every row fits in the first load, or the cache already holds all of them,
             // loading is finished and the count can be fixed now; otherwise a later Load event
@@ -110,11 +109,11 @@ namespace Quabevo.View.ReceiverBill.ViewModels
         /// </summary>
         public void ReceiverListManagerViewModel_ReceiverDataLoaded(object sender, DataRoutedEventArgs e)
         {
-            if (e.DataRoutedType == DataRoutedType.Load)
+            if (e.DataRoutedType == DataRoutedType.LoadData)
             {
                 this.InitializeData();
             }
-            else if (e.DataRoutedType == DataRoutedType.Refresh)
+            else if (e.DataRoutedType == DataRoutedType.RefreshData)
             {
                 UIThread.Invoke(() =>
                 {
@@ -224,7 +223,7 @@ namespace Quabevo.View.ReceiverBill.ViewModels
                 return;
             }
 
-            ViewManager.ShowDetail<IReceiverBillDetailViewModel>(DetailViewModelMode.Edit, currentInfo);
+            ViewManager.ShowDetail<IReceiverBillDetailViewModel>(DetailViewModelMode.Modify, currentInfo);
         }
 
         
@@ -395,7 +394,7 @@ namespace Quabevo.View.ReceiverBill.ViewModels
                 IReceiverBillDetailViewModel viewModel = ContainerViewModel.GetActiveItem() as IReceiverBillDetailViewModel;
                 if (viewModel != null
                     && (viewModel.DetailViewModelMode == DetailViewModelMode.New
-                    || viewModel.DetailViewModelMode == DetailViewModelMode.Edit))
+                    || viewModel.DetailViewModelMode == DetailViewModelMode.Modify))
                 {
                     ReceiverBillInfo info = viewModel.GetCurrentInfo() as ReceiverBillInfo;
                     if (info != null)
@@ -434,7 +433,7 @@ namespace Quabevo.View.ReceiverBill.ViewModels
             NotifyOfPropertyChange(() => billInfo.ProdInfos);
         }
 
-        public override void ReadSupplier(ReceiverBillInfo currentInfo)
+        public void ReadSupplier(ReceiverBillInfo currentInfo)
         {
             // Bills without a supplier number open nothing.
             if (currentInfo == null || currentInfo.FK_SUPPLIER_NO.IsNullOrEmpty())

@@ -27,7 +27,7 @@ namespace Quabevo.View.ReceiverBill.ViewModels
 
         public override void Read(ReceiverBillInfo currentInfo)
         {
-            ViewManager.ShowDetailDialog<IOnlyReadReceiverBillDetailViewModel>(Core.ViewModelComponent.ViewModels.DetailViewModelMode.Read, currentInfo);
+            ViewManager.ShowDetailDialog<IOnlyReadReceiverBillDetailViewModel>(Core.ViewModelComponent.ViewModels.DetailViewModelMode.ReadOnly, currentInfo);
         }
 
         /// <summary>
@@ -37,7 +37,7 @@ namespace Quabevo.View.ReceiverBill.ViewModels
         public virtual void ReadSupplier(ReceiverBillInfo currentInfo)
         {
             ViewManager.ShowDetailDialog<View.Interface.IOnlyReadSupplierDetailViewModel>(
-                Core.ViewModelComponent.ViewModels.DetailViewModelMode.Read, currentInfo.SupplierInfo);
+                Core.ViewModelComponent.ViewModels.DetailViewModelMode.ReadOnly, currentInfo.SupplierInfo);
         }
 
         #endregion

@@ -2,7 +2,6 @@
 
 using System.Windows;
 using System.Windows.Controls;
-using Quabevo.View.Interface.ReceiverBill;
 
 #endregion
 

@@ -3,7 +3,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Quabevo.Core.WPF.Infrastructure.Controls;
-using Quabevo.Core.WPF.Infrastructure.Controls.Primitives;
 
 #endregion
 

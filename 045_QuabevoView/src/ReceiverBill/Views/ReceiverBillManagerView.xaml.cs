@@ -9,5 +9,9 @@ namespace Quabevo.View.ReceiverBill.Views
 {
   public partial class ContainerReceiverBillManagerView
   {
+    public ContainerReceiverBillManagerView()
+    {
+      InitializeComponent();
+    }
 	}
 }

@@ -42,7 +42,7 @@ namespace Quabevo.View.ReturnedBill.ViewModels
             ICommonParamService commonParamService)
             : base(returnedBillInfoService, supplierInfoService, commonParamService)
         {
-            DetailViewModelMode = DetailViewModelMode.Read;
+            DetailViewModelMode = DetailViewModelMode.ReadOnly;
         }
 
         /// <summary>
@@ -89,7 +89,7 @@ namespace Quabevo.View.ReturnedBill.ViewModels
         /// </summary>
         public virtual void ReadSupplier()
         {
-            ViewManager.ShowDetailDialog<IOnlyReadSupplierDetailViewModel>(DetailViewModelMode.Read, _currentInfo.SupplierInfo);
+            ViewManager.ShowDetailDialog<IOnlyReadSupplierDetailViewModel>(DetailViewModelMode.ReadOnly, _currentInfo.SupplierInfo);
         }
 
         /// <summary>

@@ -19,6 +19,8 @@ using Quabevo.View.Interface.ReturnedBill;
 using Quabevo.Core.WPF.Common.LanguageEx;
 using System.Windows.Controls;
 using Quabevo.Core.WPF.Common.Extensions;
+using Quabevo.Core.ViewModelComponent.Interfaces;
+using SOACaller = Quabevo.Core.Common.SOACaller;
 
 namespace Quabevo.View.ReturnedBill.ViewModels
 {
@@ -35,6 +37,11 @@ namespace Quabevo.View.ReturnedBill.ViewModels
 
 
         private bool _canEditProd = true;
+
+        /// <summary>
+        /// When set, the supplier picker offers only suppliers of the slip's products.
+        /// </summary>
+        public bool IsProdsSupplierMatch { get; set; } = true;
         /// <summary>
         /// ComboBox物品名称是否能被选择
         /// </summary>
@@ -130,8 +137,8 @@ namespace Quabevo.View.ReturnedBill.ViewModels
             CanCopyRecBill = false;
             // Products stay locked when copying, or when editing a slip linked to a receipt, so
             // its lines remain paired with the receipt's lines by position.
-            if (DetailViewModelMode == DetailViewModelMode.Copy ||
-                    (DetailViewModelMode == DetailViewModelMode.Edit && CurrentInfo.SuperiorInfo != null))
+            if (DetailViewModelMode == DetailViewModelMode.New ||
+                    (DetailViewModelMode == DetailViewModelMode.Modify && CurrentInfo.SuperiorInfo != null))
             {
                 CanEditProd = false;
             }
@@ -152,7 +159,7 @@ namespace Quabevo.View.ReturnedBill.ViewModels
                         // later notifications do nothing.
                         if (HasChanged) return;
                         this.HasChanged = true;
-                    });
+                    }, this);
                 });
 
                 var list2 = _currentInfo.UIProdInfos;
@@ -160,7 +167,7 @@ namespace Quabevo.View.ReturnedBill.ViewModels
                 {
                     if (HasChanged) return;
                     this.HasChanged = true;
-                });
+                }, this);
             }
         }
 
@@ -229,6 +236,11 @@ namespace Quabevo.View.ReturnedBill.ViewModels
                 _currentInfo.ProdInfos[i].Amount = _currentInfo.ProdInfos[i].Quantity.Value *
                     (_currentInfo.ProdInfos[i].UnitPrice.HasValue ? _currentInfo.ProdInfos[i].UnitPrice.Value : 0M);
             }
+        }
+
+        protected override ProdInfoOfBill NewProdInfo
+        {
+            get { return ProdInfoOfReturnedBillInfo.New(); }
         }
 
         /// <summary>
@@ -312,7 +324,7 @@ namespace Quabevo.View.ReturnedBill.ViewModels
 
             // Collects every supplier number linked to any product on the slip, without duplicates
             // or empty entries.
-            ProdSupplierNos = _currentInfo.UIProdInfos.SelectMany(c => ListDataFactory.GetInstance().UILoadpros(LoadType.Loaded), (c, p) => new { c, p })
+            ProdSupplierNos = _currentInfo.UIProdInfos.SelectMany(c => ListDataFactory.GetInstance().UILoadpros(LoadType.OtherModule), (c, p) => new { c, p })
                                                     .SelectMany(a => a.p.Supplier_Nos, (a, s) => new { a, s })
                                                     .Where(a => a.a.c.ProdNo == a.a.p.ProdNo)
                                                     .Select(a => a.s).Distinct()
@@ -339,7 +351,7 @@ namespace Quabevo.View.ReturnedBill.ViewModels
 
             // Only fields the user has left empty are filled from the supplier's most recently
             // updated return slip, so typed values are never overwritten.
-            var latestBill = _returnedBillInfoService.GetListByCondition<ReturnedBillInfo>("SupplierName", supplierName, isLike: false, isOrder: true).OrderByDescending(tr => tr.UpdatedTime).FirstOrDefault();
+            var latestBill = _returnedBillInfoService.GetListByCondition<ReturnedBillInfo>("SupplierName", supplierName, isEqual: true).OrderByDescending(tr => tr.UpdatedTime).FirstOrDefault();
             if (latestBill != null)
             {
                 if (this.CurrentInfo.ReturnedReason.IsNullOrEmpty())
@@ -393,7 +405,7 @@ namespace Quabevo.View.ReturnedBill.ViewModels
         {
 
             IReceiverBillSelectionListManagerViewModel listManagerViewModel = ClassFactory.GetInstance<IReceiverBillSelectionListManagerViewModel>();
-            listManagerViewModel.InitInfoCollectionView(() => ListDataFactory.GetInstance().ReceiverBillInfos,
+            listManagerViewModel.InitInfoCollectionView(() => ListDataFactory.GetInstance().ReceiverBillInfos.ToObservableCollection(),
                                                         "BillNo", ListSortDirection.Descending, x =>
                                                         {
                                                             ReceiverBillInfo model = x as ReceiverBillInfo;
@@ -495,7 +507,7 @@ namespace Quabevo.View.ReturnedBill.ViewModels
             }
 
             this.NavigateReadView<IReadReturnedBillDetailViewModel>
-             (DetailViewModelMode == Core.ViewModelComponent.ViewModels.DetailViewModelMode.New ? "Message_NewSuccessfully".GetValue() : "Message_ModifySuccessfully".GetValue());
+             (DetailViewModelMode == Core.ViewModelComponent.ViewModels.DetailViewModelMode.New ? ScreenViewModel.GetLanguageValue("Message_NewSuccessfully") : ScreenViewModel.GetLanguageValue("Message_ModifySuccessfully"));
 
         }
 

@@ -19,6 +19,7 @@ using Quabevo.Core.Common.Helpers;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Special.Theme.Views;
 using System.Windows.Input;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 
 namespace Quabevo.View.ReturnedBill.ViewModels
 {
@@ -70,7 +71,7 @@ namespace Quabevo.View.ReturnedBill.ViewModels
             // Subscribe before starting the load so the InitializeData notification cannot be
             // missed.
             listData.ReturnedDataLoaded += new DataRoutedEventHandler(ReturnedListManagerViewModel_ReceiverDataLoaded);
-            listData.LoadReturnedBills(true, true, LoadType.AsyncLoad);
+            listData.LoadReturnedBills(true, true, LoadType.Me);
 
             // When the total fits in the first load batch, or every row is already cached, no
             // further batches follow, so the loading state ends here.
@@ -97,11 +98,11 @@ namespace Quabevo.View.ReturnedBill.ViewModels
 
         private void ReturnedListManagerViewModel_ReceiverDataLoaded(object sender, DataRoutedEventArgs e)
         {
-            if (e.DataRoutedType == DataRoutedType.InitializeData)
+            if (e.DataRoutedType == DataRoutedType.LoadData)
             {
                 InitializeData();
             }
-            else if (e.DataRoutedType == DataRoutedType.UpdateData)
+            else if (e.DataRoutedType == DataRoutedType.RefreshData)
             {
                 //由于数据加载等部分操作线程进行的
                 //因此切换到UI线程
@@ -184,7 +185,7 @@ namespace Quabevo.View.ReturnedBill.ViewModels
             if (currentInfo == null)
                 return;
 
-            ViewManager.ShowDetail<IReadReturnedBillDetailViewModel>(DetailViewModelMode.Read, currentInfo);
+            ViewManager.ShowDetail<IReadReturnedBillDetailViewModel>(DetailViewModelMode.ReadOnly, currentInfo);
         }
 
         public override void Modify()
@@ -347,7 +348,7 @@ namespace Quabevo.View.ReturnedBill.ViewModels
             return info.ReturnedDate.Value;
         }
 
-        public override void ReadSupplier(ReturnedBillInfo currentInfo)
+        public void ReadSupplier(ReturnedBillInfo currentInfo)
         {
             // Without a supplier number the lookup is skipped and the base handler is not called.
             if (currentInfo == null || currentInfo.FK_SUPPLIER_NO.IsNullOrEmpty())

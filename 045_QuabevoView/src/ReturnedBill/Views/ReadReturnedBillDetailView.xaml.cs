@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using Quabevo.Core.WPF.Infrastructure.Controls;
-using Quabevo.Core.WPF.Common.Helpers;
 using Quabevo.Data.Entity;
 using Quabevo.Module.Bill.Base.Views;
 using Quabevo.Core.Common.Helpers;

@@ -11,7 +11,6 @@ using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent;
 using Quabevo.Core.ViewModelComponent.Special;
 using Quabevo.Core.WPF.Common.Extensions;
-using Quabevo.Core.WPF.Infrastructure.Providers;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.QuabevoRequestInfo;
 using Quabevo.Data.Entity.SaleOrder;
@@ -22,11 +21,9 @@ using Quabevo.Special.Theme.Views;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.View.Interface.Common;
 using Quabevo.View.Interface.SaleOrderBill;
-using Quabevo.View.Interface.Warehouse;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using Quabevo.Module.Bill.Base.Util;
 #endregion
 
 namespace Quabevo.View.SaleOrderBill.ViewModels

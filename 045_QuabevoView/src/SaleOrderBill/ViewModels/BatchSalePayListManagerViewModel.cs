@@ -14,7 +14,7 @@ using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using Caliburn.Micro;
 using Quabevo.View.Interface.SaleOrderBill;
-using Quabevo.View.Interface.Command;
+using QuabevoRequestInfo = Quabevo.Data.Entity.QuabevoRequestInfo;
 
 namespace Quabevo.View.SaleOrderBill.ViewModels
 {
@@ -148,7 +148,7 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
                         }
                     }
                     if (this.ErrorPopUpPanel != null)
-                        ErrorPopUpPanel.Show(ScreenViewModel.GetLanguageValue(LocalizationStrings.Validation_InfoIsWrong));
+                        ErrorPopUpPanel.Show(ScreenViewModel.GetLanguageValue("Validation_InfoIsWrong"));
                     return true;
                 }
                 return false;

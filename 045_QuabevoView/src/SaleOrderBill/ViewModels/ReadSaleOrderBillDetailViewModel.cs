@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Core.ViewModelComponent.Interfaces;
-using Quabevo.Core.Infrastructure.Utility;
 using Quabevo.Data.Entity;
 using Quabevo.Core.Container;
 using Quabevo.Module.CustomOutPut.Common;
@@ -20,11 +19,9 @@ using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Module.Bill.Base.Authority;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
 using Quabevo.Module.CustomOutPut.Views;
-using Quabevo.Module.Bill.Base.ViewModel;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.WPF.Common.Threads;
 
-using Quabevo.Special.Theme.ViewModels;
 using Quabevo.Special.Theme.Views;
 using Quabevo.View.PrintData;
 
@@ -39,7 +36,7 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
 
         public ReadSaleOrderBillDetailViewModel()
         {
-            this.DetailViewModelMode = DetailViewModelMode.Read;
+            this.DetailViewModelMode = DetailViewModelMode.ReadOnly;
         }
 
         #region 属性
@@ -312,7 +309,7 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
                     // Without a VIP record, or with an overtime or unopened VIP state, the system
                     // default template is used. Active VIPs get their own custom default. If
                     // neither is marked, the first template in the list is used.
-                    if (vipInfo == null || vipInfo.VipState == VipState.Overtime || vipInfo.VipState == VipState.NoOpen)
+                    if (vipInfo == null || vipInfo.VipState == VipState.EXPIRED || vipInfo.VipState == VipState.NOT_OPEN)
                     {
                         printTemplate = printTemplateList.FirstOrDefault(x => x.IsDefault);
                     }
@@ -587,12 +584,12 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
                            var smsVip = x.SMSVipInfo;
                            // SMS is blocked when there is no VIP record, when the state is
                            // overtime or not opened, or when the remaining quantity is below 1.
-                           if (smsVip==null||smsVip.VipState == VipState.Overtime || smsVip.VipState == VipState.NoOpen || smsVip.VipWarehouseQuantity<1)
+                           if (smsVip==null||smsVip.VipState == VipState.EXPIRED || smsVip.VipState == VipState.NOT_OPEN || smsVip.VipWarehouseQuantity<1)
                            {
                                // The CreateVipMess request runs in the background only when there
                                // is no VIP record or the state is not opened. It does not run for
                                // an expired VIP or one with an exhausted quantity.
-                               if (smsVip == null || smsVip.VipState == VipState.NoOpen)
+                               if (smsVip == null || smsVip.VipState == VipState.NOT_OPEN)
                                {
                                    WpfTask.FactoryStartNew(() =>
                                    {
@@ -600,11 +597,11 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
                                    });
                                }
 
-                               var resultEx = MessageDialogView.ShowDialogEx(SelfView, "短信提醒VIP服务未开通或已到期，请联系客服400-000-0000(转1) 或 致电13800000000", buttons: MessageDialogButton.OK, image: MessageDialogImage.Warning, okButtonText: GetLanguageValue("RenewNow"), cancelButtonText: null, caption: GetLanguageValue("PromptingMessage"), closeOpitions: CloseWindowCommand.CloseYesNo);
+                               var resultEx = MessageDialogView.ShowDialogEx(SelfView, "短信提醒VIP服务未开通或已到期，请联系客服400-000-0000(转1) 或 致电13800000000", buttons: MessageDialogButton.OK, image: MessageDialogImage.Warning, okButtonText: GetLanguageValue("RenewNow"), cancelButtonText: null, caption: GetLanguageValue("PromptingMessage"), closeOpitions: CloseWindowCommand.Cancel);
 
                                // Only a YES result opens the contact window. Any other close of
                                // the dialog does nothing.
-                               if (resultEx == MessageDialogResultEx.YES)
+                               if (resultEx == MessageDialogResultEx.OK)
                                {
                                    OpenQQ();
                                }

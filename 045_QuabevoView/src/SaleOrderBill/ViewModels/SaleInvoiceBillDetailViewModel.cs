@@ -49,14 +49,14 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
             this.QuabevoRequest(() =>
                              {
                                  // Both save calls are keyed by the related order's bill number.
-                                 if (DetailViewModelMode == DetailViewModelMode.NewDetail) return QuabevoSaleInvoiceRequestInfo.SaveNew(CurrentInfo.FK_BILL_NO, CurrentInfo);
-                                 if (DetailViewModelMode == DetailViewModelMode.ModifyDetail) return QuabevoSaleInvoiceRequestInfo.SaveEdit(CurrentInfo.FK_BILL_NO, CurrentInfo);
+                                 if (DetailViewModelMode == DetailViewModelMode.New) return QuabevoSaleInvoiceRequestInfo.SaveNew(CurrentInfo.FK_BILL_NO, CurrentInfo);
+                                 if (DetailViewModelMode == DetailViewModelMode.Modify) return QuabevoSaleInvoiceRequestInfo.SaveEdit(CurrentInfo.FK_BILL_NO, CurrentInfo);
                                  // Any other mode sends no save.
                                  return null;
                              }, x =>
                                 {
                                     _savedSuccess = true;
-                                    string message = LanguageReader.GetValue(DetailViewModelMode == DetailViewModelMode.NewDetail ? "Message_NewSuccessfully" : "Message_ModifySuccessfully");
+                                    string message = LanguageReader.GetValue(DetailViewModelMode == DetailViewModelMode.New ? "Message_NewSuccessfully" : "Message_ModifySuccessfully");
                                     ContainerViewModel.MessagePopUpPanel.Show(message);
                                     // When the container is no longer active the screen just
                                     // closes, and the caller's callback is never called.

@@ -17,6 +17,7 @@ using Quabevo.Special.Theme.Views;
 using Quabevo.View.Interface.PurchaseOrderBill;
 using Quabevo.View.Interface.SaleOrderBill;
 using Quabevo.View.SaleOrderBill.Views;
+using QuabevoRequestInfo = Quabevo.Data.Entity.QuabevoRequestInfo;
 
 namespace Quabevo.View.SaleOrderBill.ViewModels
 {
@@ -161,7 +162,7 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
             }
 
             //Delete it?
-            if (MessageDialogView.ShowWarning(SelfView, "Message_ConfirmDelete?", MessageDialogButton.OkCancel) == MessageDialogResult.Cancel)
+            if (MessageDialogView.ShowWarning(SelfView, "Message_ConfirmDelete?", MessageDialogButton.OKCancel) == MessageDialogResult.Cancel)
             {
                 return;
             }

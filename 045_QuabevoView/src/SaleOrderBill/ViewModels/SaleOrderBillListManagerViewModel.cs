@@ -98,7 +98,7 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
 
             var newInfo = new SalePaymentBillInfo(currentInfo);
             var newViewModel = ClassFactory.GetInstance<ISalePaymentBillDetailViewModel>();
-            newViewModel.DetailViewModelMode = DetailViewModelMode.NewMode;
+            newViewModel.DetailViewModelMode = DetailViewModelMode.New;
             // The callback refreshes this list only when a payment bill was actually saved.
             newViewModel.Init(newInfo, obj =>
             {
@@ -126,7 +126,7 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
 
             var newInfo = new SaleInvoiceBillInfo(currentInfo);
             var newViewModel = ClassFactory.GetInstance<ISaleInvoiceBillDetailViewModel>();
-            newViewModel.DetailViewModelMode = DetailViewModelMode.NewMode;
+            newViewModel.DetailViewModelMode = DetailViewModelMode.New;
             // The callback refreshes this list only when an invoice bill was actually saved.
             newViewModel.Init(newInfo, obj =>
             {
@@ -645,7 +645,7 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
                 pageView.FilterSelectedItemChanged(new RoutedPropertyChangedEventArgs<object>(null, "InquiryTool"));
                 // The container is switched to the supplier resource screen and its inquiry tool
                 // before the new inquiry detail opens with the order's data.
-                ViewManager.ShowDetail<IInquiryDetailViewModel>(DetailViewModelMode.NewMode, quabevoResponse.Info, null);
+                ViewManager.ShowDetail<IInquiryDetailViewModel>(DetailViewModelMode.New, quabevoResponse.Info, null);
             }));
         }
 
@@ -679,7 +679,7 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
 
             // Choosing "New" while a new-mode detail is already active keeps that detail open
             // instead of opening another.
-            if (key == "New" && (childItem is IDetailViewModel && ((childItem as IDetailViewModel).DetailViewModelMode == DetailViewModelMode.NewMode)))
+            if (key == "New" && (childItem is IDetailViewModel && ((childItem as IDetailViewModel).DetailViewModelMode == DetailViewModelMode.New)))
             {
                 //不跳转
                 return;
@@ -692,7 +692,7 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
                 {
                     return;
                 }
-                if ((childItem as IDetailViewModel).DetailViewModelMode != DetailViewModelMode.NewMode)
+                if ((childItem as IDetailViewModel).DetailViewModelMode != DetailViewModelMode.New)
                 {
                     if (childItem.SaftyGetProperty<bool, IDetailViewModel>(containerViewModel =>
                                 containerViewModel.CanLeaveWithClose())
@@ -845,7 +845,7 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
 
             if (ContainerViewModel.ActiveItem2 != null)
             {
-                ((IClose)ContainerViewModel.ActiveItem2).TryClose();
+                ((Caliburn.Micro.IClose)ContainerViewModel.ActiveItem2).TryClose();
             }
         }
         private Dictionary<string, string> _billStatuses;//单据进度
@@ -1086,7 +1086,7 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
             // The serial number settings are shown before a new order opens.
             ViewHelper.ShowCustomSerialNumSettingOnce();
 
-            ViewManager.ShowDetail<ISaleOrderBillDetailViewModel>(DetailViewModelMode.NewMode);
+            ViewManager.ShowDetail<ISaleOrderBillDetailViewModel>(DetailViewModelMode.New);
         }
 
         [Authority(Module = ModuleAuthority.Finance_SaleOrderModify)]
@@ -1117,7 +1117,7 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
                 return;
             }
 
-            ViewManager.ShowDetail<ISaleOrderBillDetailViewModel>(DetailViewModelMode.ModifyMode,
+            ViewManager.ShowDetail<ISaleOrderBillDetailViewModel>(DetailViewModelMode.Modify,
                                                                     GetCurrentInfo());
         }
 
@@ -1402,7 +1402,7 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
                         {
                             // Any failed row offers a download of the server's error file, named
                             // by RealFileName and saved under ShowFileName.
-                            var dialogResult = MessageDialogView.ShowDialog(SelfView, string.Format(GetLanguageValue("ImportPartSupplierSuccessfullyMsg"), quabevoResponse.SuccessNum, quabevoResponse.FailNum), MessageDialogButton.OKCancel, MessageDialogImage.Information, GetLanguageValue("Download"), null, GetLanguageValue("PromptingMessage"), CloseWindowCommand.Close, false);
+                            var dialogResult = MessageDialogView.ShowDialog(SelfView, string.Format(GetLanguageValue("ImportPartSupplierSuccessfullyMsg"), quabevoResponse.SuccessNum, quabevoResponse.FailNum), MessageDialogButton.OKCancel, MessageDialogImage.Information, GetLanguageValue("Download"), null, GetLanguageValue("PromptingMessage"), CloseWindowCommand.Cancel, false);
                             if (dialogResult == MessageDialogResult.OK)
                             {
                                 this.QuabevoRequest(() => QuabevoSaleOrderRequestInfo.DownloadError(quabevoResponse.RealFileName),

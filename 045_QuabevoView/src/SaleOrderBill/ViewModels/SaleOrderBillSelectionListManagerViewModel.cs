@@ -27,6 +27,11 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
             this.DisplayName = GetLanguageValue("PleaseSelectSaleOrder");
         }
 
+        public void InitInfoCollectionView(Func<ObservableCollection<SaleOrderBillInfo>> queryInfosAction, params Tuple<string, ListSortDirection>[] infosSortDescs)
+        {
+            base.InitInfoCollectionView(() => queryInfosAction(), infosSortDescs);
+        }
+
         /// <summary>
         /// 指示该视图模型的容器视图模型
         /// </summary>

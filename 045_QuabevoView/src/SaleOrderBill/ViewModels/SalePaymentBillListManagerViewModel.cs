@@ -2,6 +2,7 @@ using Quabevo.Core.Container;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent;
 using Quabevo.Core.ViewModelComponent.Interfaces;
+using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Core.WPF.Common.LanguageEx;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.QuabevoRequestInfo;

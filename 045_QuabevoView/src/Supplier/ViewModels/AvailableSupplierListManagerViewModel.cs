@@ -19,6 +19,7 @@ namespace Quabevo.View.Supplier.ViewModels
     using System.Collections.ObjectModel;
     using Quabevo.Module.Bill.Base.Authority;
     using Quabevo.View.Interface.SupplierResource;
+    using QuabevoRequestInfo = Quabevo.Data.Entity.QuabevoRequestInfo;
 
     /// <summary>
     /// 可供应此货的供应商视图理器ViewModel
@@ -107,10 +108,7 @@ namespace Quabevo.View.Supplier.ViewModels
                         {
                             try
                             {
-                                var retInfo = new QuabevoAvailableSupplierRequestInfo()
-                                    {
-                                        SearchKey  =CurrentProdInfo.ProdName
-                                    }.Request<QuabevoSupplierResult>();
+                                var retInfo = QuabevoAvailableSupplierRequestInfo.New(CurrentProdInfo.ProdName).Request<QuabevoSupplierResult>();
                                 retInfo.Infos.Foreach(s => 
                                 {
                                     // Null entries in the search result are skipped.

@@ -6,7 +6,6 @@ using System.ComponentModel;
 using Quabevo.View.Interface;
 using System.Linq;
 using System.Collections.Generic;
-using Quabevo.Core.ViewModelComponent.Attributes;
 using System.Windows;
 using System.Windows.Input;
 using Quabevo.Core.Infrastructure.Extensions;

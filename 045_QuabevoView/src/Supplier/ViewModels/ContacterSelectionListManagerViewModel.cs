@@ -10,7 +10,6 @@ using Caliburn.Micro;
 using System.Windows.Input;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Module.Bill.Base.Authority;
-using Quabevo.Core.ViewModelComponent.UserDesktopInfoSetting;
 
 namespace Quabevo.View.Supplier.ViewModels
 {

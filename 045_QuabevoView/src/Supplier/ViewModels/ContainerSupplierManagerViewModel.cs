@@ -187,7 +187,7 @@ namespace Quabevo.View.Supplier.ViewModels
                 // Reselecting the current entry from an existing detail page asks whether to leave
                 // and reloads the list if allowed. A detail page in Add mode falls through to the
                 // general leave check below.
-                if ((ActiveItem as IDetailViewModel).DetailViewModelMode != DetailViewModelMode.Add)
+                if ((ActiveItem as IDetailViewModel).DetailViewModelMode != DetailViewModelMode.New)
                 {
                     if ((ActiveItem as IDetailViewModel).SaftyGetProperty<bool, IDetailViewModel>(containerViewModel => containerViewModel.CanLeaveWithClose()))
                     {

@@ -1,12 +1,10 @@
-using Quabevo.Control.Data;
+using System.ComponentModel.Composition;
 using Quabevo.Core.Container;
 using Quabevo.Core.ViewModelComponent.ViewModels;
-using Quabevo.Core.WPF.Common.Commands;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Service;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.View.Interface;
-using Quabevo.View.Resource.MultiLanguage;
 using Caliburn.Micro;
 using System.Linq;
 using System.Windows;

@@ -3,7 +3,6 @@ using System.Windows;
 using Quabevo.Core.Container;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Repository;
-using Quabevo.Data.Repository.SearchParam;
 using Quabevo.Data.Service;
 using GrapeCity.ActiveReports;
 

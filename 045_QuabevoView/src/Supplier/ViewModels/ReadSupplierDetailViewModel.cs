@@ -17,7 +17,7 @@ namespace Quabevo.View.Supplier.ViewModels
 	{
 		public ReadSupplierDetailViewModel(ISysAdminParamService SysAdminParamRepository) : base(SysAdminParamRepository)
 		{
-			this.DetailViewModelMode = DetailViewModelMode.超連結專用;
+			this.DetailViewModelMode = DetailViewModelMode.ReadOnly;
 		}
 
 		IListManagerViewModel _containerActiveItem;

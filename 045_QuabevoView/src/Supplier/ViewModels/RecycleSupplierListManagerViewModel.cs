@@ -1,16 +1,14 @@
+using Quabevo.Core.ViewModelComponent.Interfaces;
+using System.ComponentModel.Composition;
 using System;
 using System.Linq;
-using Quabevo.Control.Data;
 using Quabevo.Core.Container;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent.ViewModels;
-using Quabevo.Core.WPF.Common.Commands;
-using Quabevo.Core.WPF.Common.Extensions.NotifyExceptionExtension;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Service;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.View.Interface;
-using Quabevo.View.Resource.MultiLanguage;
 
 using Caliburn.Micro;
 using System.ComponentModel;
@@ -30,6 +28,8 @@ namespace Quabevo.View.Supplier.ViewModels
     [Export(typeof(IRecycleSupplierListManagerViewModel))]
     internal class RecycleSupplierListManagerViewModel : ListManagerViewModel<SupplierInfo>, IRecycleSupplierListManagerViewModel
     {
+        /// <summary>The list of suppliers in use, which restored suppliers join.</summary>
+        protected IListManagerViewModel OtherListManagerViewModel => ClassFactory.GetInstance<INormalSupplierListManagerViewModel>();
         #region  属性
 
         public ISupplierInfoService supplierInfoService;
@@ -217,7 +217,7 @@ namespace Quabevo.View.Supplier.ViewModels
         /// <param name="status"></param>
         /// <param name="confirmLanguageKey"></param>
         /// <param name="actionAfterUpdated"></param>
-        protected override void UpdateStatus(SupplierInfo currentInfo, Status status, string confirmLanguageKey, Action actionAfterUpdated)
+        protected void UpdateStatus(SupplierInfo currentInfo, Status status, string confirmLanguageKey, Action actionAfterUpdated)
         {
             // Asks first; answering No stops here with nothing saved and the callback never runs.
             MessageDialogResult result = MessageDialogView.ShowWarning(SelfView, confirmLanguageKey, MessageDialogButton.YesNo);
@@ -293,7 +293,7 @@ namespace Quabevo.View.Supplier.ViewModels
         {
             // Both read and modify detail windows for this supplier may be open, so each is looked
             // up and closed on its own.
-            var detail = ViewManager.GetViewModel<ISupplierDetailViewModel>(DetailViewModelMode.Read, currentInfo);
+            var detail = ViewManager.GetViewModel<ISupplierDetailViewModel>(DetailViewModelMode.ReadOnly, currentInfo);
             var readSupplier = ViewManager.GetViewModel<ISupplierDetailViewModel>(DetailViewModelMode.Modify, currentInfo);
             if (detail != null)
             {
@@ -384,7 +384,7 @@ namespace Quabevo.View.Supplier.ViewModels
             {
                 return;
             }
-            ViewManager.ShowDetail<IReadSupplierDetailViewModel>(DetailViewModelMode.Read, GetCurrentInfo());
+            ViewManager.ShowDetail<IReadSupplierDetailViewModel>(DetailViewModelMode.ReadOnly, GetCurrentInfo());
 
         }
 

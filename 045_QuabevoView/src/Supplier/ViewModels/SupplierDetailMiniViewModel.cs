@@ -14,9 +14,9 @@ using Quabevo.Data.Service.Interface;
 using Quabevo.Special.Theme.Views;
 using Quabevo.View.Supplier.Views;
 using Quabevo.Core.ViewModelComponent.ViewModels;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.View.Interface;
 using Quabevo.Core.Common;
-using Quabevo.Data.Repository.SearchParam;
 using Caliburn.Micro;
 using Quabevo.Shell.Interface.ViewModels;
 using System.Windows.Media.Animation;
@@ -138,7 +138,7 @@ namespace Quabevo.View.Supplier.ViewModels
 			// the status.
 			_currentInfo.Status = Status.None;
 			supplierInfoService.Save(_currentInfo);
-			if (DetailViewModelMode == Core.ViewModelComponent.ViewModels.DetailViewModelMode.Edit)
+			if (DetailViewModelMode == Core.ViewModelComponent.ViewModels.DetailViewModelMode.Modify)
 			{
 				if (_currentInfo.Status == Status.None)
 				{

@@ -1,13 +1,13 @@
+using System.ComponentModel.Composition;
 using System.Linq.Expressions;
 using System.Windows.Controls;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent.ViewModels;
-using Quabevo.Core.WPF.Common.Extensions.SubscribeExtension;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Service;
 using Quabevo.View.Interface;
 using Caliburn.Micro;
-using Quabevo.Core.WPF.Common.Commands;
+using Quabevo.Core.WPF.Common.Extensions;
 
 namespace Quabevo.View.Supplier.ViewModels
 {
@@ -106,7 +106,7 @@ namespace Quabevo.View.Supplier.ViewModels
                                                  {
                                                      NotifyOfPropertyChange(() => CanSave);
                                                  }
-                                             });
+                                             }, this);
         }
 
         public override void Save()

@@ -3,7 +3,6 @@ using Quabevo.Data.Service;
 using Caliburn.Micro;
 using Quabevo.View.Interface;
 using Quabevo.View.Supplier.ViewModels;
-using Quabevo.Core.ViewModelComponent.Attributes;
 using Quabevo.Data.Entity;
 
 namespace Quabevo.View.Supplier.ViewModels

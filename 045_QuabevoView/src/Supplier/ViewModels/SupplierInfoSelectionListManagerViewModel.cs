@@ -1,13 +1,14 @@
+using System.ComponentModel.Composition;
 using System;
 using System.Linq;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Service;
 using Quabevo.View.Interface;
-using Quabevo.View.Resource.MultiLanguage;
 using Caliburn.Micro;
 
 using Quabevo.Core.Container;
 using Quabevo.Core.Infrastructure.Extensions;
+using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Shell.Interface.ViewModels;
 using System.ComponentModel;
 using System.Windows.Input;

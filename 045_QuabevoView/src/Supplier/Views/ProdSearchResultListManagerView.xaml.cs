@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Quabevo.Core.Common;
 using Quabevo.Data.Entity;
-using Quabevo.Data.Service.Product.Interface;
 using Quabevo.Module.Bill.Base;
 using Microsoft.Windows.Controls;
 

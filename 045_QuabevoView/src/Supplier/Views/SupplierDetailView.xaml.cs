@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Markup;
 using System.Windows.Controls;
-using Quabevo.Core.Common.Extensions;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Core.WPF.Common;
 using Quabevo.Core.Container;

@@ -13,7 +13,6 @@ using Quabevo.Special.Theme.Views;
 using Quabevo.View.Interface;
 using Quabevo.View.Interface.Home;
 using Quabevo.View.Interface.Infrastructure.ControlViewModels;
-using Quabevo.View.SupplierResource.Specific;
 using Caliburn.Micro;
 using System;
 using System.Collections;

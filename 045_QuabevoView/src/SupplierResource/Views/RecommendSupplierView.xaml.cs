@@ -12,7 +12,6 @@ using Quabevo.Core.Common;
 using Quabevo.View.Interface.Home;
 using Quabevo.View.Interface;
 using Quabevo.View.Interface.Supplier;
-using Quabevo.View.SupplierResource.Specific;
 
 namespace Quabevo.View.SupplierResource.Views
 {

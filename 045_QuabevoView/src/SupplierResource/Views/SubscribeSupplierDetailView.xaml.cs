@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using Quabevo.View.SupplierResource.Specific;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.View.SupplierResource.ViewModels;
 

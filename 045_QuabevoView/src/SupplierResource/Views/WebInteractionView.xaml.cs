@@ -20,6 +20,8 @@ using Quabevo.View.SupplierResource.Specific;
 using Quabevo.Module.Supplier.Specific;
 using Quabevo.Core.Container;
 using Quabevo.View.Interface.Home;
+using QuabevoRequestInfo = Quabevo.Data.Entity.QuabevoRequestInfo;
+using JsonConvertHelper = Quabevo.Core.Common.SOACaller.JsonConvertHelper;
 
 namespace Quabevo.View.SupplierResource.Views
 {

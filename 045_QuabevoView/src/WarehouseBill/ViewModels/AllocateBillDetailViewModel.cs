@@ -369,17 +369,17 @@ namespace Quabevo.View.WarehouseBill.ViewModels
             {
                 var result = MessageDialogView.ShowDialogEx(this.SelfView,
                     string.Format("主账号：{0}{1}", LoginStoring.MainLoginName, ScreenViewModel.GetLanguageValue("ValueAddedExpiredMsg")),
-                    MessageDialogButton.OK, MessageDialogImage.Question,
+                    MessageDialogButton.OK, MessageDialogImage.Warning,
                     ScreenViewModel.GetLanguageValue("RenewNow"),
-                    header: ScreenViewModel.GetLanguageValue("PromptingMessage"),
-                    closeCommand: CloseWindowCommand.DoNothing);
+                    title: ScreenViewModel.GetLanguageValue("PromptingMessage"),
+                    closeWindowCommand: CloseWindowCommand.Cancel);
 
                 var url = "http://wpa.qq.com/msgrd?v=3&uin=100000001&site=qq&menu=yes";
 
                 try
                 {
                     //点击确认，则跳到某个地方
-                    if (result == MessageDialogResultEx.Yes)
+                    if (result == MessageDialogResultEx.OK)
                     {
                         // Opening the link can throw if no handler is registered. The error is
                         // ignored and the click is still marked handled.

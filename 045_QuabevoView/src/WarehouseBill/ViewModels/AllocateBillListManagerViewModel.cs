@@ -1,3 +1,4 @@
+using Quabevo.Core.ViewModelComponent.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -326,13 +327,13 @@ namespace Quabevo.View.WarehouseBill.ViewModels
             // The current bill is checked for a selection before any bill-state check or detail
             // view opens.
             var info = GetCurrentInfo();
-            if (!info.HasItemSelected(MessagePopUpPanel))
+            if (!ViewHelper.HasItemSelected(info, MessagePopUpPanel))
             {
                 return;
             }
             ViewHelper.IsCheckBillFinished(this, () =>
             {
-                ViewManager.ShowDetail<IAllocateBillDetailViewModel>(DetailViewModelMode.Edit, info, null);
+                ViewManager.ShowDetail<IAllocateBillDetailViewModel>(DetailViewModelMode.Modify, info, null);
             });
         }
 
@@ -340,7 +341,7 @@ namespace Quabevo.View.WarehouseBill.ViewModels
         public override void Delete()
         {
             var infos = GetCurrentInfos();
-            if (!infos.HasItemsSelected(MessagePopUpPanel))
+            if (!ViewHelper.HasItemsSelected(infos, MessagePopUpPanel))
             {
                 return;
             }
@@ -401,7 +402,7 @@ namespace Quabevo.View.WarehouseBill.ViewModels
             {
                 return;
             }
-            ViewManager.ShowDetail<IReadAllocateBillDetailViewModel>(DetailViewModelMode.Read, info, null);
+            ViewManager.ShowDetail<IReadAllocateBillDetailViewModel>(DetailViewModelMode.ReadOnly, info, null);
         }
 
         public void OpenHelp()

@@ -221,7 +221,7 @@ namespace Quabevo.View.WarehouseBill.ViewModels
             // are removed, so the count includes rows with no quantity entered.
             if (CurrentInfo.UIProdInfos != null && CurrentInfo.UIProdInfos.Count > 1000)
             {
-                SelfView.ShowWarning("CheckBillProdOverLimitMsg");
+                MessageDialogView.ShowWarning(SelfView, "CheckBillProdOverLimitMsg");
                 return;
             }
 
@@ -453,13 +453,13 @@ namespace Quabevo.View.WarehouseBill.ViewModels
 
             if (_storeRoomVipInfo == null || _storeRoomVipInfo.IsExpired)
             {
-                var result = SelfView.ShowDialogEx( $"主账号：{LoginStoring.MainLoginName}{GetLanguageValue("ValueAddedExpiredMsg")}", MessageDialogButton.OK, MessageDialogImage.Warning, GetLanguageValue("RenewNow"), null, GetLanguageValue("PromptingMessage"));
+                var result = MessageDialogView.ShowDialogEx(SelfView, $"主账号：{LoginStoring.MainLoginName}{GetLanguageValue("ValueAddedExpiredMsg")}", MessageDialogButton.OK, MessageDialogImage.Warning, GetLanguageValue("RenewNow"), null, GetLanguageValue("PromptingMessage"));
                 // Only opened when the user picks the renew button on the dialog; any failure to
                 // launch is swallowed so the dialog closes normally.
                 string url = "http://wpa.qq.com/msgrd?v=3&uin=123456789&site=qq&menu=yes";
                 try
                 {
-                    if (result == MessageDialogResultEx.Extend)
+                    if (result == MessageDialogResultEx.OK)
                     {
                         Process.Start(url);
                     }

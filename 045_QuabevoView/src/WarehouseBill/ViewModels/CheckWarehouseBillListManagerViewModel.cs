@@ -1,3 +1,4 @@
+using Quabevo.Core.ViewModelComponent.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,6 +9,7 @@ using System.Windows.Input;
 using Quabevo.Core.Common.SOACaller;
 using Quabevo.Core.Container;
 using Quabevo.Core.Infrastructure.Extensions;
+using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
 using Quabevo.Data.Entity.QuabevoRequestInfo;
@@ -15,7 +17,6 @@ using Quabevo.Data.Entity.Warehouse;
 using Quabevo.Module.Bill.Base;
 using Quabevo.Module.Bill.Base.Authority;
 using Quabevo.Shell.Interface.ViewModels;
-using Quabevo.Special.Theme.Helpers;
 using Quabevo.Special.Theme.Views;
 using Quabevo.View.Interface.WarehouseBill;
 using Action = System.Action;
@@ -531,7 +532,7 @@ namespace Quabevo.View.WarehouseBill.ViewModels
                 return;
             }
 
-            ViewManager.ShowDetail<IReadCheckWarehouseBillDetailViewModel>(DetailViewModelMode.Read, info);
+            ViewManager.ShowDetail<IReadCheckWarehouseBillDetailViewModel>(DetailViewModelMode.ReadOnly, info);
         }
         #endregion
 

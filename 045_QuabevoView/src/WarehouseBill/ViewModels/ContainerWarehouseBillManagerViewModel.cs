@@ -1,4 +1,3 @@
-using Quabevo.Core.Common.Interfaces;
 using Quabevo.Core.Container;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent.Interfaces;

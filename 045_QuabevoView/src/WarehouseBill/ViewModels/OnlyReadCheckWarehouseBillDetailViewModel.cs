@@ -2,11 +2,9 @@
 
 using System;
 using Quabevo.Core.Common;
-using Quabevo.Core.DapperWrapper.MappedPolicy;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Service;
-using Quabevo.Data.Service.SqliteWrapper;
 using Quabevo.View.Interface.WarehouseBill;
 using Microsoft.Win32;
 using Action = System.Action;
@@ -25,7 +23,7 @@ namespace Quabevo.View.WarehouseBill.ViewModels
       : base(checkWarehouseBillInfoService)
     {
       // Set after the base constructor runs, so this mode replaces whatever the base assigned.
-      DetailViewModelMode = DetailViewModelMode.OnlyRead;
+      DetailViewModelMode = DetailViewModelMode.ReadOnly;
     }
 
   }

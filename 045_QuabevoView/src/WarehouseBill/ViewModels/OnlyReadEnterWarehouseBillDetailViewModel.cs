@@ -2,11 +2,9 @@
 
 using System;
 using Quabevo.Core.Common;
-using Quabevo.Core.DapperWrapper.MappedPolicy;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Service;
-using Quabevo.Data.Service.SqliteWrapper;
 using Quabevo.View.Interface.WarehouseBill;
 using Microsoft.Win32;
 using Action = System.Action;
@@ -24,7 +22,7 @@ namespace Quabevo.View.WarehouseBill.ViewModels
     public OnlyReadEnterWarehouseBillDetailViewModel(IEnterWarehouseBillInfoService enterWarehouseBillInfoService, ICustomOutPutService customOutPutService) : base(enterWarehouseBillInfoService, customOutPutService)
     {
       // Runs after the base constructor, so the read-only mode overrides the base's default.
-      DetailViewModelMode = DetailViewModelMode.OnlyRead;
+      DetailViewModelMode = DetailViewModelMode.ReadOnly;
     }
   }
 }

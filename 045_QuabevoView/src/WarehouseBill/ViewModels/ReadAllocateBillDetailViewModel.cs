@@ -94,7 +94,7 @@ namespace Quabevo.View.WarehouseBill.ViewModels
 
         public ReadAllocateBillDetailViewModel()
         {
-            DetailViewModelMode = DetailViewModelMode.Read;
+            DetailViewModelMode = DetailViewModelMode.ReadOnly;
         }
 
         //初始化加载方式

@@ -26,7 +26,7 @@ namespace Quabevo.View.WarehouseBill.ViewModels
     {
         public ReadCheckWarehouseBillDetailViewModel()
         {
-            DetailViewModelMode = DetailViewModelMode.Read;
+            DetailViewModelMode = DetailViewModelMode.ReadOnly;
         }
 
         //盘点单状态图片 盘点状态：1-盘点结束 0-盘点中 

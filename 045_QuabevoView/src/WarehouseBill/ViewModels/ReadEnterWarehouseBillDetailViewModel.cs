@@ -11,13 +11,13 @@ using Quabevo.Module.Bill.Base.Authority;
 using System.Windows;
 using Quabevo.Data.Entity.Warehouse;
 using System.Windows.Controls;
-using Quabevo.Core.ViewModelComponent.Interfaces.WarehouseBill.Printer;
 using Quabevo.Module.CustomOutPut.Common;
 using Quabevo.Module.CustomOutPut.Views;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Special.Theme.Views;
 using Quabevo.View.PrintData;
+using QuabevoRequestInfo = Quabevo.Data.Entity.QuabevoRequestInfo;
 
 namespace Quabevo.View.WarehouseBill.ViewModels
 {
@@ -60,7 +60,7 @@ namespace Quabevo.View.WarehouseBill.ViewModels
         public ReadEnterWarehouseBillDetailViewModel()
             : base()
         {
-            DetailViewModelMode = DetailViewModelMode.Read;
+            DetailViewModelMode = DetailViewModelMode.ReadOnly;
         }
 
         /// <summary>
@@ -213,8 +213,8 @@ namespace Quabevo.View.WarehouseBill.ViewModels
                     VipSimpleInfo vipInfo = disenableAttr.GetVipInfo();
                     // Users who are not VIP, have expired VIP, or have no VIP info get the system
                     // default template. Active VIP users get their own custom default.
-                    if (vipInfo == null || vipInfo.VipState == VipState.Expire ||
-                        vipInfo.VipState == VipState.NotVip)
+                    if (vipInfo == null || vipInfo.VipState == VipState.EXPIRED ||
+                        vipInfo.VipState == VipState.NOT_OPEN)
                     {
                         printTemplate = list.FirstOrDefault(x => x.IsDefault);
                     }

@@ -66,7 +66,7 @@ namespace Quabevo.View.WarehouseBill.ViewModels
 
         public ReadOutWarehouseBillDetailViewModel()
         {
-            DetailViewModelMode = DetailViewModelMode.Read;
+            DetailViewModelMode = DetailViewModelMode.ReadOnly;
         }
 
         public override void InitRead(object obj)
@@ -218,7 +218,7 @@ namespace Quabevo.View.WarehouseBill.ViewModels
                                              // trial all fall back to the template flagged
                                              // IsDefault; only other membership states use the
                                              // IsCustomDefault template.
-                                             if (vipSimpleInfo == null || vipSimpleInfo.VipState == VipState.Invalid || vipSimpleInfo.VipState == VipState.Trial)
+                                             if (vipSimpleInfo == null || vipSimpleInfo.VipState == VipState.Invalid || vipSimpleInfo.VipState == VipState.TRY)
                                              {
                                                  printTemplate = templates.FirstOrDefault(x => x.IsDefault);
                                              }

@@ -1,7 +1,5 @@
 using System.Windows.Threading;
 using Quabevo.Core.Container;
-using Quabevo.Core.ViewModelComponent.Validation;
-using Quabevo.Core.WPF.Common.UI;
 using Quabevo.Data.Entity.Warehouse;
 using Quabevo.View.Interface.WarehouseBill;
 using Quabevo.Core.ViewModelComponent.ViewModels;

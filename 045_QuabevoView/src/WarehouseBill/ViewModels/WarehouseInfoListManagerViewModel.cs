@@ -1,3 +1,4 @@
+using Quabevo.Core.ViewModelComponent.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -13,7 +14,6 @@ using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.Warehouse;
 using Quabevo.Data.Service;
-using Quabevo.Module.Bill.Base.BillModel;
 using Quabevo.Special.Theme.Views;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.View.Interface;
@@ -378,7 +378,7 @@ namespace Quabevo.View.WarehouseBill.ViewModels
             var isexit=_billInfoService.CheckBillReferenced(currentInfo);
             if (isexit)
             {
-                MessageDialogView.ShowWarning(SelfView, "该物品已发生库存业务，不可移除。", MessageDialogButton.Ok);
+                MessageDialogView.ShowWarning(SelfView, "该物品已发生库存业务，不可移除。", MessageDialogButton.OK);
                 return;
             }
             //检查是否期初，如果是期初则提示警告
@@ -597,7 +597,7 @@ namespace Quabevo.View.WarehouseBill.ViewModels
             // Rejects a range such as from 10 to 5 before filtering starts.
             if (numFrom.IsNotNullOrEmpty() && numTo.IsNotNullOrEmpty() && Convert.ToDecimal(numFrom) > Convert.ToDecimal(numTo))
             {
-                MessageDialogView.ShowWarning(SelfView, "请输入正确的库存查询范围！", MessageDialogButton.Ok);
+                MessageDialogView.ShowWarning(SelfView, "请输入正确的库存查询范围！", MessageDialogButton.OK);
                 return;
             }
             // Re-entrancy guard: filtering triggered while a filter is running is ignored. The

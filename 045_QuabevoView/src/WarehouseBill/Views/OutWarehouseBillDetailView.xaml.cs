@@ -1,10 +1,8 @@
 using Caliburn.Micro;
 using Quabevo.Core.Common;
-using Quabevo.Core.Log;
 using Quabevo.Core.ViewModelComponent;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Core.WPF.Common;
-using Quabevo.Core.WPF.Infrastructure.ViewModelComponent;
 using Quabevo.Data.Repository;
 using System.Linq.Expressions;
 using System.Windows;

@@ -128,7 +128,7 @@ namespace Quabevo.View.WarehouseBill.Views
             // SearchPanel lives inside the ContentControl template, so it is found by walking the
             // visual tree rather than by field. If the template is not applied yet, or the name
             // changes, the click does nothing.
-            var target = SearchControl.GetVisualChildByName("SearchPanel") as FlowWrapPanel;
+            var target = CommonVisualTreeHelper.GetVisualChildByName(SearchControl, "SearchPanel") as FlowWrapPanel;
             if (target == null)
             {
                 return;

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Windows.Controls;
-using Quabevo.Core.WPF.Common.TypeEditors;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.View.WarehouseBill.ViewModels;
 using Quabevo.Core.Infrastructure;

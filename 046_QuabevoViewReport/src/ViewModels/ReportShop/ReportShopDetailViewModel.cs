@@ -487,6 +487,26 @@ namespace Quabevo.View.Report.ViewModels.ReportShop
             CurEvaluationComment = String.Empty;
         }
 
+        public bool CanMoveToPreview { get; set; }
+
+        public bool CanMoveToFirst { get; set; }
+
+        public bool CanMoveToNext { get; set; }
+
+        public bool CanMoveToLast { get; set; }
+
+        /// <summary>
+        /// 列表视图中有该报表时定位到它，再刷新前后切换按钮的可用状态
+        /// </summary>
+        private void GetCanMove(ReportRecord record)
+        {
+            if (InfoCollectionView != null && record != null && InfoCollectionView.Contains(record))
+            {
+                InfoCollectionView.MoveCurrentTo(record);
+            }
+            NotifyCanMove();
+        }
+
         public void NotifyCanMove()
         {
             CanMoveToPreview = CanMoveToFirst = InfoCollectionView != null && InfoCollectionView.CurrentPosition > 0;
@@ -531,7 +551,7 @@ namespace Quabevo.View.Report.ViewModels.ReportShop
 
             //刷新视图
             ViewManager.ClearCacheContainer();
-            ReportHelper.ShowReportDetail(SelfView, v.Entitle, DetailViewModelMode.ShowClose, v);
+            ReportHelper.ShowReportDetail(SelfView, v.Entitle, DetailViewModelMode.ReadOnly, v);
         }
 
         public void MoveToPreview()
@@ -548,7 +568,7 @@ namespace Quabevo.View.Report.ViewModels.ReportShop
 
             //刷新视图
             ViewManager.ClearCacheContainer();
-            ReportHelper.ShowReportDetail(SelfView, v.Entitle, DetailViewModelMode.ShowClose, v);
+            ReportHelper.ShowReportDetail(SelfView, v.Entitle, DetailViewModelMode.ReadOnly, v);
         }
 
         public void MoveToNext()
@@ -565,7 +585,7 @@ namespace Quabevo.View.Report.ViewModels.ReportShop
 
             //刷新视图
             ViewManager.ClearCacheContainer();
-            ReportHelper.ShowReportDetail(SelfView, v.Entitle, DetailViewModelMode.ShowClose, v);
+            ReportHelper.ShowReportDetail(SelfView, v.Entitle, DetailViewModelMode.ReadOnly, v);
 
         }
 
@@ -584,7 +604,7 @@ namespace Quabevo.View.Report.ViewModels.ReportShop
 
             //刷新视图
             ViewManager.ClearCacheContainer();
-            ReportHelper.ShowReportDetail(SelfView, v.Entitle, DetailViewModelMode.ShowClose, v);
+            ReportHelper.ShowReportDetail(SelfView, v.Entitle, DetailViewModelMode.ReadOnly, v);
         }
 
         public virtual void ChildViewLoaded(ChildWindow childWindow)
@@ -599,13 +619,13 @@ namespace Quabevo.View.Report.ViewModels.ReportShop
                 return;
             }
             // An installed report leaves nothing to cancel; the download is cancelled only while
-            // the helper reports Idle.
-            if (_reportDownLoadHelper.DownloadStatus == DownloadStatus.Installed)
+            // the helper is still downloading.
+            if (_reportDownLoadHelper.DownloadStatus == DownloadStatus.已下载)
             {
                 return;
             }
 
-            if (_reportDownLoadHelper.DownloadStatus == DownloadStatus.Idle && _reportDownLoadHelper != null)
+            if (_reportDownLoadHelper.DownloadStatus == DownloadStatus.下载中 && _reportDownLoadHelper != null)
             {
                 _reportDownLoadHelper.WebClientCancel();
             }

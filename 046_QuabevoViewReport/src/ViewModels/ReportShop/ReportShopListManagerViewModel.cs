@@ -158,7 +158,7 @@ namespace Quabevo.View.Report.ViewModels.ReportShop
             {
                 treeViewName = null;
             }
-            IScreenViewModel containerViewModel = ContainerViewModel.GetActiveItem();
+            IScreenViewModel containerViewModel = ContainerViewModel.GetActiveItem() as IScreenViewModel;
             // True when the key matches LeftFilterKey and the tree that sent it is the one that
             // owns the selection. "-1" in SelectMarkName means the album tree holds the selection
             // rather than the category tree.
@@ -169,7 +169,7 @@ namespace Quabevo.View.Report.ViewModels.ReportShop
                            LeftFilterKey == treeViewName;
             // Reselecting the same node does nothing, unless the active detail screen is in modify
             // mode.
-            if (equalTag && (containerViewModel as IDetailViewModel) != null && (containerViewModel as IDetailViewModel).DetailViewModelMode != DetailViewModelMode.ModifyMode)
+            if (equalTag && (containerViewModel as IDetailViewModel) != null && (containerViewModel as IDetailViewModel).DetailViewModelMode != DetailViewModelMode.Modify)
             {
                 return;
             }
@@ -517,7 +517,7 @@ namespace Quabevo.View.Report.ViewModels.ReportShop
             var report = (obj as ReportRecord);
             if (report != null)
             {
-                ReportHelper.ShowReportDetail(SelfView, report.Entitle, DetailViewModelMode.ReadMode, obj);
+                ReportHelper.ShowReportDetail(SelfView, report.Entitle, DetailViewModelMode.ReadOnly, obj);
             }
         }
 
@@ -598,11 +598,11 @@ namespace Quabevo.View.Report.ViewModels.ReportShop
 
             // Closing the window cancels the transfer only while it is still downloading.
             // Completed or other states are left alone.
-            if (_reportDownLoadHelper.DownloadStatus == DownloadStatus.Completed)
+            if (_reportDownLoadHelper.DownloadStatus == DownloadStatus.已下载)
             {
                 return;
             }
-            if (_reportDownLoadHelper.DownloadStatus == DownloadStatus.Downloading && null != _reportDownLoadHelper)
+            if (_reportDownLoadHelper.DownloadStatus == DownloadStatus.下载中 && null != _reportDownLoadHelper)
             {
                 _reportDownLoadHelper.WebClientCancel();
             }

@@ -67,7 +67,7 @@ namespace Quabevo.View.Report.ProductOrderJournal_jpn.CustomOutput
                 // with its columns.
                 switch (base.ModuleType)
                 {
-                    case ModuleType.产品发货日报表_ニュ:
+                    case ModuleType.Report_ProductOrderJournalOfDefault:
                         {
                             dt.Rows.Add(
                                 info.BillDate,
@@ -78,7 +78,7 @@ namespace Quabevo.View.Report.ProductOrderJournal_jpn.CustomOutput
                                 info.ProdRemarks, info.ProjectName, info.PurchasePropValue1, info.PurchasePropValue2, info.PurchasePropValue3, info.Remarks);
                         }
                         break;
-                    case ModuleType.产品发货日报总表_ニュ:
+                    case ModuleType.Report_ProductOrderJournalOfProd:
                         {
                             dt.Rows.Add(
                               info.ProdCustomNo, info.ProdName, info.DescItem, info.Unit,
@@ -91,7 +91,7 @@ namespace Quabevo.View.Report.ProductOrderJournal_jpn.CustomOutput
                         break;
                     // The monthly and yearly reports pass a zero quantity as null, so the cell
                     // prints blank instead of 0.
-                    case ModuleType.产品发货月报表_ニュ:
+                    case ModuleType.Report_ProductOrderJournalOfSupplier:
                         {
                             dt.Rows.Add(
                                 info.SupplierName,info.BillDate,
@@ -104,7 +104,7 @@ namespace Quabevo.View.Report.ProductOrderJournal_jpn.CustomOutput
                         }
                         break;
                     // The yearly layout puts ProjectName first and leaves it out of the tail.
-                    case ModuleType.产品发货年报表_ニュ:
+                    case ModuleType.Report_ProductOrderJournalOfProject:
                         {
                             dt.Rows.Add(
                                 info.ProjectName,
@@ -153,27 +153,27 @@ namespace Quabevo.View.Report.ProductOrderJournal_jpn.CustomOutput
             // header table empty.
             switch (base.ModuleType)
             {
-                case ModuleType.产品发货日报表_ニュ:
+                case ModuleType.Report_ProductOrderJournalOfDefault:
                     //出荷報告書（日）
                     supportInfotable.Rows.Add(
                         this._currentInfo.First,
                         this._currentInfo.Third,
                         this._currentInfo.Fourth);
                     break;
-                case ModuleType.产品发货日报总表_ニュ:
+                case ModuleType.Report_ProductOrderJournalOfProd:
                     supportInfotable.Rows.Add(
                         this._currentInfo.First,
                         this._currentInfo.Third,
                         this._currentInfo.Fourth);
                     break;
-                case ModuleType.产品发货月报表_ニュ:
+                case ModuleType.Report_ProductOrderJournalOfSupplier:
                     //月報
                     supportInfotable.Rows.Add(
                         this._currentInfo.First,
                         this._currentInfo.Third,
                         this._currentInfo.Fourth);
                     break;
-                case ModuleType.产品发货年报表_ニュ:
+                case ModuleType.Report_ProductOrderJournalOfProject:
                     supportInfotable.Rows.Add(
                         this._currentInfo.First,
                         this._currentInfo.Third,

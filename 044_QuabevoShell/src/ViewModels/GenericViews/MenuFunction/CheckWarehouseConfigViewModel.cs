@@ -24,7 +24,7 @@ namespace Quabevo.Shell.ViewModels.GenericViews.MenuFunction
         }
 
         /// <summary>
-        /// The tab index drives the period: tab 0 means daily and tab 1 means one-time, while any
+        /// The tab index drives the period: tab 0 means monthly and tab 1 means one-time, while any
         /// other value keeps the current period. The next check date is recomputed on every set, so
         /// Setting must be assigned before this runs.
         /// </summary>
@@ -41,7 +41,7 @@ namespace Quabevo.Shell.ViewModels.GenericViews.MenuFunction
 
                 if (value == 0)
                 {
-                    Setting.Period = CheckWarehousePeriod.PerDay;
+                    Setting.Period = CheckWarehousePeriod.Month;
                 }
                 else if (value == 1)
                 {
@@ -96,7 +96,7 @@ namespace Quabevo.Shell.ViewModels.GenericViews.MenuFunction
             base.OnInitialize();
 
             // Setting tab 1 goes through the setter, which also applies OneTime and recalculates
-            // the date; a daily setting keeps the default tab 0.
+            // the date; a monthly setting keeps the default tab 0.
             if (Setting.Period == CheckWarehousePeriod.OneTime)
             {
                 this.SelectedTabIndex = 1;

@@ -2,6 +2,7 @@ using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Core.WPF.Common.LanguageEx;
 using Quabevo.Data.Entity;
+using QuabevoRequestInfo = Quabevo.Data.Entity.QuabevoRequestInfo;
 using Quabevo.Shell.Interface.ViewModels;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,6 +2,7 @@ using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.Data.Entity;
+using QuabevoRequestInfo = Quabevo.Data.Entity.QuabevoRequestInfo;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
 using Quabevo.Core.WPF.Common.LanguageEx;
 

@@ -8,14 +8,10 @@ using Quabevo.View.Interface.Paymentrecord;
 using Quabevo.View.Interface.PurchaseOrderBill;
 using Quabevo.View.Interface.PurchaseRequisitionBill;
 using Quabevo.View.Interface.QuoteBill;
-using Quabevo.View.Interface.RecStatement;
 using Quabevo.View.Interface.ReturnedBill;
 using Quabevo.View.Interface.WarehouseBill;
-using Quabevo.Core.Common.Log;
 using Quabevo.View.Interface.InquireBill;
 using Quabevo.Shell.ViewModels;
-using Quabevo.View.ViewModels.IOExcel;
-using Quabevo.View.Interface.IOExcel;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Core.Common.Helpers;
 

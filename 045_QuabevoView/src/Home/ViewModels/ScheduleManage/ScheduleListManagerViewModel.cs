@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Input;
 using Quabevo.Core.Container;
 using Quabevo.Core.Infrastructure.Extensions;
-using Quabevo.Core.WPF.Infrastructure.CompositeCommand;
 using Quabevo.Core.ViewModelComponent;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Data.Entity;
@@ -124,7 +123,7 @@ namespace Quabevo.View.Home.ViewModels.ScheduleManage
                 return;
             }
 
-            viewModel.LoadModify(currentInfo, x =>
+            viewModel.LoadModify<ScheduleInfo>(currentInfo, x =>
             {
                 if (_childView == null)
                 {
@@ -160,7 +159,7 @@ namespace Quabevo.View.Home.ViewModels.ScheduleManage
             {
                 MessageDialogView.ShowDialog(SelfView, "日程上限为30条，可以删除已过期日程释放空间。",
                                              MessageDialogButton.OK,
-                                             MessageDialogImage.Info);
+                                             MessageDialogImage.Information);
                 return;
             }
             var viewModel = ClassFactory.GetInstance<IScheduleDetailViewModel>();
@@ -170,7 +169,7 @@ namespace Quabevo.View.Home.ViewModels.ScheduleManage
             }
             var newInfo = new ScheduleInfo() { AppointmentTime = DateTime.Now };
 
-            viewModel.LoadNew(newInfo, x =>
+            viewModel.LoadNew<ScheduleInfo>(newInfo, x =>
             {
                 if (_childView == null)
                 {

@@ -20,6 +20,8 @@ using Quabevo.View.Interface.Infrastructure.SpecFunc;
 using Quabevo.Special.Theme.Views;
 using System;
 using System.IO;
+using BreakPointDownloadHelper = Quabevo.View.Infrastructure.Specific.BreakPointDownloadHelper;
+using LoginStoring = Quabevo.Data.Service.LoginStoring;
 
 namespace Quabevo.View.Infrastructure.ViewModels.DataBackupAndRecover
 {
@@ -69,7 +71,7 @@ namespace Quabevo.View.Infrastructure.ViewModels.DataBackupAndRecover
             // if successful.
             if (CurrentQuabevoBackupInfo == null)
             {
-                DownloadComplated(BreakPointTaskResult.OK);
+                DownloadComplated(BreakPointTaskResult.Success);
             }
         }
 
@@ -145,7 +147,7 @@ namespace Quabevo.View.Infrastructure.ViewModels.DataBackupAndRecover
                 }
                 // The window is closed only when the helper reports OK; any other result leaves it
                 // open.
-                if (BreakPointTaskResult.OK == _breakPointDownloadHelper.StartCloudWork(_filePathLocal, null))
+                if (BreakPointTaskResult.Success == _breakPointDownloadHelper.StartCloudWork(_filePathLocal, null))
                 {
                     LoginHelper.SetNetError();
                     UIThread.Invoke(() =>
@@ -202,7 +204,7 @@ namespace Quabevo.View.Infrastructure.ViewModels.DataBackupAndRecover
                 // After Yes the task is resumed and closes only on OK; any other result keeps the
                 // window open.
                 var val = _breakPointDownloadHelper.ContinueTask();
-                if (BreakPointTaskResult.OK == val)
+                if (BreakPointTaskResult.Success == val)
                 {
                     SoaInvokeHelper.TaskStart(QuabevoLogInfoHelper.Shell_UploadBackupError);
                     LoginHelper.SetNetError();

@@ -3,9 +3,7 @@ using System.IO;
 using System.Linq.Expressions;
 using Quabevo.Core.Common.Helpers;
 using Quabevo.Core.Common.SOACaller;
-using Quabevo.Core.Common.Working;
 using Quabevo.Core.Container;
-using Quabevo.Core.Infrastructure.Configs;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.Infrastructure.Helpers;
 using Quabevo.Core.ViewModelComponent;
@@ -22,9 +20,10 @@ using Quabevo.View.Home.Specific;
 using Quabevo.View.Infrastructure.Specific;
 using Quabevo.View.Interface.Home;
 using Quabevo.View.Interface.Infrastructure.DataBackupAndRecover;
-using Quabevo.View.Interface.Infrastructure.Main;
 using Quabevo.View.Interface.Infrastructure.SpecFunc;
 using Quabevo.Shell.Interface.ViewModels;
+using LoginStoring = Quabevo.Data.Service.LoginStoring;
+using BreakPointDownloadHelper = Quabevo.View.Infrastructure.Specific.BreakPointDownloadHelper;
 
 namespace Quabevo.View.Infrastructure.ViewModels.DataBackupAndRecover
 {
@@ -146,7 +145,7 @@ namespace Quabevo.View.Infrastructure.ViewModels.DataBackupAndRecover
             {
                 // Missing backup info is reported as a failed task instead of leaving an empty
                 // form.
-                UploadComplated(BreakPointTaskResult.FinishedOnError);
+                UploadComplated(BreakPointTaskResult.Error);
                 return;
             }
             // Clears the server-supplied remarks so the default "backed up on this computer" text
@@ -185,7 +184,7 @@ namespace Quabevo.View.Infrastructure.ViewModels.DataBackupAndRecover
 
                 if (CurrentQuabevoBackupInfo == null)
                 {
-                    UploadComplated(BreakPointTaskResult.FinishedOnError);
+                    UploadComplated(BreakPointTaskResult.Error);
                     return;
                 }
             }
@@ -270,15 +269,15 @@ namespace Quabevo.View.Infrastructure.ViewModels.DataBackupAndRecover
                             {
                                 _breakPointUploadHelper.SendErrorLog(exx);
 
-                                // Decryption failure is reported as FinishedOk, not as a network
+                                // Decryption failure is reported as Success, not as a network
                                 // error; the flag still stops the upload below.
-                                UploadComplated(BreakPointTaskResult.FinishedOk);
+                                UploadComplated(BreakPointTaskResult.Success);
                             }
                             catch (Exception ex)
                             {
                                 _breakPointUploadHelper.SendErrorLog(ex);
 
-                                UploadComplated(BreakPointTaskResult.FinishedOnError);
+                                UploadComplated(BreakPointTaskResult.Error);
                             }
                         });
 
@@ -309,7 +308,7 @@ namespace Quabevo.View.Infrastructure.ViewModels.DataBackupAndRecover
                     }
                     var dblUploadComplateEvent = _breakPointUploadHelper.StartCloudWork(filePath, uploadFileName);
 
-                    if (BreakPointTaskResult.FinishedOnError == dblUploadComplateEvent)
+                    if (BreakPointTaskResult.Error == dblUploadComplateEvent)
                     {
                         SoaInvokeHelper.TaskStart(QuabevoLogInfoHelper.Shell_UploadBackupError);
 
@@ -429,7 +428,7 @@ namespace Quabevo.View.Infrastructure.ViewModels.DataBackupAndRecover
             if (MessageDialogResult.Cancel == MessageDialogView.ShowWarning(SelfView, "确定要取消吗？", MessageDialogButton.OKCancel))
             {
                 var breakPointTaskResult = _breakPointUploadHelper.ContinueTask();
-                if (BreakPointTaskResult.FinishedOnError == breakPointTaskResult)
+                if (BreakPointTaskResult.Error == breakPointTaskResult)
                 {
                     SoaInvokeHelper.TaskStart(QuabevoLogInfoHelper.Shell_UploadBackupError);
 

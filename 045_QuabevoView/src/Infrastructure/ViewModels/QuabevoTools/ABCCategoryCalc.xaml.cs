@@ -323,9 +323,9 @@ namespace Quabevo.View.Infrastructure.ViewModels.QuabevoTools
                     var result = MessageDialogView.ShowDialogEx(Owner, "已完成计算！" + Environment.NewLine + "您可下载表格后查看结果，若需把结果更新到软件点击同步按钮即可。",
                         MessageDialogButton.OK, MessageDialogImage.None, "下载查看", "同步", null, CloseWindowCommand.Cancel);
 
-                    // Yes is the "下载查看" button (export) and Custom1 is "同步" (write back). Any
+                    // OK is the "下载查看" button (export) and Custom1 is "同步" (write back). Any
                     // other result does nothing.
-                    if (result == MessageDialogResultEx.Yes)
+                    if (result == MessageDialogResultEx.OK)
                     {
                         if (Billtype == "prod")
                             ProdExport();

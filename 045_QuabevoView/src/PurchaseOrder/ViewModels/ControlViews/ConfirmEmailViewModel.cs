@@ -99,7 +99,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels.ControlViews
                 return;
             }
 
-            this.QuabevoRequest(() => Data.Entity.QuabevoRequestInfo.QuabevoCustomPrintRequestInfo.GetList(ModuleType.PurchaseOrder), art =>
+            this.QuabevoRequest(() => Data.Entity.QuabevoRequestInfo.QuabevoCustomPrintRequestInfo.GetList(ModuleType.PurchaseOrderBill), art =>
                   art.SaftyInvoke<QuabevoCustomPrintListResponse>(quabevoResponse =>
                   {
                     // The first template is preselected so that Save can resolve a template

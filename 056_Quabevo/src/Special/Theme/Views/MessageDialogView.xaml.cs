@@ -937,7 +937,8 @@ namespace Quabevo.Special.Theme.Views
         Cancel,
 
         // Other names the callers use for the same results.
-        Yes = OK
+        Yes = OK,
+        No = Cancel
     }
 
     /// <summary>

@@ -1,5 +1,4 @@
 using System.Linq;
-using Quabevo.Core.Common.Constants;
 using Quabevo.Core.Common.Helpers;
 using Quabevo.Core.Infrastructure;
 using Quabevo.Core.Infrastructure.Helpers;
@@ -13,6 +12,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using Quabevo.Data.Service.Base;
+using Quabevo.Module.CustomOutPut.Common;
 
 namespace Quabevo.Module.CustomOutPut.Data
 {
@@ -206,7 +206,7 @@ namespace Quabevo.Module.CustomOutPut.Data
             {
                 return;
             }
-            var result = TableMataData.GetValidCustomPropNames(CustomPropType.Bill_OrderBill, ModuleType);
+            var result = TableMataData.GetValidCustomPropNames(CustomPropType.OrderBill, ModuleType);
             for (int i = 0; i < result.Count; i++)
             {
                 // Each custom prop gets a new row below row 12, copied from the row above so it

@@ -1,0 +1,11 @@
+using Quabevo.View.Interface.Report.ViewModels;
+
+namespace Quabevo.View.Report.SupplierOrderTraceDetail
+{
+    /// <summary>
+    /// View-model contract of this report (the shared chart report contract).
+    /// </summary>
+    public interface ISupplierOrderTraceDetailActiveReportViewModel : IChartReportViewModel
+    {
+    }
+}
