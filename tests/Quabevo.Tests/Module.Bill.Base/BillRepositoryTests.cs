@@ -14,12 +14,12 @@ namespace Quabevo.Tests.Module.Bill.Base
     /// Runs on a copy of the template database the build makes from the shipped schema, with the settings of 004's
     /// UnitOfWork.Configuration pointed at that copy.
     /// </summary>
-    public class BillRepositoryTests : IDisposable
+    public abstract class TemplateDatabase : IDisposable
     {
         private readonly string _file = Path.Combine(Path.GetTempPath(), "Quabevo-" + Guid.NewGuid() + ".db3");
         private readonly ISessionFactory _factory;
 
-        public BillRepositoryTests()
+        protected TemplateDatabase()
         {
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Backup", "QuabevoData", "Quabevo.db3"), _file);
             var cfg = new Configuration();
@@ -39,7 +39,10 @@ namespace Quabevo.Tests.Module.Bill.Base
             _factory.Dispose();
             File.Delete(_file);
         }
+    }
 
+    public class BillRepositoryTests : TemplateDatabase
+    {
         private static void AddOrder(BillRepository repository, string billNo)
         {
             repository.CreateSQLQuery("insert into BILL_PURCHASE_ORDER (BillNo) values (:no)").SetParameter("no", billNo).ExecuteUpdate();
