@@ -556,6 +556,102 @@ namespace Quabevo.Data.Entity
             }
         }
 
+        private string _comSite;
+        /// <summary>
+        /// 公司网址（多个以逗号分隔）
+        /// </summary>
+        public string ComSite
+        {
+            get { return _comSite; }
+            set
+            {
+                _comSite = value;
+                this.NotifyOfPropertyChange(() => ComSite);
+            }
+        }
+
+        private string _provinceCode;
+        /// <summary>
+        /// 省份代码
+        /// </summary>
+        public string ProvinceCode
+        {
+            get { return _provinceCode; }
+            set
+            {
+                _provinceCode = value;
+                this.NotifyOfPropertyChange(() => ProvinceCode);
+            }
+        }
+
+        private string _provinceText;
+        /// <summary>
+        /// 省份
+        /// </summary>
+        public string ProvinceText
+        {
+            get { return _provinceText; }
+            set
+            {
+                _provinceText = value;
+                this.NotifyOfPropertyChange(() => ProvinceText);
+            }
+        }
+
+        private string _cityCode;
+        /// <summary>
+        /// 城市代码
+        /// </summary>
+        public string CityCode
+        {
+            get { return _cityCode; }
+            set
+            {
+                _cityCode = value;
+                this.NotifyOfPropertyChange(() => CityCode);
+            }
+        }
+
+        private string _cityText;
+        /// <summary>
+        /// 城市
+        /// </summary>
+        public string CityText
+        {
+            get { return _cityText; }
+            set
+            {
+                _cityText = value;
+                this.NotifyOfPropertyChange(() => CityText);
+            }
+        }
+
+        private string _rank;
+        /// <summary>
+        /// 供应商评级
+        /// </summary>
+        public string Rank
+        {
+            get { return _rank; }
+            set
+            {
+                _rank = value;
+                this.NotifyOfPropertyChange(() => Rank);
+            }
+        }
+
+        /// <summary>
+        /// 界面上编辑的公司网址
+        /// </summary>
+        [JsonIgnore]
+        public IList<string> UIComSite { get; set; } = new List<string>();
+
+        /// <summary>
+        /// 界面上编辑的附件
+        /// </summary>
+        [JsonIgnore]
+        public IList<AttachmentInfoOfBill> UIAttachmentInfos { get; set; }
+
         public override void ResetObservableCollection()
         {
         }

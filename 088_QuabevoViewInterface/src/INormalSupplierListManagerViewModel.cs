@@ -39,5 +39,15 @@ namespace Quabevo.View.Interface
         /// 导出
         /// </summary>
         void Export();
+
+        /// <summary>
+        /// 要导出的供应商
+        /// </summary>
+        IList<Quabevo.Data.Entity.SupplierInfo> ExportSuppliers { get; set; }
+
+        /// <summary>
+        /// 导出类别（"abc"：ABC分类）
+        /// </summary>
+        string TypeName { get; set; }
     }
 }

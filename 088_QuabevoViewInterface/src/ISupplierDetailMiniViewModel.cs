@@ -6,6 +6,11 @@ namespace Quabevo.View.Interface
     public interface ISupplierDetailMiniViewModel : ISupplierDetailViewModel
     {
         bool IsPopupView { get; set; }
+
+        /// <summary>
+        /// 新增时的默认分组
+        /// </summary>
+        void InitGroupInfo(Quabevo.Data.Entity.SupplierGroupInfo groupInfo);
     }
 
 

@@ -65,7 +65,7 @@ namespace Quabevo.View.Supplier.ViewModels
             {
                 return;
             }
-            this.QuabevoRequest(() => QuabevoSupplierRequestInfo.GetAvailableProd(this.CurrentSupplierInfo.SupplierNo), data =>
+            this.QuabevoRequest(() => QuabevoSupplierRequestInfo.GetAvailableProdList(this.CurrentSupplierInfo.SupplierNo), data =>
             {
                 data.SaftyInvoke<QuabevoSupplierAvailableProdResponse>(x =>
                 {

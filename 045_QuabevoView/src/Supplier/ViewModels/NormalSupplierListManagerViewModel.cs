@@ -25,6 +25,16 @@ namespace Quabevo.View.Supplier.ViewModels
 			supplierInfoService = ClassFactory.GetInstance<ISupplierInfoService>();
 		}
 
+		/// <summary>
+		/// 要导出的供应商
+		/// </summary>
+		public IList<SupplierInfo> ExportSuppliers { get; set; }
+
+		/// <summary>
+		/// 导出类别（"abc"：ABC分类）
+		/// </summary>
+		public string TypeName { get; set; }
+
 		public override IContainerManagerViewModel ContainerViewModel
 		{
 			get { return ClassFactory.GetInstance<IContainerSupplierManagerViewModel>(); }

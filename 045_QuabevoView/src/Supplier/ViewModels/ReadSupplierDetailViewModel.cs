@@ -20,6 +20,12 @@ namespace Quabevo.View.Supplier.ViewModels
 			this.DetailViewModelMode = DetailViewModelMode.ReadOnly;
 		}
 
+		public ReadSupplierDetailViewModel(ISupplierInfoService supplierRepository, ISysAdminParamService SysAdminParamRepository, ICommonParamService _commonParamService)
+			: base(supplierRepository, SysAdminParamRepository, _commonParamService)
+		{
+			this.DetailViewModelMode = DetailViewModelMode.ReadOnly;
+		}
+
 		IListManagerViewModel _containerActiveItem;
 
 		private object _obj;

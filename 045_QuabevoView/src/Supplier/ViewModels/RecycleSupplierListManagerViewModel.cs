@@ -139,12 +139,6 @@ namespace Quabevo.View.Supplier.ViewModels
                             }
                         }
                         normalSupplierListManagerViewModel.AddInfo(currentInfo);
-                        if (currentInfo.GroupInfo != null)
-                        {
-                            // Registers the restored supplier under its group, which SetOther has
-                            // already set to "other".
-                            normalSupplierListManagerViewModel.AddGroup(currentInfo, true);
-                        }
                     }
                     NotifyAll();
                     MessagePopUpPanel.Show("Message_RecoverySuccessfully");

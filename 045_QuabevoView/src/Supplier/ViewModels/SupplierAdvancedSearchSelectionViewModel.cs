@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
@@ -224,6 +225,33 @@ namespace Quabevo.View.Supplier.ViewModels
             NotifyOfPropertyChange(() => InfosCount);
 
             FilterInfos();
+        }
+        #endregion
+
+        #region 分组
+
+        public ObservableCollection<SupplierGroupView> GroupInfos { get; set; }
+
+        /// <summary>
+        /// 分组树：按分组代码排序，每个分组带上已加载列表中属于它的供应商
+        /// </summary>
+        public void InitGroupTree()
+        {
+            if (GroupInfos == null)
+            {
+                GroupInfos = new ObservableCollection<SupplierGroupView>();
+            }
+            GroupInfos.Clear();
+            var infos = InfoCollectionView == null ? _infos : InfoCollectionView.SourceCollection as IList<SupplierInfo>;
+            SupplierInfoService.GetSupplierGroupInfos().OrderBy(p => p.GroupCode).Foreach(p =>
+            {
+                var groupViewer = new SupplierGroupView(p);
+                GroupInfos.Add(groupViewer);
+                if (infos != null)
+                {
+                    infos.Where(p1 => p1.GROUP_CODE == p.GroupCode).Foreach(p2 => groupViewer.Suppliers.Add(p2));
+                }
+            });
         }
         #endregion
 

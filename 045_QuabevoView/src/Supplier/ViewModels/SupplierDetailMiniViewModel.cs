@@ -35,6 +35,27 @@ namespace Quabevo.View.Supplier.ViewModels
 			: base(supplierRepository, SysAdminParamRepository, _commonParamService)
 		{ }
 
+		private SupplierGroupInfo _groupInfo;
+
+		/// <summary>
+		/// 新增时的默认分组
+		/// </summary>
+		public void InitGroupInfo(SupplierGroupInfo groupInfo)
+		{
+			_groupInfo = groupInfo;
+		}
+
+		public override void LoadNewInfo()
+		{
+			base.LoadNewInfo();
+			if (_groupInfo != null)
+			{
+				CurrentInfo.GroupInfo = _groupInfo;
+				CurrentInfo.GROUP_CODE = _groupInfo.GroupCode;
+				CurrentInfo.GroupName = _groupInfo.GroupName;
+			}
+		}
+
 		public override void Save()
 		{
 			// Save is abandoned silently at each failed check below, and nothing is persisted. The
@@ -149,23 +170,23 @@ namespace Quabevo.View.Supplier.ViewModels
 				else
 				{
 					var svm = ClassFactory.GetInstance<IRecycleSupplierListManagerViewModel>();
-					svm.RemoveInfo();
+					svm.RemoveInfo(_currentInfo);
 					svm.AddInfo(_currentInfo);
 				}
 			}
 
 			if (this.CurrentInfo.Rank != null)
 			{
-				var ranks = commonParamService.GetRankParams(false);
+				var ranks = commonParamService.GetParams("RankParam", false);
 				// If the rank name typed in is not yet among the rank params, it is added as a new
 				// RankParam so it can be chosen next time.
 				var thisCount = ranks.Count(tr => tr.ParamName == this.CurrentInfo.Rank);
 				if (thisCount == 0)
 				{
-					var firstR = commonParamService.GetRankParams(false).OrderBy(tr => tr.OrderNo).FirstOrDefault();
+					var firstR = commonParamService.GetParams("RankParam", false).OrderBy(tr => tr.OrderNo).FirstOrDefault();
 					var newR = new CommonParam()
 					{
-						OrderNo = GenerateOrderNo<CommonParam>(),
+						OrderNo = (ranks.Max(tr => tr.OrderNo) ?? 0) + CommonParam.OrderNoStep,
 						PARAM_TYPE = "RankParam",
 						ParamName = this.CurrentInfo.Rank,
 					};
@@ -175,9 +196,9 @@ namespace Quabevo.View.Supplier.ViewModels
 
 			// The close callback runs after everything has been persisted, so the caller receives
 			// the saved CurrentInfo.
-			if (_actionWhenTryClose != null)
+			if (ActionWhenTryClose != null)
 			{
-				_actionWhenTryClose(CurrentInfo);
+				ActionWhenTryClose(CurrentInfo);
 			}
 
 			if (this.DetailViewModelMode == Core.ViewModelComponent.ViewModels.DetailViewModelMode.New)

@@ -73,7 +73,7 @@ namespace Quabevo.View.Supplier.ViewModels
 
         public override void ConfirmSelected()
         {
-            _selectedAction(GetCurrentInfo());
+            SelectedAction(GetCurrentInfo());
         }
         #endregion
 
@@ -148,7 +148,7 @@ namespace Quabevo.View.Supplier.ViewModels
             // Switches to all groups so the new supplier is visible, then gives it to the caller
             // as the selection.
             SelectMarkName = LeftFilterKey = MenuAllGroup;
-            _selectedAction(currentInfo);
+            SelectedAction(currentInfo);
         }
         #region 字段
         #endregion
