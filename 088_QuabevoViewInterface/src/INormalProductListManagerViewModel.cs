@@ -58,6 +58,11 @@ namespace Quabevo.View.Interface
         void QuickFindSupplier();
 
         /// <summary>
+        /// 界面是否已初始化（已打开过）
+        /// </summary>
+        bool IsInitialized { get; }
+
+        /// <summary>
         /// 刷新列表
         /// </summary>
         void NotifyAll();
@@ -66,5 +71,15 @@ namespace Quabevo.View.Interface
         /// 导出
         /// </summary>
         void Export();
+
+        /// <summary>
+        /// 由外部指定的导出商品（如 ABC 分类计算），导出后清空
+        /// </summary>
+        IList<ProdInfo> ExportProds { get; set; }
+
+        /// <summary>
+        /// 导出类型名（如 "abc"）
+        /// </summary>
+        string TypeName { get; set; }
     }
 }

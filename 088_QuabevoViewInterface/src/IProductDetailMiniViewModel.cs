@@ -12,5 +12,10 @@ namespace Quabevo.View.Interface
         /// 弹框：是否显示继续新增
         /// </summary>
         bool IsShowContinueNew { get; set; }
+
+        /// <summary>
+        /// 弹框：是否显示图片和附件
+        /// </summary>
+        void SetIsPicAndAttachVisible(bool isVisible);
     }
 }

@@ -10,6 +10,7 @@ using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.Warehouse;
 using Quabevo.Data.Service;
+using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.View.Interface;
 
 namespace Quabevo.View.Product.ViewModels
@@ -30,6 +31,12 @@ namespace Quabevo.View.Product.ViewModels
 
         public string FilterCombinationOuter { get; set; }
 
+        /// <summary>Products handed in by another screen (the ABC category tool) for its export.</summary>
+        public IList<ProdInfo> ExportProds { get; set; }
+
+        /// <summary>Kind of the export asked for, e.g. "abc".</summary>
+        public string TypeName { get; set; }
+
         public NormalProductListManagerViewModel()
         {
             prodInfoService = ClassFactory.GetInstance<IProdInfoService>();
@@ -43,7 +50,7 @@ namespace Quabevo.View.Product.ViewModels
         /// <summary>The category marked in the tree; null shows all products.</summary>
         public ProdCategoryInfo PreviewCategoryInfo { get; private set; }
 
-        public bool CanNewProdCategory { get; private set; }
+        public bool CanNewProdCategory { get; protected set; }
 
         public void InitData()
         {

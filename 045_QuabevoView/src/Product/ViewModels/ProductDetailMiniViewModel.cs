@@ -37,6 +37,21 @@ namespace Quabevo.View.Product.ViewModels
                 NotifyOfPropertyChange(() => IsShowContinueNew);
             }
         }
+        private bool _isPicAndAttachVisible = true;
+        /// <summary>Whether the picture and attachment part is shown; selection lists hide it.</summary>
+        public bool IsPicAndAttachVisible
+        {
+            get { return _isPicAndAttachVisible; }
+            set
+            {
+                _isPicAndAttachVisible = value;
+                NotifyOfPropertyChange(() => IsPicAndAttachVisible);
+            }
+        }
+        public void SetIsPicAndAttachVisible(bool isVisible)
+        {
+            IsPicAndAttachVisible = isVisible;
+        }
         public ProductDetailMiniViewModel(IProdInfoService _prodInfoService, ICommonParamService _commonParamService, ICheckWarehouseBillInfoService _checkWarehouseBillInfoService)
             : base(_prodInfoService, _commonParamService, _checkWarehouseBillInfoService)
         {

@@ -60,7 +60,7 @@ namespace Quabevo.View.Product.ViewModels
 
         public void SetIsRelatedFiltered(bool isRelatedFiltered)
         {
-            IsRelatedFiltered = isRelatedFiltered;
+            SetSearchValue(FilterRelatedFiltered, isRelatedFiltered ? ValueReleted : ValueAll);
         }
 
         /// <summary>
@@ -72,7 +72,7 @@ namespace Quabevo.View.Product.ViewModels
             {
                 return;
             }
-            _selectedAction(GetCurrentInfo());
+            SelectedAction(GetCurrentInfo());
             _haveSelected = true;
         }
 
@@ -90,7 +90,7 @@ namespace Quabevo.View.Product.ViewModels
         /// </summary>
         public void New(ProdInfo prodInfo = null)
         {
-            if (!ViewHelper.MakeCoding_Rule(ProdInfoService, ClassFactory.GetInstance<ICommonParamService>()))
+            if (!Base.ViewHelper.MakeCoding_Rule(ProdInfoService, ClassFactory.GetInstance<ICommonParamService>()))
             { return; }
             var detailViewModel = ClassFactory.GetInstance<IProductDetailMiniViewModel>();
             detailViewModel.DetailViewModelMode = DetailViewModelMode.New;
@@ -104,7 +104,7 @@ namespace Quabevo.View.Product.ViewModels
             {
                 if (IsDisplayRealatedFiltered)
                 {
-                    IsRelatedFiltered = false;
+                    SetSearchValue(FilterRelatedFiltered, ValueAll);
                 }
                 if (info == null)
                 {
@@ -131,7 +131,7 @@ namespace Quabevo.View.Product.ViewModels
                 _infoCollectionView.MoveCurrentTo(currentInfo);
                 NotifyOfPropertyChange(() => InfosCount);
                 InitTreeView();
-                _selectedAction(currentInfo);
+                SelectedAction(currentInfo);
 
                 // Continue-new reopens this method with no template, so each saved item starts a
                 // fresh add screen.

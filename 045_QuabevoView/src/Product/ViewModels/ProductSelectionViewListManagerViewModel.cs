@@ -42,6 +42,48 @@ namespace Quabevo.View.Product.ViewModels
         #endregion
         private Func<object, bool> _currentFilter;//当前正在使用的过滤器
 
+        #region 分页
+        protected int _pageCount;
+        private int _currentPage;
+        protected QuabevoProductListResponse _quabevoListResponse;
+        /// <summary>The category code last navigated to in the tree.</summary>
+        protected string _filterCategoryCode;
+
+        public int PageCount
+        {
+            get { return _pageCount; }
+            set
+            {
+                _pageCount = value;
+                NotifyOfPropertyChange(() => PageCount);
+            }
+        }
+
+        public int CurrentPage
+        {
+            get { return _currentPage; }
+            set
+            {
+                _currentPage = value;
+                NotifyOfPropertyChange(() => CurrentPage);
+            }
+        }
+        #endregion
+
+        private Dictionary<string, string> _warehouseStatus;
+        /// <summary>
+        /// 库存状态筛选项
+        /// </summary>
+        public Dictionary<string, string> WarehouseStatus
+        {
+            get { return _warehouseStatus; }
+            set
+            {
+                _warehouseStatus = value;
+                NotifyOfPropertyChange(() => WarehouseStatus);
+            }
+        }
+
         /// <summary>
         /// 选择模式 
         /// </summary>
@@ -187,7 +229,7 @@ namespace Quabevo.View.Product.ViewModels
             this.QuabevoRequest(() =>
             {
                 _quabevoListResponse = QuabevoProductRequestInfo.GetList(page, QuabevoResponseInfoBase.CountOfPrePage,
-                    SupplierNo, CustomerNo, _filterKey);
+                    SupplierNo, CustomerNo, SearchString);
                 return _quabevoListResponse;
             }, _ =>
             {
@@ -509,11 +551,11 @@ namespace Quabevo.View.Product.ViewModels
             {
                 case MenuAllManager:
                     LeftFilterKey = key;
-                    CanNewProdCategoryButton1 = true;
+                    CanNewProdCategory = true;
                     break;
                 case MenuOther:
                     LeftFilterKey = key;
-                    CanNewProdCategoryButton1 = false;
+                    CanNewProdCategory = false;
                     break;
                 default:
                     LeftFilterKey = key;
@@ -521,14 +563,15 @@ namespace Quabevo.View.Product.ViewModels
                     // button; other codes do not.
                     if (key.EndsWith("0000") || key.EndsWith("00"))
                     {
-                        CanNewProdCategoryButton1 = true;
+                        CanNewProdCategory = true;
                     }
                     else
                     {
-                        CanNewProdCategoryButton1 = false;
+                        CanNewProdCategory = false;
                     }
                     break;
             }
+            NotifyOfPropertyChange(() => CanNewProdCategory);
 
             // Navigation always returns to page 1 and recomputes the page count.
             LoadData(1, true);
@@ -665,7 +708,7 @@ namespace Quabevo.View.Product.ViewModels
             this.QuabevoRequest(() =>
             {
                 _quabevoListResponse = QuabevoProductRequestInfo.GetListBySupplier(page, QuabevoResponseInfoBase.CountOfPrePage,
-                    SupplierNo, _filterKey);
+                    SupplierNo, SearchString);
                 return _quabevoListResponse;
             }, _ =>
             {

@@ -2,6 +2,7 @@ using Quabevo.Core.Container;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Data.Entity;
+using Quabevo.Data.Service;
 using Quabevo.Module.Bill.Base.Authority;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.View.Base.Specific;
@@ -25,6 +26,12 @@ namespace Quabevo.View.Product.ViewModels
         /// </summary>
         private IListManagerViewModel _containerActiveItem = null;
         public ReadProductDetailViewModel()
+        {
+            DetailViewModelMode = DetailViewModelMode.ReadOnly;
+        }
+
+        public ReadProductDetailViewModel(IProdInfoService _prodInfoService, ICommonParamService _commonParamService, ICheckWarehouseBillInfoService _checkWarehouseBillInfoService)
+            : base(_prodInfoService, _commonParamService, _checkWarehouseBillInfoService)
         {
             DetailViewModelMode = DetailViewModelMode.ReadOnly;
         }
@@ -94,7 +101,9 @@ namespace Quabevo.View.Product.ViewModels
 
             var viewModel = ClassFactory.GetInstance<IProductDetailViewModel>();
             viewModel.DetailViewModelMode = DetailViewModelMode.Modify;
-            viewModel.Init(this.CurrentInfo);
+            // The callback lets the edit screen tell this page that the current record changed
+            // after saving.
+            viewModel.Init(this.CurrentInfo, o => this.NotifyCurrentChanged());
             ActivateItem(viewModel);
         }
 
@@ -111,7 +120,7 @@ namespace Quabevo.View.Product.ViewModels
 
             var viewModel = ClassFactory.GetInstance<IProductDetailViewModel>();
             viewModel.DetailViewModelMode = DetailViewModelMode.New;
-            viewModel.Init(this.CurrentInfo);
+            viewModel.Init(this.CurrentInfo, null);
             ActivateItem(viewModel);
         }
 

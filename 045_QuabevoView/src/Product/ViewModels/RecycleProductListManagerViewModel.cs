@@ -83,7 +83,7 @@ namespace Quabevo.View.Product.ViewModels
         /// <returns></returns>
         public override void Modify()
         {
-            if (!ViewHelper.MakeCoding_Rule(prodInfoService, ClassFactory.GetInstance<ICommonParamService>()))
+            if (!Base.ViewHelper.MakeCoding_Rule(prodInfoService, ClassFactory.GetInstance<ICommonParamService>()))
             { return; }
             // Works on a mirror so edits do not touch the listed object until saved.
             var info = prodInfoService.GetMirror(GetCurrentInfo(), true);
@@ -147,7 +147,7 @@ namespace Quabevo.View.Product.ViewModels
                 prodInfoService.CheckIsSameInNormal(currentInfo) ||
                 prodInfoService.CheckIsSameProBarcodeInNormal(currentInfo))
             {
-                if (!ViewHelper.MakeCoding_Rule(prodInfoService, ClassFactory.GetInstance<ICommonParamService>()))
+                if (!Base.ViewHelper.MakeCoding_Rule(prodInfoService, ClassFactory.GetInstance<ICommonParamService>()))
                 { return; }
                 var normalInfo = ClassFactory.GetInstance<INormalProductListManagerViewModel>();
                 ContainerViewModel.ShowScreenInMe(normalInfo);

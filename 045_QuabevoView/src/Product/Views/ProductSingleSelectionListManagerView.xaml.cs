@@ -149,7 +149,7 @@ namespace Quabevo.View.Product.Views
         private void ProductSelectionListManagerDataGrid_OnColumnDisplayIndexChanged(object sender, Microsoft.Windows.Controls.DataGridColumnEventArgs e)
         {
             // The early return skips saving when the sender is not a DataGrid.
-            var dataGrid = sender as DataGrid;
+            var dataGrid = sender as Microsoft.Windows.Controls.DataGrid;
             if (dataGrid == null)
             {
                 return;
