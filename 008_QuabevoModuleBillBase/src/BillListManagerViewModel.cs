@@ -246,6 +246,15 @@ namespace Quabevo.Module.Bill.Base
         {
         }
 
+        /// <summary>
+        /// 查看供应商（只读打开单据上已载入的供应商信息）
+        /// </summary>
+        /// <param name="currentInfo">当前信息</param>
+        public virtual void ReadSupplier(T currentInfo)
+        {
+            ViewManager.ShowDetailDialog<Quabevo.View.Interface.IOnlyReadSupplierDetailViewModel>(DetailViewModelMode.ReadOnly, currentInfo.SupplierInfo);
+        }
+
 
         #region Saas 相关
 
