@@ -521,8 +521,8 @@ namespace Quabevo.View.QuoteBill.ViewModels
 
             //新增分组到供应商界面
             INormalSupplierListManagerViewModel supplierListManagerVm = ClassFactory.GetInstance<INormalSupplierListManagerViewModel>();
-            // Lets the supplier list show the supplier's group.
-            supplierListManagerVm.AddGroup(info);
+            // Reloads the supplier list so that it shows the supplier just stored.
+            supplierListManagerVm.InitData();
 
             //更新当前报价单内容
             CurrentInfo.SupplierInfo = info;

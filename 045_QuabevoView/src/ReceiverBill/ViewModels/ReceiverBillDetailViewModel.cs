@@ -413,7 +413,7 @@ namespace Quabevo.View.ReceiverBill.ViewModels
             var prodInfoService = ClassFactory.GetInstance<IProdInfoService>();
             prodInfoService.SetDefaultSuppliers(this.CurrentInfo.UIProdInfos.Select(tr => tr.ProdNo).ToList(), CurrentInfo.SupplierInfo, false);
             var supplierListManagerViewModel= ClassFactory.GetInstance<INormalSupplierListManagerViewModel>();
-            supplierListManagerViewModel.LoadCommonParamList();
+            supplierListManagerViewModel.InitData();
             SupplierInfoService.SetSuppliersDefaultValue(CurrentInfo.SupplierInfo, CurrentInfo);
             base.SaveMainContacter(); 
 

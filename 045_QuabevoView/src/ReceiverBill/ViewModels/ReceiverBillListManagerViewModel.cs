@@ -298,7 +298,7 @@ namespace Quabevo.View.ReceiverBill.ViewModels
         public void EnterWarehouse()
         {
             // Entering goods into the warehouse is blocked until the bill check passes.
-            if (!this.CheckBillChkFinished())
+            if (!ViewHelper.IsCheckBillFinished(SelfView))
             {
                 return;
             }

@@ -1358,7 +1358,7 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
             {
                 return;
             }
-            this.IsCheckBillFinished(() =>
+            ViewHelper.IsCheckBillFinished(this, () =>
             {
                 //弹出过滤对话框
                 var filterWindow = new ImportExcelFilterDialogView(SystemModule.SaleBill);
