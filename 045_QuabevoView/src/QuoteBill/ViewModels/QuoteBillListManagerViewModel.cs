@@ -608,8 +608,7 @@ namespace Quabevo.View.QuoteBill.ViewModels
                     RefreshData();
                     IInquireBillListManagerViewModel inquireListManagerViewModel = ClassFactory.GetInstance<IInquireBillListManagerViewModel>();
                     inquireListManagerViewModel.RefreshData();
-                    ClassFactory.GetInstance<IHomeViewModel>().MessageCenterCount();
-                    ClassFactory.GetInstance<IMessageCenterListManagerViewModel>().RefreshUnReadQuote();
+                    ClassFactory.GetInstance<IHomeViewModel>().LoadTodoData(true);
                 });
                 // The balloon closes itself after 10000 ms, that is 10 seconds.
                 taskbarIcon.ShowCustomBalloon(quoteNotifyBalloon, PopupAnimation.Slide, 10000); //10s关闭

@@ -27,12 +27,32 @@ using Quabevo.View.PrintData;
 
 namespace Quabevo.View.SaleOrderBill.ViewModels
 {
+    /// <summary>
+    /// 订单出货状态（SaleOrderBillInfo.State）
+    /// </summary>
+    internal static class BillState
+    {
+        public const int NoOut = 0;
+    }
+
+    /// <summary>
+    /// 订单互换状态（SaleOrderBillInfo.InterchangeStatus）：0 未互换，1 待接收，2 已接收，3 拒绝接收
+    /// </summary>
+    internal enum OrderState
+    {
+        None = 0,
+        Waiting = 1,
+        Accepted = 2,
+        Refused = 3
+    }
+
     internal class ReadSaleOrderBillDetailViewModel : SaleOrderBillDetailViewModel, IReadSaleOrderBillDetailViewModel
     {
 
 
         private static Action<ISaleOrderBillListManagerViewModel> _saftyUpdateSaleOrderBillReferenceListAction;
         private static Action _resetSaleOrderBillReferenceListAction;
+        private PrintTemplateInfo _printTemplate;
 
         public ReadSaleOrderBillDetailViewModel()
         {
@@ -597,13 +617,13 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
                                    });
                                }
 
-                               var resultEx = MessageDialogView.ShowDialogEx(SelfView, "短信提醒VIP服务未开通或已到期，请联系客服400-000-0000(转1) 或 致电13800000000", buttons: MessageDialogButton.OK, image: MessageDialogImage.Warning, okButtonText: GetLanguageValue("RenewNow"), cancelButtonText: null, caption: GetLanguageValue("PromptingMessage"), closeOpitions: CloseWindowCommand.Cancel);
+                               var resultEx = MessageDialogView.ShowDialogEx(SelfView, "短信提醒VIP服务未开通或已到期，请联系客服400-000-0000(转1) 或 致电13800000000", messageDialogButton: MessageDialogButton.OK, messageDialogImage: MessageDialogImage.Warning, confirmContent: GetLanguageValue("RenewNow"), cancelContent: null, title: GetLanguageValue("PromptingMessage"), closeWindowCommand: CloseWindowCommand.Cancel);
 
                                // Only a YES result opens the contact window. Any other close of
                                // the dialog does nothing.
                                if (resultEx == MessageDialogResultEx.OK)
                                {
-                                   OpenQQ();
+                                   ClassFactory.GetInstance<IShellViewModel>().QQGroupOperation();
                                }
                            }
                            else
