@@ -1382,7 +1382,7 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
                 {
                     // A file that cannot be read (for example, one held open elsewhere) is logged
                     // off the UI thread and reported, and the import stops.
-                    WpfTask.FactoryStartNew(() => LogHelper.WriteExceptionToLog(e, exceptionType: "导入导出异常"));
+                    WpfTask.FactoryStartNew(() => LogHelper.WriteExceptionToLog(e, customMsg: "导入导出异常"));
                     //如果文件被占用提示一下
                     MessageDialogView.ShowWarning(SelfView, "Message_FileReferenced!");
 
