@@ -1358,7 +1358,7 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
             {
                 return;
             }
-            this.IsCheckBillFinished(() =>
+            ViewHelper.IsCheckBillFinished(this, () =>
             {
                 //弹出过滤对话框
                 var filterWindow = new ImportExcelFilterDialogView(SystemModule.SaleBill);
@@ -1382,7 +1382,7 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
                 {
                     // A file that cannot be read (for example, one held open elsewhere) is logged
                     // off the UI thread and reported, and the import stops.
-                    WpfTask.FactoryStartNew(() => LogHelper.WriteExceptionToLog(e, exceptionType: "导入导出异常"));
+                    WpfTask.FactoryStartNew(() => LogHelper.WriteExceptionToLog(e, customMsg: "导入导出异常"));
                     //如果文件被占用提示一下
                     MessageDialogView.ShowWarning(SelfView, "Message_FileReferenced!");
 
