@@ -179,6 +179,20 @@ namespace Quabevo.Module.Bill.Base
             ViewManager.IsClearCache = true;
         }
 
+        /// <summary>
+        /// 保存成功跳转生成只读界面
+        /// </summary>
+        protected virtual void NavigateReadView<TReadDetailViewModel>(string msg) where TReadDetailViewModel : Quabevo.Core.ViewModelComponent.Interfaces.IReadDetailViewModel
+        {
+            SelectedManagerWhenNewSaved();
+            TryClose();
+            var readView = ClassFactory.GetInstance<TReadDetailViewModel>();
+            readView.InitRead(CurrentInfo);
+            readView.IsNotBackPrev = this.IsNotBackPrev;
+            ContainerViewModel.ShowScreenInMe(readView);
+            readView.ShowSuccess(msg);
+        }
+
         public virtual void QuantityLostFocus(ProdInfoOfBill prodInfo)
         {
             // Rows the user has not typed into are skipped, so leaving an empty row does not fill

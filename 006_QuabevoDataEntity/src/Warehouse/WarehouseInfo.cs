@@ -264,6 +264,20 @@ namespace Quabevo.Data.Entity.Warehouse
             return newInfo;
         }
 
+        public static WarehouseInfo Copy(WarehouseInfo info)
+        {
+            var newInfo = New();
+            newInfo.ProdInfo = info.ProdInfo;
+            newInfo.ProdNo = info.ProdNo;
+            newInfo.LowerQuantity = info.LowerQuantity;
+            newInfo.UpperQuantity = info.UpperQuantity;
+            newInfo.NowQuantity = info.NowQuantity;
+            // A missing initial stock becomes 0 in the copy.
+            newInfo.OriginalQuantity = info.OriginalQuantity ?? 0;
+            newInfo.Remarks = info.Remarks;
+            return newInfo;
+        }
+
         /// <summary>
         /// 重新生成每个ObservableCollection实例
         /// </summary>

@@ -71,7 +71,7 @@ namespace Quabevo.View.WarehouseBill.ViewModels
                     // response.
                     sender.PopulateComplete();
                 }),
-                token: throttleCancelToken);
+                cancelToken: throttleCancelToken);
         }
 
         //页数
@@ -122,7 +122,7 @@ namespace Quabevo.View.WarehouseBill.ViewModels
             }
 
             // Data is loaded only the first time, so returning to a filled screen keeps its rows.
-            if (!Infos.QuabevoAny())
+            if (Infos == null || Infos.Count == 0)
             {
                 InitData();
             }

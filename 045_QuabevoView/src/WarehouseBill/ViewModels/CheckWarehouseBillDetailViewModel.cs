@@ -147,6 +147,15 @@ namespace Quabevo.View.WarehouseBill.ViewModels
             IsStoreRoomReadOnly = true;
         }
 
+        /// <summary>
+        /// 编辑时仓库列表载入后，选中单据的仓库并订阅修改通知
+        /// </summary>
+        private void AfterLoadModifyWillNew(QuabevoCheckWarehouseWillNewResponse quabevoResponse)
+        {
+            LoadSelectedStoreRoom();
+            AddSubscribeNotify();
+        }
+
         #region 支持详细和编辑从其他界面调用
 
         public void LoadRelativeEntity(object obj, Action requestCompleted = null)

@@ -19,8 +19,7 @@ namespace Quabevo.View.WarehouseBill.ViewModels
   /// </summary>
   internal class OnlyReadCheckWarehouseBillDetailViewModel : ReadCheckWarehouseBillDetailViewModel, IOnlyReadCheckWarehouseBillDetailViewModel
   {
-    public OnlyReadCheckWarehouseBillDetailViewModel(ICheckWarehouseBillInfoService checkWarehouseBillInfoService)
-      : base(checkWarehouseBillInfoService)
+    public OnlyReadCheckWarehouseBillDetailViewModel()
     {
       // Set after the base constructor runs, so this mode replaces whatever the base assigned.
       DetailViewModelMode = DetailViewModelMode.ReadOnly;

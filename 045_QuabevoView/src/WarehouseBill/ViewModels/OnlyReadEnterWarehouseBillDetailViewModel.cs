@@ -14,12 +14,11 @@ using Action = System.Action;
 namespace Quabevo.View.WarehouseBill.ViewModels
 {
   /// <summary>
-  /// Read-only variant of the stock-in detail; the services pass straight to the base, and only the
-  /// mode differs, so edit commands stay disabled.
+  /// Read-only variant of the stock-in detail; only the mode differs, so edit commands stay disabled.
   /// </summary>
   internal class OnlyReadEnterWarehouseBillDetailViewModel : ReadEnterWarehouseBillDetailViewModel, IOnlyReadEnterWarehouseBillDetailViewModel
   {
-    public OnlyReadEnterWarehouseBillDetailViewModel(IEnterWarehouseBillInfoService enterWarehouseBillInfoService, ICustomOutPutService customOutPutService) : base(enterWarehouseBillInfoService, customOutPutService)
+    public OnlyReadEnterWarehouseBillDetailViewModel()
     {
       // Runs after the base constructor, so the read-only mode overrides the base's default.
       DetailViewModelMode = DetailViewModelMode.ReadOnly;

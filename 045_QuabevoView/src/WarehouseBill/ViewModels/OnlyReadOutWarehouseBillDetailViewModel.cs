@@ -18,11 +18,10 @@ namespace Quabevo.View.WarehouseBill.ViewModels
 
 
     /// <summary>
-    /// All four services go unchanged to the base. This constructor sets no mode of its own, so the
+    /// This constructor sets no mode of its own, so the
     /// window behaves as the base configures it.
     /// </summary>
-    public OnlyReadOutWarehouseBillDetailViewModel(IOutWarehouseBillInfoService outWarehouseBillInfoService, ICommonParamService commonParamService, IEmployeeService employeeService, ICustomOutPutService customOutPutService)
-      : base(outWarehouseBillInfoService, commonParamService, employeeService, customOutPutService)
+    public OnlyReadOutWarehouseBillDetailViewModel()
     {
     }
   }

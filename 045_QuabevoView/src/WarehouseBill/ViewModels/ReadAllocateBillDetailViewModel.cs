@@ -122,13 +122,13 @@ namespace Quabevo.View.WarehouseBill.ViewModels
         public void New()
         {
             // The new screen opens only through the unfinished-stock-take check, in the callback.
-            this.IsCheckBillFinished(() => ViewManager.ShowDetail<IAllocateBillDetailViewModel>(DetailViewModelMode.New));
+            ViewHelper.IsCheckBillFinished(this, () => ViewManager.ShowDetail<IAllocateBillDetailViewModel>(DetailViewModelMode.New));
         }
 
         [Authority(Module = ModuleAuthority.AllocateBillNew)]
         public override void Copy()
         {
-            this.IsCheckBillFinished(() =>
+            ViewHelper.IsCheckBillFinished(this, () =>
                                      {
                                          // Copy runs first so the new screen gets the copied
                                          // CurrentInfo, not the one being read.

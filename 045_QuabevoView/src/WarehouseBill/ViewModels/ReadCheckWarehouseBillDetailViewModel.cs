@@ -104,7 +104,7 @@ namespace Quabevo.View.WarehouseBill.ViewModels
                 return;
             }
 
-            this.IsCheckBillFinished(() => ViewManager.ShowDetail<ICheckWarehouseBillDetailViewModel>(DetailViewModelMode.New));
+            ViewHelper.IsCheckBillFinished(this, () => ViewManager.ShowDetail<ICheckWarehouseBillDetailViewModel>(DetailViewModelMode.New));
         }
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace Quabevo.View.WarehouseBill.ViewModels
                 return;
             }
 
-            this.IsCheckBillFinished(() =>
+            ViewHelper.IsCheckBillFinished(this, () =>
                                      {
                                          // Copy runs inside the callback, so CurrentInfo is
                                          // changed only after every check has passed.

@@ -29,6 +29,7 @@ namespace Quabevo.View.WarehouseBill.ViewModels
     internal class ReadEnterWarehouseBillDetailViewModel : EnterWarehouseBillDetailViewModel, IReadEnterWarehouseBillDetailViewModel
     {
         List<CustomPropInfo> PropInfos;
+        private PrintTemplateInfo _printTemplate;
         /// <summary>
         /// Badge image for the approval status. It is null when approval is off or the status is
         /// not one of the four listed, so the binding shows no image.
@@ -237,11 +238,11 @@ namespace Quabevo.View.WarehouseBill.ViewModels
                        ar1.SaftyInvoke<QuabevoDownloadResponse>(quabevoResponse1 =>
                        {
                            var modelDatas = quabevoResponse1.Data;
-                           IPrintDataFill dataFill = new EnterWarehouseBillPrintDataFill<EnterWarehouseBillInfo>(CurrentInfo, supplierInfo, customerInfo, customerProps, MessagePopUpPanel)
+                           IPrintDataFill dataFill = new EnterWarehouseBillPrintDataFill<EnterWarehouseBillInfo>(CurrentInfo, supplierInfo, customerInfo, customerProps, MessagePopUpPanel);
+                           var printBuilder = new PrintBuilder(printTemplate, modelDatas, SelfView, dataFill)
                            {
                                ExportExcelAction = ExportExcel
                            };
-                           var printBuilder = new PrintBuilder(printTemplate, modelDatas, SelfView, dataFill);
 
                            // The preview result has three outcomes. True opens a new template,
                            // false copies the template the preview used, and null does nothing.

@@ -64,6 +64,8 @@ namespace Quabevo.View.WarehouseBill.ViewModels
         /// </summary>
         private List<CustomPropInfo> PropInfos;
 
+        private PrintTemplateInfo _printTemplate;
+
         public ReadOutWarehouseBillDetailViewModel()
         {
             DetailViewModelMode = DetailViewModelMode.ReadOnly;

@@ -10,6 +10,7 @@ using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.Infrastructure.Helpers;
 using Quabevo.Core.ViewModelComponent;
 using Quabevo.Core.WPF.Common.Threads;
+using Quabevo.Core.WPF.Common.Extensions;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.Warehouse;
@@ -62,7 +63,7 @@ namespace Quabevo.View.WarehouseBill.ViewModels
                 // Throws if _infos has not been loaded yet, so this must only be read after the
                 // Init load event has run InitializeData.
                 var prodNos = _infos.Select(info => info.ProdNo).ToList();
-                var prods = ListDataFactory.GetInstance().UILoadpros(LoadType.Full).Where(info => !prodNos.Contains(info.ProdNo) && info.Status == StatusConst.Normal).ToList();
+                var prods = ListDataFactory.GetInstance().UILoadpros(LoadType.Full).Where(info => !prodNos.Contains(info.ProdNo) && info.Status == Status.Normal).ToList();
                 return prods;
             }
         }
@@ -516,8 +517,8 @@ namespace Quabevo.View.WarehouseBill.ViewModels
         public void OpenProductSelectionChildView()
         {
             var vm = ClassFactory.GetInstance<IProductMultiSelectionListManagerViewModel>();
-            vm.IsDisplayNewButton = false;
-            vm.InitInfoCollectionView(() => SelectingProds, null, x =>
+            vm.IsShowOperation = false;
+            vm.InitInfoCollectionView(() => SelectingProds.ToObservableCollection(), null, x =>
             {
                 CloseChildView();
                 if (x == null) return;
@@ -721,6 +722,44 @@ namespace Quabevo.View.WarehouseBill.ViewModels
                 if (sheet.GetRow(rowIndex).GetCell(i) == null)
                     sheet.GetRow(rowIndex).CreateCell(i);
             }
+        }
+
+        private IWorkbook _styleWorkbook;
+        private bool _isCloneTemplateStyle;
+        private readonly Dictionary<string, ICellStyle> _foreCellStyles = new Dictionary<string, ICellStyle>();
+
+        //准备设置字体颜色所用的工作簿；isCloneTemplateStyle为true时新样式沿用单元格原有的样式（边框、格式、字体）
+        private void InitCellStyle(IWorkbook workbook, bool isCloneTemplateStyle)
+        {
+            _styleWorkbook = workbook;
+            _isCloneTemplateStyle = isCloneTemplateStyle;
+            _foreCellStyles.Clear();
+        }
+
+        //设置单元格字体颜色（NPOI颜色索引：10为红色，short.MaxValue为自动）；同一原样式与颜色只建一个样式
+        private void SetCellFore(ICell cell, short color)
+        {
+            if (cell == null || _styleWorkbook == null)
+                return;
+            var key = cell.CellStyle.Index + "_" + color;
+            ICellStyle style;
+            if (!_foreCellStyles.TryGetValue(key, out style))
+            {
+                style = _styleWorkbook.CreateCellStyle();
+                var font = _styleWorkbook.CreateFont();
+                if (_isCloneTemplateStyle)
+                {
+                    style.CloneStyleFrom(cell.CellStyle);
+                    var templateFont = cell.CellStyle.GetFont(_styleWorkbook);
+                    font.FontName = templateFont.FontName;
+                    font.FontHeightInPoints = templateFont.FontHeightInPoints;
+                    font.IsBold = templateFont.IsBold;
+                }
+                font.Color = color;
+                style.SetFont(font);
+                _foreCellStyles[key] = style;
+            }
+            cell.CellStyle = style;
         }
     }
 }
