@@ -173,7 +173,6 @@ namespace Quabevo.View.Customer.ViewModels
                 }), new Action<QuabevoResponseInfoBase>(x => x.SaftyInvoke<QuabevoCustomerWillNewResponse>(quabevoResponse =>
                     {
                         InitCustomProps(quabevoResponse.CustomProps);
-                        LoadControlListUnitParams(quabevoResponse);
                         if (requestCompleted != null)
                         {
                             requestCompleted(quabevoResponse);
@@ -187,7 +186,7 @@ namespace Quabevo.View.Customer.ViewModels
             // matches CustomPropInfos[i].
             this.CustomPropInfos = new ObservableCollection<CustomPropInfo>(customProps);
             this.CustomPropertyNames = new ObservableCollection<string>(customProps.Select(s => s.PropName));
-            HandleCustomPropertyState();
+            HandleCustomRemoveButtonState();
         }
 
         public void LoadRelativeEntity(object obj, Action requestCompleted = null)
@@ -306,7 +305,7 @@ namespace Quabevo.View.Customer.ViewModels
             // when the account was edited; Cancel stops the save.
             if (_bindQuabevoAccountText.IsNotNullOrEmpty())
             {
-                if (this.IsNew || (!this.IsNew && this._quabevoAccountFromEdit != CurrentInfo.QuabevoAccount))
+                if (DetailViewModelMode == DetailViewModelMode.New || (DetailViewModelMode != DetailViewModelMode.New && this._quabevoAccountFromEdit != CurrentInfo.QuabevoAccount))
                 {
                     MessageDialogResult quabevoMessage = MessageDialogView.ShowWarning(base.SelfView, _bindQuabevoAccountText);
                     if (quabevoMessage == MessageDialogResult.Cancel)
@@ -352,8 +351,8 @@ namespace Quabevo.View.Customer.ViewModels
         private void NavigateView()
         {
             var message = LanguageReader.GetValue(DetailViewModelMode == DetailViewModelMode.New
-                                      ? LanguageConstant.Message_NewSuccessfully
-                                      : LanguageConstant.Message_ModifySuccessfully);
+                                      ? "Message_NewSuccessfully"
+                                      : "Message_ModifySuccessfully");
             this.ContainerViewModel.MessagePopUpPanel.Show(message);
             // With "create another" on, a new blank form is loaded instead of closing; AnotherInfo
             // is cleared so no fields are copied over.
@@ -409,7 +408,7 @@ namespace Quabevo.View.Customer.ViewModels
                     CustomPropertyNames[index] = selectedInfo.PropName;
                 }
                 HandleCustomRemoveButtonState();
-                this.MessagePopUpPanel.Show(LanguageConstant.Message_ModifySuccessfully);
+                this.MessagePopUpPanel.Show("Message_ModifySuccessfully");
             }));
             this.ActivateItem(viewmodel);
             this.OpenChildView();
@@ -479,7 +478,7 @@ namespace Quabevo.View.Customer.ViewModels
             }
             // The customer number is passed only when editing, so the check can leave out this
             // customer's own binding.
-            QuabevoDataResultResponse abilResponse = QuabevoLoginRequestInfo.CheckQuabevoAccount(CurrentInfo.QuabevoAccount, (int)QuabevoSysType.SendSide, IsNew ? null : CurrentInfo.CustomerNo);
+            QuabevoDataResultResponse abilResponse = QuabevoLoginRequestInfo.CheckQuabevoAccount(CurrentInfo.QuabevoAccount, (int)QuabevoSysType.SendSide, DetailViewModelMode == DetailViewModelMode.New ? null : CurrentInfo.CustomerNo);
             if (abilResponse != null)
             {
                 // Code "0" means the account can be used; its Result becomes the text shown for

@@ -114,7 +114,7 @@ namespace Quabevo.View.Paymentrecord.ViewModels
 
         public void OpenReportShop()
         {
-            ClassFactory.GetInstance<IReportBuilder>().OpenReportShopFromModule("6"); //打开票款管理的报表库
+            ClassFactory.GetInstance<IReportShopListManagerViewModel>().OpenReportShop("6"); //打开票款管理的报表库
         }
 
         #region override methods

@@ -645,7 +645,7 @@ namespace Quabevo.View.Paymentrecord.ViewModels
                                            }
                                            NotifyOfPropertyChange("IsValidatorEnabled");
                                            CloseChildView();
-                                       }, isSelectedLoading: info =>
+                                       }, filterFunc: info =>
                                                                  {
                                                                      PurchaseOrderBillInfo bill =
                                                                          info as PurchaseOrderBillInfo;
@@ -654,8 +654,8 @@ namespace Quabevo.View.Paymentrecord.ViewModels
                                                                          return false;
                                                                      }
                                                                      
-                                                                     // Orders that are already fully paid are marked in
-                                                                     // the selection list.
+                                                                     // Only orders with an unpaid balance stay in the
+                                                                     // selection list.
                                                                      return _paymentrecordInfoService.HasAllPayed(bill.BillNo);
                                                                  });
             ActivateItem(childView);
@@ -670,8 +670,9 @@ namespace Quabevo.View.Paymentrecord.ViewModels
                     .Where(item => item.SupplierName == CurrentInfo.SupplierName)
                     .Where(item => !Records.Select(tt => tt.BillNo).Contains(item.BillNo))
                     .OrderByDescending(
-                        item => item.BillNo).ToList(),
-                isSelectedLoading: info =>
+                        item => item.BillNo).ToObservableCollection());
+            // Only orders with an unpaid balance are offered.
+            childView.InfoCollectionViewFilter(info =>
                                        {
                                            PurchaseOrderBillInfo bill =
                                              info as PurchaseOrderBillInfo;
@@ -681,9 +682,9 @@ namespace Quabevo.View.Paymentrecord.ViewModels
                                            }
 
                                            return _paymentrecordInfoService.HasAllPayed(bill.BillNo);
-                                       },
-                onSelectedChanged:
-                                       x =>
+                                       });
+            childView.SelectedAction =
+                                       (selectedInfo, x) =>
                                        {
                                            CloseChildView();
                                            if (x == null)
@@ -715,7 +716,7 @@ namespace Quabevo.View.Paymentrecord.ViewModels
                                            NotifyOfPropertyChange("IsValidatorEnabled");
                                            NotifyOfPropertyChange(() => CurrentInfo);
                                            NotifyOfPropertyChange(() => CurrentInfo.Records);
-                                       });
+                                       };
             ActivateItem(childView);
             _childView.WindowState = ChildViewState.Min;
         }

@@ -1409,7 +1409,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
                                       quabevoResponse.SuccessNum,
                                       quabevoResponse.FailNum), MessageDialogButton.YesNo, MessageDialogImage.Question,
                                   ScreenViewModel.GetLanguageValue("Download"),
-                                  title: ScreenViewModel.GetLanguageValue("PromptingMessage"), isDisplayClose: false);
+                                  title: ScreenViewModel.GetLanguageValue("PromptingMessage"));
                               if (result == MessageDialogResult.Yes)
                               {
                                   this.QuabevoRequest(

@@ -1008,6 +1008,14 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
         }
 
         /// <summary>
+        /// 打开客服QQ对话（续费VIP服务）
+        /// </summary>
+        private void OpenQQ()
+        {
+            HttpHelper.OpenUrl("http://wpa.qq.com/msgrd?v=3&uin=100000001&site=qq&menu=yes");
+        }
+
+        /// <summary>
         /// 打开单商品选择子视图
         /// </summary>
         /// <param name="prodInfoOfBill"></param>

@@ -53,7 +53,7 @@ namespace Quabevo.View.PurchaseRequisitionBill.ViewModels
 
         public void OpenReportShop()
         {
-            ClassFactory.GetInstance<IReportBuilder>().OpenReportShopFromModule("1");//报表中心
+            ClassFactory.GetInstance<IReportShopListManagerViewModel>().OpenReportShop("1");//报表中心
         }
 
         /// <summary>

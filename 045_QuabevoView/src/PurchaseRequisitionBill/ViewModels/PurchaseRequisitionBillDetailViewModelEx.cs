@@ -58,7 +58,7 @@ namespace Quabevo.View.PurchaseRequisitionBill.ViewModels
             proInfo.MinPrice = new SelectorContent() { Header = "最低订购价：", BodyDecimal = tuple.Item1 };
             proInfo.MaxPrice = new SelectorContent() { Header = "最高订购价：", BodyDecimal = tuple.Item2 };
             proInfo.NewestPrice = new SelectorContent() { Header = "最近订购价：", BodyDecimal = tuple.Item3 };
-            proInfo.ReferencePrice = new SelectorContent() { Header = "参考价格：", BodyDecimal = tuple.Item4 };
+            proInfo.ReferencePrice = new SelectorContent() { Header = "参考价格：", BodyDecimal = ProdInfoService.GetProdInfo(proInfo.ProdNo)?.ReferencePrice };
             ListDecorated.Add(proInfo);
         }
 
