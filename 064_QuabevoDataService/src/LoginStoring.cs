@@ -72,6 +72,15 @@ namespace Quabevo.Data.Service
 
         private static ComStatus _comStatus;
 
+        /// <summary>
+        /// The company status of the signed-in account, as Login stored it or a later response set it.
+        /// </summary>
+        public static ComStatus ComStatus
+        {
+            get { return _comStatus; }
+            set { _comStatus = value; }
+        }
+
         public static void Init(LoginInfo info)
         {
             if (info == null)

@@ -89,7 +89,7 @@ namespace Quabevo.View.Home.Specific
             // The second action opens the restore dialog; the third shows a warning that too many
             // users are waiting to restore.
             ClassFactory.GetInstance<IShellViewModel>().Loading("正在努力加载中，请稍候...",
-                () => downloadViewModel.SetUserId(LoginStoring.LoginName, LoginStoring.UserId, LoginStoring.MemberId),
+                () => downloadViewModel.GetCloudBackupInfo(),
                 () => { ViewManager.ShowDialog(downloadViewModel); }, () =>
                 {
                     // That warning is marshalled to the UI thread, so the callback may arrive from

@@ -147,9 +147,13 @@ namespace Quabevo.View.Home.ViewModels
         {
             if (CurrentInfo.OurCityText.IsNullOrEmpty())
             {
-                // The city is filled in the background with a 30000 timeout only when it is empty,
-                // so a value the user has entered is not overwritten.
-                WpfTask.FactoryStartNew(() => { CurrentInfo.OurCityText = SOAHelper.GetLocation("",30000); });
+                // The city is filled in the background from our own company info only when it is
+                // empty, so a value the user has entered is not overwritten.
+                WpfTask.FactoryStartNew(() =>
+                {
+                    var ourInfo = Quabevo.Core.Container.ClassFactory.GetInstance<IOurInfoService>().GetOurInfo();
+                    if (ourInfo != null) CurrentInfo.OurCityText = ourInfo.OurCityText;
+                });
             }
 
 

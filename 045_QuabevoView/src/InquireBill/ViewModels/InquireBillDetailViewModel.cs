@@ -1112,12 +1112,12 @@ namespace Quabevo.View.InquireBill.ViewModels
             }
             postData.ClientId = SOAHelper.ClientId;
 
-            var quabevoEntity = SOAHelper.CheckInquireLegally<QuabevoInfo.QuabevoInquireBillInfo, QuabevoEntity>(LoginStoring.LoginName, postData);
+            var quabevoEntity = QuabevoInfo.QuabevoCheckInquireLegallyRequestInfo.New(LoginStoring.LoginName, postData).Request<QuabevoEntity>();
 
             _isPublish = false;
 
-            // When UpdateComStatus returns true, publishing stops here.
-            if (LoginStoring.UpdateComStatus(this, quabevoEntity))
+            // When the error check reports a problem, publishing stops here.
+            if (QuabevoEntityErrorChecker.HasError(quabevoEntity, SelfView))
             {
                 return;
             }

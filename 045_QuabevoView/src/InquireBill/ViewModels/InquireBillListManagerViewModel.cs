@@ -236,10 +236,10 @@ namespace Quabevo.View.InquireBill.ViewModels
                 // it; otherwise the local delete still proceeds and only the warning text differs.
                 if (LoginStoring.IsLoginSuccess && BillInfo.QuabevoUserId != 0 && BillInfo.QuabevoUserId == LoginStoring.UserId)
                 {
-                    QuabevoEntity quabevoEntity = SOAHelper.DeleteInquire<QuabevoEntity>(LoginStoring.LoginName, new List<long>() { BillInfo.QuabevoBillId });
-                    // If UpdateComStatus returns false, the bill is flagged as deleted on the
+                    QuabevoEntity quabevoEntity = Quabevo.Data.Entity.QuabevoInfo.QuabevoDeleteInquireRequestInfo.New(LoginStoring.LoginName, new List<long>() { BillInfo.QuabevoBillId }).Request<QuabevoEntity>();
+                    // If the error check finds nothing, the bill is flagged as deleted on the
                     // portal before it is saved, so the saved record carries that flag.
-                    if (!LoginStoring.UpdateComStatus(this, quabevoEntity))
+                    if (!QuabevoEntityErrorChecker.HasError(quabevoEntity, SelfView))
                     {
                         currentInfo.IsQuabevoDeleted = true;
                     }

@@ -214,8 +214,8 @@ namespace Quabevo.View.InquireBill.ViewModels
                 prodInfo.QuabevoCatCnFullText = null;
                 prodInfo.QuabevoCatCode = 0;
                 // A null result becomes an empty list, so values in _prodCats are never null.
-                var catCodes = SOAHelper.MatchQuabevoProdCatCode(LoginStoring.LoginName, prodInfo.ProdName, LoginStoring.MemberId,
-                    LoginStoring.UserId) ?? new List<long>();//向服务器查找模糊匹配结果
+                var catCodes = QuabevoMatchQuabevoProdCatCodeRequestInfo.New(LoginStoring.LoginName, prodInfo.ProdName, LoginStoring.MemberId,
+                    LoginStoring.UserId).Request<IList<long>>() ?? new List<long>();//向服务器查找模糊匹配结果
                 //存储本次查询结果
                 if (!_prodCats.ContainsKey(prodInfo.ProdName))
                 {
@@ -345,7 +345,7 @@ namespace Quabevo.View.InquireBill.ViewModels
                         // nothing is saved locally and the bill stays unpublished.
                         if (id == 0)//上传失败
                         {
-                            LoginStoring.SetNetWorkError();
+                            LoginHelper.SetNetError();
                             return;
                         }
                         quabevoInquireBillInfo.ProdInfos[i].AddTempPhotoId(id);//第三步：赋值图片在中心的id                          
@@ -366,17 +366,17 @@ namespace Quabevo.View.InquireBill.ViewModels
                     long id = SOACaller20.UploadFile(attachmentInfoOfBill.InfoPath, attachmentInfoOfBill.InfoName);//第二步：SOACaller调用上传附件的方法
                     if (id == 0)//上传失败
                     {
-                        LoginStoring.SetNetWorkError();
+                        LoginHelper.SetNetError();
                         return;
                     }
                     quabevoInquireBillInfo.AddTempAttId(id);//第三步：赋值附件在中心的id                          
                 }
             }
             //第四步：图片已上传中心成功。生成询价单
-            var quoteInput = SOAHelper.PublishInquire<QuabevoInquireBillInfo, QuabevoInquireBillInfoResult>(LoginStoring.LoginName, quabevoInquireBillInfo);
-            // A true result means UpdateComStatus has already handled the response, so no dialog
+            var quoteInput = QuabevoPublishInquireRequestInfo.New(LoginStoring.LoginName, quabevoInquireBillInfo).Request<QuabevoInquireBillInfoResult>();
+            // A true result means the error check has already handled the response, so no dialog
             // or local save follows.
-            if (LoginStoring.UpdateComStatus(this, quoteInput))
+            if (QuabevoEntityErrorChecker.HasError(quoteInput, SelfView))
             {
                 return;
             }
@@ -818,7 +818,7 @@ namespace Quabevo.View.InquireBill.ViewModels
                 }
             }
             //第四步：图片已上传中心成功。生成询价单
-            quabevoEntity = SOAHelper.PublishInquire<QuabevoInquireBillInfo, QuabevoInquireBillInfoResult>(LoginStoring.LoginName, quabevoInquireBillInfo);
+            quabevoEntity = QuabevoPublishInquireRequestInfo.New(LoginStoring.LoginName, quabevoInquireBillInfo).Request<QuabevoInquireBillInfoResult>();
             if (quabevoEntity == null)
             {
                 return PulishSplitResult.NetWorkError;
