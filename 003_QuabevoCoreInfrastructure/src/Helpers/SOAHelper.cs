@@ -26,5 +26,23 @@ namespace Quabevo.Core.Infrastructure.Helpers
         {
             get { return Computer.OSProductName; }
         }
+
+        /// <summary>
+        /// Reads the service messages published as JSON at the address; default (null) when the
+        /// address cannot be read. timeout in milliseconds, 0 keeps the default.
+        /// </summary>
+        public static T GetSysMessage<T>(string url, int timeout)
+        {
+            string json;
+            try
+            {
+                json = SOACaller20.DownloadString(url, timeout);
+            }
+            catch (System.Net.WebException)
+            {
+                return default(T);
+            }
+            return JsonConvertHelper.DeserializeObject<T>(json);
+        }
     }
 }

@@ -63,5 +63,10 @@ namespace Quabevo.View.Interface.Home
         /// 加载子账号个数
         /// </summary>
         void LoadChildAccountCount();
+
+        /// <summary>
+        /// Our company info was saved: IsOurInfoComplete is read again.
+        /// </summary>
+        void NotifyIsOurInfoComplete();
     }
 }

@@ -90,7 +90,7 @@ namespace Quabevo.View.Home.Specific
             // users are waiting to restore.
             ClassFactory.GetInstance<IShellViewModel>().Loading("正在努力加载中，请稍候...",
                 () => downloadViewModel.GetCloudBackupInfo(),
-                () => { ViewManager.ShowDialog(downloadViewModel); }, () =>
+                () => { ViewManager.ShowDialog(downloadViewModel); }, ex =>
                 {
                     // That warning is marshalled to the UI thread, so the callback may arrive from
                     // a worker thread.

@@ -295,6 +295,23 @@ namespace Quabevo.View.Home.ViewModels
             }, throttleCancelToken);
         }
 
+        /// <summary>
+        /// Our company info holds a company name.
+        /// </summary>
+        public bool IsOurInfoComplete
+        {
+            get
+            {
+                var ourInfo = ClassFactory.GetInstance<IOurInfoService>().GetOurInfo();
+                return ourInfo != null && !string.IsNullOrEmpty(ourInfo.OurName);
+            }
+        }
+
+        public void NotifyIsOurInfoComplete()
+        {
+            NotifyOfPropertyChange(() => IsOurInfoComplete);
+        }
+
         #region 登录账户
 
         [LoginAuthor]

@@ -74,7 +74,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
             // The data is ordered by OrderNo and the view also sorts on OrderNo ascending, so new
             // rows keep that order.
             InitInfoCollectionView(() =>
-            commonParamService.GetDepartmentParams(false).OrderBy(x => x.OrderNo).ToList(), 
+            commonParamService.GetDepartmentParams(false).OrderBy(x => x.OrderNo).Select(x => CommonParam.ToDerived<DempartmentParam>(x)).ToList(), 
                  sortInfos: new[]
                                 {
                                     new Tuple<string, ListSortDirection>("OrderNo", ListSortDirection.Ascending)
@@ -114,7 +114,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
         public override void New()
         {
             var viewModel = ClassFactory.GetInstance<ICommonParamDetailViewModel>();
-            viewModel.LoadListNew<DempartmentParam>(x =>
+            viewModel.LoadNew<DempartmentParam>(x =>
             {
                 // The child window is minimized before the result is checked, so it also closes
                 // when nothing was returned.
@@ -124,7 +124,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
                 if (info == null)
                     return;
 
-                var newInfo = info.Convert2SubClass<DempartmentParam>();
+                var newInfo = CommonParam.ToDerived<DempartmentParam>(info);
 
                 AddInfo(newInfo);
                 InfoCollectionView.Refresh();
@@ -137,7 +137,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
 
                 MessagePopUpPanel.Show("已成功新增。");
                 
-            }, CommonParamType.Department, false);
+            });
             ActivateItem(viewModel);
 
             // Depends on ChildViewLoaded having run; _childView is set only there.
@@ -180,7 +180,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
             // still activated for other types.
             if (type == typeof(DempartmentParam))
             {
-                viewModel.LoadModify<DempartmentParam>(currentInfo, x =>
+                viewModel.LoadModify(currentInfo, x =>
                 {
                     CloseChildView();
                     var info = x as CommonParam;

@@ -169,7 +169,7 @@ namespace Quabevo.View.InquireBill.ViewModels
             // user may only copy it into a new bill.
             if (info.QuabevoUserId != 0)
             {
-                MessageDialogResult result = MessageDialogView.ShowDialog(SelfView, "抱歉，该询价单已被发布到星海商城，无法修改。", MessageDialogButton.OKCancel, MessageDialogImage.Question, okText: "复制", closeType: CloseWindowCommand.Cancel);
+                MessageDialogResult result = MessageDialogView.ShowDialog(SelfView, "抱歉，该询价单已被发布到星海商城，无法修改。", MessageDialogButton.OKCancel, MessageDialogImage.Question, confirmContent: "复制", closeWindowCommand: CloseWindowCommand.Cancel);
                 if (result == MessageDialogResult.OK)
                 {
                     ViewManager.ShowDetail<IInquireBillDetailViewModel>(DetailViewModelMode.New, info);
