@@ -89,8 +89,8 @@ namespace Quabevo.View.Home.Specific
             // The second action opens the restore dialog; the third shows a warning that too many
             // users are waiting to restore.
             ClassFactory.GetInstance<IShellViewModel>().Loading("正在努力加载中，请稍候...",
-                () => downloadViewModel.SetUserId(LoginStoring.LoginName, LoginStoring.UserId, LoginStoring.MemberId),
-                () => { ViewManager.ShowDialog(downloadViewModel); }, () =>
+                () => downloadViewModel.GetCloudBackupInfo(),
+                () => { ViewManager.ShowDialog(downloadViewModel); }, ex =>
                 {
                     // That warning is marshalled to the UI thread, so the callback may arrive from
                     // a worker thread.
