@@ -13,6 +13,7 @@ namespace Quabevo.View.Interface
         /// 货商编号
         /// </summary>
         String SupplierNo { get; set; }
+        bool IsShowContinueNew { get; set; }
         /// <summary>
         /// 客户编号
         /// </summary>

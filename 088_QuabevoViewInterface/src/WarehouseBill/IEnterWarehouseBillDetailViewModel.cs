@@ -10,5 +10,6 @@ namespace Quabevo.View.Interface.WarehouseBill
         /// Saves this bill together with another purchase enter bill in one operation.
         /// </summary>
         void BatchSave(PurchaseEnterWarehouseBillInfo anotherInfo);
+        void SaveFromAnotherBill(object info);
     }
 }

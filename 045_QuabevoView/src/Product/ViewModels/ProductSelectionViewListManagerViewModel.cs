@@ -30,6 +30,8 @@ namespace Quabevo.View.Product.ViewModels
     /// </summary>
     internal class ProductSelectionViewListManagerViewModel : NormalProductListManagerViewModel, IProductSingleSelectionListManagerViewModel
     {
+        public bool IsShowContinueNew { get; set; }
+
         #region Protected Field
 
         protected const string MenuAllManager = "AllManager";

@@ -544,15 +544,15 @@ namespace Quabevo.View.QuoteBill.ViewModels
             var needDownloadInquire = inquireBills.Select(x => x.QuabevoBillId).ToList();
             var needDownloadQuote = quoteBillInfos.Select(x => x.QuabevoBillId).ToList();
 
-            QuabevoQuoteResult result = SOAHelper.DownloadQuotes<QuabevoQuoteResult>(LoginStoring.LoginName, needDownloadInquire, needDownloadQuote);
+            QuabevoQuoteResult result = QuabevoDownloadQuotationRequestInfo.New(LoginStoring.LoginName, needDownloadInquire, needDownloadQuote).Request<QuabevoQuoteResult>();
 
             bool isReturn = false;
 
             UIThread.Invoke(() =>
             {
                 // The login check and status update run on the UI thread; when the login is gone
-                // or UpdateComStatus reports a status change, nothing from this result is stored.
-                if (!LoginStoring.IsLoginSuccess || LoginStoring.UpdateComStatus(this, result)) isReturn = true;  //为了安全。
+                // or the result carries an error, nothing from this result is stored.
+                if (!LoginStoring.IsLoginSuccess || QuabevoEntityErrorChecker.HasError(result, SelfView)) isReturn = true;  //为了安全。
             });
 
             if (isReturn || result == null || result.QuabevoQuoteBillInfoResults == null || result.QuabevoQuoteBillInfoResults.Count == 0)

@@ -350,7 +350,7 @@ namespace Quabevo.View.ReceiverBill.ViewModels
 
         public void OpenReportShop()
         {
-            ClassFactory.GetInstance<IReportBuilder>().OpenReportShopFromModule("4");
+            ClassFactory.GetInstance<IReportShopListManagerViewModel>().OpenReportShop("4");
         }
 
 

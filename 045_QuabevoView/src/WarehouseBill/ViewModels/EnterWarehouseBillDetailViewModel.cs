@@ -50,5 +50,18 @@ namespace Quabevo.View.WarehouseBill.ViewModels
             var service = ClassFactory.GetInstance<IEnterWarehouseBillInfoService>();
             service.SaveWithCache(CurrentInfo, service.GetProdsDeltaQuantity(CurrentInfo, false));
         }
+
+        /// <summary>
+        /// Quick stock-in: builds the bill from a saved receipt and saves it with its stock changes without opening it.
+        /// </summary>
+        public void SaveFromAnotherBill(object info)
+        {
+            var receiver = info as ReceiverBillInfo;
+            if (receiver == null) return;
+            CurrentInfo = EnterWarehouseBillInfo.Copy(receiver);
+            CurrentInfo.IsQuickNew = true;
+            var service = ClassFactory.GetInstance<IEnterWarehouseBillInfoService>();
+            service.SaveWithCache(CurrentInfo, service.GetProdsDeltaQuantity(CurrentInfo, false));
+        }
     }
 }
