@@ -39,5 +39,19 @@ namespace Quabevo.Data.Entity
         public double UnitPrice { get; set; }
 
         public string ProjectName { get; set; }
+
+        // The highest, lowest and newest purchase of the product in the period (the price trend report's columns).
+        public string MaxSupplierName { get; set; }
+        public decimal MaxQuantity { get; set; }
+        public decimal MaxUnitPrice { get; set; }
+        public decimal MaxAmount { get; set; }
+        public string MinSupplierName { get; set; }
+        public decimal MinQuantity { get; set; }
+        public decimal MinUnitPrice { get; set; }
+        public decimal MinAmount { get; set; }
+        public string NewestSupplierName { get; set; }
+        public decimal NewestQuantity { get; set; }
+        public decimal NewestUnitPrice { get; set; }
+        public decimal NewestAmount { get; set; }
     }
 }

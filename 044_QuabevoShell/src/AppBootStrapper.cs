@@ -325,7 +325,7 @@ namespace Quabevo.Shell
                     UpdateRegistry("0.0.0.0");
                     var window = Application.Current.Windows.OfType<Window>().FirstOrDefault(w => w.IsActive) ?? Application.Current.MainWindow;
                     if (window != null) {
-                        MessageDialogView.ShowWarning(window, "发现数据库异常，系统将尝试进行修复，需要立即重启软件。", MessageDialogButton.Ok);
+                        MessageDialogView.ShowWarning(window, "发现数据库异常，系统将尝试进行修复，需要立即重启软件。", MessageDialogButton.OK);
                     }
                     ReStart();
                     return;
@@ -342,10 +342,10 @@ namespace Quabevo.Shell
             }
             try {
                 if (exception is SysException) {
-                    MessageDialogView.ShowErrorDialog(null, exception.Message, MessageDialogButton.Ok);
+                    MessageDialogView.ShowErrorDialog(null, exception.Message, MessageDialogButton.OK);
                 }
                 else if (exception.InnerException != null && exception.InnerException is SysException) {
-                    MessageDialogView.ShowErrorDialog(null, exception.InnerException.Message, MessageDialogButton.Ok);
+                    MessageDialogView.ShowErrorDialog(null, exception.InnerException.Message, MessageDialogButton.OK);
                 }
                 else {
                     // The error report dialog is suppressed while the shell is closing because of

@@ -401,7 +401,8 @@ namespace Quabevo.View.Report.SupplierOrderTraceDetail
                              && !SelectedOrders.Select(x => x.BillNo).Contains(p.BillNo))
                     .OrderByDescending(item => item.BillNo)
                     .ToList());
-            }, info => true, x =>
+            });
+            multiSelectionOrder.SelectedAction = (selected, x) =>
             {
                 CloseChildView();
 
@@ -424,7 +425,7 @@ namespace Quabevo.View.Report.SupplierOrderTraceDetail
                     SelectedOrders.Add(item);
                 }
                 NotifyOfPropertyChange("SelectedOrders");
-            });
+            };
             ActivateItem(multiSelectionOrder);
             // _childView is set by ActivateItem, so the window state can only be set after
             // activation.

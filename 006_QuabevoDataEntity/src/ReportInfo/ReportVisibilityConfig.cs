@@ -16,7 +16,7 @@ namespace Quabevo.Data.Entity.ReportInfo {
         /// <summary>
         /// Sets through the properties, so change notices are raised while the object is built.
         /// </summary>
-        public ReportVisibilityConfig(string displayName, string key, bool value) {
+        public ReportVisibilityConfig(string displayName, string key, bool value = true) {
             this.DisplayName = displayName;
             this.Key = key;
             this.Value = value;

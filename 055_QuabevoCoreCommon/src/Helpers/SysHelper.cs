@@ -12,6 +12,15 @@ namespace Quabevo.Core.Common.Helpers
     {
         private const string QuabevoClientKey = @"SOFTWARE\Quabevo\Client";
 
+        /// <summary>
+        /// The quarter a date falls in, as the reports label it: e.g. 2026-05-10 gives "2026年第2季度";
+        /// the labels sort in time order.
+        /// </summary>
+        public static string CalcSeason(DateTime date)
+        {
+            return string.Format("{0}年第{1}季度", date.Year, (date.Month - 1) / 3 + 1);
+        }
+
         public static string VersionNumber { get; set; }
 
         /// <summary>

@@ -30,6 +30,14 @@ namespace Quabevo.Core.Common.SOACaller
         public static string DesktopPath { get; private set; }
 
         /// <summary>
+        /// Where a report export is saved when the chosen path fails: the desktop.
+        /// </summary>
+        public static string GetReportToExcelTempPath()
+        {
+            return DesktopPath;
+        }
+
+        /// <summary>
         /// The page the web views show without a connection, relative to the installation folder.
         /// </summary>
         public const string OfflineURL = "Offline.html";

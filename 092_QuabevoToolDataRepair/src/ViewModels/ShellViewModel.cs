@@ -227,7 +227,7 @@ namespace Quabevo.Tool.DataRepair.ViewModels
             IOnlyReadPurchaseOrderBillDetailViewModel detailViewModel = ClassFactory.GetInstance<IOnlyReadPurchaseOrderBillDetailViewModel>();
             if (detailViewModel != null)
             {
-                detailViewModel.DetailViewModelMode = DetailViewModelMode.OnlyRead;
+                detailViewModel.DetailViewModelMode = DetailViewModelMode.ReadOnly;
                 detailViewModel.InitRead(SelectedPurchaseOrder.RealBill);
                 _winManager.ShowWindow(detailViewModel, null, _winSettings);
             }
@@ -244,7 +244,7 @@ namespace Quabevo.Tool.DataRepair.ViewModels
             IOnlyReadEnterWarehouseBillDetailViewModel detailViewModel = ClassFactory.GetInstance<IOnlyReadEnterWarehouseBillDetailViewModel>();
             if (detailViewModel != null)
             {
-                detailViewModel.DetailViewModelMode = DetailViewModelMode.OnlyRead;
+                detailViewModel.DetailViewModelMode = DetailViewModelMode.ReadOnly;
                 detailViewModel.InitRead(SelectedEnterware.RealBill);
                 _winManager.ShowWindow(detailViewModel, null, _winSettings);
             }

@@ -69,7 +69,7 @@ namespace Quabevo.View.Report.ProdPriceTrendAnalysis.CustomOutput
                 ,item.ProdPropValue3
                 ,item.ProdPropValue4
                 ,item.ProdPropValue5
-                ,item.PurchaseOrderDate
+                ,item.Date
                 ,item.MaxSupplierName
                 ,item.MaxQuantity
                 ,item.MaxUnitPrice

@@ -123,14 +123,14 @@ namespace Quabevo.Shell.ViewModels.GenericViews.MenuFunction
         /// </summary>
         protected override void OnSave()
         {
-            this.QuabevoRequest(() => QuabevoRequestInfo.QuabevoCustomerSerialNumRequestInfo.SaveEdit(AllSettings), x => { }, ScreenViewModelExtension.RequestErrorType.FinalError);
+            this.QuabevoRequest(() => QuabevoRequestInfo.QuabevoCustomerSerialNumRequestInfo.SaveEdit(AllSettings), x => { }, ScreenViewModelExtension.RequestErrorType.Default);
 
             LoadingHelper.QuabevoRequest(this, () => QuabevoRequestInfo.QuabevoCustomerSerialNumRequestInfo.SaveEdit(AllSettings), x =>
             {
                 TryClose(true);
 
                 ViewManager.ShellViewModel.ShowMessageInPopUpPanel("Message_ModifySuccessfully");
-            }, ScreenViewModelExtension.RequestErrorType.FinalError);
+            }, ScreenViewModelExtension.RequestErrorType.Default);
         }
 
         /// <summary>

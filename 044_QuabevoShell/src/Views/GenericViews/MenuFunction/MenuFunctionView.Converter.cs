@@ -10,7 +10,6 @@ using Quabevo.Core.WPF.Infrastructure.Helpers;
 using Quabevo.Data.Entity;
 using Quabevo.Shell.ViewModels;
 using System.Windows.Data;
-using Quabevo.Shell.Views.GenericViews.GenerateInfo;
 
 namespace Quabevo.Shell.Views.GenericViews.MenuFunction
 {

@@ -938,7 +938,10 @@ namespace Quabevo.Special.Theme.Views
 
         // Other names the callers use for the same results.
         Yes = OK,
-        No = Cancel
+        No = Cancel,
+        Affirmative = OK,
+        Negative = Cancel,
+        Confirm = OK
     }
 
     /// <summary>
