@@ -39,6 +39,8 @@ namespace Quabevo.Shell
             // ClassFactory calls this delegate to create components; the fallback ignores the
             // component name and key and needs a public parameterless constructor.
             ClassFactory.Getinstance = new Func<string, Type, object, object>(GetInstance);
+            // The older repositories resolve through IocApp (e.g. NHibernate's ISessionFactory): from the same container.
+            IocApp.GetInstance = (componentFullName, serviceType, key) => ClassFactory.GetInstance(serviceType);
 
             this.ChangedFontStyle();
         }

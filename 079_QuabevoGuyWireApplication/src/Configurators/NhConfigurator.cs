@@ -3,6 +3,8 @@ using Quabevo.GuyWire.Interface.Configurators;
 using Autofac;
 using Autofac.Builder;
 using Autofac.Core;
+using NHibernate;
+using Quabevo.Core.NH;
 
 namespace Quabevo.GuyWire.Application.Configurators
 {
@@ -11,7 +13,8 @@ namespace Quabevo.GuyWire.Application.Configurators
         public Action AfterConfiguration { get; set; }
         protected void Configuration(ContainerBuilder builder)
         {
-
+            // The session factory of 004's main-store settings, which the NHibernate repositories take through IocApp.
+            builder.Register(c => UnitOfWork.Configuration.BuildSessionFactory()).As<ISessionFactory>().SingleInstance();
         }
 
         public virtual void Configure(IContainer rootContainer)

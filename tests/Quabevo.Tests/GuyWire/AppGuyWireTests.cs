@@ -20,6 +20,8 @@ namespace Quabevo.Tests.GuyWire
             wire.Configure(container);
             Assert.Equal(1, raised);
             Assert.True(((IConfiguratorCompleted)wire).IsCompleted);
+            // The NHibernate configurator hands the older repositories their session factory.
+            Assert.Same(container.Resolve<NHibernate.ISessionFactory>(), container.Resolve<NHibernate.ISessionFactory>());
         }
 
         [Fact]
