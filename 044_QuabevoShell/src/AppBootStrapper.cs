@@ -207,6 +207,8 @@ namespace Quabevo.Shell
             ClassFactory.RegisterTypeInstancePerDependency<DownLoadingProgressViewModel, IDownLoadingProgressViewModel>();
             ClassFactory.RegisterTypeInstancePerDependency<SendCustomReportViewModel, ISendCustomReportViewModel>();
             ClassFactory.RegisterTypeSingleInstance<ContainerReportShopManagerViewModel, Quabevo.View.Interface.Report.ViewModels.IContainerReportShopManagerViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<ReportShopDetailViewModel, IReportShopDetailViewModel>();
+            ClassFactory.RegisterTypeSingleInstance<ReportShopListManagerViewModel, IReportShopListManagerViewModel>();
         }
 
         /// <summary>

@@ -35,6 +35,26 @@ using Quabevo.View.SupplierResource.ViewModels;
 using Quabevo.View.WarehouseBill.ViewModels;
 using GrapeCity.Windows.SpreadSheet.Design.Services;
 using System.Windows;
+using Quabevo.View.Contract.ViewModels;
+using Quabevo.View.Home.ViewModels.ScheduleManage;
+using Quabevo.View.Infrastructure.ViewModels.DataBackupAndRecover;
+using Quabevo.View.InquireBill.ViewModels;
+using Quabevo.View.Interface.Contract;
+using Quabevo.View.Interface.Infrastructure.DataBackupAndRecover;
+using Quabevo.View.Interface.InquireBill;
+using Quabevo.View.Interface.Invoice;
+using Quabevo.View.Interface.Paymentrecord;
+using Quabevo.View.Interface.PurchaseRequisitionBill;
+using Quabevo.View.Interface.QuoteBill;
+using Quabevo.View.Interface.Receiver;
+using Quabevo.View.Interface.ReturnedBill;
+using Quabevo.View.Invoice.ViewModels;
+using Quabevo.View.Paymentrecord.ViewModels;
+using Quabevo.View.PurchaseOrderBill.ViewModels;
+using Quabevo.View.PurchaseRequisitionBill.ViewModels;
+using Quabevo.View.QuoteBill.ViewModels;
+using Quabevo.View.ReceiverBill.ViewModels;
+using Quabevo.View.ReturnedBill.ViewModels;
 
 namespace Quabevo.View.Base
 {
@@ -161,6 +181,10 @@ namespace Quabevo.View.Base
             ClassFactory.RegisterTypeSingleInstance<SharedProdListManagerViewModel, Interface.Product.ISharedProdListManagerViewModel>();
             ClassFactory.RegisterTypeSingleInstance<ProdSearchResultListManagerViewModel, Interface.Product.IProdSearchResultListManagerViewModel>();
             ClassFactory.RegisterTypeSingleInstance<ProdOfStoreRoomListManagerViewModel, Interface.Product.IProdOfStoreRoomListManagerViewModel>();
+
+            // Screens that the other screens resolve.
+            ClassFactory.RegisterTypeInstancePerDependency<OnlyReadProductDetailViewModel, IOnlyReadProductDetailViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<ProductDetailMiniViewModel, IProductDetailMiniViewModel>();
         }
 
 
@@ -194,6 +218,13 @@ namespace Quabevo.View.Base
 
             //可选供应商清单管理
             ClassFactory.RegisterTypeSingleInstance<AvailableSupplierListManagerViewModel, IAvailableSupplierListManagerViewModel>();
+
+            // Screens that the other screens resolve.
+            ClassFactory.RegisterTypeInstancePerDependency<OnlyReadSupplierDetailViewModel, IOnlyReadSupplierDetailViewModel>();
+            ClassFactory.RegisterTypeSingleInstance<RecycleSupplierListManagerViewModel, IRecycleSupplierListManagerViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<SupplierDetailMiniViewModel, ISupplierDetailMiniViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<SupplierInfoMultiSelectionListManagerViewModel, ISupplierInfoMultiSelectionListManagerViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<SupplierInfoSelectionListManagerViewModel, ISupplierInfoSelectionListManagerViewModel>();
         }
 
         /// <summary>
@@ -293,6 +324,42 @@ namespace Quabevo.View.Base
             ClassFactory.RegisterTypeInstancePerDependency<ConfirmEmailViewModel, IConfirmEmailViewModel>();
             //操作日志
             ClassFactory.RegisterTypeInstancePerDependency<OrderLogViewModel, IOrderLogViewModel>();
+
+            // Screens that the other screens resolve.
+            ClassFactory.RegisterTypeSingleInstance<ContainerContractManagerViewModel, IContainerContractManagerViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<ContractDetailViewModel, IContractDetailViewModel>();
+            ClassFactory.RegisterTypeSingleInstance<ContractListManagerViewModel, IContractListManagerViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<PartReadContractDetailViewModel, IPartReadContractDetailViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<ReadContractDetailViewModel, IReadContractDetailViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<InvoiceDetailViewModel, IInvoiceDetailViewModel>();
+            ClassFactory.RegisterTypeSingleInstance<InvoiceListManagerViewModel, IInvoiceListManagerViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<InvoiceMultiSelectionListManagerViewModel, IInvoiceMultiSelectionListManagerViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<InvoiceSelectionListManagerViewModel, IInvoiceSelectionListManagerViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<ReadInvoiceDetailViewModel, IReadInvoiceDetailViewModel>();
+            ClassFactory.RegisterTypeSingleInstance<ContainerPaymentrecordManagerViewModel, IContainerPaymentrecordManagerViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<OnlyReadPaymentrecordDetailViewModel, IOnlyReadPaymentrecordDetailViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<PaymentrecordDetailViewModel, IPaymentrecordDetailViewModel>();
+            ClassFactory.RegisterTypeSingleInstance<PaymentrecordListManagerViewModel, IPaymentrecordListManagerViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<ReadPaymentrecordDetailViewModel, IReadPaymentrecordDetailViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<OnlyReadPurchaseOrderBillDetailViewModel, IOnlyReadPurchaseOrderBillDetailViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<PurchaseOrderBillInvoiceMultiSelectionListManagerViewModel, IPurchaseOrderBillInvoiceMultiSelectionListManagerViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<PurchaseOrderBillInvoiceSelectionListManagerViewModel, IPurchaseOrderBillInvoiceSelectionListManagerViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<PurchaseOrderBillSelectionListManagerWithPaymentStateViewModel, IPurchaseOrderBillSelectionListManagerWithPaymentStateViewModel>();
+            ClassFactory.RegisterTypeSingleInstance<ContainerPurchaseRequisitionBillManagerViewModel, IContainerPurchaseRequisitionBillManagerViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<OnlyReadPurchaseRequisitionBillDetailViewModel, IOnlyReadPurchaseRequisitionBillDetailViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<PartReadPurchaseRequisitionBillDetailViewModel, IPartReadPurchaseRequisitionBillDetailViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<PurchaseRequisitionBillDetailViewModel, IPurchaseRequisitionBillDetailViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<PurchaseRequisitionBillSelectionListManagerViewModel, IPurchaseRequisitionBillSelectionListManagerViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<ReadPurchaseRequisitionBillDetailViewModel, IReadPurchaseRequisitionBillDetailViewModel>();
+            ClassFactory.RegisterTypeSingleInstance<ContainerReceiverBillManagerViewModel, IContainerReceiverBillManagerViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<OnlyReadReceiverBillDetailViewModel, IOnlyReadReceiverBillDetailViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<ReadReceiverBillDetailViewModel, IReadReceiverBillDetailViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<ReceiverBillDetailViewModel, IReceiverBillDetailViewModel>();
+            ClassFactory.RegisterTypeSingleInstance<ReceiverBillListManagerViewModel, IReceiverBillListManagerViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<ReceiverBillSelectionListManagerViewModel, IReceiverBillSelectionListManagerViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<ReadReturnedBillDetailViewModel, IReadReturnedBillDetailViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<ReturnedBillDetailViewModel, IReturnedBillDetailViewModel>();
+            ClassFactory.RegisterTypeSingleInstance<ReturnedBillListManagerViewModel, IReturnedBillListManagerViewModel>();
         }
 
         /// <summary>
@@ -395,6 +462,12 @@ namespace Quabevo.View.Base
             // Transfer bill details are per dependency, so two transfers can be open at once.
             ClassFactory.RegisterTypeInstancePerDependency<ReadAllocateBillDetailViewModel, IReadAllocateBillDetailViewModel>();
 
+            // Screens that the other screens resolve.
+            ClassFactory.RegisterTypeInstancePerDependency<OnlyReadCheckWarehouseBillDetailViewModel, IOnlyReadCheckWarehouseBillDetailViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<OnlyReadEnterWarehouseBillDetailViewModel, IOnlyReadEnterWarehouseBillDetailViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<OnlyReadOutWarehouseBillDetailViewModel, IOnlyReadOutWarehouseBillDetailViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<WarehouseInfoDetailViewModel, IWarehouseInfoDetailViewModel>();
+            ClassFactory.RegisterTypeSingleInstance<WarehouseInfoListManagerViewModel, IWarehouseInfoListManagerViewModel>();
         }
 
         /// <summary>
@@ -420,6 +493,10 @@ namespace Quabevo.View.Base
             ClassFactory.RegisterTypeInstancePerDependency<ShareDetailViewModel, IShareDetailViewModel>();
             ClassFactory.RegisterTypeInstancePerDependency<AppLoginQrCodeViewModel, IAppLoginQrCodeViewModel>();
             ClassFactory.RegisterTypeInstancePerDependency<InvitationCodeViewModel, IInvitationCodeViewModel>();
+
+            // Screens that the other screens resolve.
+            ClassFactory.RegisterTypeInstancePerDependency<ScheduleDetailViewModel, IScheduleDetailViewModel>();
+            ClassFactory.RegisterTypeSingleInstance<ScheduleListManagerViewModel, IScheduleListManagerViewModel>();
         }
 
         /// <summary>
@@ -515,6 +592,12 @@ namespace Quabevo.View.Base
             // Rebuilt on every resolve, so each opening reflects the data fetched at that time.
             ClassFactory.RegisterTypeInstancePerDependency<OutOfVisitingFrequencyViewModel, IOutOfVisitingFrequencyViewModel>();
             #endregion
+
+            // Screens that the other screens resolve.
+            ClassFactory.RegisterTypeInstancePerDependency<DownLoadCloudDataViewModel, IDownLoadCloudDataViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<ContacterDetaiWinlViewModel, IContacterDetaiWinlViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<OurInfoDetailViewModel, IOurInfoDetailViewModel>();
+            ClassFactory.RegisterTypeSingleInstance<PurchaseRequisitionDepartmentListManagerViewModel, IPurchaseRequisitionDepartmentListManagerViewModel>();
         }
 
         /// <summary>
@@ -543,6 +626,23 @@ namespace Quabevo.View.Base
             //报价单详情
             ClassFactory.RegisterTypeInstancePerDependency<QuotationDetailViewModel, IQuotationDetailViewModel>();
 
+            // Screens that the other screens resolve.
+            ClassFactory.RegisterTypeInstancePerDependency<CompareQuotaionViewModel, ICompareQuotaionViewModel>();
+            ClassFactory.RegisterTypeSingleInstance<ContainerInquireBillManagerViewModel, IContainerInquireBillManagerViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<InquireBillDetailViewModel, IInquireBillDetailViewModel>();
+            ClassFactory.RegisterTypeSingleInstance<InquireBillListManagerViewModel, IInquireBillListManagerViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<InquireBillPublishQuabevoDetailViewModel, IInquireBillPublishQuabevoDetailViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<InquireBillSelectionListManagerViewModel, IInquireBillSelectionListManagerViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<InquireBillSplitDetailViewModel, IInquireBillSplitDetailViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<OnlyReadInquireBillDetailViewModel, IOnlyReadInquireBillDetailViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<PartReadInquireBillDetailViewModel, IPartReadInquireBillDetailViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<ReadInquireBillDetailViewModel, IReadInquireBillDetailViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<SendSupplierRecordViewModel, ISendSupplierRecordViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<OnlyReadQuoteBillDetailViewModel, IOnlyReadQuoteBillDetailViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<PartReadQuoteBillDetailViewModel, IPartReadQuoteBillDetailViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<QuoteBillDetailViewModel, IQuoteBillDetailViewModel>();
+            ClassFactory.RegisterTypeSingleInstance<QuoteBillListManagerViewModel, IQuoteBillListManagerViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<ReadQuoteBillDetailViewModel, IReadQuoteBillDetailViewModel>();
         }
 
         /// <summary>
