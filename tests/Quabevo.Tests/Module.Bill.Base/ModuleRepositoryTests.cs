@@ -52,3 +52,19 @@ namespace Quabevo.Tests.Module.Bill.Base
         }
     }
 }
+
+namespace Quabevo.Tests.Module.Bill.Base
+{
+    using Quabevo.Module.Infrastructure.Repositories;
+
+    public class StatisticCountRepositoryTests : TemplateDatabase
+    {
+        [Fact]
+        public void CountsLeaveOutDeletedAndSampleRows()
+        {
+            var repository = new StatisticCountRepository();
+            repository.CreateSQLQuery("insert into PROD_INFO (ProdNo, IsDeleted, IsDemo) values ('P1', 0, 0), ('P2', 1, 0), ('P3', 0, 1)").ExecuteUpdate();
+            Assert.Equal(1, repository.ProdNum);
+        }
+    }
+}
