@@ -349,6 +349,7 @@ namespace Quabevo.View.Base
             ClassFactory.RegisterTypeInstancePerDependency<OnlyReadPurchaseRequisitionBillDetailViewModel, IOnlyReadPurchaseRequisitionBillDetailViewModel>();
             ClassFactory.RegisterTypeInstancePerDependency<PartReadPurchaseRequisitionBillDetailViewModel, IPartReadPurchaseRequisitionBillDetailViewModel>();
             ClassFactory.RegisterTypeInstancePerDependency<PurchaseRequisitionBillDetailViewModel, IPurchaseRequisitionBillDetailViewModel>();
+            ClassFactory.RegisterTypeSingleInstance<PurchaseRequisitionBillListManagerViewModel, IPurchaseRequisitionBillListManagerViewModel>();
             ClassFactory.RegisterTypeInstancePerDependency<PurchaseRequisitionBillSelectionListManagerViewModel, IPurchaseRequisitionBillSelectionListManagerViewModel>();
             ClassFactory.RegisterTypeInstancePerDependency<ReadPurchaseRequisitionBillDetailViewModel, IReadPurchaseRequisitionBillDetailViewModel>();
             ClassFactory.RegisterTypeSingleInstance<ContainerReceiverBillManagerViewModel, IContainerReceiverBillManagerViewModel>();
