@@ -1,0 +1,141 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Data.SQLite;
+using System.IO;
+using System.Linq;
+using Quabevo.Core.Common.Helpers;
+using Quabevo.Data.Entity;
+using Quabevo.View.Report.PurchaseEnterwarehousePriceTrendBasic;
+using Xunit;
+
+namespace Quabevo.Tests.View.Report
+{
+    /// <summary>
+    /// Runs 049's own report query (InitTableData, through 046's GetData and 055's SqliteHelper) on a copy of the template
+    /// database. The view model is made with its constructor; the stand-ins of PresentationFramework and PresentationCore carry
+    /// the WPF element types its base classes' fields need to load. No screen is opened: the filters OnInitialize would create
+    /// are set directly.
+    /// The query tests are skipped: every property change (the filters' setters, and InitTableData's own SelectedProduct and
+    /// DataSourceFirst) goes through the Caliburn.Micro stand-in's Execute.OnUIThread, which calls Dispatcher.Invoke(Action);
+    /// Mono's WindowsBase (4.0.0.0, GAC) has no such overload, so Mono can't compile OnUIThread (MissingMethodException).
+    /// </summary>
+    public class PurchaseEnterwarehousePriceTrendBasicTests : IDisposable
+    {
+        private readonly string _file = Path.Combine(Path.GetTempPath(), "Quabevo-" + Guid.NewGuid() + ".db3");
+
+        private readonly string _connectionString = SqliteHelper.ConnectionString;
+
+        public PurchaseEnterwarehousePriceTrendBasicTests()
+        {
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Backup", "QuabevoData", "Quabevo.db3"), _file);
+            SqliteHelper.ConnectionString = "Data Source=" + _file + ";Pooling=False";
+        }
+
+        public void Dispose()
+        {
+            SqliteHelper.ConnectionString = _connectionString;
+            File.Delete(_file);
+        }
+
+        private static void Execute(string sql, params object[] values)
+        {
+            using (var conn = new SQLiteConnection(SqliteHelper.ConnectionString))
+            using (var command = new SQLiteCommand(sql, conn))
+            {
+                for (var i = 0; i < values.Length; i++)
+                {
+                    command.Parameters.AddWithValue("@p" + i, values[i]);
+                }
+                conn.Open();
+                command.ExecuteNonQuery();
+            }
+        }
+
+        private static void Prod(string no, string name, int isDeleted = 0)
+        {
+            Execute("insert into PROD_INFO (ProdNo, ProdCustomNo, ProdName, DescItem, Unit, PropValue1, IsDeleted) values (@p0, @p1, @p2, @p3, @p4, @p5, @p6)",
+                no, "C-" + no, name, "M6", "pcs", "steel", isDeleted);
+        }
+
+        private static void Bill(string billNo, string enterDate, int enterType, string supplier, int isDeleted = 0)
+        {
+            Execute("insert into BILL_ENTERWAREHOUSE (BillNo, EnterDate, EnterType, SupplierName, ProjectName, IsDeleted) values (@p0, @p1, @p2, @p3, @p4, @p5)",
+                billNo, enterDate, enterType, supplier, "Site A", isDeleted);
+        }
+
+        private static void Line(string billNo, string prodNo, decimal quantity, decimal unitPrice, int isDeleted = 0)
+        {
+            Execute("insert into BILL_PROD_INFO_OF_ENTERWAREHOUSE (FK_BILL_NO, FK_PROD_NO, Quantity, UnitPrice, IsDeleted) values (@p0, @p1, @p2, @p3, @p4)",
+                billNo, prodNo, quantity, unitPrice, isDeleted);
+        }
+
+        private static PurchaseEnterwarehousePriceTrendBasicActiveReportViewModel Report(params string[] prodNos)
+        {
+            var vm = new PurchaseEnterwarehousePriceTrendBasicActiveReportViewModel(null)
+            {
+                StartDate = new DateTime(2024, 3, 1),
+                EndDate = new DateTime(2024, 3, 20),
+                SelectedProdCategories = new ObservableCollection<ProdCategoryInfo>(),
+                SelectedProds = new ObservableCollection<ProdInfo>(prodNos.Select(no => new ProdInfo { ProdNo = no }))
+            };
+            vm.InitTableData();
+            return vm;
+        }
+
+        private const string NoDispatcherInvokeAction = "Mono's WindowsBase lacks Dispatcher.Invoke(Action), which Caliburn.Micro's Execute.OnUIThread calls";
+
+        [Fact]
+        public void TheViewModelLoads()
+        {
+            var vm = new PurchaseEnterwarehousePriceTrendBasicActiveReportViewModel(null);
+            Assert.Equal("PurchaseEnterwarehousePriceTrendBasic", vm.ReportName);
+            Assert.Null(vm.DataSourceFirst);
+        }
+
+        [Fact(Skip = NoDispatcherInvokeAction)]
+        public void ListsTheStockInLinesOfTheSelectedProductsInTheRange()
+        {
+            Prod("P1", "Bolt");
+            Prod("P2", "Nut");
+            Prod("P3", "Washer");
+            Bill("E1", "2024-03-05 00:00:00", 0, "Acme");
+            Line("E1", "P1", 2, 1.5m);
+            Line("E1", "P2", 3, 4m);
+            Line("E1", "P3", 9, 9m);          // not selected
+            Line("E1", "P1", 7, 7m, 1);       // deleted line
+            // Entered during the last day of the range: still counted (the upper bound is the next day, exclusive).
+            Bill("E2", "2024-03-20 10:30:00", 0, "Beta");
+            Line("E2", "P1", 1, 1.25m);
+            Bill("E3", "2024-03-06 00:00:00", 1, "Acme");   // not a purchase stock-in (EnterType 1)
+            Line("E3", "P1", 5, 5m);
+            Bill("E4", "2024-03-21 00:00:00", 0, "Acme");   // after the range
+            Line("E4", "P1", 6, 6m);
+            Bill("E5", "2024-03-07 00:00:00", 0, "Acme", 1); // deleted bill
+            Line("E5", "P1", 8, 8m);
+
+            var vm = Report("P1", "P2");
+
+            var list = Assert.IsAssignableFrom<IList<PurchaseEnterwarehousePriceTrendBasicInfo>>(vm.DataSourceFirst);
+            Assert.Equal(new[] { "Bolt|2024-03-05|Acme|2|1.5", "Bolt|2024-03-20|Beta|1|1.25", "Nut|2024-03-05|Acme|3|4" },
+                list.Select(x => string.Join("|", x.ProdName, x.EnterDate, x.SupplierName, x.EnterQuantity, x.UnitPrice)));
+            Assert.All(list, x => Assert.Equal("Site A", x.ProjectName));
+            var bolt = list.First();
+            Assert.Equal(new[] { "C-P1", "M6", "pcs", "steel" }, new[] { bolt.ProdCustomNo, bolt.DescItem, bolt.Unit, bolt.ProdPropValue1 });
+            // The first product of the sorted list becomes the chart's selection.
+            Assert.Equal("Bolt", vm.SelectedProduct);
+        }
+
+        [Fact(Skip = NoDispatcherInvokeAction)]
+        public void WithoutASelectedProductNothingIsListed()
+        {
+            Prod("P1", "Bolt");
+            Bill("E1", "2024-03-05 00:00:00", 0, "Acme");
+            Line("E1", "P1", 2, 1.5m);
+
+            // GetProdCondition gives '' when no product and no category is chosen, so the filter "ProdNo in ('')" matches nothing.
+            var list = Assert.IsAssignableFrom<IList<PurchaseEnterwarehousePriceTrendBasicInfo>>(Report().DataSourceFirst);
+            Assert.Empty(list);
+        }
+    }
+}
