@@ -20,7 +20,7 @@ namespace Caliburn.Micro
             if (dispatcher == null || dispatcher.CheckAccess())
                 action();
             else
-                dispatcher.Invoke(action);
+                dispatcher.Invoke((System.Delegate)action);
         }
     }
 
