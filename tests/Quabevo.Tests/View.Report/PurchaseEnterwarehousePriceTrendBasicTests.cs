@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Data.SQLite;
-using System.IO;
 using System.Linq;
-using Quabevo.Core.Common.Helpers;
 using Quabevo.Data.Entity;
 using Quabevo.View.Report.PurchaseEnterwarehousePriceTrendBasic;
 using Xunit;
@@ -12,43 +9,10 @@ using Xunit;
 namespace Quabevo.Tests.View.Report
 {
     /// <summary>
-    /// Runs 049's own report query (InitTableData, through 046's GetData and 055's SqliteHelper) on a copy of the template
-    /// database. The view model is made with its constructor; the stand-ins of PresentationFramework and PresentationCore carry
-    /// the WPF element types its base classes' fields need to load. No screen is opened: the filters OnInitialize would create
-    /// are set directly.
+    /// 049's own report query (InitTableData, through 046's GetData and 055's SqliteHelper).
     /// </summary>
-    public class PurchaseEnterwarehousePriceTrendBasicTests : IDisposable
+    public class PurchaseEnterwarehousePriceTrendBasicTests : ReportDatabase
     {
-        private readonly string _file = Path.Combine(Path.GetTempPath(), "Quabevo-" + Guid.NewGuid() + ".db3");
-
-        private readonly string _connectionString = SqliteHelper.ConnectionString;
-
-        public PurchaseEnterwarehousePriceTrendBasicTests()
-        {
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Backup", "QuabevoData", "Quabevo.db3"), _file);
-            SqliteHelper.ConnectionString = "Data Source=" + _file + ";Pooling=False";
-        }
-
-        public void Dispose()
-        {
-            SqliteHelper.ConnectionString = _connectionString;
-            File.Delete(_file);
-        }
-
-        private static void Execute(string sql, params object[] values)
-        {
-            using (var conn = new SQLiteConnection(SqliteHelper.ConnectionString))
-            using (var command = new SQLiteCommand(sql, conn))
-            {
-                for (var i = 0; i < values.Length; i++)
-                {
-                    command.Parameters.AddWithValue("@p" + i, values[i]);
-                }
-                conn.Open();
-                command.ExecuteNonQuery();
-            }
-        }
-
         private static void Prod(string no, string name, int isDeleted = 0)
         {
             Execute("insert into PROD_INFO (ProdNo, ProdCustomNo, ProdName, DescItem, Unit, PropValue1, IsDeleted) values (@p0, @p1, @p2, @p3, @p4, @p5, @p6)",
