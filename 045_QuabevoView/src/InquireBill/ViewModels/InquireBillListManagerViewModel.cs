@@ -423,21 +423,21 @@ namespace Quabevo.View.InquireBill.ViewModels
 
         #region 基类里的
 
-        protected string FilterAllManagerKeyEn
+        protected override string FilterAllManagerKeyEn
         {
             get { return "AllInquireManager"; }
         }
 
-        protected string FilterAllKeyEn
+        protected override string FilterAllKeyEn
         {
             get { return "AllInquire"; }
         }
 
-        protected string FilterMonthKeyEn
+        protected override string FilterMonthKeyEn
         {
             get { return "MonthInquire"; }
         }
-        protected string FilterTodayKeyEn
+        protected override string FilterTodayKeyEn
         {
             get { return "TodayInquire"; }
         }

@@ -410,7 +410,7 @@ namespace Quabevo.View.Invoice.ViewModels
         /// overrides readsupplier (go to supplier detail)
         /// </summary>
         /// <param name="currentInfo">The current info.</param>
-        public void ReadSupplier(InvoiceBillInfo currentInfo)
+        public override void ReadSupplier(InvoiceBillInfo currentInfo)
         {
             if (currentInfo == null)
             {

@@ -343,7 +343,7 @@ namespace Quabevo.View.Paymentrecord.ViewModels
         /// 加载供应商只读视图
         /// </summary>
         /// <param name="currentInfo"></param>
-        public void ReadSupplier(PaymentrecordInfo currentInfo)
+        public override void ReadSupplier(PaymentrecordInfo currentInfo)
         {
             if (currentInfo == null)
             {

@@ -318,7 +318,7 @@ namespace Quabevo.View.QuoteBill.ViewModels
             ListDataFactory.GetInstance().RefreshInquires(DataRoutedType.RefreshData);
         }
 
-        public void ReadSupplier(QuoteBillInfo currentInfo)
+        public override void ReadSupplier(QuoteBillInfo currentInfo)
         {
             if (!this.ReadSupplierCheck(currentInfo))
                 return;
@@ -483,23 +483,23 @@ namespace Quabevo.View.QuoteBill.ViewModels
 
 
         #region 重写FilterInfos方法
-        protected string FilterAllManagerKeyEn
+        protected override string FilterAllManagerKeyEn
         {
             get { return "AllQuoteManager"; }
         }
 
 
-        protected string FilterAllKeyEn
+        protected override string FilterAllKeyEn
         {
             get { return "AllQuote"; }
         }
 
-        protected string FilterMonthKeyEn
+        protected override string FilterMonthKeyEn
         {
             get { return "MonthQuote"; }
         }
 
-        protected string FilterTodayKeyEn
+        protected override string FilterTodayKeyEn
         {
             get { return "TodayQuote"; }
         }

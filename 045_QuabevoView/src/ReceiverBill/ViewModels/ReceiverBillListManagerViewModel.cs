@@ -433,7 +433,7 @@ namespace Quabevo.View.ReceiverBill.ViewModels
             NotifyOfPropertyChange(() => billInfo.ProdInfos);
         }
 
-        public void ReadSupplier(ReceiverBillInfo currentInfo)
+        public override void ReadSupplier(ReceiverBillInfo currentInfo)
         {
             // Bills without a supplier number open nothing.
             if (currentInfo == null || currentInfo.FK_SUPPLIER_NO.IsNullOrEmpty())

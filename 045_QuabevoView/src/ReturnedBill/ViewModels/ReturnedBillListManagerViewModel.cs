@@ -348,7 +348,7 @@ namespace Quabevo.View.ReturnedBill.ViewModels
             return info.ReturnedDate.Value;
         }
 
-        public void ReadSupplier(ReturnedBillInfo currentInfo)
+        public override void ReadSupplier(ReturnedBillInfo currentInfo)
         {
             // Without a supplier number the lookup is skipped and the base handler is not called.
             if (currentInfo == null || currentInfo.FK_SUPPLIER_NO.IsNullOrEmpty())
