@@ -26,7 +26,7 @@ namespace Quabevo.Module.CustomOutPut.Data
 
         public override ModuleType ModuleType
         {
-            get { return ModuleType.PurchaseOrder; }
+            get { return ModuleType.PurchaseOrderBill; }
         }
 
         public PurchaseOrderBillPrintDataFill(T currentInfo, SupplierInfo supplierInfo, IList<CustomPropInfo> customProps, PopUpPanelControl messagePopUpPanel)
