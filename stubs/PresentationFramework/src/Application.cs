@@ -22,5 +22,13 @@ namespace System.Windows
         {
             get { return null; }
         }
+
+        /// <summary>
+        /// Only so that methods naming Current.MainWindow (e.g. in their error paths) compile; no instance exists.
+        /// </summary>
+        public Window MainWindow
+        {
+            get { return null; }
+        }
     }
 }

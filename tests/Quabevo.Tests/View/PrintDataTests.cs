@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Data;
+using System.Linq;
+using Quabevo.Data.Entity;
+using Quabevo.View.PrintData;
+using Xunit;
+
+namespace Quabevo.Tests.View
+{
+    /// <summary>
+    /// 045's print data fill for a sale order (PrintData/SaleOrderBillPrintDataFill): the DataSet a print template is
+    /// filled from, laid out by 064's template metadata with the user's custom properties.
+    /// </summary>
+    public class PrintDataTests
+    {
+        private static List<CustomPropInfo> Props(CustomPropType type, params string[] names)
+        {
+            return names.Select(n => new CustomPropInfo { ModuleType = type, PropName = n }).ToList();
+        }
+
+        [Fact]
+        public void SaleOrderGetData_FillsLinesAndHeaderWithTotalsAndCustomProps()
+        {
+            var bill = new SaleOrderBillInfo
+            {
+                BillCustomNo = "SO-7", SaleOrderDate = new DateTime(2024, 3, 5), CustomerName = "ACME", ReceiverDetailAddress = "Dock 4",
+                AggregateAmount = 1005.30m, PropValue1 = "urgent", PropValue2 = "C-12", PropValue3 = "Lee", PropValue4 = "x4", PropValue5 = "x5",
+                UIProdInfos = new ObservableCollection<ProdInfoOfSaleOrder>
+                {
+                    new ProdInfoOfSaleOrder { ProdCustomNo = "A01", ProdName = "Bolt", Quantity = 3, UnitPrice = 300m, Amount = 900m, PropValue1 = "red" },
+                    new ProdInfoOfSaleOrder { ProdCustomNo = "B01", ProdName = "Nut", Amount = 5.30m },
+                    new ProdInfoOfSaleOrder { ProdCustomNo = "C01", ProdName = "Washer", Quantity = 4, UnitPrice = 25m, Amount = 100m },
+                },
+            };
+            var customer = new CustomerInfo { PropValue1 = "gold" };
+            Func<string[], DataSet> getData = saleProps =>
+            {
+                var props = Props(CustomPropType.Prod, "颜色", "P2", "P3", "P4", "P5")
+                    .Concat(Props(CustomPropType.Customer, "等级", "C2", "C3", "C4", "C5"))
+                    .Concat(Props(CustomPropType.SaleBill, saleProps)).ToList();
+                return new SaleOrderBillPrintDataFill<SaleOrderBillInfo>(bill, customer, props, null).GetData();
+            };
+
+            var set = getData(new[] { "备注", "合同号", "业务员" });
+            var lines = set.Tables["详细信息"].Rows;
+            Assert.Equal(3, lines.Count);
+            Assert.Equal(new object[] { "2", "B01", "Nut", 0d, 0d, 5.3d }, new[] { "行号", "物品编号", "物品名称", "数量", "单价", "金额" }.Select(c => lines[1][c]));
+            Assert.Equal("red", lines[0]["颜色(物品自定义)"]);
+            var head = set.Tables["基本信息"].Rows.Cast<DataRow>().Single();
+            Assert.Equal("SO-7", head["单号"]);
+            Assert.Equal("2024-03-05", head["销售日期"]);
+            Assert.Equal("gold", head["等级(客户自定义)"]);
+            Assert.Equal("Dock 4", head["交货地址"]);
+            Assert.Equal("总金额：壹仟零伍元叁角整", head["订单总金额大写"]);
+            Assert.Equal(1005.3d, head["订单总金额小写"]);
+            Assert.Equal(new object[] { "urgent", "C-12", "Lee" }, new[] { "备注(自定义)", "合同号", "业务员" }.Select(c => head[c]));
+            Assert.Equal(7d, head["销售数量合计"]);
+            Assert.Equal("143.614", head["销售均价"]);
+
+            head = getData(new[] { "S1", "S2", "S3", "S4", "S5" }).Tables["基本信息"].Rows[0];
+            Assert.Equal(new object[] { "urgent", "x5", 7d }, new[] { "S1", "S5", "销售数量合计" }.Select(c => head[c]));
+        }
+    }
+}
