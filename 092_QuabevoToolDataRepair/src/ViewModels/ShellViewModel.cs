@@ -521,7 +521,7 @@ namespace Quabevo.Tool.DataRepair.ViewModels
             // Groups receipt lines by product across all selected receipts. Only the resulting
             // product numbers are used in the checks below; the summed quantities are not
             // compared.
-            var groupEwProdInfos = ewProdInfos.GroupBy(r => r.ProdNo).Select(r => new { ProdNo = r.Key, Quantity = r.Sum(s => s.Quantity) }).ToList();
+            var groupEwProdInfos = ewProdInfos.GroupBy(r => r.UsingProdNo).Select(r => new { ProdNo = r.Key, Quantity = r.Sum(s => s.Quantity) }).ToList();
 
             List<string> poProdInfos = purchaseOrder.ProdInfos.Select(r => r.ProdNo).ToList();
             List<string> ewNos = groupEwProdInfos.Select(r => r.ProdNo).ToList();
@@ -652,7 +652,7 @@ namespace Quabevo.Tool.DataRepair.ViewModels
             List<string> purchaseProds = poProdInfos.Select(r=>r.ProdNo).ToList();
             foreach (EnterWarehouseBillInfoEx item in matchDataQuery)
             {
-                List<string> ewprods = item.RealBill.ProdInfos.Select(r => r.ProdNo).ToList();
+                List<string> ewprods = item.RealBill.ProdInfos.Select(r => r.UsingProdNo).ToList();
                 string ewSupplierNo = GetSupplierNo(item.RealBill);
 
                 // Containment both ways, together with the equal line count, means both sides hold

@@ -14,6 +14,18 @@ namespace System.Windows
     /// </summary>
     public class Window : Controls.ContentControl
     {
+        /// <summary>Present so code that opens dialogs loads; nothing can be shown.</summary>
+        public bool? ShowDialog()
+        {
+            throw new NotSupportedException();
+        }
+
+        /// <summary>Present so code that reads a dialog's result loads.</summary>
+        public bool? DialogResult
+        {
+            get { throw new NotSupportedException(); }
+            set { throw new NotSupportedException(); }
+        }
     }
 }
 
@@ -30,6 +42,47 @@ namespace System.Windows.Controls
     /// A control with one piece of content.
     /// </summary>
     public class ContentControl : Control
+    {
+    }
+}
+
+namespace System.Windows.Controls
+{
+    /// <summary>
+    /// A block of text.
+    /// </summary>
+    public class TextBlock : FrameworkElement
+    {
+    }
+
+    /// <summary>
+    /// A text input box.
+    /// </summary>
+    public class TextBox : Primitives.TextBoxBase
+    {
+    }
+
+    /// <summary>
+    /// A push button.
+    /// </summary>
+    public class Button : Primitives.ButtonBase
+    {
+    }
+}
+
+namespace System.Windows.Controls.Primitives
+{
+    /// <summary>
+    /// The base of text input controls.
+    /// </summary>
+    public abstract class TextBoxBase : Control
+    {
+    }
+
+    /// <summary>
+    /// The base of buttons.
+    /// </summary>
+    public abstract class ButtonBase : ContentControl
     {
     }
 }
