@@ -19,16 +19,3 @@ namespace System.Windows
     {
     }
 }
-
-namespace System.Windows
-{
-    /// <summary>
-    /// Whether an element is shown (values as WPF's).
-    /// </summary>
-    public enum Visibility : byte
-    {
-        Visible = 0,
-        Hidden = 1,
-        Collapsed = 2
-    }
-}
