@@ -93,7 +93,6 @@ namespace Quabevo.Data.Entity
         CancelGetingMVoucherView,
         QXDocumentView,
         ZJDocumentView,
-        PurchaseOrder,
         入库单,
         入库抄单,
         销售退货单,

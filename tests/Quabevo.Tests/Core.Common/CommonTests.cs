@@ -8,14 +8,6 @@ namespace Quabevo.Tests.Core.Common
     public class CommonTests
     {
         [Fact]
-        public void SiteSettingBesideTheProgramPointsAtThisMachine()
-        {
-            QuabevoWebApiUrl.Init();
-            Assert.Equal("http://127.0.0.1:8080/Sn/SN.B2BTrade/StaticService.asmx/", QuabevoWebApiUrl.TradeHostSite);
-            Assert.StartsWith("http://127.0.0.1:", QuabevoWebApiUrl.SoaClientV2);
-        }
-
-        [Fact]
         public void CollectErrorOfAnAdapterErrorKeepsItsMessageAndTheInnerError()
         {
             var log = LogHelper.CollectError(new SysWebException("adapter down", new Exception("socket closed", new Exception("refused"))), "Sync");

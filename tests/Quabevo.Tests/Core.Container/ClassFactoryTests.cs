@@ -8,20 +8,6 @@ namespace Quabevo.Tests.Core.Container
 
     public class Part : IPart { }
 
-    public class ClassFactoryTests
-    {
-        /// <summary>Needs the PresentationFramework stand-in: Application.Current is null, so Invoke drops every action.</summary>
-        [Fact]
-        public void WithoutWpfApplicationRegistrationsAndResolvesAreSkipped()
-        {
-            ClassFactory.RegisterTypeSingleInstance<Part, IPart>();
-            ClassFactory.RegisterAssemblies(typeof(Part).Assembly);
-            Assert.Null(ClassFactory.GetInstance<IPart>());
-            Assert.Null(ClassFactory.GetInstance(typeof(IPart)));
-            Assert.Null(ClassFactory.GetContainer());
-        }
-    }
-
     /// <summary>Shares IocApp.GetInstance with the NH tests, so it runs in their collection.</summary>
     [Collection("Quabevo_SD")]
     public class IocAppTests

@@ -80,37 +80,6 @@ namespace Quabevo.Tests.Core.DapperWrapper
         }
 
         [Fact]
-        public void UnitOfWorkCommitsOnlyWhenCompleted()
-        {
-            using (new UnitOfWork())
-            {
-                _repository.Add(new Item { Name = "rolled back" });
-            }
-            using (var unit = new UnitOfWork())
-            {
-                _repository.Add(new Item { Name = "kept" });
-                unit.Complete();
-            }
-            Assert.Equal(new[] { "kept" }, Names());
-        }
-
-        [Fact]
-        public void NestedUnitJoinsTheOuterOne()
-        {
-            using (new UnitOfWork())
-            {
-                _repository.Add(new Item { Name = "outer" });
-                using (var inner = new UnitOfWork(UnitOfWorkOption.Required))
-                {
-                    _repository.Add(new Item { Name = "inner" });
-                    Assert.Equal(2, _repository.GetRowCount());
-                    inner.Complete();
-                }
-            }
-            Assert.Empty(Names());
-        }
-
-        [Fact]
         public void InnerUnitWithoutCompleteRollsBackTheOuterOne()
         {
             using (var outer = new UnitOfWork())

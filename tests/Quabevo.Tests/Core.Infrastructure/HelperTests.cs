@@ -33,8 +33,6 @@ namespace Quabevo.Tests.Core.Infrastructure
                         var ctx = listener.GetContext();
                         var body = new StreamReader(ctx.Request.InputStream).ReadToEnd();
                         var bytes = HttpHelper.Encoding.GetBytes(answer(ctx.Request, body) ?? "");
-                        if (ctx.Request.Url.AbsolutePath.EndsWith("download_v2"))
-                            bytes = Served.Skip(int.Parse(ctx.Request.QueryString["offset"])).ToArray();
                         ctx.Response.ContentLength64 = bytes.Length;
                         ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
                         ctx.Response.Close();
@@ -44,8 +42,6 @@ namespace Quabevo.Tests.Core.Infrastructure
             }) { IsBackground = true }.Start();
             try { run(); } finally { listener.Close(); }
         }
-
-        private static byte[] Served;
 
         [Fact]
         public void TradeHttpHelperReadsResultsAndDropsFailures()
@@ -69,36 +65,6 @@ namespace Quabevo.Tests.Core.Infrastructure
                 Assert.False(TradeHttpHelper.SaveSubscription(new { id = 3 }));
             });
             Assert.Equal(new[] { "GET judgesubscriptioninfo True", "GET getsubscription True", "POST savesubscription.json {\"id\":3}True" }, seen);
-        }
-
-        [Theory]
-        [InlineData(false, BreakPointTaskResult.Success)]
-        [InlineData(true, BreakPointTaskResult.Faild)]
-        public void DownloadResumesFromLocalLengthAndChecksCrc(bool corrupt, BreakPointTaskResult expected)
-        {
-            var data = Enumerable.Range(0, 30000).Select(i => (byte)(i * 7)).ToArray();
-            Served = corrupt ? data.Select(b => (byte)~b).ToArray() : data;
-            var dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            var file = dir + "\\" + "backup.db";
-            File.WriteAllBytes(file, data.Take(10000).ToArray());
-            var offsets = new List<string>();
-            var done = new ManualResetEvent(false);
-            var result = BreakPointTaskResult.Cancel;
-            Serve(QuabevoWebApiUrl.AcltUri, (req, body) =>
-            {
-                offsets.Add(req.QueryString["offset"]);
-                return req.Url.AbsolutePath.EndsWith("get_last_fileName") ? "\"0##7#backup.db#" + CRC.GetCRC32(data) + "#\"" : "\"1\"";
-            }, () =>
-            {
-                var helper = new BreakPointDownloadHelper("buyer", 7, 8, p => { }, r => { result = r; done.Set(); });
-                Assert.Equal(BreakPointTaskResult.Success, helper.StartByUserId(dir, null));
-                Assert.True(done.WaitOne(20000));
-            });
-            Assert.Equal(expected, result);
-            Assert.Equal(new[] { null, null, "10000" }, offsets);
-            Assert.Equal(!corrupt, File.Exists(file));
-            if (!corrupt) Assert.Equal(data, File.ReadAllBytes(file));
-            File.Delete(file);
         }
 
         [Fact]

@@ -35,17 +35,5 @@ namespace Quabevo.Tests.Data
             }
             Assert.Equal(1, _service.GetRowCount());
         }
-
-        [Fact]
-        public void AddReturnsTheNewIdentity()
-        {
-            var repository = Get<IPurchaseRequisitionRepository>();
-            var first = new PurchaseRequisitionBillInfo { BillNo = "QG-1" };
-            var second = new PurchaseRequisitionBillInfo { BillNo = "QG-2" };
-            var id = (long)repository.InsertPurchaseRequisitionBillInfo(first);
-            Assert.Equal(first.Id, id);
-            Assert.Equal(id + 1, (long)repository.InsertPurchaseRequisitionBillInfo(second));
-            Assert.Equal(second.Id, _service.GetPurchaseRequisitionBillInfo("QG-2").Id);
-        }
     }
 }

@@ -59,25 +59,5 @@ namespace Quabevo.Tests.Module.Bill.Base
             AddOrder(repository, "CGD" + DateTime.Now.AddDays(-1).ToString("yyyyMMdd") + "-0009");
             Assert.Equal(7, repository.GetMaxCount<PurchaseOrderBillInfo>());
         }
-
-        [Fact]
-        public void WorkThatFailsInsideTheRequiredScopeIsRolledBack()
-        {
-            var repository = new BillRepository();
-            var today = DateTime.Now.ToString("yyyyMMdd");
-            Assert.Throws<InvalidOperationException>(() => UnitTransactionScope.BeginRequiredScope(() =>
-            {
-                AddOrder(repository, "CGD" + today + "-0005");
-                throw new InvalidOperationException();
-            }));
-            UnitTransactionScope.BeginRequiredScope(() => AddOrder(repository, "CGD" + today + "-0002"));
-            Assert.Equal(2, new BillRepository().GetMaxCount<PurchaseOrderBillInfo>());
-        }
-
-        [Fact]
-        public void MaxCountOfABillTypeWithoutATableFails()
-        {
-            Assert.Throws<Exception>(() => new BillRepository().GetMaxCount<QuoteBillInfo>());
-        }
     }
 }

@@ -24,13 +24,7 @@ namespace GrapeCity.ActiveReports.Rendering.IO
     {
         public FileStreamProvider(DirectoryInfo destinationDirectory, string primaryFileName)
         {
-            DestinationDirectory = destinationDirectory;
-            PrimaryFileName = primaryFileName;
         }
-
-        public DirectoryInfo DestinationDirectory { get; private set; }
-
-        public string PrimaryFileName { get; private set; }
     }
 
     /// <summary>Output kept in memory.</summary>

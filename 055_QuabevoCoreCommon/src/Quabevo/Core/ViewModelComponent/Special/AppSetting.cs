@@ -91,25 +91,14 @@ namespace Quabevo.Core.ViewModelComponent.Special
 
         public bool AvailableStoreRoomGuideKnown { get; set; }
         public bool CompareQuotaionGuideKnown { get; set; }
-        public bool ContextMenuInProductGuideKnown { get; set; }
         public bool CopyOrderInReceiveGuideKnown { get; set; }
-        public bool CopyRequisitionInOrderGuideKnown { get; set; }
-        public bool GuideKonwn { get; set; }
         public bool HelpGuideKnown { get; set; }
         public bool NewInvoiceGuideKnown { get; set; }
         public bool NewPaymentrecordGuideKnown { get; set; }
         public bool NewReceiveGuideKnown { get; set; }
-        public bool NewReportGuideKnown { get; set; }
-        public bool OrdersInProductGuideKnown { get; set; }
-        public bool ProductsInOrderGuideKnown { get; set; }
-        public bool ReceiveInOrderListGuideKnown { get; set; }
-        public bool RelateSupplierGuideKnown { get; set; }
         public bool ReturnedMergedGuideKnown { get; set; }
-        public bool SendToSupplierGuideKnown { get; set; }
         public bool SetCommonReportGuideKnown { get; set; }
         public bool SetDefaultTemplateGuideKnown { get; set; }
-        public bool WarehouseInfoGuideKnown { get; set; }
-        public int CustomPropGuideKnownStep { get; set; }
         public int WelcomeWinViewShowCount { get; set; }
 
         #endregion
@@ -126,15 +115,10 @@ namespace Quabevo.Core.ViewModelComponent.Special
         public bool NoWarnNotEnoughSpace { get; set; }
         public bool InvoiceNotWarnAgain { get; set; }
         public bool PaymentrecordNotWarnAgain { get; set; }
-        public bool OrderSaveNoMoreWarning { get; set; }
         public bool DetilCustomerNewAgain { get; set; }
         public bool ScreenContinueNew { get; set; }
         public bool ReCalcWarehouse { get; set; }
         public bool ReceiverNeedEnterWarehouse { get; set; }
-        public bool EnterWarehouseNeedOutWarehouse { get; set; }
-        public bool OrderAndReceive { get; set; }
-        public bool OrderAndEnterWarehouse { get; set; }
-        public bool SysCommonContact { get; set; }
 
         /// <summary>
         /// 询价单报价的下载间隔（分钟）；0 表示未设置，调用方按 30 分钟处理。
