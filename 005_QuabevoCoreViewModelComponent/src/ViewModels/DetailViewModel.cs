@@ -9,9 +9,13 @@ namespace Quabevo.Core.ViewModelComponent.ViewModels
 {
     /// <summary>
     /// Base for a detail screen over one record of type T. Init keeps the object handed in as
-    /// AnotherInfo and loads CurrentInfo by DetailViewModelMode: New calls LoadNewInfo, Modify calls
-    /// LoadModifyInfo (the handed-in record by default), ReadOnly calls LoadReadOnlyInfo. On close
-    /// the callback given to Init receives CurrentInfo when it was saved, otherwise null.
+    /// AnotherInfo and loads CurrentInfo by DetailViewModelMode: New calls LoadNewInfo (the handed-in
+    /// record, when it is a T, is the one edited), Modify calls LoadModifyInfo (the handed-in record,
+    /// or the CurrentInfo set before Init), ReadOnly calls LoadReadOnlyInfo; Modify and ReadOnly then
+    /// call LoadRelativeEntity, which fetches the record's lines. A dialog opened with Init alone
+    /// (no mode set) is New for no record or an unsaved one (Id 0) and Modify for a stored record.
+    /// Save runs the subclass's save (its Save override or OnSave) and marks the record saved; on
+    /// close the callback given to Init receives CurrentInfo when it was saved, otherwise null.
     /// </summary>
     public abstract class DetailViewModel<T> : DetailViewModelBase, IDetailViewModel
         where T : Entity
@@ -106,6 +110,11 @@ namespace Quabevo.Core.ViewModelComponent.ViewModels
             _anotherInfo = info;
             ActionWhenTryClose = actionWhenTryClose;
             _savedSuccess = false;
+            if (DetailViewModelMode == 0)
+            {
+                var record = info as T;
+                DetailViewModelMode = record != null && record.Id != 0 ? DetailViewModelMode.Modify : DetailViewModelMode.New;
+            }
             switch (DetailViewModelMode)
             {
                 case DetailViewModelMode.New:
@@ -132,16 +141,23 @@ namespace Quabevo.Core.ViewModelComponent.ViewModels
 
         public virtual void LoadNewInfo()
         {
+            if (_anotherInfo is T)
+                _currentInfo = (T)_anotherInfo;
         }
 
         public virtual void LoadModifyInfo()
         {
-            _currentInfo = _anotherInfo as T;
+            if (_anotherInfo is T)
+                _currentInfo = (T)_anotherInfo;
+            if (_currentInfo != null)
+                LoadRelativeEntity(_currentInfo);
         }
 
         public virtual void LoadReadOnlyInfo(object info)
         {
             _currentInfo = info as T;
+            if (_currentInfo != null)
+                LoadRelativeEntity(_currentInfo);
         }
 
         public virtual void NotifyCurrentChanged()
@@ -180,6 +196,10 @@ namespace Quabevo.Core.ViewModelComponent.ViewModels
                 requestCompleted();
         }
 
+        /// <summary>
+        /// Reached from Save: a subclass that saves in its Save override calls base.Save() once its
+        /// record is written; one that saves here overrides OnSave (and sets _savedSuccess itself).
+        /// </summary>
         protected override void OnSave()
         {
             _savedSuccess = true;

@@ -1,4 +1,6 @@
+using System.IO;
 using Autofac;
+using Quabevo.Core.Common.SOACaller;
 using Quabevo.GuyWire.Application;
 using Quabevo.GuyWire.Interface.Configurators;
 using Xunit;
@@ -16,6 +18,8 @@ namespace Quabevo.Tests.GuyWire
             wire.Wire();
             wire.Wire();
             var container = new ContainerBuilder().Build();
+            // The session factory opens the main store under DocumentPath, whose folder the shell makes on first start.
+            Directory.CreateDirectory(Path.Combine(UrlHelper.DocumentPath, "QuabevoData"));
             wire.Configure(container);
             wire.Configure(container);
             Assert.Equal(1, raised);

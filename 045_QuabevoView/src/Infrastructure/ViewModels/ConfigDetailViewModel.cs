@@ -16,6 +16,25 @@ namespace Quabevo.View.Infrastructure.ViewModels
         public abstract string ModuleName { get; }
         protected abstract void SetCurrentInfo(bool isNew, long id);
 
+        /// <summary>
+        /// A new record comes from SetCurrentInfo; a record handed to Init is the one edited.
+        /// </summary>
+        public override void LoadNewInfo()
+        {
+            SetCurrentInfo(true, 0);
+            base.LoadNewInfo();
+        }
+
+        /// <summary>
+        /// The handed-in record is shown until SetCurrentInfo has fetched the stored one by its id.
+        /// </summary>
+        public override void LoadModifyInfo()
+        {
+            base.LoadModifyInfo();
+            if (CurrentInfo != null)
+                SetCurrentInfo(false, CurrentInfo.Id);
+        }
+
         private bool _isNameSame;
         public bool IsNameSame
         {

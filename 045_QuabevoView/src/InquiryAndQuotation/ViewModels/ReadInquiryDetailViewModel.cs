@@ -43,7 +43,7 @@ namespace Quabevo.View.InquiryAndQuotation.ViewModels
             base.OnViewLoaded(view);
         }
 
-        public void LoadRelativeEntity(object obj, System.Action requestCompleted = null)
+        public override void LoadRelativeEntity(object obj, System.Action requestCompleted = null)
         {
             IsReadOnly = true;
 

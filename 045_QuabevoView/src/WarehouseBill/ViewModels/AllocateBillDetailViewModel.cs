@@ -154,7 +154,7 @@ namespace Quabevo.View.WarehouseBill.ViewModels
         /// 加载明细ViewModel
         /// </summary>
         /// <param name="obj"></param>
-        public void LoadRelativeEntity(object obj, Action requestCompleted = null)
+        public override void LoadRelativeEntity(object obj, Action requestCompleted = null)
         {
             // The passed object is used only for its BillNo. The backend detail then replaces it.
             // A non-AllocateBillInfo argument leaves CurrentInfo null before GetDetail reads

@@ -158,7 +158,7 @@ namespace Quabevo.View.WarehouseBill.ViewModels
 
         #region 支持详细和编辑从其他界面调用
 
-        public void LoadRelativeEntity(object obj, Action requestCompleted = null)
+        public override void LoadRelativeEntity(object obj, Action requestCompleted = null)
         {
             // The passed object is cast without a check; its BillNo is needed to build the detail
             // request, and the server response then replaces it.
