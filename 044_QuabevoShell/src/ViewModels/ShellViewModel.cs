@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.ComponentModel;
 using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
 using System.Windows;
 using Caliburn.Micro;
 using Newtonsoft.Json;
@@ -11,18 +14,36 @@ using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.WPF.Common.Threads;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Shell.Interface.ViewModels;
+using Quabevo.Core.ViewModelComponent.ViewModels;
+using Quabevo.Data.Entity;
+using Quabevo.Data.Entity.QuabevoInfo;
 using Quabevo.Shell.Views;
+using Quabevo.Shell.Views.GenericViews;
 using Quabevo.View;
 using Quabevo.View.Interface;
+using Quabevo.View.Interface.Authority;
 using Quabevo.View.Interface.Common;
+using Quabevo.View.Interface.Contract;
+using Quabevo.View.Interface.Customer;
+using Quabevo.View.Interface.EnterpriseEdition;
 using Quabevo.View.Interface.Home;
+using Quabevo.View.Interface.Infrastructure;
+using Quabevo.View.Interface.Infrastructure.DataBackupAndRecover;
+using Quabevo.View.Interface.Infrastructure.ProjectManage;
+using Quabevo.View.Interface.InquireBill;
 using Quabevo.View.Interface.InquiryAndQuotation;
+using Quabevo.View.Interface.Paymentrecord;
 using Quabevo.View.Interface.Product;
 using Quabevo.View.Interface.PurchaseOrderBill;
+using Quabevo.View.Interface.PurchaseRequisitionBill;
+using Quabevo.View.Interface.QuoteBill;
+using Quabevo.View.Interface.Receiver;
 using Quabevo.View.Interface.Report.ViewModels;
 using Quabevo.View.Interface.SaleOrderBill;
 using Quabevo.View.Interface.Supplier;
 using Quabevo.View.Interface.WarehouseBill;
+using Quabevo.View.Infrastructure.ViewModels.QuabevoTools;
+using Quabevo.View.Infrastructure.Views.DataBackupAndRecover;
 
 namespace Quabevo.Shell.ViewModels
 {
@@ -43,6 +64,13 @@ namespace Quabevo.Shell.ViewModels
         private bool _isProdSelectOpened;
         private string _loginStatus;
         private bool _isCompanyInfoFull;
+        private bool _isSupplierManagerMenuOpened;
+        private bool _isInfrastructureMenuOpened;
+        private bool _isHelpMenuOpened;
+        private bool _isWatchingHomeMessages;
+
+        /// <summary>底部滚动显示的用户评价条数</summary>
+        private const int EvaluationNum = 10;
 
         #region IViewModel
 
@@ -173,6 +201,42 @@ namespace Quabevo.Shell.ViewModels
 
         public bool IsCloseForErrorReport { get; private set; }
 
+        /// <summary>供应商菜单（SupplierManagerMenuPopup）是否打开</summary>
+        public bool IsSupplierManagerMenuOpened
+        {
+            get { return _isSupplierManagerMenuOpened; }
+            set
+            {
+                _isSupplierManagerMenuOpened = value;
+                NotifyOfPropertyChange(() => IsSupplierManagerMenuOpened);
+            }
+        }
+
+        /// <summary>基础资料与设置菜单（InfrastructureMenuPopup）是否打开</summary>
+        public bool IsInfrastructureMenuOpened
+        {
+            get { return _isInfrastructureMenuOpened; }
+            set
+            {
+                _isInfrastructureMenuOpened = value;
+                NotifyOfPropertyChange(() => IsInfrastructureMenuOpened);
+            }
+        }
+
+        /// <summary>帮助菜单（HelpMenuPopup）是否打开</summary>
+        public bool IsHelpMenuOpened
+        {
+            get { return _isHelpMenuOpened; }
+            set
+            {
+                _isHelpMenuOpened = value;
+                NotifyOfPropertyChange(() => IsHelpMenuOpened);
+            }
+        }
+
+        /// <summary>底部滚动显示的用户评价（EvaluationListView）</summary>
+        public BindableCollection<EvaluationInfo> EvaluationInfos { get; private set; }
+
         #endregion
 
         #region Start
@@ -184,6 +248,7 @@ namespace Quabevo.Shell.ViewModels
         /// </summary>
         public void GuyWireCompleted()
         {
+            LoadEvaluations();
             var isLogined = LoginHelper.AutoLogin(SelfView);
             UIThread.Invoke(() =>
             {
@@ -227,9 +292,14 @@ namespace Quabevo.Shell.ViewModels
             ViewManager.ShowContainer<IContainerProductManagerViewModel>();
         }
 
+        /// <summary>
+        /// Besides the supplier container, opens the supplier menu with the purchase jobs that
+        /// work with suppliers and customers.
+        /// </summary>
         public void PART_SupplierManager()
         {
             ViewManager.ShowContainer<IContainerSupplierManagerViewModel>();
+            IsSupplierManagerMenuOpened = true;
         }
 
         public void PART_ReportManager()
@@ -240,6 +310,304 @@ namespace Quabevo.Shell.ViewModels
         public void PART_ContactCustomerService()
         {
             QQGroupOperation();
+        }
+
+        /// <summary>
+        /// The enterprise-edition functions: the enterprise container shows the enterprise web
+        /// page, as the other web pages are shown in their containers.
+        /// </summary>
+        public void PART_OpenManufacturingView()
+        {
+            var container = ClassFactory.GetInstance<IContainerEnterpriseEditionManagerViewModel>();
+            ShowScreenInMe(container);
+            var webViewModel = ClassFactory.GetInstance<IEnterpriseEditionWebViewModel>();
+            webViewModel.ContainerViewModel = container;
+            container.ShowScreenInMe(webViewModel);
+        }
+
+        #endregion
+
+        #region Menus (SupplierManagerMenuPopup, InfrastructureMenuPopup, HelpMenuPopup)
+
+        public void OpenCustomerManager()
+        {
+            IsSupplierManagerMenuOpened = false;
+            ViewManager.ShowContainer<IContainerCustomerManagerViewModel>();
+        }
+
+        public void OpenPurchaseRequisitionManager()
+        {
+            IsSupplierManagerMenuOpened = false;
+            ViewManager.ShowContainer<IContainerPurchaseRequisitionBillManagerViewModel>();
+        }
+
+        public void OpenInquireBillManager()
+        {
+            IsSupplierManagerMenuOpened = false;
+            ViewManager.ShowContainer<IContainerInquireBillManagerViewModel>();
+        }
+
+        /// <summary>The quote list lives in the inquiry container.</summary>
+        public void OpenQuoteBillManager()
+        {
+            IsSupplierManagerMenuOpened = false;
+            ViewManager.ShowScreen<IQuoteBillListManagerViewModel>();
+        }
+
+        public void OpenContractManager()
+        {
+            IsSupplierManagerMenuOpened = false;
+            ViewManager.ShowContainer<IContainerContractManagerViewModel>();
+        }
+
+        /// <summary>收货与退货</summary>
+        public void OpenReceiverBillManager()
+        {
+            IsSupplierManagerMenuOpened = false;
+            ViewManager.ShowContainer<IContainerReceiverBillManagerViewModel>();
+        }
+
+        public void OpenPaymentrecordManager()
+        {
+            IsSupplierManagerMenuOpened = false;
+            ViewManager.ShowContainer<IContainerPaymentrecordManagerViewModel>();
+        }
+
+        public void OpenInfrastructureMenu()
+        {
+            IsHelpMenuOpened = false;
+            IsInfrastructureMenuOpened = true;
+        }
+
+        public void OpenScheduleManager()
+        {
+            IsInfrastructureMenuOpened = false;
+            ViewManager.ShowDialog<IScheduleListManagerWinViewModel>();
+        }
+
+        /// <summary>部门与员工</summary>
+        public void OpenDepartmentManager()
+        {
+            IsInfrastructureMenuOpened = false;
+            ViewManager.ShowDialog<IContainerDepartmentListManagerViewModel>();
+        }
+
+        public void OpenProjectManager()
+        {
+            IsInfrastructureMenuOpened = false;
+            ViewManager.ShowDialog<IProjectListManagerViewModel>();
+        }
+
+        public void OpenDeliveryAddressManager()
+        {
+            IsInfrastructureMenuOpened = false;
+            ViewManager.ShowDialog<IDeliveryAddressListManagerViewModel>();
+        }
+
+        public void OpenStoreRoomManager()
+        {
+            IsInfrastructureMenuOpened = false;
+            ViewManager.ShowDialog<IStoreRoomInfoListManagerViewModel>();
+        }
+
+        public void OpenCustomPropManager()
+        {
+            IsInfrastructureMenuOpened = false;
+            ViewManager.ShowDialog<ICustomPropListManagerViewModel>();
+        }
+
+        public void OpenCommonParamManager()
+        {
+            IsInfrastructureMenuOpened = false;
+            ViewManager.ShowDialog<ICommonParamListManagerViewModel>();
+        }
+
+        public void OpenChildAccountManager()
+        {
+            IsInfrastructureMenuOpened = false;
+            ViewManager.ShowDialog<IChildAccountListManagerViewModel>();
+        }
+
+        /// <summary>本公司信息</summary>
+        public void OpenOurInfo()
+        {
+            IsInfrastructureMenuOpened = false;
+            ViewManager.ShowDialog<IOurInfoDetailViewModel>();
+        }
+
+        public void OpenProdCombinationManager()
+        {
+            IsInfrastructureMenuOpened = false;
+            ViewManager.ShowDialog<IProdCombinationInfoListManagerViewModel>();
+        }
+
+        /// <summary>库存查询: the stock list lives in the warehouse container.</summary>
+        public void OpenWarehouseInfoManager()
+        {
+            IsInfrastructureMenuOpened = false;
+            ViewManager.ShowScreen<IWarehouseInfoListManagerViewModel>();
+        }
+
+        public void OpenCustomSerialNumSetting()
+        {
+            IsInfrastructureMenuOpened = false;
+            ViewManager.ShowDialog<ICustomSerialNumSettingViewModel>();
+        }
+
+        public void OpenProdPriceUpdateConfig()
+        {
+            IsInfrastructureMenuOpened = false;
+            ViewManager.ShowDialog<IProdPriceUpdateConfigViewModel>();
+        }
+
+        public void OpenCheckWarehouseConfig()
+        {
+            IsInfrastructureMenuOpened = false;
+            ViewManager.ShowDialog<ICheckWarehouseConfigViewModel>();
+        }
+
+        /// <summary>商品编号规则 (CustomProdNoConfigViewModel)</summary>
+        public void OpenCustomProdNoConfig()
+        {
+            IsInfrastructureMenuOpened = false;
+            ViewManager.ShowDialog<ICoding_RuleDetailViewModel>();
+        }
+
+        public void OpenRequestQuoteIntervalSetting()
+        {
+            IsInfrastructureMenuOpened = false;
+            ViewManager.ShowDialog<IRequestQuoteIntervalSettingViewModel>();
+        }
+
+        public void OpenApplicationSetting()
+        {
+            IsInfrastructureMenuOpened = false;
+            ViewManager.ShowDialog<IApplicationSettingViewModel>();
+        }
+
+        public void OpenAutoBackupConfig()
+        {
+            IsInfrastructureMenuOpened = false;
+            AutoBackupConfigView.ShowConfig(SelfView);
+        }
+
+        /// <summary>数据恢复: the window picks its owner itself.</summary>
+        public void OpenDataBackupImport()
+        {
+            IsInfrastructureMenuOpened = false;
+            new QuabevoDataBackupImportView().ShowDialog();
+        }
+
+        public void OpenUpLoadLocalData()
+        {
+            IsInfrastructureMenuOpened = false;
+            ViewManager.ShowDialog<IUpLoadLocalDataViewModel>();
+        }
+
+        /// <summary>Like the cloud-backup balloon: the backup record is fetched first, then the restore dialog opens.</summary>
+        public void OpenDownLoadCloudData()
+        {
+            IsInfrastructureMenuOpened = false;
+            var downloadViewModel = ClassFactory.GetInstance<IDownLoadCloudDataViewModel>();
+            Loading(null, () => downloadViewModel.GetCloudBackupInfo(), () => ViewManager.ShowDialog(downloadViewModel));
+        }
+
+        public void OpenProdABCCategoryCalc()
+        {
+            IsInfrastructureMenuOpened = false;
+            new ABCCategoryCalc("prod") { Owner = SelfView }.ShowDialog();
+        }
+
+        public void OpenSupplierABCCategoryCalc()
+        {
+            IsInfrastructureMenuOpened = false;
+            new ABCCategoryCalc("supplier") { Owner = SelfView }.ShowDialog();
+        }
+
+        public void OpenOnlineHelp()
+        {
+            IsHelpMenuOpened = false;
+            new OnlineHelpView { Owner = SelfView }.ShowDialog();
+        }
+
+        public void OpenWelcome()
+        {
+            IsHelpMenuOpened = false;
+            new WelcomeWinView { Owner = SelfView }.ShowDialog();
+        }
+
+        public void CheckUpdate()
+        {
+            IsHelpMenuOpened = false;
+            CheckUpdateInfoView.ShowDialog(SelfView);
+        }
+
+        public void OpenAbout()
+        {
+            IsHelpMenuOpened = false;
+            new AboutView { Owner = SelfView }.ShowDialog();
+        }
+
+        /// <summary>意见反馈</summary>
+        public void OpenFeedback()
+        {
+            IsHelpMenuOpened = false;
+            var feedbackViewModel = ClassFactory.GetInstance<IFeedbackDetailViewModel>();
+            feedbackViewModel.LoadNew(x => { });
+            ViewManager.ShowDialog(feedbackViewModel);
+        }
+
+        /// <summary>消息条数: opens the message center on the home page.</summary>
+        public void OpenMessageCenter()
+        {
+            OpenMessageCenterInHomeView(MessageCenterTabMore);
+        }
+
+        #endregion
+
+        #region Bottom bar (btnNewEvaluation, btnCalculator, btnShare, EvaluationListView)
+
+        /// <summary>MessageCenterTab.More of the home page</summary>
+        private const string MessageCenterTabMore = "More";
+
+        /// <summary>评价: a new evaluation in its dialog.</summary>
+        public void btnNewEvaluation()
+        {
+            var evaluationViewModel = ClassFactory.GetInstance<IEvaluationDetailViewModel>();
+            evaluationViewModel.LoadNew<EvaluationInfo>(x => { });
+            ViewManager.ShowDialog(evaluationViewModel);
+        }
+
+        /// <summary>计算器: the system calculator.</summary>
+        public void btnCalculator()
+        {
+            Process.Start("calc.exe");
+        }
+
+        public void btnShare()
+        {
+            ViewManager.ShowDialog<IShareDetailViewModel>();
+        }
+
+        /// <summary>
+        /// Fills the evaluations the bottom bar scrolls through, from the service, off the UI
+        /// thread; without an answer the list stays empty.
+        /// </summary>
+        private void LoadEvaluations()
+        {
+            if (EvaluationInfos == null)
+                EvaluationInfos = new BindableCollection<EvaluationInfo>();
+            Task.Factory.StartNew(() =>
+            {
+                var data = QuabevoClientGetEvaluateRequestInfo.New(EvaluationNum).Request<List<QuabevoEvaluationInfo>>();
+                if (data == null)
+                    return;
+                UIThread.Invoke(() =>
+                {
+                    EvaluationInfos.Clear();
+                    EvaluationInfos.AddRange(data.Select(QuabevoEvaluationInfo.ConvertBack));
+                });
+            });
         }
 
         #endregion
@@ -362,14 +730,30 @@ namespace Quabevo.Shell.ViewModels
             IsCompanyInfoFull = isCompanyInfoFull;
         }
 
-        /// <summary>No part of this generation supplies a message count.</summary>
+        /// <summary>
+        /// The message count is the home page's to-do count (orders near or past their delivery
+        /// deadline); the home page loads it after login, so the count follows its changes.
+        /// </summary>
         public void InitMessagesCount()
         {
+            var home = ClassFactory.GetInstance<IHomeViewModel>();
+            if (!_isWatchingHomeMessages && home is INotifyPropertyChanged)
+            {
+                _isWatchingHomeMessages = true;
+                ((INotifyPropertyChanged)home).PropertyChanged += (sender, e) =>
+                {
+                    if (e.PropertyName == "OrderList" || e.PropertyName == "OrderDeliveryDeadlineCount")
+                        ResetMessagesCount();
+                };
+            }
+            ResetMessagesCount();
         }
 
-        /// <summary>No part of this generation supplies a message count.</summary>
         public void ResetMessagesCount()
         {
+            var orderList = ClassFactory.GetInstance<IHomeViewModel>().OrderList;
+            var count = orderList == null ? 0 : orderList.Count;
+            MessagesCount = count > 0 ? count.ToString() : string.Empty;
         }
 
         public void QQGroupOperation()

@@ -498,6 +498,8 @@ namespace Quabevo.View.Base
             // Screens that the other screens resolve.
             ClassFactory.RegisterTypeInstancePerDependency<ScheduleDetailViewModel, IScheduleDetailViewModel>();
             ClassFactory.RegisterTypeSingleInstance<ScheduleListManagerViewModel, IScheduleListManagerViewModel>();
+            // Screens the shell's menus open.
+            ClassFactory.RegisterTypeInstancePerDependency<ScheduleListManagerWinViewModel, IScheduleListManagerWinViewModel>();
         }
 
         /// <summary>
@@ -596,6 +598,8 @@ namespace Quabevo.View.Base
 
             // Screens that the other screens resolve.
             ClassFactory.RegisterTypeInstancePerDependency<DownLoadCloudDataViewModel, IDownLoadCloudDataViewModel>();
+            // The shell's menu opens the cloud backup.
+            ClassFactory.RegisterTypeInstancePerDependency<UpLoadLocalDataViewModel, IUpLoadLocalDataViewModel>();
             ClassFactory.RegisterTypeInstancePerDependency<ContacterDetaiWinlViewModel, IContacterDetaiWinlViewModel>();
             ClassFactory.RegisterTypeInstancePerDependency<OurInfoDetailViewModel, IOurInfoDetailViewModel>();
             ClassFactory.RegisterTypeSingleInstance<PurchaseRequisitionDepartmentListManagerViewModel, IPurchaseRequisitionDepartmentListManagerViewModel>();
