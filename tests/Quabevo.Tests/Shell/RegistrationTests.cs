@@ -69,5 +69,48 @@ namespace Quabevo.Tests.Shell
                 .Select(x => x.Call.GenericArguments[0].FullName + " (" + x.Module + ")").Distinct().OrderBy(x => x).ToList();
             Assert.True(missing.Count == 0, "Resolved but registered nowhere:\n" + string.Join("\n", missing));
         }
+
+        /// <summary>
+        /// Every view model the shell opens (resolves through ClassFactory or ViewManager) is, as registered, a class whose
+        /// view the Caliburn view locator finds: Name.ViewModels.XViewModel gives Name.Views.XView, else XView beside it.
+        /// </summary>
+        [Fact]
+        public void EveryScreenTheShellOpensHasAView()
+        {
+            var modules = Modules().ToList();
+            var types = modules.SelectMany(m => m.GetTypes()).ToList();
+            var typeNames = new HashSet<string>(types.Select(t => t.FullName));
+            var implementations = new Dictionary<string, List<string>>();
+            foreach (var call in modules.SelectMany(Calls).Where(c => c.DeclaringType.Name == "ClassFactory" && c.Name.StartsWith("RegisterType")))
+                Add(implementations, call.GenericArguments[1].FullName, call.GenericArguments[0].FullName);
+            foreach (var type in modules.Where(m => Scanned.Contains(m.Name)).SelectMany(m => m.GetTypes()).Where(t => t.IsClass && !t.IsAbstract && !t.HasGenericParameters))
+                foreach (var name in SelfAndInterfaces(type).Distinct())
+                    Add(implementations, name, type.FullName);
+
+            var shell = modules.Single(m => m.Name == "Quabevo.Shell.exe");
+            var opened = Calls(shell).Where(c => (c.DeclaringType.Name == "ClassFactory" || c.DeclaringType.Name == "ViewManager") && Resolvers.Contains(c.Name))
+                .Where(c => c.GenericArguments.Count == 1 && c.GenericArguments[0].Name.EndsWith("ViewModel"))
+                .Select(c => c.GenericArguments[0].FullName).Distinct();
+            var withoutView = opened.SelectMany(t => implementations.ContainsKey(t) ? implementations[t] : new List<string>())
+                .Distinct().Where(impl => !ViewCandidates(impl).Any(typeNames.Contains)).OrderBy(x => x).ToList();
+            Assert.True(withoutView.Count == 0, "Opened by the shell but no view found:\n" + string.Join("\n", withoutView));
+        }
+
+        private static void Add(Dictionary<string, List<string>> map, string key, string value)
+        {
+            List<string> list;
+            if (!map.TryGetValue(key, out list))
+                map[key] = list = new List<string>();
+            list.Add(value);
+        }
+
+        private static IEnumerable<string> ViewCandidates(string viewModel)
+        {
+            if (!viewModel.EndsWith("ViewModel"))
+                yield break;
+            var view = viewModel.Substring(0, viewModel.Length - "Model".Length);
+            yield return view.Replace(".ViewModels.", ".Views.");
+            yield return view;
+        }
     }
 }

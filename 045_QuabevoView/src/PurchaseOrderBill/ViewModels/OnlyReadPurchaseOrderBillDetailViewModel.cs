@@ -1,4 +1,4 @@
-namespace Quabevo.View.PurchaseOrderBill.ViewModels
+namespace Quabevo.View.PurchaseOrder.ViewModels
 {
     using System.Linq;
 
