@@ -37,8 +37,18 @@ namespace Quabevo.View
     /// </summary>
     public class LoginHelper
     {
+        /// <summary>
+        /// Signs out and shows the status (network error, account deleted or disabled) in the
+        /// login window, opening it when it is not open.
+        /// </summary>
         public static void ShowErrorInLoginWin(LoginStatusEnum status)
         {
+            Logout();
+            _loginViewModel.SetLoginStatus(status.ToString());
+            if (!_loginViewModel.IsActive)
+            {
+                ViewManager.ShowDialog(_loginViewModel);
+            }
         }
 
         /// <summary>
@@ -91,6 +101,13 @@ namespace Quabevo.View
             if (loginInfo == null || loginInfo.InputName.IsNullOrEmpty() || loginInfo.Token.IsNullOrEmpty())
             {
                 lastLogin = false;
+            }
+
+            // A locked client asks for the password first; the unlock window signs in itself.
+            if (lastLogin && loginInfo.HasLock)
+            {
+                UIThread.Invoke(() => CheckPassWordView.ShowLock(ownerWin));
+                return LoginStoring.IsLoginSuccess;
             }
 
             if (lastLogin)

@@ -254,6 +254,8 @@ namespace Quabevo.Shell.ViewModels
             {
                 PART_HomeManager();
                 IsLoading = false;
+                // Reminds from the tray, while nobody is signed in, to sign in.
+                LoginPopup.StartTimer();
                 if (!isLogined)
                 {
                     var loginViewModel = ClassFactory.GetInstance<ILoginViewModel>();

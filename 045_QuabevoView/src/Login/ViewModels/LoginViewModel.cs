@@ -218,6 +218,14 @@ namespace Quabevo.View.Login.ViewModels
             });
         }
 
+        /// <summary>
+        /// 注册: the registration dialog.
+        /// </summary>
+        public void Register()
+        {
+            ViewManager.ShowDialog<IRegisterViewModel>();
+        }
+
         public void SetLoginStatus(string status)
         {
             LoginStatus = (LoginStatusEnum)Enum.Parse(typeof(LoginStatusEnum), status);
