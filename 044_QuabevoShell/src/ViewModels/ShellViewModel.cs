@@ -42,6 +42,7 @@ using Quabevo.View.Interface.Report.ViewModels;
 using Quabevo.View.Interface.SaleOrderBill;
 using Quabevo.View.Interface.Supplier;
 using Quabevo.View.Interface.WarehouseBill;
+using Quabevo.View.Home.ViewModels;
 using Quabevo.View.Infrastructure.ViewModels.QuabevoTools;
 using Quabevo.View.Infrastructure.Views.DataBackupAndRecover;
 
@@ -68,6 +69,7 @@ namespace Quabevo.Shell.ViewModels
         private bool _isInfrastructureMenuOpened;
         private bool _isHelpMenuOpened;
         private bool _isWatchingHomeMessages;
+        private readonly BindableCollection<EvaluationInfo> _evaluationInfos = new BindableCollection<EvaluationInfo>();
 
         /// <summary>底部滚动显示的用户评价条数</summary>
         private const int EvaluationNum = 10;
@@ -235,7 +237,10 @@ namespace Quabevo.Shell.ViewModels
         }
 
         /// <summary>底部滚动显示的用户评价（EvaluationListView）</summary>
-        public BindableCollection<EvaluationInfo> EvaluationInfos { get; private set; }
+        public BindableCollection<EvaluationInfo> EvaluationInfos
+        {
+            get { return _evaluationInfos; }
+        }
 
         #endregion
 
@@ -562,15 +567,12 @@ namespace Quabevo.Shell.ViewModels
         /// <summary>消息条数: opens the message center on the home page.</summary>
         public void OpenMessageCenter()
         {
-            OpenMessageCenterInHomeView(MessageCenterTabMore);
+            OpenMessageCenterInHomeView(MessageCenterTab.More);
         }
 
         #endregion
 
         #region Bottom bar (btnNewEvaluation, btnCalculator, btnShare, EvaluationListView)
-
-        /// <summary>MessageCenterTab.More of the home page</summary>
-        private const string MessageCenterTabMore = "More";
 
         /// <summary>评价: a new evaluation in its dialog.</summary>
         public void btnNewEvaluation()
@@ -597,8 +599,6 @@ namespace Quabevo.Shell.ViewModels
         /// </summary>
         private void LoadEvaluations()
         {
-            if (EvaluationInfos == null)
-                EvaluationInfos = new BindableCollection<EvaluationInfo>();
             Task.Factory.StartNew(() =>
             {
                 var data = QuabevoClientGetEvaluateRequestInfo.New(EvaluationNum).Request<List<QuabevoEvaluationInfo>>();
