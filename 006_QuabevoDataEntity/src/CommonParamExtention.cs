@@ -33,18 +33,10 @@ namespace Quabevo.Data.Entity
         OutReason,
         PaymentType,
         Project,
-        // Other names the callers use for the same types (the *Param names follow Params.2.cs).
-        Unit = UnitParam, ProdUnit = UnitParam, 单位 = UnitParam, 物品单位 = UnitParam,
-        PaymentModeParam = PaymentMode, 付款方式 = PaymentMode,
-        DeliveryModeParam = DeliveryMode, 交付方式 = DeliveryMode, 送货方式 = DeliveryMode,
-        PaymentConventionParam = PaymentConvention, 付款约定 = PaymentConvention,
-        InvoiceTypeParam = InvoiceType, INVOICE = InvoiceType, 发票类型 = InvoiceType, 开票类型 = InvoiceType, 常用发票类型 = InvoiceType,
-        ReturnedReasonParam = ReturnedReason, ReceiveReason = ReturnedReason, 退货原因 = ReturnedReason,
-        ReturnedModeParam = ReturnedMode, ReturnMode = ReturnedMode, HandlingMode = ReturnedMode, 退货方式 = ReturnedMode,
-        DempartmentParam = Department,
-        OutReasonParam = OutReason,
-        PaymentTypeParam = PaymentType, PaymentTyoe = PaymentType, PAYMENT = PaymentType, IndentType = PaymentType,
-        ProjectParam = Project, ProjectName = Project,
+        /// <summary>
+        /// 供应商等级 (the ranks typed in on the supplier detail)
+        /// </summary>
+        RankParam,
     }
 
     /// <summary>

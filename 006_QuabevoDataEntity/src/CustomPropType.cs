@@ -14,16 +14,6 @@ namespace Quabevo.Data.Entity
         EnterWareCustomPropInfo,
         OutWareCustomPropInfo,
         Wm,
-        // Other names the callers use for the same types.
-        Prod = ProdCustomPropInfo,
-        Supplier = SupplierCustomPropInfo,
-        Customer = CustomerCustomPropInfo,
-        OrderBill = OrderBillCustomPropInfo,
-        SaleBill = SaleCustomPropInfo,
-        EnterWarehouseBill = EnterWareCustomPropInfo,
-        OutWarehouseBill = OutWareCustomPropInfo,
-        SaleOrder = SaleCustomPropInfo,
-        备料退货单表头 = OutWareCustomPropInfo,
         // New meanings, after the existing values.
         All = 8,
         基础档案 = 9,

@@ -856,49 +856,49 @@ namespace Quabevo.Module.Bill.Base
 
             switch (commonParamType)
             {
-                case CommonParamType.DeliveryModeParam:
+                case CommonParamType.DeliveryMode:
                     commonParamDetailViewModel.LoadNew<DeliveryModeParam>(param =>
                     {
                         LoadNewestCommonParam(commonParamType, param as CommonParam);
                         CloseChildView();
                     });
                     break;
-                case CommonParamType.DempartmentParam:
+                case CommonParamType.Department:
                     commonParamDetailViewModel.LoadNew<DempartmentParam>(param =>
                     {
                         LoadNewestCommonParam(commonParamType, param as CommonParam);
                         CloseChildView();
                     });
                     break;
-                case CommonParamType.InvoiceTypeParam:
+                case CommonParamType.InvoiceType:
                     commonParamDetailViewModel.LoadNew<InvoiceTypeParam>(param =>
                     {
                         LoadNewestCommonParam(commonParamType, param as CommonParam);
                         CloseChildView();
                     });
                     break;
-                case CommonParamType.PaymentConventionParam:
+                case CommonParamType.PaymentConvention:
                     commonParamDetailViewModel.LoadNew<PaymentConventionParam>(param =>
                     {
                         LoadNewestCommonParam(commonParamType, param as CommonParam);
                         CloseChildView();
                     });
                     break;
-                case CommonParamType.PaymentModeParam:
+                case CommonParamType.PaymentMode:
                     commonParamDetailViewModel.LoadNew<PaymentModeParam>(param =>
                     {
                         LoadNewestCommonParam(commonParamType, param as CommonParam);
                         CloseChildView();
                     });
                     break;
-                case CommonParamType.ReturnedModeParam:
+                case CommonParamType.ReturnedMode:
                     commonParamDetailViewModel.LoadNew<ReturnedModeParam>(param =>
                     {
                         LoadNewestCommonParam(commonParamType, param as CommonParam);
                         CloseChildView();
                     });
                     break;
-                case CommonParamType.ReturnedReasonParam:
+                case CommonParamType.ReturnedReason:
                     commonParamDetailViewModel.LoadNew<ReturnedReasonParam>(param =>
                     {
                         LoadNewestCommonParam(commonParamType, param as CommonParam);
@@ -912,14 +912,14 @@ namespace Quabevo.Module.Bill.Base
                         CloseChildView();
                     });
                     break;
-                case CommonParamType.OutReasonParam:
+                case CommonParamType.OutReason:
                     commonParamDetailViewModel.LoadNew<OutReasonParam>(param =>
                     {
                         LoadNewestCommonParam(commonParamType, param as CommonParam);
                         CloseChildView();
                     });
                     break;
-                case CommonParamType.PaymentTypeParam:
+                case CommonParamType.PaymentType:
                     commonParamDetailViewModel.LoadNew<PaymentTypeParam>(param =>
                     {
                         LoadNewestCommonParam(commonParamType, param as CommonParam);

@@ -365,7 +365,7 @@ namespace Quabevo.Module.Bill.Base
             ICommonParamDetailViewModel viewModel = ClassFactory.GetInstance<ICommonParamDetailViewModel>();
             switch (commonParamType)
             {
-                case CommonParamType.单位:
+                case CommonParamType.UnitParam:
                     viewModel.LoadNew(o =>
                         {
                             CloseChildView();

@@ -140,7 +140,7 @@ namespace Quabevo.View.Report.PurchaseEnterwarehousePriceTrendBasic
 
             VisibilityDictionary.Add(new ReportVisibilityConfig("规格型号", "规格型号"));
 
-            var allCustomProps = ClassFactory.GetInstance<ICustomPropService>().GetList(CustomPropType.Prod);
+            var allCustomProps = ClassFactory.GetInstance<ICustomPropService>().GetList(CustomPropType.ProdCustomPropInfo);
 
             // The code expects the service to return at least five custom properties. Only the
             // ones with a name get a column, and that column is hidden by default.
@@ -187,7 +187,7 @@ namespace Quabevo.View.Report.PurchaseEnterwarehousePriceTrendBasic
                 switch (args.DataSetName)
                 {
                     case "DataSet_CustomProp":
-                        var props = ClassFactory.GetInstance<ICustomPropService>().GetList(CustomPropType.Prod);
+                        var props = ClassFactory.GetInstance<ICustomPropService>().GetList(CustomPropType.ProdCustomPropInfo);
                         var customProp = new ProdCustomProp()
                         {
                             PropValue1 = props[0].PropName,

@@ -145,7 +145,7 @@ namespace Quabevo.View.Report.PurchaseOrderTraceBasic_jpn
             base.InitialBaseVisibilityDictionary();
             // Indexes 0 to 4 require at least five supplier custom properties; fewer throws
             // ArgumentOutOfRangeException. A property with an empty name gets no visibility entry.
-            var listCustomProp = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => (info.ModuleType == CustomPropType.Supplier)).ToList();
+            var listCustomProp = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => (info.ModuleType == CustomPropType.SupplierCustomPropInfo)).ToList();
             if (!listCustomProp[0].PropName.IsNullOrEmpty())
                 VisibilityDictionary.Add(new ReportVisibilityConfig(listCustomProp[0].PropName, "SupplierPropValue1", false));
             if (!listCustomProp[1].PropName.IsNullOrEmpty())
@@ -180,7 +180,7 @@ namespace Quabevo.View.Report.PurchaseOrderTraceBasic_jpn
                 switch (args.DataSetName)
                 {
                     case "DataSet_SupplierCustomProp":
-                        var list = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => (info.ModuleType == CustomPropType.Supplier)).ToList();
+                        var list = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => (info.ModuleType == CustomPropType.SupplierCustomPropInfo)).ToList();
                         // One row whose five values give the supplier property captions. It needs
                         // the same five entries as the visibility setup.
                         var propDataSource = new SupplierCustomProp

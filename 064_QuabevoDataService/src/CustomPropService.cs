@@ -63,7 +63,7 @@ namespace Quabevo.Data.Service
             get
             {
                 GetList();
-                return _customPropInfos.Where(x => x.ModuleType == CustomPropType.Prod).ToList();
+                return _customPropInfos.Where(x => x.ModuleType == CustomPropType.ProdCustomPropInfo).ToList();
             }
         }
 
@@ -75,7 +75,7 @@ namespace Quabevo.Data.Service
             get
             {
                 GetList();
-                return _customPropInfos.Where(x => x.ModuleType == CustomPropType.Supplier).ToList();
+                return _customPropInfos.Where(x => x.ModuleType == CustomPropType.SupplierCustomPropInfo).ToList();
             }
         }
 
@@ -87,7 +87,7 @@ namespace Quabevo.Data.Service
             get
             {
                 GetList();
-                return _customPropInfos.Where(x => x.ModuleType == CustomPropType.Customer).ToList();
+                return _customPropInfos.Where(x => x.ModuleType == CustomPropType.CustomerCustomPropInfo).ToList();
             }
         }
 

@@ -138,7 +138,7 @@ namespace Quabevo.View.Report.PurchaseEnterwarehouseAggregateBasic
             VisibilityDictionary.Add(new ReportVisibilityConfig(ScreenViewModel.GetLanguageValue("SpecificationModel"), ScreenViewModel.GetLanguageValue("SpecificationModel"), true));
             // Expects at least five product custom-property entries. A column is offered only when
             // its name is set, and it starts hidden.
-            var prodPropNames = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.Prod).ToList();
+            var prodPropNames = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.ProdCustomPropInfo).ToList();
             if (!prodPropNames[0].PropName.IsNullOrEmpty())
             {
                 VisibilityDictionary.Add(new ReportVisibilityConfig(prodPropNames[0].PropName, "ProdPropValue1", false));
@@ -202,7 +202,7 @@ namespace Quabevo.View.Report.PurchaseEnterwarehouseAggregateBasic
                     case "DataSet_ProdCustomProp":
                         var prodPropNames =
                             ClassFactory.GetInstance<IHomeReportManagerViewModel>()
-                                .QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.Prod)
+                                .QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.ProdCustomPropInfo)
                                 .ToList();
                         var customProp = new ProdCustomProp
                         {

@@ -65,7 +65,7 @@ namespace Quabevo.View.Report.SalePayInvoiceAggregateBasic_jpn
 
             // Assumes at least five customer custom properties. Fewer throw an index error here
             // and again in the LocateDataSource handler.
-            var infos = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.Customer).ToList();
+            var infos = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.CustomerCustomPropInfo).ToList();
             // A custom-field column is registered only when its property has a name. Its caption
             // is the user-defined property name.
             if (!infos[0].PropName.IsNullOrEmpty())
@@ -114,7 +114,7 @@ namespace Quabevo.View.Report.SalePayInvoiceAggregateBasic_jpn
                 switch (args.DataSetName)
                 {
                     case "DataSet_CustomerCustomProp":
-                        var infos = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.Customer).ToList();
+                        var infos = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.CustomerCustomPropInfo).ToList();
                         // Supplies the five property names as one row so the report can use them
                         // as column headers.
                         var info1 = new CustomerCustomProp { PropValue1 = infos[0].PropName, PropValue2 = infos[1].PropName, PropValue3 = infos[2].PropName, PropValue4 = infos[3].PropName, PropValue5 = infos[4].PropName };

@@ -251,7 +251,7 @@ namespace Quabevo.View.Report.FetchOutwareDetail_jpn
 
             // Five product custom properties are expected. Indexing 0 to 4 throws if fewer come
             // back, and an empty name leaves that column out of the visibility list.
-            var list = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.Prod).ToList();
+            var list = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.ProdCustomPropInfo).ToList();
             if (!list[0].PropName.IsNullOrEmpty())
             {
                 // The second argument is the report field key, not a display text, so it must
@@ -535,7 +535,7 @@ namespace Quabevo.View.Report.FetchOutwareDetail_jpn
                     case "DataSet_CustomProp":
                         // The five custom property names fill the report's column headers, with
                         // the same five-entry requirement as the visibility list.
-                        var customPropList = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.Prod).ToList();
+                        var customPropList = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.ProdCustomPropInfo).ToList();
                         var prodCustomProp = new ProdCustomProp
                         {
                             PropValue1 = customPropList[0].PropName,

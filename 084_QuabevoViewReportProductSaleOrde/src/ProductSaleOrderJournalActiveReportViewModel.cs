@@ -409,7 +409,7 @@ namespace Quabevo.View.Report.ProductSaleOrderJournal_jpn
             ScreenViewModel.GetLanguageValue("SpecificationModel"), true));
             // 产品自定义
             List<CustomPropInfo> customPropInfos = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos
-                   .Where(info => info.ModuleType == CustomPropType.Prod).ToList();
+                   .Where(info => info.ModuleType == CustomPropType.ProdCustomPropInfo).ToList();
             if (!customPropInfos[0].PropName.IsNullOrEmpty())
             {
                 VisibilityDictionary.Add(new ReportVisibilityConfig(customPropInfos[0].PropName, "ProdPropValue1", false));
@@ -499,7 +499,7 @@ namespace Quabevo.View.Report.ProductSaleOrderJournal_jpn
                         {
                             // 产品自定义属性
                             List<CustomPropInfo> customPropInfos = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos
-                          .Where(info => info.ModuleType == CustomPropType.Prod).ToList();
+                          .Where(info => info.ModuleType == CustomPropType.ProdCustomPropInfo).ToList();
                             // The five product property names become single-row report parameters,
                             // matching the same five slots that the visibility list uses.
                             var prodCustomProp = new ProdCustomProp

@@ -145,7 +145,7 @@ and OrderNo=@OrderNo and ID<>@Id)  then 1 else 0 end"
         /// <returns></returns>
         public IEnumerable<UnitParam> GetUnitParams()
         {
-            var commonParams = GetParams(CommonParamType.Unit);
+            var commonParams = GetParams(CommonParamType.UnitParam);
             // Converts each Unit-type parameter to the derived UnitParam type through
             // CommonParam.ToDerived.
             return commonParams.Select(CommonParam.ToDerived<UnitParam>);

@@ -192,7 +192,7 @@ namespace Quabevo.View.Report.WarehouseAggregate_jpn
 
             //顯示名稱提供使用者選擇，實際顯示欄位ProdPropValue
             List<CustomPropInfo> props = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos
-                .Where(info => info.ModuleType == CustomPropType.Prod).ToList();
+                .Where(info => info.ModuleType == CustomPropType.ProdCustomPropInfo).ToList();
             // This indexes props[0] to props[4] directly, so the list of product custom properties
             // must hold at least five entries. A property with an empty name adds no column.
             if (!props[0].PropName.IsNullOrEmpty())
@@ -243,7 +243,7 @@ namespace Quabevo.View.Report.WarehouseAggregate_jpn
                     case "DataSet_ProdCustomProp":
                     //顯示名稱提供使用者選擇，實際顯示欄位ProdPropValue
                         List<CustomPropInfo> props = ClassFactory.GetInstance<IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos
-                    .Where(info => info.ModuleType == CustomPropType.Prod).ToList();
+                    .Where(info => info.ModuleType == CustomPropType.ProdCustomPropInfo).ToList();
                         ProdCustomProp customProp = new ProdCustomProp
                         {
                             PropValue1 = props[0].PropName,

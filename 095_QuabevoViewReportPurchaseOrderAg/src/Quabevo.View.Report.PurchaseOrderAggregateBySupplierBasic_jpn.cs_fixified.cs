@@ -109,7 +109,7 @@ namespace Quabevo.View.Report.PurchaseOrderAggregateBySupplierBasic_jpn
             base.InitialBaseVisibilityDictionary();
             // Expects at least five supplier custom-property entries, in the same order as
             // SupplierPropValue1 to SupplierPropValue5. Fewer entries throw when indexed.
-            var infos = Core.Container.ClassFactory.GetInstance<Interface.Report.ViewModels.IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.Supplier).ToList();
+            var infos = Core.Container.ClassFactory.GetInstance<Interface.Report.ViewModels.IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.SupplierCustomPropInfo).ToList();
             // An attribute with no name gets no visibility entry, so its column stays hidden.
             if (!infos[0].PropName.IsNullOrEmpty())
                 this.VisibilityDictionary.Add(new ReportVisibilityConfig(infos[0].PropName, "SupplierPropValue1", false));
@@ -142,7 +142,7 @@ namespace Quabevo.View.Report.PurchaseOrderAggregateBySupplierBasic_jpn
                                                  // The same five supplier property names are used as
                                                  // report headings, so this needs the same entry
                                                  // count and order as the visibility setup.
-                                                 var customs = Core.Container.ClassFactory.GetInstance<Interface.Report.ViewModels.IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.Supplier).ToList();
+                                                 var customs = Core.Container.ClassFactory.GetInstance<Interface.Report.ViewModels.IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.SupplierCustomPropInfo).ToList();
                                                  var supplierCustom = new SupplierCustomProp { PropValue1 = customs[0].PropName,
                                                                                                PropValue2 = customs[1].PropName,
                                                                                                PropValue3 = customs[2].PropName,

@@ -352,7 +352,7 @@ namespace Quabevo.View.PrintData
                 return;
             }
 
-            var keyValues = TableMataData.GetValidCustomPropNames(CustomPropType.备料退货单表头, ModuleType);
+            var keyValues = TableMataData.GetValidCustomPropNames(CustomPropType.OutWareCustomPropInfo, ModuleType);
 
             for (int i = 0; i < keyValues.Count; i++)
             {

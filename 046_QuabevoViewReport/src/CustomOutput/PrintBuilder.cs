@@ -314,7 +314,7 @@ namespace Quabevo.View.Report.CustomOutput
 
                 #region 供应商自定义项
 
-                var customPropInfosSupplier = Quabevo.Core.Container.ClassFactory.GetInstance<Quabevo.View.Interface.Report.ViewModels.IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.Supplier).ToList();
+                var customPropInfosSupplier = Quabevo.Core.Container.ClassFactory.GetInstance<Quabevo.View.Interface.Report.ViewModels.IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.SupplierCustomPropInfo).ToList();
                 List<ReportVisibilityConfig> customPropsSupplierConfigs = new List<ReportVisibilityConfig>
                 {
                     new ReportVisibilityConfig(customPropInfosSupplier[0].PropName, "SupplierPropValue1", false){ChineseName="供应商自定义字段1"} ,
@@ -340,7 +340,7 @@ namespace Quabevo.View.Report.CustomOutput
                 #endregion
 
                 #region 客户自定义项
-                var customPropInfosCustomer = Quabevo.Core.Container.ClassFactory.GetInstance<Quabevo.View.Interface.Report.ViewModels.IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.Customer).ToList();
+                var customPropInfosCustomer = Quabevo.Core.Container.ClassFactory.GetInstance<Quabevo.View.Interface.Report.ViewModels.IHomeReportManagerViewModel>().QuabevoCustomPropListResponse.Infos.Where(info => info.ModuleType == CustomPropType.CustomerCustomPropInfo).ToList();
                 List<ReportVisibilityConfig> customPropsCustomerConfigs = new List<ReportVisibilityConfig>
                 {
                     new ReportVisibilityConfig(customPropInfosCustomer[0].PropName, "CustomerPropValue1", false){ChineseName="客户自定义字段1"} ,

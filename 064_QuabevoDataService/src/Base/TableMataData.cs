@@ -1619,13 +1619,13 @@ namespace Quabevo.Data.Service.Base
         /// </summary>
         private static readonly Dictionary<string, CustomPropType> NameCustomPropTypeMap = new Dictionary<string, CustomPropType>
                                                                                                {
-                                                                                                   { "供应商", CustomPropType.Supplier },
-                                                                                                   { "客户",CustomPropType.Customer },
-                                                                                                   { "物品", CustomPropType.Prod },
-                                                                                                   { "采购", CustomPropType.OrderBill },
-                                                                                                   { "入库", CustomPropType.EnterWarehouseBill},
-                                                                                                   { "出库", CustomPropType.OutWarehouseBill},
-                                                                                                   { "销售", CustomPropType.SaleBill}
+                                                                                                   { "供应商", CustomPropType.SupplierCustomPropInfo },
+                                                                                                   { "客户",CustomPropType.CustomerCustomPropInfo },
+                                                                                                   { "物品", CustomPropType.ProdCustomPropInfo },
+                                                                                                   { "采购", CustomPropType.OrderBillCustomPropInfo },
+                                                                                                   { "入库", CustomPropType.EnterWareCustomPropInfo},
+                                                                                                   { "出库", CustomPropType.OutWareCustomPropInfo},
+                                                                                                   { "销售", CustomPropType.SaleCustomPropInfo}
                                                                                                };
 
         /// <summary>
@@ -1976,7 +1976,7 @@ namespace Quabevo.Data.Service.Base
                 // result does not change the stored properties.
                 if (_allCustomProps == null)
                     return new List<CustomPropInfo>();
-                return _allCustomProps.Where(x => x.ModuleType == CustomPropType.Prod).ToList();
+                return _allCustomProps.Where(x => x.ModuleType == CustomPropType.ProdCustomPropInfo).ToList();
             }
         }
 
@@ -1989,7 +1989,7 @@ namespace Quabevo.Data.Service.Base
             {
                 if (_allCustomProps == null)
                     return new List<CustomPropInfo>();
-                return _allCustomProps.Where(x => x.ModuleType == CustomPropType.Supplier).ToList();
+                return _allCustomProps.Where(x => x.ModuleType == CustomPropType.SupplierCustomPropInfo).ToList();
             }
         }
 
@@ -2002,7 +2002,7 @@ namespace Quabevo.Data.Service.Base
             {
                 if (_allCustomProps == null)
                     return new List<CustomPropInfo>();
-                return _allCustomProps.Where(x => x.ModuleType == CustomPropType.Customer).ToList();
+                return _allCustomProps.Where(x => x.ModuleType == CustomPropType.CustomerCustomPropInfo).ToList();
             }
         }
 
@@ -2018,7 +2018,7 @@ namespace Quabevo.Data.Service.Base
                 // Values of type OrderBill are the ones the "采购" placeholder expands to.
                 if (_allCustomProps == null)
                     return new List<CustomPropInfo>();
-                return _allCustomProps.Where(x => x.ModuleType == CustomPropType.OrderBill).ToList();
+                return _allCustomProps.Where(x => x.ModuleType == CustomPropType.OrderBillCustomPropInfo).ToList();
             }
         }
 
@@ -2032,7 +2032,7 @@ namespace Quabevo.Data.Service.Base
                 if (_allCustomProps == null)
                     return new List<CustomPropInfo>();
                 // Values of type SaleBill back the "销售" placeholder.
-                return _allCustomProps.Where(x => x.ModuleType == CustomPropType.SaleBill).ToList();
+                return _allCustomProps.Where(x => x.ModuleType == CustomPropType.SaleCustomPropInfo).ToList();
             }
         }
 
@@ -2046,7 +2046,7 @@ namespace Quabevo.Data.Service.Base
                 if (_allCustomProps == null)
                     return new List<CustomPropInfo>();
                 // Values of type EnterWarehouseBill back the "入库" placeholder.
-                return _allCustomProps.Where(x => x.ModuleType == CustomPropType.EnterWarehouseBill).ToList();
+                return _allCustomProps.Where(x => x.ModuleType == CustomPropType.EnterWareCustomPropInfo).ToList();
             }
         }
 
@@ -2060,7 +2060,7 @@ namespace Quabevo.Data.Service.Base
                 if (_allCustomProps == null)
                     return new List<CustomPropInfo>();
                 // Values of type OutWarehouseBill back the "出库" placeholder.
-                return _allCustomProps.Where(x => x.ModuleType == CustomPropType.OutWarehouseBill).ToList();
+                return _allCustomProps.Where(x => x.ModuleType == CustomPropType.OutWareCustomPropInfo).ToList();
             }
         }
 

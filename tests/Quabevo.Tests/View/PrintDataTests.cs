@@ -37,9 +37,9 @@ namespace Quabevo.Tests.View
             var customer = new CustomerInfo { PropValue1 = "gold" };
             Func<string[], DataSet> getData = saleProps =>
             {
-                var props = Props(CustomPropType.Prod, "颜色", "P2", "P3", "P4", "P5")
-                    .Concat(Props(CustomPropType.Customer, "等级", "C2", "C3", "C4", "C5"))
-                    .Concat(Props(CustomPropType.SaleBill, saleProps)).ToList();
+                var props = Props(CustomPropType.ProdCustomPropInfo, "颜色", "P2", "P3", "P4", "P5")
+                    .Concat(Props(CustomPropType.CustomerCustomPropInfo, "等级", "C2", "C3", "C4", "C5"))
+                    .Concat(Props(CustomPropType.SaleCustomPropInfo, saleProps)).ToList();
                 return new SaleOrderBillPrintDataFill<SaleOrderBillInfo>(bill, customer, props, null).GetData();
             };
 

@@ -104,7 +104,7 @@ namespace Quabevo.View.Contract.ViewModels
 
             foreach (var prodInfo in _currentInfo.UIProdInfos)
             {
-                this.SaveCommonParam(prodInfo.Unit, CommonParamType.Unit);
+                this.SaveCommonParam(prodInfo.Unit, CommonParamType.UnitParam);
             }
 
             this.SaveCommonParam(_currentInfo.DeliveryMode, CommonParamType.DeliveryMode);
@@ -568,7 +568,7 @@ namespace Quabevo.View.Contract.ViewModels
 
             foreach (var prodInfo in _currentInfo.UIProdInfos)
             {
-                this.SaveCommonParam(prodInfo.Unit, CommonParamType.Unit);
+                this.SaveCommonParam(prodInfo.Unit, CommonParamType.UnitParam);
             }
 
             this.SaveCommonParam(_currentInfo.DeliveryMode, CommonParamType.DeliveryMode);

@@ -51,7 +51,7 @@ namespace Quabevo.View.Customer.ViewModels
         {
             get
             {
-                return CustomPropType.Customer;
+                return CustomPropType.CustomerCustomPropInfo;
             }
         }
 
@@ -189,7 +189,7 @@ namespace Quabevo.View.Customer.ViewModels
             HandleCustomRemoveButtonState();
         }
 
-        public void LoadRelativeEntity(object obj, Action requestCompleted = null)
+        public override void LoadRelativeEntity(object obj, Action requestCompleted = null)
         {
             // The passed object is used only for its CustomerNo; it is replaced by the server copy
             // when the detail arrives.

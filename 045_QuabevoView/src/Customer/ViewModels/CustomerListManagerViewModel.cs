@@ -83,7 +83,7 @@ namespace Quabevo.View.Customer.ViewModels
 
         protected override CustomPropType CustomPropModuleType
         {
-            get { return CustomPropType.Customer; }
+            get { return CustomPropType.CustomerCustomPropInfo; }
         }
 
         public override IContainerManagerViewModel ContainerViewModel

@@ -57,31 +57,31 @@ namespace Quabevo.View.Infrastructure.ViewModels
                         {
                             return string.Empty;
                         }
-                    case CustomPropType.Prod:
+                    case CustomPropType.ProdCustomPropInfo:
                         {
                             return GetLanguageValue("SameInProdMsg");
                         }
-                    case CustomPropType.Supplier:
+                    case CustomPropType.SupplierCustomPropInfo:
                         {
                             return GetLanguageValue("SameInSupplierMsg");
                         }
-                    case CustomPropType.Customer:
+                    case CustomPropType.CustomerCustomPropInfo:
                         {
                             return GetLanguageValue("SameInCustomerMsg");
                         }
-                    case CustomPropType.OrderBill:
+                    case CustomPropType.OrderBillCustomPropInfo:
                         {
                             return GetLanguageValue("SameInPurchaseOrderMsg");
                         }
-                    case CustomPropType.SaleBill:
+                    case CustomPropType.SaleCustomPropInfo:
                         {
                             return GetLanguageValue("SameInSaleOrderMsg");
                         }
-                    case CustomPropType.EnterWarehouseBill:
+                    case CustomPropType.EnterWareCustomPropInfo:
                         {
                             return GetLanguageValue("SameInEnterMsg");
                         }
-                    case CustomPropType.OutWarehouseBill:
+                    case CustomPropType.OutWareCustomPropInfo:
                         {
                             return GetLanguageValue("SameInOutMsg");
                         }

@@ -76,9 +76,9 @@ namespace Quabevo.View.Infrastructure.ViewModels
 
 			var dic = new Dictionary<CustomPropType, int>
 				          {
-					          { CustomPropType.Prod, 5 },
-					          { CustomPropType.Supplier, 5 },
-					          { CustomPropType.Customer, 5 },
+					          { CustomPropType.ProdCustomPropInfo, 5 },
+					          { CustomPropType.SupplierCustomPropInfo, 5 },
+					          { CustomPropType.CustomerCustomPropInfo, 5 },
 				          };
 
 	
@@ -170,25 +170,25 @@ namespace Quabevo.View.Infrastructure.ViewModels
 			// with an empty string.
 			switch (currentInfo.ModuleType)
 			{
-				case CustomPropType.Prod:
+				case CustomPropType.ProdCustomPropInfo:
 					moduleName = GetLanguageValue("Prod");
 					break;
-				case CustomPropType.Supplier:
+				case CustomPropType.SupplierCustomPropInfo:
 					moduleName = GetLanguageValue("Supplier");
 					break;
-				case CustomPropType.Customer:
+				case CustomPropType.CustomerCustomPropInfo:
 					moduleName = GetLanguageValue("Customer");
 					break;
-				case CustomPropType.OrderBill:
+				case CustomPropType.OrderBillCustomPropInfo:
 					moduleName = GetLanguageValue("PurchaseOrderBill");
 					break;
-				case CustomPropType.SaleBill:
+				case CustomPropType.SaleCustomPropInfo:
 					moduleName = GetLanguageValue("SaleOrderBill");
 					break;
-				case CustomPropType.EnterWarehouseBill:
+				case CustomPropType.EnterWareCustomPropInfo:
 					moduleName = GetLanguageValue("EnterBill");
 					break;
-				case CustomPropType.OutWarehouseBill:
+				case CustomPropType.OutWareCustomPropInfo:
 					moduleName = GetLanguageValue("OutBill");
 					break;
 
@@ -265,25 +265,25 @@ namespace Quabevo.View.Infrastructure.ViewModels
 			// Kinds outside this list yield an empty module name.
 			switch (currentInfo.ModuleType)
 			{
-				case CustomPropType.Prod:
+				case CustomPropType.ProdCustomPropInfo:
 					moduleName = "PROD_INFO";
 					break;
-				case CustomPropType.Supplier:
+				case CustomPropType.SupplierCustomPropInfo:
 					moduleName = "SUPPLIER_INFO";
 					break;
-				case CustomPropType.Customer:
+				case CustomPropType.CustomerCustomPropInfo:
 					moduleName = "CUSTOMER_INFO";
 					break;
-				case CustomPropType.OrderBill:
+				case CustomPropType.OrderBillCustomPropInfo:
 					moduleName = "BILL_PURCHASE_ORDER";
 					break;
-				case CustomPropType.SaleBill:
+				case CustomPropType.SaleCustomPropInfo:
 					moduleName = "BILL_SALE_ORDER";
 					break;
-				case CustomPropType.EnterWarehouseBill:
+				case CustomPropType.EnterWareCustomPropInfo:
 					moduleName = "BILL_ENTERWAREHOUSE";
 					break;
-				case CustomPropType.OutWarehouseBill:
+				case CustomPropType.OutWareCustomPropInfo:
 					moduleName = "BILL_OUTWAREHOUSE";
 					break;
 			}

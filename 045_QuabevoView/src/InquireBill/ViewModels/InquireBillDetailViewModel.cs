@@ -221,7 +221,7 @@ namespace Quabevo.View.InquireBill.ViewModels
             // it appears in the dropdown lists next time.
             foreach (var currentProd in _currentInfo.UIProdInfos)
             {
-                SaveCommonParam(currentProd.Unit, CommonParamType.Unit);
+                SaveCommonParam(currentProd.Unit, CommonParamType.UnitParam);
             }
 
             SaveCommonParam(_currentInfo.DeliveryMode, CommonParamType.DeliveryMode);
@@ -357,7 +357,7 @@ namespace Quabevo.View.InquireBill.ViewModels
 
                 foreach (var currentProd in _currentInfo.UIProdInfos)
                 {
-                    SaveCommonParam(currentProd.Unit, CommonParamType.Unit);
+                    SaveCommonParam(currentProd.Unit, CommonParamType.UnitParam);
                 }
 
                 SaveCommonParam(_currentInfo.DeliveryMode, CommonParamType.DeliveryMode);

@@ -171,7 +171,7 @@ namespace Quabevo.View.Invoice.ViewModels
             //保存历史记录中的属性 有选择列表选项的
             if (!string.IsNullOrEmpty(CurrentInfo.InvoiceType))
             {
-                SaveCommonParam(CurrentInfo.InvoiceType, CommonParamType.常用发票类型);
+                SaveCommonParam(CurrentInfo.InvoiceType, CommonParamType.InvoiceType);
             }
 
             InvoiceService.Save(CurrentInfo);
@@ -462,7 +462,7 @@ namespace Quabevo.View.Invoice.ViewModels
             if (param == null) return;
             switch (paramType)
             {
-                case CommonParamType.常用发票类型:
+                case CommonParamType.InvoiceType:
                     InvoiceTypeParams.Add(param);
                     _currentInfo.InvoiceType = param.ParamName;
                     break;
@@ -704,7 +704,7 @@ namespace Quabevo.View.Invoice.ViewModels
                 //保存历史记录中的属性 有选择列表选项的
                 if (!string.IsNullOrEmpty(CurrentInfo.InvoiceType))
                 {
-                    SaveCommonParam(CurrentInfo.InvoiceType, CommonParamType.常用发票类型);
+                    SaveCommonParam(CurrentInfo.InvoiceType, CommonParamType.InvoiceType);
                 }
 
                 InvoiceService.Save(CurrentInfo);

@@ -254,7 +254,7 @@ namespace Quabevo.View.Paymentrecord.ViewModels
             // dropdowns next time.
             if (!string.IsNullOrEmpty(_currentInfo.PaymentType))
             {
-                SaveCommonParam(_currentInfo.PaymentType, CommonParamType.PAYMENT);
+                SaveCommonParam(_currentInfo.PaymentType, CommonParamType.PaymentType);
             }
             if (_currentInfo.Invoices != null && _currentInfo.Invoices.Any())
             {
@@ -262,7 +262,7 @@ namespace Quabevo.View.Paymentrecord.ViewModels
                 {
                     if (!string.IsNullOrEmpty(item.InvoiceType))
                     {
-                        SaveCommonParam(item.InvoiceType, CommonParamType.INVOICE);
+                        SaveCommonParam(item.InvoiceType, CommonParamType.InvoiceType);
                     }
                 });
             }
@@ -489,11 +489,11 @@ namespace Quabevo.View.Paymentrecord.ViewModels
             }
             switch (paramType)
             {
-                case CommonParamType.INVOICE:
+                case CommonParamType.InvoiceType:
                     InvoiceTypeParams.Add(param);
                     _invoiceInfo.InvoiceType = param.ParamName;
                     break;
-                case CommonParamType.PAYMENT:
+                case CommonParamType.PaymentType:
                     PaymentTypeParams.Add(param);
                     _currentInfo.PaymentType = param.ParamName;
                     break;

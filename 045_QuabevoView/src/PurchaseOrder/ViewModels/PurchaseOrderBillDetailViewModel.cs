@@ -70,7 +70,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
         /// </summary>
         public IList<CustomPropInfo> OrderBillCustomPropInfos
         {
-            get { return ClassFactory.GetInstance<ICustomPropService>().GetList(CustomPropType.OrderBill); }
+            get { return ClassFactory.GetInstance<ICustomPropService>().GetList(CustomPropType.OrderBillCustomPropInfo); }
         }
 
         /// <summary>
@@ -99,16 +99,16 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
             }
             switch (paramType)
             {
-                case CommonParamType.送货方式:
+                case CommonParamType.DeliveryMode:
                     _currentInfo.DeliveryMode = param.ParamName;
                     break;
-                case CommonParamType.开票类型:
+                case CommonParamType.InvoiceType:
                     _currentInfo.InvoiceType = param.ParamName;
                     break;
-                case CommonParamType.付款方式:
+                case CommonParamType.PaymentMode:
                     _currentInfo.PaymentMode = param.ParamName;
                     break;
-                case CommonParamType.付款约定:
+                case CommonParamType.PaymentConvention:
                     _currentInfo.PaymentConvention = param.ParamName;
                     break;
             }

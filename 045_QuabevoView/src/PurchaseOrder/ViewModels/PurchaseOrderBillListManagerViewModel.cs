@@ -247,7 +247,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
         }
         protected override CustomPropType CustomPropModuleType
         {
-            get { return CustomPropType.OrderBill; }
+            get { return CustomPropType.OrderBillCustomPropInfo; }
         }
 
         public override IContainerManagerViewModel ContainerViewModel

@@ -228,7 +228,7 @@ namespace Quabevo.View.PurchaseRequisitionBill.ViewModels
 
             foreach (var prodInfo in _currentInfo.UIProdInfos)
             {
-                SaveCommonParam(prodInfo.Unit, CommonParamType.Unit);
+                SaveCommonParam(prodInfo.Unit, CommonParamType.UnitParam);
             }
             SaveCommonParam(_currentInfo.OurName, CommonParamType.Department);
 

@@ -257,7 +257,7 @@ namespace Quabevo.View.QuoteBill.ViewModels
 
             foreach (var item in _currentInfo.UIProdInfos)
             {
-                SaveCommonParam(item.Unit, CommonParamType.ProdUnit);
+                SaveCommonParam(item.Unit, CommonParamType.UnitParam);
             }
 
             UpdateProdsReference();
@@ -469,7 +469,7 @@ namespace Quabevo.View.QuoteBill.ViewModels
 
                     foreach (var item in _currentInfo.UIProdInfos)
                     {
-                        SaveCommonParam(item.Unit, CommonParamType.ProdUnit);
+                        SaveCommonParam(item.Unit, CommonParamType.UnitParam);
                     }
 
                     UpdateProdsReference();

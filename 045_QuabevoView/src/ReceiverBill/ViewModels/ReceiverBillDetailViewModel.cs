@@ -293,16 +293,16 @@ namespace Quabevo.View.ReceiverBill.ViewModels
             }
             switch (paramType)
             {
-                case CommonParamType.送货方式:
+                case CommonParamType.DeliveryMode:
                     _currentInfo.DeliveryMode = param.ParamName;
                     break;
-                case CommonParamType.开票类型:
+                case CommonParamType.InvoiceType:
                     _currentInfo.InvoiceType = param.ParamName;
                     break;
-                case CommonParamType.付款方式:
+                case CommonParamType.PaymentMode:
                     _currentInfo.PaymentMode = param.ParamName;
                     break;
-                case CommonParamType.付款约定:
+                case CommonParamType.PaymentConvention:
                     _currentInfo.PaymentConvention = param.ParamName;
                     break;
             }
@@ -443,12 +443,12 @@ namespace Quabevo.View.ReceiverBill.ViewModels
 
             foreach (var item in _currentInfo.UIProdInfos)
             {
-                this.SaveCommonParam(item.Unit, Data.Entity.CommonParamType.单位);
+                this.SaveCommonParam(item.Unit, Data.Entity.CommonParamType.UnitParam);
             }
-            this.SaveCommonParam(_currentInfo.DeliveryMode, CommonParamType.送货方式);
-            this.SaveCommonParam(_currentInfo.PaymentMode, CommonParamType.付款方式);
-            this.SaveCommonParam(_currentInfo.PaymentConvention, CommonParamType.付款约定);
-            this.SaveCommonParam(_currentInfo.InvoiceType, CommonParamType.开票类型);
+            this.SaveCommonParam(_currentInfo.DeliveryMode, CommonParamType.DeliveryMode);
+            this.SaveCommonParam(_currentInfo.PaymentMode, CommonParamType.PaymentMode);
+            this.SaveCommonParam(_currentInfo.PaymentConvention, CommonParamType.PaymentConvention);
+            this.SaveCommonParam(_currentInfo.InvoiceType, CommonParamType.InvoiceType);
             //保存供应商物品配置
             ClassFactory.GetInstance<IProdInfoService>().AddRelation(CurrentInfo.SupplierInfo, CurrentInfo.UIProdInfos.Select(prod => prod.ProdNo).ToList());
             SaveDeliveryAddresss();

@@ -390,10 +390,10 @@ namespace Quabevo.View.ReturnedBill.ViewModels
             if (param == null) return;
             switch (paramType)
             {
-                case CommonParamType.退货原因:
+                case CommonParamType.ReturnedReason:
                     this._currentInfo.ReturnedReason = param.ParamName;
                     break;
-                case CommonParamType.退货方式:
+                case CommonParamType.ReturnedMode:
                     this._currentInfo.ReturnedMode = param.ParamName;
                     break;
                 default:
@@ -519,10 +519,10 @@ namespace Quabevo.View.ReturnedBill.ViewModels
 
             foreach (var item in _currentInfo.UIProdInfos)
             {
-                this.SaveCommonParam(item.Unit, CommonParamType.物品单位);
+                this.SaveCommonParam(item.Unit, CommonParamType.UnitParam);
             }
-            this.SaveCommonParam(_currentInfo.ReturnedReason, CommonParamType.退货原因);
-            this.SaveCommonParam(_currentInfo.ReturnedMode, CommonParamType.退货方式);
+            this.SaveCommonParam(_currentInfo.ReturnedReason, CommonParamType.ReturnedReason);
+            this.SaveCommonParam(_currentInfo.ReturnedMode, CommonParamType.ReturnedMode);
             ClassFactory.GetInstance<IProdInfoService>().AddRelation(_currentInfo.SupplierInfo,
                 _currentInfo.UIProdInfos.Select(prod => prod.ProdNo).ToList());
         }

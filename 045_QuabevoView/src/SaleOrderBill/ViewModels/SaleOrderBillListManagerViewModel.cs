@@ -260,7 +260,7 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
 
         protected override CustomPropType CustomPropModuleType
         {
-            get { return CustomPropType.SaleOrder; }
+            get { return CustomPropType.SaleCustomPropInfo; }
         }
 
         public override IContainerManagerViewModel ContainerViewModel

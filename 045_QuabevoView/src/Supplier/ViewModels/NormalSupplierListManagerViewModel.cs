@@ -1,10 +1,16 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
+using System.Windows.Input;
 using Quabevo.Core.Container;
+using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent;
 using Quabevo.Core.ViewModelComponent.Interfaces;
+using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Service;
+using Quabevo.Module.Bill.Base.Authority;
+using Quabevo.Special.Theme.Views;
 using Quabevo.View.Interface;
 
 namespace Quabevo.View.Supplier.ViewModels
@@ -59,13 +65,120 @@ namespace Quabevo.View.Supplier.ViewModels
 			InitData();
 		}
 
+		protected override void OnInitialize()
+		{
+			base.OnInitialize();
+			if (Infos == null)
+			{
+				InitData();
+			}
+		}
+
+		/// <summary>
+		/// The suppliers in use: those in the recycle bin are left out.
+		/// </summary>
 		public virtual void LoadData(int page, bool isResetView = false)
 		{
-			var infos = supplierInfoService.GetSupplierInfosList();
+			var recycled = supplierInfoService.GetSupplierInfosFromRecycle().Select(x => x.SupplierNo).ToList();
+			var infos = supplierInfoService.GetSupplierInfosList().Where(x => !recycled.Contains(x.SupplierNo));
 			if (_supplierNos != null)
 				infos = infos.Where(x => _supplierNos.Contains(x.SupplierNo));
-			InitInfoCollectionView(infos.ToList());
+			InitInfoCollectionView(new ObservableCollection<SupplierInfo>(infos));
+			FilterInfos();
 			LoadDataCompleted();
+		}
+
+		/// <summary>
+		/// Keeps the suppliers whose number, name or contacter holds the search text.
+		/// </summary>
+		public override void FilterInfos(KeyEventArgs e = null)
+		{
+			if (e != null && e.Key != Key.Return)
+				return;
+			var key = SearchString;
+			InfoCollectionViewFilter(key.IsNullOrEmpty() ? (System.Func<object, bool>)null : x => IsMatch(x as SupplierInfo, key));
+		}
+
+		public static bool IsMatch(SupplierInfo info, string key)
+		{
+			return info != null && new[] { info.SupplierCustomNo, info.SupplierNo, info.SupplierName, info.ContacterName, info.ContacterTelNo }
+				.Any(v => v != null && v.Contains(key));
+		}
+
+		[AuthorityAttribute(Module = ModuleAuthority.AddSupplier)]
+		public override void New()
+		{
+			var detailViewModel = ClassFactory.GetInstance<ISupplierDetailViewModel>();
+			detailViewModel.DetailViewModelMode = DetailViewModelMode.New;
+			detailViewModel.Init(null, DetailClosed);
+			ContainerViewModel.ActivateItem2(detailViewModel);
+		}
+
+		[AuthorityAttribute(Module = ModuleAuthority.ModifySupplier)]
+		public override void Modify()
+		{
+			var info = GetCurrentInfo();
+			if (!ViewHelper.HasItemSelected(info, ContainerViewModel.MessagePopUpPanel))
+				return;
+			var detailViewModel = ClassFactory.GetInstance<ISupplierDetailViewModel>();
+			detailViewModel.DetailViewModelMode = DetailViewModelMode.Modify;
+			detailViewModel.Init(info, DetailClosed);
+			ContainerViewModel.ActivateItem2(detailViewModel);
+		}
+
+		/// <summary>
+		/// Closes the detail panel; after a save the list is read again.
+		/// </summary>
+		private void DetailClosed(object saved)
+		{
+			ContainerViewModel.CloseSelectionContentControl();
+			if (saved != null)
+				InitData();
+		}
+
+		public override void Read()
+		{
+			Read(GetCurrentInfo());
+		}
+
+		[AuthorityAttribute(Module = ModuleAuthority.ReadSupplier)]
+		public override void Read(SupplierInfo info)
+		{
+			if (info == null)
+				return;
+			var readViewModel = ClassFactory.GetInstance<IReadSupplierDetailViewModel>();
+			readViewModel.DetailViewModelMode = DetailViewModelMode.ReadOnly;
+			readViewModel.Init(info, null);
+			ContainerViewModel.ActivateItem2(readViewModel);
+		}
+
+		/// <summary>
+		/// Moves the selected suppliers to the recycle bin (Status.Recycle); the bin restores or removes them.
+		/// </summary>
+		[AuthorityAttribute(Module = ModuleAuthority.DeleteSupplier)]
+		public override void Delete()
+		{
+			var infos = GetCurrentInfos();
+			if (!ViewHelper.HasItemsSelected(infos, ContainerViewModel.MessagePopUpPanel))
+				return;
+			if (MessageDialogView.ShowWarning(SelfView, "Message_ConfirmDelete?", MessageDialogButton.YesNo) != MessageDialogResult.Yes)
+				return;
+			var recycle = ClassFactory.GetInstance<IRecycleSupplierListManagerViewModel>();
+			foreach (var info in infos)
+			{
+				MoveToRecycle(supplierInfoService, info);
+				RemoveInfo(info);
+				if (recycle != null)
+					recycle.AddInfo(info);
+			}
+			ContainerViewModel.MessagePopUpPanel.Show("Message_DeleteSuccessfully");
+		}
+
+		public static void MoveToRecycle(ISupplierInfoService service, SupplierInfo info)
+		{
+			var stored = service.GetMirror(info, false) ?? info;
+			stored.Status = info.Status = Status.Recycle;
+			service.Save(stored);
 		}
 	}
 }

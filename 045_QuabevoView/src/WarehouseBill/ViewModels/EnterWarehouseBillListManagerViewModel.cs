@@ -32,7 +32,7 @@ namespace Quabevo.View.WarehouseBill.ViewModels
     {
         protected override CustomPropType CustomPropModuleType
         {
-            get { return CustomPropType.EnterWarehouseBill; }
+            get { return CustomPropType.EnterWareCustomPropInfo; }
         }
 
         protected override ModuleAuthority ListAuthority

@@ -32,7 +32,7 @@ namespace Quabevo.View.WarehouseBill.ViewModels
     {
         protected override CustomPropType CustomPropModuleType
         {
-            get { return CustomPropType.OutWarehouseBill; }
+            get { return CustomPropType.OutWareCustomPropInfo; }
         }
 
         protected override ModuleAuthority ListAuthority

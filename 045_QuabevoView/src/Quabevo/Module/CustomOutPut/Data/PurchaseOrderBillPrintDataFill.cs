@@ -206,7 +206,7 @@ namespace Quabevo.Module.CustomOutPut.Data
             {
                 return;
             }
-            var result = TableMataData.GetValidCustomPropNames(CustomPropType.OrderBill, ModuleType);
+            var result = TableMataData.GetValidCustomPropNames(CustomPropType.OrderBillCustomPropInfo, ModuleType);
             for (int i = 0; i < result.Count; i++)
             {
                 // Each custom prop gets a new row below row 12, copied from the row above so it
