@@ -51,7 +51,7 @@ namespace Quabevo.View.Customer.ViewModels
         {
             get
             {
-                return CustomPropType.Customer;
+                return CustomPropType.CustomerCustomPropInfo;
             }
         }
 
