@@ -339,7 +339,7 @@ namespace Quabevo.Module.Bill.Base
                         TelNo = _currentInfo.SupplierTelNo,
                         TelCountryNo = _currentInfo.SupplierTelCountryNo,
                         IsMain = true,
-                        FK_SUPPLIER_ID = (int)_currentInfo.SupplierInfo.Id
+                        FK_SUPPLIER_NO = _currentInfo.SupplierInfo.SupplierNo
                     };
                     supplierservice.InsertcontacterInfo(supplierContactInfo);
                 }

@@ -28,6 +28,10 @@ namespace Quabevo.Data.Service
         List<PurchaseOrderBillInfo> GetPurchaseOrderByBillNo(string billNo);
         PurchaseOrderBillInfo GetLatestBillInfo();
         List<ProdInfoOfPurchaseOrder> GetProdInfoOfOrders(string billNo);
+        /// <summary>
+        /// Sets each line's ReceiverQuantity from the order's receipts less their returns.
+        /// </summary>
+        void CalculateReceiverQuantity(string billNo);
         #endregion
 
         /// <summary>

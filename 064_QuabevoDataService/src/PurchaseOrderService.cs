@@ -27,6 +27,9 @@ namespace Quabevo.Data.Service
         private readonly IPurchasePaymentRepository _paymentRepository;
         //发票
         private readonly IPurchaseInvoiceRepository _invoiceRepository;
+        //收货、退货明细
+        private readonly Quabevo.Data.Repository.Interface.Receiver.IProdInfoOfReceiverRepository _prodInfoOfReceiverRepository;
+        private readonly IProdInfoOfReturnedRepository _prodInfoOfReturnedRepository;
         //构造函数
         public  PurchaseOrderService(IPurchaseOrderRepository purchaseOrderRepository
                         , IProdInfoOfPurchaseOrderRepository prodInfoOfPurchaseOrderRepository
@@ -34,8 +37,12 @@ namespace Quabevo.Data.Service
                         , IContacterInfoRepository contacterInfoRepository
                         , ILightBillInfoService lightBillInfoService
                         , IPurchasePaymentRepository paymentRepository
-                        , IPurchaseInvoiceRepository invoiceRepository)
+                        , IPurchaseInvoiceRepository invoiceRepository
+                        , Quabevo.Data.Repository.Interface.Receiver.IProdInfoOfReceiverRepository prodInfoOfReceiverRepository
+                        , IProdInfoOfReturnedRepository prodInfoOfReturnedRepository)
         {
+            _prodInfoOfReceiverRepository = prodInfoOfReceiverRepository;
+            _prodInfoOfReturnedRepository = prodInfoOfReturnedRepository;
             _purchaseOrderRepository = purchaseOrderRepository;
             _prodInfoOfPurchaseOrderRepository = prodInfoOfPurchaseOrderRepository;
             _supplierInfoRepository = supplierInfoRepository;
@@ -225,6 +232,47 @@ namespace Quabevo.Data.Service
             return _purchaseOrderRepository.GetProdLatestPrice(prodNo);
         }
 
+
+        /// <summary>
+        /// 重新计算应收数量：每个订单物品的到货数量 = 各收货单实收数量 - 其退货数量（按物品汇总），
+        /// 到货少于已完成要货量时清空所有行的已完成要货量
+        /// </summary>
+        public void CalculateReceiverQuantity(string billNo)
+        {
+            var orderProds = GetProdInfoOfOrders(billNo);
+            if (orderProds == null || orderProds.Count == 0)
+            {
+                return;
+            }
+            var received = new Dictionary<string, decimal>();
+            foreach (var receiverBill in _purchaseOrderRepository.GetListByCondition<ReceiverBillInfo>("FK_PURCHASE_ORDER_BILL_NO", billNo, true))
+            {
+                foreach (var prod in _prodInfoOfReceiverRepository.GetProdInfoOfReceivers(receiverBill.BillNo))
+                {
+                    received[prod.UsingProdNo] = (received.ContainsKey(prod.UsingProdNo) ? received[prod.UsingProdNo] : 0) + (prod.ActualReceivedQuantity ?? 0);
+                }
+                foreach (var returnedBill in _purchaseOrderRepository.GetListByCondition<Entity.Returned.ReturnedBillInfo>("FK_RECEIVER_BILL_NO", receiverBill.BillNo, true))
+                {
+                    foreach (var prod in _prodInfoOfReturnedRepository.GetProdInfoOfReturnedBills(returnedBill.BillNo))
+                    {
+                        received[prod.UsingProdNo] = (received.ContainsKey(prod.UsingProdNo) ? received[prod.UsingProdNo] : 0) - (prod.Quantity ?? 0);
+                    }
+                }
+            }
+            foreach (var orderProd in orderProds)
+            {
+                orderProd.ReceiverQuantity = received.ContainsKey(orderProd.UsingProdNo) ? received[orderProd.UsingProdNo] : 0;
+            }
+            var clearCompleted = orderProds.Any(info => info.DeliveryCompletedQuantity > info.ReceiverQuantity);
+            foreach (var orderProd in orderProds)
+            {
+                if (clearCompleted)
+                {
+                    orderProd.DeliveryCompletedQuantity = null;
+                }
+                _prodInfoOfPurchaseOrderRepository.UpdateprodInfoOfPurchaseOrder(orderProd);
+            }
+        }
 
         #endregion
 

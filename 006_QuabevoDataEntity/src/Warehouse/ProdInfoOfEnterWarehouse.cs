@@ -115,6 +115,7 @@ namespace Quabevo.Data.Entity.Warehouse
             if (info is ProdInfoOfPurchaseOrder) return Copy(info as ProdInfoOfPurchaseOrder);
             if (info is ProdInfoOfOutWarehouse) return Copy(info as ProdInfoOfOutWarehouse);
             if (info is ProdInfoOfCheckWarehouse) return Copy(info as ProdInfoOfCheckWarehouse);
+            if (info is ProdInfoOfReceiverBillInfo) return Copy(info as ProdInfoOfReceiverBillInfo);
             return null;
         }
         private static ProdInfoOfEnterWarehouse Copy(ProdInfoOfEnterWarehouse info)
@@ -130,6 +131,14 @@ namespace Quabevo.Data.Entity.Warehouse
             enterInfo.Quantity = null;
             var temp = (info.Quantity ?? 0) - (info.ReceiverQuantity ?? 0);
             enterInfo.NeedEnterWarehouseQty4DetailView = temp < 0 ? 0 : temp;
+            return enterInfo;
+        }
+        private static ProdInfoOfEnterWarehouse Copy(ProdInfoOfReceiverBillInfo info)
+        {
+            var enterInfo = Copy<ProdInfoOfEnterWarehouse, ProdInfoOfReceiverBillInfo>(info);
+            // The quantity actually received is used, not the quantity ordered.
+            enterInfo.Quantity = info.ActualReceivedQuantity;
+            enterInfo.DeductAmount = info.DeductAmount;
             return enterInfo;
         }
         private static ProdInfoOfEnterWarehouse Copy(ProdInfoOfOutWarehouse info)

@@ -1190,7 +1190,12 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
 
         public void CalculateReceiverQuantity(LightBillInfo lightBillInfo)
         {
-            
+            // The order's received quantities are recounted from its receipts less their returns.
+            if (lightBillInfo == null)
+            {
+                return;
+            }
+            ClassFactory.GetInstance<IPurchaseOrderService>().CalculateReceiverQuantity(lightBillInfo.BillNo);
         }
 
         #endregion Delete

@@ -298,18 +298,16 @@ namespace Quabevo.View.ReceiverBill.ViewModels
         public void EnterWarehouse()
         {
             // Entering goods into the warehouse is blocked until the bill check passes.
-            if (!ViewHelper.IsCheckBillFinished(SelfView))
+            ViewHelper.IsCheckBillFinished(this, () =>
             {
-                return;
-            }
+                ReceiverBillInfo currentInfo = this.GetCurrentInfo();
+                if (currentInfo == null)
+                {
+                    return;
+                }
 
-            ReceiverBillInfo currentInfo = this.GetCurrentInfo();
-            if (currentInfo == null)
-            {
-                return;
-            }
-
-            ViewManager.ShowDetail<IEnterWarehouseBillDetailViewModel>(DetailViewModelMode.New, currentInfo);
+                ViewManager.ShowDetail<IEnterWarehouseBillDetailViewModel>(DetailViewModelMode.New, currentInfo);
+            });
         }
 
         #endregion

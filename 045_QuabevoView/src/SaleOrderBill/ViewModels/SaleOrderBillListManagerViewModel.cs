@@ -537,31 +537,30 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
             {
                 return;
             }
-            if (!ViewHelper.IsCheckBillFinished(SelfView))
+            ViewHelper.IsCheckBillFinished(this, () =>
             {
-                return;
-            }
-            var info = GetCurrentInfo();
-            if (info == null)
-            {
-                return;
-            }
+                var info = GetCurrentInfo();
+                if (info == null)
+                {
+                    return;
+                }
 
-            // A fully delivered order cannot be shipped again.
-            if (info.IsAllProdDeliveried)////出库状态已变为已完成时
-            {
-                MessageDialogEx.ShowWarning(SelfView, "SaleOrderOverOutWarehouseMsg");
-                return;
-            }
+                // A fully delivered order cannot be shipped again.
+                if (info.IsAllProdDeliveried)////出库状态已变为已完成时
+                {
+                    MessageDialogEx.ShowWarning(SelfView, "SaleOrderOverOutWarehouseMsg");
+                    return;
+                }
 
-            if (MessageDialogEx.ShowWarning(SelfView, "DoOrNotAllOutWarehouseMsg", System.Windows.MessageBoxButton.OKCancel) == System.Windows.MessageBoxResult.OK)//是否确定对该销售订单进行快捷出库操作？
-            {
-                var outWarehouseDetailViewModel = ClassFactory.GetInstance<IOutWarehouseBillDetailViewModel>();
-                // Quick delivery creates the outbound bill straight from the order after the user
-                // confirms, without opening it for editing.
-                outWarehouseDetailViewModel.SaveFromAnotherBill(info);
-                MessagePopUpPanel.Show("CompletedOutWarehouseMsg");//完成销售订单出库操作
-            }
+                if (MessageDialogEx.ShowWarning(SelfView, "DoOrNotAllOutWarehouseMsg", System.Windows.MessageBoxButton.OKCancel) == System.Windows.MessageBoxResult.OK)//是否确定对该销售订单进行快捷出库操作？
+                {
+                    var outWarehouseDetailViewModel = ClassFactory.GetInstance<IOutWarehouseBillDetailViewModel>();
+                    // Quick delivery creates the outbound bill straight from the order after the user
+                    // confirms, without opening it for editing.
+                    outWarehouseDetailViewModel.SaveFromAnotherBill(info);
+                    MessagePopUpPanel.Show("CompletedOutWarehouseMsg");//完成销售订单出库操作
+                }
+            });
         }
 
         //批量拣货

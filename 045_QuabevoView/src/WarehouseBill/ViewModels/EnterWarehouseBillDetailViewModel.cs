@@ -1,5 +1,17 @@
+using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using Quabevo.Core.Common;
 using Quabevo.Core.Container;
+using Quabevo.Core.Infrastructure.Extensions;
+using Quabevo.Core.ViewModelComponent;
+using Quabevo.Core.ViewModelComponent.ViewModels;
+using Quabevo.Core.WPF.Common.LanguageEx;
+using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
+using Quabevo.Data.Entity.QuabevoRequestInfo;
+using Quabevo.Shell.Interface.ViewModels;
+using Quabevo.Special.Theme.Views;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.PurchaseOrder;
@@ -19,6 +31,168 @@ namespace Quabevo.View.WarehouseBill.ViewModels
         public override IContainerManagerViewModel ContainerViewModel
         {
             get { return ClassFactory.GetInstance<IContainerWarehouseBillManagerViewModel>(); }
+        }
+
+        private ObservableCollection<StoreRoomInfo> _storeRoomInfoDataSource = new ObservableCollection<StoreRoomInfo>();
+        private StoreRoomInfo _storeRoomInfosSelected;
+        private bool _isOutWarehouse;
+
+        public EnterWarehouseBillDetailViewModel()
+        {
+            _newDiaplayName = "新建入库单";
+            _modifyDiaplayName = "修改入库单";
+            _readDiaplayName = "查看入库单详情";
+        }
+
+        /// <summary>
+        /// 仓库列表
+        /// </summary>
+        public ObservableCollection<StoreRoomInfo> StoreRoomInfoDataSource
+        {
+            get { return _storeRoomInfoDataSource; }
+            set
+            {
+                _storeRoomInfoDataSource = value;
+                NotifyOfPropertyChange(() => StoreRoomInfoDataSource);
+            }
+        }
+
+        /// <summary>
+        /// 入库仓库
+        /// </summary>
+        public StoreRoomInfo StoreRoomInfosSelected
+        {
+            get { return _storeRoomInfosSelected; }
+            set
+            {
+                _storeRoomInfosSelected = value;
+                NotifyOfPropertyChange(() => StoreRoomInfosSelected);
+                if (value == null || CurrentInfo == null)
+                {
+                    return;
+                }
+                CurrentInfo.StoreRoom = value.StoreRoomName;
+            }
+        }
+
+        /// <summary>
+        /// 同时生成出库单
+        /// </summary>
+        public bool IsOutWarehouse
+        {
+            get { return _isOutWarehouse; }
+            set
+            {
+                _isOutWarehouse = value;
+                NotifyOfPropertyChange(() => IsOutWarehouse);
+            }
+        }
+
+        /// <summary>
+        /// The new bill is built from what the screen was opened with (a stock-in bill to copy, a purchase
+        /// order or a receipt), or starts blank with three empty lines.
+        /// </summary>
+        public override void LoadNewInfo()
+        {
+            if (AnotherInfo is EnterWarehouseBillInfo)
+                CurrentInfo = EnterWarehouseBillInfo.Copy((EnterWarehouseBillInfo)AnotherInfo);
+            else if (AnotherInfo is PurchaseOrderBillInfo)
+                CurrentInfo = EnterWarehouseBillInfo.Copy((PurchaseOrderBillInfo)AnotherInfo);
+            else if (AnotherInfo is ReceiverBillInfo)
+                CurrentInfo = EnterWarehouseBillInfo.Copy((ReceiverBillInfo)AnotherInfo);
+            else
+            {
+                CurrentInfo = EnterWarehouseBillInfo.New();
+                Enumerable.Range(0, 3).Foreach(r => CurrentInfo.UIProdInfos.Add(new ProdInfoOfEnterWarehouse()));
+            }
+            base.LoadNewInfo();
+            LoadWillNew(quabevoResponse =>
+            {
+                if (quabevoResponse.Info != null)
+                {
+                    CurrentInfo.Remarks = CurrentInfo.Remarks ?? quabevoResponse.Info.Remarks;
+                    CurrentInfo.OurContacterName = quabevoResponse.Info.OurContacterName;
+                }
+                StoreRoomInfosSelected = StoreRoomInfoDataSource.FirstOrDefault(s => s.StoreRoomName == CurrentInfo.StoreRoom)
+                                         ?? StoreRoomInfoDataSource.FirstOrDefault(s => s.IsMain) ?? StoreRoomInfoDataSource.FirstOrDefault();
+                AddSubscribeNotify();
+            });
+        }
+
+        public override void LoadModifyInfo()
+        {
+            base.LoadModifyInfo();
+            LoadWillNew(quabevoResponse =>
+            {
+                // The bill's lines come from its detail; the list row carries none.
+                LoadRelativeEntity(CurrentInfo, () =>
+                {
+                    StoreRoomInfosSelected = StoreRoomInfoDataSource.FirstOrDefault(s => s.StoreRoomName == CurrentInfo.StoreRoom);
+                    AddSubscribeNotify();
+                });
+            });
+        }
+
+        private void LoadWillNew(Action<QuabevoEnterWillNewResponse> requestCompleted)
+        {
+            this.QuabevoRequest(QuabevoEnterRequestInfo.WillNew, x => x.SaftyInvoke<QuabevoEnterWillNewResponse>(quabevoResponse =>
+            {
+                StoreRoomInfoDataSource = new ObservableCollection<StoreRoomInfo>(quabevoResponse.StoreRoomInfos ?? new List<StoreRoomInfo>());
+                if (requestCompleted != null)
+                {
+                    requestCompleted(quabevoResponse);
+                }
+            }));
+        }
+
+        /// <summary>
+        /// 加载明细：用单号向服务器取整张入库单（含物品）
+        /// </summary>
+        public override void LoadRelativeEntity(object obj, Action requestCompleted = null)
+        {
+            var info = obj as EnterWarehouseBillInfo;
+            if (info == null)
+            {
+                return;
+            }
+            this.QuabevoRequest(() => QuabevoEnterRequestInfo.GetDetail(info.BillNo), x => x.SaftyInvoke<QuabevoEnterDetailResponse>(quabevoResponse =>
+            {
+                CurrentInfo = quabevoResponse.Info;
+                NotifyCurrentChanged();
+                if (requestCompleted != null)
+                {
+                    requestCompleted();
+                }
+            }));
+        }
+
+        /// <summary>
+        /// 保存：新建发 SaveNew（服务器返回单号），修改发 SaveEdit，成功后转到只读界面并刷新列表
+        /// </summary>
+        public override void Save()
+        {
+            base.Save();
+            if (CurrentInfo.UIProdInfos.All(x => x.Quantity.IsNullOrZero()))
+            {
+                MessageDialogView.ShowWarning(SelfView, "入库数量不能全部为0！", MessageDialogButton.OK);
+                return;
+            }
+            CurrentInfo.RemoveNoInputtedProdInfos();
+            SumAggregateAmount();
+            var isNew = DetailViewModelMode == DetailViewModelMode.New;
+            this.QuabevoRequest(
+                () => isNew ? (QuabevoResponseInfoBase)QuabevoEnterRequestInfo.SaveNew(CurrentInfo, IsOutWarehouse) : QuabevoEnterRequestInfo.SaveEdit(CurrentInfo, IsOutWarehouse),
+                x =>
+                {
+                    if (isNew)
+                    {
+                        CurrentInfo.BillNo = x.SaftyGetProperty<string, QuabevoDataResultResponse>(ar => ar.Result.SafelyConvertTo<string>());
+                    }
+                    _savedSuccess = true;
+                    NavigateReadView<IReadEnterWarehouseBillDetailViewModel>(LanguageReader.GetValue(isNew ? "Message_NewSuccessfully" : "Message_ModifySuccessfully"));
+                    ContainerViewModel.ListManagerViewModel.SaftyInvoke<IEnterWarehouseBillListManagerViewModel>(viewModel => viewModel.RetryLoadData());
+                },
+                errorType: ScreenViewModelExtension.RequestErrorType.IgnoreDataResult);
         }
 
         protected override ProdInfoOfBill NewProdInfo
@@ -61,6 +235,11 @@ namespace Quabevo.View.WarehouseBill.ViewModels
             CurrentInfo = EnterWarehouseBillInfo.Copy(receiver);
             CurrentInfo.IsQuickNew = true;
             var service = ClassFactory.GetInstance<IEnterWarehouseBillInfoService>();
+            // The local service writes ProdInfos, so the copied lines go there, under a new "RK-" number.
+            CurrentInfo.BillNo = string.Format("RK-{0}-{1}", DateTime.Now.ToString("yyyyMMdd"), GenerateSerialNo(service.GetMaxCount(), 4, DateTime.Now));
+            CurrentInfo.RemoveNoInputtedProdInfos();
+            CurrentInfo.ProdInfos = CurrentInfo.UIProdInfos.ToList();
+            SumAggregateAmount();
             service.SaveWithCache(CurrentInfo, service.GetProdsDeltaQuantity(CurrentInfo, false));
         }
     }

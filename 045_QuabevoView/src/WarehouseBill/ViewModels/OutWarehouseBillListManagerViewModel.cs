@@ -103,7 +103,7 @@ namespace Quabevo.View.WarehouseBill.ViewModels
             // Bills created by a stock check or an allocation stay as their source left them.
             ViewHelper.IsCheckBillFinished(this, () =>
             {
-                if (info.OutType == OutType.Warehouse)
+                if (info.OutType == OutType.CheckOut)
                 {
                     MessageDialogView.ShowWarning(SelfView, "OutBillFromCheckMsg");
                     return;

@@ -105,7 +105,7 @@ namespace Quabevo.View.WarehouseBill.ViewModels
             {
                 // Bills created by a stock check or by an allocation are blocked, so those
                 // documents stay as their source process left them.
-                if (CurrentInfo.OutType == OutType.Warehouse)
+                if (CurrentInfo.OutType == OutType.CheckOut)
                 {
                     MessageDialogView.ShowWarning(SelfView, "OutBillFromCheckMsg");
                     return;
