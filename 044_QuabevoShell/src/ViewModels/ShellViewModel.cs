@@ -14,7 +14,6 @@ using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.WPF.Common.Threads;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Shell.Interface.ViewModels;
-using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.QuabevoInfo;
 using Quabevo.Shell.Views;
