@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Media;
 
 namespace Caliburn.Micro
@@ -76,40 +77,65 @@ namespace Caliburn.Micro
             return new ActionMessage(text.Substring(0, open).Trim(), parameters);
         }
 
+        static readonly string[] SpecialValues = { "$source", "$eventargs", "$datacontext", "$executioncontext" };
+
+        public static bool IsSpecialValue(string text)
+        {
+            return SpecialValues.Contains(text.ToLowerInvariant());
+        }
+
         /// <summary>
-        /// Finds the first target up the tree (the element's action target, then the data contexts)
-        /// with a public method of this name, runs the method's pre-processors and then the method.
+        /// Finds the first target up the tree (the element's action target, then the data contexts) with a public
+        /// method of this name that takes the given arguments (the most derived class first; parameters with a default
+        /// value may be left out), runs the method's pre-processors and then the method.
         /// </summary>
         public void Invoke(FrameworkElement source, object eventArgs)
         {
-            foreach (var target in Targets(source))
-            {
-                var methods = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == MethodName).ToList();
-                var method = methods.FirstOrDefault(m => m.GetParameters().Length == Parameters.Count) ?? methods.FirstOrDefault();
-                if (method == null) continue;
+            object target;
+            var method = FindMethod(source, out target);
+            if (method == null) throw new InvalidOperationException("No target found for method " + MethodName + ".");
 
-                TargetModel = target;
-                var context = new ActionExecutionContext { Source = source, EventArgs = eventArgs, Target = target, Method = method };
-                foreach (var attribute in method.GetCustomAttributes(true))
-                {
-                    if (attribute is IPreProcessor && !((IPreProcessor)attribute).Execute()) return;
-                    if (attribute is IPreProcessorWithScreen && !((IPreProcessorWithScreen)attribute).Execute(target)) return;
-                }
-                var parameterInfos = method.GetParameters();
-                var arguments = parameterInfos.Select((p, i) => i < Parameters.Count
-                    ? Argument(Parameters[i], p.ParameterType, context)
-                    : (p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null)).ToArray();
-                try
-                {
-                    method.Invoke(target, arguments);
-                }
-                catch (TargetInvocationException ex)
-                {
-                    throw new CaliburnException(ex.InnerException, target, arguments, method.Name);
-                }
-                return;
+            TargetModel = target;
+            var context = new ActionExecutionContext { Source = source, EventArgs = eventArgs, Target = target, Method = method };
+            foreach (var attribute in method.GetCustomAttributes(true))
+            {
+                if (attribute is IPreProcessor && !((IPreProcessor)attribute).Execute()) return;
+                if (attribute is IPreProcessorWithScreen && !((IPreProcessorWithScreen)attribute).Execute(target)) return;
             }
-            throw new InvalidOperationException("No target found for method " + MethodName + ".");
+            var arguments = Arguments(method, context);
+            try
+            {
+                method.Invoke(target, arguments);
+            }
+            catch (TargetInvocationException ex)
+            {
+                throw new CaliburnException(ex.InnerException, target, arguments, method.Name);
+            }
+        }
+
+        /// <summary>The method this message runs and its target, or null while no target has it.</summary>
+        public MethodInfo FindMethod(FrameworkElement source, out object target)
+        {
+            foreach (var candidate in Targets(source))
+            {
+                var method = candidate.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                    .Where(m => m.Name == MethodName)
+                    .FirstOrDefault(m => m.GetParameters().Length >= Parameters.Count
+                                         && m.GetParameters().Skip(Parameters.Count).All(p => p.IsOptional));
+                if (method == null) continue;
+                target = candidate;
+                return method;
+            }
+            target = null;
+            return null;
+        }
+
+        /// <summary>The arguments of the method: one per parameter text, then the default values of the parameters left out.</summary>
+        public object[] Arguments(MethodInfo method, ActionExecutionContext context)
+        {
+            return method.GetParameters().Select((p, i) => i < Parameters.Count
+                ? Argument(Parameters[i], p, context)
+                : p.IsOptional ? p.DefaultValue : Coerce(null, p.ParameterType)).ToArray();
         }
 
         static IEnumerable<object> Targets(FrameworkElement source)
@@ -125,8 +151,15 @@ namespace Caliburn.Micro
             }
         }
 
-        static object Argument(string text, Type type, ActionExecutionContext context)
+        /// <summary>
+        /// A parameter text: a special value ($source, $eventArgs, $dataContext, $executionContext), a quoted or numeric
+        /// literal, or the name of an element ("name" or "name.Path"), which gives its main value (Text, SelectedItem,
+        /// IsChecked, SelectedDate ...). A name no element has: the event's arguments for an EventArgs parameter, the
+        /// source for "sender", else the parameter's default value, else the text read as a literal.
+        /// </summary>
+        static object Argument(string text, ParameterInfo parameter, ActionExecutionContext context)
         {
+            var type = parameter.ParameterType;
             switch (text.ToLowerInvariant())
             {
                 case "$source": return context.Source;
@@ -134,9 +167,59 @@ namespace Caliburn.Micro
                 case "$datacontext": return context.Source.DataContext;
                 case "$executioncontext": return context;
             }
-            if (text.Length >= 2 && (text[0] == '\'' || text[0] == '"')) text = text.Substring(1, text.Length - 2);
-            if (type.IsAssignableFrom(typeof(string))) return text;
-            return TypeDescriptor.GetConverter(type).ConvertFromInvariantString(text);
+            if (text.Length >= 2 && (text[0] == '\'' || text[0] == '"')) return Coerce(text.Substring(1, text.Length - 2), type);
+            if (char.IsDigit(text[0]) || (text[0] == '-' && text.Length > 1)) return Coerce(text, type);
+
+            var dot = text.IndexOf('.');
+            var element = FindElement(context.Source, dot < 0 ? text : text.Substring(0, dot));
+            if (element != null)
+            {
+                object value = element;
+                if (dot < 0) value = ConventionManager.ParameterValue(element);
+                else
+                    foreach (var name in text.Substring(dot + 1).Split('.'))
+                    {
+                        var property = value == null ? null : value.GetType().GetProperty(name);
+                        value = property == null ? null : property.GetValue(value, null);
+                    }
+                return Coerce(value, type);
+            }
+            if (context.EventArgs != null && typeof(EventArgs).IsAssignableFrom(type) && type.IsInstanceOfType(context.EventArgs)) return context.EventArgs;
+            if (text == "sender" && type.IsInstanceOfType(context.Source)) return context.Source;
+            if (parameter.IsOptional) return parameter.DefaultValue;
+            return Coerce(text, type);
+        }
+
+        /// <summary>The element of the name in the name scopes from the source up.</summary>
+        static FrameworkElement FindElement(FrameworkElement source, string name)
+        {
+            for (DependencyObject current = source; current != null;
+                 current = LogicalTreeHelper.GetParent(current) ?? (current is Visual ? VisualTreeHelper.GetParent(current) : null))
+            {
+                var element = current as FrameworkElement;
+                var found = element == null ? null : element.FindName(name) as FrameworkElement;
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        /// <summary>The value as the parameter type: itself, converted, or the type's default when it can't be.</summary>
+        static object Coerce(object value, Type type)
+        {
+            if (value != null && type.IsInstanceOfType(value)) return value;
+            var fallback = type.IsValueType ? Activator.CreateInstance(type) : null;
+            if (value == null) return fallback;
+            try
+            {
+                var converter = TypeDescriptor.GetConverter(type);
+                if (value is string && converter.CanConvertFrom(typeof(string))) return converter.ConvertFromInvariantString((string)value);
+                if (converter.CanConvertFrom(value.GetType())) return converter.ConvertFrom(value);
+                return Convert.ChangeType(value, Nullable.GetUnderlyingType(type) ?? type);
+            }
+            catch (Exception)
+            {
+                return fallback;
+            }
         }
     }
 
@@ -160,13 +243,10 @@ namespace Caliburn.Micro
         {
             if (DesignerProperties.GetIsInDesignMode(d)) return;
             UIElement view = null;
-            if (e.NewValue != null)
-            {
-                view = ViewLocator.LocateForModel(e.NewValue);
-                ViewModelBinder.Bind(e.NewValue, view, null);
-            }
+            if (e.NewValue != null) view = ViewLocator.LocateForModel(e.NewValue);
             if (d is ContentControl) ((ContentControl)d).Content = view;
             else if (d is ContentPresenter) ((ContentPresenter)d).Content = view;
+            if (view != null) ViewModelBinder.Bind(e.NewValue, view, null);
         }
     }
 
@@ -242,21 +322,67 @@ namespace Caliburn.Micro.Xaml
             }
         }
 
+        /// <summary>
+        /// Runs the action when the event fires. A Can&lt;Method&gt; property (or method) of the target enables the element,
+        /// again each time the target reports a property change; an element whose IsEnabled is bound is left alone.
+        /// </summary>
         sealed class Trigger
         {
             public static readonly MethodInfo FireMethod = typeof(Trigger).GetMethod("Fire");
+            static readonly DependencyPropertyDescriptor TargetDescriptor =
+                DependencyPropertyDescriptor.FromProperty(Action.TargetWithoutContextProperty, typeof(FrameworkElement));
             readonly ActionMessage _message;
             readonly FrameworkElement _source;
+            INotifyPropertyChanged _guarded;
 
             public Trigger(ActionMessage message, FrameworkElement source)
             {
                 _message = message;
                 _source = source;
+                source.Loaded += (s, e) => UpdateAvailability();
+                source.DataContextChanged += (s, e) => UpdateAvailability();
+                if (TargetDescriptor != null) TargetDescriptor.AddValueChanged(source, (s, e) => UpdateAvailability());
+                UpdateAvailability();
             }
 
             public void Fire(object sender, EventArgs e)
             {
                 _message.Invoke(_source, e);
+            }
+
+            void UpdateAvailability()
+            {
+                object target;
+                var method = _message.FindMethod(_source, out target);
+                var notifying = target as INotifyPropertyChanged;
+                if (notifying != _guarded)
+                {
+                    if (_guarded != null) _guarded.PropertyChanged -= TargetPropertyChanged;
+                    _guarded = notifying;
+                    if (_guarded != null) _guarded.PropertyChanged += TargetPropertyChanged;
+                }
+                if (method == null || BindingOperations.GetBindingBase(_source, UIElement.IsEnabledProperty) != null) return;
+                var guardName = "Can" + _message.MethodName;
+                var property = target.GetType().GetProperty(guardName, BindingFlags.Public | BindingFlags.Instance);
+                if (property != null && property.PropertyType == typeof(bool) && property.GetGetMethod() != null)
+                {
+                    _source.IsEnabled = (bool)property.GetValue(target, null);
+                    return;
+                }
+                var guard = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                    .FirstOrDefault(m => m.Name == guardName && m.ReturnType == typeof(bool)
+                                         && m.GetParameters().Select(p => p.ParameterType).SequenceEqual(method.GetParameters().Select(p => p.ParameterType)));
+                if (guard == null) return;
+                var context = new ActionExecutionContext { Source = _source, Target = target, Method = method };
+                _source.IsEnabled = (bool)guard.Invoke(target, _message.Arguments(method, context));
+            }
+
+            void TargetPropertyChanged(object sender, PropertyChangedEventArgs e)
+            {
+                var name = e.PropertyName;
+                if (string.IsNullOrEmpty(name) || name == "Can" + _message.MethodName
+                    || sender.GetType().GetProperty("Can" + _message.MethodName, BindingFlags.Public | BindingFlags.Instance) == null)
+                    Execute.OnUIThread(UpdateAvailability);
             }
         }
     }

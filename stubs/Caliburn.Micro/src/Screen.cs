@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Runtime.CompilerServices;
 using System.Windows;
 
 namespace Caliburn.Micro
@@ -72,6 +73,7 @@ namespace Caliburn.Micro
     public class Screen : PropertyChangedBase, IScreen, IChild, IViewAware
     {
         static readonly object DefaultContext = new object();
+        static readonly ConditionalWeakTable<object, object> PreviouslyAttached = new ConditionalWeakTable<object, object>();
         readonly Dictionary<object, object> _views = new Dictionary<object, object>();
         string _displayName;
         object _parent;
@@ -195,11 +197,20 @@ namespace Caliburn.Micro
             }
         }
 
-        /// <summary>Remembers the view for the context and calls OnViewAttached, then OnViewLoaded once the view is loaded.</summary>
+        /// <summary>
+        /// Remembers the view for the context and calls OnViewAttached, then OnViewLoaded once the view is loaded
+        /// (only the first time a view is attached: a view shown again is not loaded again).
+        /// </summary>
         public void AttachView(object view, object context = null)
         {
             _views[context ?? DefaultContext] = view;
             OnViewAttached(view, context);
+            if (view != null)
+            {
+                object attached;
+                if (PreviouslyAttached.TryGetValue(view, out attached)) return;
+                PreviouslyAttached.Add(view, this);
+            }
             var element = view as FrameworkElement;
             if (element == null || element.IsLoaded)
             {

@@ -4,10 +4,12 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
+using System.Windows.Media;
 using Caliburn.Micro.Xaml;
 
 namespace Caliburn.Micro
@@ -27,8 +29,16 @@ namespace Caliburn.Micro
     /// <summary>Finds and creates the view of a view model by name: Name.ViewModels.XViewModel gives Name.Views.XView.</summary>
     static class ViewLocator
     {
-        public static UIElement LocateForModel(object model)
+        public static UIElement LocateForModel(object model, object context = null)
         {
+            // A view the model already has is shown again (taken out of where it was shown before), except a window.
+            var viewAware = model as IViewAware;
+            var existing = viewAware == null ? null : viewAware.GetView(context) as UIElement;
+            if (existing != null && !(existing is Window))
+            {
+                Detach(existing);
+                return existing;
+            }
             var modelType = model.GetType();
             var viewType = LocateTypeForModelType(modelType);
             if (viewType == null)
@@ -38,6 +48,15 @@ namespace Caliburn.Micro
             var initialize = viewType.GetMethod("InitializeComponent", BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
             if (initialize != null) initialize.Invoke(view, null);
             return view;
+        }
+
+        static void Detach(UIElement view)
+        {
+            var element = view as FrameworkElement;
+            var parent = element == null ? null : element.Parent;
+            if (parent is ContentControl && ((ContentControl)parent).Content == view) ((ContentControl)parent).Content = null;
+            var presenter = VisualTreeHelper.GetParent(view) as ContentPresenter;
+            if (presenter != null && presenter.Content == view) presenter.Content = null;
         }
 
         static Type LocateTypeForModelType(Type modelType)
@@ -56,12 +75,20 @@ namespace Caliburn.Micro
     /// <summary>Binds a view model to its view: name conventions, data context, and the view handed to the model.</summary>
     static class ViewModelBinder
     {
+        static readonly ConditionalWeakTable<FrameworkElement, object> ConventionsApplied = new ConditionalWeakTable<FrameworkElement, object>();
+
         public static void Bind(object model, UIElement view, object context)
         {
             var element = view as FrameworkElement;
             if (element != null)
             {
-                ApplyConventions(model, element);
+                // A view shown again keeps the conventions it got the first time.
+                object applied;
+                if (!ConventionsApplied.TryGetValue(element, out applied))
+                {
+                    ConventionsApplied.Add(element, model);
+                    ApplyConventions(model, element);
+                }
                 element.DataContext = model;
             }
             var viewAware = model as IViewAware;
@@ -69,36 +96,47 @@ namespace Caliburn.Micro
         }
 
         /// <summary>
-        /// A named content control with no content of its own shows the view of the model's property
-        /// of that name; a named button runs the model's parameterless method of that name when clicked.
+        /// A named button or menu item runs the model's public method of that name when clicked (the first one found,
+        /// the most derived class first; its parameters are filled by name, see ActionMessage); any other named element
+        /// binds to the model's property of its name (see ConventionManager). A button that already has an action is left alone.
         /// </summary>
         public static void ApplyConventions(object model, FrameworkElement root)
         {
             var modelType = model.GetType();
+            var methods = modelType.GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => !m.IsSpecialName).ToList();
             foreach (var element in NamedElements(root, root))
             {
                 if (element is ButtonBase || element is MenuItem)
                 {
-                    if (Message.GetAttach(element) == null
-                        && modelType.GetMethods(BindingFlags.Public | BindingFlags.Instance).Any(m => m.Name == element.Name && m.GetParameters().Length == 0))
-                        Message.SetAttach(element, element.Name);
-                    continue;
+                    var method = methods.FirstOrDefault(m => m.Name == element.Name);
+                    if (method != null)
+                    {
+                        if (Message.GetAttach(element) == null) Message.SetAttach(element, ActionText(method));
+                        continue;
+                    }
+                    if (element is MenuItem) continue;
                 }
-                if (element is ContentControl
-                    && element.ReadLocalValue(ContentControl.ContentProperty) == DependencyProperty.UnsetValue
-                    && BindingOperations.GetBindingBase(element, View.ModelProperty) == null
-                    && modelType.GetProperty(element.Name, BindingFlags.Public | BindingFlags.Instance) != null)
-                    BindingOperations.SetBinding(element, View.ModelProperty, new Binding(element.Name));
+                ConventionManager.BindProperty(modelType, element);
             }
         }
 
-        /// <summary>Named elements of the view, not looking into the views nested in it.</summary>
+        /// <summary>"M" or "M(a, b)": each parameter is filled from the element of its name, or is a special value ($eventArgs ...).</summary>
+        static string ActionText(MethodInfo method)
+        {
+            var parameters = method.GetParameters();
+            if (parameters.Length == 0) return method.Name;
+            return method.Name + "(" + string.Join(", ", parameters.Select(p =>
+                ActionMessage.IsSpecialValue("$" + p.Name) ? "$" + p.Name.ToLowerInvariant() : p.Name)) + ")";
+        }
+
+        /// <summary>Named elements of the view, not looking into the views nested in it (a named nested view is itself included).</summary>
         static IEnumerable<FrameworkElement> NamedElements(FrameworkElement root, DependencyObject parent)
         {
             foreach (var child in LogicalTreeHelper.GetChildren(parent).OfType<FrameworkElement>())
             {
-                if (child is UserControl || child is Window) continue;
+                if (child is Window) continue;
                 if (!string.IsNullOrEmpty(child.Name)) yield return child;
+                if (child is UserControl) continue;
                 foreach (var nested in NamedElements(root, child)) yield return nested;
             }
         }
@@ -123,7 +161,7 @@ namespace Caliburn.Micro
         /// </summary>
         protected virtual Window CreateWindow(object rootModel, bool isDialog, object context, IDictionary<string, object> settings)
         {
-            var view = ViewLocator.LocateForModel(rootModel);
+            var view = ViewLocator.LocateForModel(rootModel, context);
             var window = view as Window;
             if (window == null)
             {
