@@ -45,6 +45,7 @@ namespace Caliburn.Micro
             }
             if (element is TextBlock)
             {
+                if (((TextBlock)element).Inlines.Count > 0) return; // a label with text of its own
                 SetBinding(element, TextBlock.TextProperty, new Binding(path) { Mode = BindingMode.OneWay });
                 return;
             }
