@@ -1,8 +1,14 @@
 using System;
 using System.Collections.Generic;
 using Quabevo.Core.Infrastructure;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
+using System.Windows.Input;
+using Quabevo.Core.Infrastructure.Extensions;
+using Quabevo.Core.ViewModelComponent.ViewModels;
+using Quabevo.Module.Bill.Base.Authority;
+using Quabevo.Special.Theme.Views;
 using Quabevo.Core.Container;
 using Quabevo.Core.ViewModelComponent;
 using Quabevo.Core.ViewModelComponent.Interfaces;
@@ -73,11 +79,103 @@ namespace Quabevo.View.Product.ViewModels
         /// </summary>
         public virtual void LoadData(int page, bool isResetPage = false, bool isResetTree = false)
         {
-            var infos = prodInfoService.GetViewList();
+            if (isResetTree)
+                InitTreeView();
+            var infos = prodInfoService.GetViewList().Where(x => x.Status != Status.Recycle);
             if (PreviewCategoryInfo != null)
                 infos = infos.Where(x => x.CatCode == PreviewCategoryInfo.CatCode);
-            InitInfoCollectionView(infos.ToList());
+            InitInfoCollectionView(new ObservableCollection<ProdInfo>(infos));
+            FilterInfos();
             LoadDataCompleted();
+        }
+
+        protected override void OnInitialize()
+        {
+            base.OnInitialize();
+            if (Infos == null)
+                InitData();
+        }
+
+        /// <summary>
+        /// Keeps the products whose number, name, specification or barcode holds the search text.
+        /// </summary>
+        public override void FilterInfos(KeyEventArgs e = null)
+        {
+            if (e != null && e.Key != Key.Return)
+                return;
+            var key = SearchString;
+            InfoCollectionViewFilter(key.IsNullOrEmpty() ? (Func<object, bool>)null : x =>
+            {
+                var info = x as ProdInfo;
+                return info != null && new[] { info.ProdCustomNo, info.ProdName, info.DescItem, info.ProBarcode }.Any(v => v != null && v.Contains(key));
+            });
+        }
+
+        [AuthorityAttribute(Module = ModuleAuthority.AddProduct)]
+        public override void New()
+        {
+            var detailViewModel = ClassFactory.GetInstance<IProductDetailViewModel>();
+            detailViewModel.DetailViewModelMode = DetailViewModelMode.New;
+            detailViewModel.InitCategory(PreviewCategoryInfo);
+            detailViewModel.Init(null, DetailClosed);
+            ContainerViewModel.ActivateItem2(detailViewModel);
+        }
+
+        [AuthorityAttribute(Module = ModuleAuthority.ModifyProduct)]
+        public override void Modify()
+        {
+            var info = GetCurrentInfo();
+            if (!ViewHelper.HasItemSelected(info, ContainerViewModel.MessagePopUpPanel))
+                return;
+            var detailViewModel = ClassFactory.GetInstance<IProductDetailViewModel>();
+            detailViewModel.DetailViewModelMode = DetailViewModelMode.Modify;
+            detailViewModel.Init(prodInfoService.GetMirror(info), DetailClosed);
+            ContainerViewModel.ActivateItem2(detailViewModel);
+        }
+
+        /// <summary>Closes the detail panel; after a save the list is read again.</summary>
+        private void DetailClosed(object saved)
+        {
+            ContainerViewModel.CloseSelectionContentControl();
+            if (saved != null)
+                InitData();
+        }
+
+        public override void Read()
+        {
+            Read(GetCurrentInfo());
+        }
+
+        [AuthorityAttribute(Module = ModuleAuthority.ReadProduct)]
+        public override void Read(ProdInfo info)
+        {
+            if (info == null)
+                return;
+            var readViewModel = ClassFactory.GetInstance<IReadProductDetailViewModel>();
+            readViewModel.DetailViewModelMode = DetailViewModelMode.ReadOnly;
+            readViewModel.Init(info, null);
+            ContainerViewModel.ActivateItem2(readViewModel);
+        }
+
+        /// <summary>
+        /// Moves the selected products to the recycle bin (Status.Recycle); the bin restores or removes them.
+        /// </summary>
+        [AuthorityAttribute(Module = ModuleAuthority.DeleteProduct)]
+        public override void Delete()
+        {
+            var infos = GetCurrentInfos();
+            if (!ViewHelper.HasItemsSelected(infos, ContainerViewModel.MessagePopUpPanel))
+                return;
+            if (MessageDialogView.ShowWarning(SelfView, "Message_ConfirmDelete?", MessageDialogButton.YesNo) != MessageDialogResult.Yes)
+                return;
+            foreach (var info in infos)
+            {
+                var stored = prodInfoService.GetMirror(info) ?? info;
+                stored.Status = info.Status = Status.Recycle;
+                prodInfoService.SaveWithCache(stored);
+                RemoveInfo(info);
+            }
+            ContainerViewModel.MessagePopUpPanel.Show("Message_DeleteSuccessfully");
         }
 
         /// <summary>Search tips; the base list offers none.</summary>

@@ -80,10 +80,33 @@ namespace Quabevo.View.Product.ViewModels
             NotifyOfPropertyChange(() => UnitParams);
         }
 
+        /// <summary>
+        /// A new product: in the category chosen in the tree, numbered by the coding rule.
+        /// </summary>
+        public override void LoadNewInfo()
+        {
+            _currentInfo = new ProdInfo { CatCode = CategoryInfo == null ? null : CategoryInfo.CatCode };
+            GenerateProdCustomNo();
+            InitDropdownListData();
+        }
+
+        public override void LoadModifyInfo()
+        {
+            base.LoadModifyInfo();
+            InitDropdownListData();
+        }
+
+        /// <summary>
+        /// Saves the product and hands it to the opener's callback once (the list closes the panel and reloads).
+        /// </summary>
         public override void Save()
         {
             prodInfoService.SaveWithCache(_currentInfo);
             base.Save();
+            var action = ActionWhenTryClose;
+            ActionWhenTryClose = null;
+            if (action != null)
+                action(CurrentInfo);
         }
     }
 }
