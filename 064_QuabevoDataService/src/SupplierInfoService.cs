@@ -42,15 +42,37 @@ namespace Quabevo.Data.Service
         /// </summary>
         public IEnumerable<SupplierInfo> GetSupplierInfosList(bool ispage = false, int page = 0, int resultsPerPage = 1000)
         {
+            IEnumerable<SupplierInfo> list;
             if (ispage)
             {
                 resultsPerPage = AppSetting.LoadData().SupplierFirstLoadCount;
-                return supplierInfoRepository.GetSupplierInfosByPage(page, resultsPerPage);
+                list = supplierInfoRepository.GetSupplierInfosByPage(page, resultsPerPage);
             }
             else
             {
-                return supplierInfoRepository.GetSupplierInfosList();
+                list = supplierInfoRepository.GetSupplierInfosList();
             }
+            return WithStatusAndGroup(list.ToList());
+        }
+
+        /// <summary>
+        /// The list queries read neither the status nor the group: both are taken from the stored rows, and the
+        /// suppliers in the recycle bin (Status.Recycle) are left out.
+        /// </summary>
+        private IEnumerable<SupplierInfo> WithStatusAndGroup(List<SupplierInfo> list)
+        {
+            var stored = supplierInfoRepository.GetListByCondition<SupplierInfo>("IsDeleted", 0, true).Where(x => x.SupplierNo != null)
+                .GroupBy(x => x.SupplierNo).ToDictionary(g => g.Key, g => g.First());
+            foreach (var item in list)
+            {
+                SupplierInfo row;
+                if (item.SupplierNo != null && stored.TryGetValue(item.SupplierNo, out row))
+                {
+                    item.Status = row.Status;
+                    item.GROUP_CODE = row.GROUP_CODE;
+                }
+            }
+            return list.Where(x => x.Status != Status.Recycle);
         }
 
         public void UpdateSupplyProdsNotNullList()

@@ -7,7 +7,7 @@ namespace Quabevo.Tests.Data
 {
     /// <summary>
     /// Common parameters are stored under their type's name and found by it; suppliers keep their group and move to the
-    /// recycle bin by Status, as the supplier screens (J04/J05) do.
+    /// recycle bin by Status, which takes them out of the supplier lists (J04/J05).
     /// </summary>
     public class ParamAndGroupTests : DataTest
     {
@@ -33,10 +33,11 @@ namespace Quabevo.Tests.Data
             Assert.Equal("其他", service.GetSupplierGroupInfoByCode("other").GroupName);
             var acme = Seed(new SupplierInfo { SupplierNo = "GYS-1", SupplierName = "Acme", GROUP_CODE = "other" });
             Seed(new SupplierInfo { SupplierNo = "GYS-2", SupplierName = "Bolt" });
-            Assert.Equal("other", service.GetMirror(new SupplierInfo { SupplierNo = "GYS-1" }, false).GROUP_CODE);
+            Assert.Equal("other", service.GetSupplierInfosList().Single(x => x.SupplierNo == "GYS-1").GROUP_CODE);
             acme.Status = Status.Recycle;
             service.Save(acme);
             Assert.Equal(new[] { "GYS-1" }, service.GetSupplierInfosFromRecycle().Select(x => x.SupplierNo));
+            Assert.Equal(new[] { "GYS-2" }, service.GetSupplierInfosList().Select(x => x.SupplierNo));
         }
     }
 }

@@ -74,13 +74,9 @@ namespace Quabevo.View.Supplier.ViewModels
 			}
 		}
 
-		/// <summary>
-		/// The suppliers in use: those in the recycle bin are left out.
-		/// </summary>
 		public virtual void LoadData(int page, bool isResetView = false)
 		{
-			var recycled = supplierInfoService.GetSupplierInfosFromRecycle().Select(x => x.SupplierNo).ToList();
-			var infos = supplierInfoService.GetSupplierInfosList().Where(x => !recycled.Contains(x.SupplierNo));
+			var infos = supplierInfoService.GetSupplierInfosList();
 			if (_supplierNos != null)
 				infos = infos.Where(x => _supplierNos.Contains(x.SupplierNo));
 			InitInfoCollectionView(new ObservableCollection<SupplierInfo>(infos));
