@@ -185,6 +185,7 @@ namespace Quabevo.View.Base
             // Screens that the other screens resolve.
             ClassFactory.RegisterTypeInstancePerDependency<OnlyReadProductDetailViewModel, IOnlyReadProductDetailViewModel>();
             ClassFactory.RegisterTypeInstancePerDependency<ProductDetailMiniViewModel, IProductDetailMiniViewModel>();
+            ClassFactory.RegisterTypeSingleInstance<RecycleProductListManagerViewModel, IRecycleProductListManagerViewModel>();
         }
 
 
@@ -225,6 +226,7 @@ namespace Quabevo.View.Base
             ClassFactory.RegisterTypeInstancePerDependency<SupplierDetailMiniViewModel, ISupplierDetailMiniViewModel>();
             ClassFactory.RegisterTypeInstancePerDependency<SupplierInfoMultiSelectionListManagerViewModel, ISupplierInfoMultiSelectionListManagerViewModel>();
             ClassFactory.RegisterTypeInstancePerDependency<SupplierInfoSelectionListManagerViewModel, ISupplierInfoSelectionListManagerViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<SupplierGroupDetailViewModel, ISupplierGroupDetailViewModel>();
         }
 
         /// <summary>

@@ -1,4 +1,7 @@
 using System.Reflection;
+using System.Windows;
+using Quabevo.Core.WPF.Infrastructure.Controls.TreeViewEx;
+using Quabevo.Data.Entity;
 using Quabevo.Core.Container;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Module.Bill.Base;
@@ -55,6 +58,26 @@ namespace Quabevo.View.Product.ViewModels
             {
                 ViewManager.ShowList(NormalProductListManagerViewModel);
             }
+        }
+
+        /// <summary>
+        /// The left tree: a category lists its products, "AllProduct" all of them, "RecycleProduct" the recycle bin.
+        /// </summary>
+        public void FilterSelectedItemChanged(RoutedPropertyChangedEventArgs<object> e = null)
+        {
+            if (e == null || e.NewValue == null)
+                return;
+            var normal = NormalProductListManagerViewModel as NormalProductListManagerViewModel;
+            var category = e.NewValue as ProdCategoryInfo;
+            var mark = e.NewValue is TreeViewItemEx ? ((TreeViewItemEx)e.NewValue).SelectMark : null;
+            if (mark == "RecycleProduct")
+            {
+                ShowScreenInMe(ClassFactory.GetInstance<IRecycleProductListManagerViewModel>());
+                return;
+            }
+            ShowScreenInMe(NormalProductListManagerViewModel);
+            if (normal != null && (category != null || mark == "AllProduct"))
+                normal.MarkPreviewCategoryInfo(category);
         }
     }
 }

@@ -58,6 +58,9 @@ namespace Quabevo.View.Product.ViewModels
 
         public bool CanNewProdCategory { get; protected set; }
 
+        /// <summary>The product categories the tree shows; filled by InitTreeView.</summary>
+        public IList<ProdCategoryInfo> Categories { get; private set; }
+
         public void InitData()
         {
             LoadData(0, true, true);
@@ -211,8 +214,10 @@ namespace Quabevo.View.Product.ViewModels
         {
             PreviewCategoryInfo = null;
             _categoryLevelDic = new Dictionary<string, CommonTuple<string, ProdCategoryInfo>>();
-            foreach (var info in prodInfoService.GetProdCategorys())
+            Categories = prodInfoService.GetProdCategorys().ToList();
+            foreach (var info in Categories)
                 _categoryLevelDic[info.CatCode] = new CommonTuple<string, ProdCategoryInfo>(info.CategoryName, info);
+            NotifyOfPropertyChange(() => Categories);
             if (!_categoryLevelDic.ContainsKey("other"))
                 _categoryLevelDic["other"] = new CommonTuple<string, ProdCategoryInfo>(null, null);
         }

@@ -233,7 +233,13 @@ namespace Quabevo.View.Supplier.ViewModels
             }
             // The key type is chosen by substring, so a key that contains both words always goes
             // to suppliers.
-            if (key.Contains("Supplier"))
+            if (key == "RecycleSupplierManager")
+            {
+                // The recycle bin of suppliers, as the older container showed it beside the list.
+                SelectMarkName = key;
+                ShowScreenInMe(ClassFactory.GetInstance<IRecycleSupplierListManagerViewModel>());
+            }
+            else if (key.Contains("Supplier"))
             {
                 SelectMarkName = key;
                 // The list is shown before its search and filter are reset. Clearing SearchString

@@ -10,6 +10,7 @@ using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Service;
 using Quabevo.Module.Bill.Base.Authority;
+using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.Special.Theme.Views;
 using Quabevo.View.Interface;
 
@@ -80,26 +81,88 @@ namespace Quabevo.View.Supplier.ViewModels
 			if (_supplierNos != null)
 				infos = infos.Where(x => _supplierNos.Contains(x.SupplierNo));
 			InitInfoCollectionView(new ObservableCollection<SupplierInfo>(infos));
+			InitGroups();
 			FilterInfos();
 			LoadDataCompleted();
 		}
 
 		/// <summary>
-		/// Keeps the suppliers whose number, name or contacter holds the search text.
+		/// Keeps the suppliers of the selected group whose number, name or contacter holds the search text.
 		/// </summary>
 		public override void FilterInfos(KeyEventArgs e = null)
 		{
 			if (e != null && e.Key != Key.Return)
 				return;
 			var key = SearchString;
-			InfoCollectionViewFilter(key.IsNullOrEmpty() ? (System.Func<object, bool>)null : x => IsMatch(x as SupplierInfo, key));
+			var group = SelectedGroup;
+			InfoCollectionViewFilter(key.IsNullOrEmpty() && group == null ? (System.Func<object, bool>)null
+				: x => IsMatch(x as SupplierInfo, key) && (group == null || group.Suppliers.Contains(x as SupplierInfo)));
 		}
 
 		public static bool IsMatch(SupplierInfo info, string key)
 		{
-			return info != null && new[] { info.SupplierCustomNo, info.SupplierNo, info.SupplierName, info.ContacterName, info.ContacterTelNo }
-				.Any(v => v != null && v.Contains(key));
+			return info != null && (key.IsNullOrEmpty() || new[] { info.SupplierCustomNo, info.SupplierNo, info.SupplierName, info.ContacterName, info.ContacterTelNo }
+				.Any(v => v != null && v.Contains(key)));
 		}
+
+		#region 分组
+
+		/// <summary>
+		/// The supplier groups, each with the listed suppliers in it; a supplier without a group is in "other".
+		/// </summary>
+		public ObservableCollection<SupplierGroupView> GroupInfos { get; private set; }
+
+		private SupplierGroupView _selectedGroup;
+
+		/// <summary>
+		/// The group whose suppliers are listed; null lists all.
+		/// </summary>
+		public SupplierGroupView SelectedGroup
+		{
+			get { return _selectedGroup; }
+			set
+			{
+				_selectedGroup = value;
+				NotifyOfPropertyChange(() => SelectedGroup);
+				FilterInfos();
+			}
+		}
+
+		public void InitGroups()
+		{
+			var infos = Infos ?? new ObservableCollection<SupplierInfo>();
+			var selectedKey = _selectedGroup == null ? null : _selectedGroup.Key;
+			GroupInfos = new ObservableCollection<SupplierGroupView>();
+			foreach (var groupInfo in supplierInfoService.GetSupplierGroupInfos())
+			{
+				var groupView = new SupplierGroupView(groupInfo);
+				foreach (var info in infos.Where(x => (x.GROUP_CODE.IsNullOrEmpty() ? "other" : x.GROUP_CODE) == groupInfo.GroupCode))
+					groupView.Suppliers.Add(info);
+				GroupInfos.Add(groupView);
+			}
+			_selectedGroup = GroupInfos.FirstOrDefault(x => x.Key == selectedKey);
+			NotifyOfPropertyChange(() => GroupInfos);
+			NotifyOfPropertyChange(() => SelectedGroup);
+		}
+
+		public void ClearGroup()
+		{
+			SelectedGroup = null;
+		}
+
+		public void NewGroup()
+		{
+			ViewManager.ShowDetailDialog<ISupplierGroupDetailViewModel>(DetailViewModelMode.New, null, x => InitGroups());
+		}
+
+		public void ModifyGroup()
+		{
+			if (SelectedGroup == null)
+				return;
+			ViewManager.ShowDetailDialog<ISupplierGroupDetailViewModel>(DetailViewModelMode.Modify, SelectedGroup.Info, x => InitGroups());
+		}
+
+		#endregion
 
 		[AuthorityAttribute(Module = ModuleAuthority.AddSupplier)]
 		public override void New()
@@ -107,6 +170,9 @@ namespace Quabevo.View.Supplier.ViewModels
 			var detailViewModel = ClassFactory.GetInstance<ISupplierDetailViewModel>();
 			detailViewModel.DetailViewModelMode = DetailViewModelMode.New;
 			detailViewModel.Init(null, DetailClosed);
+			var newInfo = detailViewModel.GetCurrentInfo() as SupplierInfo;
+			if (newInfo != null && SelectedGroup != null)
+				newInfo.GROUP_CODE = SelectedGroup.Info.GroupCode;
 			ContainerViewModel.ActivateItem2(detailViewModel);
 		}
 

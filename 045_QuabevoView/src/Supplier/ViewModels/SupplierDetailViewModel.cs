@@ -51,6 +51,9 @@ namespace Quabevo.View.Supplier.ViewModels
 
 		public ObservableCollection<CustomPropInfo> SupplierCustomPropInfos { get; set; } = new ObservableCollection<CustomPropInfo>();
 
+		/// <summary>The supplier groups to choose from (CurrentInfo.GROUP_CODE holds the chosen one).</summary>
+		public IList<SupplierGroupInfo> SupplierGroupInfos { get; set; }
+
 		public bool IsSameNoInNormal { get; set; }
 		public bool IsSameNoInRecycle { get; set; }
 		public bool IsSameInNormal { get; set; }
@@ -101,6 +104,8 @@ namespace Quabevo.View.Supplier.ViewModels
 			if (ContacterInfos.Count == 0)
 				ContacterInfos.Add(new ContacterInfo());
 			NotifyOfPropertyChange(() => ContacterInfos);
+			SupplierGroupInfos = supplierInfoService.GetSupplierGroupInfos().ToList();
+			NotifyOfPropertyChange(() => SupplierGroupInfos);
 			var customPropService = ClassFactory.GetInstance<ICustomPropService>();
 			if (customPropService != null)
 			{
