@@ -64,45 +64,6 @@ namespace Quabevo.View.Product.ViewModels
             AppSetting setting = AppSetting.LoadData();
             this.ScreenContinueNew = setting.ScreenContinueNew;
         }
-        public override void LoadNewInfo()
-        {
-            // The first unit by OrderNo is the default unit. It is null when no units are defined.
-            var unit = this.commonParamService.GetUnitParams(false).OrderBy(tr => tr.OrderNo).FirstOrDefault();
-            // A product handed in from outside replaces the current one, and a blank product is
-            // created only when there is none.
-            if (this._anotherInfo != null)
-            {
-                this.CurrentInfo = this._anotherInfo as ProdInfo;
-            }
-            if (this.CurrentInfo == null)
-            {
-                this.CurrentInfo = ProdInfo.New(unit, false);
-            }
-            // A fresh WP-prefixed ProdNo is always assigned, even to a handed-in product, so
-            // saving creates a new record and leaves the source unchanged.
-            this._currentInfo.ProdNo = string.Format("WP{0}", GenerateSerialNo());
-            if (string.IsNullOrEmpty(this._currentInfo.Unit))
-            {
-                this._currentInfo.Unit = unit==null?null:unit.ParamName;
-            }
-            this.AttachmentInfos = new ObservableCollection<AttachmentInfoOfProd>();
-            if (this.CategoryInfo != null)
-            {
-                this.CategoryInfo.CategoryFullName = this.prodInfoService.GetCategoryFullName(this.CategoryInfo.CatCode);
-                this.CurrentInfo.CategoryName = this.CategoryInfo.CategoryFullName;
-                this.CurrentInfo.CatCode = this.CategoryInfo.CatCode;
-            }
-            else
-            {
-                // Without a selected category, this reads CurrentInfo.CategoryInfo, which must not
-                // be null.
-                this.CurrentInfo.CategoryName = this.prodInfoService.GetCategoryFullName(this.CurrentInfo.CategoryInfo.CatCode);
-            }
-            // The coding rule must be loaded before the custom number is generated from it.
-            this.InitProdCodingRule();
-            this.GenerateProdCustomNo();
-            this.InitDropdownListData();
-        }
         public override void Save()
         {
             base.Save();

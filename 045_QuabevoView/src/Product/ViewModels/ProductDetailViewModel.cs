@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using Quabevo.Core.Container;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.ViewModelComponent.ViewModels;
@@ -81,15 +82,47 @@ namespace Quabevo.View.Product.ViewModels
         }
 
         /// <summary>
-        /// A new product: in the category chosen in the tree, numbered by the coding rule.
+        /// A new product (or a copy of the one handed in) with a new number, in the category chosen in the tree.
         /// </summary>
         public override void LoadNewInfo()
         {
-            _currentInfo = new ProdInfo { CatCode = CategoryInfo == null ? null : CategoryInfo.CatCode };
-            GenerateProdCustomNo();
-            InitDropdownListData();
+            // The first unit by OrderNo is the default unit. It is null when no units are defined.
+            var unit = this.commonParamService.GetUnitParams(false).OrderBy(tr => tr.OrderNo).FirstOrDefault();
+            // A product handed in from outside replaces the current one, and a blank product is
+            // created only when there is none.
+            if (this._anotherInfo != null)
+            {
+                this.CurrentInfo = this._anotherInfo as ProdInfo;
+            }
+            if (this.CurrentInfo == null)
+            {
+                this.CurrentInfo = ProdInfo.New(unit, false);
+            }
+            // A fresh WP-prefixed ProdNo is always assigned, even to a handed-in product, so
+            // saving creates a new record and leaves the source unchanged.
+            this._currentInfo.ProdNo = string.Format("WP{0}", GenerateSerialNo());
+            if (string.IsNullOrEmpty(this._currentInfo.Unit))
+            {
+                this._currentInfo.Unit = unit==null?null:unit.ParamName;
+            }
+            this.AttachmentInfos = new ObservableCollection<AttachmentInfoOfProd>();
+            if (this.CategoryInfo != null)
+            {
+                this.CategoryInfo.CategoryFullName = this.prodInfoService.GetCategoryFullName(this.CategoryInfo.CatCode);
+                this.CurrentInfo.CategoryName = this.CategoryInfo.CategoryFullName;
+                this.CurrentInfo.CatCode = this.CategoryInfo.CatCode;
+            }
+            else
+            {
+                // Without a selected category, this reads CurrentInfo.CategoryInfo, which must not
+                // be null.
+                this.CurrentInfo.CategoryName = this.prodInfoService.GetCategoryFullName(this.CurrentInfo.CategoryInfo.CatCode);
+            }
+            // The coding rule must be loaded before the custom number is generated from it.
+            this.InitProdCodingRule();
+            this.GenerateProdCustomNo();
+            this.InitDropdownListData();
         }
-
         public override void LoadModifyInfo()
         {
             base.LoadModifyInfo();
