@@ -106,6 +106,26 @@ namespace Quabevo.Data.Entity
         }
 
         /// <summary>
+        /// Lets a requisition line become a purchase order line.
+        /// </summary>
+        public static ProdInfoOfPurchaseOrder Copy(ProdInfoOfPurchaseRequisition info)
+        {
+            ProdInfoOfPurchaseOrder bill = Copy<ProdInfoOfPurchaseOrder, ProdInfoOfPurchaseRequisition>(info);
+
+            return bill;
+        }
+
+        /// <summary>
+        /// Lets a quote line become a purchase order line.
+        /// </summary>
+        public static ProdInfoOfPurchaseOrder Copy(ProdInfoOfQuote info)
+        {
+            ProdInfoOfPurchaseOrder bill = Copy<ProdInfoOfPurchaseOrder, ProdInfoOfQuote>(info);
+
+            return bill;
+        }
+
+        /// <summary>
         /// Lets a contract line become a purchase order line.
         /// </summary>
         public static ProdInfoOfPurchaseOrder Copy(ProdInfoOfContract info)

@@ -565,6 +565,14 @@ namespace Quabevo.Data.Entity
             order.DeliveryCityCode = info.DeliveryCityCode;
             order.DeliveryAddress = info.DeliveryAddress;
             order.ProjectName = info.ProjectName;
+            order.DeliveryMode = info.DeliveryMode;
+            order.InvoiceType = info.InvoiceType;
+            order.IsInvoced = info.IsInvoced;
+            order.TaxRate = info.TaxRate;
+            order.PaymentMode = info.PaymentMode;
+            order.PaymentConvention = info.PaymentConvention;
+            order.ContractTerms = info.ContractTerms;
+            order.CustomContractNo = info.CustomContractNo;
             order.PropValue1 = info.PropValue1;
             order.PropValue2 = info.PropValue2;
             order.PropValue3 = info.PropValue3;
@@ -577,6 +585,67 @@ namespace Quabevo.Data.Entity
                 order.UIProdInfos = new ObservableCollection<ProdInfoOfPurchaseOrder>(info.UIProdInfos.Select<ProdInfoOfPurchaseOrder, ProdInfoOfPurchaseOrder>(new Func<ProdInfoOfPurchaseOrder, ProdInfoOfPurchaseOrder>(ProdInfoOfPurchaseOrder.Copy)));
                 order.ProdNos = info.ProdNos;
             }
+            return order;
+        }
+
+        /// <summary>
+        /// Makes an order from a requisition: the deadline, attachments and product lines; the
+        /// requisition becomes the order's superior bill.
+        /// </summary>
+        public static PurchaseOrderBillInfo Copy(PurchaseRequisitionBillInfo info)
+        {
+            PurchaseOrderBillInfo order = New();
+            order.DeliveryDeadlineDate = info.DeliveryDeadlineDate;
+            order.AttachmentInfos = info.AttachmentInfos;
+            if (info.UIProdInfos != null)
+            {
+                order.UIProdInfos = (from f in info.UIProdInfos select ProdInfoOfPurchaseOrder.Copy(f)).ToList<ProdInfoOfPurchaseOrder>().ToObservableCollection<ProdInfoOfPurchaseOrder>();
+                order.ProdNos = info.ProdNos;
+            }
+            order._purchaseRequisitionBillInfo = info;
+            return order;
+        }
+
+        /// <summary>
+        /// Makes an order from a quote: supplier, terms and product lines; the expected delivery
+        /// date and place come from the quote's inquiry when it has one. The quote becomes the
+        /// order's superior bill.
+        /// </summary>
+        public static PurchaseOrderBillInfo Copy(QuoteBillInfo info)
+        {
+            PurchaseOrderBillInfo order = New();
+            order.FK_SUPPLIER_NO = info.FK_SUPPLIER_NO;
+            order.SupplierInfo = info.SupplierInfo;
+            order.SupplierName = info.SupplierName;
+            order.SupplierContacterName = info.SupplierContacterName;
+            order.SupplierMobie = info.SupplierMobie;
+            order.SupplierTelCountryNo = info.SupplierTelCountryNo;
+            order.SupplierTelNo = info.SupplierTelNo;
+            order.SupplierFaxCountryNo = info.SupplierFaxCountryNo;
+            order.SupplierFaxNo = info.SupplierFaxNo;
+            order.SupplierEmail = info.SupplierEmail;
+            order.DeliveryMode = info.DeliveryMode;
+            order.InvoiceType = info.InvoiceType;
+            order.PaymentMode = info.PaymentMode;
+            order.PaymentConvention = info.PaymentConvention;
+            var inquire = info.SuperiorInfo as InquireBillInfo;
+            if (inquire != null)
+            {
+                order.DeliveryDeadlineDate = inquire.ExpectDeliveryDate;
+                order.DeliveryProvinceCode = inquire.DeliveryProvinceCode;
+                order.DeliveryProvinceText = inquire.DeliveryProvinceText;
+                order.DeliveryCityCode = inquire.DeliveryCityCode;
+                order.DeliveryCityText = inquire.DeliveryCityText;
+                order.IsInvoced = inquire.IsInvoiced;
+                order.TaxRate = inquire.TaxRate;
+            }
+            if (info.UIProdInfos != null)
+            {
+                order.UIProdInfos = (from f in info.UIProdInfos select ProdInfoOfPurchaseOrder.Copy(f)).ToList<ProdInfoOfPurchaseOrder>().ToObservableCollection<ProdInfoOfPurchaseOrder>();
+                order.ProdNos = info.ProdNos;
+            }
+            order.AggregateAmount = info.AggregateAmount;
+            order._quoteBillInfo = info;
             return order;
         }
 

@@ -1,12 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Quabevo.Core.Common;
 using Quabevo.Core.Container;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.ViewModelComponent.ViewModels;
+using Quabevo.Core.WPF.Common.LanguageEx;
 using Quabevo.Data.Entity;
+using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
+using Quabevo.Data.Entity.QuabevoRequestInfo;
 using Quabevo.Data.Service;
+using Quabevo.Shell.Interface.ViewModels;
+using Quabevo.Special.Theme.Views;
 using Quabevo.Module.Bill.Base;
 using Quabevo.View.Interface.PurchaseOrderBill;
 
@@ -74,21 +80,108 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
         }
 
         /// <summary>
-        /// A blank order with one empty row, or a copy of the order handed in as _anotherInfo.
+        /// A blank order with one empty row, or an order made from the bill handed in as
+        /// _anotherInfo: an order (copy, or one made from a contract), a requisition, a quote, a
+        /// sale order, a contract or an online quotation.
         /// </summary>
         public override void LoadNewInfo()
         {
-            var sourceInfo = _anotherInfo as PurchaseOrderBillInfo;
-            if (sourceInfo == null)
+            if (_anotherInfo is PurchaseOrderBillInfo)
+            {
+                CurrentInfo = PurchaseOrderBillInfo.Copy((PurchaseOrderBillInfo)_anotherInfo);
+            }
+            else if (_anotherInfo is PurchaseRequisitionBillInfo)
+            {
+                CurrentInfo = PurchaseOrderBillInfo.Copy((PurchaseRequisitionBillInfo)_anotherInfo);
+            }
+            else if (_anotherInfo is QuoteBillInfo)
+            {
+                CurrentInfo = PurchaseOrderBillInfo.Copy((QuoteBillInfo)_anotherInfo);
+            }
+            else if (_anotherInfo is SaleOrderBillInfo)
+            {
+                CurrentInfo = PurchaseOrderBillInfo.Copy((SaleOrderBillInfo)_anotherInfo);
+            }
+            else if (_anotherInfo is ContractInfo)
+            {
+                CurrentInfo = PurchaseOrderBillInfo.Copy((ContractInfo)_anotherInfo);
+            }
+            else if (_anotherInfo is Data.Entity.InquiryAndQuotation.QuotationInfo)
+            {
+                CurrentInfo = PurchaseOrderBillInfo.Copy((Data.Entity.InquiryAndQuotation.QuotationInfo)_anotherInfo);
+            }
+            else
             {
                 CurrentInfo = PurchaseOrderBillInfo.New();
                 _currentInfo.AddProdInfo(new ProdInfoOfPurchaseOrder());
             }
-            else
-            {
-                CurrentInfo = PurchaseOrderBillInfo.Copy(sourceInfo);
-            }
             base.LoadNewInfo();
+            LoadWillNew();
+        }
+
+        /// <summary>
+        /// The server's defaults for a new order: our contact and remarks, where the order has none.
+        /// </summary>
+        private void LoadWillNew()
+        {
+            this.QuabevoRequest(
+                () => QuabevoPurchaseOrderRequestInfo.WillNew(),
+                x => x.SaftyInvoke<QuabevoPurchaseOrderWillNewResponse>(quabevoResponse =>
+                {
+                    if (quabevoResponse.Info != null)
+                    {
+                        if (string.IsNullOrEmpty(_currentInfo.OurContacterName))
+                        {
+                            _currentInfo.OurContacterName = quabevoResponse.Info.OurContacterName;
+                        }
+                        if (string.IsNullOrEmpty(_currentInfo.Remarks))
+                        {
+                            _currentInfo.Remarks = quabevoResponse.Info.Remarks;
+                        }
+                    }
+                }));
+        }
+
+        /// <summary>
+        /// Checks the deadline, then saves the order through the server (new or edited) and shows
+        /// it in the read screen; the order list reloads.
+        /// </summary>
+        public override void Save()
+        {
+            // If either date is null, the lifted comparison is false and the save goes on.
+            if (CurrentInfo.DeliveryDeadlineDate < CurrentInfo.PurchaseOrderDate)
+            {
+                MessageDialogView.ShowWarning(SelfView, "交货期限应晚于订购日期！");
+                return;
+            }
+            base.Save();
+            // Lines with nothing entered are not sent.
+            CurrentInfo.RemoveNoInputtedProdInfos();
+            this.QuabevoRequest(
+                () =>
+                {
+                    if (DetailViewModelMode == DetailViewModelMode.New)
+                    {
+                        return QuabevoPurchaseOrderRequestInfo.SaveNew(CurrentInfo);
+                    }
+                    if (DetailViewModelMode == DetailViewModelMode.Modify)
+                    {
+                        return QuabevoPurchaseOrderRequestInfo.SaveEdit(CurrentInfo);
+                    }
+                    return null;
+                },
+                x =>
+                {
+                    // Only a new order takes its bill number from the response.
+                    if (DetailViewModelMode == DetailViewModelMode.New)
+                    {
+                        CurrentInfo.BillNo = x.SaftyGetProperty<string, QuabevoDataResultResponse>(ar => ar.Result.SafelyConvertTo<string>());
+                    }
+                    var displayMessage = LanguageReader.GetValue(DetailViewModelMode == DetailViewModelMode.New ? "Message_NewSuccessfully" : "Message_ModifySuccessfully");
+                    NavigateReadView<IReadPurchaseOrderBillDetailViewModel>(displayMessage);
+                    ContainerViewModel.ListManagerViewModel.SaftyInvoke<PurchaseOrderBillListManagerViewModel>(viewModel => viewModel.RetryLoadData());
+                },
+                errorType: ScreenViewModelExtension.RequestErrorType.IgnoreDataResult);
         }
 
         protected override void LoadNewestCommonParam(CommonParamType paramType, CommonParam param)

@@ -1373,7 +1373,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
 
             ViewHelper.IsCheckBillFinished(this, delegate
             {
-                var importFilterDialog = new ImportExcelFilterDialogView(SystemModule.Supplier);
+                var importFilterDialog = new ImportExcelFilterDialogView(SystemModule.PurchaseOrder);
                 ViewManager.ApplyBlurEffect();
                 var returnValue = importFilterDialog.ShowDialog();
                 ViewManager.ResetWindowEffect();
