@@ -79,6 +79,7 @@ namespace Quabevo.Module.Bill.Base.Authority{
                     // case above.
                     return CheckAuthority(price3 != null && price3.Authority == AuthorityFlag.Read, "NoAuthorityContactAdminMsg");
                 #region 商品
+                case ModuleAuthority.Add:
                 case ModuleAuthority.AddProduct:
                     var commodity4 = LoginStoring.ModuleAuthorityInfos.FirstOrDefault(r => r.ModuleCode == AuthModule.Prod);
                     // Each product action maps to its own flag on the single Prod entry. The same
@@ -87,9 +88,15 @@ namespace Quabevo.Module.Bill.Base.Authority{
                 case ModuleAuthority.DeleteProduct:
                     var commodity5 = LoginStoring.ModuleAuthorityInfos.FirstOrDefault(r => r.ModuleCode == AuthModule.Prod);
                     return CheckAuthority((commodity5 != null && commodity5.IsDelete), "NoAuthorityContactAdminMsg");
+                case ModuleAuthority.Modify:
+                case ModuleAuthority.Product:
+                case ModuleAuthority.ProductManagement:
                 case ModuleAuthority.ModifyProduct:
                     var commodity1 = LoginStoring.ModuleAuthorityInfos.FirstOrDefault(r => r.ModuleCode == AuthModule.Prod);
                     return CheckAuthority((commodity1 != null && commodity1.IsModify), "NoAuthorityContactAdminMsg");
+                case ModuleAuthority.ProductBase:
+                case ModuleAuthority.ProductShare:
+                case ModuleAuthority.GoodSelectionMenu:
                 case ModuleAuthority.ReadProduct:
                     var commodity2 = LoginStoring.ModuleAuthorityInfos.FirstOrDefault(r => r.ModuleCode == AuthModule.Prod);
                     return CheckAuthority((commodity2 != null && commodity2.IsRead), "NoAuthorityContactAdminMsg");
@@ -103,6 +110,8 @@ namespace Quabevo.Module.Bill.Base.Authority{
                 case ModuleAuthority.DeleteSupplier:
                     var supplier5 = LoginStoring.ModuleAuthorityInfos.FirstOrDefault(r => r.ModuleCode == AuthModule.Supplier);
                     return CheckAuthority((supplier5 != null && supplier5.IsDelete), "NoAuthorityContactAdminMsg");
+                case ModuleAuthority.Supplier:
+                case ModuleAuthority.供應商:
                 case ModuleAuthority.ModifySupplier:
                     var supplier1 = LoginStoring.ModuleAuthorityInfos.FirstOrDefault(r => r.ModuleCode == AuthModule.Supplier);
                     return CheckAuthority((supplier1 != null && supplier1.IsModify), "NoAuthorityContactAdminMsg");
@@ -117,6 +126,10 @@ namespace Quabevo.Module.Bill.Base.Authority{
                 case ModuleAuthority.DeleteCustomer:
                     var customer5 = LoginStoring.ModuleAuthorityInfos.FirstOrDefault(r => r.ModuleCode == AuthModule.Customer);
                     return CheckAuthority((customer5 != null && customer5.IsDelete), "NoAuthorityContactAdminMsg");
+                case ModuleAuthority.CustomerManagement:
+                case ModuleAuthority.VisibleCustomer_SupplierManage:
+                case ModuleAuthority.AssignChildAccountCustomer:
+                case ModuleAuthority.ManageContactRecord:
                 case ModuleAuthority.ModifyCustomer:
                     var customer1 = LoginStoring.ModuleAuthorityInfos.FirstOrDefault(r => r.ModuleCode == AuthModule.Customer);
                     return CheckAuthority((customer1 != null && customer1.IsModify), "NoAuthorityContactAdminMsg");
@@ -126,6 +139,7 @@ namespace Quabevo.Module.Bill.Base.Authority{
                 #endregion
                 #region 询价单
                 // Inquiry rights are read from the Inquiry entry.
+                case ModuleAuthority.DocLibrary_Inquery:
                 case ModuleAuthority.AddInquireBill:
                     var InquireBill4 = LoginStoring.ModuleAuthorityInfos.FirstOrDefault(r => r.ModuleCode == AuthModule.Inquiry);
                     return CheckAuthority((InquireBill4 != null && InquireBill4.IsAdd), "NoAuthorityContactAdminMsg");
@@ -142,15 +156,23 @@ namespace Quabevo.Module.Bill.Base.Authority{
                 #region 采购
                 // Purchase order rights use the Purchase entry. They are separate from the
                 // purchase price entry checked in the price cases.
+                case ModuleAuthority.ManualIssueInvoiceNew:
                 case ModuleAuthority.AddPurchaseOrderBill:
                     var PurchaseOrderBill4 = LoginStoring.ModuleAuthorityInfos.FirstOrDefault(r => r.ModuleCode == AuthModule.Purchase);
                     return CheckAuthority((PurchaseOrderBill4 != null && PurchaseOrderBill4.IsAdd), "NoAuthorityContactAdminMsg");
+                case ModuleAuthority.Delete:
+                case ModuleAuthority.ManualIssueInvoiceDelete:
                 case ModuleAuthority.DeletePurchaseOrderBill:
                     var PurchaseOrderBill5 = LoginStoring.ModuleAuthorityInfos.FirstOrDefault(r => r.ModuleCode == AuthModule.Purchase);
                     return CheckAuthority((PurchaseOrderBill5 != null && PurchaseOrderBill5.IsDelete), "NoAuthorityContactAdminMsg");
+                case ModuleAuthority.Write:
+                case ModuleAuthority.PaymentModify:
+                case ModuleAuthority.ManualIssueInvoiceModify:
                 case ModuleAuthority.ModifyPurchaseOrderBill:
                     var PurchaseOrderBill1 = LoginStoring.ModuleAuthorityInfos.FirstOrDefault(r => r.ModuleCode == AuthModule.Purchase);
                     return CheckAuthority((PurchaseOrderBill1 != null && PurchaseOrderBill1.IsModify), "NoAuthorityContactAdminMsg");
+                case ModuleAuthority.Read:
+                case ModuleAuthority.OrderBill_Query:
                 case ModuleAuthority.ReadPurchaseOrderBill:
                     var PurchaseOrderBill2 = LoginStoring.ModuleAuthorityInfos.FirstOrDefault(r => r.ModuleCode == AuthModule.Purchase);
                     return CheckAuthority((PurchaseOrderBill2 != null && PurchaseOrderBill2.IsRead), "NoAuthorityContactAdminMsg");
@@ -158,15 +180,27 @@ namespace Quabevo.Module.Bill.Base.Authority{
                 #region 销售
                 // Sale order rights use the Sale entry. They are separate from the sale price
                 // entry.
+                case ModuleAuthority.Finance_SaleOrderAdd:
+                case ModuleAuthority.SalePayment_New:
+                case ModuleAuthority.BillInvoiceNew:
                 case ModuleAuthority.AddSaleOrderBill:
                     var SaleOrderBill4 = LoginStoring.ModuleAuthorityInfos.FirstOrDefault(r => r.ModuleCode == AuthModule.Sale);
                     return CheckAuthority((SaleOrderBill4 != null && SaleOrderBill4.IsAdd), "NoAuthorityContactAdminMsg");
+                case ModuleAuthority.Finance_SaleOrderDelete:
+                case ModuleAuthority.SalePayment_Delete:
+                case ModuleAuthority.BillInvoiceDelete:
                 case ModuleAuthority.DeleteSaleOrderBill:
                     var SaleOrderBill5 = LoginStoring.ModuleAuthorityInfos.FirstOrDefault(r => r.ModuleCode == AuthModule.Sale);
                     return CheckAuthority((SaleOrderBill5 != null && SaleOrderBill5.IsDelete), "NoAuthorityContactAdminMsg");
+                case ModuleAuthority.Finance_SaleOrderModify:
+                case ModuleAuthority.SalePayment_Edit:
+                case ModuleAuthority.BillInvoiceModify:
                 case ModuleAuthority.ModifySaleOrderBill:
                     var SaleOrderBill1 = LoginStoring.ModuleAuthorityInfos.FirstOrDefault(r => r.ModuleCode == AuthModule.Sale);
                     return CheckAuthority((SaleOrderBill1 != null && SaleOrderBill1.IsModify), "NoAuthorityContactAdminMsg");
+                case ModuleAuthority.Sale:
+                case ModuleAuthority.Finance_SaleOrder:
+                case ModuleAuthority.OrderLogViewMenu:
                 case ModuleAuthority.ReadSaleOrderBill:
                     var SaleOrderBill2 = LoginStoring.ModuleAuthorityInfos.FirstOrDefault(r => r.ModuleCode == AuthModule.Sale);
                     return CheckAuthority((SaleOrderBill2 != null && SaleOrderBill2.IsRead), "NoAuthorityContactAdminMsg");
@@ -189,9 +223,11 @@ namespace Quabevo.Module.Bill.Base.Authority{
                 #endregion
                 #region 销售出库
                 // Stock issue rights use the Out entry, separate from the Sale entry.
+                case ModuleAuthority.Product_WarehouseOutBill:
                 case ModuleAuthority.AddOutBill:
                     var outBill4 = LoginStoring.ModuleAuthorityInfos.FirstOrDefault(r => r.ModuleCode == AuthModule.Out);
                     return CheckAuthority((outBill4 != null && outBill4.IsAdd), "NoAuthorityContactAdminMsg");
+                case ModuleAuthority.Product_WarehouseOutBillDelete:
                 case ModuleAuthority.DeleteOutBill:
                     var outBill5 = LoginStoring.ModuleAuthorityInfos.FirstOrDefault(r => r.ModuleCode == AuthModule.Out);
                     return CheckAuthority((outBill5 != null && outBill5.IsDelete), "NoAuthorityContactAdminMsg");
@@ -204,15 +240,18 @@ namespace Quabevo.Module.Bill.Base.Authority{
                 #endregion
                 #region 盘点
                 // Stock count rights are read from the Check entry.
+                case ModuleAuthority.CheckWarehouseCheck:
                 case ModuleAuthority.AddCheckBill:
                     var CheckBill4 = LoginStoring.ModuleAuthorityInfos.FirstOrDefault(r => r.ModuleCode == AuthModule.Check);
                     return CheckAuthority((CheckBill4 != null && CheckBill4.IsAdd), "NoAuthorityContactAdminMsg");
                 case ModuleAuthority.DeleteCheckBill:
                     var CheckBill5 = LoginStoring.ModuleAuthorityInfos.FirstOrDefault(r => r.ModuleCode == AuthModule.Check);
                     return CheckAuthority((CheckBill5 != null && CheckBill5.IsDelete), "NoAuthorityContactAdminMsg");
+                case ModuleAuthority.CheckWarehouseEdit:
                 case ModuleAuthority.ModifyCheckBill:
                     var CheckBill1 = LoginStoring.ModuleAuthorityInfos.FirstOrDefault(r => r.ModuleCode == AuthModule.Check);
                     return CheckAuthority((CheckBill1 != null && CheckBill1.IsModify), "NoAuthorityContactAdminMsg");
+                case ModuleAuthority.CheckBillManage:
                 case ModuleAuthority.ReadCheckBill:
                     var CheckBill2 = LoginStoring.ModuleAuthorityInfos.FirstOrDefault(r => r.ModuleCode == AuthModule.Check);
                     return CheckAuthority((CheckBill2 != null && CheckBill2.IsRead), "NoAuthorityContactAdminMsg");
@@ -225,14 +264,17 @@ namespace Quabevo.Module.Bill.Base.Authority{
                 case ModuleAuthority.DeleteAllocateBill:
                     var AllocateBill5 = LoginStoring.ModuleAuthorityInfos.FirstOrDefault(r => r.ModuleCode == AuthModule.Allocate);
                     return CheckAuthority((AllocateBill5 != null && AllocateBill5.IsDelete), "NoAuthorityContactAdminMsg");
+                case ModuleAuthority.VipParkLot:
                 case ModuleAuthority.ModifyAllocateBill:
                     var AllocateBill1 = LoginStoring.ModuleAuthorityInfos.FirstOrDefault(r => r.ModuleCode == AuthModule.Allocate);
                     return CheckAuthority((AllocateBill1 != null && AllocateBill1.IsModify), "NoAuthorityContactAdminMsg");
+                case ModuleAuthority.WarehouseCheckIn:
                 case ModuleAuthority.ReadAllocateBill:
                     var AllocateBill2 = LoginStoring.ModuleAuthorityInfos.FirstOrDefault(r => r.ModuleCode == AuthModule.Allocate);
                     return CheckAuthority((AllocateBill2 != null && AllocateBill2.IsRead), "NoAuthorityContactAdminMsg");
                 #endregion
                 #region 报表
+                case ModuleAuthority.VIP打印模板:
                 case ModuleAuthority.ReadReport:
                     var report = LoginStoring.ModuleAuthorityInfos.FirstOrDefault(r => r.ModuleCode == AuthModule.Report);
                     // Reports and the message centre compare Authority for equality with Read, not
@@ -241,6 +283,7 @@ namespace Quabevo.Module.Bill.Base.Authority{
                     return CheckAuthority((report != null && report.Authority == AuthorityFlag.Read), "NoAuthorityContactAdminMsg");
                 #endregion
                 #region 消息中心
+                case ModuleAuthority.TodoList_Center:
                 case ModuleAuthority.ReadMessageCenter:
                     // The message centre is governed by the Task entry, not by an entry named
                     // after messages.

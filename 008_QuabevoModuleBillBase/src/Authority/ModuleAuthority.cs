@@ -241,7 +241,7 @@ namespace Quabevo.Module.Bill.Base.Authority
         ReportOfPurchase = ReadReport,
         ReportOfSale = ReadReport,
 
-        // 以下权限在 AuthorityAttribute.Execute 中没有自己的分支，加载了权限列表时一律拒绝
+        // 以下权限在 AuthorityAttribute.Execute 中与其所代表的模块权限同一分支
         Read = IsSubChild + 1,
         Write,
         Add,
