@@ -16,6 +16,21 @@ namespace Quabevo.View.Infrastructure.ViewModels
         public abstract string ModuleName { get; }
         protected abstract void SetCurrentInfo(bool isNew, long id);
 
+        /// <summary>
+        /// No record handed in is a new one, a record is modified (unless the caller chose the
+        /// mode); the record itself is built or fetched by SetCurrentInfo.
+        /// </summary>
+        public override void Init(object info, System.Action<object> actionWhenTryClose)
+        {
+            var entity = info as Entity;
+            if (DetailViewModelMode != DetailViewModelMode.New && DetailViewModelMode != DetailViewModelMode.Modify)
+            {
+                DetailViewModelMode = entity == null ? DetailViewModelMode.New : DetailViewModelMode.Modify;
+            }
+            base.Init(info, actionWhenTryClose);
+            SetCurrentInfo(entity == null, entity == null ? 0 : entity.Id);
+        }
+
         private bool _isNameSame;
         public bool IsNameSame
         {
