@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Input;
+using Quabevo.Core.Container;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.ViewModelComponent.ViewModels;
@@ -10,6 +11,7 @@ using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
 using Quabevo.Data.Entity.QuabevoRequestInfo;
+using Quabevo.Data.Service;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.View.Interface.Infrastructure;
 using Caliburn.Micro;
@@ -128,6 +130,13 @@ namespace Quabevo.View.Infrastructure.ViewModels
 
             DetailViewModelMode = DetailViewModelMode.New;
             DisplayName = GetLanguageValue("Create");
+            // Only units live on the server; the other kinds (delivery modes, departments, invoice
+            // types, payment terms...) are kept in the local parameter table.
+            if (typeof(T) != typeof(UnitParam))
+            {
+                CurrentInfo = Activator.CreateInstance<T>();
+                return;
+            }
             this.QuabevoRequest(QuabevoUnitRequestInfo.WillNew, x =>
             {
                 x.SaftyInvoke<QuabevoUnitWillNewResponse>(quabevoResponse =>
@@ -148,11 +157,11 @@ namespace Quabevo.View.Infrastructure.ViewModels
             DetailViewModelMode = DetailViewModelMode.Modify;
             DisplayName = GetLanguageValue("Modify");
 
-            // The screen edits a copy, so cancelling leaves the list's instance unchanged.
+            // The screen edits a copy, so cancelling leaves the list's instance unchanged; Init
+            // gets the copy, which it keeps as the record being modified.
             CurrentInfo = CommonParam.Copy(info);
 
-            // Unlike LoadNew, Init runs after CurrentInfo is set here.
-            Init(null, actionWhenTryClose);
+            Init(CurrentInfo, actionWhenTryClose);
         }
 
         /// <summary>
@@ -167,6 +176,16 @@ namespace Quabevo.View.Infrastructure.ViewModels
             if (!CurrentInfo.OrderNo.HasValue)
             {
                 CurrentInfo.OrderNo = CommonParam.NullOrderNo;
+            }
+
+            // A unit (the list's records, or a UnitParam) goes to the server; any other kind is
+            // saved in the local parameter table.
+            if (!(CurrentInfo is UnitParam) && CurrentInfo.GetType() != typeof(CommonParam))
+            {
+                ClassFactory.GetInstance<ICommonParamService>().Save(CurrentInfo);
+                _savedSuccess = true;
+                TryClose();
+                return;
             }
 
             this.QuabevoRequest(() =>
