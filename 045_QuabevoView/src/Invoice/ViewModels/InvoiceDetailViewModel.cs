@@ -471,9 +471,12 @@ namespace Quabevo.View.Invoice.ViewModels
 
 
 
+        /// <summary>
+        /// The bill has no product lines, so there is no new line to make.
+        /// </summary>
         protected override ProdInfoOfBill NewProdInfo
         {
-            get { throw new NotImplementedException(); }
+            get { return null; }
         }
 
         /// <summary>

@@ -109,9 +109,12 @@ namespace Quabevo.View.Paymentrecord.ViewModels
             set;
         }
 
+        /// <summary>
+        /// The bill has no product lines, so there is no new line to make.
+        /// </summary>
         protected override ProdInfoOfBill NewProdInfo
         {
-            get { throw new NotImplementedException(); }
+            get { return null; }
         }
 
         public override IContainerManagerViewModel ContainerViewModel

@@ -129,24 +129,14 @@ namespace Quabevo.View.WarehouseBill.ViewModels
             base.LoadModifyInfo();
             this.LoadWillNew(quabevoResponse =>
             {
-                if (this.AnotherInfo == null)
+                // The edited slip is the saved one itself (its number and id kept for SaveEdit), reloaded
+                // with its lines; its stores are then selected.
+                this.LoadRelativeEntity(this.AnotherInfo, () =>
                 {
-                    this.CurrentInfo = AllocateBillInfo.New();
-                    this.AddDefalutCountProd();
-                }
-                else if (this.AnotherInfo is AllocateBillInfo)
-                {
-                    this.CurrentInfo = AllocateBillInfo.Copy(this.AnotherInfo as AllocateBillInfo);
-                }
-
-                // 这里补充一句，如果是用自动填充，则这里赋相关值
-                if (quabevoResponse.Info != null)
-                {
-                    this.CurrentInfo.Remarks = quabevoResponse.Info.Remarks;
-                    this.CurrentInfo.OurContacterName = quabevoResponse.Info.OurContacterName;
-                }
-
-                AddSubscribeNotify();
+                    this.EnterStoreRoomInfosSelected = this.StoreRoomInfoDataSource.FirstOrDefault(s => s.StoreRoomName == this.CurrentInfo.EnterStoreRoom);
+                    this.OutStoreRoomInfosSelected = this.StoreRoomInfoDataSource.FirstOrDefault(s => s.StoreRoomName == this.CurrentInfo.OutStoreRoom);
+                    AddSubscribeNotify();
+                });
             });
         }
 
@@ -154,7 +144,7 @@ namespace Quabevo.View.WarehouseBill.ViewModels
         /// 加载明细ViewModel
         /// </summary>
         /// <param name="obj"></param>
-        public void LoadRelativeEntity(object obj, Action requestCompleted = null)
+        public override void LoadRelativeEntity(object obj, Action requestCompleted = null)
         {
             // The passed object is used only for its BillNo. The backend detail then replaces it.
             // A non-AllocateBillInfo argument leaves CurrentInfo null before GetDetail reads

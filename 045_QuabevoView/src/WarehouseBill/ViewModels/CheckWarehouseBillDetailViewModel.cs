@@ -152,13 +152,13 @@ namespace Quabevo.View.WarehouseBill.ViewModels
         /// </summary>
         private void AfterLoadModifyWillNew(QuabevoCheckWarehouseWillNewResponse quabevoResponse)
         {
-            LoadSelectedStoreRoom();
-            AddSubscribeNotify();
+            // The bill is reloaded with its lines (the list row has none) before its storeroom is selected.
+            LoadRelativeEntity(CurrentInfo, AddSubscribeNotify);
         }
 
         #region 支持详细和编辑从其他界面调用
 
-        public void LoadRelativeEntity(object obj, Action requestCompleted = null)
+        public override void LoadRelativeEntity(object obj, Action requestCompleted = null)
         {
             // The passed object is cast without a check; its BillNo is needed to build the detail
             // request, and the server response then replaces it.
