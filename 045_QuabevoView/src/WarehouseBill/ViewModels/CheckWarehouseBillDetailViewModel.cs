@@ -152,8 +152,8 @@ namespace Quabevo.View.WarehouseBill.ViewModels
         /// </summary>
         private void AfterLoadModifyWillNew(QuabevoCheckWarehouseWillNewResponse quabevoResponse)
         {
-            LoadSelectedStoreRoom();
-            AddSubscribeNotify();
+            // The bill is reloaded with its lines (the list row has none) before its storeroom is selected.
+            LoadRelativeEntity(CurrentInfo, AddSubscribeNotify);
         }
 
         #region 支持详细和编辑从其他界面调用
