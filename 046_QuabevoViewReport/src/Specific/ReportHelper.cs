@@ -19,6 +19,7 @@ using Quabevo.Data.Entity.QuabevoInfo;
 using Quabevo.Data.Entity.Report;
 using Quabevo.Data.Repository.Interface;
 using Quabevo.Data.Service;
+using Quabevo.Data.Service.Interface;
 using Quabevo.Module.Bill.Base.Authority;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.Special.Theme.Views;
@@ -79,7 +80,30 @@ namespace Quabevo.View.Report.Specific {
                     new ReportRecord("7", "销售报表", "SaleOutwareAggregate", LanguageReader.GetValue("ReportOfSaleOutwareAggregate"), 40, "1", "sale"),
                     new ReportRecord("7", "销售报表", "SalePayInvoiceAggregateBasic", LanguageReader.GetValue("ReportOfSalePayInvoiceAggregateBasic"), 30, "1", "sale"),
                     new ReportRecord("7", "销售报表", "SalePayInvoiceDetailBasic", LanguageReader.GetValue("ReportOfSalePayInvoiceDetailBasic"), 20, "4", "sale")};
+            // The shipped report parts that query the local store are listed by their REPORT_RECORD rows.
+            foreach (ReportRecord stored in ClassFactory.GetInstance<IReportRecordService>().GetViewList()) {
+                if (_localReports.All(x => (x.Entitle != stored.Entitle))) {
+                    _localReports.Add(stored);
+                }
+            }
+            foreach (ReportRecord report in _localReports) {
+                report.EntitleLanguageName = ShippedLanguageName(report);
+            }
             return _localReports;
+        }
+        
+        /// <summary>
+        /// The language build of a report that ReportBuilder loads: the environment's (Entitle, or Entitle_jpn in the
+        /// Japanese environment), or the other one when only that is in the report's folder.
+        /// </summary>
+        private static string ShippedLanguageName(ReportRecord report) {
+            string name = report.EntitleLanguageName ?? ((LanguageReader.Enviroment == LanguageEnvironment.JaJP) ? (report.Entitle + "_jpn") : report.Entitle);
+            string other = (name == report.Entitle) ? (report.Entitle + "_jpn") : report.Entitle;
+            if (!File.Exists(UrlHelper.GetReleaseReportAssemblyPath(report.Entitle, name)) 
+                        && File.Exists(UrlHelper.GetReleaseReportAssemblyPath(report.Entitle, other))) {
+                return other;
+            }
+            return name;
         }
         
         public static string ReleaseTemplatePath {

@@ -211,11 +211,16 @@ namespace Quabevo.View.Report.ViewModels
         #endregion
 
         #region SQL Query
+        /// <summary>The values of the parameters the conditions above write into the next statement.</summary>
+        private readonly Dictionary<string, object> _queryParameters = new Dictionary<string, object>();
+
         protected DataTable GetData(string sql)
         {
             if (sql.IsNotNullOrEmpty())
             {
-                DataSet ds = SqliteHelper.Query(string.Format("select * from ({0})", sql));
+                var parameters = new Dictionary<string, object>(_queryParameters);
+                _queryParameters.Clear();
+                DataSet ds = SqliteHelper.Query(string.Format("select * from ({0})", sql), parameters);
 
                 if (ds.Tables.Count > 0)
                 {
@@ -328,10 +333,7 @@ namespace Quabevo.View.Report.ViewModels
             {
                 InitTableData();
             }
-            else
-            {
-                InitTableDataCompleted();
-            }
+            InitTableDataCompleted();
         }
 
         protected override void OnViewLoaded(object view)
@@ -1696,19 +1698,20 @@ namespace Quabevo.View.Report.ViewModels
         }
 
         /// <summary>
-        /// The selected suppliers' names, quoted for an SQL "in (...)" list; empty when none is selected.
+        /// The parameters of an SQL "in (...)" list of the selected suppliers' names (@SupplierName0, @SupplierName1, ...),
+        /// whose values the next GetData passes with its statement; empty when none is selected.
         /// </summary>
         protected string GetSupplierConditionOfName()
         {
-            var result = string.Empty;
-            result = SelectedSuppliers.Aggregate(result, (current, info) => current + ("'" + info.SupplierName.Replace("'", "''") + "',"));
-
-            if (result.IsNotNullOrEmpty())
+            var names = new List<string>();
+            foreach (var info in SelectedSuppliers)
             {
-                result = result.Substring(0, result.Length - 1);
+                var name = "@SupplierName" + names.Count;
+                _queryParameters[name] = info.SupplierName;
+                names.Add(name);
             }
 
-            return result;
+            return string.Join(",", names);
         }
 
         protected string GetSupplierConditionOfNameEmptyToAll()

@@ -40,6 +40,24 @@ namespace Quabevo.Core.Common.Helpers
             return Query(sql, ConnectionString);
         }
 
+        /// <summary>
+        /// Runs a query whose values are given as parameters (name with its "@", value).
+        /// </summary>
+        public static DataSet Query(string sql, IDictionary<string, object> parameters)
+        {
+            var ds = new DataSet();
+            using (var conn = new SQLiteConnection(ConnectionString))
+            using (var adapter = new SQLiteDataAdapter(sql, conn))
+            {
+                foreach (var parameter in parameters)
+                {
+                    adapter.SelectCommand.Parameters.AddWithValue(parameter.Key, parameter.Value);
+                }
+                adapter.Fill(ds);
+            }
+            return ds;
+        }
+
         public static DataSet Query(string sql, string connStr)
         {
             var ds = new DataSet();

@@ -1,48 +1,81 @@
+using System.Collections;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using Caliburn.Micro;
+using GrapeCity.ActiveReports;
 using Quabevo.Core.Common.SOACaller;
+using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.Report;
 using Quabevo.View.Report.Specific;
+using Quabevo.View.Report.ViewModels;
 using Xunit;
 
 namespace Quabevo.Tests.View.Report
 {
     /// <summary>
-    /// 046's ReportBuilder.LoadReport reads a downloaded report library from the report folder and keeps it by language name.
-    /// (Under Mono the view model it then opens needs ClassFactory's shell, which resolves nothing, so what it opens is not
-    /// seen here; only the load is.)
+    /// J36: the report the build ships (Backup/QuabevoData/Report/&lt;Entitle&gt;/, which the first start copies into the
+    /// user's data folder) is loaded by 046's ReportBuilder from that folder, and the report it opens is built from its
+    /// definition with the rows of its query. (Under Mono the screen that OpenReport shows needs ClassFactory's shell, which
+    /// resolves nothing, so the test takes the loaded report on from there: its query and its viewer.)
     /// </summary>
-    public class ReportBuilderTests
+    public class ReportBuilderTests : PurchaseReportDatabase
     {
         [Fact]
-        public void LoadsTheReportLibraryFromTheReportFolderAndMissingFilesGiveFalse()
+        public void OpensTheShippedReportAndBuildsItWithTheRowsOfItsQuery()
         {
             const string name = "SupplierReturnedDetail";
-            var built = typeof(Quabevo.View.Report.SupplierReturnedDetail.SupplierReturnedDetailActiveReportViewModel).Assembly;
+            var shipped = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Backup", "QuabevoData", "Report", name);
+            var folder = UrlHelper.GetReleaseReportPath() + name;
             var path = UrlHelper.GetReleaseReportAssemblyPath(name, name);
-            var folderExisted = Directory.Exists(Path.GetDirectoryName(path));
+            var record = new ReportRecord { Entitle = name, EntitleLanguageName = name };
             Assert.False(File.Exists(path), "a real downloaded report is in the way: " + path);
-            Assert.False(new ReportBuilder().LoadReport(new ReportRecord { Entitle = name, EntitleLanguageName = name }));
-            Assert.False(ReportBuilder.dic.ContainsKey(name));
+            Assert.False(new ReportBuilder().LoadReport(record));
 
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.Copy(built.Location, path);
-            System.Reflection.Assembly loaded = null;
+            Directory.CreateDirectory(folder);
+            foreach (var file in Directory.GetFiles(shipped))      // the first start's copy (AppBootStrapper.ChkCopyFiles)
+                File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
+            Assembly loaded = null;
             try
             {
-                new ReportBuilder().LoadReport(new ReportRecord { Entitle = name, EntitleLanguageName = name });
-
+                new ReportBuilder().LoadReport(record);
                 loaded = ReportBuilder.dic[name];
-                Assert.Equal(built.FullName, loaded.FullName);
-                Assert.NotSame(built, loaded);   // read from the copied file, not the one already loaded
+                Assert.NotSame(typeof(Quabevo.View.Report.SupplierReturnedDetail.SupplierReturnedDetailActiveReportViewModel).Assembly, loaded);
                 Assert.Contains(loaded, AssemblySource.Instance);
+
+                Products();
+                Bill("BILL_RETURNED", "ReturnedDate", "R1", "2024-03-05 00:00:00", "Acme");
+                Line("R1", "P1", 2, 3m);
+                Bill("BILL_RETURNED", "ReturnedDate", "R2", "2024-03-06 00:00:00", "Beta");
+                Line("R2", "P2", 5, 10m);
+                var report = (SupplyActiveReportViewModel)loaded.CreateInstance("Quabevo.View.Report." + name + "." + name + "ActiveReportViewModel",
+                    true, BindingFlags.Default, null, new object[1], null, null);
+                report.StartDate = Start;
+                report.EndDate = End;
+                report.SelectedSuppliers = Suppliers("Acme");
+                Directory.CreateDirectory(UrlHelper.AppDataLocalPath);   // where the program keeps its recently opened reports
+                report.Report(true);
+
+                // What the report's view does with it (ActiveReportLoaded, which needs the WPF view): its definition read from
+                // ReportStream, and the viewer asking the report for each data set's data.
+                var document = new PageReport(new StreamReader(report.ReportStream)).Document;
+                var locate = (LocateDataSourceEventHandler)typeof(CommonBaseReportViewModel)
+                    .GetProperty("LocateDataSource", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(report);
+                var rows = new System.Collections.Generic.Dictionary<string, object>();
+                document.LocateDataSource += locate;
+                document.LocateDataSource += (sender, args) => rows[args.DataSetName] = args.Data;
+                var viewer = System.Activator.CreateInstance(System.Type.GetType("GrapeCity.ActiveReports.Viewer.Wpf.Viewer, GrapeCity.ActiveReports.Viewer.Wpf.v9"));
+                viewer.GetType().GetMethod("LoadDocument").Invoke(viewer, new object[] { document });
+
+                Assert.Equal(new[] { "DataSet_Table1", "DataSet_ReportInfos" }, rows.Keys);
+                Assert.Equal(new[] { "Acme|Bolt|1|2|3" }, ((IEnumerable)rows["DataSet_Table1"]).Cast<ReportDetailInfo>()
+                    .Select(x => string.Join("|", x.SupplierName, x.ProdName, x.BillCount, x.Quantity, x.Amount)));
             }
             finally
             {
                 ReportBuilder.dic.Remove(name);
                 AssemblySource.Instance.Remove(loaded);
-                File.Delete(path);
-                if (!folderExisted) Directory.Delete(Path.GetDirectoryName(path));
+                Directory.Delete(folder, true);
             }
         }
     }
