@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using Quabevo.Core.Common.SOACaller;
+using Quabevo.Core.Container;
+using Quabevo.Data.Service.Interface;
 using Quabevo.Data.Entity.Report;
 using Quabevo.Shell.Interface.ViewModels;
 using Caliburn.Micro;
@@ -69,7 +71,7 @@ namespace Quabevo.View.Report.Specific
                 // 2、加载显示窗体
                 string viewTypename = string.Format("Quabevo.View.Report.{0}.{1}ActiveReportViewModel", report.EntitleLanguageName, report.Entitle);
                 BaseActiveReportViewModel rpt =
-                    asse.CreateInstance(viewTypename, true, BindingFlags.Default, null, new object[1], null, null) as BaseActiveReportViewModel;
+                    asse.CreateInstance(viewTypename, true, BindingFlags.Default, null, new object[] { ClassFactory.GetInstance<IReportRecordService>() }, null, null) as BaseActiveReportViewModel;
                 if (rpt == null)
                 {
                     return false;
@@ -157,7 +159,7 @@ namespace Quabevo.View.Report.Specific
                 // 2、加载显示窗体
                 string viewTypename = string.Format("Quabevo.View.Report.{0}.{1}ActiveReportViewModel", report.EntitleLanguageName, report.Entitle);
                 BaseActiveReportViewModel rpt =
-                    asse.CreateInstance(viewTypename, true, BindingFlags.Default, null, new object[1], null, null) as BaseActiveReportViewModel;
+                    asse.CreateInstance(viewTypename, true, BindingFlags.Default, null, new object[] { ClassFactory.GetInstance<IReportRecordService>() }, null, null) as BaseActiveReportViewModel;
                 if (rpt == null)
                 {
                     // ObjectCreated is used here when the view model could not be created.

@@ -89,6 +89,14 @@ namespace Quabevo.View.Report.ViewModels.ReportShop
         }
 
         /// <summary>
+        /// 返回报表中心
+        /// </summary>
+        public void BackLocalReports()
+        {
+            new Quabevo.View.Report.Specific.ReportHelper().BackLocalReports();
+        }
+
+        /// <summary>
         /// Switching the active item can reset SelectMarkName in the base class; the earlier mark
         /// is put back when it was not empty and has changed.
         /// </summary>

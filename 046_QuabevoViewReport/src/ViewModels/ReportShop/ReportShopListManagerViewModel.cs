@@ -460,6 +460,14 @@ namespace Quabevo.View.Report.ViewModels.ReportShop
             }
         }
 
+        /// <summary>
+        /// 提交报表建议
+        /// </summary>
+        public void SendCustomReport()
+        {
+            new ReportHelper().SendCustomReport();
+        }
+
         public void WriteBehavior(string strBehavior)
         {
             var strBehavior1 = String.Format("报表专辑{0}", strBehavior);
