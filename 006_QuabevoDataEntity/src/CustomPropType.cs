@@ -24,10 +24,12 @@ namespace Quabevo.Data.Entity
         OutWarehouseBill = OutWareCustomPropInfo,
         SaleOrder = SaleCustomPropInfo,
         备料退货单表头 = OutWareCustomPropInfo,
-        // New meanings, after the existing values.
+        // Names the print fills and bill screens use for the stored types: the stock-in header
+        // fields, the sale bill fields; a stock-taking bill has none (as ModuleConfig maps it).
+        基础档案 = EnterWareCustomPropInfo,
+        SaleOrderDetail = SaleCustomPropInfo,
+        CheckWarehouseBill = None,
+        // A new meaning (every type, for the settings list), after the existing values.
         All = 8,
-        基础档案 = 9,
-        SaleOrderDetail = 10,
-        CheckWarehouseBill = 11,
     }
 }

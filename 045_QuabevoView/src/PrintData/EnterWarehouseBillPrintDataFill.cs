@@ -26,17 +26,19 @@ namespace Quabevo.View.PrintData
         {
             get
             {
-                // EnterType decides the module type: 其他 maps to 入库单, 上次入库 maps to 入库抄单, and every
-                // other value maps to 销售退货单. This choice drives both the column lists and the row
-                // layout in GetData.
+                // EnterType decides the module type, named as the field lists (TableMataData) know it: a
+                // purchase receipt prints the supplier (EnterWarehouseBill), a sales return the customer
+                // (EnterWarehouseBill_Saled), every other receipt the other party (EnterWarehouseBill_Other),
+                // as the bill screen picks the template list and the party it hands over. This choice
+                // drives both the column lists and the row layout in GetData.
                 switch (_currentInfo.EnterType)
                 {
-                    case EnterType.其他:
-                        return ModuleType.入库单;
-                    case EnterType.上次入库:
-                        return ModuleType.入库抄单;
+                    case EnterType.PurchaseEnter:
+                        return ModuleType.EnterWarehouseBill;
+                    case EnterType.Return:
+                        return ModuleType.EnterWarehouseBill_Saled;
                     default:
-                        return ModuleType.销售退货单;
+                        return ModuleType.EnterWarehouseBill_Other;
                 }
             }
         }
@@ -135,10 +137,10 @@ namespace Quabevo.View.PrintData
                 // and a mismatch in order silently prints values under the wrong labels.
                 switch (ModuleType)
                 {
-                    // Sales returns print the other party's name and contact, with no supplier or
+                    // Other receipts print the other party's name and contact, with no supplier or
                     // customer property columns, so this row is shorter than the other module
                     // types.
-                    case ModuleType.销售退货单:
+                    case ModuleType.EnterWarehouseBill_Other:
                         if (customProps.Count == 3)
                         {
                             dtTitle.Rows.Add(_currentInfo.BillCustomNo
@@ -182,7 +184,7 @@ namespace Quabevo.View.PrintData
                         break;
                     // Ordinary receipts take party details from the supplier. A null _supplierInfo
                     // prints empty strings for its five properties instead of throwing.
-                    case ModuleType.入库单:
+                    case ModuleType.EnterWarehouseBill:
                         if (customProps.Count == 3)
                         {
                             dtTitle.Rows.Add(
@@ -240,7 +242,7 @@ namespace Quabevo.View.PrintData
                         break;
                     // This branch and the default branch fill identical rows from the customer;
                     // _customerInfo may be null, which prints empty property cells.
-                    case ModuleType.入库抄单:
+                    case ModuleType.EnterWarehouseBill_Saled:
                         if (customProps.Count == 3)
                         {
                             dtTitle.Rows.Add(

@@ -30,19 +30,21 @@ namespace Quabevo.View.PrintData
         {
             get
             {
-                // Only three outbound types have their own slip. Any other type reports Unknow,
-                // and GetData then falls through to its default header layout (use department and
-                // person).
+                // Only three outbound types have their own slip, named as the field lists
+                // (TableMataData) know them by the party each prints: supplier (OutWarehouseBill_Returned),
+                // customer with delivery address (OutWarehouseBill_Saled), picking
+                // (OutWarehouseBill_Other). Any other type is the plain issue (OutWarehouseBill); both
+                // of these take GetData's default header layout (use department and person).
                 switch (_currentInfo.OutType)
                 {
                     case OutType.OutWarehouse:
-                        return ModuleType.备料单;
+                        return ModuleType.OutWarehouseBill_Returned;
                     case OutType.ReturnPurchase:
-                        return ModuleType.退货单;
+                        return ModuleType.OutWarehouseBill_Saled;
                     case OutType.ProcessOut:
-                        return ModuleType.生产领料单;
+                        return ModuleType.OutWarehouseBill_Other;
                     default:
-                        return ModuleType.Unknow;
+                        return ModuleType.OutWarehouseBill;
                 }
             }
         }
@@ -137,7 +139,7 @@ namespace Quabevo.View.PrintData
                 // once as a double.
                 switch (ModuleType)
                 {
-                    case ModuleType.备料单:
+                    case ModuleType.OutWarehouseBill_Returned:
                         if (customProps.Count == 3)
                         {
                             basicInfo.Rows.Add(_currentInfo.BillCustomNo,
@@ -203,7 +205,7 @@ namespace Quabevo.View.PrintData
                         break;
                     // Return slips use the customer party instead of the supplier. They also have
                     // one extra column, the receiver address, placed after the numeric total.
-                    case ModuleType.退货单:
+                    case ModuleType.OutWarehouseBill_Saled:
                         if (customProps.Count == 3)
                         {
                             basicInfo.Rows.Add(_currentInfo.BillCustomNo,
@@ -269,7 +271,7 @@ namespace Quabevo.View.PrintData
                             avgPrice);
                         }
                         break;
-                    // Covers production picking and Unknow. There are no party columns here, only
+                    // Covers production picking and every other issue. There are no party columns here, only
                     // use department and person.
                     default:
                         if (customProps.Count == 3)

@@ -1,8 +1,13 @@
-// Stand-in for GrapeCity.Windows.SpreadSheet.UI.GcSpreadSheet: the sheets, custom names and events of the spread control; it draws, prints and reads or writes files not at all.
+// Stand-in for GrapeCity.Windows.SpreadSheet.UI.GcSpreadSheet: the sheets, custom names and events of the spread control.
+// OpenXml/SaveXml read and write the stand-in's own plain XML form of the sheets (not the library's file format);
+// it draws nothing, Print/PrintPreview are a device stand-in that returns at once, and Excel files are not written.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using GrapeCity.CalcEngine.Expressions;
 using System.Windows;
 using System.Windows.Controls;
 using GrapeCity.Windows.SpreadSheet.Data;
@@ -154,14 +159,40 @@ namespace GrapeCity.Windows.SpreadSheet.UI
             InvalidateVisual();
         }
 
+        /// <summary>Reads a sheet written by SaveXml (the stand-in's own XML form), replacing the sheets and names.</summary>
         public void OpenXml(Stream stream)
         {
-            throw NoFileFormats();
+            var book = XDocument.Load(stream).Root;
+            _sheets.Clear();
+            foreach (var sheet in book.Elements("Sheet"))
+            {
+                _sheets.Add(Worksheet.FromXml(sheet));
+            }
+            if (_sheets.Count == 0)
+            {
+                _sheets.Add(new Worksheet("Sheet1"));
+            }
+            _customNames.Clear();
+            foreach (var name in book.Elements("Name"))
+            {
+                var sheetName = (string)name.Attribute("Sheet");
+                var expression = name.Attribute("EndRow") == null
+                    ? (CalcExpression)new CalcExternalCellExpression(sheetName, (int)name.Attribute("Row"), (int)name.Attribute("Column"))
+                    : new CalcExternalRangeExpression(sheetName, (int)name.Attribute("Row"), (int)name.Attribute("Column"),
+                        (int)name.Attribute("EndRow"), (int)name.Attribute("EndColumn"));
+                _customNames[(string)name.Attribute("Name")] = new NameInfo((string)name.Attribute("Name"), expression);
+            }
+            var active = (int?)book.Attribute("ActiveSheet") ?? 0;
+            _activeSheetIndex = -1;
+            ActiveSheetIndex = active < _sheets.Count ? active : 0;
         }
 
         public void OpenXml(string fileName)
         {
-            throw NoFileFormats();
+            using (var stream = File.OpenRead(fileName))
+            {
+                OpenXml(stream);
+            }
         }
 
         public void SaveExcel(Stream stream, ExcelFileFormat format)
@@ -169,19 +200,41 @@ namespace GrapeCity.Windows.SpreadSheet.UI
             throw NoFileFormats();
         }
 
+        /// <summary>Writes the sheets (size, cell values and tags, merged cells) and the cell names as plain XML.</summary>
         public void SaveXml(Stream stream)
         {
-            throw NoFileFormats();
+            var book = new XElement("Workbook", new XAttribute("ActiveSheet", _activeSheetIndex), _sheets.Select(s => s.ToXml()));
+            foreach (var name in _customNames.Values)
+            {
+                var element = new XElement("Name", new XAttribute("Name", name.Name));
+                var cell = name.Expression as CalcExternalCellExpression;
+                var range = name.Expression as CalcExternalRangeExpression;
+                if (cell != null)
+                {
+                    element.Add(new XAttribute("Sheet", cell.SheetName ?? string.Empty), new XAttribute("Row", cell.Row), new XAttribute("Column", cell.Column));
+                }
+                else if (range != null)
+                {
+                    element.Add(new XAttribute("Sheet", range.SheetName ?? string.Empty), new XAttribute("Row", range.StartRow), new XAttribute("Column", range.StartColumn),
+                        new XAttribute("EndRow", range.EndRow), new XAttribute("EndColumn", range.EndColumn));
+                }
+                else
+                {
+                    continue;
+                }
+                book.Add(element);
+            }
+            new XDocument(book).Save(stream);
         }
 
+        /// <summary>No printer here: printing the sheet ends at once.</summary>
         public void Print()
         {
-            throw new NotSupportedException("Printing is not part of the spread sheet stand-in.");
         }
 
+        /// <summary>No preview device here: the preview closes at once.</summary>
         public void PrintPreview()
         {
-            throw new NotSupportedException("Print preview is not part of the spread sheet stand-in.");
         }
 
         private static NotSupportedException NoFileFormats()
@@ -214,9 +267,9 @@ namespace GrapeCity.Windows.SpreadSheet.UI
 
     public class PrintPreviewControl : Control
     {
+        /// <summary>No preview device here: nothing is shown.</summary>
         public void PrintPreview(GcSpreadSheet spread)
         {
-            throw new NotSupportedException("Print preview is not part of the spread sheet stand-in.");
         }
     }
 }

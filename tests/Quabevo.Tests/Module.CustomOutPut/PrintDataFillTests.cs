@@ -141,5 +141,35 @@ namespace Quabevo.Tests.Module.CustomOutPut
             }
             if (!existed) Assert.Null(PrintBuilder.GetTemplates(ModuleType.OutWarehouseBill_Saled));
         }
+
+        [Fact]
+        public void TemplateRoundTrip_DesignerSavesSheetPrintLoadsAndFillsIt()
+        {
+            // The designer's sheet: fields placed as SystemFieldSelection places them, a merged title, a named cell.
+            var designer = new GcSpreadSheet();
+            designer.ActiveSheet.SetValue(0, 0, "采购单");
+            designer.ActiveSheet.AddSpanCell(0, 0, 1, 4);
+            designer.ActiveSheet.SetValue(2, 0, "*行号");
+            designer.ActiveSheet.SetTag(2, 0, "*行号");
+            designer.ActiveSheet.SetTag(2, 1, "*物品名称");
+            Name(designer, "单号", new CalcExternalCellExpression("Sheet1", 1, 1));
+            byte[] saved;
+            using (var stream = new MemoryStream())
+            {
+                typeof(GcSpreadSheet).GetMethod("SaveXml").Invoke(designer, new object[] { stream });  // (the tests compile without WPF)
+                saved = stream.ToArray();
+            }
+
+            var builder = (PrintBuilder)typeof(PrintBuilder).GetConstructors().Single(c => c.GetParameters().Length == 4).Invoke(new object[] {
+                new PrintTemplateInfo("PurchaseOrderBill", "模板1", null), saved, null,
+                new Fill(Data(new object[] { "PO-9", "" }, new object[] { 1, "螺丝" }, new object[] { 2, "螺母" })) });
+            var sheet = ((GcSpreadSheet)typeof(PrintBuilder).GetMethod("LoadspreadSheet").Invoke(builder, null)).ActiveSheet;
+            typeof(PrintBuilder).GetMethod("Print").Invoke(builder, null);
+
+            Assert.Equal("采购单", sheet.GetValue(0, 0));
+            Assert.Equal(4, sheet.GetSpanCell(0, 0).ColumnCount);
+            Assert.Equal("PO-9", sheet.GetValue(1, 1));
+            Assert.Equal(new object[] { 1, "螺丝", 2, "螺母" }, new[] { sheet.GetValue(2, 0), sheet.GetValue(2, 1), sheet.GetValue(3, 0), sheet.GetValue(3, 1) });
+        }
     }
 }

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Data;
 using System.Linq;
 using Quabevo.Data.Entity;
+using Quabevo.Data.Entity.Warehouse;
 using Quabevo.View.PrintData;
 using Xunit;
 
@@ -61,6 +62,35 @@ namespace Quabevo.Tests.View
 
             head = getData(new[] { "S1", "S2", "S3", "S4", "S5" }).Tables["基本信息"].Rows[0];
             Assert.Equal(new object[] { "urgent", "x5", 7d }, new[] { "S1", "S5", "销售数量合计" }.Select(c => head[c]));
+        }
+
+        [Fact]
+        public void StockInPrint_PurchaseReceiptFillsSupplierFieldsAndTemplateGetsHeaderFields()
+        {
+            var bill = new EnterWarehouseBillInfo
+            {
+                EnterType = EnterType.PurchaseEnter, BillCustomNo = "RK-3", SupplierName = "Acme", AggregateAmount = 60m,
+                PropValue1 = "批次A", PropValue2 = "b", PropValue3 = "c",
+                UIProdInfos = new ObservableCollection<ProdInfoOfEnterWarehouse>
+                {
+                    new ProdInfoOfEnterWarehouse { ProdCustomNo = "A01", ProdName = "Bolt", Quantity = 4, UnitPrice = 15m, Amount = 60m, PropValue1 = "red" },
+                },
+            };
+            var props = Props(CustomPropType.Prod, "颜色", "P2", "P3", "P4", "P5")
+                .Concat(Props(CustomPropType.Supplier, "等级", "S2", "S3", "S4", "S5"))
+                .Concat(Props(CustomPropType.EnterWarehouseBill, "批次", "E2", "E3")).ToList();
+            var fill = new EnterWarehouseBillPrintDataFill<EnterWarehouseBillInfo>(bill, new SupplierInfo { PropValue1 = "gold" }, null, props, null);
+
+            var set = fill.GetData();
+            var line = set.Tables["详细信息"].Rows.Cast<DataRow>().Single();
+            Assert.Equal(new object[] { "A01", 4d, "red" }, new[] { "物品编号", "数量", "颜色(物品自定义)" }.Select(c => line[c]));
+            var head = set.Tables["基本信息"].Rows.Cast<DataRow>().Single();
+            Assert.Equal(new object[] { "RK-3", "Acme", "gold", "批次A", 4d }, new[] { "单号", "供应商", "等级(供应商自定义)", "批次", "入库数量合计" }.Select(c => head[c]));
+
+            // The system template gets one header row per stock-in custom field.
+            var spread = new GrapeCity.Windows.SpreadSheet.UI.GcSpreadSheet();
+            fill.AddCustomField(spread, "系统模板");
+            Assert.Equal(new object[] { "#批次", "#E2", "#E3" }, Enumerable.Range(11, 3).Select(r => spread.ActiveSheet.GetValue(r, 7)));
         }
     }
 }

@@ -12,7 +12,7 @@ namespace Quabevo.View.Infrastructure.Views
     public partial class PrintTemplateVipView
     {
         /// <summary>
-        /// The XAML holds only an empty grid, so nothing here binds by name.
+        /// The buttons bind by name to the view model's actions, the grid to its list.
         /// </summary>
         public PrintTemplateVipView()
         {
