@@ -34,6 +34,7 @@ namespace Quabevo.Data.Entity
             Map(f => f.OrderPrice).Column("OrderPrice");
             Map(f => f.SalePrice).Column("SalePrice");
             Map(f => f.Status).Column("Status");
+            Map(f => f.ABCCategory).Column("ABCCategory");
         }
     }
 }

@@ -40,6 +40,7 @@ namespace Quabevo.Data.Entity
             Map(f => f.PropValue4).Column("PropValue4");
             Map(f => f.PropValue5).Column("PropValue5");
             Map(f => f.Status).Column("Status");
+            Map(f => f.ABCCategory).Column("ABCCategory");
         }
     }
 }

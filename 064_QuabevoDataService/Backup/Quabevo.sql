@@ -962,6 +962,7 @@ CREATE TABLE [PROD_INFO] (
     [OrderPrice] NUMERIC,
     [SalePrice] NUMERIC,
     [Status] INTEGER DEFAULT -1,
+    [ABCCategory] TEXT,
     [LatestEnterWarehousePrice] NUMERIC, -- raw SQL
     [IsDemo] INTEGER NOT NULL ON CONFLICT REPLACE DEFAULT 0 -- raw SQL
 );
@@ -1062,6 +1063,7 @@ CREATE TABLE [SUPPLIER_INFO] (
     [PropValue4] TEXT,
     [PropValue5] TEXT,
     [Status] INTEGER DEFAULT -1,
+    [ABCCategory] TEXT,
     [SupplierCustomNo] TEXT, -- raw SQL
     [IsDemo] INTEGER NOT NULL ON CONFLICT REPLACE DEFAULT 0 -- raw SQL
 );

@@ -581,6 +581,10 @@ namespace Quabevo.View.Base
             //单据打印模版
             ClassFactory.RegisterTypeInstancePerDependency<PrintTemplateVipViewModel, IPrintTemplateVipViewModel>();
 
+            //物品编号规则、报价更新间隔
+            ClassFactory.RegisterTypeInstancePerDependency<CustomProdNoConfigViewModel, ICoding_RuleDetailViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<RequestQuoteIntervalSettingViewModel, IRequestQuoteIntervalSettingViewModel>();
+
             //商品套装管理
             ClassFactory.RegisterTypeInstancePerDependency<ProdCombinationInfoListManagerViewModel, IProdCombinationInfoListManagerViewModel>();
             // The single-selection picker for product sets is separate from the set list, so

@@ -67,5 +67,19 @@ namespace Quabevo.Tests.Data
             Assert.Equal(0, service.GetRowCount());
             Assert.False(service.IsNameSame(new CustomerInfo { CustomerName = "Zed" }));
         }
+
+        [Fact]
+        public void AbcClassesAreStored()
+        {
+            // As ABCCategoryCalc's SupSaveDb/ProdSaveDb write them; read back as a record is opened.
+            var acme = Seed(new SupplierInfo { SupplierNo = "GYS-1", SupplierName = "Acme" });
+            var bolt = Seed(new ProdInfo { ProdNo = "SP-1", ProdName = "Bolt" });
+            acme.ABCCategory = "A";
+            Get<ISupplierInfoService>().Save(acme);
+            bolt.ABCCategory = "C";
+            Get<IProdInfoService>().Save(bolt);
+            Assert.Equal("A", Get<ISupplierInfoService>().GetMirror(new SupplierInfo { SupplierNo = "GYS-1" }).ABCCategory);
+            Assert.Equal("C", Get<IProdInfoService>().GetProdInfo("SP-1").ABCCategory);
+        }
     }
 }

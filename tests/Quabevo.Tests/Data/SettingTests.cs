@@ -55,5 +55,23 @@ namespace Quabevo.Tests.Data
             Assert.Equal(guid, mix.GetDbGuid());
             Assert.Equal(6, mix.GetOrderDay());
         }
+
+        [Fact]
+        public void StockTakingRuleIsSavedAndReadBack()
+        {
+            // As CheckWarehouseConfigViewModel: read on opening (nothing stored yet), saved on Save, read by the next opening.
+            var mix = Get<IMixParamService>();
+            Assert.Null(mix.GetCheckWareSetting());
+            var rule = new CheckWarehouseSetting { MonthIntervalOfMonthPeriod = 3, WhichDay = 15 };
+            mix.SaveCheckWareSetting(rule);
+            var read = mix.GetCheckWareSetting();
+            Assert.Equal(new object[] { CheckWarehousePeriod.Month, 3, 15 }, new object[] { read.Period, read.MonthIntervalOfMonthPeriod, read.WhichDay });
+
+            read.Period = CheckWarehousePeriod.OneTime;
+            read.OneTimeCheckDate = new System.DateTime(2030, 1, 2);
+            mix.SaveCheckWareSetting(read);
+            read = mix.GetCheckWareSetting();
+            Assert.Equal(new object[] { CheckWarehousePeriod.OneTime, new System.DateTime(2030, 1, 2) }, new object[] { read.Period, read.OneTimeCheckDate });
+        }
     }
 }

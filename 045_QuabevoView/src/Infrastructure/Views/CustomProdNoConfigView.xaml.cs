@@ -7,7 +7,7 @@ namespace Quabevo.View.Infrastructure.Views
     public partial class CustomProdNoConfigView : Window
     {
         /// <summary>
-        /// Only builds the XAML; the named controls are left for whatever binds to them by name.
+        /// The rule's options bind to the view model's CurrentInfo; the buttons attach its Save and Cancel.
         /// </summary>
         public CustomProdNoConfigView()
         {

@@ -1,6 +1,7 @@
 using Quabevo.Core.Container;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Data.Entity;
+using Quabevo.Data.Service;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.View.Interface.Home;
 
@@ -12,6 +13,12 @@ namespace Quabevo.Shell.ViewModels.GenericViews.MenuFunction
         private bool _isEnableValidateOfPeriod;
         private bool _isEnableValidateOfOneTime;
         private CheckWarehouseSetting _setting = new CheckWarehouseSetting();
+        private readonly IMixParamService _mixParamService;
+
+        public CheckWarehouseConfigViewModel(IMixParamService mixParamService)
+        {
+            _mixParamService = mixParamService;
+        }
 
         public CheckWarehouseSetting Setting
         {
@@ -95,6 +102,9 @@ namespace Quabevo.Shell.ViewModels.GenericViews.MenuFunction
         {
             base.OnInitialize();
 
+            // The stored rule (INFRA_MIX_PARAM); none stored keeps the monthly default.
+            Setting = _mixParamService.GetCheckWareSetting() ?? Setting;
+
             // Setting tab 1 goes through the setter, which also applies OneTime and recalculates
             // the date; a monthly setting keeps the default tab 0.
             if (Setting.Period == CheckWarehousePeriod.OneTime)
@@ -121,6 +131,7 @@ namespace Quabevo.Shell.ViewModels.GenericViews.MenuFunction
 
         protected override void OnSave()
         {
+            _mixParamService.SaveCheckWareSetting(Setting);
             //生成下一次盘点信息的工作由Schedule去完成
             ClassFactory.GetInstance<IHomeViewModel>().ScheduleRemind();
         }
