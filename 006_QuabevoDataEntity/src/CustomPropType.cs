@@ -14,10 +14,7 @@ namespace Quabevo.Data.Entity
         EnterWareCustomPropInfo,
         OutWareCustomPropInfo,
         Wm,
-        // New meanings, after the existing values.
+        // A new meaning (every type, for the settings list), after the existing values.
         All = 8,
-        基础档案 = 9,
-        SaleOrderDetail = 10,
-        CheckWarehouseBill = 11,
     }
 }

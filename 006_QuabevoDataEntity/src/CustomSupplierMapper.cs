@@ -41,6 +41,7 @@ namespace Quabevo.Data.Entity
             Map(f => f.PropValue5).Column("PropValue5");
             Map(f => f.Status).Column("Status");
             Map(f => f.GROUP_CODE).Column("GROUP_CODE");
+            Map(f => f.ABCCategory).Column("ABCCategory");
         }
     }
 }

@@ -192,7 +192,7 @@ namespace Quabevo.View.PrintData
             if (templateName != "系统模板")
             { return; }
 
-            var customProps = TableMataData.GetValidCustomPropNames(CustomPropType.SaleOrderDetail, this.ModuleType);
+            var customProps = TableMataData.GetValidCustomPropNames(CustomPropType.SaleCustomPropInfo, this.ModuleType);
 
             for (var i = 0; i < customProps.Count; i++)
             {

@@ -59,7 +59,7 @@ namespace Quabevo.View.WarehouseBill.ViewModels
         #region 业务重写
         protected override CustomPropType CustomPropModuleType
         {
-            get { return CustomPropType.CheckWarehouseBill; }
+            get { return CustomPropType.None; }
         }
 
         public override IContainerManagerViewModel ContainerViewModel
