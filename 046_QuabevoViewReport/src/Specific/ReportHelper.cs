@@ -45,7 +45,7 @@ namespace Quabevo.View.Report.Specific {
         /// <summary>
         /// Built once and cached for the process lifetime. Later calls return the same list, so
         /// IsCommon flags set on its items persist between calls. Display names are read from the
-        /// language resources only at that first call.
+        /// language resources only at that first call; the REPORT_RECORD rows are read then too.
         /// </summary>
         public static System.Collections.Generic.IList<ReportRecord> InitLocalReports() {
             if ((_localReports != null)) {
