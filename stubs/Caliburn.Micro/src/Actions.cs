@@ -113,13 +113,16 @@ namespace Caliburn.Micro
             }
         }
 
-        /// <summary>The method this message runs and its target, or null while no target has it.</summary>
+        /// <summary>
+        /// The method this message runs and its target, or null while no target has it: of the methods of the name that
+        /// take the arguments, the one of the most derived class (of those, one taking exactly the arguments first).
+        /// </summary>
         public MethodInfo FindMethod(FrameworkElement source, out object target)
         {
             foreach (var candidate in Targets(source))
             {
-                var method = candidate.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-                    .Where(m => m.Name == MethodName)
+                var method = MostDerivedFirst(candidate.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == MethodName))
+                    .ThenBy(m => m.GetParameters().Length == Parameters.Count ? 0 : 1)
                     .FirstOrDefault(m => m.GetParameters().Length >= Parameters.Count
                                          && m.GetParameters().Skip(Parameters.Count).All(p => p.IsOptional));
                 if (method == null) continue;
@@ -128,6 +131,17 @@ namespace Caliburn.Micro
             }
             target = null;
             return null;
+        }
+
+        /// <summary>The methods, those declared by the most derived class first (in their order otherwise).</summary>
+        public static IOrderedEnumerable<MethodInfo> MostDerivedFirst(IEnumerable<MethodInfo> methods)
+        {
+            return methods.OrderByDescending(m =>
+            {
+                var depth = 0;
+                for (var type = m.DeclaringType; type != null; type = type.BaseType) depth++;
+                return depth;
+            });
         }
 
         /// <summary>The arguments of the method: one per parameter text, then the default values of the parameters left out.</summary>

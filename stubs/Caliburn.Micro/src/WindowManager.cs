@@ -103,7 +103,7 @@ namespace Caliburn.Micro
         public static void ApplyConventions(object model, FrameworkElement root)
         {
             var modelType = model.GetType();
-            var methods = modelType.GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => !m.IsSpecialName).ToList();
+            var methods = ActionMessage.MostDerivedFirst(modelType.GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => !m.IsSpecialName)).ToList();
             foreach (var element in NamedElements(root, root))
             {
                 if (element is ButtonBase || element is MenuItem)
