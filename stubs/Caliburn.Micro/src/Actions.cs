@@ -193,7 +193,7 @@ namespace Caliburn.Micro
                 else
                     foreach (var name in text.Substring(dot + 1).Split('.'))
                     {
-                        var property = value == null ? null : value.GetType().GetProperty(name);
+                        var property = value == null ? null : ConventionManager.FindProperty(value.GetType(), name);
                         value = property == null ? null : property.GetValue(value, null);
                     }
                 return Coerce(value, type);
@@ -377,7 +377,7 @@ namespace Caliburn.Micro.Xaml
                 }
                 if (method == null || BindingOperations.GetBindingBase(_source, UIElement.IsEnabledProperty) != null) return;
                 var guardName = "Can" + _message.MethodName;
-                var property = target.GetType().GetProperty(guardName, BindingFlags.Public | BindingFlags.Instance);
+                var property = ConventionManager.FindProperty(target.GetType(), guardName);
                 if (property != null && property.PropertyType == typeof(bool) && property.GetGetMethod() != null)
                 {
                     _source.IsEnabled = (bool)property.GetValue(target, null);
@@ -395,7 +395,7 @@ namespace Caliburn.Micro.Xaml
             {
                 var name = e.PropertyName;
                 if (string.IsNullOrEmpty(name) || name == "Can" + _message.MethodName
-                    || sender.GetType().GetProperty("Can" + _message.MethodName, BindingFlags.Public | BindingFlags.Instance) == null)
+                    || ConventionManager.FindProperty(sender.GetType(), "Can" + _message.MethodName) == null)
                     Execute.OnUIThread(UpdateAvailability);
             }
         }

@@ -138,11 +138,20 @@ namespace Caliburn.Micro
             return property;
         }
 
-        static PropertyInfo FindProperty(Type type, string name)
+        /// <summary>The public instance property of the name (the most derived one where a class hides another), else one differing only in case.</summary>
+        public static PropertyInfo FindProperty(Type type, string name)
         {
-            var properties = type.GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.GetIndexParameters().Length == 0).ToList();
+            var properties = type.GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.GetIndexParameters().Length == 0)
+                .OrderByDescending(p => Depth(p.DeclaringType)).ToList();
             return properties.FirstOrDefault(p => p.Name == name)
                 ?? properties.FirstOrDefault(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase));
+        }
+
+        static int Depth(Type type)
+        {
+            var depth = 0;
+            for (; type != null; type = type.BaseType) depth++;
+            return depth;
         }
 
         /// <summary>Two-way when the property has a public setter, else one-way.</summary>
