@@ -348,6 +348,8 @@ namespace Caliburn.Micro.Xaml
             readonly ActionMessage _message;
             readonly FrameworkElement _source;
             INotifyPropertyChanged _guarded;
+            string _guardProperty;
+            MethodInfo _guardMethod;
 
             public Trigger(ActionMessage message, FrameworkElement source)
             {
@@ -375,11 +377,14 @@ namespace Caliburn.Micro.Xaml
                     _guarded = notifying;
                     if (_guarded != null) _guarded.PropertyChanged += TargetPropertyChanged;
                 }
+                _guardProperty = null;
+                _guardMethod = null;
                 if (method == null || BindingOperations.GetBindingBase(_source, UIElement.IsEnabledProperty) != null) return;
                 var guardName = "Can" + _message.MethodName;
                 var property = ConventionManager.FindProperty(target.GetType(), guardName);
                 if (property != null && property.PropertyType == typeof(bool) && property.GetGetMethod() != null)
                 {
+                    _guardProperty = property.Name;
                     _source.IsEnabled = (bool)property.GetValue(target, null);
                     return;
                 }
@@ -387,15 +392,16 @@ namespace Caliburn.Micro.Xaml
                     .FirstOrDefault(m => m.Name == guardName && m.ReturnType == typeof(bool)
                                          && m.GetParameters().Select(p => p.ParameterType).SequenceEqual(method.GetParameters().Select(p => p.ParameterType)));
                 if (guard == null) return;
+                _guardMethod = guard;
                 var context = new ActionExecutionContext { Source = _source, Target = target, Method = method };
                 _source.IsEnabled = (bool)guard.Invoke(target, _message.Arguments(method, context));
             }
 
+            /// <summary>A guard property is read again when it (or every property) is reported changed; a guard method on any change.</summary>
             void TargetPropertyChanged(object sender, PropertyChangedEventArgs e)
             {
                 var name = e.PropertyName;
-                if (string.IsNullOrEmpty(name) || name == "Can" + _message.MethodName
-                    || ConventionManager.FindProperty(sender.GetType(), "Can" + _message.MethodName) == null)
+                if (_guardMethod != null || (_guardProperty != null && (string.IsNullOrEmpty(name) || name == _guardProperty)))
                     Execute.OnUIThread(UpdateAvailability);
             }
         }

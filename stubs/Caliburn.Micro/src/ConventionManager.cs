@@ -20,7 +20,8 @@ namespace Caliburn.Micro
         /// <summary>
         /// Binds the element by its name to a property of the model: TextBox.Text (two-way), TextBlock.Text (one-way),
         /// ToggleButton.IsChecked, DatePicker.SelectedDate (DateTimePicker.Value), Selector/ItemsControl.ItemsSource with
-        /// SelectedItem to the singular Active…/Selected…/Current… property, ContentControl to the model's view (View.Model),
+        /// SelectedItem to the singular Active…/Selected…/Current… property, ContentControl to the model's view (View.Model; a text
+        /// or number as Content),
         /// any other element's Visibility to a bool (or Visibility) property. A property the view already sets or binds is left alone.
         /// </summary>
         public static void BindProperty(Type modelType, FrameworkElement element)
@@ -74,7 +75,9 @@ namespace Caliburn.Micro
             {
                 if (element is ButtonBase) return;
                 var contentControl = (ContentControl)element;
-                if (contentControl.ContentTemplate != null || contentControl.ContentTemplateSelector != null)
+                // A text or number is shown as it is; any other value through its view.
+                if (contentControl.ContentTemplate != null || contentControl.ContentTemplateSelector != null
+                    || property.PropertyType == typeof(string) || property.PropertyType.IsValueType)
                     SetBinding(element, ContentControl.ContentProperty, new Binding(path) { Mode = BindingMode.OneWay });
                 else if (element.ReadLocalValue(ContentControl.ContentProperty) == DependencyProperty.UnsetValue
                          && BindingOperations.GetBindingBase(element, View.ModelProperty) == null)
