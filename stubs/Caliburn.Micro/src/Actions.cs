@@ -113,13 +113,16 @@ namespace Caliburn.Micro
             }
         }
 
-        /// <summary>The method this message runs and its target, or null while no target has it.</summary>
+        /// <summary>
+        /// The method this message runs and its target, or null while no target has it: of the methods of the name that
+        /// take the arguments, the one of the most derived class (of those, one taking exactly the arguments first).
+        /// </summary>
         public MethodInfo FindMethod(FrameworkElement source, out object target)
         {
             foreach (var candidate in Targets(source))
             {
-                var method = candidate.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-                    .Where(m => m.Name == MethodName)
+                var method = MostDerivedFirst(candidate.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == MethodName))
+                    .ThenBy(m => m.GetParameters().Length == Parameters.Count ? 0 : 1)
                     .FirstOrDefault(m => m.GetParameters().Length >= Parameters.Count
                                          && m.GetParameters().Skip(Parameters.Count).All(p => p.IsOptional));
                 if (method == null) continue;
@@ -128,6 +131,17 @@ namespace Caliburn.Micro
             }
             target = null;
             return null;
+        }
+
+        /// <summary>The methods, those declared by the most derived class first (in their order otherwise).</summary>
+        public static IOrderedEnumerable<MethodInfo> MostDerivedFirst(IEnumerable<MethodInfo> methods)
+        {
+            return methods.OrderByDescending(m =>
+            {
+                var depth = 0;
+                for (var type = m.DeclaringType; type != null; type = type.BaseType) depth++;
+                return depth;
+            });
         }
 
         /// <summary>The arguments of the method: one per parameter text, then the default values of the parameters left out.</summary>
@@ -179,7 +193,7 @@ namespace Caliburn.Micro
                 else
                     foreach (var name in text.Substring(dot + 1).Split('.'))
                     {
-                        var property = value == null ? null : value.GetType().GetProperty(name);
+                        var property = value == null ? null : ConventionManager.FindProperty(value.GetType(), name);
                         value = property == null ? null : property.GetValue(value, null);
                     }
                 return Coerce(value, type);
@@ -334,6 +348,8 @@ namespace Caliburn.Micro.Xaml
             readonly ActionMessage _message;
             readonly FrameworkElement _source;
             INotifyPropertyChanged _guarded;
+            string _guardProperty;
+            MethodInfo _guardMethod;
 
             public Trigger(ActionMessage message, FrameworkElement source)
             {
@@ -361,11 +377,14 @@ namespace Caliburn.Micro.Xaml
                     _guarded = notifying;
                     if (_guarded != null) _guarded.PropertyChanged += TargetPropertyChanged;
                 }
+                _guardProperty = null;
+                _guardMethod = null;
                 if (method == null || BindingOperations.GetBindingBase(_source, UIElement.IsEnabledProperty) != null) return;
                 var guardName = "Can" + _message.MethodName;
-                var property = target.GetType().GetProperty(guardName, BindingFlags.Public | BindingFlags.Instance);
+                var property = ConventionManager.FindProperty(target.GetType(), guardName);
                 if (property != null && property.PropertyType == typeof(bool) && property.GetGetMethod() != null)
                 {
+                    _guardProperty = property.Name;
                     _source.IsEnabled = (bool)property.GetValue(target, null);
                     return;
                 }
@@ -373,15 +392,16 @@ namespace Caliburn.Micro.Xaml
                     .FirstOrDefault(m => m.Name == guardName && m.ReturnType == typeof(bool)
                                          && m.GetParameters().Select(p => p.ParameterType).SequenceEqual(method.GetParameters().Select(p => p.ParameterType)));
                 if (guard == null) return;
+                _guardMethod = guard;
                 var context = new ActionExecutionContext { Source = _source, Target = target, Method = method };
                 _source.IsEnabled = (bool)guard.Invoke(target, _message.Arguments(method, context));
             }
 
+            /// <summary>A guard property is read again when it (or every property) is reported changed; a guard method on any change.</summary>
             void TargetPropertyChanged(object sender, PropertyChangedEventArgs e)
             {
                 var name = e.PropertyName;
-                if (string.IsNullOrEmpty(name) || name == "Can" + _message.MethodName
-                    || sender.GetType().GetProperty("Can" + _message.MethodName, BindingFlags.Public | BindingFlags.Instance) == null)
+                if (_guardMethod != null || (_guardProperty != null && (string.IsNullOrEmpty(name) || name == _guardProperty)))
                     Execute.OnUIThread(UpdateAvailability);
             }
         }

@@ -20,7 +20,8 @@ namespace Caliburn.Micro
         /// <summary>
         /// Binds the element by its name to a property of the model: TextBox.Text (two-way), TextBlock.Text (one-way),
         /// ToggleButton.IsChecked, DatePicker.SelectedDate (DateTimePicker.Value), Selector/ItemsControl.ItemsSource with
-        /// SelectedItem to the singular Active…/Selected…/Current… property, ContentControl to the model's view (View.Model),
+        /// SelectedItem to the singular Active…/Selected…/Current… property, ContentControl to the model's view (View.Model; a text
+        /// or number as Content),
         /// any other element's Visibility to a bool (or Visibility) property. A property the view already sets or binds is left alone.
         /// </summary>
         public static void BindProperty(Type modelType, FrameworkElement element)
@@ -74,7 +75,9 @@ namespace Caliburn.Micro
             {
                 if (element is ButtonBase) return;
                 var contentControl = (ContentControl)element;
-                if (contentControl.ContentTemplate != null || contentControl.ContentTemplateSelector != null)
+                // A text or number is shown as it is; any other value through its view.
+                if (contentControl.ContentTemplate != null || contentControl.ContentTemplateSelector != null
+                    || property.PropertyType == typeof(string) || property.PropertyType.IsValueType)
                     SetBinding(element, ContentControl.ContentProperty, new Binding(path) { Mode = BindingMode.OneWay });
                 else if (element.ReadLocalValue(ContentControl.ContentProperty) == DependencyProperty.UnsetValue
                          && BindingOperations.GetBindingBase(element, View.ModelProperty) == null)
@@ -138,11 +141,20 @@ namespace Caliburn.Micro
             return property;
         }
 
-        static PropertyInfo FindProperty(Type type, string name)
+        /// <summary>The public instance property of the name (the most derived one where a class hides another), else one differing only in case.</summary>
+        public static PropertyInfo FindProperty(Type type, string name)
         {
-            var properties = type.GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.GetIndexParameters().Length == 0).ToList();
+            var properties = type.GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.GetIndexParameters().Length == 0)
+                .OrderByDescending(p => Depth(p.DeclaringType)).ToList();
             return properties.FirstOrDefault(p => p.Name == name)
                 ?? properties.FirstOrDefault(p => string.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase));
+        }
+
+        static int Depth(Type type)
+        {
+            var depth = 0;
+            for (; type != null; type = type.BaseType) depth++;
+            return depth;
         }
 
         /// <summary>Two-way when the property has a public setter, else one-way.</summary>
