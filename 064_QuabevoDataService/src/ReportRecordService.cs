@@ -100,6 +100,11 @@ namespace Quabevo.Data.Service
             return ReportRecordRepository.GetCommonReportCount();
         }
 
+        public IList<ReportRecord> GetCommonReports()
+        {
+            return ReportRecordRepository.GetCommonReports();
+        }
+
         public IEnumerable<ReportRecord> GetViewList()
         {
             return ReportRecordRepository.GetViewList();

@@ -19,6 +19,10 @@ namespace Quabevo.Data.Service.Interface
         /// </summary>
         void SaveWithoutTran(EntityType item);
         int GetCommonReportCount();
+        /// <summary>
+        /// 常用报表
+        /// </summary>
+        IList<EntityType> GetCommonReports();
         IEnumerable<EntityType> GetViewList();
         void Save(EntityType item);
     }

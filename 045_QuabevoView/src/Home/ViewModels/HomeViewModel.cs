@@ -32,6 +32,7 @@ using Quabevo.Data.Entity.QuabevoRequestInfo;
 using Quabevo.Data.Entity.Authority;
 using Quabevo.Data.Entity.Report;
 using Quabevo.Data.Service;
+using Quabevo.Data.Service.Interface;
 using Quabevo.Special.Theme.Views;
 using Quabevo.View.Home.Specific;
 using Quabevo.View.Interface;
@@ -417,8 +418,14 @@ namespace Quabevo.View.Home.ViewModels
 
         #region 报表区域
 
+        /// <summary>
+        /// The reports the user keeps as common ones, in their order.
+        /// </summary>
         public void GetCommonReport()
         {
+            var reportRecordService = ClassFactory.GetInstance<IReportRecordService>();
+            if (reportRecordService != null)
+                ReportRecords = new ObservableCollection<ReportRecord>(reportRecordService.GetCommonReports().OrderBy(x => x.SortNum));
         }
 
         private ObservableCollection<ReportRecord> _reportRecords;
@@ -450,6 +457,8 @@ namespace Quabevo.View.Home.ViewModels
             {
                 return;
             }
+            var quoteService = ClassFactory.GetInstance<IQuoteService>();
+            HasUnreadQuotations = quoteService != null && quoteService.NoReadQuoteCount() > 0;
         }
 
         #endregion
@@ -995,6 +1004,12 @@ namespace Quabevo.View.Home.ViewModels
                     // Order delivery uses tab index 0, the same index as UnderLowerQuantity.
                     msgOrder.SelectedTabIndex = 0;
                     ActivateItem(msgOrder);
+                    _childView.WindowState = ChildViewState.Maximized;
+                    break;
+                case MessageCenterTab.UnReadQuote:
+                    var msgQuote = ClassFactory.GetInstance<IMessageCenterListManagerViewModel>();
+                    msgQuote.SelectedTabIndex = 3;
+                    ActivateItem(msgQuote);
                     _childView.WindowState = ChildViewState.Maximized;
                     break;
                 case MessageCenterTab.Schedule:

@@ -2,7 +2,14 @@ namespace Quabevo.View.Home.ViewModels
 {
 	#region namespace
 
+    using System.Collections.ObjectModel;
+    using System.Linq;
     using Quabevo.Core.Container;
+    using Quabevo.Data.Entity;
+    using Quabevo.Data.Service;
+    using Quabevo.Shell.Interface.ViewModels;
+    using Quabevo.View.Interface;
+    using Quabevo.View.Interface.QuoteBill;
     using Quabevo.Core.ViewModelComponent.ViewModels;
     using Quabevo.Data.Entity.Home;
     using Quabevo.Module.Bill.Base.Authority;
@@ -72,6 +79,15 @@ namespace Quabevo.View.Home.ViewModels
             ClassFactory.GetInstance<IEventAggregator>().Subscribe(this);
         }
 
+        protected override void OnActivate()
+        {
+            base.OnActivate();
+            if (SelectedTabIndex == 3)
+            {
+                RefreshUnReadQuoteData();
+            }
+        }
+
         protected override void OnViewLoaded(object view)
         {
             base.OnViewLoaded(view);
@@ -102,6 +118,40 @@ namespace Quabevo.View.Home.ViewModels
         #endregion 
 
         #region methods
+
+        /// <summary>
+        /// 未读报价
+        /// </summary>
+        public ObservableCollection<UnReadQuoteInfo> UnReadQuoteInfos { get; private set; }
+
+        /// <summary>
+        /// Reads the supplier quotes not read yet (deleted ones left out).
+        /// </summary>
+        public void RefreshUnReadQuoteData()
+        {
+            var quoteService = ClassFactory.GetInstance<IQuoteService>();
+            if (quoteService == null)
+                return;
+            UnReadQuoteInfos = new ObservableCollection<UnReadQuoteInfo>();
+            foreach (var item in quoteService.NoReadQuoteInfos().Where(x => !x.IsDeleted))
+            {
+                if (item.UIProdInfos == null)
+                    item.UIProdInfos = quoteService.GetProdInfoOfBills(item.BillNo);
+                UnReadQuoteInfos.Add(UnReadQuoteInfo.New(item));
+            }
+            NotifyOfPropertyChange(() => UnReadQuoteInfos);
+        }
+
+        /// <summary>
+        /// Opens the quote read screen of an unread quote.
+        /// </summary>
+        public void ReadQuoteBillDetail(UnReadQuoteInfo info)
+        {
+            if (info == null)
+                return;
+            var billInfo = ClassFactory.GetInstance<IQuoteService>().GetQuoteBillInfo(info.BillNo);
+            ViewManager.ShowDetail<IReadQuoteBillDetailViewModel>(DetailViewModelMode.ReadOnly, billInfo);
+        }
 
         public void RefreshScheduleListData()
         {

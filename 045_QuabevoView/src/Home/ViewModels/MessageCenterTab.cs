@@ -17,5 +17,8 @@ namespace Quabevo.View.Home.ViewModels
         public const string OrderDelivery = "OrderDelivery";
 
         public const string Schedule = "Schedule";
+
+        /// <summary>Supplier quotes not read yet (opened by the quote notification).</summary>
+        public const string UnReadQuote = "UnReadQuote";
     }
 }
