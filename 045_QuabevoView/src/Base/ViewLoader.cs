@@ -601,6 +601,7 @@ namespace Quabevo.View.Base
             ClassFactory.RegisterTypeInstancePerDependency<ContacterDetaiWinlViewModel, IContacterDetaiWinlViewModel>();
             ClassFactory.RegisterTypeInstancePerDependency<OurInfoDetailViewModel, IOurInfoDetailViewModel>();
             ClassFactory.RegisterTypeSingleInstance<PurchaseRequisitionDepartmentListManagerViewModel, IPurchaseRequisitionDepartmentListManagerViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<ContainerPurchaseRequisitionInfoListManagerViewModel, IContainerPurchaseRequisitionInfoListManagerViewModel>();
         }
 
         /// <summary>

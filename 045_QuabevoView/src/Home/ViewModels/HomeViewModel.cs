@@ -37,6 +37,7 @@ using Quabevo.Special.Theme.Views;
 using Quabevo.View.Home.Specific;
 using Quabevo.View.Interface;
 using Quabevo.View.Interface.Home;
+using Quabevo.View.Interface.Infrastructure;
 using Quabevo.View.Interface.Product;
 using Quabevo.View.Interface.PurchaseOrderBill;
 using Quabevo.View.Interface.SupplierResource;
@@ -311,6 +312,14 @@ namespace Quabevo.View.Home.ViewModels
         public void NotifyIsOurInfoComplete()
         {
             NotifyOfPropertyChange(() => IsOurInfoComplete);
+        }
+
+        /// <summary>
+        /// 完善我的公司信息 (shown while IsOurInfoComplete is false)
+        /// </summary>
+        public void OpenOurInfo()
+        {
+            ViewManager.ShowDialog<IOurInfoDetailViewModel>();
         }
 
         #region 登录账户

@@ -79,7 +79,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
             get
             {
                 var messagePopUpPanel = (SelfView as DependencyObject).SaftyGetProperty
-                    (d => d.FindVisualChild<PopUpPanelControl>("MessagePopup"));
+                    (d => d.FindVisualChild<PopUpPanelControl>("ContainerMessagePopup"));
                 return messagePopUpPanel;
             }
         }

@@ -17,6 +17,19 @@ namespace Quabevo.View.Infrastructure.ViewModels
 			get { return GetLanguageValue("Department"); }
 		}
 
+		/// <summary>
+		/// Init loads the record by the mode the list set: a blank one, or the stored one by its id.
+		/// </summary>
+		public override void LoadNewInfo()
+		{
+		    SetCurrentInfo(true, 0);
+		}
+
+		public override void LoadModifyInfo()
+		{
+		    var info = _anotherInfo as Department;
+		    SetCurrentInfo(false, info == null ? 0 : info.Id);
+		}
         /// <summary>
         /// A new department starts empty on the client; an existing one is fetched from the server
         /// by id.

@@ -80,6 +80,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
             var viewModel = ClassFactory.GetInstance<IDepartmentDetailViewModel>();
             // A null entity puts the detail view in create mode; it reports back through
             // NewCompleted.
+            viewModel.DetailViewModelMode = DetailViewModelMode.New;
             viewModel.Init(null, NewCompleted);
             ActivateItem(viewModel);
             OpenChildView();
@@ -92,6 +93,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
             if (info == null)
                 return;
             var viewModel = ClassFactory.GetInstance<IDepartmentDetailViewModel>();
+            viewModel.DetailViewModelMode = DetailViewModelMode.Modify;
             viewModel.Init(info, x=>ModifyCompleted(x,info));
             ActivateItem(viewModel);
             OpenChildView();

@@ -27,10 +27,25 @@ namespace Quabevo.View.Infrastructure.ViewModels
 
         public override void Init(object obj, System.Action<object> action)
         {
-            base.Init(obj, action);
-
+            // Kept before base.Init, which loads the new record from it.
             _tempObj = obj as Employee;
+            base.Init(obj, action);
         }
+
+        /// <summary>
+        /// Init loads the record by the mode the list set: a blank one, or the stored one by its id.
+        /// </summary>
+        public override void LoadNewInfo()
+        {
+            SetCurrentInfo(true, 0);
+        }
+
+        public override void LoadModifyInfo()
+        {
+            var info = _anotherInfo as Employee;
+            SetCurrentInfo(false, info == null ? 0 : info.Id);
+        }
+
 
         /// <summary>
         /// Departments are loaded before CurrentInfo is set, so the department list is filled by

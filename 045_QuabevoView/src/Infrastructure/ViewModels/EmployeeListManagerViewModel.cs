@@ -5,6 +5,7 @@ using Quabevo.Core.Container;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent;
 using Quabevo.Core.ViewModelComponent.Interfaces;
+using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.QuabevoRequestInfo;
 using Quabevo.Shell.Interface.ViewModels;
@@ -89,6 +90,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
         public override void New()
         {
             var detail = ClassFactory.GetInstance<IEmployeeDetailViewModel>();
+            detail.DetailViewModelMode = DetailViewModelMode.New;
             detail.Init(null, NewCompleted);
             this.ActivateItem(detail);
 
@@ -124,6 +126,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
             var detail = ClassFactory.GetInstance<IEmployeeDetailViewModel>();
             // The selected employee is captured here because the current selection may change
             // while the detail screen is open.
+            detail.DetailViewModelMode = DetailViewModelMode.Modify;
             detail.Init(employee, x => ModifyCompleted(x, employee));
             this.ActivateItem(detail);
 
