@@ -153,9 +153,17 @@ namespace Quabevo.View.Home.ViewModels
             ViewManager.ShowDetail<IReadQuoteBillDetailViewModel>(DetailViewModelMode.ReadOnly, billInfo);
         }
 
+        /// <summary>
+        /// 日程: the schedule list shown in the schedule tab.
+        /// </summary>
+        public IScheduleListManagerViewModel ScheduleListManagerViewModel
+        {
+            get { return ClassFactory.GetInstance<IScheduleListManagerViewModel>(); }
+        }
+
         public void RefreshScheduleListData()
         {
-
+            NotifyOfPropertyChange(() => ScheduleListManagerViewModel);
         }
 
         public void NotifyScheduleChange()

@@ -85,9 +85,8 @@ namespace Quabevo.View.Home.ViewModels.ScheduleManage
             var service = ClassFactory.GetInstance<IScheduleInfoService>();
             // Edits a copy fetched by Id, so changes do not touch the caller's object until saved.
             var result = service.GetMirror(info.Id);
-            CurrentInfo = result;
-            // Unlike LoadNew, CurrentInfo is set before Init here.
-            Init(null, action);
+            // Init loads the handed-in copy as the record to modify.
+            Init(result, action);
         }
     }
 }
