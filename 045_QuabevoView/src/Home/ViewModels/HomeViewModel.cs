@@ -32,10 +32,12 @@ using Quabevo.Data.Entity.QuabevoRequestInfo;
 using Quabevo.Data.Entity.Authority;
 using Quabevo.Data.Entity.Report;
 using Quabevo.Data.Service;
+using Quabevo.Data.Service.Interface;
 using Quabevo.Special.Theme.Views;
 using Quabevo.View.Home.Specific;
 using Quabevo.View.Interface;
 using Quabevo.View.Interface.Home;
+using Quabevo.View.Interface.Infrastructure;
 using Quabevo.View.Interface.Product;
 using Quabevo.View.Interface.PurchaseOrderBill;
 using Quabevo.View.Interface.SupplierResource;
@@ -312,6 +314,14 @@ namespace Quabevo.View.Home.ViewModels
             NotifyOfPropertyChange(() => IsOurInfoComplete);
         }
 
+        /// <summary>
+        /// 完善我的公司信息 (shown while IsOurInfoComplete is false)
+        /// </summary>
+        public void OpenOurInfo()
+        {
+            ViewManager.ShowDialog<IOurInfoDetailViewModel>();
+        }
+
         #region 登录账户
 
         [LoginAuthor]
@@ -417,8 +427,14 @@ namespace Quabevo.View.Home.ViewModels
 
         #region 报表区域
 
+        /// <summary>
+        /// The reports the user keeps as common ones, in their order.
+        /// </summary>
         public void GetCommonReport()
         {
+            var reportRecordService = ClassFactory.GetInstance<IReportRecordService>();
+            if (reportRecordService != null)
+                ReportRecords = new ObservableCollection<ReportRecord>(reportRecordService.GetCommonReports().OrderBy(x => x.SortNum));
         }
 
         private ObservableCollection<ReportRecord> _reportRecords;
@@ -450,6 +466,8 @@ namespace Quabevo.View.Home.ViewModels
             {
                 return;
             }
+            var quoteService = ClassFactory.GetInstance<IQuoteService>();
+            HasUnreadQuotations = quoteService != null && quoteService.NoReadQuoteCount() > 0;
         }
 
         #endregion
@@ -995,6 +1013,12 @@ namespace Quabevo.View.Home.ViewModels
                     // Order delivery uses tab index 0, the same index as UnderLowerQuantity.
                     msgOrder.SelectedTabIndex = 0;
                     ActivateItem(msgOrder);
+                    _childView.WindowState = ChildViewState.Maximized;
+                    break;
+                case MessageCenterTab.UnReadQuote:
+                    var msgQuote = ClassFactory.GetInstance<IMessageCenterListManagerViewModel>();
+                    msgQuote.SelectedTabIndex = 3;
+                    ActivateItem(msgQuote);
                     _childView.WindowState = ChildViewState.Maximized;
                     break;
                 case MessageCenterTab.Schedule:
