@@ -5,7 +5,7 @@ using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Data.Entity;
 using Quabevo.Core.Container;
 using Quabevo.View.Interface.PurchaseOrderBill;
-namespace Quabevo.View.PurchaseOrder.Views
+namespace Quabevo.View.PurchaseOrderBill.Views
 {
 	/// <summary>
 	/// Interaction logic for OnlyReadPurchaseOrderBillDetailView.xaml
