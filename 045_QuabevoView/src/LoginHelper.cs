@@ -246,6 +246,14 @@ namespace Quabevo.View
             TradeHttpHelper.SetUserInfo(LoginStoring.MainLoginName);
             //设置交易服务器报价更新频率
             ClassFactory.GetInstance<IQuotationListManagerViewModel>().ResetDownloadInterval(30);
+            // The quote bills are downloaded at the interval the settings hold (30 minutes when unset).
+            var quoteSetting = Quabevo.Core.ViewModelComponent.Special.AppSetting.LoadData();
+            if (quoteSetting.RequestQuoteInterval == 0)
+            {
+                quoteSetting.RequestQuoteInterval = 30;
+                quoteSetting.SaveData();
+            }
+            ClassFactory.GetInstance<Quabevo.View.Interface.QuoteBill.IQuoteBillListManagerViewModel>().ResetDownloadInterval(quoteSetting.RequestQuoteInterval);
 
             //开始监督订单状态
             ClassFactory.GetInstance<IPurchaseOrderBillListManagerViewModel>().StartMonitorOrderStatus();
