@@ -1,4 +1,10 @@
 using System.Collections.ObjectModel;
+using System.Linq;
+using Quabevo.Core.Infrastructure.Helpers;
+using Quabevo.Core.Infrastructure.Extensions;
+using Quabevo.Shell.Interface.ViewModels;
+using Quabevo.Data.Entity.QuabevoInfo;
+using Quabevo.Data.Entity.QuabevoRequestInfo;
 using Quabevo.Core.Container;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.ViewModelComponent.ViewModels;
@@ -97,6 +103,82 @@ namespace Quabevo.View.InquiryAndQuotation.ViewModels
         protected override void SumAggregateAmount()
         {
             _currentInfo.CalcAggregateAmount();
+        }
+
+        /// <summary>
+        /// A new inquiry with one empty row, or with the lines of the sale order handed in; the
+        /// delivery place defaults to the main address the server gives.
+        /// </summary>
+        public override void LoadNewInfo()
+        {
+            CurrentInfo = InquiryInfo.New();
+            var saleOrder = _anotherInfo as SaleOrderBillInfo;
+            if (saleOrder != null && saleOrder.UIProdInfos != null)
+            {
+                foreach (var line in saleOrder.UIProdInfos)
+                {
+                    _currentInfo.AddProdInfo(line.ToProdInfo());
+                    _currentInfo.UIProdInfos.Last().Quantity = line.Quantity;
+                }
+            }
+            if (_currentInfo.UIProdInfos.Count == 0)
+            {
+                _currentInfo.UIProdInfos.Add(new ProdInfoOfInquiry());
+            }
+            base.LoadNewInfo();
+            this.QuabevoRequest(QuabevoInquiryRequestInfo.WillNew, x => x.SaftyInvoke<QuabevoInquiryWillNewResponse>(quabevoResponse =>
+            {
+                var address = quabevoResponse.MainAddresses;
+                if (address == null)
+                {
+                    return;
+                }
+                _currentInfo.DeliveryProvinceCode = address.ReceiverProvinceCode;
+                _currentInfo.DeliveryProvinceText = address.ReceiverProvinceText;
+                _currentInfo.DeliveryCityCode = address.ReceiverCityCode;
+                _currentInfo.DeliveryCityText = address.ReceiverCityText;
+                _currentInfo.DeliveryAddress = address.ReceiverAddress;
+            }));
+        }
+
+        /// <summary>
+        /// Publishes the inquiry to the platform: the platform checks it first, then it is saved
+        /// there; the inquiry list reloads.
+        /// </summary>
+        public override void Save()
+        {
+            base.Save();
+            _currentInfo.RemoveNoInputtedProdInfos();
+            var info = QuabevoInquireBillInfo.Convert(_currentInfo);
+            if (info.LoginName.IsNullOrEmpty())
+            {
+                info.LoginName = LoginStoring.LoginName;
+            }
+            info.ClientId = SOAHelper.ClientId;
+            // 0 publishes to everyone; 1 and 2 invite suppliers, publicly or not.
+            info.InviteFlag = InviteFlag == 0 ? "0" : "1";
+            if (InviteFlag != 0)
+            {
+                info.PublicInquiryFlag = InviteFlag == 1 ? "1" : "0";
+            }
+            info.ContactInfoFlag = ConnectionFlag.ToString();
+            info.SuppliersEmailList = string.Join(",", SupplierMails.Select(x => x.SupplierMailAddress));
+            info.SuppliersNameList = string.Join(",", SupplierMails.Select(x => x.SupplierName));
+
+            if (QuabevoEntityErrorChecker.HasError(QuabevoInquiryRequestInfo.Validate(info), SelfView))
+            {
+                return;
+            }
+            var result = QuabevoInquiryRequestInfo.SaveNew(info);
+            if (QuabevoEntityErrorChecker.HasError(result, SelfView))
+            {
+                return;
+            }
+            _currentInfo.InquiryId = result.InquiryId;
+            _currentInfo.IsPublished = true;
+            _savedSuccess = true;
+            ClassFactory.GetInstance<IInquiryListManagerViewModel>().SaftyInvoke<InquiryListManagerViewModel>(x => x.RefreshData(null));
+            TryClose();
         }
     }
 }

@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Threading;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent;
+using Quabevo.Core.ViewModelComponent.ViewModels;
+using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.Core.WPF.Common.Extensions;
 using Quabevo.Core.WPF.Common.Threads;
 using Quabevo.Data.Entity.InquiryAndQuotation;
@@ -25,6 +28,24 @@ namespace Quabevo.View.InquiryAndQuotation.ViewModels
         public QuotationListManagerViewModel()
         {
             DisplayName = "报价列表";
+        }
+
+        /// <summary>
+        /// Compares the selected quotations (or the current one) in the quotation detail screen.
+        /// </summary>
+        public override void Read()
+        {
+            IList<QuotationInfo> infos = GetCurrentInfos();
+            if (infos.Count == 0)
+            {
+                var current = GetCurrentInfo();
+                if (current == null)
+                {
+                    return;
+                }
+                infos = new List<QuotationInfo> { current };
+            }
+            ViewManager.ShowDetail<IQuotationDetailViewModel>(DetailViewModelMode.New, infos);
         }
 
         /// <summary>
