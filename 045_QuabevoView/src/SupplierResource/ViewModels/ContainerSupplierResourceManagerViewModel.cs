@@ -1,4 +1,5 @@
 using System;
+using Quabevo.Core.Common.SOACaller;
 using Quabevo.Core.Container;
 using Quabevo.Core.ViewModelComponent;
 using Quabevo.Module.Bill.Base;
@@ -66,7 +67,9 @@ namespace Quabevo.View.SupplierResource.ViewModels
 
         public void ShowSubscribeSupplierDetailView(string supplierLoginName, string backModuleName)
         {
-            ShowWebInteractionView(null, backModuleName);
+            // The supplier's showroom page, found by its login name, opens once the web view has loaded.
+            ShowWebInteractionView(webInteractionView => webInteractionView.webBrowser.Navigate(
+                string.Format("{0}/showroom/abizclient/company.do?userName={1}&backFlag=1", QuabevoWebApiUrl.TradeVOHostSite, supplierLoginName)), backModuleName);
         }
     }
 }

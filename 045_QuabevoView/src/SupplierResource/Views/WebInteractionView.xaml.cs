@@ -56,6 +56,8 @@ namespace Quabevo.View.SupplierResource.Views
                             tjsc.BackModuleName = d.BackModuleName;
                             d.BackModuleName = null;
                         });
+                    // The browser is there now, so the actions waiting for the page (their first navigation) run.
+                    d.IsLoaded = true;
                
                    
                 });
