@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using Quabevo.Data.Entity;
+using Quabevo.Data.Entity.Returned;
+using Quabevo.Data.Entity.Warehouse;
+using Quabevo.Data.Service;
+using Xunit;
+
+namespace Quabevo.Tests.Data
+{
+    /// <summary>
+    /// J24/J25: what a receipt hands on (its stock-in, its order's received quantity, its supplier's main contact).
+    /// </summary>
+    public class ReceivingFlowTests : DataTest
+    {
+        private static ProdInfoOfReceiverBillInfo Received(decimal actual)
+        {
+            return new ProdInfoOfReceiverBillInfo { ProdNo = "P1", ProdName = "Bolt", Quantity = 10, ActualReceivedQuantity = actual, UnitPrice = 2 };
+        }
+
+        [Fact]
+        public void AStockInMadeFromAReceiptCarriesTheReceivedLines()
+        {
+            Seed(new ProdInfo { ProdNo = "P1", ProdName = "Bolt" });
+            var receipt = new ReceiverBillInfo { BillNo = "SH-1", SupplierInfo = Supplier, UIProdInfos = new ObservableCollection<ProdInfoOfReceiverBillInfo> { Received(4) } };
+            var bill = EnterWarehouseBillInfo.Copy(receipt);
+            // As EnterWarehouseBillDetailViewModel.SaveFromAnotherBill numbers it and hands the lines to the service
+            // (adding the row itself needs ClassFactory: it is written as the repository does).
+            bill.BillNo = "RK-1";
+            Seed(bill);
+            bill.ProdInfos = bill.UIProdInfos.ToList();
+            var service = Get<IEnterWarehouseBillInfoService>();
+            service.SaveWithCache(bill, service.GetProdsDeltaQuantity(bill, false));
+            Assert.Equal(4, service.GetProdInfoOfEnterWarehouseBills("RK-1").Single().Quantity);
+            Assert.Equal(4, Get<IWarehouseInfoService>().GetWarehouseInfoByProdNo("P1").NowQuantity);
+        }
+
+        [Fact]
+        public void TheOrderReceivedQuantityFollowsReceiptsAndReturns()
+        {
+            var orders = Get<IPurchaseOrderService>();
+            var order = Seed(new PurchaseOrderBillInfo { BillNo = "DD-1", PurchaseOrderDate = Day, SupplierInfo = Supplier, ProjectName = "无" });
+            order.ProdInfos = new List<ProdInfoOfPurchaseOrder> { new ProdInfoOfPurchaseOrder { ProdNo = "P1", Quantity = 10, DeliveryCompletedQuantity = 9 } };
+            orders.SaveWithCache(order);
+            var receiving = Get<IReceiverBillInfoService>();
+            receiving.Save(new ReceiverBillInfo { BillNo = "SH-1", FK_PURCHASE_ORDER_BILL_NO = "DD-1", SupplierInfo = Supplier, ProdInfos = new List<ProdInfoOfReceiverBillInfo> { Received(6) } });
+            receiving.Save(new ReceiverBillInfo { BillNo = "SH-2", FK_PURCHASE_ORDER_BILL_NO = "DD-1", SupplierInfo = Supplier, ProdInfos = new List<ProdInfoOfReceiverBillInfo> { Received(3) } });
+            orders.CalculateReceiverQuantity("DD-1");
+            Assert.Equal(9, orders.GetProdInfoOfOrders("DD-1").Single().ReceiverQuantity);
+            Assert.Equal(9, orders.GetProdInfoOfOrders("DD-1").Single().DeliveryCompletedQuantity);
+            Get<IReturnedBillInfoService>().Save(new ReturnedBillInfo { BillNo = "TH-1", FK_RECEIVER_BILL_NO = "SH-1", SupplierInfo = Supplier,
+                ProdInfos = new List<ProdInfoOfReturnedBillInfo> { new ProdInfoOfReturnedBillInfo { ProdNo = "P1", Quantity = 2 } } });
+            orders.CalculateReceiverQuantity("DD-1");
+            var line = orders.GetProdInfoOfOrders("DD-1").Single();
+            Assert.Equal(7, line.ReceiverQuantity);
+            // Completed more than now received: the completion is cleared.
+            Assert.Null(line.DeliveryCompletedQuantity);
+        }
+
+        [Fact]
+        public void AReceiptsMainContactIsFoundAgain()
+        {
+            var suppliers = Get<ISupplierInfoService>();
+            var supplier = Seed(new SupplierInfo { SupplierNo = "GYS-9", SupplierName = "Acme" });
+            // The contact BillDetailViewModel.SaveMainContacter makes for a new receipt.
+            suppliers.InsertcontacterInfo(new ContacterInfo { ContacterName = "Li", IsMain = true, FK_SUPPLIER_NO = supplier.SupplierNo });
+            Assert.Equal("Li", suppliers.getMainContacterInfos(supplier.Id, false).Single().ContacterName);
+        }
+    }
+}
