@@ -408,6 +408,8 @@ namespace Quabevo.View.ReceiverBill.ViewModels
                 return;
             }
             base.Save();
+            // The service writes ProdInfos; the lines edited on screen are in UIProdInfos.
+            _currentInfo.ResetObservableCollection();
             ReceiverBillInfoService.Save(_currentInfo);
             SaveOthers();
             var prodInfoService = ClassFactory.GetInstance<IProdInfoService>();
