@@ -493,6 +493,8 @@ namespace Quabevo.View.ReturnedBill.ViewModels
                 return;
             base.Save();
             SaveOthers();
+            // The service writes ProdInfos; the lines edited on screen are in UIProdInfos.
+            _currentInfo.ResetObservableCollection();
             _returnedBillInfoService.Save(_currentInfo);
             this.RefreshCollection();
 
