@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using Quabevo.Core.Common;
 using Quabevo.Core.Container;
@@ -28,6 +30,44 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
             get { return ClassFactory.GetInstance<IContainerSaleOrderBillManagerViewModel>(); }
         }
 
+        private ObservableCollection<CustomerInfo> _customerInfoDataSource = new ObservableCollection<CustomerInfo>();
+        private CustomerInfo _customerInfosSelected;
+
+        /// <summary>
+        /// 客户列表
+        /// </summary>
+        public ObservableCollection<CustomerInfo> CustomerInfoDataSource
+        {
+            get { return _customerInfoDataSource; }
+            set
+            {
+                _customerInfoDataSource = value;
+                NotifyOfPropertyChange(() => CustomerInfoDataSource);
+            }
+        }
+
+        /// <summary>
+        /// 选中的客户：订单的客户及其联系人随之更换
+        /// </summary>
+        public CustomerInfo CustomerInfosSelected
+        {
+            get { return _customerInfosSelected; }
+            set
+            {
+                _customerInfosSelected = value;
+                NotifyOfPropertyChange(() => CustomerInfosSelected);
+                if (value == null || CurrentInfo == null)
+                {
+                    return;
+                }
+                CurrentInfo.CustomerInfo = value;
+                CurrentInfo.FK_CUSTOMER_NO = value.CustomerNo;
+                CurrentInfo.CustomerName = value.CustomerName;
+                CurrentInfo.CustomerContacterName = value.ContacterName;
+                CurrentInfo.CustomerTelNo = value.ContacterTelNo;
+            }
+        }
+
         public SaleOrderBillDetailViewModel()
         {
             _newDiaplayName = "新建销售订单";
@@ -51,6 +91,7 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
             base.LoadNewInfo();
             this.QuabevoRequest(QuabevoSaleOrderRequestInfo.WillNew, x => x.SaftyInvoke<QuabevoSaleOrderWillNewResponse>(quabevoResponse =>
             {
+                CustomerInfoDataSource = new ObservableCollection<CustomerInfo>(quabevoResponse.Customers ?? new List<CustomerInfo>());
                 if (quabevoResponse.Info != null)
                 {
                     CurrentInfo.Remarks = CurrentInfo.Remarks ?? quabevoResponse.Info.Remarks;
