@@ -122,6 +122,8 @@ namespace Quabevo.Shell
                 // it finishes.
                 var guyWire = new AppGuyWire();
                 guyWire.Completed += (sender, e) => WpfTask.FactoryStartNew(() => _shellViewModel.GuyWireCompleted());
+                // The monthly backup reminder, once the shell is up.
+                guyWire.Completed += (sender, e) => UIThread.Invoke(() => Views.GenericViews.BackupReminderView.RemindIfDue(Application.Current.MainWindow));
                 guyWire.Wire();
                 guyWire.Configure(ClassFactory.GetContainer());
             }

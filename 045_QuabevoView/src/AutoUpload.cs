@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows;
+using ICSharpCode.SharpZipLib.Zip;
 using Quabevo.Core.Common;
 using Quabevo.Core.Common.Helpers;
 using Quabevo.Core.Common.SOACaller;
@@ -622,6 +623,48 @@ namespace Quabevo.View
                 {
                     throw new Exception("云端备份时文件大小超过上限");
                 }
+            }
+
+            /// <summary>
+            /// Puts a backup file made by PrepareZip (kept locally or downloaded from the cloud) back into the data
+            /// folder: the zip is opened in its own temp folder and its files replace those of the data folder; files
+            /// the backup does not hold (the _SD database) stay. The version marker PrepareZip adds is not copied.
+            /// </summary>
+            public static void Restore(string backupFilePath, string dataFolder)
+            {
+                var unzipPath = Path.Combine(UrlHelper.TempDocumentPath, Guid.NewGuid().ToString());
+                using (var zip = new ZipInputStream(File.OpenRead(backupFilePath)) { Password = "quabevo" })
+                {
+                    ZipEntry entry;
+                    while ((entry = zip.GetNextEntry()) != null)
+                    {
+                        // PrepareZip's entries sit in one top folder: "<folder>\Quabevo.db3".
+                        var name = entry.Name.Replace('\\', '/');
+                        name = name.Substring(name.IndexOf('/') + 1);
+                        if (!entry.IsFile || name.Length == 0 || Path.GetFileName(name).StartsWith("DBVersion_"))
+                        {
+                            continue;
+                        }
+                        var target = Path.GetFullPath(Path.Combine(unzipPath, name.Replace('/', Path.DirectorySeparatorChar)));
+                        if (!target.StartsWith(Path.GetFullPath(unzipPath) + Path.DirectorySeparatorChar))
+                        {
+                            throw new ZipException(string.Format("Entry '{0}' resolves outside the extraction folder.", entry.Name));
+                        }
+                        Directory.CreateDirectory(Path.GetDirectoryName(target));
+                        using (var file = File.Create(target))
+                        {
+                            zip.CopyTo(file);
+                        }
+                    }
+                }
+                // Only a backup read whole replaces the data files.
+                foreach (var file in Directory.GetFiles(unzipPath, "*", SearchOption.AllDirectories))
+                {
+                    var target = Path.Combine(dataFolder, file.Substring(unzipPath.Length + 1));
+                    Directory.CreateDirectory(Path.GetDirectoryName(target));
+                    File.Copy(file, target, true);
+                }
+                FileHelper.ClearDir(unzipPath);
             }
 
             /// <summary>

@@ -237,6 +237,9 @@ namespace Quabevo.View
 
             ClassFactory.GetInstance<IHomeViewModel>().LoadTodoData(true);
 
+            // Offers the cloud backup when it is newer than the local data (checked now and every 20 minutes).
+            CloundDataChecker.CheckLastUpdateTime();
+
             // Runs after LoginStoring.Login so the reloaded lists and the permission checks below
             // use the newly stored account.
             ReLoadDataOfOpenedModule();

@@ -286,15 +286,18 @@ namespace Quabevo.Shell.ViewModels
         }
 
         /// <summary>
-        /// Like the start-up restart: the guide brings the client up again (argument "1", then the
-        /// file to import, if any) and this process ends.
+        /// The chosen backup file, if any, is put into the data folder first (AutoUpload.Local.Restore); then the
+        /// program starts again (argument "1") and this process ends.
         /// </summary>
         public void ReStart(string autoImportPath = null)
         {
+            if (!string.IsNullOrEmpty(autoImportPath))
+            {
+                AutoUpload.Local.Restore(autoImportPath, Path.Combine(UrlHelper.DocumentPath, "QuabevoData"));
+            }
             try
             {
-                var arguments = string.IsNullOrEmpty(autoImportPath) ? "1" : string.Format("1 \"{0}\"", autoImportPath);
-                Process.Start(Path.Combine(UrlHelper.QuabevoInstallPath, "QuabevoCaigouGuide.exe"), arguments);
+                Process.Start(System.Reflection.Assembly.GetEntryAssembly().Location, "1");
             }
             catch
             {

@@ -600,6 +600,8 @@ namespace Quabevo.View.Base
 
             // Screens that the other screens resolve.
             ClassFactory.RegisterTypeInstancePerDependency<DownLoadCloudDataViewModel, IDownLoadCloudDataViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<UpLoadLocalDataViewModel, IUpLoadLocalDataViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<UpLoadLocalDataSimpleViewModel, IUpLoadLocalDataSimpleViewModel>();
             ClassFactory.RegisterTypeInstancePerDependency<ContacterDetaiWinlViewModel, IContacterDetaiWinlViewModel>();
             ClassFactory.RegisterTypeInstancePerDependency<OurInfoDetailViewModel, IOurInfoDetailViewModel>();
             ClassFactory.RegisterTypeSingleInstance<PurchaseRequisitionDepartmentListManagerViewModel, IPurchaseRequisitionDepartmentListManagerViewModel>();

@@ -630,11 +630,9 @@ namespace Quabevo.Core.Common.Helpers
         }
         public static void WriteBuRecentlyLog(string strFileName, string strVersionNumber, string isLocal = "0")
         {
-            string strOutputFilePath = UrlHelper.AppDataLocalPath;
-            string strLogFilePath = Path.Combine(strOutputFilePath, "BULog.abformitem");
-            // The timestamp fills the first two slots as 14 digits, yyyyMMddHHmmss. Each call
-            // appends one line.
-            string strLogContent = string.Format("参数值(d)[{0}]上次编译时间[{0}]保存文件名称[{1}]版本号[{2}]是否保存本地[{3}]", DateTime.Now.ToString("yyyyMMddHHmmss"), strFileName, strVersionNumber, isLocal);
+            // One line per backup, "time;path;version;cloud", in the file the backup import view reads (BUL).
+            string strLogFilePath = Path.Combine(UrlHelper.AppDataLocalPath, "BUL");
+            string strLogContent = string.Format("{0};{1};{2};{3}", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), strFileName, strVersionNumber, isLocal);
             // Both branches write the same line; the first call creates the file.
             if (!File.Exists(strLogFilePath))
             {

@@ -3,6 +3,9 @@ using Quabevo.Core.ViewModelComponent.Special;
 using System;
 using System.ComponentModel;
 using System.Windows;
+using Quabevo.Core.Infrastructure.Helpers;
+using Quabevo.Shell.Interface.ViewModels;
+using Quabevo.View.Interface.Infrastructure.DataBackupAndRecover;
 
 namespace Quabevo.Shell.Views.GenericViews
 {
@@ -38,6 +41,27 @@ namespace Quabevo.Shell.Views.GenericViews
                 return MessageDialogResult.Affirmative;
 
             return (ret == true) ? MessageDialogResult.Affirmative : MessageDialogResult.Negative;
+        }
+
+        /// <summary>
+        /// The backup reminder, once a calendar month until the user turns it off. Confirmed, it leads to the
+        /// backup to the cloud: first the automatic backup folder (where the cloud copy is kept before it is
+        /// overwritten) is checked, unset (WarnBackupView, type 1 opens its setting) or not writable
+        /// (WarnCantWriteView, unless turned off), then the backup screen opens.
+        /// </summary>
+        public static void RemindIfDue(Window mainView) {
+            var setting = AppSetting.LoadData();
+            if (setting.NoBackupReminder || (setting.LastRemindMonth.Year == DateTime.Now.Year && setting.LastRemindMonth.Month == DateTime.Now.Month))
+                return;
+            if (ShowWarn(mainView) != MessageDialogResult.Affirmative)
+                return;
+
+            if (string.IsNullOrEmpty(setting.AutoBackupFolder))
+                WarnBackupView.ShowWarn(mainView, "您还未设置自动备份目录，备份前的云端数据将保存到桌面。是否现在设置？", 1);
+            else if (!setting.NoWarnCantWrite && !SystemHelper.CheckCanWrite(SystemHelper.GetAutoBackupFolder()))
+                WarnCantWriteView.ShowWarn(mainView);
+
+            ViewManager.ShowDialog<IUpLoadLocalDataViewModel>();
         }
 
         private void ConfirmClose(object sender, RoutedEventArgs e) {

@@ -92,6 +92,24 @@ namespace Quabevo.View.Infrastructure.Views.DataBackupAndRecover
             ReadBuRecentlyLog();
         }
 
+        /// <summary>
+        /// Opens the dialog; the backup file chosen there is put into the data folder by the shell's ReStart, which
+        /// then starts the program again on it.
+        /// </summary>
+        public static void ShowImport()
+        {
+            var view = new QuabevoDataBackupImportView();
+            if (view.ShowDialog() != true)
+            {
+                return;
+            }
+            if (MessageDialogView.ShowWarning(view.Owner, "导入备份将覆盖当前数据，导入后软件将重新启动，确定导入吗？", MessageDialogButton.OKCancel) != MessageDialogResult.OK)
+            {
+                return;
+            }
+            Quabevo.Core.Container.ClassFactory.GetInstance<Quabevo.Shell.Interface.ViewModels.IShellViewModel>().ReStart(view.ImportFilePath);
+        }
+
         public void OwnerDeactive(object sender, EventArgs e)
         {
             Activate();
