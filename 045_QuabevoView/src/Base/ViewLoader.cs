@@ -604,13 +604,9 @@ namespace Quabevo.View.Base
 
             // Screens that the other screens resolve.
             ClassFactory.RegisterTypeInstancePerDependency<DownLoadCloudDataViewModel, IDownLoadCloudDataViewModel>();
-<<<<<<< HEAD
             // The shell's menu opens the cloud backup.
             ClassFactory.RegisterTypeInstancePerDependency<UpLoadLocalDataViewModel, IUpLoadLocalDataViewModel>();
-=======
-            ClassFactory.RegisterTypeInstancePerDependency<UpLoadLocalDataViewModel, IUpLoadLocalDataViewModel>();
             ClassFactory.RegisterTypeInstancePerDependency<UpLoadLocalDataSimpleViewModel, IUpLoadLocalDataSimpleViewModel>();
->>>>>>> wSet
             ClassFactory.RegisterTypeInstancePerDependency<ContacterDetaiWinlViewModel, IContacterDetaiWinlViewModel>();
             ClassFactory.RegisterTypeInstancePerDependency<OurInfoDetailViewModel, IOurInfoDetailViewModel>();
             ClassFactory.RegisterTypeSingleInstance<PurchaseRequisitionDepartmentListManagerViewModel, IPurchaseRequisitionDepartmentListManagerViewModel>();
