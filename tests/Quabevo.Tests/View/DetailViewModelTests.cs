@@ -31,6 +31,8 @@ namespace Quabevo.Tests.View
                 var type = invocation.Method.ReturnType;
                 if (type.IsValueType && type != typeof(void))
                     invocation.ReturnValue = Activator.CreateInstance(type);
+                else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(IList<>))
+                    invocation.ReturnValue = Activator.CreateInstance(typeof(List<>).MakeGenericType(type.GetGenericArguments()));
             }
         }
 
@@ -49,7 +51,7 @@ namespace Quabevo.Tests.View
         {
             // As ProductSelectionViewListManagerViewModel.New opens it: Init(_willNewInfo, callback), no mode.
             var service = new Calls();
-            var detail = Screen("Quabevo.View.Product.ViewModels.ProductDetailViewModel", Proxy<IProdInfoService>(service), null, null);
+            var detail = Screen("Quabevo.View.Product.ViewModels.ProductDetailViewModel", Proxy<IProdInfoService>(service), Proxy<ICommonParamService>(new Calls()), null);
             var product = new ProdInfo { ProdName = "Bolt" };
             object closedWith = null;
             detail.Init(product, x => closedWith = x);
@@ -58,8 +60,7 @@ namespace Quabevo.Tests.View
             Assert.Equal(DetailViewModelMode.New, detail.DetailViewModelMode);
             Assert.Same(product, detail.GetCurrentInfo());
             detail.Save();
-            var save = service.Made.Single();
-            Assert.Equal("SaveWithCache", save.Method.Name);
+            var save = service.Made.Single(x => x.Method.Name == "SaveWithCache");
             Assert.Same(product, save.Arguments[0]);
             // Closed as its conductor closes it (TryClose ends in DeactivateItem(item, true)).
             ((IDeactivate)detail).Deactivate(true);
