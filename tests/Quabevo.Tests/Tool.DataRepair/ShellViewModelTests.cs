@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using System.Reflection;
 using Autofac;
 using Quabevo.Core.AOP;
@@ -213,6 +214,24 @@ namespace Quabevo.Tests.Tool.DataRepair
             SqliteHelper.Update((List<string>)typeof(ShellViewModel).GetMethod("GetUpdateRecevierQuanitiySql", BindingFlags.Instance | BindingFlags.NonPublic)
                 .Invoke(vm, new object[] { "PO1" }));
             Assert.Equal(new[] { 5m, 0m }, new[] { Received(1), Received(2) });
+        }
+
+        [Fact]
+        public void TheWindowsButtonsAndListsReachTheViewModel()
+        {
+            // The window's XAML (its source; WPF does not run here): every action it calls and every list it binds is the view model's.
+            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!File.Exists(Path.Combine(dir.FullName, "Quabevo.sln"))) dir = dir.Parent;
+            var xaml = XDocument.Load(Path.Combine(dir.FullName, "092_QuabevoToolDataRepair", "src", "Views", "ShellView.xaml"));
+            var actions = xaml.Descendants().Where(e => e.Name.LocalName == "Button").Select(e => (string)e.Attribute(XNamespace.Get("http://schemas.microsoft.com/winfx/2006/xaml") + "Name"))
+                .Concat(xaml.Descendants().Attributes().Where(a => a.Name.LocalName == "Message.Attach").Select(a => a.Value.Split(new[] { "[Action " }, StringSplitOptions.None)[1].TrimEnd(']')))
+                .ToList();
+            Assert.Contains("BoundRelation", actions);
+            Assert.Contains("UnboundRelation", actions);
+            Assert.Contains("ClickRadioButton", actions);
+            Assert.All(actions, a => Assert.NotNull(typeof(ShellViewModel).GetMethod(a, Type.EmptyTypes)));
+            var lists = xaml.Descendants().Attributes("ItemsSource").Select(a => a.Value).ToList();
+            Assert.Equal(new[] { "{Binding PurchaseOrderBills}", "{Binding EnterWareBills}" }, lists);
         }
     }
 }
