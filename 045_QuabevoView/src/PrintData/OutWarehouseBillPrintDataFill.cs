@@ -31,15 +31,16 @@ namespace Quabevo.View.PrintData
             get
             {
                 // Only three outbound types have their own slip, named as the field lists
-                // (TableMataData) know them by the party each prints: supplier (OutWarehouseBill_Returned),
-                // customer with delivery address (OutWarehouseBill_Saled), picking
-                // (OutWarehouseBill_Other). Any other type is the plain issue (OutWarehouseBill); both
-                // of these take GetData's default header layout (use department and person).
+                // (TableMataData) know them by the party each prints: a purchase return the supplier
+                // (OutWarehouseBill_Returned), a sales issue the customer with delivery address
+                // (OutWarehouseBill_Saled), production picking (OutWarehouseBill_Other). Any other type is
+                // the plain issue (OutWarehouseBill); both of these take GetData's default header layout
+                // (use department and person).
                 switch (_currentInfo.OutType)
                 {
-                    case OutType.OutWarehouse:
-                        return ModuleType.OutWarehouseBill_Returned;
                     case OutType.ReturnPurchase:
+                        return ModuleType.OutWarehouseBill_Returned;
+                    case OutType.Sale:
                         return ModuleType.OutWarehouseBill_Saled;
                     case OutType.ProcessOut:
                         return ModuleType.OutWarehouseBill_Other;
@@ -203,7 +204,7 @@ namespace Quabevo.View.PrintData
                             avgPrice);
                         }
                         break;
-                    // Return slips use the customer party instead of the supplier. They also have
+                    // Sales issues use the customer party instead of the supplier. They also have
                     // one extra column, the receiver address, placed after the numeric total.
                     case ModuleType.OutWarehouseBill_Saled:
                         if (customProps.Count == 3)
