@@ -134,6 +134,7 @@ namespace Quabevo.Shell.ViewModels.GenericViews.MenuFunction
             _mixParamService.SaveCheckWareSetting(Setting);
             //生成下一次盘点信息的工作由Schedule去完成
             ClassFactory.GetInstance<IHomeViewModel>().ScheduleRemind();
+            TryClose(true);
         }
     }
 }
