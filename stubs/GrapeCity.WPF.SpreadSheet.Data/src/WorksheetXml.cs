@@ -54,7 +54,7 @@ namespace GrapeCity.Windows.SpreadSheet.Data
 
         private static void AddObject(XElement parent, string name, object value)
         {
-            if (value == null)
+            if (value == null || value is DBNull)
             {
                 return;
             }
