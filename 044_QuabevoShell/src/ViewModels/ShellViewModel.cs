@@ -479,6 +479,12 @@ namespace Quabevo.Shell.ViewModels
             ViewManager.ShowDialog<ICoding_RuleDetailViewModel>();
         }
 
+        public void OpenPrintTemplateVip()
+        {
+            IsInfrastructureMenuOpened = false;
+            ViewManager.ShowDialog<IPrintTemplateVipViewModel>();
+        }
+
         public void OpenRequestQuoteIntervalSetting()
         {
             IsInfrastructureMenuOpened = false;
