@@ -19,6 +19,7 @@ using Quabevo.Module.Bill.Base;
 using Quabevo.Module.Bill.Base.Authority;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.Special.Theme.Views;
+using Quabevo.View.Interface.PurchaseOrderBill;
 using Quabevo.View.Interface.WarehouseBill;
 
 namespace Quabevo.View.WarehouseBill.ViewModels
@@ -136,6 +137,29 @@ namespace Quabevo.View.WarehouseBill.ViewModels
         public void Delete(EnterWarehouseBillInfo info, Action completedAction)
         {
             Delete(new List<EnterWarehouseBillInfo> { info }, completedAction);
+        }
+
+        /// <summary>
+        /// 从订单生成：选一张采购订单，取回其明细后以它新建入库单
+        /// </summary>
+        [Authority(Module = ModuleAuthority.WarehouseBillNew)]
+        public void FromOrder()
+        {
+            var viewModel = ClassFactory.GetInstance<IPurchaseOrderBillSingleSelectionListManagerViewModel>();
+            viewModel.SelectedAction = (billInfo, selectedInfos) =>
+            {
+                if (billInfo == null)
+                {
+                    return;
+                }
+                this.QuabevoRequest(() => QuabevoPurchaseOrderRequestInfo.GetDetail(billInfo.BillNo),
+                    x => x.SaftyInvoke<QuabevoPurchaseOrderDetailResponse>(quabevoResponse => quabevoResponse.Info.SaftyInvoke<PurchaseOrderBillInfo>(orderInfo =>
+                    {
+                        ViewManager.ShowDetail<IEnterWarehouseBillDetailViewModel>(DetailViewModelMode.New, orderInfo);
+                        viewModel.TryClose();
+                    })));
+            };
+            ContainerViewModel.ActivateItem2(viewModel);
         }
 
         #endregion

@@ -19,6 +19,7 @@ using Quabevo.Module.Bill.Base;
 using Quabevo.Module.Bill.Base.Authority;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.Special.Theme.Views;
+using Quabevo.View.Interface.SaleOrderBill;
 using Quabevo.View.Interface.WarehouseBill;
 
 namespace Quabevo.View.WarehouseBill.ViewModels
@@ -136,6 +137,31 @@ namespace Quabevo.View.WarehouseBill.ViewModels
         public void Delete(OutWarehouseBillInfo info, Action complatedAction = null)
         {
             Delete(new List<OutWarehouseBillInfo> { info }, complatedAction);
+        }
+
+        /// <summary>
+        /// 从订单生成：选一张销售订单，取回其明细后以它新建出库单
+        /// </summary>
+        [Authority(Module = ModuleAuthority.WarehouseBillNew)]
+        public void FromOrder()
+        {
+            var viewModel = ClassFactory.GetInstance<ISaleOrderBillSingleSelectionListManagerViewModel>();
+            viewModel.SelectedAction = (billInfo, selectedInfos) =>
+            {
+                if (billInfo == null)
+                {
+                    return;
+                }
+                this.QuabevoRequest(() => QuabevoSaleOrderRequestInfo.GetDetail(billInfo.BillNo),
+                    x => x.SaftyInvoke<QuabevoSaleOrderDetailResponse>(quabevoResponse => quabevoResponse.Info.SaftyInvoke<SaleOrderBillInfo>(orderInfo =>
+                    {
+                        ViewManager.ShowDetail<IOutWarehouseBillDetailViewModel>(DetailViewModelMode.New, orderInfo);
+                        viewModel.TryClose();
+                    })));
+            };
+            // Only orders not yet fully delivered are offered.
+            viewModel.SetFilter(0);
+            ContainerViewModel.ActivateItem2(viewModel);
         }
 
         #endregion
