@@ -160,6 +160,16 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
         }
 
         /// <summary>
+        /// 删除: the order shown is deleted through the order list, then the screen goes back to it.
+        /// </summary>
+        [AuthorityAttribute(Module = ModuleAuthority.DeletePurchaseOrderBill)]
+        public void Delete()
+        {
+            if (this.CurrentInfo == null) { return; }
+            ClassFactory.GetInstance<IPurchaseOrderBillListManagerViewModel>().SaftyInvoke<PurchaseOrderBillListManagerViewModel>(x => x.Delete(this.CurrentInfo, this.BackListManager));
+        }
+
+        /// <summary>
         /// 新增
         /// </summary>
         [AuthorityAttribute(Module = ModuleAuthority.AddPurchaseOrderBill)]
