@@ -143,6 +143,27 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
         }
 
         /// <summary>
+        /// Replaces the list's row with the order's full detail (lines, terms) from the server.
+        /// </summary>
+        public override void LoadRelativeEntity(object obj, Action requestCompleted = null)
+        {
+            var info = obj as PurchaseOrderBillInfo;
+            if (info == null)
+            {
+                return;
+            }
+            this.QuabevoRequest(() => QuabevoPurchaseOrderRequestInfo.GetDetail(info.BillNo), x => x.SaftyInvoke<QuabevoPurchaseOrderDetailResponse>(quabevoResponse =>
+            {
+                CurrentInfo = quabevoResponse.Info;
+                NotifyCurrentChanged();
+                if (requestCompleted != null)
+                {
+                    requestCompleted();
+                }
+            }));
+        }
+
+        /// <summary>
         /// Checks the deadline, then saves the order through the server (new or edited) and shows
         /// it in the read screen; the order list reloads.
         /// </summary>
