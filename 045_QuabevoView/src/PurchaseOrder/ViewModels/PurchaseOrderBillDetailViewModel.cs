@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
+using Quabevo.Core.WPF.Common.Extensions;
+using Quabevo.Core.WPF.Infrastructure.Controls;
+using Quabevo.View.Interface.PurchaseRequisitionBill;
 using Quabevo.Core.Common;
 using Quabevo.Core.Container;
 using Quabevo.Core.Infrastructure.Extensions;
@@ -203,6 +207,32 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
                     ContainerViewModel.ListManagerViewModel.SaftyInvoke<PurchaseOrderBillListManagerViewModel>(viewModel => viewModel.RetryLoadData());
                 },
                 errorType: ScreenViewModelExtension.RequestErrorType.IgnoreDataResult);
+        }
+
+        /// <summary>
+        /// 从请购单复制: the chosen requisition goes to its read screen's Order, which opens a new
+        /// order made from it; this screen then closes.
+        /// </summary>
+        public override void CopyFromSuperiorBill()
+        {
+            var selectionViewModel = ClassFactory.GetInstance<IPurchaseRequisitionBillSelectionListManagerViewModel>();
+            selectionViewModel.InitInfoCollectionView(
+                () => ListDataFactory.GetInstance().OtherModelLoadPurchaseRInfos().ToObservableCollection(),
+                "BillNo", ListSortDirection.Descending, theInfo =>
+                {
+                    CloseChildView();
+                    if (theInfo == null)
+                    {
+                        return;
+                    }
+                    _anotherInfo = theInfo as PurchaseRequisitionBillInfo;
+                    var requisitionViewModel = ClassFactory.GetInstance<IReadPurchaseRequisitionBillDetailViewModel>();
+                    requisitionViewModel.InitRead(_anotherInfo);
+                    requisitionViewModel.Order();
+                    TryClose();
+                });
+            ActivateItem(selectionViewModel);
+            _childView.WindowState = ChildViewState.SelectionList;
         }
 
         protected override void LoadNewestCommonParam(CommonParamType paramType, CommonParam param)
