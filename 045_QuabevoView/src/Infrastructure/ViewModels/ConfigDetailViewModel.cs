@@ -23,12 +23,12 @@ namespace Quabevo.View.Infrastructure.ViewModels
         public override void Init(object info, System.Action<object> actionWhenTryClose)
         {
             var entity = info as Entity;
-            if (DetailViewModelMode != DetailViewModelMode.New && DetailViewModelMode != DetailViewModelMode.Modify)
+            if (DetailViewModelMode == default(DetailViewModelMode))
             {
                 DetailViewModelMode = entity == null ? DetailViewModelMode.New : DetailViewModelMode.Modify;
             }
             base.Init(info, actionWhenTryClose);
-            SetCurrentInfo(entity == null, entity == null ? 0 : entity.Id);
+            SetCurrentInfo(DetailViewModelMode == DetailViewModelMode.New, entity == null ? 0 : entity.Id);
         }
 
         private bool _isNameSame;
