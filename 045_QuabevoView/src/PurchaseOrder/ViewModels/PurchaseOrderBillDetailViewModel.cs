@@ -1,6 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
+using Quabevo.Core.WPF.Common.Extensions;
+using Quabevo.Core.WPF.Infrastructure.Controls;
+using Quabevo.View.Interface.PurchaseRequisitionBill;
 using Quabevo.Core.Common;
 using Quabevo.Core.Container;
 using Quabevo.Core.Infrastructure.Extensions;
@@ -143,6 +147,27 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
         }
 
         /// <summary>
+        /// Replaces the list's row with the order's full detail (lines, terms) from the server.
+        /// </summary>
+        public override void LoadRelativeEntity(object obj, Action requestCompleted = null)
+        {
+            var info = obj as PurchaseOrderBillInfo;
+            if (info == null)
+            {
+                return;
+            }
+            this.QuabevoRequest(() => QuabevoPurchaseOrderRequestInfo.GetDetail(info.BillNo), x => x.SaftyInvoke<QuabevoPurchaseOrderDetailResponse>(quabevoResponse =>
+            {
+                CurrentInfo = quabevoResponse.Info;
+                NotifyCurrentChanged();
+                if (requestCompleted != null)
+                {
+                    requestCompleted();
+                }
+            }));
+        }
+
+        /// <summary>
         /// Checks the deadline, then saves the order through the server (new or edited) and shows
         /// it in the read screen; the order list reloads.
         /// </summary>
@@ -182,6 +207,32 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
                     ContainerViewModel.ListManagerViewModel.SaftyInvoke<PurchaseOrderBillListManagerViewModel>(viewModel => viewModel.RetryLoadData());
                 },
                 errorType: ScreenViewModelExtension.RequestErrorType.IgnoreDataResult);
+        }
+
+        /// <summary>
+        /// 从请购单复制: the chosen requisition goes to its read screen's Order, which opens a new
+        /// order made from it; this screen then closes.
+        /// </summary>
+        public override void CopyFromSuperiorBill()
+        {
+            var selectionViewModel = ClassFactory.GetInstance<IPurchaseRequisitionBillSelectionListManagerViewModel>();
+            selectionViewModel.InitInfoCollectionView(
+                () => ListDataFactory.GetInstance().OtherModelLoadPurchaseRInfos().ToObservableCollection(),
+                "BillNo", ListSortDirection.Descending, theInfo =>
+                {
+                    CloseChildView();
+                    if (theInfo == null)
+                    {
+                        return;
+                    }
+                    _anotherInfo = theInfo as PurchaseRequisitionBillInfo;
+                    var requisitionViewModel = ClassFactory.GetInstance<IReadPurchaseRequisitionBillDetailViewModel>();
+                    requisitionViewModel.InitRead(_anotherInfo);
+                    requisitionViewModel.Order();
+                    TryClose();
+                });
+            ActivateItem(selectionViewModel);
+            _childView.WindowState = ChildViewState.SelectionList;
         }
 
         protected override void LoadNewestCommonParam(CommonParamType paramType, CommonParam param)
