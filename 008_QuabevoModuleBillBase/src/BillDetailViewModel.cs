@@ -550,7 +550,7 @@ namespace Quabevo.Module.Bill.Base
         ///     打开物品选择界面(多选子窗口)
         /// </summary>
         [Authority(Module = ModuleAuthority.ReadProduct)]
-        public virtual void OpenProductSelectionChildView(TProd currentProdInfo)
+        public virtual void OpenProductSelectionChildView(TProd currentProdInfo = null)
         {
             var viewModel = InitProductSelectionChildView<IProductMultiSelectionListManagerViewModel>(currentProdInfo);
             if (viewModel == null)

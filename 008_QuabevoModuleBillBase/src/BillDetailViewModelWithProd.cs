@@ -198,7 +198,7 @@ namespace Quabevo.Module.Bill.Base
         /// <summary>
         /// 打开货品选择的选择的子界面
         /// </summary>
-        public virtual void OpenProductSelectionChildView(TProd currentProdInfo)
+        public virtual void OpenProductSelectionChildView(TProd currentProdInfo = null)
         {
             var viewModel = InitProductSelectionChildView(currentProdInfo);
             if (viewModel == null) return;

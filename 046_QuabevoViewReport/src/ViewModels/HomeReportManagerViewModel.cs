@@ -295,7 +295,7 @@ namespace Quabevo.View.Report.ViewModels
         /// </summary>
         /// <param name="recordCollection"></param>
         /// <param name="type"></param>
-        public void OpenReportShop(ReportRecordCollection recordCollection, string type = "CollectionType")
+        public void OpenReportShop(ReportRecordCollection recordCollection = null, string type = "CollectionType")
         {
             ClassFactory.GetInstance<IReportShopListManagerViewModel>().OpenReportShop(recordCollection == null ? "AllManager"
                 : recordCollection.ReportType, type.IsNullOrEmpty() ? "ReportType" : type);
