@@ -139,10 +139,15 @@ namespace Quabevo.Core.ViewModelComponent.ViewModels
             Init(obj, ActionWhenTryClose);
         }
 
+        /// <summary>
+        /// A handed-in record not stored yet is the one edited; a stored one is the source the screen
+        /// copies into its own new record (the read screens' Copy), so it is left as it is.
+        /// </summary>
         public virtual void LoadNewInfo()
         {
-            if (_anotherInfo is T)
-                _currentInfo = (T)_anotherInfo;
+            var record = _anotherInfo as T;
+            if (record != null && record.Id == 0)
+                _currentInfo = record;
         }
 
         public virtual void LoadModifyInfo()
