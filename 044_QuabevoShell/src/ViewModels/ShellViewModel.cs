@@ -164,6 +164,12 @@ namespace Quabevo.Shell.ViewModels
             set
             {
                 _prodSelectChildViewModel = value;
+                // The side panel conducts the screen it shows: activated here, its TryClose (Cancel, a
+                // quick-add form's save) reaches DeactivateItem, which closes it and the panel.
+                var child = value as IChild;
+                if (child != null && child.Parent == null)
+                    child.Parent = this;
+                value.TryActivate();
                 NotifyOfPropertyChange(() => ProdSelectChildViewModel);
             }
         }
@@ -618,6 +624,19 @@ namespace Quabevo.Shell.ViewModels
         public void ShowScreenInMe(IScreenViewModel screen)
         {
             ActivateItem(screen);
+        }
+
+        /// <summary>The screen in the side panel closes the panel; the others are conducted as usual.</summary>
+        public override void DeactivateItem(IScreenViewModel item, bool close)
+        {
+            if (item != null && item == ProdSelectChildViewModel)
+            {
+                item.TryDeactivate(close);
+                if (close)
+                    CloseSelectionContentControl();
+                return;
+            }
+            base.DeactivateItem(item, close);
         }
 
         public void Loading(string msg = null)
