@@ -164,12 +164,11 @@ namespace Quabevo.Shell.ViewModels
             set
             {
                 _prodSelectChildViewModel = value;
-                // The side panel conducts the screen it shows: activated here, its TryClose (Cancel, a
-                // quick-add form's save) reaches DeactivateItem, which closes it and the panel.
+                // The side panel is the screen's parent: its TryClose (Cancel, a quick-add form's save)
+                // reaches DeactivateItem, which closes it and the panel.
                 var child = value as IChild;
                 if (child != null && child.Parent == null)
                     child.Parent = this;
-                value.TryActivate();
                 NotifyOfPropertyChange(() => ProdSelectChildViewModel);
             }
         }
