@@ -5,7 +5,7 @@ using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Data.Entity;
 using Quabevo.Core.Container;
 using Quabevo.View.Interface.PurchaseOrderBill;
-namespace Quabevo.View.PurchaseOrderBill.Views
+namespace Quabevo.View.PurchaseOrder.Views
 {
 	/// <summary>
 	/// Interaction logic for OnlyReadPurchaseOrderBillDetailView.xaml
