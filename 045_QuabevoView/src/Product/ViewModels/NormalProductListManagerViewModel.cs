@@ -238,6 +238,28 @@ namespace Quabevo.View.Product.ViewModels
             LoadData(0, true);
         }
 
+        /// <summary>可选供应商: the suppliers that offer the product, in a child window over the list.</summary>
+        public void OpenAvailableSuppliers(ProdInfo info)
+        {
+            if (info == null)
+                return;
+            var availableSuppliers = ClassFactory.GetInstance<Interface.Supplier.IAvailableSupplierListManagerViewModel>();
+            availableSuppliers.GetAvailableSuppliers(info, InitData);
+            ActivateItem(availableSuppliers);
+            OpenChildView();
+        }
+
+        /// <summary>关联物品: the products associated with the product, in a child window over the list.</summary>
+        public void OpenAssociatedProds(ProdInfo info)
+        {
+            if (info == null)
+                return;
+            var associatedProds = ClassFactory.GetInstance<Interface.Product.IAssociatedProdListManagerViewModel>();
+            associatedProds.GetHasSelectedProds(info, InitData);
+            ActivateItem(associatedProds);
+            OpenChildView();
+        }
+
         /// <summary>Opens the supplier list to find a supplier by its phone number.</summary>
         public void QuickFindSupplier()
         {

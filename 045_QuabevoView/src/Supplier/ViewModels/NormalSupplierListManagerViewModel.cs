@@ -236,6 +236,21 @@ namespace Quabevo.View.Supplier.ViewModels
 			ContainerViewModel.MessagePopUpPanel.Show("Message_DeleteSuccessfully");
 		}
 
+		/// <summary>
+		/// 可供物品: the products the supplier offers, in a child window over the list.
+		/// </summary>
+		public void OpenAvailableProds(SupplierInfo info)
+		{
+			if (info == null)
+				return;
+			var availableProds = ClassFactory.GetInstance<Interface.Product.IAvailableProdListManagerViewModel>() as Interface.Product.IHasSelectedProdListManagerViewModel<SupplierInfo>;
+			if (availableProds == null)
+				return;
+			availableProds.GetHasSelectedProds(info, InitData);
+			ActivateItem(availableProds);
+			OpenChildView();
+		}
+
 		public static void MoveToRecycle(ISupplierInfoService service, SupplierInfo info)
 		{
 			var stored = service.GetMirror(info, false) ?? info;
