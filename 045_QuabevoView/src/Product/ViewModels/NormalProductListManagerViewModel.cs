@@ -260,6 +260,31 @@ namespace Quabevo.View.Product.ViewModels
             OpenChildView();
         }
 
+        /// <summary>新增分类 under the category marked in the tree (the root when none is).</summary>
+        public void NewCategory()
+        {
+            ViewManager.ShowDetailDialog<IProdCategoryDetailViewModel>(DetailViewModelMode.New, (object)PreviewCategoryInfo ?? "AllManager");
+        }
+
+        /// <summary>修改分类: the category marked in the tree.</summary>
+        public void ModifyCategory()
+        {
+            if (PreviewCategoryInfo == null || PreviewCategoryInfo.CatCode == "other")
+                return;
+            ViewManager.ShowDetailDialog<IProdCategoryDetailViewModel>(DetailViewModelMode.Modify, PreviewCategoryInfo);
+        }
+
+        /// <summary>分类排序: the sub-categories of the category marked in the tree.</summary>
+        public void OrderCategory()
+        {
+            if (PreviewCategoryInfo == null)
+                return;
+            var orderViewModel = ClassFactory.GetInstance<Interface.Product.IProdCategoryOrderViewModel>();
+            orderViewModel.SetCategory(PreviewCategoryInfo);
+            ActivateItem((IScreenViewModel)orderViewModel);
+            OpenChildView();
+        }
+
         /// <summary>Opens the supplier list to find a supplier by its phone number.</summary>
         public void QuickFindSupplier()
         {

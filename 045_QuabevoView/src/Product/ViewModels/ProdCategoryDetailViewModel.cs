@@ -190,39 +190,34 @@ namespace Quabevo.View.Product.ViewModels
             // selection.
             CurrentInfo.Level = ParentCategoryInfo.Level + 1;
 
-            ((ScreenViewModel)this).QuabevoRequest(() =>
+            // The categories are kept in the local PROD_CATEGORY_INFO, which the product tree and the products read.
+            var prodInfoService = ClassFactory.GetInstance<IProdInfoService>();
+            if (DetailViewModelMode == DetailViewModelMode.New)
             {
-                QuabevoProdCategoryNewResponse response = null;
-                if (DetailViewModelMode == DetailViewModelMode.New)
-                {
-                    response = QuabevoProductCategoryRequestInfo.SaveNewCategory(CurrentInfo);
-                }
-                else if (DetailViewModelMode == DetailViewModelMode.Modify)
-                {
-                    response = QuabevoProductCategoryRequestInfo.SaveEditCategory(CurrentInfo);
-                }
+                CurrentInfo.CatCode = prodInfoService.GenerateCatCode(CurrentInfo, CurrentInfo.ParentCatCode == null ? null : ParentCategoryInfo);
+                prodInfoService.InsertProdCategory(CurrentInfo);
+            }
+            else if (DetailViewModelMode == DetailViewModelMode.Modify)
+            {
+                prodInfoService.UpdateProdCategory(CurrentInfo);
+            }
+            IsNetError = false;
+            // The window is closed before the follow-up calls, which then run on other
+            // view models fetched from the container.
+            this.TryClose();
+            if (isnoDialog)
+            {
+                var prodCategoryView = ClassFactory.GetInstance<IProdCategorysWindowViewModel>();
+                prodCategoryView.ChooseNewCategorys(CurrentInfo);
+            }
 
-                return response;
-            }, x => x.SaftyInvoke<QuabevoProdCategoryNewResponse>(quabevoResponse =>
-                {
-                    IsNetError = false;
-                    // The window is closed before the follow-up calls, which then run on other
-                    // view models fetched from the container.
-                    this.TryClose();
-                    if (isnoDialog)
-                    {
-                        var prodCategoryView = ClassFactory.GetInstance<IProdCategorysWindowViewModel>();
-                        prodCategoryView.ChooseNewCategorys(quabevoResponse.Info);
-                    }
-
-                    var normalProductListManagerView = ClassFactory.GetInstance<INormalProductListManagerViewModel>();
-                    if (normalProductListManagerView.IsInitialized)
-                    {
-                        // The product list tree is reloaded only if that view is already
-                        // initialized, so a closed list isn't built here.
-                        normalProductListManagerView.RetryLoadDataWithTree();
-                    }
-                }));
+            var normalProductListManagerView = ClassFactory.GetInstance<INormalProductListManagerViewModel>();
+            if (normalProductListManagerView.IsInitialized)
+            {
+                // The product list tree is reloaded only if that view is already
+                // initialized, so a closed list isn't built here.
+                normalProductListManagerView.RetryLoadDataWithTree();
+            }
         }
         /// <summary>
         /// True when this detail is shown inside the category window rather than as its own

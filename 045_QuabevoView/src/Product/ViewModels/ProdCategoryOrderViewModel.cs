@@ -4,6 +4,7 @@ using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
 using Quabevo.Data.Entity.QuabevoRequestInfo;
+using Quabevo.Data.Service;
 using Quabevo.View.Interface;
 using Quabevo.View.Interface.Product;
 using System.Collections.Generic;
@@ -126,20 +127,16 @@ namespace Quabevo.View.Product.ViewModels
             // The save sends CurrentInfo.Children with their edited order codes; the codes are
             // then copied back by CatCode and the default view is refreshed so other screens
             // re-sort.
-            this.QuabevoRequest(() => QuabevoProductCategoryRequestInfo.Sort(CurrentInfo.Children),
-                   (ar) =>
-                   {
-                       foreach (var localCategoryInfo in localCategoryInfos)
-                       {
-                           var prodCategoryInfo = CurrentInfo.Children.FirstOrDefault(x => x.CatCode == localCategoryInfo.CatCode);
-                           if (prodCategoryInfo != null)
-                               prodCategoryInfo.OrderCode = localCategoryInfo.OrderCode;
-                       }                       
-                       var view = CollectionViewSource.GetDefaultView(CurrentInfo.Children);
-                       view.Refresh();
-                       TryClose(true);
-                       ClassFactory.GetInstance<INormalProductListManagerViewModel>().MessagePopUpPanel.Show("Message_ModifySuccessfully");
-                   });
+            // The order codes are stored in the local PROD_CATEGORY_INFO that the product tree reads.
+            var prodInfoService = ClassFactory.GetInstance<IProdInfoService>();
+            foreach (var child in CurrentInfo.Children)
+            {
+                prodInfoService.UpdateProdCategory(child);
+            }
+            var view = CollectionViewSource.GetDefaultView(CurrentInfo.Children);
+            view.Refresh();
+            TryClose(true);
+            ClassFactory.GetInstance<INormalProductListManagerViewModel>().MessagePopUpPanel.Show("Message_ModifySuccessfully");
         }
 
         /// <summary>
