@@ -19,11 +19,13 @@ namespace Quabevo.Tests.Data
             cash.ParamName = "Cash";
             service.Save(cash);
             service.Save(new CommonParam { ParamTypeEnum = CommonParamType.RankParam, ParamName = "A" });
+            service.Save(new CommonParam { ParamTypeEnum = CommonParamType.Department, ParamName = "Sales" });
             Assert.Equal("PaymentType", cash.ParamType);
             Assert.Equal(new[] { "Cash" }, service.GetParams(CommonParamType.PaymentType, false).Select(x => x.ParamName));
             Assert.Empty(service.GetParams(CommonParamType.InvoiceType, false));
             Assert.Equal(new[] { "A" }, service.GetParams("RankParam", false).Select(x => x.ParamName));
             Assert.True(service.CheckCommonParam(CommonParamType.PaymentType, "Cash"));
+            Assert.Equal(new[] { "Sales" }, service.GetDepartmentParams(false).Select(x => x.ParamName));
         }
 
         [Fact]
