@@ -232,6 +232,14 @@ namespace Quabevo.View.Product.ViewModels
             MarkPreviewCategoryInfo(category);
         }
 
+        /// <summary>The category tree of the list: a category lists its products, "AllProduct" (or the root) all.</summary>
+        public override void FilterSelectedItemChanged(RoutedPropertyChangedEventArgs<object> e = null)
+        {
+            if (e == null || e.NewValue == null)
+                return;
+            MarkPreviewCategoryInfo(e.NewValue as ProdCategoryInfo);
+        }
+
         public void MarkPreviewCategoryInfo(ProdCategoryInfo codeInfo)
         {
             PreviewCategoryInfo = codeInfo;
