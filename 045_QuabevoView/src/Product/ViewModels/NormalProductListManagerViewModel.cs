@@ -293,6 +293,17 @@ namespace Quabevo.View.Product.ViewModels
             OpenChildView();
         }
 
+        /// <summary>
+        /// 显示物品出入库流水账明细
+        /// </summary>
+        public void OpenWareHouseProdDetail()
+        {
+            var info = GetCurrentInfo();
+            if (info == null)
+                return;
+            ClassFactory.GetInstance<Interface.Report.ViewModels.IReportBuilder>().OpenReportFromModule(SelfView, "WarehouseProdJournalAccount", info);
+        }
+
         /// <summary>Opens the supplier list to find a supplier by its phone number.</summary>
         public void QuickFindSupplier()
         {
