@@ -232,10 +232,76 @@ namespace Quabevo.View.Product.ViewModels
             MarkPreviewCategoryInfo(category);
         }
 
+        /// <summary>The category tree of the list: a category lists its products, "AllProduct" (or the root) all.</summary>
+        public override void FilterSelectedItemChanged(RoutedPropertyChangedEventArgs<object> e = null)
+        {
+            if (e == null || e.NewValue == null)
+                return;
+            MarkPreviewCategoryInfo(e.NewValue as ProdCategoryInfo);
+        }
+
         public void MarkPreviewCategoryInfo(ProdCategoryInfo codeInfo)
         {
             PreviewCategoryInfo = codeInfo;
             LoadData(0, true);
+        }
+
+        /// <summary>可选供应商: the suppliers that offer the product, in a child window over the list.</summary>
+        public void OpenAvailableSuppliers(ProdInfo info)
+        {
+            if (info == null)
+                return;
+            var availableSuppliers = ClassFactory.GetInstance<Interface.Supplier.IAvailableSupplierListManagerViewModel>();
+            availableSuppliers.GetAvailableSuppliers(info, InitData);
+            ActivateItem(availableSuppliers);
+            OpenChildView();
+        }
+
+        /// <summary>关联物品: the products associated with the product, in a child window over the list.</summary>
+        public void OpenAssociatedProds(ProdInfo info)
+        {
+            if (info == null)
+                return;
+            var associatedProds = ClassFactory.GetInstance<Interface.Product.IAssociatedProdListManagerViewModel>();
+            associatedProds.GetHasSelectedProds(info, InitData);
+            ActivateItem(associatedProds);
+            OpenChildView();
+        }
+
+        /// <summary>新增分类 under the category marked in the tree (the root when none is).</summary>
+        public void NewCategory()
+        {
+            ViewManager.ShowDetailDialog<IProdCategoryDetailViewModel>(DetailViewModelMode.New, (object)PreviewCategoryInfo ?? "AllManager");
+        }
+
+        /// <summary>修改分类: the category marked in the tree.</summary>
+        public void ModifyCategory()
+        {
+            if (PreviewCategoryInfo == null || PreviewCategoryInfo.CatCode == "other")
+                return;
+            ViewManager.ShowDetailDialog<IProdCategoryDetailViewModel>(DetailViewModelMode.Modify, PreviewCategoryInfo);
+        }
+
+        /// <summary>分类排序: the sub-categories of the category marked in the tree.</summary>
+        public void OrderCategory()
+        {
+            if (PreviewCategoryInfo == null)
+                return;
+            var orderViewModel = ClassFactory.GetInstance<Interface.Product.IProdCategoryOrderViewModel>();
+            orderViewModel.SetCategory(PreviewCategoryInfo);
+            ActivateItem((IScreenViewModel)orderViewModel);
+            OpenChildView();
+        }
+
+        /// <summary>
+        /// 显示物品出入库流水账明细
+        /// </summary>
+        public void OpenWareHouseProdDetail()
+        {
+            var info = GetCurrentInfo();
+            if (info == null)
+                return;
+            ClassFactory.GetInstance<Interface.Report.ViewModels.IReportBuilder>().OpenReportFromModule(SelfView, "WarehouseProdJournalAccount", info);
         }
 
         /// <summary>Opens the supplier list to find a supplier by its phone number.</summary>
