@@ -44,5 +44,13 @@ namespace Quabevo.Core.Infrastructure.Helpers
             }
             return JsonConvertHelper.DeserializeObject<T>(json);
         }
+
+        /// <summary>
+        /// Posts a custom report request as JSON to the SOA service and gives its reply ("1" when taken).
+        /// </summary>
+        public static string PostQuabevoCustomReportInfo<T>(T info)
+        {
+            return HttpHelper.UpLoadDataString(QuabevoWebApiUrl.SoaUri, JsonConvertHelper.SerializeObject(info));
+        }
     }
 }

@@ -2,6 +2,12 @@ using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Data.Entity.Report;
 using Quabevo.Core.ViewModelComponent;
+using Quabevo.Core.Infrastructure.Helpers;
+using Quabevo.Core.WPF.Common.Threads;
+using Quabevo.Data.Entity.QuabevoInfo;
+using Quabevo.Data.Service;
+using Quabevo.Special.Theme.Views;
+using Quabevo.View;
 
 namespace Quabevo.View.Report.ViewModels
 {
@@ -69,10 +75,35 @@ namespace Quabevo.View.Report.ViewModels
             NotifyOfPropertyChange("CanSave");
         }
 
+        /// <summary>
+        /// Posts the request (as the older report module's Submit did): a reply of exactly 1 is success and closes the
+        /// form; any other reply counts as a network error.
+        /// </summary>
         [Home.Specific.LoginAuthorAttribute]
         public override void Save()
         {
-           
+            Saveting = true;
+            var infoToReport = QuabevoCustomReport.Convert(_currentInfo);
+            infoToReport.MemberId = LoginStoring.MemberId;
+            WpfTask.ThreadStart(() =>
+            {
+                var msg = SOAHelper.PostQuabevoCustomReportInfo(infoToReport);
+                UIThread.Invoke(() =>
+                {
+                    Saveting = false;
+                    int res;
+                    if (!int.TryParse(msg, out res)) res = 0;
+                    if (res == 1)
+                    {
+                        MessageDialogView.ShowSuccess(SelfView, "提交成功！\r\n我们将尽快与您联系。", null);
+                        TryClose();
+                    }
+                    else
+                    {
+                        LoginHelper.SetNetError();
+                    }
+                });
+            });
         }
 
         /// <summary>
