@@ -144,7 +144,8 @@ namespace Quabevo.View.Report.Specific {
         public static void SendReportError(System.Exception ex, string ReportVersion = null) {
             string ClientType = "Normal";
             Process[] ps = Process.GetProcesses();
-            if (ps.Any(x => x.ProcessName.Contains("QuabevoVM"))) {
+            // A process that ends while the list is read has no name any more: it is not the VM client.
+            if (ps.Any(x => { try { return x.ProcessName.Contains("QuabevoVM"); } catch (InvalidOperationException) { return false; } })) {
                 ClientType = "VM";
             }
             if ((ReportVersion == null)) {
