@@ -412,6 +412,7 @@ namespace Quabevo.View.Home.ViewModels
                     });
                 }
             }, "Home");
+            ClassFactory.GetInstance<Quabevo.Shell.Interface.ViewModels.IShellViewModel>().ShowScreenInMe(containerVm);
         }
 
         #endregion

@@ -1,5 +1,6 @@
 using System;
 using Quabevo.Core.Container;
+using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.Infrastructure.Helpers;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.ViewModelComponent.ViewModels;
@@ -116,6 +117,16 @@ namespace Quabevo.View.WarehouseBill.ViewModels
         public override void Modify()
         {
             ViewManager.ShowDetail<IAllocateBillDetailViewModel>(DetailViewModelMode.Modify, CurrentInfo);
+        }
+
+        /// <summary>
+        /// 删除: the bill shown is deleted through the transfer list, then the screen goes back to it.
+        /// </summary>
+        [Authority(Module = ModuleAuthority.DeleteWarehouseAllocateBill)]
+        public void Delete()
+        {
+            if (this.CurrentInfo == null) { return; }
+            ClassFactory.GetInstance<IAllocateBillListManagerViewModel>().SaftyInvoke<AllocateBillListManagerViewModel>(x => x.Delete(this.CurrentInfo, this.BackListManager));
         }
 
         [Authority(Module = ModuleAuthority.AllocateBillNew)]
