@@ -1,5 +1,6 @@
 // Run-time stand-ins for WPF's keyboard event data (Mono has no PresentationCore): the classes that detail view models'
-// key handlers take (005's DetailViewModelBase.OnKeyDwon), with WPF's names and bases, so that those view models load.
+// key handlers take (005's DetailViewModelBase.OnKeyDwon) and the handler type its TryClose detaches, with WPF's names and
+// bases, so that those view models load.
 // No key event is raised here.
 namespace System.Windows.Input
 {
@@ -23,4 +24,9 @@ namespace System.Windows.Input
     public class KeyEventArgs : KeyboardEventArgs
     {
     }
+
+    /// <summary>
+    /// The handler of a key event (UIElement.KeyDown).
+    /// </summary>
+    public delegate void KeyEventHandler(object sender, KeyEventArgs e);
 }

@@ -17,5 +17,7 @@ namespace System.Windows
     /// </summary>
     public class UIElement : Media.Visual
     {
+        /// <summary>A key went down on the element (never raised here).</summary>
+        public event Input.KeyEventHandler KeyDown;
     }
 }

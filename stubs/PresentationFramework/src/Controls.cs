@@ -20,6 +20,17 @@ namespace System.Windows
             throw new NotSupportedException();
         }
 
+        /// <summary>The window that holds the element: here only a window itself, as no element is placed in one.</summary>
+        public static Window GetWindow(DependencyObject dependencyObject)
+        {
+            return dependencyObject as Window;
+        }
+
+        /// <summary>Present so code that closes its window loads; nothing is shown, so nothing closes.</summary>
+        public void Close()
+        {
+        }
+
         /// <summary>Present so code that reads a dialog's result loads.</summary>
         public bool? DialogResult
         {
@@ -43,6 +54,8 @@ namespace System.Windows.Controls
     /// </summary>
     public class ContentControl : Control
     {
+        /// <summary>The control's content.</summary>
+        public object Content { get; set; }
     }
 }
 

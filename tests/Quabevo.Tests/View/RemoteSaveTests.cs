@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Reflection;
+using System.Threading;
+using Caliburn.Micro;
+using Castle.DynamicProxy;
+using Quabevo.Core.Common.SOACaller;
+using Quabevo.Core.ViewModelComponent.Interfaces;
+using Quabevo.Core.ViewModelComponent.ViewModels;
+using Quabevo.Data.Entity;
+using Quabevo.Data.Entity.QuabevoRequestInfo;
+using Quabevo.Data.Entity.Warehouse;
+using Quabevo.Shell.Interface.ViewModels;
+using Quabevo.View.Base;
+using Quabevo.View.Infrastructure.ViewModels;
+using Xunit;
+
+namespace Quabevo.Tests.View
+{
+    /// <summary>
+    /// Screens whose records live on the application server (the shipped SiteSetting.xml's AppServerUri, 127.0.0.1:9999,
+    /// where a listener answers and keeps each request). The shell that runs their requests is a proxy whose Loading
+    /// runs the request and then its completion at once, as 044's ShellViewModel.Loading does on its worker.
+    /// </summary>
+    [Collection("Local servers")]
+    public class RemoteSaveTests
+    {
+        private sealed class RunsLoading : IInterceptor
+        {
+            public void Intercept(IInvocation invocation)
+            {
+                if (invocation.Method.Name != "Loading" || invocation.Arguments.Length < 4) return;
+                if (((Func<bool>)invocation.Arguments[1])()) ((Action)invocation.Arguments[2])();
+            }
+        }
+
+        /// <summary>Runs the screens with the shell proxy against the listener; gives back "METHOD path form" per request.</summary>
+        private static List<string> Serve(Func<string, string> answer, Action run)
+        {
+            var seen = new List<string>();
+            var listener = new HttpListener();
+            listener.Prefixes.Add(QuabevoWebApiUrl.AppServerOnly + "/");
+            listener.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        var ctx = listener.GetContext();
+                        var body = WebUtility.UrlDecode(new StreamReader(ctx.Request.InputStream).ReadToEnd());
+                        var path = ctx.Request.Url.AbsolutePath.Substring(ctx.Request.Url.AbsolutePath.IndexOf("/pc/v1/") + 6).Replace("//", "/");
+                        var method = ctx.Request.QueryString["_method"] ?? ctx.Request.HttpMethod;
+                        lock (seen) seen.Add((method + " " + path + " " + body).Trim());
+                        var bytes = System.Text.Encoding.UTF8.GetBytes(answer(method + " " + path));
+                        ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                        ctx.Response.Close();
+                    }
+                }
+                catch (Exception) { }
+            }) { IsBackground = true }.Start();
+            var field = typeof(ViewManager).GetField("_shellViewModel", BindingFlags.NonPublic | BindingFlags.Static);
+            field.SetValue(null, new ProxyGenerator().CreateInterfaceProxyWithoutTarget<IShellViewModel>(new RunsLoading()));
+            try { run(); }
+            finally
+            {
+                field.SetValue(null, null);
+                listener.Close();
+            }
+            return seen;
+        }
+
+        private static IDetailViewModel Screen(string name)
+        {
+            return (IDetailViewModel)Activator.CreateInstance(typeof(ViewLoader).Assembly.GetType(name, true));
+        }
+
+        [Fact]
+        public void ProjectDialog_NewPostsTheTypedProjectAndAStoredOneIsPutUnderItsId()
+        {
+            // As BillDetailViewModel.2.cs opens it: Init(null, cb) for a new project, Init(project, cb) to edit one.
+            Project created = null;
+            var seen = Serve(request => request.StartsWith("GET")
+                ? "{\"retCode\":\"0\",\"data\":{\"id\":7,\"projectName\":\"Site A\"}}"
+                : "{\"retCode\":\"0\",\"data\":\"8\"}", () =>
+            {
+                var dialog = new ProjectDetailViewModel();
+                dialog.Init(null, x => created = (Project)x);
+                ((IActivate)dialog).Activate();
+                Assert.Equal(DetailViewModelMode.New, dialog.DetailViewModelMode);
+                dialog.SetName("Site B");
+                dialog.Save();
+
+                var stored = new ProjectDetailViewModel();
+                stored.Init(new Project { Id = 7 }, null);
+                Assert.Equal(DetailViewModelMode.Modify, stored.DetailViewModelMode);
+                stored.SetName("Site C");
+                stored.Save();
+            });
+            Assert.Equal(new[] { "POST /projects projectName=Site B", "GET /projects/7", "PUT /projects/7 projectName=Site C" }, seen);
+            Assert.Equal(8, created.Id);
+        }
+
+        [Fact]
+        public void TransferEdit_ReloadsTheStoredBillAndItsSaveKeepsTheNumber()
+        {
+            // AllocateBillDetailViewModel.LoadModifyInfo reloads the list's row through LoadRelativeEntity and its Save sends
+            // SaveEdit(CurrentInfo); neither runs whole under Mono (the warehouse container at BillDetailViewModel.cs:84 and
+            // the base Save's IOurInfoService come from ClassFactory).
+            AllocateBillInfo edited = null;
+            var seen = Serve(request => request.StartsWith("GET")
+                ? "{\"retCode\":\"0\",\"data\":{\"id\":5,\"billNo\":\"DB-1\",\"enterStoreRoom\":\"Main\"}}"
+                : "{\"retCode\":\"0\"}", () =>
+            {
+                var detail = (DetailViewModel<AllocateBillInfo>)Screen("Quabevo.View.WarehouseBill.ViewModels.AllocateBillDetailViewModel");
+                detail.LoadRelativeEntity(new AllocateBillInfo { BillNo = "DB-1" });
+                edited = detail.CurrentInfo;
+                QuabevoAllocateRequestInfo.SaveEdit(edited);
+            });
+            Assert.Equal("GET /allocwares/DB-1", seen[0]);
+            Assert.StartsWith("PUT /allocwares/DB-1 json=", seen[1]);
+            Assert.Equal(5, edited.Id);
+        }
+    }
+}
