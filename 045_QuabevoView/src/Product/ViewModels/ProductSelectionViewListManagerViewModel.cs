@@ -772,5 +772,51 @@ namespace Quabevo.View.Product.ViewModels
             TryClose();
         }
 
+        /// <summary>The products an opener handed in (a bill's picker); null: the picker reads them itself.</summary>
+        private Func<ObservableCollection<ProdInfo>> _queryInfosFunc;
+
+        /// <summary>The opener's filter on the handed-in products.</summary>
+        private Func<object, bool> _outerFilter;
+
+        /// <summary>
+        /// A picker handed its products shows them (with the opener's filter), and the handed callback
+        /// takes each pick; without products the picker loads its own list as the base does.
+        /// </summary>
+        public override void InitInfoCollectionView(Func<ObservableCollection<ProdInfo>> queryInfosAction,
+            Func<object, bool> func, Action<object> updatedAction = null, params Tuple<string, ListSortDirection>[] infosSortDescs)
+        {
+            if (queryInfosAction == null)
+            {
+                base.InitInfoCollectionView(queryInfosAction, func, updatedAction, infosSortDescs);
+                return;
+            }
+            _queryInfosFunc = queryInfosAction;
+            _outerFilter = func;
+            if (updatedAction != null)
+            {
+                SelectedAction = (info, selectedInfos) => updatedAction(info);
+            }
+            LoadData(0, true, true);
+        }
+
+        public override void LoadData(int page, bool isResetPage = false, bool isResetTree = false)
+        {
+            if (_queryInfosFunc == null)
+            {
+                base.LoadData(page, isResetPage, isResetTree);
+                return;
+            }
+            if (isResetTree)
+                InitTreeView();
+            IEnumerable<ProdInfo> infos = _queryInfosFunc();
+            if (_outerFilter != null)
+                infos = infos.Where(x => _outerFilter(x));
+            if (PreviewCategoryInfo != null)
+                infos = infos.Where(x => x.CatCode == PreviewCategoryInfo.CatCode);
+            InitInfoCollectionView(new ObservableCollection<ProdInfo>(infos));
+            FilterInfos();
+            LoadDataCompleted();
+        }
+
     }
 }

@@ -1,5 +1,13 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.IO;
+using Microsoft.Win32;
+using Quabevo.Core.Common.Helpers;
+using Quabevo.Core.Infrastructure.Helpers;
+using Quabevo.Core.WPF.Common.Threads;
+using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
+using Quabevo.Data.Entity.QuabevoRequestInfo;
+using Quabevo.View.ListImportExport;
 using System.Linq;
 using System.Windows.Input;
 using Quabevo.Core.Container;
@@ -234,6 +242,91 @@ namespace Quabevo.View.Supplier.ViewModels
 					recycle.AddInfo(info);
 			}
 			ContainerViewModel.MessagePopUpPanel.Show("Message_DeleteSuccessfully");
+		}
+
+		/// <summary>
+		/// 导入: the supplier import dialog picks an Excel file, which the supplier import request sends;
+		/// when rows fail their error file may be downloaded; the list is read again.
+		/// </summary>
+		[AuthorityAttribute(Module = ModuleAuthority.AddSupplier)]
+		public override void Import()
+		{
+			ViewHelper.IsCheckBillFinished(this, () =>
+			{
+				var importExcelDialogView = new ImportExcelFilterDialogView(SystemModule.Supplier);
+				ViewManager.ApplyBlurEffect();
+				var isShowDialog = importExcelDialogView.ShowDialog();
+				ViewManager.ResetWindowEffect();
+				if (isShowDialog.HasValue && !isShowDialog.Value)
+				{
+					return;
+				}
+				var importFilePath = importExcelDialogView.ImportFilePath;
+				byte[] bytesImport;
+				try
+				{
+					bytesImport = FileHelper.GetBytes(importFilePath);
+				}
+				catch (IOException ioe)
+				{
+					WpfTask.FactoryStartNew(() => LogHelper.WriteExceptionToLog(ioe, null, "导入导出异常", false));
+					MessageDialogView.ShowWarning(SelfView, "Message_FileReferenced!");
+					return;
+				}
+				this.QuabevoRequest(() => QuabevoSupplierRequestInfo.Import(Path.GetFileName(importFilePath), bytesImport), y =>
+				{
+					y.SaftyInvoke<QuabevoImportResponse>(quabevoResponse =>
+					{
+						if (quabevoResponse.FailNum != 0)
+						{
+							var dialogResult = MessageDialogView.ShowDialog(SelfView, string.Format(ScreenViewModel.GetLanguageValue("ImportPartSupplierSuccessfullyMsg"), quabevoResponse.SuccessNum, quabevoResponse.FailNum), MessageDialogButton.OKCancel, MessageDialogImage.Information, ScreenViewModel.GetLanguageValue("Download"), null, ScreenViewModel.GetLanguageValue("PromptingMessage"), CloseWindowCommand.Cancel);
+							if (dialogResult == MessageDialogResult.OK)
+							{
+								this.QuabevoRequest(() => QuabevoSupplierRequestInfo.DownloadError(quabevoResponse.RealFileName), quabevoResponse1 =>
+								{
+									quabevoResponse1.SaftyInvoke<QuabevoDownloadResponse>(quabevoResponse2 =>
+									{
+										var saveFileDialog = new SaveFileDialog
+											{
+												Filter = "Excel 2003(*.xls)|*.xls",
+												FileName = quabevoResponse.ShowFileName
+											};
+										var dialogResult2 = saveFileDialog.ShowDialog();
+										if (!dialogResult2.HasValue || !dialogResult2.Value)
+										{
+											return;
+										}
+										try
+										{
+											var bytesExport = quabevoResponse2.Data;
+											using (FileStream file = new FileStream(saveFileDialog.FileName, FileMode.Create))
+											{
+												file.Write(bytesExport, 0, bytesExport.Length);
+											}
+											ExcelHelper.OpenExcel(saveFileDialog.FileName);
+										}
+										catch (IOException)
+										{
+											MessageDialogView.ShowWarning(SelfView, "DownloadImportErrorMsg");
+										}
+									});
+								});
+							}
+						}
+						else
+						{
+							ContainerViewModel.MessagePopUpPanel.Show(string.Format(ScreenViewModel.GetLanguageValue("ImportCustomerSuccessfullyMsg"), quabevoResponse.SuccessNum));
+						}
+
+						// Unless every row failed, the list is read again.
+						if (quabevoResponse.FailNum != quabevoResponse.TotalNum)
+						{
+							ClearSearchOptions();
+							InitData();
+						}
+					});
+				});
+			});
 		}
 
 		/// <summary>
