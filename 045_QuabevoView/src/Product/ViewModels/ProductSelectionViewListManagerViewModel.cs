@@ -177,6 +177,8 @@ namespace Quabevo.View.Product.ViewModels
         {
             InitNewView(prodInfo);
             New();
+            // Opened now: the next load must not open it again.
+            _willNewInfo = null;
         }
         private ProdInfo _willNewInfo;
         /// <summary>
@@ -780,7 +782,8 @@ namespace Quabevo.View.Product.ViewModels
 
         /// <summary>
         /// A picker handed its products shows them (with the opener's filter), and the handed callback
-        /// takes each pick; without products the picker loads its own list as the base does.
+        /// takes each pick and each product created here; without products the picker loads its own list
+        /// as the base does.
         /// </summary>
         public override void InitInfoCollectionView(Func<ObservableCollection<ProdInfo>> queryInfosAction,
             Func<object, bool> func, Action<object> updatedAction = null, params Tuple<string, ListSortDirection>[] infosSortDescs)
@@ -795,6 +798,9 @@ namespace Quabevo.View.Product.ViewModels
             if (updatedAction != null)
             {
                 SelectedAction = (info, selectedInfos) => updatedAction(info);
+                // A product created here (New, prefilled from the bill's row) goes to the bill as a pick does.
+                if (DetailViewSavedCompleted == null)
+                    DetailViewSavedCompleted = info => updatedAction(info);
             }
             LoadData(0, true, true);
         }
