@@ -177,6 +177,8 @@ namespace Quabevo.View.Product.ViewModels
         {
             InitNewView(prodInfo);
             New();
+            // Opened now: the next load must not open it again.
+            _willNewInfo = null;
         }
         private ProdInfo _willNewInfo;
         /// <summary>
@@ -770,6 +772,56 @@ namespace Quabevo.View.Product.ViewModels
             base.Select(info);
             // In single mode the screen closes as soon as an item is chosen or unchosen.
             TryClose();
+        }
+
+        /// <summary>The products an opener handed in (a bill's picker); null: the picker reads them itself.</summary>
+        private Func<ObservableCollection<ProdInfo>> _queryInfosFunc;
+
+        /// <summary>The opener's filter on the handed-in products.</summary>
+        private Func<object, bool> _outerFilter;
+
+        /// <summary>
+        /// A picker handed its products shows them (with the opener's filter), and the handed callback
+        /// takes each pick and each product created here; without products the picker loads its own list
+        /// as the base does.
+        /// </summary>
+        public override void InitInfoCollectionView(Func<ObservableCollection<ProdInfo>> queryInfosAction,
+            Func<object, bool> func, Action<object> updatedAction = null, params Tuple<string, ListSortDirection>[] infosSortDescs)
+        {
+            if (queryInfosAction == null)
+            {
+                base.InitInfoCollectionView(queryInfosAction, func, updatedAction, infosSortDescs);
+                return;
+            }
+            _queryInfosFunc = queryInfosAction;
+            _outerFilter = func;
+            if (updatedAction != null)
+            {
+                SelectedAction = (info, selectedInfos) => updatedAction(info);
+                // A product created here (New, prefilled from the bill's row) goes to the bill as a pick does.
+                if (DetailViewSavedCompleted == null)
+                    DetailViewSavedCompleted = info => updatedAction(info);
+            }
+            LoadData(0, true, true);
+        }
+
+        public override void LoadData(int page, bool isResetPage = false, bool isResetTree = false)
+        {
+            if (_queryInfosFunc == null)
+            {
+                base.LoadData(page, isResetPage, isResetTree);
+                return;
+            }
+            if (isResetTree)
+                InitTreeView();
+            IEnumerable<ProdInfo> infos = _queryInfosFunc();
+            if (_outerFilter != null)
+                infos = infos.Where(x => _outerFilter(x));
+            if (PreviewCategoryInfo != null)
+                infos = infos.Where(x => x.CatCode == PreviewCategoryInfo.CatCode);
+            InitInfoCollectionView(new ObservableCollection<ProdInfo>(infos));
+            FilterInfos();
+            LoadDataCompleted();
         }
 
     }
