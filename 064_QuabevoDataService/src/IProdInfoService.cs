@@ -195,6 +195,10 @@ namespace Quabevo.Data.Service
         /// </summary>
         IList<PhotoInfoOfProd> GetPhotoInfoOfProd(string prodNo);
         /// <summary>
+        /// Stores the photos a saved product carries (Photos) in place of those stored before.
+        /// </summary>
+        void SavePhotoInfoOfProd(ProdInfo prodInfo);
+        /// <summary>
         /// Removes the link between one product and one supplier.
         /// </summary>
         void RemoveRelation(ProdInfo _prodInfo, SupplierInfo _supplierInfo);

@@ -24,13 +24,15 @@ namespace Quabevo.Data.Service
         public IProdInfoRepository prodInfoRepository;
         public IProdCategoryInfoRepository prodCategoryInfoRepository;
         public IWarehouseInfoService warehouseInfoService;
+        public IPhotoInfoOfProdRepository photoInfoOfProdRepository;
 
 
-        public ProdInfoService(IProdInfoRepository _prodInfoRepository, IProdCategoryInfoRepository _prodCategoryInfoRepository, IWarehouseInfoService _warehouseInfoService)
+        public ProdInfoService(IProdInfoRepository _prodInfoRepository, IProdCategoryInfoRepository _prodCategoryInfoRepository, IWarehouseInfoService _warehouseInfoService, IPhotoInfoOfProdRepository _photoInfoOfProdRepository)
         {
             prodInfoRepository = _prodInfoRepository;
             prodCategoryInfoRepository = _prodCategoryInfoRepository;
             warehouseInfoService = _warehouseInfoService;
+            photoInfoOfProdRepository = _photoInfoOfProdRepository;
         }
 
         #endregion
@@ -460,6 +462,7 @@ namespace Quabevo.Data.Service
             }
             Entity.CategoryInfo = this.GetProdCategorys(Entity.FK_CAT_CODE);
             Entity.CategoryName = this.GetCategoryFullName(Entity.CatCode);
+            Entity.Photos = this.photoInfoOfProdRepository.GetAttachmentInfo((int)Entity.Id);
             Entity = GetWarehouseInfo(Entity);
             return Entity;
         }
@@ -529,9 +532,42 @@ namespace Quabevo.Data.Service
             AddRelation(supplier, prodNos.Select(GetProdInfo).Where(x => x != null).ToList());
         }
 
+        /// <summary>
+        /// A photo row keeps its product's Id (FK_RELATION_ID is an integer), so the product is found by its number first.
+        /// </summary>
         public IList<PhotoInfoOfProd> GetPhotoInfoOfProd(string prodNo)
         {
-            return Quabevo.Core.Container.ClassFactory.GetInstance<IPhotoInfoOfProdRepository>().GetPhotoInfos(prodNo);
+            var prodInfo = prodNo == null ? null : this.GetProdInfo(prodNo);
+            if (prodInfo == null)
+            {
+                return new List<PhotoInfoOfProd>();
+            }
+            return this.photoInfoOfProdRepository.GetAttachmentInfo((int)prodInfo.Id);
+        }
+
+        /// <summary>
+        /// Replaces the stored photos of a saved product by its Photos (the old rows are deleted softly).
+        /// </summary>
+        public void SavePhotoInfoOfProd(ProdInfo prodInfo)
+        {
+            using (var unitOfWork = new UnitOfWork())
+            {
+                foreach (var old in this.photoInfoOfProdRepository.GetAttachmentInfo((int)prodInfo.Id))
+                {
+                    this.photoInfoOfProdRepository.DeleteAttachmentInfo(old);
+                }
+                foreach (var photo in prodInfo.Photos)
+                {
+                    photo.RELATIONID = (int)prodInfo.Id;
+                    if (photo.AddedTime == default(DateTime))
+                    {
+                        photo.AddedTime = DateTime.Now;
+                    }
+                    photo.UpdatedTime = DateTime.Now;
+                    this.photoInfoOfProdRepository.InsertAttachmentInfo(photo);
+                }
+                unitOfWork.Complete();
+            }
         }
 
         public void AddRelation(ProdInfo prodInfo, IList<SupplierInfo> _supplierInfo)

@@ -52,6 +52,22 @@ namespace Quabevo.Tests.Data
         }
 
         [Fact]
+        public void ProductPhotosAreReplacedAndReadBackWithTheProduct()
+        {
+            // As ProductDetailViewModel.Save stores the pictures after the product, and Modify reads them back.
+            var service = Get<IProdInfoService>();
+            var bolt = Seed(new ProdInfo { ProdNo = "SP-1", ProdName = "Bolt" });
+            Seed(new ProdInfo { ProdNo = "SP-2", ProdName = "Nut" });
+            bolt.Photos = new List<PhotoInfoOfProd> { new PhotoInfoOfProd { InfoName = "a.png" }, new PhotoInfoOfProd { InfoName = "b.png" } };
+            service.SavePhotoInfoOfProd(bolt);
+            bolt.Photos = new List<PhotoInfoOfProd> { new PhotoInfoOfProd { InfoName = "c.png" } };
+            service.SavePhotoInfoOfProd(bolt);
+            Assert.Equal(new[] { "c.png" }, service.GetPhotoInfoOfProd("SP-1").Select(x => x.InfoName));
+            Assert.Equal(new[] { "c.png" }, service.GetMirror(new ProdInfo { ProdNo = "SP-1" }).Photos.Select(x => x.InfoName));
+            Assert.Empty(service.GetPhotoInfoOfProd("SP-2"));
+        }
+
+        [Fact]
         public void CustomerEditReplacesContactsAndDeleteIsSoft()
         {
             var service = Get<ICustomerInfoService>();

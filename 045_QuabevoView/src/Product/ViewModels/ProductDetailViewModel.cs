@@ -1,14 +1,20 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.IO;
 using System.Linq;
+using Quabevo.Core.Common.SOACaller;
 using Quabevo.Core.Container;
+using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.Infrastructure;
 using Quabevo.Data.Service;
+using Quabevo.Shell.Interface.ViewModels;
+using Quabevo.Special.Theme.Views;
 using Quabevo.View.Interface;
+using Quabevo.View.Interface.Product;
 
 namespace Quabevo.View.Product.ViewModels
 {
@@ -42,6 +48,7 @@ namespace Quabevo.View.Product.ViewModels
         /// <summary>The category a new product is created in; null when none was chosen.</summary>
         public ProdCategoryInfo CategoryInfo { get; set; }
 
+        /// <summary>The product's pictures (PhotoInfoOfProd); Save stores them with the product.</summary>
         public ObservableCollection<AttachmentInfoOfProd> AttachmentInfos { get; set; }
 
         /// <summary>The product coding rule, loaded before a custom number is generated.</summary>
@@ -130,11 +137,96 @@ namespace Quabevo.View.Product.ViewModels
         }
 
         /// <summary>
-        /// Saves the product and hands it to the opener's callback once (the list closes the panel and reloads).
+        /// The stored product's pictures (Modify and ReadOnly).
+        /// </summary>
+        public override void LoadRelativeEntity(object obj, Action requestCompleted = null)
+        {
+            AttachmentInfos = new ObservableCollection<AttachmentInfoOfProd>(prodInfoService.GetPhotoInfoOfProd(_currentInfo.ProdNo) ?? new List<PhotoInfoOfProd>());
+            NotifyOfPropertyChange(() => AttachmentInfos);
+            base.LoadRelativeEntity(obj, requestCompleted);
+        }
+
+        /// <summary>
+        /// 添加图片: a picture chosen from a file (at most 10M) joins the product's pictures; Save copies it.
+        /// </summary>
+        public virtual void AddAttachment()
+        {
+            var diag = new Microsoft.Win32.OpenFileDialog
+            {
+                Multiselect = false,
+                Filter = "Image Files(*.gif;*.jpg;*.jpeg;*.png;*.bmp)|*.gif;*.jpg;*.jpeg;*.png;*.bmp"
+            };
+            if (diag.ShowDialog() != true)
+                return;
+            var fileInfo = new FileInfo(diag.FileName);
+            if (!fileInfo.Exists)
+            {
+                MessageDialogView.ShowWarning(SelfView, "文件不存在！", MessageDialogButton.OK);
+                return;
+            }
+            if (fileInfo.Length > 10485760)
+            {
+                MessageDialogView.ShowWarning(SelfView, "单个附件的大小≤10M。", MessageDialogButton.OK);
+                return;
+            }
+            AttachmentInfos.Add(new PhotoInfoOfProd
+            {
+                AddedTime = DateTime.Now,
+                InfoName = fileInfo.Name,
+                InfoPath = fileInfo.FullName,
+                InfoType = fileInfo.Extension
+            });
+        }
+
+        /// <summary>删除图片</summary>
+        public virtual void RemoveAttachment(AttachmentInfoOfProd attachment)
+        {
+            AttachmentInfos.Remove(attachment);
+        }
+
+        /// <summary>
+        /// Copies the pictures picked from elsewhere into the product's folder under the attachment path and
+        /// hands the pictures to the product.
+        /// </summary>
+        protected void SaveAttachment()
+        {
+            if (AttachmentInfos == null)
+                return;
+            var savePath = Path.Combine(UrlHelper.GetAttachmentPath(), _currentInfo.ProdNo ?? string.Empty);
+            foreach (var t in AttachmentInfos.Where(x => x.InfoPath.IsNotNullOrEmpty() && File.Exists(x.InfoPath)))
+            {
+                var target = Path.Combine(savePath, Path.GetFileName(t.InfoPath));
+                if (target != t.InfoPath)
+                {
+                    Directory.CreateDirectory(savePath);
+                    File.Copy(t.InfoPath, target, true);
+                    t.InfoPath = target;
+                }
+            }
+            _currentInfo.Photos = AttachmentInfos.OfType<PhotoInfoOfProd>().ToList();
+        }
+
+        /// <summary>
+        /// 产品所在库房: the store rooms that hold the product, with their quantities.
+        /// </summary>
+        public void OpenProdOfStoreRoom()
+        {
+            if (_currentInfo == null)
+                return;
+            var viewModel = ClassFactory.GetInstance<IProdOfStoreRoomListManagerViewModel>();
+            viewModel.SetProd(_currentInfo);
+            ViewManager.ShowDialog(viewModel);
+        }
+
+        /// <summary>
+        /// Saves the product with its pictures and hands it to the opener's callback once (the list closes the panel and reloads).
         /// </summary>
         public override void Save()
         {
+            SaveAttachment();
             prodInfoService.SaveWithCache(_currentInfo);
+            if (AttachmentInfos != null)
+                prodInfoService.SavePhotoInfoOfProd(_currentInfo);
             base.Save();
             var action = ActionWhenTryClose;
             ActionWhenTryClose = null;
