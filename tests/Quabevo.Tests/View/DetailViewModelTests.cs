@@ -68,6 +68,23 @@ namespace Quabevo.Tests.View
         }
 
         [Fact]
+        public void ProductOpenedNewWithAStoredProduct_SavesACopyAndLeavesTheSource()
+        {
+            // As ReadProductDetailViewModel.Copy opens it: mode New, Init(the stored product, null).
+            var service = new Calls();
+            var detail = Screen("Quabevo.View.Product.ViewModels.ProductDetailViewModel", Proxy<IProdInfoService>(service), Proxy<ICommonParamService>(new Calls()), null);
+            detail.DetailViewModelMode = DetailViewModelMode.New;
+            var stored = new ProdInfo { Id = 5, ProdNo = "SP-5", ProdName = "Bolt" };
+            detail.Init(stored, null);
+            detail.Save();
+            var saved = (ProdInfo)service.Made.Single(x => x.Method.Name == "SaveWithCache").Arguments[0];
+            Assert.NotSame(stored, saved);
+            Assert.Equal(0, saved.Id);
+            Assert.Equal("Bolt", saved.ProdName);
+            Assert.Equal("SP-5", stored.ProdNo);
+        }
+
+        [Fact]
         public void CustomerOpenedWithAStoredRecord_IsModifiedAndFetchesItsLines()
         {
             var shell = new Calls();

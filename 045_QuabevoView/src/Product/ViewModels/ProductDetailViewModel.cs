@@ -95,11 +95,12 @@ namespace Quabevo.View.Product.ViewModels
         {
             // The first unit by OrderNo is the default unit. It is null when no units are defined.
             var unit = this.commonParamService.GetUnitParams(false).OrderBy(tr => tr.OrderNo).FirstOrDefault();
-            // A product handed in from outside replaces the current one, and a blank product is
-            // created only when there is none.
+            // A product handed in from outside replaces the current one (a stored one, as the read
+            // screen's Copy hands in, by a copy of it), and a blank product is created only when there is none.
             if (this._anotherInfo != null)
             {
-                this.CurrentInfo = this._anotherInfo as ProdInfo;
+                var handedIn = this._anotherInfo as ProdInfo;
+                this.CurrentInfo = handedIn != null && handedIn.Id != 0 ? handedIn.Copy() : handedIn;
             }
             if (this.CurrentInfo == null)
             {
