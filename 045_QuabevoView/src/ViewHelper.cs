@@ -65,9 +65,17 @@ namespace Quabevo.View
 
         static Func<QuabevoResponseInfoBase> requestFactory;
 
+        /// <summary>
+        /// 盘点单是否全部结束，未结束时弹出提示（同 ContainerReceiverBillManagerViewModel.IsAllBillsFinished）
+        /// </summary>
         public static bool IsCheckBillFinished(Window owner)
         {
-            throw new NotSupportedException();
+            if (!Quabevo.Core.Container.ClassFactory.GetInstance<Quabevo.Data.Service.ICheckWarehouseBillInfoService>().IsAllBillsFinished())
+            {
+                Quabevo.Special.Theme.Views.MessageDialogView.ShowWarning(owner, "有正在进行中的盘点单，请先结束盘点再操作哦！", Quabevo.Special.Theme.Views.MessageDialogButton.OK);
+                return false;
+            }
+            return true;
         }
 
         /// <summary>

@@ -1,8 +1,5 @@
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.WPF.Common.LanguageEx;
-using Quabevo.Core.WPF.Common.Models;
-using Quabevo.Core.WPF.Common.Services.Data;
-using Quabevo.Core.WPF.Common.ViewModelBase;
 using Quabevo.Core.WPF.Infrastructure;
 using Quabevo.Core.WPF.Infrastructure.ValidatorRules;
 using Quabevo.Data.Entity;
@@ -14,9 +11,9 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Controls;
 using System.Windows;
-using Quabevo.Module.Bill.Base.List;
-using Quabevo.Module.Bill.Base.Helper;
 using Quabevo.Core.Infrastructure;
+using Quabevo.Core.Container;
+using Quabevo.Data.Service;
 
 namespace Quabevo.View.ListImportExport
 {
@@ -24,6 +21,8 @@ namespace Quabevo.View.ListImportExport
     {
         #region 字段
         private readonly IList<CustomPropInfo> _customPropInfos;
+        private readonly IProdInfoService _prodInfoService;
+        private readonly IWarehouseInfoService _warehouseInfoService;
         private readonly LengthLimitValidationRule _nowQuantityValidator = new LengthLimitValidationRule()
         {
             IsEnableValidate=true,
@@ -82,9 +81,16 @@ namespace Quabevo.View.ListImportExport
 
         #region 构造方法
         public ProductExcel(Window owner, IList<CustomPropInfo> customPropInfos)
+            : this(owner, customPropInfos, ClassFactory.GetInstance<IProdInfoService>(), ClassFactory.GetInstance<IWarehouseInfoService>())
+        {
+        }
+
+        public ProductExcel(Window owner, IList<CustomPropInfo> customPropInfos, IProdInfoService prodInfoService, IWarehouseInfoService warehouseInfoService)
             : base(owner)
         {
             _customPropInfos = customPropInfos;
+            _prodInfoService = prodInfoService;
+            _warehouseInfoService = warehouseInfoService;
         }
         #endregion
 
@@ -170,14 +176,110 @@ namespace Quabevo.View.ListImportExport
 
         protected override bool RealImport(IWorkbook workbook, ISheet sheet, string importFileName)
         {
-            var prodInfosInDb = new List<ProdInfo>();
+            var prodInfosInDb = new ObservableCollection<ProdInfo>(_prodInfoService.GetViewList());
             var prodInfosInExcel = new List<ProdInfoEx>();
             var prodLogs = new List<CommonTuple<int, string, bool>>();
             var customNosInExcel = new List<string>();
             var barcodesInExcel = new List<string>();
             var importCusTitles = new List<string>();
             var baseInfosInExcel = new List<string>();
-            return true;
+            _catInfosInDb = _prodInfoService.GetProdCategorys().ToList();
+            _catInfosInExcelChecked = new List<ProdCategoryInfo>();
+            if (sheet.LastRowNum - RowIndexOfFirstData + 1 > ExcelConfig.MaxImportCount)
+            {
+                ImportResult = string.Format("一次最多导入{0}条物品；", ExcelConfig.MaxImportCount);
+                return false;
+            }
+            // The custom field titles of the sheet's header are matched by name to the current
+            // custom fields; a title matching none leaves its column unread.
+            var header = sheet.GetRow(RowIndexOfHeader);
+            for (int i = ColumnIndexOfFirstCustomProp; i <= ColumnIndexOfLastCustomProp; i++)
+            {
+                importCusTitles.Add(header == null ? string.Empty : GetCellvalue(header.GetCell(i)));
+            }
+            var customPropInfos = _customPropInfos ?? new List<CustomPropInfo>();
+            var cusTitleIndexes = importCusTitles.Select(t => Tuple.Create(t, t.IsNullOrEmpty() ? -1 : customPropInfos.IndexOf(customPropInfos.FirstOrDefault(x => x.PropName == t)))).ToList();
+            var mainFeildDuplicateRows = new List<int>();
+            for (int rowIndex = RowIndexOfFirstData; rowIndex <= sheet.LastRowNum; rowIndex++)
+            {
+                var row = sheet.GetRow(rowIndex);
+                if (row == null || Enumerable.Range(0, ColumnCount).All(i => GetCellvalue(row.GetCell(i)).IsNullOrEmpty()))
+                {
+                    continue;
+                }
+                var log = CheckImportProdInfo(row, prodInfosInDb, baseInfosInExcel, customNosInExcel, barcodesInExcel, importCusTitles);
+                prodLogs.Add(new CommonTuple<int, string, bool>(rowIndex, log.Log.ToString(), log.HasError));
+                var prodInfoEx = ConvertExeclRowToProd(row, cusTitleIndexes);
+                var prodInfo = prodInfoEx.ProdInfo;
+                if (prodInfo.ProdCustomNo.IsNotNullOrEmpty())
+                {
+                    customNosInExcel.Add(prodInfo.ProdCustomNo);
+                }
+                if (prodInfo.ProBarcode.IsNotNullOrEmpty())
+                {
+                    barcodesInExcel.Add(prodInfo.ProBarcode);
+                }
+                baseInfosInExcel.Add(string.Format("{0},{1},{2}", prodInfo.ProdName, prodInfo.Unit, GetCellvalue(row.GetCell(ProdColumn.DescItem))));
+                // Rows with faulty values are left out, and so are rows repeating the name, unit
+                // and spec of another product; a row whose number is in the system overwrites
+                // that product.
+                if (log.HasError)
+                {
+                    continue;
+                }
+                if ((log.DuplicateType & (DuplicateType.MainFeildDuplicateWithDb | DuplicateType.MainFeildDuplicateInExcel)) != 0)
+                {
+                    mainFeildDuplicateRows.Add(rowIndex);
+                    continue;
+                }
+                var prodInDb = (log.DuplicateType & DuplicateType.CustomNumDuplicateWithDb) != 0
+                    ? prodInfosInDb.First(x => x.ProdCustomNo == prodInfo.ProdCustomNo)
+                    : null;
+                if (prodInDb != null)
+                {
+                    prodInfo.Id = prodInDb.Id;
+                    prodInfo.ProdNo = prodInDb.ProdNo;
+                    prodInfo.SupplierNos = prodInDb.SupplierNos;
+                }
+                else
+                {
+                    prodInfo.ProdNo = string.Format("WP{0}{1:D4}", DateTime.Now.ToString("yyyyMMddHHmmss"), prodInfosInExcel.Count);
+                }
+                prodInfosInExcel.Add(prodInfoEx);
+            }
+            SetMainFeildCellColor(sheet, mainFeildDuplicateRows);
+
+            var newCategories = _catInfosInExcelChecked.Where(x => x.Id == 0).ToList();
+            if (newCategories.Any())
+            {
+                _prodInfoService.ImportProdCategory(newCategories);
+            }
+            var prodInfos = new List<ProdInfo>();
+            var warehouseInfosInDb = _warehouseInfoService.GetList().ToList();
+            var notifyWarehouseInfos = new List<WarehouseInfo>();
+            foreach (var prodInfoEx in prodInfosInExcel)
+            {
+                var prodInfo = prodInfoEx.ProdInfo;
+                prodInfo.CategoryInfo = GetCategory(prodInfo.CategoryName, false);
+                prodInfo.CatCode = prodInfo.CategoryInfo.CatCode;
+                prodInfo.CategoryName = prodInfo.CategoryInfo.CategoryFullName;
+                HandleWarehouse(prodInfo, warehouseInfosInDb, ref notifyWarehouseInfos);
+                prodInfos.Add(prodInfo);
+            }
+            if (prodInfos.Any())
+            {
+                _prodInfoService.ImportProdInfo(prodInfos, notifyWarehouseInfos);
+            }
+
+            var result = new System.Text.StringBuilder();
+            result.AppendFormat(LanguageReader.GetValue("ImportCustomerSuccessfullyMsg"), prodInfos.Count);
+            foreach (var prodLog in prodLogs.Where(x => x.Second.IsNotNullOrEmpty()))
+            {
+                result.AppendLine();
+                result.AppendFormat("第{0}行：{1}", prodLog.First + 1, prodLog.Second);
+            }
+            ImportResult = result.ToString();
+            return prodInfos.Any();
         }
 
         /// <summary>
@@ -849,7 +951,15 @@ namespace Quabevo.View.ListImportExport
 
         private string GenerateCatCode(ProdCategoryInfo info, ProdCategoryInfo parentInfo)
         {
-            return "";
+            // The service knows only stored codes, so a code already handed to a new category of
+            // this sheet moves on to the next free slot of the level.
+            var code = _prodInfoService.GenerateCatCode(info, parentInfo);
+            var step = info.Level <= 1 ? 10000 : info.Level == 2 ? 100 : 1;
+            while (_catInfosInExcelChecked.Any(x => x.CatCode == code) || _catInfosInDb.Any(x => x.CatCode == code))
+            {
+                code = (int.Parse(code.Substring(0, 6)) + step).ToString("D6");
+            }
+            return code;
         }
 
         private ProdCategoryInfo GetCategory(string categoryName, bool isNeddFlush = true)
@@ -859,6 +969,12 @@ namespace Quabevo.View.ListImportExport
             {
                 return info;
             }
+            if (isNeddFlush)
+            {
+                _catInfosInDb = _prodInfoService.GetProdCategorys().ToList();
+            }
+            info = _catInfosInDb.FirstOrDefault(x => x.CategoryName == categoryName) ??
+                   _catInfosInExcelChecked.FirstOrDefault(x => x.CategoryName == categoryName);
             return info;
         }
 

@@ -190,87 +190,19 @@ namespace Quabevo.View.Product.ViewModels
         }
 
         /// <summary>
-        /// 导入: the product import dialog picks an Excel file, which the product import request sends;
-        /// when rows fail their error file may be downloaded; the list and its tree are read again.
+        /// 导入: ListImportExport/ProductExcel checks the Excel file the product import dialog picks and stores
+        /// its products in the local database the list reads; its result is shown and the list and its tree
+        /// are read again.
         /// </summary>
         [AuthorityAttribute(Module = ModuleAuthority.AddProduct)]
         public override void Import()
         {
-            ViewHelper.IsCheckBillFinished(this, () =>
+            var customPropInfos = ClassFactory.GetInstance<ICustomPropService>().ProdCustomPropInfos;
+            new ProductExcel(SelfView, customPropInfos).Import((ILoading)ContainerViewModel, msg =>
             {
-                var importExcelDialogView = new ImportExcelFilterDialogView(SystemModule.Product);
-                ViewManager.ApplyBlurEffect();
-                var isShowDialog = importExcelDialogView.ShowDialog();
-                ViewManager.ResetWindowEffect();
-                if (isShowDialog.HasValue && !isShowDialog.Value)
-                {
-                    return;
-                }
-                var importFilePath = importExcelDialogView.ImportFilePath;
-                byte[] bytesImport;
-                try
-                {
-                    bytesImport = FileHelper.GetBytes(importFilePath);
-                }
-                catch (IOException ioe)
-                {
-                    WpfTask.FactoryStartNew(() => LogHelper.WriteExceptionToLog(ioe, null, "导入导出异常", false));
-                    MessageDialogView.ShowWarning(SelfView, "Message_FileReferenced!");
-                    return;
-                }
-                this.QuabevoRequest(() => QuabevoProductRequestInfo.Import(Path.GetFileName(importFilePath), bytesImport), y =>
-                {
-                    y.SaftyInvoke<QuabevoImportResponse>(quabevoResponse =>
-                    {
-                        if (quabevoResponse.FailNum != 0)
-                        {
-                            var dialogResult = MessageDialogView.ShowDialog(SelfView, string.Format(ScreenViewModel.GetLanguageValue("ImportPartSupplierSuccessfullyMsg"), quabevoResponse.SuccessNum, quabevoResponse.FailNum), MessageDialogButton.OKCancel, MessageDialogImage.Information, ScreenViewModel.GetLanguageValue("Download"), null, ScreenViewModel.GetLanguageValue("PromptingMessage"), CloseWindowCommand.Cancel);
-                            if (dialogResult == MessageDialogResult.OK)
-                            {
-                                this.QuabevoRequest(() => QuabevoProductRequestInfo.DownloadError(quabevoResponse.RealFileName), quabevoResponse1 =>
-                                {
-                                    quabevoResponse1.SaftyInvoke<QuabevoDownloadResponse>(quabevoResponse2 =>
-                                    {
-                                        var saveFileDialog = new SaveFileDialog
-                                            {
-                                                Filter = "Excel 2003(*.xls)|*.xls",
-                                                FileName = quabevoResponse.ShowFileName
-                                            };
-                                        var dialogResult2 = saveFileDialog.ShowDialog();
-                                        if (!dialogResult2.HasValue || !dialogResult2.Value)
-                                        {
-                                            return;
-                                        }
-                                        try
-                                        {
-                                            var bytesExport = quabevoResponse2.Data;
-                                            using (FileStream file = new FileStream(saveFileDialog.FileName, FileMode.Create))
-                                            {
-                                                file.Write(bytesExport, 0, bytesExport.Length);
-                                            }
-                                            ExcelHelper.OpenExcel(saveFileDialog.FileName);
-                                        }
-                                        catch (IOException)
-                                        {
-                                            MessageDialogView.ShowWarning(SelfView, "DownloadImportErrorMsg");
-                                        }
-                                    });
-                                });
-                            }
-                        }
-                        else
-                        {
-                            ContainerViewModel.MessagePopUpPanel.Show(string.Format(ScreenViewModel.GetLanguageValue("ImportCustomerSuccessfullyMsg"), quabevoResponse.SuccessNum));
-                        }
-
-                        // Unless every row failed, the list and its category tree are read again.
-                        if (quabevoResponse.FailNum != quabevoResponse.TotalNum)
-                        {
-                            ClearSearchOptions();
-                            RetryLoadDataWithTree();
-                        }
-                    });
-                });
+                MessageDialogView.ShowSuccess(SelfView, msg);
+                ClearSearchOptions();
+                RetryLoadDataWithTree();
             });
         }
 
