@@ -112,9 +112,8 @@ namespace Quabevo.Data.Entity
 		/// </summary>
 		public string CategoryFullName
 		{
-			// Always returns CategoryName; the value given to the setter is stored but never read
-			// back.
-			get { return CategoryName; }
+			// The full name given (e.g. "A > B" from the category queries); the name while none is given.
+			get { return _categoryFullName ?? CategoryName; }
 			set
 			{
 				_categoryFullName = value;
