@@ -1189,6 +1189,17 @@ namespace Quabevo.View.Home.ViewModels
             _closeTimer.Start();
         }
 
+        /// <summary>
+        /// The bubble's close button: hides it now, as the timer would.
+        /// </summary>
+        public void CloseReminder()
+        {
+            if (_closeTimer != null)
+            {
+                CloseTimerElapsed(this, null);
+            }
+        }
+
         private void CloseTimerElapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
             if (_reminderGrid != null && _reminderGrid.Visibility == Visibility.Visible)
