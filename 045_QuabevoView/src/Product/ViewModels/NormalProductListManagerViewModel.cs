@@ -329,6 +329,39 @@ namespace Quabevo.View.Product.ViewModels
             ClassFactory.GetInstance<Interface.Report.ViewModels.IReportBuilder>().OpenReportFromModule(SelfView, "WarehouseProdJournalAccount", info);
         }
 
+        /// <summary>
+        /// 共享给客户: the shared customer picker (customers bound two-way) opens beside the list; ticking a customer
+        /// shares the selected products with it (SharedToCustomer, the products' codes), unticking cancels that share.
+        /// </summary>
+        [AuthorityAttribute(Module = ModuleAuthority.ProductShare)]
+        public void SharedToCustomer()
+        {
+            var prods = GetCurrentInfos();
+            if (!ViewHelper.HasItemsSelected(prods, ContainerViewModel.MessagePopUpPanel))
+                return;
+            var codes = prods.Select(x => x.UsingProdNo).ToList();
+            var picker = ClassFactory.GetInstance<ICustomerSharedMultiSelectionListManagerViewModel>();
+            picker.BindTwoWay = BindTwoWay.TwoWay;
+            picker.InitDefaultSelectStates(new List<string>());
+            picker.SelectedAction = (info, chosen) => ShareToCustomers(codes, new List<CustomerInfo> { info }, chosen.Contains(info));
+            picker.AllSelectedAction = (infos, isAdd) =>
+            {
+                if (infos != null && infos.Any())
+                    ShareToCustomers(codes, infos, isAdd);
+            };
+            ContainerViewModel.ActivateItem2(picker);
+            ContainerViewModel.OpenSelectionContentControl();
+        }
+
+        private void ShareToCustomers(IList<string> codes, IList<CustomerInfo> customers, bool share)
+        {
+            var customerNos = customers.Select(x => x.CustomerNo).ToList();
+            this.QuabevoRequest(() => share
+                    ? QuabevoProductRequestInfo.SharedToCustomer(codes, customerNos)
+                    : QuabevoProductRequestInfo.CancelSharedToCustomer(codes, customerNos),
+                x => ContainerViewModel.MessagePopUpPanel.Show(share ? "SharedSuccessfully" : "CancelSuccessfullyMsg"));
+        }
+
         /// <summary>Opens the supplier list to find a supplier by its phone number.</summary>
         public void QuickFindSupplier()
         {
