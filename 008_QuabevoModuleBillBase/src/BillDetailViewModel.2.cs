@@ -32,6 +32,9 @@ using System.Windows;
 using System.Reflection;
 using Quabevo.Data.Entity.Returned;
 using Quabevo.Data.Entity.Warehouse;
+using Quabevo.Module.Bill.Base.Authority;
+using Quabevo.Data.Entity.QuabevoRequestInfo;
+using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
 
 namespace Quabevo.Module.Bill.Base
 {
@@ -2122,5 +2125,73 @@ namespace Quabevo.Module.Bill.Base
             commonParamsManage.SelectedCommonParamType = comParamType;
             ViewManager.ShowDialog(commonParamsManage);
         }
+
+        #region 选择订单对应的产品
+
+        [Authority(Module = ModuleAuthority.AddProduct)]
+        public virtual void OpenProductSingleSelectionChildView(ProdInfoOfBill prodInfoOfOrder, string supplierOrCustomerNo)
+        {
+            var viewModel = ClassFactory.GetInstance<IProductSingleSelectionListManagerViewModel>();
+            // "none" is passed as the combination filter to this picker, and its operation column
+            // is hidden.
+            viewModel.FilterCombinationOuter = "none";
+            viewModel.IsShowOperation = false;
+
+            // The row type decides whether the partner number filters by supplier or by customer,
+            // and whether the association is made as purchase or sale.
+            if (prodInfoOfOrder is ProdInfoOfPurchaseOrder)
+                viewModel.SupplierNo = supplierOrCustomerNo;
+            else if (prodInfoOfOrder is ProdInfoOfSaleOrder)
+                viewModel.CustomerNo = supplierOrCustomerNo;
+
+            viewModel.PageChanged = (infos) =>
+                {
+                    
+                };
+            viewModel.SelectedAction = (prodinfo, c) =>
+            {
+                // Unchecking an item in the picker does nothing. Only a check links the order item
+                // to the product.
+                if (!prodinfo.IsSelected) return;
+
+                this.QuabevoRequest(() =>
+                {
+                    var checkResponse = QuabevoProductRequestInfo.CheckUnitForAssociated(prodinfo.Unit, prodInfoOfOrder.Unit);
+
+                    if (checkResponse.ReturnCode == ResponseReturnCode.BizFail)
+                    {
+                        // A unit mismatch lets the user cancel. Answering No returns the check
+                        // response and skips the association call.
+                        if (MessageDialogResult.Cancel ==
+                            MessageDialogView.ShowWarning(SelfView, checkResponse.ErrMsg,
+                                MessageDialogButton.YesNo))
+                            return checkResponse;
+                    }
+
+                    var associateResponse = QuabevoProductRequestInfo.AssociatedInterchangeProdToProd(
+                        prodInfoOfOrder is ProdInfoOfPurchaseOrder, prodinfo.UsingProdNo, prodInfoOfOrder.UsingProdNo, prodInfoOfOrder.InterchangeUserCode);
+                    return associateResponse;},
+                    x => x.SaftyInvoke<QuabevoDataResultResponse>(ar =>
+                    {
+                        var newprodno = ar.Result;
+                        if (newprodno == null)
+                        {
+                            MessagePopUpPanel.Show("操作失败！");
+                            return;                            
+                        }
+
+                        // On success the row's ProdNo becomes the number returned by the
+                        // association. A null result leaves the row unchanged.
+                        prodInfoOfOrder.ProdNo = newprodno.ToString();
+                        MessagePopUpPanel.Show("操作成功！");
+                    }),
+                    null, null, r => MessagePopUpPanel.Show("操作失败！"));
+            };
+
+            ContainerViewModel.ActivateItem2(viewModel);
+            ContainerViewModel.OpenSelectionContentControl();
+        }
+
+        #endregion
     }
 }
