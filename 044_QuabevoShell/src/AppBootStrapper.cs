@@ -103,6 +103,11 @@ namespace Quabevo.Shell
                 RegisterHome();
                 this.LoadSdCache();
 
+                // The data caches (products, suppliers, customers, bills) that the services' SaveWithCache and
+                // Cache<T> use: the maps first, then their contents off the UI thread.
+                Cache.Init();
+                Cache.BackGroundLoad();
+
                 _loadingView = new Views.StartLoadingView();
                 // The loading window is shown on the UI thread while the shell window is built; it
                 // is closed only after MainWindow has been switched, so the app never has a moment
