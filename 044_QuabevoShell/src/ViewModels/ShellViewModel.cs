@@ -508,17 +508,19 @@ namespace Quabevo.Shell.ViewModels
             AutoBackupConfigView.ShowConfig(SelfView);
         }
 
-        /// <summary>数据恢复: the window picks its owner itself.</summary>
+        /// <summary>数据恢复: the window picks its owner itself; the chosen backup is restored through ReStart.</summary>
         public void OpenDataBackupImport()
         {
             IsInfrastructureMenuOpened = false;
-            new QuabevoDataBackupImportView().ShowDialog();
+            QuabevoDataBackupImportView.ShowImport();
         }
 
+        /// <summary>As OpenDownLoadCloudData: the backup record is fetched first, then the upload dialog opens.</summary>
         public void OpenUpLoadLocalData()
         {
             IsInfrastructureMenuOpened = false;
-            ViewManager.ShowDialog<IUpLoadLocalDataViewModel>();
+            var uploadViewModel = ClassFactory.GetInstance<IUpLoadLocalDataViewModel>();
+            Loading(null, () => uploadViewModel.GetCloudBackupInfo(), () => ViewManager.ShowDialog(uploadViewModel));
         }
 
         /// <summary>Like the cloud-backup balloon: the backup record is fetched first, then the restore dialog opens.</summary>

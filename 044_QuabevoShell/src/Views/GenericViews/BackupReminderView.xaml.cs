@@ -47,7 +47,7 @@ namespace Quabevo.Shell.Views.GenericViews
         /// The backup reminder, once a calendar month until the user turns it off. Confirmed, it leads to the
         /// backup to the cloud: first the automatic backup folder (where the cloud copy is kept before it is
         /// overwritten) is checked, unset (WarnBackupView, type 1 opens its setting) or not writable
-        /// (WarnCantWriteView, unless turned off), then the backup screen opens.
+        /// (WarnCantWriteView, unless turned off), then the backup record is fetched and the backup screen opens.
         /// </summary>
         public static void RemindIfDue(Window mainView) {
             var setting = AppSetting.LoadData();
@@ -61,7 +61,9 @@ namespace Quabevo.Shell.Views.GenericViews
             else if (!setting.NoWarnCantWrite && !SystemHelper.CheckCanWrite(SystemHelper.GetAutoBackupFolder()))
                 WarnCantWriteView.ShowWarn(mainView);
 
-            ViewManager.ShowDialog<IUpLoadLocalDataViewModel>();
+            // As the shell's 云端备份: the backup record first, then the backup screen.
+            var uploadViewModel = Quabevo.Core.Container.ClassFactory.GetInstance<IUpLoadLocalDataViewModel>();
+            ViewManager.ShowLoading(() => uploadViewModel.GetCloudBackupInfo(), () => ViewManager.ShowDialog(uploadViewModel));
         }
 
         private void ConfirmClose(object sender, RoutedEventArgs e) {

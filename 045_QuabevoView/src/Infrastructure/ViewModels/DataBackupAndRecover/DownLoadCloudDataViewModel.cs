@@ -145,9 +145,10 @@ namespace Quabevo.View.Infrastructure.ViewModels.DataBackupAndRecover
                         _filePathLocal = UrlHelper.DesktopPath;
                     }
                 }
-                // The window is closed only when the helper reports OK; any other result leaves it
-                // open.
-                if (BreakPointTaskResult.Success == _breakPointDownloadHelper.StartCloudWork(_filePathLocal, null))
+                // Success only means the transfer started (its end comes through DownloadComplated); a
+                // download that could not start counts as a network failure and closes the progress
+                // window, as the upload does.
+                if (BreakPointTaskResult.Error == _breakPointDownloadHelper.StartCloudWork(_filePathLocal, null))
                 {
                     LoginHelper.SetNetError();
                     UIThread.Invoke(() =>
