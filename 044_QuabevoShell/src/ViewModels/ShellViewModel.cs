@@ -576,7 +576,8 @@ namespace Quabevo.Shell.ViewModels
             ViewManager.ShowDialog(feedbackViewModel);
         }
 
-        /// <summary>消息条数: opens the message center on the home page.</summary>
+        /// <summary>消息条数: opens the message center on the home page (with the right the home 待办事项 button asks for).</summary>
+        [Quabevo.Module.Bill.Base.Authority.Authority(Module = Quabevo.Module.Bill.Base.Authority.ModuleAuthority.BillInventoryReport)]
         public void OpenMessageCenter()
         {
             OpenMessageCenterInHomeView(MessageCenterTab.More);

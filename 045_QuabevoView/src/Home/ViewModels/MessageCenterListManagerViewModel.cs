@@ -63,6 +63,11 @@ namespace Quabevo.View.Home.ViewModels
             {
                 _selectedTabIndex = value;
                 NotifyOfPropertyChange(() => SelectedTabIndex);
+                // A tab chosen while the centre is shown loads as on activation.
+                if (IsActive)
+                {
+                    LoadSelectedTab();
+                }
             }
         }
 
@@ -82,9 +87,28 @@ namespace Quabevo.View.Home.ViewModels
         protected override void OnActivate()
         {
             base.OnActivate();
+            LoadSelectedTab();
+        }
+
+        protected override void OnDeactivate(bool close)
+        {
+            base.OnDeactivate(close);
+            // The schedule list is activated again (and so reloaded) the next time it is shown.
+            ScheduleListManagerViewModel.TryDeactivate(false);
+        }
+
+        /// <summary>
+        /// 未读报价 reads the unread quotes; 日程 activates the schedule list it shows, which loads it.
+        /// </summary>
+        private void LoadSelectedTab()
+        {
             if (SelectedTabIndex == 3)
             {
                 RefreshUnReadQuoteData();
+            }
+            else if (SelectedTabIndex == 4)
+            {
+                ScheduleListManagerViewModel.TryActivate();
             }
         }
 
