@@ -655,7 +655,7 @@ namespace Quabevo.Shell.ViewModels
 
         /// <summary>
         /// Runs func on a worker; actionCompleted runs on the UI thread when func returns true,
-        /// actionNoCompleted receives the exception when it throws.
+        /// actionNoCompleted when it returns false (with null) or throws (with the exception).
         /// </summary>
         public void Loading(string msg, Func<bool> func, Action actionCompleted = null, Action<Exception> actionNoCompleted = null)
         {
@@ -663,20 +663,22 @@ namespace Quabevo.Shell.ViewModels
             WpfTask.FactoryStartNew(() =>
             {
                 var result = false;
+                Exception error = null;
                 try
                 {
                     result = func();
                 }
                 catch (Exception exception)
                 {
-                    if (actionNoCompleted != null)
-                        UIThread.Invoke(() => actionNoCompleted(exception));
+                    error = exception;
                 }
                 finally
                 {
                     IsLoading = false;
                     if (result && actionCompleted != null)
                         UIThread.Invoke(actionCompleted);
+                    else if (!result && actionNoCompleted != null)
+                        UIThread.Invoke(() => actionNoCompleted(error));
                 }
             });
         }
