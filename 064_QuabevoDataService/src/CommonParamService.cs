@@ -78,7 +78,33 @@ namespace Quabevo.Data.Service
 
         public IEnumerable<CommonParam> GetParams(string paramType, bool includeNone = true)
         {
-            return GetParams((CommonParamType)System.Enum.Parse(typeof(CommonParamType), paramType), includeNone);
+            return GetParams(ToParamType(paramType), includeNone);
+        }
+
+        /// <summary>
+        /// The names the screens pass (the parameter classes' names, e.g. "DempartmentParam") and the type each stands for.
+        /// </summary>
+        private static readonly Dictionary<string, CommonParamType> ParamTypeNames = new Dictionary<string, CommonParamType>
+        {
+            { "DeliveryModeParam", CommonParamType.DeliveryMode },
+            { "DempartmentParam", CommonParamType.Department },
+            { "InvoiceTypeParam", CommonParamType.InvoiceType },
+            { "OutReasonParam", CommonParamType.OutReason },
+            { "PaymentConventionParam", CommonParamType.PaymentConvention },
+            { "PaymentModeParam", CommonParamType.PaymentMode },
+            { "PaymentTypeParam", CommonParamType.PaymentType },
+            { "ProjectParam", CommonParamType.Project },
+            { "ReturnedModeParam", CommonParamType.ReturnedMode },
+            { "ReturnedReasonParam", CommonParamType.ReturnedReason },
+        };
+
+        /// <summary>
+        /// The type a parameter name stands for: a parameter class's name or a CommonParamType member's.
+        /// </summary>
+        public static CommonParamType ToParamType(string paramType)
+        {
+            CommonParamType type;
+            return ParamTypeNames.TryGetValue(paramType, out type) ? type : (CommonParamType)System.Enum.Parse(typeof(CommonParamType), paramType);
         }
 
         /// <summary>

@@ -135,6 +135,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
             if (typeof(T) != typeof(UnitParam))
             {
                 CurrentInfo = Activator.CreateInstance<T>();
+                CurrentInfo.ParamTypeEnum = CommonParamService.ToParamType(typeof(T).Name);
                 return;
             }
             this.QuabevoRequest(QuabevoUnitRequestInfo.WillNew, x =>

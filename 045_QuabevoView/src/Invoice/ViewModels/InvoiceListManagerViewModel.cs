@@ -187,9 +187,9 @@ namespace Quabevo.View.Invoice.ViewModels
             // ResetSearchCondition can restore or drop it against the new set of types.
             string currentSearchInvoiceType = GetUsingSearchValue("InvoiceType");
             _invoiceTypes = new Dictionary<string, string>();
-            var types = CommonParamService.GetList().Where(x => x.ParamType == "InvoiceTypeParam").OrderBy(x => x.OrderNo).ToList();
+            var types = CommonParamService.GetList().Where(x => x.ParamType == CommonParamType.InvoiceType.ToString()).OrderBy(x => x.OrderNo).ToList();
             // The empty key stands for "全部". Dictionary.Add throws on a duplicate key, so two
-            // InvoiceTypeParam rows with the same ParamName, or one named with an empty string,
+            // InvoiceType rows with the same ParamName, or one named with an empty string,
             // make this method throw.
             _invoiceTypes.Add("", "全部");
             foreach (var commonParam in types)
