@@ -137,6 +137,13 @@ namespace Quabevo.View.Login.Specific
         /// </summary>
         public void Deblocking(object sender, EventArgs e)
         {
+            LoginInfo loginInfo = ClassFactory.GetInstance<ILoginInfoService>().GetLoginInfo();
+            if (loginInfo == null || loginInfo.InputName.IsNullOrEmpty())
+            {
+                return;
+            }
+            InputName = loginInfo.InputName;
+
             //检查登录账户及密码是否为空
             if (InputName.IsNullOrEmpty() || _passWord.IsNullOrEmpty())
             {
@@ -150,12 +157,6 @@ namespace Quabevo.View.Login.Specific
 
             //登录
             LoginStatus = LoginStatusEnum.LoggingIn;
-            LoginInfo loginInfo = ClassFactory.GetInstance<ILoginInfoService>().GetLoginInfo();
-            if (loginInfo == null || loginInfo.InputName.IsNullOrEmpty())
-            {
-                return;
-            }
-            InputName = loginInfo.InputName;
 
             WpfTask.FactoryStartNew(() =>
             {
