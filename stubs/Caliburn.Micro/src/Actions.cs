@@ -338,7 +338,9 @@ namespace Caliburn.Micro.Xaml
 
         /// <summary>
         /// Runs the action when the event fires. A Can&lt;Method&gt; property (or method) of the target enables the element,
-        /// again each time the target reports a property change; an element whose IsEnabled is bound is left alone.
+        /// first when the element is loaded (as Caliburn 1.x, so after the window manager or conductor activated the
+        /// model), then on each change of its target while loaded and each time the target reports a property change;
+        /// an element whose IsEnabled is bound is left alone.
         /// </summary>
         sealed class Trigger
         {
@@ -368,6 +370,7 @@ namespace Caliburn.Micro.Xaml
 
             void UpdateAvailability()
             {
+                if (!_source.IsLoaded) return;
                 object target;
                 var method = _message.FindMethod(_source, out target);
                 var notifying = target as INotifyPropertyChanged;
