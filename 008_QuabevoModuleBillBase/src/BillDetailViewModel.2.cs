@@ -98,11 +98,6 @@ namespace Quabevo.Module.Bill.Base
         /// </summary>
         private IList<CommonParam> _unitParams;
 
-        /// <summary>
-        /// 供应商/项目/联系人/收货地址的childwindow
-        /// </summary>
-        protected ChildWindow _childView;
-
         #region 金额求和
         private string _sumPath;
 
@@ -1850,15 +1845,6 @@ namespace Quabevo.Module.Bill.Base
         }
 
         protected IList<string> ProdSupplierNos;
-
-        /// <summary>
-        /// 获取子窗口对象
-        /// </summary>
-        /// <param name="childWindow"></param>
-        public virtual void ChildViewLoaded(ChildWindow childWindow)
-        {
-            _childView = childWindow;
-        }
 
         /// <summary>
         /// 关闭子窗口
