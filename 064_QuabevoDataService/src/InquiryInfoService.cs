@@ -46,6 +46,23 @@ namespace Quabevo.Data.Service
             return string.IsNullOrEmpty(responseInfo.ErrMsg) ? InquiryInfo.Copy(responseInfo) : null;
         }
 
+        #region ICommonHandler<InquiryInfo>
+        public int GetRowCount(bool IsincludeDeleted = false)
+        {
+            return GetInquireInfos(out _).Count;
+        }
+
+        public InquiryInfo GetMirror(InquiryInfo item, bool IsRelatedDataInclude = true)
+        {
+            return GetMirror(item, out _);
+        }
+
+        public InquiryInfo GetRelativeEntity(InquiryInfo Entity)
+        {
+            return GetMirror(Entity, out _);
+        }
+        #endregion
+
         /// <summary>
         /// Runs the request; a failure or a missing reply comes back as a response whose ErrMsg
         /// tells it, which the screens show as a network error.

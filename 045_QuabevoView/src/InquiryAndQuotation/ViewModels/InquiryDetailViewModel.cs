@@ -31,6 +31,7 @@ namespace Quabevo.View.InquiryAndQuotation.ViewModels
         public InquiryDetailViewModel(IInquiryInfoService inquiryInfoService)
         {
             _inquiryInfoService = inquiryInfoService;
+            CurBillService = inquiryInfoService;
             _newDiaplayName = "发布询盘";
             _readDiaplayName = "查看询盘详情";
         }

@@ -14,6 +14,7 @@ using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.Special.Theme.Views;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Data.Entity;
+using Quabevo.Data.Service;
 using Quabevo.Module.Bill.Base;
 using Quabevo.View.Interface.SaleOrderBill;
 
@@ -69,7 +70,13 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
         }
 
         public SaleOrderBillDetailViewModel()
+            : this(ClassFactory.GetInstance<ISaleOrderService>())
         {
+        }
+
+        public SaleOrderBillDetailViewModel(ISaleOrderService saleOrderService)
+        {
+            CurBillService = saleOrderService;
             _newDiaplayName = "新建销售订单";
             _modifyDiaplayName = "修改销售订单";
             _readDiaplayName = "查看销售订单详情";

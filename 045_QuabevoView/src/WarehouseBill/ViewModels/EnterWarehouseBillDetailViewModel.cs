@@ -38,7 +38,13 @@ namespace Quabevo.View.WarehouseBill.ViewModels
         private bool _isOutWarehouse;
 
         public EnterWarehouseBillDetailViewModel()
+            : this(ClassFactory.GetInstance<IEnterWarehouseBillInfoService>())
         {
+        }
+
+        public EnterWarehouseBillDetailViewModel(IEnterWarehouseBillInfoService enterWarehouseBillInfoService)
+        {
+            CurBillService = enterWarehouseBillInfoService;
             _newDiaplayName = "新建入库单";
             _modifyDiaplayName = "修改入库单";
             _readDiaplayName = "查看入库单详情";

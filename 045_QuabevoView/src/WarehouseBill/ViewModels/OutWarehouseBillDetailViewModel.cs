@@ -37,7 +37,13 @@ namespace Quabevo.View.WarehouseBill.ViewModels
         private StoreRoomInfo _storeRoomInfosSelected;
 
         public OutWarehouseBillDetailViewModel()
+            : this(ClassFactory.GetInstance<IOutWarehouseBillInfoService>())
         {
+        }
+
+        public OutWarehouseBillDetailViewModel(IOutWarehouseBillInfoService outWarehouseBillInfoService)
+        {
+            CurBillService = outWarehouseBillInfoService;
             _newDiaplayName = "新建出库单";
             _modifyDiaplayName = "修改出库单";
             _readDiaplayName = "查看出库单详情";

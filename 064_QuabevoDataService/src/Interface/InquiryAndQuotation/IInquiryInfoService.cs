@@ -5,9 +5,10 @@ using Quabevo.Data.Entity.QuabevoInfo.Soa.ResponseInfo;
 namespace Quabevo.Data.Service.Interface.InquiryAndQuotation
 {
     /// <summary>
-    /// Inquiries published on the portal, read through its service with the signed-in user.
+    /// Inquiries published on the portal, read through its service with the signed-in user; the
+    /// inquiry screen's bill service.
     /// </summary>
-    public interface IInquiryInfoService
+    public interface IInquiryInfoService : ICommonHandler<InquiryInfo>
     {
         /// <summary>
         /// The user's inquiries; responseInfo.ErrMsg is set when the service could not be reached
