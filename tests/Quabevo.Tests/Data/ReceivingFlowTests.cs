@@ -10,30 +10,13 @@ using Xunit;
 namespace Quabevo.Tests.Data
 {
     /// <summary>
-    /// J24/J25: what a receipt hands on (its stock-in, its order's received quantity, its supplier's main contact).
+    /// J24/J25: what a receipt hands on (its order's received quantity, its supplier's main contact; its stock-in: View/BillFlowTests).
     /// </summary>
     public class ReceivingFlowTests : DataTest
     {
         private static ProdInfoOfReceiverBillInfo Received(decimal actual)
         {
             return new ProdInfoOfReceiverBillInfo { ProdNo = "P1", ProdName = "Bolt", Quantity = 10, ActualReceivedQuantity = actual, UnitPrice = 2 };
-        }
-
-        [Fact]
-        public void AStockInMadeFromAReceiptCarriesTheReceivedLines()
-        {
-            Seed(new ProdInfo { ProdNo = "P1", ProdName = "Bolt" });
-            var receipt = new ReceiverBillInfo { BillNo = "SH-1", SupplierInfo = Supplier, UIProdInfos = new ObservableCollection<ProdInfoOfReceiverBillInfo> { Received(4) } };
-            var bill = EnterWarehouseBillInfo.Copy(receipt);
-            // As EnterWarehouseBillDetailViewModel.SaveFromAnotherBill numbers it and hands the lines to the service
-            // (adding the row itself needs ClassFactory: it is written as the repository does).
-            bill.BillNo = "RK-1";
-            Seed(bill);
-            bill.ProdInfos = bill.UIProdInfos.ToList();
-            var service = Get<IEnterWarehouseBillInfoService>();
-            service.SaveWithCache(bill, service.GetProdsDeltaQuantity(bill, false));
-            Assert.Equal(4, service.GetProdInfoOfEnterWarehouseBills("RK-1").Single().Quantity);
-            Assert.Equal(4, Get<IWarehouseInfoService>().GetWarehouseInfoByProdNo("P1").NowQuantity);
         }
 
         [Fact]

@@ -232,7 +232,8 @@ namespace Quabevo.View.WarehouseBill.ViewModels
         }
 
         /// <summary>
-        /// Quick stock-in: builds the bill from a saved receipt and saves it with its stock changes without opening it.
+        /// Quick stock-in: builds the bill from a saved receipt as a new bill is built (the store room the
+        /// draft gives) and sends it as the detail's Save does, without opening it; the server numbers it.
         /// </summary>
         public void SaveFromAnotherBill(object info)
         {
@@ -240,13 +241,17 @@ namespace Quabevo.View.WarehouseBill.ViewModels
             if (receiver == null) return;
             CurrentInfo = EnterWarehouseBillInfo.Copy(receiver);
             CurrentInfo.IsQuickNew = true;
-            var service = ClassFactory.GetInstance<IEnterWarehouseBillInfoService>();
-            // The local service writes ProdInfos, so the copied lines go there, under a new "RK-" number.
-            CurrentInfo.BillNo = string.Format("RK-{0}-{1}", DateTime.Now.ToString("yyyyMMdd"), GenerateSerialNo(service.GetMaxCount(), 4, DateTime.Now));
             CurrentInfo.RemoveNoInputtedProdInfos();
-            CurrentInfo.ProdInfos = CurrentInfo.UIProdInfos.ToList();
             SumAggregateAmount();
-            service.SaveWithCache(CurrentInfo, service.GetProdsDeltaQuantity(CurrentInfo, false));
+            LoadWillNew(quabevoResponse =>
+            {
+                StoreRoomInfosSelected = StoreRoomInfoDataSource.FirstOrDefault(s => s.IsMain) ?? StoreRoomInfoDataSource.FirstOrDefault();
+                this.QuabevoRequest(() => QuabevoEnterRequestInfo.SaveNew(CurrentInfo, IsOutWarehouse), x =>
+                {
+                    CurrentInfo.BillNo = x.SaftyGetProperty<string, QuabevoDataResultResponse>(ar => ar.Result.SafelyConvertTo<string>());
+                    ContainerViewModel.ListManagerViewModel.SaftyInvoke<IEnterWarehouseBillListManagerViewModel>(viewModel => viewModel.RetryLoadData());
+                }, errorType: ScreenViewModelExtension.RequestErrorType.IgnoreDataResult);
+            });
         }
     }
 }
