@@ -68,26 +68,24 @@ namespace Quabevo.View.WarehouseBill.ViewModels
 
         public override void LoadNewInfo()
         {
+            if (this.AnotherInfo == null)
+            {
+                // With no source bill to copy, a blank slip is started with its default
+                // line. Otherwise the slip is a copy of the passed bill.
+                this.CurrentInfo = AllocateBillInfo.New();
+                this.AddDefalutCountProd();
+            }
+            else if (this.AnotherInfo is AllocateBillInfo)
+            {
+                this.CurrentInfo = AllocateBillInfo.Copy(this.AnotherInfo as AllocateBillInfo);
+            }
             base.LoadNewInfo();
 
-            // The store list and default selections are set before this callback runs. CurrentInfo
-            // is replaced inside the callback, so the EnterStoreRoom chosen by default is not
-            // written to the new CurrentInfo.
+            // The slip exists before the store list comes, so the default target store the request
+            // selects is written to it.
             this.LoadWillNew(
                 quabevoResponse =>
                 {
-                    if (this.AnotherInfo == null)
-                    {
-                        // With no source bill to copy, a blank slip is started with its default
-                        // line. Otherwise the slip is a copy of the passed bill.
-                        this.CurrentInfo = AllocateBillInfo.New();
-                        this.AddDefalutCountProd();
-                    }
-                    else if (this.AnotherInfo is AllocateBillInfo)
-                    {
-                        this.CurrentInfo = AllocateBillInfo.Copy(this.AnotherInfo as AllocateBillInfo);
-                    }
-
                     // 这里补充一句，如果是用自动填充，则这里赋相关值
                     if (quabevoResponse.Info != null)
                     {
@@ -95,8 +93,6 @@ namespace Quabevo.View.WarehouseBill.ViewModels
                         this.CurrentInfo.OurContacterName = quabevoResponse.Info.OurContacterName;
                     }
 
-                    // Subscriptions are added only after CurrentInfo is replaced, so they attach
-                    // to the final object.
                     AddSubscribeNotify();
                 });
         }
