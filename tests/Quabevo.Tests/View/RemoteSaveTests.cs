@@ -37,7 +37,7 @@ namespace Quabevo.Tests.View
         }
 
         /// <summary>Runs the screens with the shell proxy against the listener; gives back "METHOD path form" per request.</summary>
-        private static List<string> Serve(Func<string, string> answer, Action run)
+        internal static List<string> Serve(Func<string, string> answer, Action run)
         {
             var seen = new List<string>();
             var listener = new HttpListener();

@@ -1,0 +1,98 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Reflection;
+using System.Runtime.Serialization;
+using Autofac;
+using Castle.DynamicProxy;
+using Quabevo.Core.ViewModelComponent.ViewModels;
+using Quabevo.Core.WPF.Infrastructure.Controls;
+using Quabevo.Data.Entity;
+using Quabevo.Data.Entity.Warehouse;
+using Quabevo.Data.Service;
+using Quabevo.Data.Service.Interface.InquiryAndQuotation;
+using Quabevo.View.Base;
+using Quabevo.View.Interface.WarehouseBill;
+using Xunit;
+
+namespace Quabevo.Tests.View
+{
+    /// <summary>
+    /// Bill screens' joins: the product picker's service, the child window, a receipt's stock-in, a new transfer's stores.
+    /// Remote requests go to RemoteSaveTests' listener.
+    /// </summary>
+    [Collection("Local servers")]
+    public class BillFlowTests
+    {
+        private static Type ScreenType(string name)
+        {
+            return typeof(ViewLoader).Assembly.GetType("Quabevo.View." + name, true);
+        }
+
+        [Fact]
+        public void BillScreensBuiltByTheContainer_GiveTheProductPickerItsServiceAndTheChildWindowTo005()
+        {
+            // ClassFactory (Autofac) builds the screens ViewLoader registers; InitProductSelectionChildView opens nothing
+            // while CurBillService is null, and 005's OpenChildView shows the child window its ChildViewLoaded kept.
+            var screens = new[]
+            {
+                Tuple.Create("SaleOrderBill.ViewModels.SaleOrderBillDetailViewModel", typeof(ISaleOrderService)),
+                Tuple.Create("WarehouseBill.ViewModels.EnterWarehouseBillDetailViewModel", typeof(IEnterWarehouseBillInfoService)),
+                Tuple.Create("WarehouseBill.ViewModels.OutWarehouseBillDetailViewModel", typeof(IOutWarehouseBillInfoService)),
+                Tuple.Create("InquiryAndQuotation.ViewModels.InquiryDetailViewModel", typeof(IInquiryInfoService)),
+            };
+            foreach (var screen in screens)
+            {
+                var service = new ProxyGenerator().CreateInterfaceProxyWithoutTarget(screen.Item2, new StandardInterceptor());
+                var builder = new ContainerBuilder();
+                builder.RegisterInstance(service).As(screen.Item2);
+                builder.RegisterType(ScreenType(screen.Item1));
+                var detail = builder.Build().Resolve(ScreenType(screen.Item1));
+                Assert.Same(service, detail.GetType().GetProperty("CurBillService", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(detail, null));
+
+                // As the view's ChildWindow Loaded attach calls it: the most derived ChildViewLoaded.
+                var childWindow = FormatterServices.GetUninitializedObject(typeof(ChildWindow));
+                detail.GetType().GetMethod("ChildViewLoaded", new[] { typeof(ChildWindow) }).Invoke(detail, new[] { childWindow });
+                Assert.True(((ScreenViewModel)detail).IsChildWindowExists());
+            }
+        }
+
+        [Fact]
+        public void AReceiptsStockIn_IsSentAsTheStockInDetailSendsANewBill_InTheDraftsMainStore()
+        {
+            // ReceiverBillDetailViewModel.Save with "generate stock-in" hands its saved receipt to SaveFromAnotherBill.
+            var receipt = new ReceiverBillInfo { BillNo = "SH-1", UIProdInfos = new ObservableCollection<ProdInfoOfReceiverBillInfo>
+            {
+                new ProdInfoOfReceiverBillInfo { ProdNo = "P1", ProdName = "Bolt", Quantity = 10, ActualReceivedQuantity = 4, UnitPrice = 2 },
+            } };
+            var detail = (DetailViewModel<EnterWarehouseBillInfo>)Activator.CreateInstance(ScreenType("WarehouseBill.ViewModels.EnterWarehouseBillDetailViewModel"), new object[] { null });
+            var seen = RemoteSaveTests.Serve(request => request.StartsWith("GET")
+                ? "{\"retCode\":\"0\",\"warehouses\":[{\"name\":\"Side\"},{\"name\":\"Main\",\"isCommon\":true}]}"
+                : "{\"retCode\":\"0\",\"data\":\"RK-7\"}", () =>
+            {
+                // The stock-in list's refresh after it needs the warehouse container, which ClassFactory gives on Windows only.
+                Record.Exception(() => ((IEnterWarehouseBillDetailViewModel)detail).SaveFromAnotherBill(receipt));
+            });
+            Assert.Equal("GET /enterwares/pre/create", seen[0]);
+            Assert.StartsWith("POST /enterwares json=", seen[1]);
+            Assert.EndsWith("generateOutFlag=0", seen[1]);
+            Assert.Equal(2, seen.Count);
+            Assert.Equal("RK-7", detail.CurrentInfo.BillNo);
+            Assert.Equal("Main", detail.CurrentInfo.StoreRoom);
+            Assert.Equal(4, detail.CurrentInfo.UIProdInfos[0].Quantity);
+        }
+
+        [Fact]
+        public void ANewTransfer_KeepsTheDefaultReceivingStore()
+        {
+            var detail = (DetailViewModel<AllocateBillInfo>)Activator.CreateInstance(ScreenType("WarehouseBill.ViewModels.AllocateBillDetailViewModel"));
+            RemoteSaveTests.Serve(request => "{\"retCode\":\"0\",\"warehouses\":[{\"name\":\"Side\"},{\"name\":\"Main\",\"isCommon\":true}]}", () =>
+            {
+                // As the transfer list's New opens it; the change subscriptions at the end need 081's weak-event manager (WPF).
+                detail.DetailViewModelMode = DetailViewModelMode.New;
+                Record.Exception(() => detail.Init(null, null));
+            });
+            Assert.Equal("Main", detail.CurrentInfo.EnterStoreRoom);
+            Assert.Equal(3, detail.CurrentInfo.UIProdInfos.Count);
+        }
+    }
+}
