@@ -157,7 +157,7 @@ namespace Quabevo.Shell.Interface.ViewModels
         }
 
         /// <summary>
-        /// 显示只读详细界面；不给记录时由只读界面自己取其列表的当前记录
+        /// 显示只读详细界面
         /// </summary>
         public static void ShowReadDetail<T>(object obj = null) where T : IReadDetailViewModel
         {

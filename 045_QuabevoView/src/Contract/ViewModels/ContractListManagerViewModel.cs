@@ -375,7 +375,12 @@ namespace Quabevo.View.Contract.ViewModels
 
         public override void Read()
         {
-            ViewManager.ShowReadDetail<IReadContractDetailViewModel>();
+            var info = GetCurrentInfo();
+            if (info == null)
+            {
+                return;
+            }
+            ViewManager.ShowReadDetail<IReadContractDetailViewModel>(info);
         }
 
 

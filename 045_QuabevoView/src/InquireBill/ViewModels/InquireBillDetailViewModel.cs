@@ -215,6 +215,9 @@ namespace Quabevo.View.InquireBill.ViewModels
 
             base.Save();
 
+            // The service writes ProdInfos and SupplierInfos; the screen edits UIProdInfos and
+            // UISupplierInfos.
+            _currentInfo.ResetObservableCollection();
             _inquireService.Save(_currentInfo);
 
             // Each line's unit, and each dropdown value below, is saved as a common parameter so

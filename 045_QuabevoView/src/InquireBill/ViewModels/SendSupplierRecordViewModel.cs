@@ -47,7 +47,8 @@ namespace Quabevo.View.InquireBill.ViewModels
             }
             base.Save();
             // The supplier list is written after the base save, then the window closes; a throw
-            // here leaves the window open.
+            // here leaves the window open. The rows edited on screen are in UISupplierInfos.
+            CurrentInfo.ResetObservableCollection();
             _inquireService.ModifySupplierInfoOfInquire(CurrentInfo);
             this.TryClose();
         }

@@ -224,6 +224,8 @@ namespace Quabevo.View.PurchaseRequisitionBill.ViewModels
                     return;
             }
             base.Save();
+            // The service writes ProdInfos; the lines edited on screen are in UIProdInfos.
+            _currentInfo.ResetObservableCollection();
             _purchaseRequisitionService.Save(_currentInfo);
 
             foreach (var prodInfo in _currentInfo.UIProdInfos)

@@ -249,6 +249,8 @@ namespace Quabevo.View.QuoteBill.ViewModels
 
             base.Save();
 
+            // The service writes ProdInfos; the lines edited on screen are in UIProdInfos.
+            _currentInfo.ResetObservableCollection();
             _quoteService.Save(_currentInfo);
 
             // Products are linked to the supplier here, and UpdateProdsReference also appends the

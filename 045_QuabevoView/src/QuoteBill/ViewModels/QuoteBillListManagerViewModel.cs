@@ -223,7 +223,12 @@ namespace Quabevo.View.QuoteBill.ViewModels
 
         public override void Read()
         {
-            ViewManager.ShowReadDetail<IReadQuoteBillDetailViewModel>();
+            var info = GetCurrentInfo();
+            if (info == null)
+            {
+                return;
+            }
+            ViewManager.ShowReadDetail<IReadQuoteBillDetailViewModel>(info);
         }
 
         public override void Modify()
