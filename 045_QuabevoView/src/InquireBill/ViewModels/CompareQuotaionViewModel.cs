@@ -422,6 +422,13 @@ namespace Quabevo.View.InquireBill.ViewModels {
                 HandlePageData();
             }
         }
+
+        /// <summary>
+        /// Every opener shows this page read-only with the inquiry to compare, so it is loaded here.
+        /// </summary>
+        public override void LoadReadOnlyInfo(object info) {
+            LoadNewInfo();
+        }
         #endregion
 
         #region 加载数据
