@@ -89,7 +89,7 @@ namespace Quabevo.View.InquiryAndQuotation.ViewModels
         public override Core.ViewModelComponent.Interfaces.IContainerManagerViewModel ContainerViewModel
         {
             // The container is resolved on every access rather than cached in this view model.
-            get { return ClassFactory.GetInstance<IContainerSupplierResourceManagerViewModel>(); }
+            get { return ClassFactory.GetInstance<IContainerInquiryManagerViewModel>(); }
         }
 
 
