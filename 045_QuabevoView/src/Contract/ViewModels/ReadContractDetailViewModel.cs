@@ -158,6 +158,16 @@ namespace Quabevo.View.Contract.ViewModels
             base.InitRead(obj);
         }
 
+        /// <summary>
+        /// The list's rows carry only the names of their lines, so the read screen fetches the
+        /// contract's lines, attachments and supplier.
+        /// </summary>
+        public override void LoadRelativeEntity(object obj, Action requestCompleted = null)
+        {
+            GetRelativeEntity(obj);
+            base.LoadRelativeEntity(obj, requestCompleted);
+        }
+
         public override void NotifyCurrentChanged()
         {
             NotifyOfPropertyChange(() => IsDisplayOpenRelevantBill);
