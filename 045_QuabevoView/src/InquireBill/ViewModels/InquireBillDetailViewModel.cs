@@ -219,6 +219,8 @@ namespace Quabevo.View.InquireBill.ViewModels
             // UISupplierInfos.
             _currentInfo.ResetObservableCollection();
             _inquireService.Save(_currentInfo);
+            // The bill's save leaves the suppliers alone; they are written as the 发送记录 dialog does.
+            _inquireService.ModifySupplierInfoOfInquire(_currentInfo);
 
             // Each line's unit, and each dropdown value below, is saved as a common parameter so
             // it appears in the dropdown lists next time.
