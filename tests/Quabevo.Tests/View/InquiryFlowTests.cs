@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Mono.Cecil;
+using Mono.Cecil.Cil;
+using Xunit;
+
+namespace Quabevo.Tests.View
+{
+    /// <summary>
+    /// Requisition, inquiry, quote, online inquiry and contract screens. Their saves, the lists' Read and the containers
+    /// go through 008's base save and ViewManager, which resolve through ClassFactory (nothing under Mono), and 008's
+    /// BillDetailViewModel&lt;T&gt; does not load under Mono, so these joins are read from the built code.
+    /// </summary>
+    public class InquiryFlowTests
+    {
+        private static readonly ModuleDefinition View = Read("Quabevo.View.dll");
+
+        private static ModuleDefinition Read(string file)
+        {
+            var resolver = new DefaultAssemblyResolver();
+            resolver.AddSearchDirectory(AppDomain.CurrentDomain.BaseDirectory);
+            return ModuleDefinition.ReadModule(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), new ReaderParameters { AssemblyResolver = resolver });
+        }
+
+        private static List<MethodReference> Calls(ModuleDefinition module, string type, string method)
+        {
+            return module.GetType(type).Methods.Single(m => m.Name == method && m.HasBody).Body.Instructions
+                .Where(i => i.OpCode == OpCodes.Call || i.OpCode == OpCodes.Callvirt).Select(i => (MethodReference)i.Operand).ToList();
+        }
+
+        private static bool IsBillWithLines(TypeReference type)
+        {
+            for (var t = type.Resolve(); t != null; t = t.BaseType == null ? null : t.BaseType.Resolve())
+                if (t.Name.StartsWith("BillInfoWithProd")) return true;
+            return false;
+        }
+
+        [Fact]
+        public void BillSaves_HandTheLocalServiceTheLinesEditedOnScreen()
+        {
+            // The screens edit UIProdInfos/UISupplierInfos; the 064 services write ProdInfos/SupplierInfos.
+            var unreset = new List<string>();
+            foreach (var save in View.GetTypes().SelectMany(t => t.Methods).Where(m => m.Name == "Save" && !m.HasParameters && m.HasBody))
+            {
+                var reset = false;
+                foreach (var call in save.Body.Instructions.Where(i => i.OpCode == OpCodes.Call || i.OpCode == OpCodes.Callvirt).Select(i => (MethodReference)i.Operand))
+                {
+                    reset |= call.Name == "ResetObservableCollection" || call.Name == "set_ProdInfos";
+                    if (!reset && call.DeclaringType.Namespace == "Quabevo.Data.Service" && (call.Name.StartsWith("Save") || call.Name.StartsWith("Modify"))
+                        && call.Parameters.Count == 1 && IsBillWithLines(call.Parameters[0].ParameterType))
+                        unreset.Add(save.DeclaringType.Name + " -> " + call.Name);
+                }
+            }
+            Assert.Empty(unreset);
+            // The inquiry's own save leaves its suppliers alone, so the screen writes them too.
+            Assert.Contains(Calls(View, "Quabevo.View.InquireBill.ViewModels.InquireBillDetailViewModel", "Save"), c => c.Name == "ModifySupplierInfoOfInquire");
+        }
+
+        [Fact]
+        public void QuoteAndContractLists_OpenTheReadScreenWithTheCurrentRecord()
+        {
+            foreach (var list in new[] { "Quabevo.View.QuoteBill.ViewModels.QuoteBillListManagerViewModel", "Quabevo.View.Contract.ViewModels.ContractListManagerViewModel" })
+            {
+                var body = View.GetType(list).Methods.Single(m => m.Name == "Read" && !m.HasParameters).Body.Instructions;
+                var show = body.Single(i => i.Operand is MethodReference && ((MethodReference)i.Operand).Name == "ShowReadDetail");
+                Assert.NotEqual(OpCodes.Ldnull, show.Previous.OpCode);
+            }
+        }
+
+        [Fact]
+        public void OnlineInquiryList_ShowsInTheContainerTheShellOpens()
+        {
+            var shown = Calls(Read("Quabevo.Shell.exe"), "Quabevo.Shell.ViewModels.ShellViewModel", "OnlineInquiryTool")
+                .OfType<GenericInstanceMethod>().Single(c => c.Name == "ShowContainer").GenericArguments.Single();
+            var listIn = Calls(View, "Quabevo.View.InquiryAndQuotation.ViewModels.InquiryListManagerViewModel", "get_ContainerViewModel")
+                .OfType<GenericInstanceMethod>().Single(c => c.Name == "GetInstance").GenericArguments.Single();
+            Assert.Equal(shown.FullName, listIn.FullName);
+        }
+    }
+}
