@@ -115,8 +115,9 @@ namespace Quabevo.View.Contract.ViewModels
             this.CurrentInfo.SupplierNo = this.CurrentInfo.SupplierInfo.SupplierNo;
             this.CurrentInfo.SupplierName = this.CurrentInfo.SupplierInfo.SupplierName;
 
-            // ProdNos is appended to, not rebuilt. If it already holds numbers from an earlier
-            // save, they stay and the current numbers are added after them.
+            // ProdNos is rebuilt from the lines on screen, so a line removed in a modify no longer
+            // counts as contracted.
+            _currentInfo.ProdNos = string.Empty;
             foreach (var prodInfoOfContract in this.CurrentInfo.UIProdInfos)
             {
                 if (!string.IsNullOrEmpty(_currentInfo.ProdNos))
