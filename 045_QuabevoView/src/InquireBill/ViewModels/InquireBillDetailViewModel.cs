@@ -215,7 +215,12 @@ namespace Quabevo.View.InquireBill.ViewModels
 
             base.Save();
 
+            // The service writes ProdInfos and SupplierInfos; the screen edits UIProdInfos and
+            // UISupplierInfos.
+            _currentInfo.ResetObservableCollection();
             _inquireService.Save(_currentInfo);
+            // The bill's save leaves the suppliers alone; they are written as the 发送记录 dialog does.
+            _inquireService.ModifySupplierInfoOfInquire(_currentInfo);
 
             // Each line's unit, and each dropdown value below, is saved as a common parameter so
             // it appears in the dropdown lists next time.
