@@ -67,8 +67,9 @@ namespace Quabevo.View.Infrastructure.ViewModels
         {
             if (CurrentInfo != null)
             {
-                // The login name must be 6–20 characters. If LoginUserName is null, this throws.
-                if (CurrentInfo.LoginUserName.Length < 6 || CurrentInfo.LoginUserName.Length > 20)
+                // The login name must be 6–20 characters; a name never typed (null) fails
+                // as too short.
+                if (CurrentInfo.LoginUserName == null || CurrentInfo.LoginUserName.Length < 6 || CurrentInfo.LoginUserName.Length > 20)
                 {
                     MessageDialogView.ShowWarning(this.SelfView, "ChildLoginNameLengthErrorMsg");
                     e.Handled = true;

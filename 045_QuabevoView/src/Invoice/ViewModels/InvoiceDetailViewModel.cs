@@ -114,6 +114,12 @@ namespace Quabevo.View.Invoice.ViewModels
                 IsSameNoInNormal = InvoiceService.IsSameNoInNormal(_currentInfo);
             }
 
+            // A number already used by another invoice stops the save as a field error does.
+            if (IsSameNoInNormal)
+            {
+                MessageDialogView.ShowWarning(SelfView, "Validation_InfoIsWrong");
+                return;
+            }
             if (HasError)
                 return;
 

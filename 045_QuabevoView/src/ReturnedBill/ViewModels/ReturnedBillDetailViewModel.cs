@@ -477,6 +477,20 @@ namespace Quabevo.View.ReturnedBill.ViewModels
         }
 
         /// <summary>
+        /// A line flagged by Validate (more than is still returnable) stops the save.
+        /// </summary>
+        protected override bool OnAfterValidate(RoutedEventArgs e)
+        {
+            if (_currentInfo.UIProdInfos.Any(x => x.IsQuantityError))
+            {
+                MessageDialogView.ShowWarning(SelfView, "Validation_InfoIsWrong");
+                e.Handled = true;
+                return false;
+            }
+            return base.OnAfterValidate(e);
+        }
+
+        /// <summary>
         /// 保存
         /// </summary>
         public override void Save()
