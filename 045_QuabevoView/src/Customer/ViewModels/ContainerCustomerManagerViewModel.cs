@@ -70,8 +70,8 @@ namespace Quabevo.View.Customer.ViewModels
         protected override void OnActivate()
         {
             base.OnActivate();
-            // Each activation shows the list again and marks the child view as closed.
-            ViewManager.ShowList(ListManagerViewModel);
+            // Each activation shows the list again in this container and marks the child view as closed.
+            ShowScreenInMe(ListManagerViewModel);
             IsSelectChildViewModelOpened = false;
         }
     }

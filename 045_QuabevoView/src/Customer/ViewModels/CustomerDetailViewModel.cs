@@ -297,7 +297,10 @@ namespace Quabevo.View.Customer.ViewModels
 
         protected override void OnSave()
         {
-            // Trims before the error check; this throws if CustomerName is null.
+            // An empty name stops the save and shows the tip beside the name.
+            IsDisplayWarnText = string.IsNullOrWhiteSpace(CurrentInfo.CustomerName);
+            if (IsDisplayWarnText)
+                return;
             CurrentInfo.CustomerName = CurrentInfo.CustomerName.Trim();
             if (this.HasError)
                 return;

@@ -86,11 +86,15 @@ namespace Quabevo.View.Customer.ViewModels
             get { return CustomPropType.CustomerCustomPropInfo; }
         }
 
+        /// <summary>
+        /// The container that shows the list (the customer container of the menu's 客户, or the supplier container's
+        /// tree); the supplier container before either has shown it.
+        /// </summary>
         public override IContainerManagerViewModel ContainerViewModel
         {
             get
             {
-                return ClassFactory.GetInstance<IContainerSupplierManagerViewModel>();
+                return Parent as IContainerManagerViewModel ?? ClassFactory.GetInstance<IContainerSupplierManagerViewModel>();
             }
         }
 

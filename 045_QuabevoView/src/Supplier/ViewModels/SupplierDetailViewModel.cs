@@ -24,16 +24,22 @@ namespace Quabevo.View.Supplier.ViewModels
 		protected ISupplierInfoService supplierInfoService;
 		protected ISysAdminParamService sysAdminParamService;
 		protected ICommonParamService commonParamService;
+		protected ISerialNumService serialNumService;
 
 		public SupplierDetailViewModel(ISysAdminParamService SysAdminParamRepository)
 			: this(ClassFactory.GetInstance<ISupplierInfoService>(), SysAdminParamRepository, ClassFactory.GetInstance<ICommonParamService>())
 		{ }
 
 		public SupplierDetailViewModel(ISupplierInfoService supplierRepository, ISysAdminParamService SysAdminParamRepository, ICommonParamService _commonParamService)
+			: this(supplierRepository, SysAdminParamRepository, _commonParamService, ClassFactory.GetInstance<ISerialNumService>())
+		{ }
+
+		public SupplierDetailViewModel(ISupplierInfoService supplierRepository, ISysAdminParamService SysAdminParamRepository, ICommonParamService _commonParamService, ISerialNumService _serialNumService)
 		{
 			supplierInfoService = supplierRepository;
 			sysAdminParamService = SysAdminParamRepository;
 			commonParamService = _commonParamService;
+			serialNumService = _serialNumService;
 		}
 
 		public override IContainerManagerViewModel ContainerViewModel
@@ -56,12 +62,18 @@ namespace Quabevo.View.Supplier.ViewModels
 
 		public bool IsSameNoInNormal { get; set; }
 		public bool IsSameNoInRecycle { get; set; }
-		public bool IsSameInNormal { get; set; }
+		private bool _isSameInNormal;
+		/// <summary>The name is taken by a supplier in use; the view's tip beside the name shows it.</summary>
+		public bool IsSameInNormal
+		{
+			get { return _isSameInNormal; }
+			set { _isSameInNormal = value; NotifyOfPropertyChange(() => IsSameInNormal); }
+		}
 		public bool IsSameInRecycle { get; set; }
 
 		public override void LoadNewInfo()
 		{
-			CurrentInfo = new SupplierInfo { ContacterInfos = new List<ContacterInfo>() };
+			CurrentInfo = new SupplierInfo { SupplierNo = serialNumService.GetPrimaryNo(SystemModule.Supplier), ContacterInfos = new List<ContacterInfo>() };
 			LoadContacters();
 		}
 
@@ -232,14 +244,14 @@ namespace Quabevo.View.Supplier.ViewModels
 			customPropService.SaveInfos(this.SupplierCustomPropInfos);
 
 			CurrentInfo.ResetObservableCollection();
-			// The status is set to None just before saving. The Edit branch below then checks it
+			// The status is set to Normal just before saving. The Edit branch below then checks it
 			// after Save, so it sends the record to the recycle list only if the service changed
 			// the status.
-			_currentInfo.Status = Status.None;
+			_currentInfo.Status = Status.Normal;
 			supplierInfoService.Save(_currentInfo);
 			if (DetailViewModelMode == Core.ViewModelComponent.ViewModels.DetailViewModelMode.Modify)
 			{
-				if (_currentInfo.Status == Status.None)
+				if (_currentInfo.Status == Status.Normal)
 				{
 					var svm = ClassFactory.GetInstance<INormalSupplierListManagerViewModel>();
 					svm.RemoveInfo(_currentInfo);

@@ -111,6 +111,7 @@ namespace Quabevo.View.Supplier.ViewModels
 
         public override void Save()
         {
+            IsSameName = false;
             var supplierGroupInfo = supplierInfoService.GetSupplierGroupInfosByName(CurrentInfo.GroupName);
             if (supplierGroupInfo != null)
             {
@@ -121,9 +122,8 @@ namespace Quabevo.View.Supplier.ViewModels
                     IsSameName = true;
                 }
             }
-            // Checked after the duplicate flag is set, so a duplicate can stop the save through
-            // the error state.
-            if (HasError)
+            // Checked after the duplicate flag is set, so a duplicate stops the save.
+            if (IsSameName || HasError)
             {
                 return;
             }

@@ -89,8 +89,8 @@ namespace Quabevo.View.Supplier.ViewModels
             var detail = ClassFactory.GetInstance<ISupplierDetailMiniViewModel>();
             detail.DetailViewModelMode = DetailViewModelMode.New;
             detail.IsPopupView = IsPopupView;
-            // With no group selected, the new supplier goes to the "other" group.
-            if (SelectMarkName.IsNullOrEmpty())
+            // With no group selected (or all groups), the new supplier goes to the "other" group.
+            if (SelectMarkName.IsNullOrEmpty() || SelectMarkName == MenuAllGroup)
             {
                 SelectMarkName = "other";
             }
