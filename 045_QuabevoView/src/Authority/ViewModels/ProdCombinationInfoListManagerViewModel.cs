@@ -38,6 +38,14 @@ namespace Quabevo.View.Authority.ViewModels
 
         #region 属性
 
+        /// <summary>
+        /// Product sets belong to the product container; its detail and product pickers open there.
+        /// </summary>
+        public override IContainerManagerViewModel ContainerViewModel
+        {
+            get { return ClassFactory.GetInstance<Interface.IContainerProductManagerViewModel>(); }
+        }
+
         private bool _isFilterInfos;
         /// <summary>
         ///     过滤关键字

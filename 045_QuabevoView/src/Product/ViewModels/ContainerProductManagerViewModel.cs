@@ -61,7 +61,8 @@ namespace Quabevo.View.Product.ViewModels
         }
 
         /// <summary>
-        /// The left tree: a category lists its products, "AllProduct" all of them, "RecycleProduct" the recycle bin.
+        /// The left tree: a category lists its products, "AllProduct" all of them, "RecycleProduct" the recycle bin,
+        /// "ProdCombination" the product sets.
         /// </summary>
         public void FilterSelectedItemChanged(RoutedPropertyChangedEventArgs<object> e = null)
         {
@@ -73,6 +74,11 @@ namespace Quabevo.View.Product.ViewModels
             if (mark == "RecycleProduct")
             {
                 ShowScreenInMe(ClassFactory.GetInstance<IRecycleProductListManagerViewModel>());
+                return;
+            }
+            if (mark == "ProdCombination")
+            {
+                ShowScreenInMe(ClassFactory.GetInstance<Interface.Authority.IProdCombinationInfoListManagerViewModel>());
                 return;
             }
             ShowScreenInMe(NormalProductListManagerViewModel);

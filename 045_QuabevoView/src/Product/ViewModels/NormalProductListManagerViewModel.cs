@@ -312,6 +312,8 @@ namespace Quabevo.View.Product.ViewModels
         {
             if (PreviewCategoryInfo == null)
                 return;
+            // The tree's categories are a flat list: the marked one gets its sub-categories from it.
+            PreviewCategoryInfo.Children = new ObservableCollection<ProdCategoryInfo>(Categories.Where(x => x.ParentCatCode == PreviewCategoryInfo.CatCode));
             var orderViewModel = ClassFactory.GetInstance<Interface.Product.IProdCategoryOrderViewModel>();
             orderViewModel.SetCategory(PreviewCategoryInfo);
             ActivateItem((IScreenViewModel)orderViewModel);

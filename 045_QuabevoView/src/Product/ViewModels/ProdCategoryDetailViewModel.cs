@@ -148,14 +148,17 @@ namespace Quabevo.View.Product.ViewModels
         {
             if (AnotherInfo != null)
             {
-                // Edits go to a copy, so cancelling leaves the list item unchanged.
+                // Edits go to a copy, so cancelling leaves the list item unchanged. The copy keeps
+                // the stored row's key and added time, which the local update writes by.
                 CurrentInfo = ProdCategoryInfo.Copy(AnotherInfo as ProdCategoryInfo);
+                CurrentInfo.Id = (AnotherInfo as ProdCategoryInfo).Id;
+                CurrentInfo.AddedTime = (AnotherInfo as ProdCategoryInfo).AddedTime;
 
                 if (CurrentInfo != null && CurrentInfo.ParentCatName.IsNotNullOrEmpty())
                 {
-                    // Only the name and code are known here, so this parent has the default Level.
-                    // Save derives the level from it.
-                    ParentCategoryInfo = new ProdCategoryInfo { CategoryName = CurrentInfo.ParentCatName, CatCode = CurrentInfo.ParentCatCode };
+                    // Only the name and code are known here; the parent sits one level above the
+                    // category, and Save derives the level from it.
+                    ParentCategoryInfo = new ProdCategoryInfo { CategoryName = CurrentInfo.ParentCatName, CatCode = CurrentInfo.ParentCatCode, Level = CurrentInfo.Level - 1 };
 
                 }
                 else

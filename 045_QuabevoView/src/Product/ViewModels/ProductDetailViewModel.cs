@@ -27,6 +27,7 @@ namespace Quabevo.View.Product.ViewModels
         protected IProdInfoService prodInfoService;
         protected ICommonParamService commonParamService;
         protected ICheckWarehouseBillInfoService checkWarehouseBillInfoService;
+        protected ISerialNumService serialNumService;
 
         public ProductDetailViewModel()
             : this(ClassFactory.GetInstance<IProdInfoService>(), ClassFactory.GetInstance<ICommonParamService>(), ClassFactory.GetInstance<ICheckWarehouseBillInfoService>())
@@ -34,10 +35,16 @@ namespace Quabevo.View.Product.ViewModels
         }
 
         public ProductDetailViewModel(IProdInfoService _prodInfoService, ICommonParamService _commonParamService, ICheckWarehouseBillInfoService _checkWarehouseBillInfoService)
+            : this(_prodInfoService, _commonParamService, _checkWarehouseBillInfoService, ClassFactory.GetInstance<ISerialNumService>())
+        {
+        }
+
+        public ProductDetailViewModel(IProdInfoService _prodInfoService, ICommonParamService _commonParamService, ICheckWarehouseBillInfoService _checkWarehouseBillInfoService, ISerialNumService _serialNumService)
         {
             prodInfoService = _prodInfoService;
             commonParamService = _commonParamService;
             checkWarehouseBillInfoService = _checkWarehouseBillInfoService;
+            serialNumService = _serialNumService;
         }
 
         public override IContainerManagerViewModel ContainerViewModel
@@ -64,12 +71,6 @@ namespace Quabevo.View.Product.ViewModels
         public void Close()
         {
             TryClose();
-        }
-
-        /// <summary>Time-based serial for new product numbers, e.g. 20240131120501123.</summary>
-        protected string GenerateSerialNo()
-        {
-            return DateTime.Now.ToString("yyyyMMddHHmmssfff");
         }
 
         protected void InitProdCodingRule()
@@ -106,9 +107,9 @@ namespace Quabevo.View.Product.ViewModels
             {
                 this.CurrentInfo = ProdInfo.New(unit, false);
             }
-            // A fresh WP-prefixed ProdNo is always assigned, even to a handed-in product, so
-            // saving creates a new record and leaves the source unchanged.
-            this._currentInfo.ProdNo = string.Format("WP{0}", GenerateSerialNo());
+            // A fresh ProdNo from the serial-number service is always assigned, even to a handed-in
+            // product, so saving creates a new record and leaves the source unchanged.
+            this._currentInfo.ProdNo = serialNumService.GetPrimaryNo(SystemModule.Product);
             if (string.IsNullOrEmpty(this._currentInfo.Unit))
             {
                 this._currentInfo.Unit = unit==null?null:unit.ParamName;

@@ -46,10 +46,10 @@ namespace Quabevo.View.Product.ViewModels
         protected override void OnInitialize()
         {
             base.OnInitialize();
-            // Loads only the goods the service returns from the recycle bin, newest first by the
-            // descending sort.
+            // Loads only the goods the service returns from the recycle bin, in the service's order
+            // (no sort field: a sort by no property makes WPF compare the products themselves).
             _infos = prodInfoService.GetProdInfosFromRecycle().ToList();
-            InitInfoCollectionView(_infos, null, ListSortDirection.Descending);
+            InitInfoCollectionView(_infos);
 
             InfosCount = _infos.Count;
             ListCount = InfosCount;
