@@ -51,7 +51,7 @@ namespace Quabevo.Tests.View
         {
             // As ProductSelectionViewListManagerViewModel.New opens it: Init(_willNewInfo, callback), no mode.
             var service = new Calls();
-            var detail = Screen("Quabevo.View.Product.ViewModels.ProductDetailViewModel", Proxy<IProdInfoService>(service), Proxy<ICommonParamService>(new Calls()), null);
+            var detail = Screen("Quabevo.View.Product.ViewModels.ProductDetailViewModel", Proxy<IProdInfoService>(service), Proxy<ICommonParamService>(new Calls()), null, Proxy<ISerialNumService>(new Calls()));
             var product = new ProdInfo { ProdName = "Bolt" };
             object closedWith = null;
             detail.Init(product, x => closedWith = x);
@@ -72,7 +72,7 @@ namespace Quabevo.Tests.View
         {
             // As ReadProductDetailViewModel.Copy opens it: mode New, Init(the stored product, null).
             var service = new Calls();
-            var detail = Screen("Quabevo.View.Product.ViewModels.ProductDetailViewModel", Proxy<IProdInfoService>(service), Proxy<ICommonParamService>(new Calls()), null);
+            var detail = Screen("Quabevo.View.Product.ViewModels.ProductDetailViewModel", Proxy<IProdInfoService>(service), Proxy<ICommonParamService>(new Calls()), null, Proxy<ISerialNumService>(new Calls()));
             detail.DetailViewModelMode = DetailViewModelMode.New;
             var stored = new ProdInfo { Id = 5, ProdNo = "SP-5", ProdName = "Bolt" };
             detail.Init(stored, null);

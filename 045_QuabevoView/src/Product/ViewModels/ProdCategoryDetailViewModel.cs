@@ -154,10 +154,10 @@ namespace Quabevo.View.Product.ViewModels
                 CurrentInfo.Id = (AnotherInfo as ProdCategoryInfo).Id;
                 CurrentInfo.AddedTime = (AnotherInfo as ProdCategoryInfo).AddedTime;
 
-                if (CurrentInfo != null && CurrentInfo.ParentCatName.IsNotNullOrEmpty())
+                if (CurrentInfo != null && CurrentInfo.ParentCatCode.IsNotNullOrEmpty())
                 {
-                    // Only the name and code are known here; the parent sits one level above the
-                    // category, and Save derives the level from it.
+                    // A sub-category (the tree's rows carry the parent's code, not its name): the
+                    // parent sits one level above the category, and Save derives the level from it.
                     ParentCategoryInfo = new ProdCategoryInfo { CategoryName = CurrentInfo.ParentCatName, CatCode = CurrentInfo.ParentCatCode, Level = CurrentInfo.Level - 1 };
 
                 }
