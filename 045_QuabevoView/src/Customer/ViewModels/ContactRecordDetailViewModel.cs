@@ -32,7 +32,7 @@ namespace Quabevo.View.Customer.ViewModels
         {
             get
             {
-                return ClassFactory.GetInstance<IContainerSupplierManagerViewModel>();
+                return ClassFactory.GetInstance<ICustomerListManagerViewModel>().ContainerViewModel;
             }
         }
         #endregion

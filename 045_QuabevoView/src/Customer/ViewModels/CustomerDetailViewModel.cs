@@ -59,9 +59,9 @@ namespace Quabevo.View.Customer.ViewModels
         {
             get
             {
-                // Returns the supplier container, so success messages and navigation after saving
-                // go through that container.
-                return ClassFactory.GetInstance<IContainerSupplierManagerViewModel>();
+                // Returns the container that shows the customer list, so success messages and
+                // navigation after saving go through that container.
+                return ClassFactory.GetInstance<ICustomerListManagerViewModel>().ContainerViewModel;
             }
         }
 
