@@ -239,9 +239,9 @@ namespace Quabevo.View.Report.Specific {
         }
         
         /// <summary>
-        /// Cancelling the prompt leaves everything untouched. Otherwise the stored record is marked
-        /// deleted, not downloaded and no longer common before the cached builder entry, the loaded
-        /// assembly and the template file are removed.
+        /// Cancelling the prompt leaves everything untouched. Otherwise a common report leaves the
+        /// common list, marked deleted, not downloaded and no longer common, before the cached
+        /// builder entry, the loaded assembly and the report's folder are removed.
         /// </summary>
         public static void DeleteReport(Window selfView, ReportRecord reportRecord, Assembly reportAssembly, System.Action afterSet = null) {
             if ((MessageDialogView.ShowWarning(selfView, "确认卸载吗？", MessageDialogButton.OKCancel) == MessageDialogResult.Cancel)) {
@@ -250,11 +250,14 @@ namespace Quabevo.View.Report.Specific {
             BehaviorLogAttribute.WriteReportBehavior(("Delete_" 
                             + reportRecord.Entitle));
             if ((reportRecord != null)) {
-                UpdateReportRecord(reportRecord.Entitle, reportRecord, currentReportRecord => {
-                    currentReportRecord.IsDownloaded = false;
-                    currentReportRecord.IsCommon = false;
-                    currentReportRecord.IsDeleted = true;
-                });
+                // Save toggles the common list, so only a report on it is saved, which takes it off.
+                if ((ClassFactory.GetInstance<IReportRecordRepository>().GetCommonReport(reportRecord.Entitle) != null)) {
+                    UpdateReportRecord(reportRecord.Entitle, reportRecord, currentReportRecord => {
+                        currentReportRecord.IsDownloaded = false;
+                        currentReportRecord.IsCommon = false;
+                        currentReportRecord.IsDeleted = true;
+                    });
+                }
                 try {
                     if (ReportBuilder.dic.ContainsKey(reportRecord.Entitle)) {
                         ReportBuilder.dic.Remove(reportRecord.Entitle);
@@ -262,11 +265,11 @@ namespace Quabevo.View.Report.Specific {
                     if (AssemblySource.Instance.Contains(reportAssembly)) {
                         AssemblySource.Instance.Remove(reportAssembly);
                     }
-                    // The template file name is the release template folder joined directly with
+                    // The report's folder is the release template folder joined directly with
                     // the entitle, so the folder path must end with a separator.
                     string reportTemplateName = (ReleaseTemplatePath + reportRecord.Entitle);
-                    if (File.Exists(reportTemplateName)) {
-                        File.Delete(reportTemplateName);
+                    if (Directory.Exists(reportTemplateName)) {
+                        Directory.Delete(reportTemplateName, true);
                     }
                 }
                 catch (IOException ex) {
