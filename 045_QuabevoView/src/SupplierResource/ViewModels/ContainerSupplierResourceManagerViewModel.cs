@@ -1,7 +1,9 @@
 using System;
+using System.Windows;
 using Quabevo.Core.Common.SOACaller;
 using Quabevo.Core.Container;
 using Quabevo.Core.ViewModelComponent;
+using Quabevo.Core.WPF.Infrastructure.Controls.TreeViewEx;
 using Quabevo.Module.Bill.Base;
 using Quabevo.View.Interface;
 using Quabevo.View.Interface.SupplierResource;
@@ -51,6 +53,20 @@ namespace Quabevo.View.SupplierResource.ViewModels
                 viewModel.SetLoadedAction(() => webInteractionView(viewModel));
             }
             ShowScreenInMe(viewModel);
+        }
+
+        /// <summary>
+        /// The container's tree: 推荐供应商 shows the recommended suppliers, 订阅供应商 (after the view's login check) the subscriptions.
+        /// </summary>
+        public void FilterSelectedItemChanged(RoutedPropertyChangedEventArgs<object> e = null)
+        {
+            var item = e == null ? null : e.NewValue as TreeViewItemEx;
+            if (item == null)
+                return;
+            if (item.SelectMark == "RecommendSupplier")
+                ShowRecommandSupplierListView();
+            else if (item.SelectMark == "SubscribeSupplier")
+                ShowSubscribeSupplierEditView(null);
         }
 
         public void ShowRecommandSupplierListView()
