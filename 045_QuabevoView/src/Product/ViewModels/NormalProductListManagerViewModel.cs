@@ -206,35 +206,6 @@ namespace Quabevo.View.Product.ViewModels
             });
         }
 
-        /// <summary>
-        /// 导出 (the ABC tool's 下载查看): the products handed in (ExportProds), else the listed ones, with their ABC
-        /// class, into the product export template (013's) from its first data row; TypeName ("abc") goes into the
-        /// file name.
-        /// </summary>
-        protected override string ExportExcelTemplatePath
-        {
-            get { return Path.Combine(ExcelHelper.TemplatePath, "物品信息导出模板.xls"); }
-        }
-
-        protected override string ExportExcelDefaultName
-        {
-            get { return ExcelConfig.DefaultFileNameOfExport(SystemModule.Product, TypeName); }
-        }
-
-        protected override void ExportToExcel(NPOI.SS.UserModel.IWorkbook template)
-        {
-            var sheet = template.GetSheetAt(0);
-            var rowIndex = 4;
-            foreach (var info in ExportProds ?? Infos)
-            {
-                var row = sheet.GetRow(rowIndex) ?? sheet.CreateRow(rowIndex);
-                (row.GetCell(0) ?? row.CreateCell(0)).SetCellValue(info.ProdCustomNo);
-                (row.GetCell(1) ?? row.CreateCell(1)).SetCellValue(info.ProdName);
-                (row.GetCell(2) ?? row.CreateCell(2)).SetCellValue(info.ABCCategory);
-                rowIndex++;
-            }
-        }
-
         /// <summary>Search tips; the base list offers none.</summary>
         public virtual void SearchTextPopulating(AutoCompleteBoxEx sender)
         {

@@ -330,34 +330,6 @@ namespace Quabevo.View.Supplier.ViewModels
 		}
 
 		/// <summary>
-		/// 导出 (the ABC tool's 下载查看): the suppliers handed in (ExportSuppliers), else the listed ones, with their ABC
-		/// class, into the supplier export template from its first data row (as 043's stock list exports); TypeName
-		/// ("abc") goes into the file name.
-		/// </summary>
-		protected override string ExportExcelTemplatePath
-		{
-			get { return Path.Combine(ExcelHelper.TemplatePath, "供应商信息导出模板.xls"); }
-		}
-
-		protected override string ExportExcelDefaultName
-		{
-			get { return ExcelConfig.DefaultFileNameOfExport(SystemModule.Supplier, TypeName); }
-		}
-
-		protected override void ExportToExcel(NPOI.SS.UserModel.IWorkbook template)
-		{
-			var sheet = template.GetSheetAt(0);
-			var rowIndex = 4;
-			foreach (var info in ExportSuppliers ?? Infos)
-			{
-				var row = sheet.GetRow(rowIndex) ?? sheet.CreateRow(rowIndex);
-				(row.GetCell(0) ?? row.CreateCell(0)).SetCellValue(info.SupplierName);
-				(row.GetCell(1) ?? row.CreateCell(1)).SetCellValue(info.ABCCategory);
-				rowIndex++;
-			}
-		}
-
-		/// <summary>
 		/// 可供物品: the products the supplier offers, in a child window over the list.
 		/// </summary>
 		public void OpenAvailableProds(SupplierInfo info)
