@@ -99,3 +99,40 @@ namespace System.Windows.Controls.Primitives
     {
     }
 }
+
+namespace System.Windows.Controls
+{
+    /// <summary>
+    /// A control that shows a list of items.
+    /// </summary>
+    public class ItemsControl : Control
+    {
+    }
+}
+
+namespace System.Windows.Controls.Primitives
+{
+    /// <summary>
+    /// The base of item lists with a selection.
+    /// </summary>
+    public abstract class Selector : ItemsControl
+    {
+    }
+
+    /// <summary>
+    /// The base of item lists with more than one selected item (the WPF Toolkit's DataGrid).
+    /// </summary>
+    public abstract class MultiSelector : Selector
+    {
+    }
+}
+
+namespace System.Windows
+{
+    /// <summary>
+    /// The arguments of a value-changed event (a tree's SelectedItemChanged), which list view models take.
+    /// </summary>
+    public class RoutedPropertyChangedEventArgs<T> : RoutedEventArgs
+    {
+    }
+}

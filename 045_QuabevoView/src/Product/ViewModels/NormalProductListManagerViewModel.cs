@@ -206,6 +206,51 @@ namespace Quabevo.View.Product.ViewModels
             });
         }
 
+        /// <summary>
+        /// 导出: the products the ABC tool hands in (ExportProds), else the selected ones, through the product
+        /// export request; the server's file is saved where the user picks and opened (as the customer list exports).
+        /// </summary>
+        public override void Export()
+        {
+            // Taken now: the ABC tool clears ExportProds when Export returns, before the request runs.
+            var infos = ExportProds ?? GetCurrentInfos();
+            if (ExportProds == null && (infos == null || !infos.Any())
+                && MessageDialogEx.ShowWarning(SelfView, "NoSelectedTip", MessageBoxButton.OKCancel, "确定", "取消", "DefaultMessageDialogExStyle") != MessageBoxResult.OK)
+            {
+                return;
+            }
+            this.QuabevoRequest(() => QuabevoProductRequestInfo.Export(infos), x1 =>
+            {
+                x1.SaftyInvoke<QuabevoDownloadResponse>(quabevoResponse1 =>
+                {
+                    var saveFileDialog = new SaveFileDialog
+                    {
+                        Filter = "Excel 2003(*.xls)|*.xls",
+                        FileName = quabevoResponse1.FileName
+                    };
+                    var dialogResult = saveFileDialog.ShowDialog();
+                    if (!dialogResult.HasValue || !dialogResult.Value)
+                    {
+                        return;
+                    }
+                    MessagePopUpPanel.Show("FileExportSuccessfullyMsg");
+                    try
+                    {
+                        var bytesExport = quabevoResponse1.Data;
+                        using (FileStream file = new FileStream(saveFileDialog.FileName, FileMode.Create))
+                        {
+                            file.Write(bytesExport, 0, bytesExport.Length);
+                        }
+                        ExcelHelper.OpenExcel(saveFileDialog.FileName);
+                    }
+                    catch (IOException)
+                    {
+                        MessageDialogView.ShowWarning(SelfView, "DownloadImportErrorMsg");
+                    }
+                });
+            });
+        }
+
         /// <summary>Search tips; the base list offers none.</summary>
         public virtual void SearchTextPopulating(AutoCompleteBoxEx sender)
         {

@@ -9,12 +9,14 @@ using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
 using Quabevo.Data.Entity.QuabevoRequestInfo;
 using Quabevo.View.ListImportExport;
 using System.Linq;
+using System.Windows;
 using System.Windows.Input;
 using Quabevo.Core.Container;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.ViewModelComponent.ViewModels;
+using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Service;
 using Quabevo.Module.Bill.Base.Authority;
@@ -325,6 +327,51 @@ namespace Quabevo.View.Supplier.ViewModels
 							InitData();
 						}
 					});
+				});
+			});
+		}
+
+		/// <summary>
+		/// 导出: the suppliers the ABC tool hands in (ExportSuppliers), else the selected ones, through the supplier
+		/// export request; the server's file is saved where the user picks and opened (as the customer list exports).
+		/// </summary>
+		public override void Export()
+		{
+			// Taken now: the ABC tool clears ExportSuppliers when Export returns, before the request runs.
+			var infos = ExportSuppliers ?? GetCurrentInfos();
+			if (ExportSuppliers == null && (infos == null || !infos.Any())
+				&& MessageDialogEx.ShowWarning(SelfView, "NoSelectedTip", MessageBoxButton.OKCancel, "确定", "取消", "DefaultMessageDialogExStyle") != MessageBoxResult.OK)
+			{
+				return;
+			}
+			this.QuabevoRequest(() => QuabevoSupplierRequestInfo.Export(infos), x1 =>
+			{
+				x1.SaftyInvoke<QuabevoDownloadResponse>(quabevoResponse1 =>
+				{
+					var saveFileDialog = new SaveFileDialog
+					{
+						Filter = "Excel 2003(*.xls)|*.xls",
+						FileName = quabevoResponse1.FileName
+					};
+					var dialogResult = saveFileDialog.ShowDialog();
+					if (!dialogResult.HasValue || !dialogResult.Value)
+					{
+						return;
+					}
+					MessagePopUpPanel.Show("FileExportSuccessfullyMsg");
+					try
+					{
+						var bytesExport = quabevoResponse1.Data;
+						using (FileStream file = new FileStream(saveFileDialog.FileName, FileMode.Create))
+						{
+							file.Write(bytesExport, 0, bytesExport.Length);
+						}
+						ExcelHelper.OpenExcel(saveFileDialog.FileName);
+					}
+					catch (IOException)
+					{
+						MessageDialogView.ShowWarning(SelfView, "DownloadImportErrorMsg");
+					}
 				});
 			});
 		}
