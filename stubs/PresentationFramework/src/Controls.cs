@@ -134,5 +134,14 @@ namespace System.Windows
     /// </summary>
     public class RoutedPropertyChangedEventArgs<T> : RoutedEventArgs
     {
+        public RoutedPropertyChangedEventArgs(T oldValue, T newValue)
+        {
+            OldValue = oldValue;
+            NewValue = newValue;
+        }
+
+        public T OldValue { get; private set; }
+
+        public T NewValue { get; private set; }
     }
 }
