@@ -189,7 +189,12 @@ namespace Quabevo.View.ReceiverBill.ViewModels
         [NotifyAuthDenied]
         public override void Read()
         {
-            ViewManager.ShowReadDetail<IReadReceiverBillDetailViewModel>();
+            var currentInfo = GetCurrentInfo();
+            if (currentInfo == null)
+            {
+                return;
+            }
+            ViewManager.ShowReadDetail<IReadReceiverBillDetailViewModel>(currentInfo);
         }
 
         /// <summary>

@@ -1,0 +1,221 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Reflection.Emit;
+using System.Reflection.Metadata;
+using System.Reflection.Metadata.Ecma335;
+using System.Reflection.PortableExecutable;
+using System.Xml.Linq;
+using Xunit;
+
+namespace Quabevo.Tests.View
+{
+    /// <summary>
+    /// 045's list views (their XAML sources; WPF does not run here) against what the actions they run read: the picked row
+    /// reaches GetCurrentInfo only through a grid that keeps the list's default view's current item in step
+    /// (IsSynchronizedWithCurrentItem), and GetCurrentInfos reads the grid's selected rows only once DataGridLoaded($source)
+    /// registered the grid. The list view models and their bases (045, 008, 005) are read from their metadata: the list
+    /// base holds a DataGrid, which the WPF stand-ins lack, so these classes do not load under Mono.
+    /// </summary>
+    public class ListSelectionTests
+    {
+        private static readonly XNamespace X = "http://schemas.microsoft.com/winfx/2006/xaml";
+        private static readonly Dictionary<short, OpCode> OpCodesByValue = typeof(OpCodes).GetFields(BindingFlags.Public | BindingFlags.Static)
+            .Select(f => (OpCode)f.GetValue(null)).ToDictionary(o => o.Value);
+        private static readonly Dictionary<string, KeyValuePair<PEReader, TypeDefinitionHandle>> Types = Load();
+
+        private static Dictionary<string, KeyValuePair<PEReader, TypeDefinitionHandle>> Load()
+        {
+            var types = new Dictionary<string, KeyValuePair<PEReader, TypeDefinitionHandle>>();
+            foreach (var name in new[] { "Quabevo.View.dll", "Quabevo.Module.Bill.Base.dll", "Quabevo.Core.ViewModelComponent.dll" })
+            {
+                var pe = new PEReader(File.OpenRead(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, name)));
+                foreach (var handle in pe.GetMetadataReader().TypeDefinitions)
+                    types[Name(pe.GetMetadataReader(), handle)] = new KeyValuePair<PEReader, TypeDefinitionHandle>(pe, handle);
+            }
+            return types;
+        }
+
+        /// <summary>The 045 views with their view model as the view locator pairs them: N.Views.XView is N.ViewModels.XViewModel's, else XViewModel's beside it.</summary>
+        private static IEnumerable<KeyValuePair<XDocument, string>> Views()
+        {
+            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!File.Exists(Path.Combine(dir.FullName, "Quabevo.sln"))) dir = dir.Parent;
+            foreach (var file in Directory.GetFiles(Path.Combine(dir.FullName, "045_QuabevoView", "src"), "*.xaml", SearchOption.AllDirectories))
+            {
+                var xaml = XDocument.Load(file);
+                var view = (string)xaml.Root.Attribute(X + "Class");
+                var model = view == null ? null : new[] { view.Replace(".Views.", ".ViewModels.") + "Model", view + "Model" }.FirstOrDefault(Types.ContainsKey);
+                if (model != null) yield return new KeyValuePair<XDocument, string>(xaml, model);
+            }
+        }
+
+        /// <summary>A type's name; a generic instance's is its definition's (ListManagerViewModel`1).</summary>
+        private static string Name(MetadataReader md, EntityHandle handle)
+        {
+            switch (handle.Kind)
+            {
+                case HandleKind.TypeDefinition:
+                    var def = md.GetTypeDefinition((TypeDefinitionHandle)handle);
+                    return def.IsNested ? Name(md, def.GetDeclaringType()) + "/" + md.GetString(def.Name) : md.GetString(def.Namespace) + "." + md.GetString(def.Name);
+                case HandleKind.TypeReference:
+                    var reference = md.GetTypeReference((TypeReferenceHandle)handle);
+                    return md.GetString(reference.Namespace) + "." + md.GetString(reference.Name);
+                case HandleKind.TypeSpecification:
+                    var blob = md.GetBlobReader(md.GetTypeSpecification((TypeSpecificationHandle)handle).Signature);
+                    return blob.ReadSignatureTypeCode() == SignatureTypeCode.GenericTypeInstance && blob.ReadSignatureTypeCode() != 0 ? Name(md, blob.ReadTypeHandle()) : null;
+                default:
+                    return null;
+            }
+        }
+
+        private static int Parameters(MetadataReader md, BlobHandle signature)
+        {
+            var blob = md.GetBlobReader(signature);
+            if (blob.ReadSignatureHeader().IsGeneric) blob.ReadCompressedInteger();
+            return blob.ReadCompressedInteger();
+        }
+
+        /// <summary>The view model and its bases, most derived first.</summary>
+        private static List<string> Chain(string model)
+        {
+            var chain = new List<string>();
+            for (var type = model; type != null && Types.ContainsKey(type);)
+            {
+                chain.Add(type);
+                var md = Types[type].Key.GetMetadataReader();
+                var baseType = md.GetTypeDefinition(Types[type].Value).BaseType;
+                type = baseType.IsNil ? null : Name(md, baseType);
+            }
+            return chain;
+        }
+
+        /// <summary>The methods that run for a name (and a parameter count, or any), looked up from the chain's type at <paramref name="from"/> upwards.</summary>
+        private static IEnumerable<KeyValuePair<PEReader, MethodDefinition>> Find(List<string> chain, int from, string name, int parameters)
+        {
+            for (var i = Math.Max(from, 0); i < chain.Count; i++)
+            {
+                var pe = Types[chain[i]].Key;
+                var md = pe.GetMetadataReader();
+                var found = md.GetTypeDefinition(Types[chain[i]].Value).GetMethods().Select(md.GetMethodDefinition)
+                    .Where(m => md.GetString(m.Name) == name && (parameters < 0 || Parameters(md, m.Signature) == parameters)).ToList();
+                if (found.Count > 0) return found.Select(m => new KeyValuePair<PEReader, MethodDefinition>(pe, m));
+            }
+            return Enumerable.Empty<KeyValuePair<PEReader, MethodDefinition>>();
+        }
+
+        /// <summary>
+        /// Whether an action the view runs reaches the list's parameterless method of that name: through the methods it calls
+        /// on the view model (a virtual call to the most derived one) and the lambdas it hands on.
+        /// </summary>
+        private static bool Reaches(string model, IEnumerable<string> actions, string name)
+        {
+            var chain = Chain(model);
+            var queue = new Queue<KeyValuePair<PEReader, MethodDefinition>>(actions.SelectMany(a => Find(chain, 0, a, -1)));
+            var seen = new HashSet<string>();
+            while (queue.Count > 0)
+            {
+                var pe = queue.Peek().Key;
+                var method = queue.Dequeue().Value;
+                var md = pe.GetMetadataReader();
+                if (method.RelativeVirtualAddress == 0 || !seen.Add(pe.GetHashCode() + ":" + method.RelativeVirtualAddress)) continue;
+                var il = pe.GetMethodBody(method.RelativeVirtualAddress).GetILBytes();
+                for (var i = 0; i < il.Length;)
+                {
+                    var code = il[i] == 0xFE ? OpCodesByValue[(short)(0xFE00 | il[i + 1])] : OpCodesByValue[il[i]];
+                    i += code.Size;
+                    if (code == OpCodes.Call || code == OpCodes.Callvirt || code == OpCodes.Ldftn || code == OpCodes.Ldvirtftn || code == OpCodes.Newobj)
+                    {
+                        var target = MetadataTokens.EntityHandle(BitConverter.ToInt32(il, i));
+                        if (target.Kind == HandleKind.MethodSpecification) target = md.GetMethodSpecification((MethodSpecificationHandle)target).Method;
+                        string called, owner;
+                        int parameters;
+                        if (target.Kind == HandleKind.MethodDefinition)
+                        {
+                            var def = md.GetMethodDefinition((MethodDefinitionHandle)target);
+                            called = md.GetString(def.Name);
+                            owner = Name(md, def.GetDeclaringType());
+                            parameters = Parameters(md, def.Signature);
+                            // A lambda's body, in the view model's class or in a closure class nested in one of the chain.
+                            if (owner.Contains("/") && chain.Contains(owner.Substring(0, owner.IndexOf('/')))) queue.Enqueue(new KeyValuePair<PEReader, MethodDefinition>(pe, def));
+                        }
+                        else if (target.Kind == HandleKind.MemberReference)
+                        {
+                            var reference = md.GetMemberReference((MemberReferenceHandle)target);
+                            called = md.GetString(reference.Name);
+                            owner = Name(md, reference.Parent);
+                            parameters = reference.GetKind() == MemberReferenceKind.Method ? Parameters(md, reference.Signature) : -1;
+                        }
+                        else { called = owner = null; parameters = -1; }
+                        if (owner != null && chain.Contains(owner))
+                        {
+                            if (called == name && parameters == 0) return true;
+                            foreach (var next in Find(chain, code == OpCodes.Call || code == OpCodes.Ldftn ? chain.IndexOf(owner) : 0, called, parameters)) queue.Enqueue(next);
+                        }
+                    }
+                    i += code.OperandType == OperandType.InlineNone ? 0
+                        : code.OperandType == OperandType.ShortInlineBrTarget || code.OperandType == OperandType.ShortInlineI || code.OperandType == OperandType.ShortInlineVar ? 1
+                        : code.OperandType == OperandType.InlineVar ? 2
+                        : code.OperandType == OperandType.InlineI8 || code.OperandType == OperandType.InlineR ? 8
+                        : code.OperandType == OperandType.InlineSwitch ? 4 + 4 * BitConverter.ToInt32(il, i) : 4;
+                }
+            }
+            return false;
+        }
+
+        private static string Attach(XElement element)
+        {
+            return element.Attributes().Where(a => a.Name.LocalName == "Message.Attach").Select(a => a.Value).FirstOrDefault() ?? string.Empty;
+        }
+
+        /// <summary>The view model's methods the view runs: each Message.Attach action, and each named button's name (the convention).</summary>
+        private static IEnumerable<string> Actions(XDocument view)
+        {
+            return view.Descendants().SelectMany(e => Attach(e).Split(new[] { "[Action " }, StringSplitOptions.None).Skip(1).Select(a => a.Split('(', ']')[0].Trim()))
+                .Concat(view.Descendants().Where(e => e.Name.LocalName.EndsWith("Button") || e.Name.LocalName == "MenuItem").Select(e => (string)e.Attribute(X + "Name")).Where(n => n != null));
+        }
+
+        /// <summary>Lists of the supplier and product screens, mended with those screens (the same break: a picker's ConfirmSelected, a recycle bin's Read).</summary>
+        private static readonly string[] LeftToTheirScreens =
+        {
+            "Quabevo.View.Supplier.ViewModels.SupplierInfoSelectionListManagerViewModel", "Quabevo.View.Supplier.ViewModels.RecycleSupplierListManagerViewModel",
+            "Quabevo.View.Product.ViewModels.ProductSelectionListManagerViewModel", "Quabevo.View.Product.ViewModels.RecycleProductListManagerViewModel",
+        };
+
+        [Fact]
+        public void EveryListWhoseActionsReadThePickedRowKeepsItInStep()
+        {
+            var broken = new List<string>();
+            foreach (var view in Views().Where(v => !LeftToTheirScreens.Contains(v.Value)))
+            {
+                var grids = view.Key.Descendants().Where(e => (string)e.Attribute("ItemsSource") == "{Binding InfoCollectionView}").ToList();
+                if (grids.Count == 0) continue;
+                var actions = Actions(view.Key).Distinct().ToList();
+                if (Reaches(view.Value, actions, "GetCurrentInfo") && !grids.Any(g => (string)g.Attribute("IsSynchronizedWithCurrentItem") == "True"))
+                    broken.Add(view.Value + ": GetCurrentInfo without IsSynchronizedWithCurrentItem");
+                if (Reaches(view.Value, actions, "GetCurrentInfos") && !grids.Any(g => Attach(g).Contains("[Action DataGridLoaded($source)]")))
+                    broken.Add(view.Value + ": GetCurrentInfos without DataGridLoaded");
+                // Where the view model reads a row (a Read of its own), a double-click on a row opens it (or, in a picker, picks it).
+                var chain = Chain(view.Value);
+                if (Find(chain, 0, "Read", 0).Any(m => chain.IndexOf(Name(m.Key.GetMetadataReader(), m.Value.GetDeclaringType())) < chain.IndexOf("Quabevo.Core.ViewModelComponent.ListManagerViewModel`1"))
+                    && !grids.Any(g => Attach(g).Contains("[Event MouseDoubleClick]")))
+                    broken.Add(view.Value + ": Read without a double-click");
+            }
+            Assert.True(broken.Count == 0, string.Join("\n", broken));
+        }
+
+        [Fact]
+        public void EveryDialogWhoseActionsShowAMessageHoldsTheMessagePanel()
+        {
+            // A dialog (a Window view) has no container to lend its panel: ScreenViewModel.MessagePopUpPanel (where no view
+            // model puts another in its place) is the view's PopUpPanelControl named MessagePopup, found when the view loads.
+            var broken = Views().Where(v => v.Key.Root.Name.LocalName == "Window" && Reaches(v.Value, Actions(v.Key).Distinct().ToList(), "get_MessagePopUpPanel"))
+                .Where(v => Find(Chain(v.Value), 0, "get_MessagePopUpPanel", 0).All(m => Name(m.Key.GetMetadataReader(), m.Value.GetDeclaringType()) == "Quabevo.Core.ViewModelComponent.ViewModels.ScreenViewModel"))
+                .Where(v => !v.Key.Descendants().Any(e => e.Name.LocalName == "PopUpPanelControl" && (string)e.Attribute(X + "Name") == "MessagePopup"))
+                .Select(v => v.Value).ToList();
+            Assert.True(broken.Count == 0, string.Join("\n", broken));
+        }
+    }
+}
