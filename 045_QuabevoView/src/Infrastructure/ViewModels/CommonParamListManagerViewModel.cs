@@ -3,12 +3,14 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Quabevo.Core.Container;
+using Quabevo.Core.Infrastructure;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Core.WPF.Common.Extensions;
 using Quabevo.Core.WPF.Infrastructure.Controls;
+using Quabevo.Core.WPF.Infrastructure.Controls.TreeViewEx;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.QuabevoInfo.ResponseInfo;
 using Quabevo.Data.Entity.QuabevoRequestInfo;
@@ -237,6 +239,27 @@ namespace Quabevo.View.Infrastructure.ViewModels
 
         private void InitSearchDropDownInfo(CommonParam currentInfo)
         {
+        }
+
+        /// <summary>
+        /// 根据所选类别筛选；根节点（AllManager）显示全部
+        /// </summary>
+        public void CommonParamTypeSelected(RoutedPropertyChangedEventArgs<object> e)
+        {
+            var commonParamTypeItem = e.NewValue as TreeViewItemEx;
+            if (commonParamTypeItem == null) return;
+
+            FilterInfosByCommonParamType(EnumParser.ParseWithNullable<CommonParamType>(commonParamTypeItem.SelectMark));
+        }
+
+        private void FilterInfosByCommonParamType(CommonParamType? commonParamType)
+        {
+            // While a name search runs, the tree selection it resets leaves its filter in place.
+            if (_isFilterInfos) return;
+
+            SelectedCommonParamType = commonParamType;
+            InfoCollectionViewFilter(p => p.SaftyGetProperty<bool, CommonParam>(info => info.ParamType.CompareContains(SelectedCommonParamType.ToString())));
+            SelectMarkName = commonParamType == null ? "AllManager" : commonParamType.ToString();
         }
 
         /// <summary>
