@@ -250,13 +250,17 @@ namespace Quabevo.View.Report.Specific {
             BehaviorLogAttribute.WriteReportBehavior(("Delete_" 
                             + reportRecord.Entitle));
             if ((reportRecord != null)) {
+                Action<ReportRecord> uninstall = currentReportRecord => {
+                    currentReportRecord.IsDownloaded = false;
+                    currentReportRecord.IsCommon = false;
+                    currentReportRecord.IsDeleted = true;
+                };
                 // Save toggles the common list, so only a report on it is saved, which takes it off.
                 if ((ClassFactory.GetInstance<IReportRecordRepository>().GetCommonReport(reportRecord.Entitle) != null)) {
-                    UpdateReportRecord(reportRecord.Entitle, reportRecord, currentReportRecord => {
-                        currentReportRecord.IsDownloaded = false;
-                        currentReportRecord.IsCommon = false;
-                        currentReportRecord.IsDeleted = true;
-                    });
+                    UpdateReportRecord(reportRecord.Entitle, reportRecord, uninstall);
+                }
+                else {
+                    uninstall(reportRecord);
                 }
                 try {
                     if (ReportBuilder.dic.ContainsKey(reportRecord.Entitle)) {
