@@ -177,18 +177,11 @@ namespace Quabevo.Tests.View
                 .Concat(view.Descendants().Where(e => e.Name.LocalName.EndsWith("Button") || e.Name.LocalName == "MenuItem").Select(e => (string)e.Attribute(X + "Name")).Where(n => n != null));
         }
 
-        /// <summary>Lists of the supplier and product screens, mended with those screens (the same break: a picker's ConfirmSelected, a recycle bin's Read).</summary>
-        private static readonly string[] LeftToTheirScreens =
-        {
-            "Quabevo.View.Supplier.ViewModels.SupplierInfoSelectionListManagerViewModel", "Quabevo.View.Supplier.ViewModels.RecycleSupplierListManagerViewModel",
-            "Quabevo.View.Product.ViewModels.ProductSelectionListManagerViewModel", "Quabevo.View.Product.ViewModels.RecycleProductListManagerViewModel",
-        };
-
         [Fact]
         public void EveryListWhoseActionsReadThePickedRowKeepsItInStep()
         {
             var broken = new List<string>();
-            foreach (var view in Views().Where(v => !LeftToTheirScreens.Contains(v.Value)))
+            foreach (var view in Views())
             {
                 var grids = view.Key.Descendants().Where(e => (string)e.Attribute("ItemsSource") == "{Binding InfoCollectionView}").ToList();
                 if (grids.Count == 0) continue;
@@ -203,6 +196,18 @@ namespace Quabevo.Tests.View
                     && !grids.Any(g => Attach(g).Contains("[Event MouseDoubleClick]")))
                     broken.Add(view.Value + ": Read without a double-click");
             }
+            Assert.True(broken.Count == 0, string.Join("\n", broken));
+        }
+
+        [Fact]
+        public void EveryPickerShowsTheListItPicksFrom()
+        {
+            // A list picker (a read-only list named ...Selection...ListManager: its ConfirmSelected hands the picked row to
+            // the caller's SelectedAction) whose view lists nothing leaves the caller waiting for a row it never gets.
+            // The category and address pickers list other collections of their own.
+            var broken = Views().Where(v => v.Value.Contains("SelectionListManager") && Chain(v.Value).Contains("Quabevo.Core.ViewModelComponent.ViewModels.ReadOnlyListManagerViewModel`1"))
+                .Where(v => !v.Key.Descendants().Any(e => (string)e.Attribute("ItemsSource") == "{Binding InfoCollectionView}"))
+                .Select(v => v.Value).ToList();
             Assert.True(broken.Count == 0, string.Join("\n", broken));
         }
 

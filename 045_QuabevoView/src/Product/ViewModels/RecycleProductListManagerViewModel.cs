@@ -75,7 +75,12 @@ namespace Quabevo.View.Product.ViewModels
         /// <returns></returns>
         public override void Read()
         {
-            ViewManager.ShowReadDetail<IReadProductDetailViewModel>();
+            var currentInfo = GetCurrentInfo();
+            if (currentInfo == null)
+            {
+                return;
+            }
+            ViewManager.ShowReadDetail<IReadProductDetailViewModel>(currentInfo);
         }
         /// <summary>
         /// 修改
