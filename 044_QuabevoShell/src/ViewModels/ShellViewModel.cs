@@ -449,7 +449,7 @@ namespace Quabevo.Shell.ViewModels
         public void OpenProdCombinationManager()
         {
             IsInfrastructureMenuOpened = false;
-            ViewManager.ShowDialog<IProdCombinationInfoListManagerViewModel>();
+            ViewManager.ShowScreen<IProdCombinationInfoListManagerViewModel>();
         }
 
         /// <summary>库存查询: the stock list lives in the warehouse container.</summary>
