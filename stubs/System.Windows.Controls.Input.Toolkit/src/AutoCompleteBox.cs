@@ -1,4 +1,4 @@
-// Stand-in for the WPF Toolkit's AutoCompleteBox (System.Windows.Controls.Input.Toolkit): text, suggestions and drop-down state; draws nothing of its own.
+// Stand-in for the WPF Toolkit's AutoCompleteBox (System.Windows.Controls.Input.Toolkit): text, suggestions and drop-down state, the Populating event; draws nothing of its own.
 using System.Collections;
 using System.Windows;
 using System.Windows.Controls.Primitives;
@@ -11,11 +11,32 @@ namespace System.Windows.Controls
         event RoutedEventHandler Commit;
     }
 
+    public delegate void PopulatingEventHandler(object sender, PopulatingEventArgs e);
+
+    /// <summary>The text the suggestions are wanted for; the owner fills them and calls PopulateComplete.</summary>
+    public class PopulatingEventArgs : RoutedEventArgs
+    {
+        public PopulatingEventArgs(string parameter, RoutedEvent routedEvent) : base(routedEvent)
+        {
+            Parameter = parameter;
+        }
+
+        public string Parameter { get; private set; }
+
+        public bool Cancel { get; set; }
+    }
+
     public class AutoCompleteBox : Control
     {
         public static readonly DependencyProperty TextProperty = DependencyProperty.Register(
             "Text", typeof(string), typeof(AutoCompleteBox),
-            new FrameworkPropertyMetadata(string.Empty, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+            new FrameworkPropertyMetadata(string.Empty, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnTextChanged));
+
+        public static readonly DependencyProperty MinimumPrefixLengthProperty = DependencyProperty.Register(
+            "MinimumPrefixLength", typeof(int), typeof(AutoCompleteBox), new FrameworkPropertyMetadata(1));
+
+        public static readonly RoutedEvent PopulatingEvent = EventManager.RegisterRoutedEvent(
+            "Populating", RoutingStrategy.Bubble, typeof(PopulatingEventHandler), typeof(AutoCompleteBox));
 
         public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register(
             "ItemsSource", typeof(IEnumerable), typeof(AutoCompleteBox), new FrameworkPropertyMetadata(null));
@@ -30,6 +51,19 @@ namespace System.Windows.Controls
         {
             get { return (string)GetValue(TextProperty); }
             set { SetValue(TextProperty, value); }
+        }
+
+        public int MinimumPrefixLength
+        {
+            get { return (int)GetValue(MinimumPrefixLengthProperty); }
+            set { SetValue(MinimumPrefixLengthProperty, value); }
+        }
+
+        /// <summary>Raised when the typed text reaches MinimumPrefixLength characters.</summary>
+        public event PopulatingEventHandler Populating
+        {
+            add { AddHandler(PopulatingEvent, value); }
+            remove { RemoveHandler(PopulatingEvent, value); }
         }
 
         public IEnumerable ItemsSource
@@ -55,6 +89,21 @@ namespace System.Windows.Controls
         {
             var items = ItemsSource;
             IsDropDownOpen = items != null && items.GetEnumerator().MoveNext();
+        }
+
+        protected virtual void OnPopulating(PopulatingEventArgs e)
+        {
+            RaiseEvent(e);
+        }
+
+        private static void OnTextChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var box = (AutoCompleteBox)d;
+            var text = (string)e.NewValue ?? string.Empty;
+            if (box.MinimumPrefixLength >= 0 && text.Length >= box.MinimumPrefixLength)
+            {
+                box.OnPopulating(new PopulatingEventArgs(text, PopulatingEvent));
+            }
         }
 
         protected virtual void OnDropDownOpened(RoutedPropertyChangedEventArgs<bool> e)

@@ -375,8 +375,8 @@ namespace Quabevo.View.Home.ViewModels
         public void SearchWarehouseProds()
         {
             var resultWh = ClassFactory.GetInstance<IProdSearchResultListManagerViewModel>();
-            resultWh.FilterProds(GetSearchValue("Prod"));
             ActivateItem(resultWh);
+            resultWh.FilterProds(GetSearchValue("Prod"));
             _childView.WindowState = ChildViewState.Maximized;
         }
 
