@@ -9,16 +9,22 @@ namespace Quabevo.Tests.Shell
 {
     /// <summary>
     /// The shell's start (044 AppBootstrapper.Configure needs WPF, so its code is read, not run): once the data layer is
-    /// registered it starts the data caches that the services' SaveWithCache and Cache&lt;T&gt; use.
+    /// registered it starts the data caches that the services' SaveWithCache and Cache&lt;T&gt; use; the application's
+    /// resources hold what the screens look up.
     /// </summary>
     public class ShellStartTests
     {
-        [Fact]
-        public void StartUpStartsTheDataCachesAfterRegisteringTheDataLayer()
+        private static ModuleDefinition Read(string file)
         {
             var resolver = new DefaultAssemblyResolver();
             resolver.AddSearchDirectory(AppDomain.CurrentDomain.BaseDirectory);
-            var shell = ModuleDefinition.ReadModule(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Quabevo.Shell.exe"), new ReaderParameters { AssemblyResolver = resolver });
+            return ModuleDefinition.ReadModule(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), new ReaderParameters { AssemblyResolver = resolver });
+        }
+
+        [Fact]
+        public void StartUpStartsTheDataCachesAfterRegisteringTheDataLayer()
+        {
+            var shell = Read("Quabevo.Shell.exe");
             var calls = shell.GetType("Quabevo.Shell.AppBootstrapper").Methods.Single(m => m.Name == "Configure").Body.Instructions
                 .Where(i => i.OpCode == OpCodes.Call || i.OpCode == OpCodes.Callvirt)
                 .Select(i => (MethodReference)i.Operand).Select(m => m.DeclaringType.FullName + "." + m.Name).ToList();
@@ -26,6 +32,23 @@ namespace Quabevo.Tests.Shell
             var init = calls.IndexOf("Quabevo.Data.Service.Cache.Init");
             var load = calls.IndexOf("Quabevo.Data.Service.Cache.BackGroundLoad");
             Assert.True(registered >= 0 && registered < init && init < load, string.Join("\n", calls));
+        }
+
+        [Fact]
+        public void EveryApplicationResourceTheScreensLookUpIsDefinedInTheShell()
+        {
+            // Application.Current.FindResource throws on a missing key; the purchase and sale lists look up two styles
+            // when their class is first used, so the 采购/销售 tabs did not open.
+            var keys = new[] { "Quabevo.Shell.exe", "Quabevo.View.dll" }.SelectMany(file => Read(file).GetTypes())
+                .SelectMany(t => t.Methods).Where(m => m.HasBody).SelectMany(m => m.Body.Instructions)
+                .Where(i => (i.OpCode == OpCodes.Call || i.OpCode == OpCodes.Callvirt) && ((MethodReference)i.Operand).Name == "FindResource"
+                    && ((MethodReference)i.Operand).DeclaringType.Name == "Application" && i.Previous.OpCode == OpCodes.Ldstr)
+                .Select(i => (string)i.Previous.Operand).Distinct().ToList();
+            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!File.Exists(Path.Combine(dir.FullName, "Quabevo.sln"))) dir = dir.Parent;
+            var app = File.ReadAllText(Path.Combine(dir.FullName, "044_QuabevoShell", "src", "App.xaml"));
+            Assert.NotEmpty(keys);
+            Assert.Empty(keys.Where(key => !app.Contains("x:Key=\"" + key + "\"")));
         }
     }
 }
