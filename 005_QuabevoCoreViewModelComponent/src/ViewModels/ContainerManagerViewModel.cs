@@ -398,7 +398,10 @@ namespace Quabevo.Core.ViewModelComponent.ViewModels {
         }
 
         public void CloseSelectionContentControl() {
-            if (IsSelectChildViewModelOpened) {
+            // Without a toggle button nothing slides the panel out, so its item is taken off.
+            if (BtnCollapseSelecionView == null)
+                ActiveItem2 = null;
+            else if (IsSelectChildViewModelOpened) {
                 ClickCollapseButton();
             }
         }

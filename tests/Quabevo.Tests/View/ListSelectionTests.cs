@@ -222,5 +222,30 @@ namespace Quabevo.Tests.View
                 .Select(v => v.Value).ToList();
             Assert.True(broken.Count == 0, string.Join("\n", broken));
         }
+
+        /// <summary>Whether the view model's parameterless method of that name casts to the given type of 045 (isinst/castclass).</summary>
+        private static bool Casts(string model, string name, string type)
+        {
+            var method = Find(Chain(model), 0, name, 0).FirstOrDefault();
+            if (method.Key == null || method.Value.RelativeVirtualAddress == 0 || !Types.ContainsKey(type)) return false;
+            var token = BitConverter.GetBytes(MetadataTokens.GetToken(Types[type].Value));
+            var il = method.Key.GetMethodBody(method.Value.RelativeVirtualAddress).GetILBytes();
+            return Enumerable.Range(0, Math.Max(il.Length - 4, 0)).Any(i => (il[i] == 0x75 || il[i] == 0x74) && il.Skip(i + 1).Take(4).SequenceEqual(token));
+        }
+
+        [Fact]
+        public void EveryViewWhoseChildSlidesInGivesItsActiveItemTheTransform()
+        {
+            // A view model whose ChangeActiveItem slides the child in (BeginExpandAnimation/BeginCollapseAnimation over
+            // ActiveItemControl, the ActiveItem of the view it casts to) animates RenderTransform.Children[0].X: without a
+            // TransformGroup led by a TranslateTransform the storyboard throws as soon as Modify/Copy/New opens the child.
+            var broken = Views().Where(v => Reaches(v.Value, new[] { "ChangeActiveItem" }, "get_ActiveItemControl")
+                    && Casts(v.Value, "get_ActiveItemControl", (string)v.Key.Root.Attribute(X + "Class")))
+                .Where(v => !v.Key.Descendants().Where(e => (string)e.Attribute(X + "Name") == "ActiveItem")
+                    .Any(e => e.Elements().Any(r => r.Name.LocalName == "ContentControl.RenderTransform"
+                        && r.Elements().Any(g => g.Name.LocalName == "TransformGroup" && g.Elements().Take(1).Any(t => t.Name.LocalName == "TranslateTransform")))))
+                .Select(v => v.Value).ToList();
+            Assert.True(broken.Count == 0, string.Join("\n", broken));
+        }
     }
 }

@@ -176,6 +176,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
             base.OnInitialize();
 
             ProvinceList = SysAdminParamService.LoadProvincesCities(true);
+            NotifyOfPropertyChange(() => ProvinceList);
         }
 
         #endregion

@@ -179,12 +179,15 @@ namespace Quabevo.View.Product.ViewModels
                 return;
             if (MessageDialogView.ShowWarning(SelfView, "Message_ConfirmDelete?", MessageDialogButton.YesNo) != MessageDialogResult.Yes)
                 return;
+            var recycle = ClassFactory.GetInstance<IRecycleProductListManagerViewModel>();
             foreach (var info in infos)
             {
                 var stored = prodInfoService.GetMirror(info) ?? info;
                 stored.Status = info.Status = Status.Recycle;
                 prodInfoService.SaveWithCache(stored);
                 RemoveInfo(info);
+                if (recycle != null)
+                    recycle.AddInfo(info);
             }
             ContainerViewModel.MessagePopUpPanel.Show("Message_DeleteSuccessfully");
         }
