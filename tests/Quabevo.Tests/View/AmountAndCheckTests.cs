@@ -84,13 +84,17 @@ namespace Quabevo.Tests.View
         [InlineData("SaleOrderBill/Views/SaleOrderBillDetailView.xaml", "ProdDataGrid", "Quabevo.View.SaleOrderBill.ViewModels.SaleOrderBillDetailViewModel")]
         [InlineData("WarehouseBill/Views/EnterWarehouseBillDetailView.xaml", "ProdDataGrid", "Quabevo.View.WarehouseBill.ViewModels.EnterWarehouseBillDetailViewModel")]
         [InlineData("WarehouseBill/Views/OutWarehouseBillDetailView.xaml", "ProdDataGrid", "Quabevo.View.WarehouseBill.ViewModels.OutWarehouseBillDetailViewModel")]
+        [InlineData("QuoteBill/Views/QuoteBillDetailView.xaml", "dataGrid", "Quabevo.View.QuoteBill.ViewModels.QuoteBillDetailViewModel")]
+        [InlineData("PurchaseRequisitionBill/Views/PurchaseRequisitionBillDetailView.xaml", "dataGrid", "Quabevo.View.PurchaseRequisitionBill.ViewModels.PurchaseRequisitionBillDetailViewModel")]
         public void ALinesQuantityAndPriceTypedInTheGrid_GiveItsAmountAndTheBillsTotal(string view, string grid, string screenName)
         {
             var cells = Cells(view, grid);
             var screen = (DetailViewModelBase)Screen(screenName);
             var bill = (BillInfo)Activator.CreateInstance(screen.GetType().GetProperty("CurrentInfo").PropertyType);
-            var lines = (IList)bill.GetType().GetProperty("UIProdInfos").GetValue(bill, null);
-            if (lines == null) Set(bill, "UIProdInfos", lines = (IList)Activator.CreateInstance(bill.GetType().GetProperty("UIProdInfos").PropertyType));
+            // The most derived UIProdInfos (the quote's hides its base's).
+            var linesProperty = bill.GetType().GetProperties().Where(p => p.Name == "UIProdInfos").OrderBy(p => p.DeclaringType.IsAssignableFrom(bill.GetType().BaseType)).First();
+            var lines = (IList)linesProperty.GetValue(bill, null);
+            if (lines == null) linesProperty.SetValue(bill, lines = (IList)Activator.CreateInstance(linesProperty.PropertyType.IsInterface ? typeof(ObservableCollection<>).MakeGenericType(linesProperty.PropertyType.GetGenericArguments()) : linesProperty.PropertyType), null);
             var line = (ProdInfoOfBill)Activator.CreateInstance(lines.GetType().GetGenericArguments()[0]);
             line.ProdName = "Bolt";
             lines.Add(line);
@@ -112,6 +116,25 @@ namespace Quabevo.Tests.View
             var expected = cells.Any(c => c.Item1 == "DeductAmount") ? 9m : 10m;
             Assert.Equal(expected, line.Amount);
             Assert.Equal(expected, (decimal)bill.GetType().GetProperty("AggregateAmount").GetValue(bill, null));
+            // The quote's save stops while every line's amount is 0 ("物品报价不能全部为0！").
+            var allZero = screen.GetType().GetMethod("IsAllAmountZero");
+            if (allZero != null) Assert.False((bool)allZero.Invoke(screen, null));
+        }
+
+        [Theory]
+        [InlineData("PurchaseOrder/Views/BatchEnterWarehouseListManagerView.xaml", typeof(Quabevo.Data.Entity.Warehouse.ProdInfoOfEnterWarehouse), "enterQuantity")]
+        [InlineData("SaleOrderBill/Views/BatchOutWarehouseListManagerView.xaml", typeof(Quabevo.Data.Entity.Warehouse.ProdInfoOfOutWarehouse), "outQuantity")]
+        public void TheBatchStockInAndOutGrids_EditTheQuantityTheyPost(string view, Type line, string posted)
+        {
+            // The one editable column is the quantity the batch request posts (and the "no quantity" rule reads); the
+            // read-only one shows what is still to move, which CopyQuality copies into it.
+            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!File.Exists(Path.Combine(dir.FullName, "Quabevo.sln"))) dir = dir.Parent;
+            var columns = XDocument.Load(Path.Combine(dir.FullName, "045_QuabevoView", "src", view)).Descendants().Where(e => e.Name.LocalName == "DataGridTextColumn")
+                .ToLookup(e => (string)e.Attribute("IsReadOnly") == "True", e => line.GetProperty(Regex.Match((string)e.Attribute("Binding"), @"\{Binding (\w+)").Groups[1].Value));
+            var edited = columns[false].Single();
+            Assert.Contains(edited.GetCustomAttributes(true), a => a.GetType().Name == "JsonPropertyAttribute" && ((dynamic)a).PropertyName == posted);
+            Assert.Contains(columns[true], p => p.Name == "Need" + edited.Name.Replace("Quantity", "WarehouseQty"));
         }
 
         [Fact]

@@ -312,7 +312,7 @@ namespace Quabevo.View.QuoteBill.ViewModels
 
                 // A bill saved as new switches the list manager's filter to all quotes so it shows
                 // up there; the call is late-bound through dynamic.
-                vm.FilterSelectedItemChanged(null, new System.Windows.RoutedPropertyChangedEventArgs<System.Object>(null, "AllQuoteManager"));
+                vm.FilterSelectedItemChanged(new System.Windows.RoutedPropertyChangedEventArgs<System.Object>(null, "AllQuoteManager"));
             }
 
         }
