@@ -266,6 +266,15 @@ namespace Quabevo.View.QuoteBill.ViewModels
             return info.QuoteDate ?? default(DateTime);
         }
 
+        /// <summary>
+        /// 本月/今日报价单：左侧树 MonthQuote、TodayQuote 的过滤（容器按键调用）
+        /// </summary>
+        public bool CompareMonth(QuoteBillInfo info, string key)
+        {
+            var date = FilterCompareDate(info);
+            return key == "TodayQuote" ? date.Date == DateTime.Today : date.Year == DateTime.Today.Year && date.Month == DateTime.Today.Month;
+        }
+
         public override void Delete()
         {
             
