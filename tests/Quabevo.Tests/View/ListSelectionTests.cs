@@ -212,6 +212,48 @@ namespace Quabevo.Tests.View
         }
 
         [Fact]
+        public void EveryPagedListShowingItsRowsHasThePager()
+        {
+            // A bill list that loads a page at a time (CountOfPrePage) and declares First/Previous/Next/LastPageHandle shows
+            // the other pages only through buttons named after them.
+            var pager = new[] { "FirstPageHandle", "PreviousPageHandle", "NextPageHandle", "LastPageHandle" };
+            var broken = Views().Where(v => v.Key.Descendants().Any(e => (string)e.Attribute("ItemsSource") == "{Binding InfoCollectionView}")
+                    && Chain(v.Value).Any(t => t.StartsWith("Quabevo.Module.Bill.Base.")) && pager.All(p => Find(Chain(v.Value), 0, p, 0).Any()))
+                .Where(v => pager.Except(Actions(v.Key)).Any() || !v.Key.Descendants().Any(e => (string)e.Attribute("Text") == "{Binding PageCount}"))
+                .Select(v => v.Value).ToList();
+            Assert.True(broken.Count == 0, string.Join("\n", broken));
+        }
+
+        [Fact]
+        public void EveryBillGridColumnShowsAValue()
+        {
+            // In the bill screens (view models built on 008's bill bases) a grid column with neither a binding nor a cell
+            // template stays blank, and a grid that generates no columns and declares none shows no lines.
+            var broken = new List<string>();
+            foreach (var view in Views().Where(v => Chain(v.Value).Any(t => t.StartsWith("Quabevo.Module.Bill.Base."))))
+                foreach (var grid in view.Key.Descendants().Where(e => e.Name.LocalName == "DataGrid"))
+                {
+                    var columns = grid.Elements().Where(e => e.Name.LocalName == "DataGrid.Columns").Elements().ToList();
+                    if ((string)grid.Attribute("AutoGenerateColumns") == "False" && columns.Count == 0) broken.Add(view.Value + ": a grid without columns");
+                    broken.AddRange(columns.Where(c => c.Attribute("Binding") == null && !c.Elements().Any(e => e.Name.LocalName.EndsWith(".CellTemplate")))
+                        .Select(c => view.Value + ": " + ((string)c.Attribute(X + "Name") ?? (string)c.Attribute("Header"))));
+                }
+            Assert.True(broken.Count == 0, string.Join("\n", broken));
+        }
+
+        [Fact]
+        public void EveryContainerTreeHasTheNodesItsViewModelFilters()
+        {
+            // A container's tree hands its FilterSelectedItemChanged the picked node's SelectMark; a tree with no nodes (and
+            // no ItemsSource) leaves the container's lists and new-bill screens unreachable.
+            var broken = Views().SelectMany(v => v.Key.Descendants().Where(e => e.Name.LocalName == "TreeViewEx" && e.Attribute("ItemsSource") == null
+                    && !e.Attributes().Any(a => a.Name.LocalName == "Action.TargetWithoutContext") && Attach(e).Contains("[Action FilterSelectedItemChanged(")
+                    && !e.Descendants().Any(n => n.Name.LocalName == "TreeViewItemEx" && n.Attribute("SelectMark") != null))
+                .Select(e => v.Value)).ToList();
+            Assert.True(broken.Count == 0, string.Join("\n", broken));
+        }
+
+        [Fact]
         public void EveryDialogWhoseActionsShowAMessageHoldsTheMessagePanel()
         {
             // A dialog (a Window view) has no container to lend its panel: ScreenViewModel.MessagePopUpPanel (where no view
