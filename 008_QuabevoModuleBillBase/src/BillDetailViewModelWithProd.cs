@@ -339,7 +339,8 @@ namespace Quabevo.Module.Bill.Base
             }, this);
 
             //默认为新建或修改模式,子视图进行初始化(放在View中加载完成可以异步打开,提升用户体验)
-            if (DetailViewModelMode == DetailViewModelMode.New || DetailViewModelMode == DetailViewModelMode.Modify)
+            // A bill whose lines are still being fetched gets its panel when the picker opens.
+            if ((DetailViewModelMode == DetailViewModelMode.New || DetailViewModelMode == DetailViewModelMode.Modify) && CurrentInfo.UIProdInfos != null)
             {
                 // default(TProd) is null for this class type, so the preloaded panel adds products
                 // instead of replacing a row.
