@@ -44,6 +44,8 @@ namespace Quabevo.View.WarehouseBill.ViewModels
         public OutWarehouseBillDetailViewModel(IOutWarehouseBillInfoService outWarehouseBillInfoService)
         {
             CurBillService = outWarehouseBillInfoService;
+            // The using department's list (LoadCommonParamList) reads the common parameters.
+            CommonParamService = ClassFactory.GetInstance<ICommonParamService>();
             _newDiaplayName = "新建出库单";
             _modifyDiaplayName = "修改出库单";
             _readDiaplayName = "查看出库单详情";
