@@ -55,9 +55,9 @@ namespace Quabevo.View.WarehouseBill.ViewModels
                 return;
             }
             // Same projection as the stored figure, checked before anything on CurrentInfo is
-            // changed.
+            // changed; declining the warning closes without saving.
             if (ModifyInfo.NowQuantity - CurrentInfo.OriginalQuantity + ModifyInfo.OriginalQuantity < 0 //保存后库存数量小于0
-                && MessageDialogView.ShowWarning(SelfView, "设置期初库存后，当前库存小于0，确定保存？", MessageDialogButton.YesNo) == MessageDialogResult.Yes)
+                && MessageDialogView.ShowWarning(SelfView, "设置期初库存后，当前库存小于0，确定保存？", MessageDialogButton.YesNo) == MessageDialogResult.Cancel)
             {
                 TryClose();
                 return;
