@@ -265,7 +265,9 @@ namespace Quabevo.View.Report.ViewModels
         /// </summary>
         public void RefreshLocalReport()
         {
-            var localReports = ReportHelper.InitLocalReports();
+            // Only the installed reports are listed: those whose build is in the report folder (an
+            // uninstalled one has lost its folder, a built-in one no part builds never had one).
+            var localReports = ReportHelper.InitLocalReports().Where(r => File.Exists(UrlHelper.GetReleaseReportAssemblyPath(r.Entitle, r.EntitleLanguageName))).ToList();
             var commonReports = ClassFactory.GetInstance<IReportRecordRepository>().GetCommonReports() ??
                                 new List<ReportRecord>();
             _commonRecordCollections = new ReportRecordCollection
