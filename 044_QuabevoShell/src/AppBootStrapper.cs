@@ -227,12 +227,12 @@ namespace Quabevo.Shell
                 args.Handled = true;
 
                 // For Caliburn action failures the inner exception is reported under the module
-                // name, and then the wrapper is reported again under "启动", so these errors are
-                // handled twice.
+                // name, once; other errors under "启动".
                 if (args.Exception is CaliburnException) {
                     CaliburnException caliburnex = args.Exception as CaliburnException;
                     string moduleName = this.LogModule(caliburnex);
                     this.HandleException(caliburnex.InnerException, moduleName);
+                    return;
                 }
                 this.HandleException(args.Exception, "启动");
 
