@@ -306,7 +306,8 @@ namespace Quabevo.Core.ViewModelComponent
         public virtual void FilterSelectedItemChanged(RoutedPropertyChangedEventArgs<object> e = null)
         {
             if (e != null) {
-                LeftFilterKey = e.NewValue as string;
+                var item = e.NewValue as Quabevo.Core.WPF.Infrastructure.Controls.TreeViewEx.TreeViewItemEx;
+                LeftFilterKey = item != null ? item.SelectMark : e.NewValue as string;
             }
 
             FilterInfos();

@@ -214,23 +214,24 @@ namespace Quabevo.Tests.View
         [Fact]
         public void EveryPagedListShowingItsRowsHasThePager()
         {
-            // A bill list that loads a page at a time (CountOfPrePage) and declares First/Previous/Next/LastPageHandle shows
+            // A list that loads a page at a time (CountOfPrePage) and declares First/Previous/Next/LastPageHandle shows
             // the other pages only through buttons named after them.
             var pager = new[] { "FirstPageHandle", "PreviousPageHandle", "NextPageHandle", "LastPageHandle" };
             var broken = Views().Where(v => v.Key.Descendants().Any(e => (string)e.Attribute("ItemsSource") == "{Binding InfoCollectionView}")
-                    && Chain(v.Value).Any(t => t.StartsWith("Quabevo.Module.Bill.Base.")) && pager.All(p => Find(Chain(v.Value), 0, p, 0).Any()))
+                    && pager.All(p => Find(Chain(v.Value), 0, p, 0).Any()))
                 .Where(v => pager.Except(Actions(v.Key)).Any() || !v.Key.Descendants().Any(e => (string)e.Attribute("Text") == "{Binding PageCount}"))
                 .Select(v => v.Value).ToList();
             Assert.True(broken.Count == 0, string.Join("\n", broken));
         }
 
         [Fact]
-        public void EveryBillGridColumnShowsAValue()
+        public void EveryGridColumnShowsAValue()
         {
-            // In the bill screens (view models built on 008's bill bases) a grid column with neither a binding nor a cell
-            // template stays blank, and a grid that generates no columns and declares none shows no lines.
+            // A grid column with neither a binding nor a cell template stays blank, and a grid that generates no columns and
+            // declares none shows no lines. (045's ProductSelectionListManagerViewModel is registered nowhere: no screen
+            // shows that view, whose 上次进货日期/最小采购量 columns name no property of ProdInfo.)
             var broken = new List<string>();
-            foreach (var view in Views().Where(v => Chain(v.Value).Any(t => t.StartsWith("Quabevo.Module.Bill.Base."))))
+            foreach (var view in Views().Where(v => v.Value != "Quabevo.View.Product.ViewModels.ProductSelectionListManagerViewModel"))
                 foreach (var grid in view.Key.Descendants().Where(e => e.Name.LocalName == "DataGrid"))
                 {
                     var columns = grid.Elements().Where(e => e.Name.LocalName == "DataGrid.Columns").Elements().ToList();
@@ -244,10 +245,10 @@ namespace Quabevo.Tests.View
         [Fact]
         public void EveryContainerTreeHasTheNodesItsViewModelFilters()
         {
-            // A container's tree hands its FilterSelectedItemChanged the picked node's SelectMark; a tree with no nodes (and
-            // no ItemsSource) leaves the container's lists and new-bill screens unreachable.
+            // A container's tree hands its (or its list's) FilterSelectedItemChanged the picked node's SelectMark; a tree with
+            // no nodes (and no ItemsSource) leaves the container's lists and new-bill screens unreachable.
             var broken = Views().SelectMany(v => v.Key.Descendants().Where(e => e.Name.LocalName == "TreeViewEx" && e.Attribute("ItemsSource") == null
-                    && !e.Attributes().Any(a => a.Name.LocalName == "Action.TargetWithoutContext") && Attach(e).Contains("[Action FilterSelectedItemChanged(")
+                    && Attach(e).Contains("[Action FilterSelectedItemChanged(")
                     && !e.Descendants().Any(n => n.Name.LocalName == "TreeViewItemEx" && n.Attribute("SelectMark") != null))
                 .Select(e => v.Value)).ToList();
             Assert.True(broken.Count == 0, string.Join("\n", broken));
