@@ -266,6 +266,34 @@ namespace Quabevo.Tests.View
             Assert.True(broken.Count == 0, string.Join("\n", broken));
         }
 
+        [Fact]
+        public void EveryMultiPickerFillsTheRowsItsConfirmHandsOn()
+        {
+            // A multi-pick list whose ConfirmSelected is the base's hands on GetSelectedInfos (SelectedInfos): unless the
+            // view runs an action that fills them (a tick per row) and ConfirmSelected itself, the caller gets nothing.
+            // (Open, outside this check's job: the payment's invoice picker and the invoice's order picker.)
+            const string multi = "Quabevo.Core.ViewModelComponent.ViewModels.ReadOnlyMultiSelectionViewModel`1";
+            var open = new[] { "Quabevo.View.Invoice.ViewModels.InvoiceMultiSelectionListManagerViewModel", "Quabevo.View.PurchaseOrder.ViewModels.PurchaseOrderBillInvoiceMultiSelectionListManagerViewModel" };
+            var broken = Views().Where(v => !open.Contains(v.Value) && v.Key.Descendants().Any(e => (string)e.Attribute("ItemsSource") == "{Binding InfoCollectionView}"))
+                .Where(v => Find(Chain(v.Value), 0, "ConfirmSelected", 0).Concat(Find(Chain(v.Value), 0, "GetSelectedInfos", 0))
+                    .Select(m => Name(m.Key.GetMetadataReader(), m.Value.GetDeclaringType())).SequenceEqual(new[] { multi, "Quabevo.Core.ViewModelComponent.ViewModels.ReadOnlyListManagerViewModel`1" }))
+                .Where(v => !Actions(v.Key).Contains("ConfirmSelected")
+                    || !Reaches(v.Value, Actions(v.Key).Except(new[] { "ConfirmSelected", "DoubleConfirmSelected", "Cancel" }).Distinct().ToList(), "get_SelectedInfos"))
+                .Select(v => v.Value).ToList();
+            Assert.True(broken.Count == 0, string.Join("\n", broken));
+        }
+
+        [Fact]
+        public void NoListHandsItselfAsTheRowItsActionTakes()
+        {
+            // $dataContext on a grid or list (outside a row template, with no DataContext of its own) is the view model, not a
+            // row: an action taking the row (Select(info)) then gets null and throws; the picked row is <grid>.SelectedItem.
+            var broken = Views().SelectMany(v => v.Key.Descendants().Where(e => e.Name.LocalName.EndsWith("DataGrid") || e.Name.LocalName.EndsWith("ListBox"))
+                    .Where(e => Attach(e).Contains("$dataContext") && !e.AncestorsAndSelf().Any(a => a.Attribute("DataContext") != null || a.Name.LocalName.EndsWith("Template")))
+                    .Select(e => v.Value + ": " + Attach(e))).ToList();
+            Assert.True(broken.Count == 0, string.Join("\n", broken));
+        }
+
         /// <summary>Whether the view model's parameterless method of that name casts to the given type of 045 (isinst/castclass).</summary>
         private static bool Casts(string model, string name, string type)
         {

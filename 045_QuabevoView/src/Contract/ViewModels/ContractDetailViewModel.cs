@@ -87,6 +87,7 @@ namespace Quabevo.View.Contract.ViewModels
             // OnActivate), so pressing save again without changes keeps failing.
             if (_isSameNoInNormal || _isTimeOverlap)
             {
+                MessageDialogView.ShowWarning(SelfView, "Validation_InfoIsWrong");
                 return;
             }
 

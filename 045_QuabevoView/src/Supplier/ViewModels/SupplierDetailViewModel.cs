@@ -284,18 +284,20 @@ namespace Quabevo.View.Supplier.ViewModels
 				}
 			}
 
+			// A new supplier joins the list before the close callback, which may read the list
+			// again (then the fresh rows hold it once).
+			if (this.DetailViewModelMode == Core.ViewModelComponent.ViewModels.DetailViewModelMode.New)
+			{
+				var svm = ClassFactory.GetInstance<INormalSupplierListManagerViewModel>();
+				svm.AddInfo(_currentInfo);
+			}
+
 			// The close callback runs after everything has been persisted, so the caller receives
 			// the saved CurrentInfo.
 			_savedSuccess = true;
 			if (ActionWhenTryClose != null)
 			{
 				ActionWhenTryClose(CurrentInfo);
-			}
-
-			if (this.DetailViewModelMode == Core.ViewModelComponent.ViewModels.DetailViewModelMode.New)
-			{
-				var svm = ClassFactory.GetInstance<INormalSupplierListManagerViewModel>();
-				svm.AddInfo(_currentInfo);
 			}
 		}
 

@@ -8,6 +8,7 @@ using Quabevo.Data.Service;
 using Quabevo.View.Interface;
 using Caliburn.Micro;
 using Quabevo.Core.WPF.Common.Extensions;
+using Quabevo.Special.Theme.Views;
 
 namespace Quabevo.View.Supplier.ViewModels
 {
@@ -122,9 +123,12 @@ namespace Quabevo.View.Supplier.ViewModels
                     IsSameName = true;
                 }
             }
-            // Checked after the duplicate flag is set, so a duplicate stops the save.
+            // Checked after the duplicate flag is set, so a duplicate stops the save (with the
+            // field-error message, as the view has no tip of its own for it).
             if (IsSameName || HasError)
             {
+                if (IsSameName)
+                    MessageDialogView.ShowWarning(SelfView, "Validation_InfoIsWrong");
                 return;
             }
             if (DetailViewModelMode == DetailViewModelMode.Modify)

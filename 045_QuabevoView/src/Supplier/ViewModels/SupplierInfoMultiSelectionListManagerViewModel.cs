@@ -1,3 +1,4 @@
+using System.Linq;
 using Quabevo.Core.Container;
 using Quabevo.Data.Service;
 using Caliburn.Micro;
@@ -49,6 +50,19 @@ namespace Quabevo.View.Supplier.ViewModels
         #endregion
 
         #region 界面事件
+
+        /// <summary>
+        /// 勾选/取消勾选供应商（按SupplierNo匹配），确定时传出SelectedInfos
+        /// </summary>
+        public void Select(SupplierInfo info)
+        {
+            var selectedInfo = SelectedInfos.FirstOrDefault(x => x.SupplierNo == info.SupplierNo);
+            if (selectedInfo == null)
+                SelectedInfos.Add(info);
+            else
+                SelectedInfos.Remove(selectedInfo);
+            info.IsSelected = selectedInfo == null;
+        }
 
         public void New()
         {
