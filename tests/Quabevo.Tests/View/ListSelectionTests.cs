@@ -271,10 +271,8 @@ namespace Quabevo.Tests.View
         {
             // A multi-pick list whose ConfirmSelected is the base's hands on GetSelectedInfos (SelectedInfos): unless the
             // view runs an action that fills them (a tick per row) and ConfirmSelected itself, the caller gets nothing.
-            // (Open, outside this check's job: the payment's invoice picker and the invoice's order picker.)
             const string multi = "Quabevo.Core.ViewModelComponent.ViewModels.ReadOnlyMultiSelectionViewModel`1";
-            var open = new[] { "Quabevo.View.Invoice.ViewModels.InvoiceMultiSelectionListManagerViewModel", "Quabevo.View.PurchaseOrder.ViewModels.PurchaseOrderBillInvoiceMultiSelectionListManagerViewModel" };
-            var broken = Views().Where(v => !open.Contains(v.Value) && v.Key.Descendants().Any(e => (string)e.Attribute("ItemsSource") == "{Binding InfoCollectionView}"))
+            var broken = Views().Where(v => v.Key.Descendants().Any(e => (string)e.Attribute("ItemsSource") == "{Binding InfoCollectionView}"))
                 .Where(v => Find(Chain(v.Value), 0, "ConfirmSelected", 0).Concat(Find(Chain(v.Value), 0, "GetSelectedInfos", 0))
                     .Select(m => Name(m.Key.GetMetadataReader(), m.Value.GetDeclaringType())).SequenceEqual(new[] { multi, "Quabevo.Core.ViewModelComponent.ViewModels.ReadOnlyListManagerViewModel`1" }))
                 .Where(v => !Actions(v.Key).Contains("ConfirmSelected")

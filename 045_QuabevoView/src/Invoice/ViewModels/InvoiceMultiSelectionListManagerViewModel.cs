@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows.Input;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent.ViewModels;
@@ -21,6 +22,19 @@ namespace Quabevo.View.Invoice.ViewModels
             {
                 return "请选择发票记录";
             }
+        }
+
+        /// <summary>
+        /// 勾选/取消勾选发票（按InvoiceNo匹配），确定时传出SelectedInfos
+        /// </summary>
+        public void Select(InvoiceBillInfo info)
+        {
+            var selectedInfo = SelectedInfos.FirstOrDefault(x => x.InvoiceNo == info.InvoiceNo);
+            if (selectedInfo == null)
+                SelectedInfos.Add(info);
+            else
+                SelectedInfos.Remove(selectedInfo);
+            info.IsSelected = selectedInfo == null;
         }
 
         /// <summary>

@@ -165,6 +165,19 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
             base.FilterInfos(e);
         }
 
+        /// <summary>
+        /// 勾选/取消勾选采购订单（按BillNo匹配），确定时传出SelectedInfos
+        /// </summary>
+        public void Select(PurchaseOrderBillInfo info)
+        {
+            var selectedInfo = SelectedInfos.FirstOrDefault(x => x.BillNo == info.BillNo);
+            if (selectedInfo == null)
+                SelectedInfos.Add(info);
+            else
+                SelectedInfos.Remove(selectedInfo);
+            info.IsSelected = selectedInfo == null;
+        }
+
         public override void Cancel()
         {
             if (this.SelectedAction != null)
