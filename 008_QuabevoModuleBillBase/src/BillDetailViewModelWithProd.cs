@@ -295,10 +295,13 @@ namespace Quabevo.Module.Bill.Base
 
         protected virtual ICommonHandler<T> CurBillService { get => _curBillService; set => _curBillService = value; }
 
-        protected override void OnViewLoaded(object view)
+        /// <summary>
+        /// Watches the bill's rows and supplier; run when the view loads and again by a screen whose
+        /// lines arrive later and replace CurrentInfo.
+        /// </summary>
+        protected override void AddSubscribeNotify()
         {
-            base.OnViewLoaded(view);
-            InitAutoCompleteProdList();
+            base.AddSubscribeNotify();
             if (CurrentInfo.UIProdInfos != null)
             {
                 // When the first row changes, reload the supplier list, since narrowing uses the
@@ -337,6 +340,13 @@ namespace Quabevo.Module.Bill.Base
                         break;
                 }
             }, this);
+        }
+
+        protected override void OnViewLoaded(object view)
+        {
+            base.OnViewLoaded(view);
+            InitAutoCompleteProdList();
+            AddSubscribeNotify();
 
             //默认为新建或修改模式,子视图进行初始化(放在View中加载完成可以异步打开,提升用户体验)
             // A bill whose lines are still being fetched gets its panel when the picker opens.

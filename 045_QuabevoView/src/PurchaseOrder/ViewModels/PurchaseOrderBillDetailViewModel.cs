@@ -160,6 +160,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
             {
                 CurrentInfo = quabevoResponse.Info;
                 NotifyCurrentChanged();
+                AddSubscribeNotify();
                 if (requestCompleted != null)
                 {
                     requestCompleted();
