@@ -239,10 +239,6 @@ namespace Quabevo.Shell
             };
         }
 
-        protected override void OnUnhandledException(object sender,System.Windows.Threading.DispatcherUnhandledExceptionEventArgs e) {
-            this.HandleException(e.Exception, "未知异常");
-        }
-
         /// <summary>
         /// 获取异常所在的模块名
         /// </summary>
