@@ -332,9 +332,6 @@ namespace Quabevo.View.Paymentrecord.ViewModels
 
                     dynamic InvoiceListManager = InvoiceListManagerViewModel;
                     InvoiceListManager.SearchString = null;
-                    // Clearing the related filter together with the search text makes a tree click
-                    // show an unfiltered invoice list.
-                    InvoiceListManager.IsRelatedFiltered = false;
                     switch (key)
                     {
                         case "AllInvoice":

@@ -327,9 +327,6 @@ namespace Quabevo.View.ReceiverBill.ViewModels
 
                 dynamic returnedList = ReturnedListManagerViewModel;
                 returnedList.SearchString = null;
-                // Clearing the related filter means every left-filter switch starts the returns
-                // list unfiltered by relation.
-                returnedList.IsRelatedFiltered = false;
 
                 switch (key)
                 {
