@@ -82,6 +82,30 @@ namespace Quabevo.Tests.View
         }
 
         [Fact]
+        public void ASaleOrdersQuickStockOut_IsSentInTheDraftsMainStore()
+        {
+            // The sale list's 快捷出库 hands the order to SaveFromAnotherBill; each line goes out with what is still to deliver.
+            var order = new SaleOrderBillInfo { BillNo = "SO-1", UIProdInfos = new ObservableCollection<ProdInfoOfSaleOrder>
+            {
+                new ProdInfoOfSaleOrder { ProdNo = "P1", ProdName = "Bolt", Quantity = 10, ReceiverQuantity = 4 },
+            } };
+            var detail = (DetailViewModel<OutWarehouseBillInfo>)Activator.CreateInstance(ScreenType("WarehouseBill.ViewModels.OutWarehouseBillDetailViewModel"), new object[] { null });
+            var seen = RemoteSaveTests.Serve(request => request.StartsWith("GET")
+                ? "{\"retCode\":\"0\",\"warehouses\":[{\"name\":\"Side\"},{\"name\":\"Main\",\"isCommon\":true}]}"
+                : "{\"retCode\":\"0\",\"data\":\"CK-7\"}", () =>
+            {
+                // The stock-out list's refresh after it needs the warehouse container, which ClassFactory gives on Windows only.
+                Record.Exception(() => ((IOutWarehouseBillDetailViewModel)detail).SaveFromAnotherBill(order));
+            });
+            Assert.Equal("GET /outwares/pre/create", seen[0]);
+            Assert.StartsWith("POST /outwares json=", seen[1]);
+            Assert.Contains("\"warehouseName\":\"Main\"", seen[1]);
+            Assert.Equal(2, seen.Count);
+            Assert.Equal("CK-7", detail.CurrentInfo.BillNo);
+            Assert.Equal(6, detail.CurrentInfo.UIProdInfos[0].Quantity);
+        }
+
+        [Fact]
         public void ANewTransfer_KeepsTheDefaultReceivingStore()
         {
             var detail = (DetailViewModel<AllocateBillInfo>)Activator.CreateInstance(ScreenType("WarehouseBill.ViewModels.AllocateBillDetailViewModel"));

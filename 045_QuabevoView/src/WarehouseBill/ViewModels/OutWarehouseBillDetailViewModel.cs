@@ -223,7 +223,8 @@ namespace Quabevo.View.WarehouseBill.ViewModels
             if (!(info is SaleOrderBillInfo) && !(info is EnterWarehouseBillInfo))
                 return;
             _anotherInfo = info;
-            this.QuabevoRequest(() =>
+            // As the stock-in's: the stores come with the draft (WillNew); the bill goes to the main one, else the first.
+            LoadWillNew(quabevoResponse => this.QuabevoRequest(() =>
             {
                 var order = info as SaleOrderBillInfo;
                 if (order != null)
@@ -244,6 +245,7 @@ namespace Quabevo.View.WarehouseBill.ViewModels
                     CurrentInfo = OutWarehouseBillInfo.Copy((EnterWarehouseBillInfo)info);
                 }
                 CurrentInfo.IsQuickNew = true;
+                StoreRoomInfosSelected = StoreRoomInfoDataSource.FirstOrDefault(s => s.IsMain) ?? StoreRoomInfoDataSource.FirstOrDefault();
                 CurrentInfo.RemoveNoInputtedProdInfos();
                 SumAggregateAmount();
                 return QuabevoOutRequestInfo.SaveNew(CurrentInfo);
@@ -251,7 +253,7 @@ namespace Quabevo.View.WarehouseBill.ViewModels
             {
                 CurrentInfo.BillNo = x.SaftyGetProperty<string, QuabevoDataResultResponse>(ar => ar.Result.SafelyConvertTo<string>());
                 RefreshList();
-            }, errorType: ScreenViewModelExtension.RequestErrorType.IgnoreDataResult);
+            }, errorType: ScreenViewModelExtension.RequestErrorType.IgnoreDataResult));
         }
 
         /// <summary>
