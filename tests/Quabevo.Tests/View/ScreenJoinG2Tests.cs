@@ -1,8 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using Mono.Cecil;
 using Mono.Cecil.Cil;
+using Quabevo.Data.Entity;
 using Xunit;
 
 namespace Quabevo.Tests.View
@@ -32,6 +34,61 @@ namespace Quabevo.Tests.View
                 .ToList();
             Assert.NotEmpty(set);
             Assert.Empty(set.Where(s => !properties.Contains(s.Substring(s.IndexOf('.') + 1))));
+        }
+
+        private static readonly XNamespace X = "http://schemas.microsoft.com/winfx/2006/xaml";
+
+        /// <summary>The source XAML of the view the Caliburn convention finds for the 045 view model.</summary>
+        private static XDocument ViewOf(string viewModel)
+        {
+            var dir = new DirectoryInfo(Dir);
+            while (!File.Exists(Path.Combine(dir.FullName, "Quabevo.sln"))) dir = dir.Parent;
+            var parts = viewModel.Split('.');
+            var path = Path.Combine(dir.FullName, "045_QuabevoView", "src", parts[2], "Views", parts[4].Substring(0, parts[4].Length - "Model".Length) + ".xaml");
+            return File.Exists(path) ? XDocument.Load(path) : null;
+        }
+
+        private static string Attach(XElement e)
+        {
+            return e.Attributes().Where(a => a.Name.LocalName == "Message.Attach").Select(a => a.Value).SingleOrDefault();
+        }
+
+        [Fact]
+        public void EveryBillEditViewWhoseSaveStoresAttachments_AddsAndRemovesThem_AndEveryReadListOpensThem()
+        {
+            // The view models whose Save hands 008's AttachmentInfos on (SaveAttachment, or the list itself): their views run
+            // 008's AddAttachment and RemoveAttachment(the row).
+            var resolver = new DefaultAssemblyResolver();
+            resolver.AddSearchDirectory(Dir);
+            var module = ModuleDefinition.ReadModule(Path.Combine(Dir, "Quabevo.View.dll"), new ReaderParameters { AssemblyResolver = resolver });
+            var saving = module.GetTypes().Where(t => t.Methods.Any(m => m.Name == "Save" && m.HasBody && m.Body.Instructions.Any(i =>
+                i.Operand is MethodReference && ((MethodReference)i.Operand).DeclaringType.Name == "BillDetailViewModel`1"
+                && new[] { "SaveAttachment", "get_AttachmentInfos" }.Contains(((MethodReference)i.Operand).Name)))).Select(t => t.FullName).ToList();
+            Assert.Equal(8, saving.Count);
+            foreach (var viewModel in saving)
+            {
+                var view = ViewOf(viewModel);
+                Assert.True(view.Descendants().Any(e => e.Name.LocalName == "Button" && (string)e.Attribute(X + "Name") == "AddAttachment"), viewModel);
+                var list = view.Descendants().Single(e => e.Name.LocalName == "ItemsControl" && (string)e.Attribute("ItemsSource") == "{Binding AttachmentInfos}");
+                Assert.Contains(list.Descendants(), e => Attach(e) == "[Event Click] = [Action RemoveAttachment($dataContext)]");
+            }
+
+            // Every read view whose view model has 008's OpenAttachment opens the attachment double-clicked in its list.
+            var opened = 0;
+            var accepted = new[] { typeof(AttachmentInfoOfBill), typeof(AttachmentInfoOfBill).BaseType }.Select(t => t.FullName).ToList();
+            foreach (var type in module.GetTypes().Where(t => t.Namespace.EndsWith(".ViewModels") && t.Name.EndsWith("ViewModel")))
+            {
+                MethodDefinition open = null;
+                for (var t = type; t != null && open == null; t = t.BaseType == null ? null : t.BaseType.Resolve())
+                    open = t.Methods.FirstOrDefault(m => m.Name == "OpenAttachment");
+                var view = open == null ? null : ViewOf(type.FullName);
+                var list = view == null ? null : view.Descendants().SingleOrDefault(e => (string)e.Attribute(X + "Name") == "lsbCoreAttachments");
+                if (list == null) continue;
+                Assert.Contains(list.Descendants(), e => Attach(e) == "[Event MouseLeftButtonDown] = [Action OpenAttachment($eventArgs, $dataContext)]");
+                Assert.Contains(open.Parameters[1].ParameterType.FullName, accepted);
+                opened++;
+            }
+            Assert.True(opened >= 11);
         }
     }
 }
