@@ -333,6 +333,8 @@ namespace Quabevo.Shell.ViewModels
             ShowScreenInMe(container);
             var webViewModel = ClassFactory.GetInstance<IEnterpriseEditionWebViewModel>();
             webViewModel.ContainerViewModel = container;
+            // As baseMOpenPage: the page opens once the view has loaded; the enterprise address is the home page's.
+            webViewModel.SetLoadedAction(() => webViewModel.webBrowser.Navigate("https://erp.vendor.example/home"));
             container.ShowScreenInMe(webViewModel);
         }
 

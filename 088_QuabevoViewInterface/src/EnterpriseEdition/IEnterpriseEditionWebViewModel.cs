@@ -2,7 +2,7 @@ using Quabevo.Core.ViewModelComponent.Interfaces;
 
 namespace Quabevo.View.Interface.EnterpriseEdition
 {
-    public interface IEnterpriseEditionWebViewModel : IDetailViewModel
+    public interface IEnterpriseEditionWebViewModel : IDetailViewModel, Common.ICommonWebViewModel
     {
     }
 }
