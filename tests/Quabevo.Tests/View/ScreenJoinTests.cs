@@ -12,7 +12,7 @@ namespace Quabevo.Tests.View
     /// <summary>
     /// Joins of the 045 screens that only their built code shows (WPF does not load under Mono).
     /// </summary>
-    public class ScreenJoinG2Tests
+    public class ScreenJoinTests
     {
         private static readonly string Dir = AppDomain.CurrentDomain.BaseDirectory;
 
