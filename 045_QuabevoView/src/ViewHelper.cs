@@ -8,13 +8,48 @@ using Quabevo.Shell.Interface.ViewModels;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Windows;
+using Microsoft.Win32;
+using Quabevo.Core.Infrastructure.Helpers;
+using Quabevo.Special.Theme.Views;
 
 namespace Quabevo.View
 {
     public class ViewHelper
     {
+        /// <summary>
+        /// 导出: the file a list's export request brought back is saved where the user picks, then opened.
+        /// </summary>
+        public static void SaveExportedExcel(ScreenViewModel screen, QuabevoDownloadResponse response)
+        {
+            var saveFileDialog = new SaveFileDialog
+            {
+                Filter = "Excel 2003(*.xls)|*.xls",
+                FileName = response.FileName
+            };
+            var dialogResult = saveFileDialog.ShowDialog();
+            if (!dialogResult.HasValue || !dialogResult.Value)
+            {
+                return;
+            }
+            screen.MessagePopUpPanel.Show("FileExportSuccessfullyMsg");
+            try
+            {
+                var bytesExport = response.Data;
+                using (FileStream file = new FileStream(saveFileDialog.FileName, FileMode.Create))
+                {
+                    file.Write(bytesExport, 0, bytesExport.Length);
+                }
+                ExcelHelper.OpenExcel(saveFileDialog.FileName);
+            }
+            catch (IOException)
+            {
+                MessageDialogView.ShowWarning(screen.SelfView, "DownloadImportErrorMsg");
+            }
+        }
+
         public static bool IsExistPrimaryNo(SystemModule module, long id, string primaryNo, Window owner)
         {
             return false;

@@ -224,33 +224,7 @@ namespace Quabevo.View.Product.ViewModels
             }
             this.QuabevoRequest(() => QuabevoProductRequestInfo.Export(infos), x1 =>
             {
-                x1.SaftyInvoke<QuabevoDownloadResponse>(quabevoResponse1 =>
-                {
-                    var saveFileDialog = new SaveFileDialog
-                    {
-                        Filter = "Excel 2003(*.xls)|*.xls",
-                        FileName = quabevoResponse1.FileName
-                    };
-                    var dialogResult = saveFileDialog.ShowDialog();
-                    if (!dialogResult.HasValue || !dialogResult.Value)
-                    {
-                        return;
-                    }
-                    MessagePopUpPanel.Show("FileExportSuccessfullyMsg");
-                    try
-                    {
-                        var bytesExport = quabevoResponse1.Data;
-                        using (FileStream file = new FileStream(saveFileDialog.FileName, FileMode.Create))
-                        {
-                            file.Write(bytesExport, 0, bytesExport.Length);
-                        }
-                        ExcelHelper.OpenExcel(saveFileDialog.FileName);
-                    }
-                    catch (IOException)
-                    {
-                        MessageDialogView.ShowWarning(SelfView, "DownloadImportErrorMsg");
-                    }
-                });
+                x1.SaftyInvoke<QuabevoDownloadResponse>(quabevoResponse1 => ViewHelper.SaveExportedExcel(this, quabevoResponse1));
             });
         }
 
