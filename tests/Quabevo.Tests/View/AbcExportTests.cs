@@ -1,13 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Net;
-using System.Reflection;
-using System.Threading;
 using Castle.DynamicProxy;
-using Quabevo.Core.Common.SOACaller;
 using Quabevo.Data.Entity;
-using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.View.Base;
 using Quabevo.View.Interface;
 using Xunit;
@@ -35,28 +29,8 @@ namespace Quabevo.Tests.View
         [Fact]
         public void ProductList_ExportPostsTheProductsTheAbcToolHandedIn()
         {
-            var seen = new List<string>();
-            var listener = new HttpListener();
-            listener.Prefixes.Add(QuabevoWebApiUrl.AppServerOnly + "/");
-            listener.Start();
-            new Thread(() =>
-            {
-                try
-                {
-                    var ctx = listener.GetContext();
-                    var body = WebUtility.UrlDecode(new StreamReader(ctx.Request.InputStream).ReadToEnd());
-                    lock (seen) seen.Add(ctx.Request.HttpMethod + " " + ctx.Request.Url.AbsolutePath.Substring(ctx.Request.Url.AbsolutePath.IndexOf("/pc/v1/") + 6).Replace("//", "/") + " " + body);
-                    var bytes = System.Text.Encoding.UTF8.GetBytes("{\"retCode\":\"1\"}");
-                    ctx.Response.ContentType = "application/json";
-                    ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                    ctx.Response.Close();
-                }
-                catch (Exception) { }
-            }) { IsBackground = true }.Start();
             var shell = new LaterLoading();
-            var field = typeof(ViewManager).GetField("_shellViewModel", BindingFlags.NonPublic | BindingFlags.Static);
-            field.SetValue(null, new ProxyGenerator().CreateInterfaceProxyWithoutTarget<IShellViewModel>(shell));
-            try
+            var seen = RemoteSaveTests.Serve(request => "{\"retCode\":\"1\"}", () =>
             {
                 var list = (INormalProductListManagerViewModel)Activator.CreateInstance(
                     typeof(ViewLoader).Assembly.GetType("Quabevo.View.Product.ViewModels.NormalProductListManagerViewModel", true), true);
@@ -65,12 +39,7 @@ namespace Quabevo.Tests.View
                 list.Export();
                 list.ExportProds = null;
                 Assert.False(shell.Request());
-            }
-            finally
-            {
-                field.SetValue(null, null);
-                listener.Close();
-            }
+            }, shell);
             Assert.Equal(1, seen.Count);
             Assert.StartsWith("POST /prods/excel/export ", seen[0]);
             Assert.Matches("name=\"prodCode\"\\s+A1,B2\\s", seen[0]);

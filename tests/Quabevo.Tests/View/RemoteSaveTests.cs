@@ -36,8 +36,9 @@ namespace Quabevo.Tests.View
             }
         }
 
-        /// <summary>Runs the screens with the shell proxy against the listener; gives back "METHOD path form" per request.</summary>
-        internal static List<string> Serve(Func<string, string> answer, Action run)
+        /// <summary>Runs the screens with the shell proxy (by default one that runs each request at once) against the
+        /// listener; gives back "METHOD path form" per request.</summary>
+        internal static List<string> Serve(Func<string, string> answer, Action run, IInterceptor shell = null)
         {
             var seen = new List<string>();
             var listener = new HttpListener();
@@ -55,6 +56,7 @@ namespace Quabevo.Tests.View
                         var method = ctx.Request.QueryString["_method"] ?? ctx.Request.HttpMethod;
                         lock (seen) seen.Add((method + " " + path + " " + body).Trim());
                         var bytes = System.Text.Encoding.UTF8.GetBytes(answer(method + " " + path));
+                        ctx.Response.ContentType = "application/json";
                         ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
                         ctx.Response.Close();
                     }
@@ -62,7 +64,7 @@ namespace Quabevo.Tests.View
                 catch (Exception) { }
             }) { IsBackground = true }.Start();
             var field = typeof(ViewManager).GetField("_shellViewModel", BindingFlags.NonPublic | BindingFlags.Static);
-            field.SetValue(null, new ProxyGenerator().CreateInterfaceProxyWithoutTarget<IShellViewModel>(new RunsLoading()));
+            field.SetValue(null, new ProxyGenerator().CreateInterfaceProxyWithoutTarget<IShellViewModel>(shell ?? new RunsLoading()));
             try { run(); }
             finally
             {
