@@ -50,5 +50,21 @@ namespace Quabevo.Tests.Shell
             Assert.NotEmpty(keys);
             Assert.Empty(keys.Where(key => !app.Contains("x:Key=\"" + key + "\"")));
         }
+
+        [Fact]
+        public void LoadingHandsAFalseResultToTheFailureCallback()
+        {
+            // QuabevoRequest's func returns false on a rejected answer and leaves all failure handling (server message,
+            // re-login, renew prompt) to the callback; ShellViewModel.Loading runs on a worker and UIThread, which do
+            // nothing under Mono, so its code is read: the callback is handed on in the finally block, not only on a throw.
+            var lambdas = Read("Quabevo.Shell.exe").GetType("Quabevo.Shell.ViewModels.ShellViewModel").NestedTypes
+                .SelectMany(t => t.Methods).Where(m => m.HasBody).ToList();
+            var failure = lambdas.Single(m => m.Body.Instructions.Any(i => i.Operand is MethodReference
+                && ((MethodReference)i.Operand).DeclaringType.FullName == "System.Action`1<System.Exception>" && ((MethodReference)i.Operand).Name == "Invoke"));
+            var worker = lambdas.Single(m => m.Body.Instructions.Any(i => i.OpCode == OpCodes.Ldftn && ((MethodReference)i.Operand).Resolve() == failure));
+            var handedOn = worker.Body.Instructions.Single(i => i.OpCode == OpCodes.Ldftn && ((MethodReference)i.Operand).Resolve() == failure);
+            Assert.Contains(worker.Body.ExceptionHandlers, h => h.HandlerType == ExceptionHandlerType.Finally
+                && h.HandlerStart.Offset <= handedOn.Offset && handedOn.Offset < h.HandlerEnd.Offset);
+        }
     }
 }
