@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Reflection;
 using System.Runtime.Serialization;
 using Autofac;
 using Castle.DynamicProxy;
+using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Data.Entity;
@@ -103,6 +105,44 @@ namespace Quabevo.Tests.View
             Assert.Equal(2, seen.Count);
             Assert.Equal("CK-7", detail.CurrentInfo.BillNo);
             Assert.Equal(6, detail.CurrentInfo.UIProdInfos[0].Quantity);
+        }
+
+        /// <summary>A shell whose workers answer in the reverse order of the requests (the first lands last).</summary>
+        private sealed class FirstAnswerLast : IInterceptor
+        {
+            public readonly Stack<Action> Answers = new Stack<Action>();
+
+            public void Intercept(IInvocation invocation)
+            {
+                if (invocation.Method.Name == "Loading" && invocation.Arguments.Length == 4 && ((Func<bool>)invocation.Arguments[1])())
+                    Answers.Push((Action)invocation.Arguments[2]);
+            }
+        }
+
+        [Fact]
+        public void ModifyOfASaleOrderStockInOrStockOut_FetchesTheDetailOnce_AndWatchesTheOneItKeeps()
+        {
+            // 修改 opens the detail in Modify: 005's LoadModifyInfo loads the list's row through LoadRelativeEntity, then the
+            // screen's LoadModifyInfo loads it with its AddSubscribeNotify, which an edited line's SumAmount needs (HasChanged).
+            // Neither runs whole under Mono (008's bill container comes from ClassFactory, the subscriptions need WPF's weak
+            // events), so the two loads are called as LoadModifyInfo calls them.
+            foreach (var screen in new[] { "SaleOrderBill.ViewModels.SaleOrderBillDetailViewModel/saleorders", "WarehouseBill.ViewModels.EnterWarehouseBillDetailViewModel/enterwares", "WarehouseBill.ViewModels.OutWarehouseBillDetailViewModel/outwares" })
+            {
+                var detail = (IDetailViewModel)Activator.CreateInstance(ScreenType(screen.Split('/')[0]), new object[] { null });
+                var row = (BillInfo)Activator.CreateInstance(detail.GetType().BaseType.GetGenericArguments()[0]);
+                row.BillNo = "B-1";
+                object watched = null;
+                var shell = new FirstAnswerLast();
+                var seen = RemoteSaveTests.Serve(request => "{\"retCode\":\"0\",\"data\":{\"billNo\":\"B-1\"}}", () =>
+                {
+                    detail.DetailViewModelMode = DetailViewModelMode.Modify;
+                    detail.GetType().GetMethod("LoadRelativeEntity").Invoke(detail, new object[] { row, null });
+                    detail.GetType().GetMethod("LoadRelativeEntity").Invoke(detail, new object[] { row, (Action)(() => watched = detail.GetCurrentInfo()) });
+                    while (shell.Answers.Count > 0) shell.Answers.Pop()();
+                }, shell);
+                Assert.Equal(new[] { "GET /" + screen.Split('/')[1] + "/B-1" }, seen);
+                Assert.Same(watched, detail.GetCurrentInfo());
+            }
         }
 
         [Fact]

@@ -121,7 +121,8 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
         public override void LoadRelativeEntity(object obj, Action requestCompleted = null)
         {
             var info = obj as SaleOrderBillInfo;
-            if (info == null)
+            // Modify fetches the detail once, in LoadModifyInfo, subscribing when it answers: base.LoadModifyInfo's bare call fetches nothing.
+            if (info == null || (requestCompleted == null && DetailViewModelMode == DetailViewModelMode.Modify))
             {
                 return;
             }

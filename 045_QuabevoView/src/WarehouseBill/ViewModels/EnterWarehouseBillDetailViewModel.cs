@@ -157,7 +157,8 @@ namespace Quabevo.View.WarehouseBill.ViewModels
         public override void LoadRelativeEntity(object obj, Action requestCompleted = null)
         {
             var info = obj as EnterWarehouseBillInfo;
-            if (info == null)
+            // Modify fetches the detail once, in LoadModifyInfo, subscribing when it answers: base.LoadModifyInfo's bare call fetches nothing.
+            if (info == null || (requestCompleted == null && DetailViewModelMode == DetailViewModelMode.Modify))
             {
                 return;
             }
