@@ -553,12 +553,14 @@ namespace Quabevo.Data.Entity
 
         /// <summary>
         /// isNoUnit is not used; only the unit's ParamName is taken, or null when no unit is given.
+        /// The product starts with no suppliers: an empty SupplierNos, which the supplier code reads as it is.
         /// </summary>
         public static ProdInfo New(CommonParam unit, bool isNoUnit = false)
         {
             var result = new ProdInfo
             {
                 Unit = unit != null ? unit.ParamName : null,
+                SupplierNos = string.Empty,
             };
             return result;
         }

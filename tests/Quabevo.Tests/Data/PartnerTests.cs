@@ -68,6 +68,21 @@ namespace Quabevo.Tests.Data
         }
 
         [Fact]
+        public void NewProductsLetTheSupplierDeleteScanTheProductCache()
+        {
+            // The product detail and the import make new products with ProdInfo.New, written as AddProdInfo writes them.
+            // The product cache holds the saved product (SaveWithCache) or, once loaded, the stored row (GetAll). The
+            // recycle bin's permanent delete and 清空 run SupplierInfoService.DeleteSuppliernfo, which scans that cache
+            // as below; it can't run whole here (the cache's managers and its product service come from ClassFactory).
+            var bolt = ProdInfo.New(null, true);
+            bolt.ProdNo = "WP-1";
+            bolt.ProdName = "Bolt";
+            Seed(bolt);
+            var cache = Get<IProdInfoService>().GetAll(false).Concat(new[] { bolt });
+            Assert.Empty(cache.Where(x => x.SupplierNos.Contains(Supplier.SupplierNo)));
+        }
+
+        [Fact]
         public void CustomerEditReplacesContactsAndDeleteIsSoft()
         {
             var service = Get<ICustomerInfoService>();
