@@ -23,6 +23,7 @@ namespace Quabevo.View.ListImportExport
         private readonly IList<CustomPropInfo> _customPropInfos;
         private readonly IProdInfoService _prodInfoService;
         private readonly IWarehouseInfoService _warehouseInfoService;
+        private readonly ISerialNumService _serialNumService;
         private readonly LengthLimitValidationRule _nowQuantityValidator = new LengthLimitValidationRule()
         {
             IsEnableValidate=true,
@@ -81,16 +82,17 @@ namespace Quabevo.View.ListImportExport
 
         #region 构造方法
         public ProductExcel(Window owner, IList<CustomPropInfo> customPropInfos)
-            : this(owner, customPropInfos, ClassFactory.GetInstance<IProdInfoService>(), ClassFactory.GetInstance<IWarehouseInfoService>())
+            : this(owner, customPropInfos, ClassFactory.GetInstance<IProdInfoService>(), ClassFactory.GetInstance<IWarehouseInfoService>(), ClassFactory.GetInstance<ISerialNumService>())
         {
         }
 
-        public ProductExcel(Window owner, IList<CustomPropInfo> customPropInfos, IProdInfoService prodInfoService, IWarehouseInfoService warehouseInfoService)
+        public ProductExcel(Window owner, IList<CustomPropInfo> customPropInfos, IProdInfoService prodInfoService, IWarehouseInfoService warehouseInfoService, ISerialNumService serialNumService)
             : base(owner)
         {
             _customPropInfos = customPropInfos;
             _prodInfoService = prodInfoService;
             _warehouseInfoService = warehouseInfoService;
+            _serialNumService = serialNumService;
         }
         #endregion
 
@@ -200,6 +202,9 @@ namespace Quabevo.View.ListImportExport
             var customPropInfos = _customPropInfos ?? new List<CustomPropInfo>();
             var cusTitleIndexes = importCusTitles.Select(t => Tuple.Create(t, t.IsNullOrEmpty() ? -1 : customPropInfos.IndexOf(customPropInfos.FirstOrDefault(x => x.PropName == t)))).ToList();
             var mainFeildDuplicateRows = new List<int>();
+            // New products are numbered by the product rule, on from today's highest number.
+            var today = DateTime.Today;
+            var serialNo = _serialNumService.GetCurrentMaxPrimarySerialNoForImport(SystemModule.Product, today);
             for (int rowIndex = RowIndexOfFirstData; rowIndex <= sheet.LastRowNum; rowIndex++)
             {
                 var row = sheet.GetRow(rowIndex);
@@ -243,7 +248,7 @@ namespace Quabevo.View.ListImportExport
                 }
                 else
                 {
-                    prodInfo.ProdNo = string.Format("WP{0}{1:D4}", DateTime.Now.ToString("yyyyMMddHHmmss"), prodInfosInExcel.Count);
+                    prodInfo.ProdNo = _serialNumService.GetPrimaryNoForImport(SystemModule.Product, today, ++serialNo);
                 }
                 prodInfosInExcel.Add(prodInfoEx);
             }

@@ -17,7 +17,7 @@ namespace Quabevo.Tests.ViewExcel
     /// 045's ListImportExport/ProductExcel as the product list's Import runs it, from the workbook on (the file
     /// dialog and the loading don't run under Mono), against the template database. Writing a product needs
     /// ClassFactory (PrimaryNumChecker, see DataTest), so the service's ImportProdInfo keeps what it is handed;
-    /// every other call goes to the real service.
+    /// every other call goes to the real service, and new products are numbered by the real serial-number service.
     /// </summary>
     public class ProductExcelTests : DataTest
     {
@@ -37,7 +37,7 @@ namespace Quabevo.Tests.ViewExcel
         /// <summary>RealImport on a ProductExcel made as the list makes it (the owner window, here none, is left out).</summary>
         private static string Import(IProdInfoService prodInfoService, IWorkbook workbook)
         {
-            var excel = Activator.CreateInstance(typeof(ProductExcel), null, new List<CustomPropInfo> { new CustomPropInfo { PropName = "Color" } }, prodInfoService, Get<IWarehouseInfoService>());
+            var excel = Activator.CreateInstance(typeof(ProductExcel), null, new List<CustomPropInfo> { new CustomPropInfo { PropName = "Color" } }, prodInfoService, Get<IWarehouseInfoService>(), Get<ISerialNumService>());
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
             typeof(ProductExcel).GetMethod("RealImport", flags).Invoke(excel, new object[] { workbook, workbook.GetSheetAt(0), "prods.xls" });
             return (string)typeof(ExcelBase).GetProperty("ImportResult", flags).GetValue(excel);
@@ -51,8 +51,10 @@ namespace Quabevo.Tests.ViewExcel
         }
 
         [Fact]
-        public void Import_StoresTheCheckedRowsUnderTheirNewCategoryAndReportsTheFaultyRow()
+        public void Import_StoresTheCheckedRowsUnderTheirNewCategoryNumberedOnFromTodaysProducts_AndReportsTheFaultyRow()
         {
+            var day = DateTime.Today.ToString("yyyyMMdd");
+            Seed(new ProdInfo { ProdNo = "WP-" + day + "-0001", ProdName = "Gear" });
             var workbook = new HSSFWorkbook();
             var sheet = workbook.CreateSheet();
             Row(sheet, 3, "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "Color");
@@ -68,7 +70,7 @@ namespace Quabevo.Tests.ViewExcel
             Assert.Equal(new[] { "Bolt", "Washer" }, keep.Imported.Select(x => x.ProdName));
             Assert.All(keep.Imported, x => Assert.Equal(screws.CatCode, x.CatCode));
             Assert.Equal("red", keep.Imported[1].PropValue1);
-            Assert.NotEqual(keep.Imported[0].ProdNo, keep.Imported[1].ProdNo);
+            Assert.Equal(new[] { "WP-" + day + "-0002", "WP-" + day + "-0003" }, keep.Imported.Select(x => x.ProdNo));
             Assert.Contains("第6行：“单位”为必填项；", result);
         }
     }
