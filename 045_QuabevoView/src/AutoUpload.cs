@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Windows;
@@ -657,7 +658,8 @@ namespace Quabevo.View
                         }
                     }
                 }
-                // Only a backup read whole replaces the data files.
+                // Only a backup read whole replaces the data files, and only once the pooled connections have let go of them.
+                SQLiteConnection.ClearAllPools();
                 foreach (var file in Directory.GetFiles(unzipPath, "*", SearchOption.AllDirectories))
                 {
                     var target = Path.Combine(dataFolder, file.Substring(unzipPath.Length + 1));

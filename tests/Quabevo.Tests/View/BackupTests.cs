@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Text;
 using Quabevo.Core.Common.Helpers;
 using Quabevo.View;
 using Xunit;
@@ -12,8 +15,22 @@ namespace Quabevo.Tests.View
     /// </summary>
     public class BackupTests
     {
+        [DllImport("libc", SetLastError = true)]
+        private static extern int readlink(string path, byte[] buffer, int size);
+
+        /// <summary>Whether this process holds the file open (Linux: its descriptors in /proc/self/fd).</summary>
+        private static bool IsOpen(string file)
+        {
+            var buffer = new byte[4096];
+            return Directory.GetFileSystemEntries("/proc/self/fd").Any(fd =>
+            {
+                var length = readlink(fd, buffer, buffer.Length);
+                return length > 0 && Encoding.UTF8.GetString(buffer, 0, length).StartsWith(file);
+            });
+        }
+
         [Fact]
-        public void ChosenBackupIsRestoredIntoTheDataFolder()
+        public void ChosenBackupIsRestoredIntoTheDataFolder_ThePooledConnectionsLetGoOfTheDatabaseFirst()
         {
             var root = Path.Combine(Path.GetTempPath(), "QuabevoBackup-" + Guid.NewGuid());
             // As PrepareZip: the data folder copied (without the _SD database), a version marker added, zipped with its password.
@@ -25,13 +42,19 @@ namespace Quabevo.Tests.View
             FileHelper.Zip(copy, backup, "quabevo");
             var data = Path.Combine(root, "QuabevoData");
             Directory.CreateDirectory(data);
-            File.WriteAllText(Path.Combine(data, "Quabevo.db3"), "current");
+            var db = Path.Combine(data, "Quabevo.db3");
+            File.WriteAllText(db, "");
             File.WriteAllText(Path.Combine(data, "Quabevo_SD.db3"), "sd");
+            // The running program has read its database through SqliteHelper's pooled connections. On Windows a file
+            // they hold open can't be copied over; here the copy goes through, so the test looks at what stays open.
+            SqliteHelper.Query("select count(*) from sqlite_master", "Data Source=" + db + ";UTF8Encoding=True;Version=3;Pooling=True");
+            Assert.True(IsOpen(db));
             try
             {
                 AutoUpload.Local.Restore(backup, data);
 
-                Assert.Equal("backup", File.ReadAllText(Path.Combine(data, "Quabevo.db3")));
+                Assert.False(IsOpen(db));
+                Assert.Equal("backup", File.ReadAllText(db));
                 Assert.Equal("sd", File.ReadAllText(Path.Combine(data, "Quabevo_SD.db3")));
                 Assert.False(File.Exists(Path.Combine(data, "DBVersion_3.1")));
             }
