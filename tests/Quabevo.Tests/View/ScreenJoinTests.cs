@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Mono.Cecil;
 using Mono.Cecil.Cil;
@@ -89,6 +91,39 @@ namespace Quabevo.Tests.View
                 opened++;
             }
             Assert.True(opened >= 11);
+        }
+
+        [Fact]
+        public void TheSaleOrderAndStockActions_AreRunByAControlOfTheirView_WithAllTheirArguments()
+        {
+            // Actions of first-commit view models that the views written for them reached by no control: each is run by a
+            // named button or a Message.Attach of its view, handed as many arguments as the method takes.
+            var actions = new Dictionary<string, string[]>
+            {
+                { "SaleOrderBill.ViewModels.ReadSaleOrderBillDetailViewModel", new[] { "SendMessage", "ReceiveOrder", "CancelOrder", "OpenOrderLog", "OpenOperateHelp" } },
+                { "WarehouseBill.ViewModels.CheckWarehouseBillDetailViewModel", new[] { "PreviewChangeStoreRoom", "EnableValidateActualQuantity", "DisableValidateActualQuantity" } },
+                { "SaleOrderBill.ViewModels.SaleOrderBillListManagerViewModel", new[] { "OpenInquire", "OpenPayAndInvoiceReport", "OpenSaleAggregateReport", "OpenHelp", "SearchTextPopulating", "SearchProdTextPopulating" } },
+                { "SaleOrderBill.ViewModels.BatchOutWarehouseListManagerViewModel", new[] { "ShowWarehouseInfo", "CloseWarehouseInfoPanel", "RegisterDropDownClosed" } },
+            };
+            var resolver = new DefaultAssemblyResolver();
+            resolver.AddSearchDirectory(Dir);
+            var module = ModuleDefinition.ReadModule(Path.Combine(Dir, "Quabevo.View.dll"), new ReaderParameters { AssemblyResolver = resolver });
+            var missing = new List<string>();
+            foreach (var entry in actions)
+            {
+                var view = ViewOf("Quabevo.View." + entry.Key);
+                var run = view.Descendants().SelectMany(e => Regex.Matches(Attach(e) ?? "", @"\[Action\s+(\w+)(?:\(([^)]*)\))?\]").Cast<Match>()
+                        .Select(m => m.Groups[1].Value + "/" + m.Groups[2].Value.Split(',').Count(a => a.Trim().Length > 0)))
+                    .Concat(view.Descendants().Where(e => e.Name.LocalName == "Button" || e.Name.LocalName == "MenuItem").Select(e => (string)e.Attribute(X + "Name") + "/0")).ToList();
+                foreach (var action in entry.Value)
+                {
+                    MethodDefinition method = null;
+                    for (var t = module.GetType("Quabevo.View." + entry.Key); t != null && method == null; t = t.BaseType == null ? null : t.BaseType.Resolve())
+                        method = t.Methods.FirstOrDefault(m => m.Name == action && m.IsPublic);
+                    if (method == null || !run.Contains(action + "/" + method.Parameters.Count)) missing.Add(entry.Key + "." + action);
+                }
+            }
+            Assert.True(missing.Count == 0, string.Join("\n", missing));
         }
     }
 }
