@@ -1290,13 +1290,7 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
         #region *  报表中心 *  产品销售统计表
         public void OpenSaleAggregateReport()
         {
-            var billInfo = GetCurrentInfo();
-            var prodInfos = new List<ProdInfo> { };
-            foreach (var prodInfo in billInfo.UIProdInfos)
-            {
-            }
-
-            ClassFactory.GetInstance<IReportBuilder>().OpenReportFromModule(SelfView, "ProductSaleAggregate", null);
+            ClassFactory.GetInstance<IReportBuilder>().OpenReportFromModule(SelfView, "SaleAggregateByProductBasic", null);
         }
         #endregion
         #region *  报表中心 *  销售订单回款开票统计表
