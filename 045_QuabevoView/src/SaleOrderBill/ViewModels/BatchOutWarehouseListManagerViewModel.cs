@@ -6,6 +6,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
+using Quabevo.Core.Container;
 using Quabevo.Core.Infrastructure;
 using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent;
@@ -146,6 +147,12 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
             {
                 return;
             }
+            var stock = ClassFactory.GetInstance<IProdInfoService>().GetWarehouseInfo(new ProdInfo() { ProdNo = filterInfo.UsingProdNo });
+            filterInfo.NowQuantity = stock.NowQuantity;
+            filterInfo.UpperQuantity = stock.UpperQuantity;
+            filterInfo.LowerQuantity = stock.LowerQuantity;
+            filterInfo.NewestOutPrice = new SelectorContent() { Header = "最近出库价：", BodyDecimal = ClassFactory.GetInstance<IOutWarehouseBillInfoService>().GetProdLatestPrice(filterInfo.UsingProdNo) };
+            filterInfo.ReferencePrice = new SelectorContent() { Header = "参考价格：", BodyDecimal = ClassFactory.GetInstance<IProdInfoService>().GetProdInfo(filterInfo.UsingProdNo)?.ReferencePrice };
             ListDecorated.Add(key);
 
         }
