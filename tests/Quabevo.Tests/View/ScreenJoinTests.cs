@@ -104,6 +104,9 @@ namespace Quabevo.Tests.View
                 { "WarehouseBill.ViewModels.CheckWarehouseBillDetailViewModel", new[] { "PreviewChangeStoreRoom", "EnableValidateActualQuantity", "DisableValidateActualQuantity" } },
                 { "SaleOrderBill.ViewModels.SaleOrderBillListManagerViewModel", new[] { "OpenInquire", "OpenPayAndInvoiceReport", "OpenSaleAggregateReport", "OpenHelp", "SearchTextPopulating", "SearchProdTextPopulating" } },
                 { "SaleOrderBill.ViewModels.BatchOutWarehouseListManagerViewModel", new[] { "ShowWarehouseInfo", "CloseWarehouseInfoPanel", "RegisterDropDownClosed" } },
+                { "PurchaseOrder.ViewModels.ReadPurchaseOrderBillDetailViewModel", new[] { "SendMessage", "OpenOperateHelp" } },
+                { "PurchaseOrder.ViewModels.PurchaseOrderBillListManagerViewModel", new[] { "OpenHelp", "OpenPurchaseAggregateReport", "OpenPayAndInvoiceReport", "SearchTextPopulating", "SearchProdTextPopulating" } },
+                { "PurchaseRequisitionBill.ViewModels.PurchaseRequisitionBillDetailViewModel", new[] { "ShowWarehouseInfo", "CloseWarehouseInfoPanel", "RegisterDropDownClosed" } },
             };
             var resolver = new DefaultAssemblyResolver();
             resolver.AddSearchDirectory(Dir);
