@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
 using Mono.Cecil;
 using Mono.Cecil.Cil;
 using Xunit;
@@ -77,6 +79,39 @@ namespace Quabevo.Tests.View
             var listIn = Calls(View, "Quabevo.View.InquiryAndQuotation.ViewModels.InquiryListManagerViewModel", "get_ContainerViewModel")
                 .OfType<GenericInstanceMethod>().Single(c => c.Name == "GetInstance").GenericArguments.Single();
             Assert.Equal(shown.FullName, listIn.FullName);
+        }
+
+        [Fact]
+        public void InquiryViews_ReachTheirViewModelsActions_AndTheContractLinesCanBeTicked()
+        {
+            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!File.Exists(Path.Combine(dir.FullName, "Quabevo.sln"))) dir = dir.Parent;
+            Func<string, XDocument> xaml = view => XDocument.Load(Path.Combine(dir.FullName, "045_QuabevoView", "src", view.Replace('.', Path.DirectorySeparatorChar) + ".xaml"));
+            var actions = new Dictionary<string, string[]>
+            {
+                { "InquiryAndQuotation.Views.ReadInquiryDetailView", new[] { "OpenQuotations" } },
+                { "InquiryAndQuotation.Views.InquiryListManagerView", new[] { "OpenPage" } },
+                { "QuoteBill.Views.QuoteBillDetailView", new[] { "ReadInquireBill" } },
+                { "InquireBill.Views.InquireBillPublishQuabevoDetailView", new[] { "OpenCoreCategorySelectionControlView", "RemoveSupplier", "Split" } },
+                { "InquireBill.Views.InquireBillSplitDetailView", new[] { "RemoveBill", "RemoveProd", "ProdChanged" } },
+            };
+            foreach (var view in actions)
+            {
+                // Each "[Action M(args)]" of the view, with its argument count, against M on the view model or its bases.
+                var attached = xaml(view.Key).Descendants().SelectMany(e => e.Attributes().Where(a => a.Name.LocalName == "Message.Attach"))
+                    .SelectMany(a => Regex.Matches(a.Value, @"\[Action (\w+)(?:\(([^)]*)\))?\]").Cast<Match>())
+                    .Select(m => new { Name = m.Groups[1].Value, Args = m.Groups[2].Value.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Length }).ToList();
+                var methods = new List<MethodDefinition>();
+                for (var t = View.GetType("Quabevo.View." + view.Key.Replace(".Views.", ".ViewModels.") + "Model"); t != null; t = t.BaseType == null ? null : t.BaseType.Resolve())
+                    methods.AddRange(t.Methods.Where(m => m.IsPublic));
+                foreach (var action in view.Value)
+                    Assert.True(attached.Any(a => a.Name == action && methods.Any(m => m.Name == action && m.Parameters.Count >= a.Args && m.Parameters.Skip(a.Args).All(p => p.IsOptional))), view.Key + ": " + action);
+            }
+
+            // 订购选中项 orders the lines of the current contract that are ticked (IsSelected).
+            var lines = xaml("Contract.Views.ContractListManagerView").Descendants().Single(e => (string)e.Attribute(XName.Get("Name", "http://schemas.microsoft.com/winfx/2006/xaml")) == "contractProdInfosDG");
+            Assert.Equal("{Binding InfoCollectionView/UIProdInfos}", (string)lines.Attribute("ItemsSource"));
+            Assert.Contains(lines.Descendants(), e => e.Name.LocalName == "CheckBox" && ((string)e.Attribute("IsChecked") ?? "").StartsWith("{Binding IsSelected"));
         }
     }
 }
