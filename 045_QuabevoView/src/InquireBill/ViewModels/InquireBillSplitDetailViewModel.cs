@@ -47,6 +47,7 @@ namespace Quabevo.View.InquireBill.ViewModels
             CurrentInfo = _anotherInfo as InquireBillInfo;
             Split();
             _splitMode = true;
+            NotifyOfPropertyChange(() => SplitMode);
             InquireBillSplitInfos = _splitInfosSortByLevel3;
             RefreshOtherBillList();
         }
