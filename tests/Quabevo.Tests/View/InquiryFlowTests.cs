@@ -87,13 +87,23 @@ namespace Quabevo.Tests.View
             var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             while (!File.Exists(Path.Combine(dir.FullName, "Quabevo.sln"))) dir = dir.Parent;
             Func<string, XDocument> xaml = view => XDocument.Load(Path.Combine(dir.FullName, "045_QuabevoView", "src", view.Replace('.', Path.DirectorySeparatorChar) + ".xaml"));
+            Func<XElement, string> name = e => (string)e.Attribute(XName.Get("Name", "http://schemas.microsoft.com/winfx/2006/xaml"));
+            const string publish = "InquireBill.Views.InquireBillPublishQuabevoDetailView", split = "InquireBill.Views.InquireBillSplitDetailView";
             var actions = new Dictionary<string, string[]>
             {
                 { "InquiryAndQuotation.Views.ReadInquiryDetailView", new[] { "OpenQuotations" } },
                 { "InquiryAndQuotation.Views.InquiryListManagerView", new[] { "OpenPage" } },
                 { "QuoteBill.Views.QuoteBillDetailView", new[] { "ReadInquireBill" } },
-                { "InquireBill.Views.InquireBillPublishQuabevoDetailView", new[] { "OpenCoreCategorySelectionControlView", "RemoveSupplier", "Split" } },
-                { "InquireBill.Views.InquireBillSplitDetailView", new[] { "RemoveBill", "RemoveProd", "ProdChanged" } },
+                { publish, new[] { "OpenCoreCategorySelectionControlView", "RemoveSupplier", "Split" } },
+                { split, new[] { "RemoveBill", "RemoveProd", "ProdChanged" } },
+                { "Contract.Views.ContractListManagerView", new[] { "SelectAll" } },
+            };
+            // The settings the view models read: publish's invite mode, contact flag, deadline and "choose a supplier" hint,
+            // the split's level-2/level-3 grouping.
+            var bound = new Dictionary<string, string[]>
+            {
+                { publish, new[] { "InviteFlag", "ConnectionFlag", "QuoteDeadlineDate", "SupplierChooseTextBlock" } },
+                { split, new[] { "SplitMode" } },
             };
             foreach (var view in actions)
             {
@@ -106,10 +116,23 @@ namespace Quabevo.Tests.View
                     methods.AddRange(t.Methods.Where(m => m.IsPublic));
                 foreach (var action in view.Value)
                     Assert.True(attached.Any(a => a.Name == action && methods.Any(m => m.Name == action && m.Parameters.Count >= a.Args && m.Parameters.Skip(a.Args).All(p => p.IsOptional))), view.Key + ": " + action);
+                var bindings = xaml(view.Key).Descendants().SelectMany(e => e.Attributes()).Select(a => Regex.Match(a.Value, @"^\{Binding (\w+)")).Where(m => m.Success).Select(m => m.Groups[1].Value).ToList();
+                foreach (var property in bound.ContainsKey(view.Key) ? bound[view.Key] : new string[0])
+                    Assert.True(bindings.Contains(property) && methods.Any(m => m.Name == "set_" + property), view.Key + ": " + property);
             }
+            // Publish sends InviteFlag's three modes (0 whole web, 1 also invited, 2 invited only): each has its choice.
+            var modes = xaml(publish).Descendants().Single(e => (string)e.Attribute("SelectedIndex") == "{Binding InviteFlag}");
+            Assert.Equal(3, modes.Elements().Count(e => e.Name.LocalName == "ComboBoxItem"));
+
+            // 优采采购网 opens the online-inquiry address the program is set up with (SiteSetting's InquireUri).
+            var page = xaml("InquiryAndQuotation.Views.InquiryListManagerView").Descendants().Single(e => name(e) == "btnOpenPage");
+            Assert.Contains("[Action OpenPage(btnOpenPage.Tag)]", page.Attributes().Single(a => a.Name.LocalName == "Message.Attach").Value);
+            var tag = Regex.Match((string)page.Attribute("Tag"), @"^\{x:Static (\w+):QuabevoWebApiUrl\.InquireUri\}$");
+            Assert.Equal("clr-namespace:Quabevo.Core.Common.SOACaller;assembly=Quabevo.Core.Common", page.GetNamespaceOfPrefix(tag.Groups[1].Value).NamespaceName);
+            Assert.Contains(Read("Quabevo.Core.Common.dll").GetType("Quabevo.Core.Common.SOACaller.QuabevoWebApiUrl").Properties, p => p.Name == "InquireUri" && p.GetMethod.IsStatic);
 
             // 订购选中项 orders the lines of the current contract that are ticked (IsSelected).
-            var lines = xaml("Contract.Views.ContractListManagerView").Descendants().Single(e => (string)e.Attribute(XName.Get("Name", "http://schemas.microsoft.com/winfx/2006/xaml")) == "contractProdInfosDG");
+            var lines = xaml("Contract.Views.ContractListManagerView").Descendants().Single(e => name(e) == "contractProdInfosDG");
             Assert.Equal("{Binding InfoCollectionView/UIProdInfos}", (string)lines.Attribute("ItemsSource"));
             Assert.Contains(lines.Descendants(), e => e.Name.LocalName == "CheckBox" && ((string)e.Attribute("IsChecked") ?? "").StartsWith("{Binding IsSelected"));
         }
