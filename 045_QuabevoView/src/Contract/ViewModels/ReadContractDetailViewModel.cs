@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Data.Entity;
@@ -238,12 +239,14 @@ namespace Quabevo.View.Contract.ViewModels
                 MessageDialogView.ShowWarning(SelfView, "请至少选择一个物品！");
                 return;
             }
-            // Works on a copy, so unlike the single-item path, the shown contract keeps all its
-            // items.
-            var contract = ContractInfo.Copy(CurrentInfo);
-            contract.ProdInfos =
-                CurrentInfo.ProdInfos.Where(info => info.IsSelected).ToList();
-            ViewManager.ShowDetail<IPurchaseOrderBillDetailViewModel>(DetailViewModelMode.New, PurchaseOrderBillInfo.Copy(contract), null);
+            // The order is made from the contract as Order makes it (supplier, CustomNo, project,
+            // terms) and keeps only the ticked lines, their numbers and their total; unlike the
+            // single-item path, the shown contract keeps all its items.
+            var order = PurchaseOrderBillInfo.Copy(CurrentInfo);
+            order.UIProdInfos = new ObservableCollection<ProdInfoOfPurchaseOrder>(CurrentInfo.UIProdInfos.Where(info => info.IsSelected).Select(info => ProdInfoOfPurchaseOrder.Copy(info)));
+            order.ProdNos = string.Join(",", order.UIProdInfos.Select(info => info.UsingProdNo));
+            order.CalcAggregateAmount();
+            ViewManager.ShowDetail<IPurchaseOrderBillDetailViewModel>(DetailViewModelMode.New, order, null);
         }
         public object GetRelativeEntity(object obj)
         {
