@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
 using Mono.Cecil;
 using Mono.Cecil.Cil;
 using Xunit;
@@ -77,6 +79,62 @@ namespace Quabevo.Tests.View
             var listIn = Calls(View, "Quabevo.View.InquiryAndQuotation.ViewModels.InquiryListManagerViewModel", "get_ContainerViewModel")
                 .OfType<GenericInstanceMethod>().Single(c => c.Name == "GetInstance").GenericArguments.Single();
             Assert.Equal(shown.FullName, listIn.FullName);
+        }
+
+        [Fact]
+        public void InquiryViews_ReachTheirViewModelsActions_AndTheContractLinesCanBeTicked()
+        {
+            var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!File.Exists(Path.Combine(dir.FullName, "Quabevo.sln"))) dir = dir.Parent;
+            Func<string, XDocument> xaml = view => XDocument.Load(Path.Combine(dir.FullName, "045_QuabevoView", "src", view.Replace('.', Path.DirectorySeparatorChar) + ".xaml"));
+            Func<XElement, string> name = e => (string)e.Attribute(XName.Get("Name", "http://schemas.microsoft.com/winfx/2006/xaml"));
+            const string publish = "InquireBill.Views.InquireBillPublishQuabevoDetailView", split = "InquireBill.Views.InquireBillSplitDetailView";
+            var actions = new Dictionary<string, string[]>
+            {
+                { "InquiryAndQuotation.Views.ReadInquiryDetailView", new[] { "OpenQuotations" } },
+                { "InquiryAndQuotation.Views.InquiryListManagerView", new[] { "OpenPage" } },
+                { "QuoteBill.Views.QuoteBillDetailView", new[] { "ReadInquireBill" } },
+                { publish, new[] { "OpenCoreCategorySelectionControlView", "RemoveSupplier", "Split" } },
+                { split, new[] { "RemoveBill", "RemoveProd", "ProdChanged" } },
+                { "Contract.Views.ContractListManagerView", new[] { "SelectAll" } },
+            };
+            // The settings the view models read: publish's invite mode, contact flag, deadline and "choose a supplier" hint,
+            // the split's level-2/level-3 grouping.
+            var bound = new Dictionary<string, string[]>
+            {
+                { publish, new[] { "InviteFlag", "ConnectionFlag", "QuoteDeadlineDate", "SupplierChooseTextBlock" } },
+                { split, new[] { "SplitMode" } },
+            };
+            foreach (var view in actions)
+            {
+                // Each "[Action M(args)]" of the view, with its argument count, against M on the view model or its bases.
+                var attached = xaml(view.Key).Descendants().SelectMany(e => e.Attributes().Where(a => a.Name.LocalName == "Message.Attach"))
+                    .SelectMany(a => Regex.Matches(a.Value, @"\[Action (\w+)(?:\(([^)]*)\))?\]").Cast<Match>())
+                    .Select(m => new { Name = m.Groups[1].Value, Args = m.Groups[2].Value.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Length }).ToList();
+                var methods = new List<MethodDefinition>();
+                for (var t = View.GetType("Quabevo.View." + view.Key.Replace(".Views.", ".ViewModels.") + "Model"); t != null; t = t.BaseType == null ? null : t.BaseType.Resolve())
+                    methods.AddRange(t.Methods.Where(m => m.IsPublic));
+                foreach (var action in view.Value)
+                    Assert.True(attached.Any(a => a.Name == action && methods.Any(m => m.Name == action && m.Parameters.Count >= a.Args && m.Parameters.Skip(a.Args).All(p => p.IsOptional))), view.Key + ": " + action);
+                var bindings = xaml(view.Key).Descendants().SelectMany(e => e.Attributes()).Select(a => Regex.Match(a.Value, @"^\{Binding (\w+)")).Where(m => m.Success).Select(m => m.Groups[1].Value).ToList();
+                foreach (var property in bound.ContainsKey(view.Key) ? bound[view.Key] : new string[0])
+                    Assert.True(bindings.Contains(property) && methods.Any(m => m.Name == "set_" + property), view.Key + ": " + property);
+            }
+            // Publish sends InviteFlag's three modes (0 whole web, 1 also invited, 2 invited only): each has its choice.
+            var modes = xaml(publish).Descendants().Single(e => (string)e.Attribute("SelectedIndex") == "{Binding InviteFlag}");
+            Assert.Equal(3, modes.Elements().Count(e => e.Name.LocalName == "ComboBoxItem"));
+
+            // 优采采购网 opens the online-inquiry address the program is set up with (SiteSetting's InquireUri).
+            var page = xaml("InquiryAndQuotation.Views.InquiryListManagerView").Descendants().Single(e => name(e) == "btnOpenPage");
+            Assert.Contains("[Action OpenPage(btnOpenPage.Tag)]", page.Attributes().Single(a => a.Name.LocalName == "Message.Attach").Value);
+            var tag = Regex.Match((string)page.Attribute("Tag"), @"^\{x:Static (\w+):QuabevoWebApiUrl\.InquireUri\}$");
+            Assert.Equal("clr-namespace:Quabevo.Core.Common.SOACaller;assembly=Quabevo.Core.Common", page.GetNamespaceOfPrefix(tag.Groups[1].Value).NamespaceName);
+            Assert.Contains(Read("Quabevo.Core.Common.dll").GetType("Quabevo.Core.Common.SOACaller.QuabevoWebApiUrl").Properties, p => p.Name == "InquireUri" && p.GetMethod.IsStatic);
+
+            // 订购选中项 orders the lines of the current contract that are ticked (IsSelected).
+            var lines = xaml("Contract.Views.ContractListManagerView").Descendants().Single(e => name(e) == "contractProdInfosDG");
+            Assert.Equal("{Binding InfoCollectionView/UIProdInfos}", (string)lines.Attribute("ItemsSource"));
+            Assert.Contains(lines.Descendants(), e => e.Name.LocalName == "CheckBox" && ((string)e.Attribute("IsChecked") ?? "").StartsWith("{Binding IsSelected"));
         }
     }
 }
