@@ -16,8 +16,8 @@ namespace Quabevo.Tests.View
     /// 045's list views (their XAML sources; WPF does not run here) against what the actions they run read: the picked row
     /// reaches GetCurrentInfo only through a grid that keeps the list's default view's current item in step
     /// (IsSynchronizedWithCurrentItem), and GetCurrentInfos reads the grid's selected rows only once DataGridLoaded($source)
-    /// registered the grid. The list view models and their bases (045, 008, 005) are read from their metadata: the list
-    /// base holds a DataGrid, which the WPF stand-ins lack, so these classes do not load under Mono.
+    /// registered the grid. The list view models and their bases (045, 008, 005) are read from their metadata; a picker's
+    /// rows are built under Mono too, on the PresentationFramework stand-in's collection view.
     /// </summary>
     public class ListSelectionTests
     {
@@ -290,6 +290,32 @@ namespace Quabevo.Tests.View
                     .Where(e => Attach(e).Contains("$dataContext") && !e.AncestorsAndSelf().Any(a => a.Attribute("DataContext") != null || a.Name.LocalName.EndsWith("Template")))
                     .Select(e => v.Value + ": " + Attach(e))).ToList();
             Assert.True(broken.Count == 0, string.Join("\n", broken));
+        }
+
+        [Fact]
+        public void ASupplierPickerFedTheCachedSupplierList_ListsThemAndHandsOnThePickedOne()
+        {
+            // As 008's InitSupplierChildView feeds it (so do the inquiry's, 发送记录's and the publish screen's pickers): the
+            // cached List of suppliers, the bill's filter (none), the callback, a sort. ClassFactory, which gives 008 the
+            // picker, resolves nothing under Mono.
+            var suppliers = new List<Quabevo.Data.Entity.SupplierInfo>
+            {
+                new Quabevo.Data.Entity.SupplierInfo { SupplierNo = "GYS-1", SupplierName = "Bolts" },
+                new Quabevo.Data.Entity.SupplierInfo { SupplierNo = "GYS-2", SupplierName = "Nuts" },
+            };
+            var picker = (Quabevo.Core.ViewModelComponent.ViewModels.ReadOnlyListManagerViewModel<Quabevo.Data.Entity.SupplierInfo>)Activator.CreateInstance(
+                typeof(Quabevo.View.Base.ViewLoader).Assembly.GetType("Quabevo.View.Supplier.ViewModels.SupplierInfoSelectionListManagerViewModel", true), new object[2]);
+            object picked = null;
+            picker.InitInfoCollectionView(() => suppliers, (Func<object, bool>)null, x => picked = x,
+                Tuple.Create("SupplierNo", System.ComponentModel.ListSortDirection.Descending));
+
+            // The view the grid lists (read without WindowsBase, which this project does not reference).
+            dynamic view = picker.GetType().GetProperty("InfoCollectionView").GetValue(picker, null);
+            Assert.Equal(new[] { "Bolts", "Nuts" }, ((System.Collections.IEnumerable)view).Cast<Quabevo.Data.Entity.SupplierInfo>().Select(x => x.SupplierName).OrderBy(x => x));
+            // The grid keeps the clicked row current (IsSynchronizedWithCurrentItem); 确定 hands it on.
+            view.MoveCurrentTo(suppliers[0]);
+            picker.ConfirmSelected();
+            Assert.Same(suppliers[0], picked);
         }
 
         /// <summary>Whether the view model's parameterless method of that name casts to the given type of 045 (isinst/castclass).</summary>
