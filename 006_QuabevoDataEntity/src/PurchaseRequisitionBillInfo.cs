@@ -27,7 +27,7 @@ namespace Quabevo.Data.Entity
         /// <summary>
         /// 附件
         /// </summary>
-        public IList<AttachmentInfoOfBill> AttachmentInfos
+        public override IList<AttachmentInfoOfBill> AttachmentInfos
         {
             get { return _attachmentInfos; }
             set

@@ -118,13 +118,11 @@ namespace Quabevo.Module.Bill.Base
             {
                 base.CurrentInfo = value;
                 NotifyOfPropertyChange(() => InfoNo);
-                // Read through dynamic because the BillInfo constraint does not expose
-                // AttachmentInfos at compile time. When the bill has no attachment list, the
-                // previous AttachmentInfos collection is kept, not cleared.
-                dynamic info = _currentInfo;
-                if (info.AttachmentInfos != null)
+                // When the bill has no attachment list (an online inquiry keeps its own, of another
+                // type), the previous AttachmentInfos collection is kept, not cleared.
+                if (_currentInfo.AttachmentInfos != null)
                 {
-                    AttachmentInfos = new ObservableCollection<AttachmentInfoOfBill>(info.AttachmentInfos);
+                    AttachmentInfos = new ObservableCollection<AttachmentInfoOfBill>(_currentInfo.AttachmentInfos);
                 }
                 NotifyOfPropertyChange(() => AttachmentInfos);
                 NotifyOfPropertyChange(() => IsDisplayOpenRelevantBill);

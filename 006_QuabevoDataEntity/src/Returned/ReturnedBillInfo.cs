@@ -24,7 +24,7 @@ namespace Quabevo.Data.Entity.Returned
         /// <summary>
         /// 附件
         /// </summary>
-        public IList<AttachmentInfoOfBill> AttachmentInfos
+        public override IList<AttachmentInfoOfBill> AttachmentInfos
         {
             get { return _attachmentInfos; }
             set

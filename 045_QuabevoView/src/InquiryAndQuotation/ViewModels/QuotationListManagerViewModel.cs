@@ -79,12 +79,15 @@ namespace Quabevo.View.InquiryAndQuotation.ViewModels
             {
                 return;
             }
-            var response = QuabevoQuotationRequestInfo.GetList(_superiorInfo.InquiryId);
+            var inquiryId = _superiorInfo.InquiryId;
+            var response = QuabevoQuotationRequestInfo.GetList(inquiryId);
             if (response == null || response.ErrMsg.IsNotNullOrEmpty() || response.Infos == null)
             {
                 return;
             }
             var infos = response.Infos.Select(QuotationInfo.Copy).ToObservableCollection();
+            // A list row does not name its inquiry; the quotation comparison finds it by this id.
+            infos.Foreach(x => x.SuperiorInquiryId = inquiryId);
             // The list is fetched off the UI thread by the timer, so the view is built on the UI thread.
             UIThread.Invoke(() =>
             {
