@@ -859,7 +859,39 @@ namespace Quabevo.View.InquireBill.ViewModels
 
         public void OpenSupplierContactChildView(SupplierInfoOfInquire sioi)
         {
+            // Contacts belong to a supplier, so a supplier number is required first.
+            if (sioi == null || string.IsNullOrEmpty(sioi.SupplierNo))
+            {
+                MessageDialogView.ShowWarning(SelfView, "请先选择供应商！", MessageDialogButton.OK);
+                return;
+            }
+            var supplierInfoService = ClassFactory.GetInstance<ISupplierInfoService>();
+            var vm = ClassFactory.GetInstance<Quabevo.View.Interface.Supplier.IContacterSelectionListManagerViewModel>();
+            vm.InitInfoCollectionView(() =>
+                {
+                    var supp = supplierInfoService.GetSupplierBySupplierNo(sioi.SupplierNo);
+                    return supplierInfoService.getMainContacterInfos(supp.Id, false).OrderBy(x => x.ContacterName).ToObservableCollection();
+                }, null, ListSortDirection.Descending,
+                x =>
+                {
+                    CloseChildView();
+                    if (x == null)
+                        return;
+                    // Copies the chosen contact's name, email, fax and phone fields onto the row.
+                    var contacter = (ContacterInfo)x;
+                    sioi.ContacterName = contacter.ContacterName;
+                    sioi.Email = contacter.Email;
+                    sioi.FaxCountryNo = contacter.FaxCountryNo;
+                    sioi.FaxNationalNo = contacter.FaxNationalNo;
+                    sioi.FaxNo = contacter.FaxNo;
+                    sioi.Mobie = contacter.Mobie;
+                    sioi.TelCountryNo = contacter.TelCountryNo;
+                    sioi.TelNationalNo = contacter.TelNationalNo;
+                    sioi.TelNo = contacter.TelNo;
+                });
 
+            ActivateItem(vm);
+            _childView.WindowState = ChildViewState.SelectionList;
         }
 
         #endregion
@@ -917,7 +949,7 @@ namespace Quabevo.View.InquireBill.ViewModels
                 return;
             }
             //供应商对话框
-            Shell.Interface.ViewModels.ViewManager.ShowDetailDialog<IOnlyReadSupplierDetailViewModel>(DetailViewModelMode.ReadOnly, currentInfo);
+            Shell.Interface.ViewModels.ViewManager.ShowDetailDialog<IOnlyReadSupplierDetailViewModel>(DetailViewModelMode.ReadOnly, supplierInfo);
         }
 
         #endregion
