@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
+using System.Threading;
 using Quabevo.Core.Common.Helpers;
 using Quabevo.View;
 using Xunit;
@@ -47,8 +48,12 @@ namespace Quabevo.Tests.View
             File.WriteAllText(Path.Combine(data, "Quabevo_SD.db3"), "sd");
             // The running program has read its database through SqliteHelper's pooled connections. On Windows a file
             // they hold open can't be copied over; here the copy goes through, so the test looks at what stays open.
-            SqliteHelper.Query("select count(*) from sqlite_master", "Data Source=" + db + ";UTF8Encoding=True;Version=3;Pooling=True");
-            Assert.True(IsOpen(db));
+            // The pool holds its connections weakly: a collection may close them first, so the query runs again then.
+            Assert.True(SpinWait.SpinUntil(() =>
+            {
+                SqliteHelper.Query("select count(*) from sqlite_master", "Data Source=" + db + ";UTF8Encoding=True;Version=3;Pooling=True");
+                return IsOpen(db);
+            }, 5000));
             try
             {
                 AutoUpload.Local.Restore(backup, data);
