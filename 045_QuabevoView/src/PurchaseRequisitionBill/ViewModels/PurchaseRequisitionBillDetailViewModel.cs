@@ -333,6 +333,8 @@ namespace Quabevo.View.PurchaseRequisitionBill.ViewModels
                 if (info != null)
                 {
                     var emp = info as Employee;
+                    // Only LoadNewInfo fills the employee list; a bill opened to modify has none.
+                    if (Employees == null) Employees = new List<Employee>();
                     Employees.Add(emp);
                     _currentInfo.OurContacterName = emp.EmployeeName;
                     _currentInfo.OurEmail = emp.Email;
