@@ -220,6 +220,17 @@ namespace Quabevo.View.Paymentrecord.ViewModels
             return current;
         }
 
+        /// <summary>
+        /// The list's rows hold only the supplier's numbers and the orders' numbers, so the read
+        /// screen fetches the supplier (its name is what 付款汇总 filters by), lines, invoices and
+        /// attachments.
+        /// </summary>
+        public override void LoadRelativeEntity(object obj, Action requestCompleted = null)
+        {
+            GetRelativeEntity(obj);
+            base.LoadRelativeEntity(obj, requestCompleted);
+        }
+
         public override void Modify()
         {
             // InitDetail leaves a single blank placeholder row for display; it is removed so the

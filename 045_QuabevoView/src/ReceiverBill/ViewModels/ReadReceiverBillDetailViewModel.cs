@@ -98,6 +98,16 @@ namespace Quabevo.View.ReceiverBill.ViewModels
             return ReceiverBillInfoService.GetRelativeEntity(obj as ReceiverBillInfo);
         }
 
+        /// <summary>
+        /// The list's rows hold no supplier nor the bills made from the receipt, so the read screen
+        /// fetches its supplier, lines, attachments, order, returns and stock-ins.
+        /// </summary>
+        public override void LoadRelativeEntity(object obj, Action requestCompleted = null)
+        {
+            GetRelativeEntity(obj);
+            base.LoadRelativeEntity(obj, requestCompleted);
+        }
+
         #endregion
 
 

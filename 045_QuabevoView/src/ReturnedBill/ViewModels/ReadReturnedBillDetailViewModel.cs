@@ -85,6 +85,16 @@ namespace Quabevo.View.ReturnedBill.ViewModels
         }
 
         /// <summary>
+        /// The list's rows hold no supplier, so the read screen fetches the slip's supplier, lines,
+        /// attachments and receipt.
+        /// </summary>
+        public override void LoadRelativeEntity(object obj, Action requestCompleted = null)
+        {
+            GetRelativeEntity(obj);
+            base.LoadRelativeEntity(obj, requestCompleted);
+        }
+
+        /// <summary>
         /// 查看供应商
         /// </summary>
         public virtual void ReadSupplier()
