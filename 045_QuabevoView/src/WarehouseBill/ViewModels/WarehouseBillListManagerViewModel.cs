@@ -165,8 +165,8 @@ namespace Quabevo.View.WarehouseBill.ViewModels
                 x => x.SaftyInvoke<QuabevoListSearchTipResponse>(quabevoResponse =>
                 {
                     var tipList = quabevoResponse.Infos.Select(info => new QuabevoSearchTipResponse { Tip = info }).ToList();
-                    SearchTipCollectionView = CollectionViewSource.GetDefaultView(tipList);
-                    NotifyOfPropertyChange(() => SearchTipCollectionView);
+                    SearchProdTipCollectionView = CollectionViewSource.GetDefaultView(tipList);
+                    NotifyOfPropertyChange(() => SearchProdTipCollectionView);
                     sender.PopulateComplete();
                 }), throttleCancelToken);
         }
