@@ -518,16 +518,14 @@ namespace Quabevo.View.WarehouseBill.ViewModels
         {
             var vm = ClassFactory.GetInstance<IProductMultiSelectionListManagerViewModel>();
             vm.IsShowOperation = false;
-            vm.InitInfoCollectionView(() => SelectingProds.ToObservableCollection(), null, x =>
+            // The picker reports each tick through SelectedAction (its UpdatedAction only follows an edit of
+            // a product): a ticked product, then among the checked ones, not yet in stock becomes a new
+            // stock record through WarehouseInfo.Copy.
+            vm.SelectedAction = (prod, checkedInfos) =>
             {
-                CloseChildView();
-                if (x == null) return;
-                var y = x as IList<ProdInfo>;
-                if (y == null) return;
-                // Each selected product becomes a new stock record through WarehouseInfo.Copy.
-                var warehouseInfos = y.Select(WarehouseInfo.Copy);
-                ModifyInfos(warehouseInfos.ToList());
-            });
+                if (prod == null || !checkedInfos.Contains(prod) || (_infos != null && _infos.Any(info => info.ProdNo == prod.UsingProdNo))) return;
+                ModifyInfos(new List<WarehouseInfo> { WarehouseInfo.Copy(prod) });
+            };
 
             ActivateItem(vm);
             //显示子视图
