@@ -577,8 +577,8 @@ namespace Quabevo.View.Product.ViewModels
             }
             NotifyOfPropertyChange(() => CanNewProdCategory);
 
-            // Navigation always returns to page 1 and recomputes the page count.
-            LoadData(1, true);
+            // The list reads the key's category (none for "AllManager": all products) and loads again from the first page.
+            base.Navigate(key);
         }
 
 
