@@ -518,14 +518,17 @@ namespace Quabevo.View.WarehouseBill.ViewModels
         {
             var vm = ClassFactory.GetInstance<IProductMultiSelectionListManagerViewModel>();
             vm.IsShowOperation = false;
-            // The picker reports each tick through SelectedAction (its UpdatedAction only follows an edit of
-            // a product): a ticked product, then among the checked ones, not yet in stock becomes a new
-            // stock record through WarehouseInfo.Copy.
-            vm.SelectedAction = (prod, checkedInfos) =>
+            vm.InitInfoCollectionView(() => SelectingProds.ToObservableCollection(), null, x =>
             {
-                if (prod == null || !checkedInfos.Contains(prod) || (_infos != null && _infos.Any(info => info.ProdNo == prod.UsingProdNo))) return;
-                ModifyInfos(new List<WarehouseInfo> { WarehouseInfo.Copy(prod) });
-            };
+                CloseChildView();
+                if (x == null) return;
+                // The picker fed a list hands on each pick as one product.
+                var y = x as IList<ProdInfo> ?? (x is ProdInfo ? new List<ProdInfo> { (ProdInfo)x } : null);
+                if (y == null) return;
+                // Each selected product becomes a new stock record through WarehouseInfo.Copy.
+                var warehouseInfos = y.Select(WarehouseInfo.Copy);
+                ModifyInfos(warehouseInfos.ToList());
+            });
 
             ActivateItem(vm);
             //显示子视图
