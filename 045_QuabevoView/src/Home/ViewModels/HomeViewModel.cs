@@ -624,6 +624,11 @@ namespace Quabevo.View.Home.ViewModels
             {
                 LoadHomeAdFunc("Ad_Enterprise.jpg");
             }
+            if (adThread == null)
+            {
+                adThread = new Thread(BeginAdsCarousel) { IsBackground = true };
+                adThread.Start();
+            }
         }
 
         public void LoadHomeAdFunc(string adsImageName)

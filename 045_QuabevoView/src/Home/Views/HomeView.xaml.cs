@@ -74,6 +74,14 @@ namespace Quabevo.View.Home.Views
         }
 
         /// <summary>
+        /// The phone button opens its menu (扫码登录) below it.
+        /// </summary>
+        private void btnPhone_Click(object sender, RoutedEventArgs e)
+        {
+            PhoneMenuPopup.IsOpen = true;
+        }
+
+        /// <summary>
         /// Cycles the system message list every 10 seconds on a background task that never ends.
         /// </summary>
         private void StartSysMessageRolling()
