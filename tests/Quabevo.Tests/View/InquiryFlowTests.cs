@@ -94,42 +94,28 @@ namespace Quabevo.Tests.View
         }
 
         [Fact]
-        public void InquiryViews_ReachTheirViewModelsActions_AndTheContractLinesCanBeTicked()
+        public void InquiryPublishAndSplitBindTheirSettings_ThePortalOpensTheSetAddress_AndTheContractLinesCanBeTicked()
         {
             var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             while (!File.Exists(Path.Combine(dir.FullName, "Quabevo.sln"))) dir = dir.Parent;
             Func<string, XDocument> xaml = view => XDocument.Load(Path.Combine(dir.FullName, "045_QuabevoView", "src", view.Replace('.', Path.DirectorySeparatorChar) + ".xaml"));
             Func<XElement, string> name = e => (string)e.Attribute(XName.Get("Name", "http://schemas.microsoft.com/winfx/2006/xaml"));
             const string publish = "InquireBill.Views.InquireBillPublishQuabevoDetailView", split = "InquireBill.Views.InquireBillSplitDetailView";
-            var actions = new Dictionary<string, string[]>
-            {
-                { "InquiryAndQuotation.Views.ReadInquiryDetailView", new[] { "OpenQuotations" } },
-                { "InquiryAndQuotation.Views.InquiryListManagerView", new[] { "OpenPage" } },
-                { "QuoteBill.Views.QuoteBillDetailView", new[] { "ReadInquireBill" } },
-                { publish, new[] { "OpenCoreCategorySelectionControlView", "RemoveSupplier", "Split" } },
-                { split, new[] { "RemoveBill", "RemoveProd", "ProdChanged" } },
-                { "Contract.Views.ContractListManagerView", new[] { "SelectAll" } },
-            };
-            // The settings the view models read: publish's invite mode, contact flag, deadline and "choose a supplier" hint,
-            // the split's level-2/level-3 grouping.
+            // The settings the view models read (their actions: ScreenJoinTests): publish's invite mode, contact flag,
+            // deadline and "choose a supplier" hint, the split's level-2/level-3 grouping, the online inquiry's invite mode.
             var bound = new Dictionary<string, string[]>
             {
                 { publish, new[] { "InviteFlag", "ConnectionFlag", "QuoteDeadlineDate", "SupplierChooseTextBlock" } },
                 { split, new[] { "SplitMode" } },
+                { "InquiryAndQuotation.Views.InquiryDetailView", new[] { "InviteFlag", "ConnectionFlag" } },
             };
-            foreach (var view in actions)
+            foreach (var view in bound)
             {
-                // Each "[Action M(args)]" of the view, with its argument count, against M on the view model or its bases.
-                var attached = xaml(view.Key).Descendants().SelectMany(e => e.Attributes().Where(a => a.Name.LocalName == "Message.Attach"))
-                    .SelectMany(a => Regex.Matches(a.Value, @"\[Action (\w+)(?:\(([^)]*)\))?\]").Cast<Match>())
-                    .Select(m => new { Name = m.Groups[1].Value, Args = m.Groups[2].Value.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Length }).ToList();
                 var methods = new List<MethodDefinition>();
                 for (var t = View.GetType("Quabevo.View." + view.Key.Replace(".Views.", ".ViewModels.") + "Model"); t != null; t = t.BaseType == null ? null : t.BaseType.Resolve())
                     methods.AddRange(t.Methods.Where(m => m.IsPublic));
-                foreach (var action in view.Value)
-                    Assert.True(attached.Any(a => a.Name == action && methods.Any(m => m.Name == action && m.Parameters.Count >= a.Args && m.Parameters.Skip(a.Args).All(p => p.IsOptional))), view.Key + ": " + action);
                 var bindings = xaml(view.Key).Descendants().SelectMany(e => e.Attributes()).Select(a => Regex.Match(a.Value, @"^\{Binding (\w+)")).Where(m => m.Success).Select(m => m.Groups[1].Value).ToList();
-                foreach (var property in bound.ContainsKey(view.Key) ? bound[view.Key] : new string[0])
+                foreach (var property in view.Value)
                     Assert.True(bindings.Contains(property) && methods.Any(m => m.Name == "set_" + property), view.Key + ": " + property);
             }
             // Publish sends InviteFlag's three modes (0 whole web, 1 also invited, 2 invited only): each has its choice.

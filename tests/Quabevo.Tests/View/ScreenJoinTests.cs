@@ -95,37 +95,116 @@ namespace Quabevo.Tests.View
         }
 
         [Fact]
-        public void TheSaleOrderAndStockActions_AreRunByAControlOfTheirView_WithAllTheirArguments()
+        public void TheActionsOfTheScreens_AreRunByAControlOfTheirView_WithTheArgumentsTheyTake()
         {
-            // Actions of first-commit view models that the views written for them reached by no control: each is run by a
-            // named button or a Message.Attach of its view, handed as many arguments as the method takes.
-            var actions = new Dictionary<string, string[]>
+            // Actions of first-commit view models that the views written for them reached by no control (issue 30 and the
+            // scan after it): each is run by a named button or a Message.Attach of its view (keyed by the view's class), with
+            // as many arguments as the method of its view model (as the view locator pairs them) or its bases takes.
+            var actions = new Dictionary<string, string>
             {
-                { "SaleOrderBill.ViewModels.ReadSaleOrderBillDetailViewModel", new[] { "SendMessage", "ReceiveOrder", "CancelOrder", "OpenOrderLog", "OpenOperateHelp" } },
-                { "WarehouseBill.ViewModels.CheckWarehouseBillDetailViewModel", new[] { "PreviewChangeStoreRoom", "EnableValidateActualQuantity", "DisableValidateActualQuantity" } },
-                { "SaleOrderBill.ViewModels.SaleOrderBillListManagerViewModel", new[] { "OpenInquire", "OpenPayAndInvoiceReport", "OpenSaleAggregateReport", "OpenHelp", "SearchTextPopulating", "SearchProdTextPopulating" } },
-                { "SaleOrderBill.ViewModels.BatchOutWarehouseListManagerViewModel", new[] { "ShowWarehouseInfo", "CloseWarehouseInfoPanel", "RegisterDropDownClosed" } },
-                { "PurchaseOrder.ViewModels.ReadPurchaseOrderBillDetailViewModel", new[] { "SendMessage", "OpenOperateHelp" } },
-                { "PurchaseOrder.ViewModels.PurchaseOrderBillListManagerViewModel", new[] { "OpenHelp", "OpenPurchaseAggregateReport", "OpenPayAndInvoiceReport", "SearchTextPopulating", "SearchProdTextPopulating" } },
-                { "PurchaseRequisitionBill.ViewModels.PurchaseRequisitionBillDetailViewModel", new[] { "ShowWarehouseInfo", "CloseWarehouseInfoPanel", "RegisterDropDownClosed" } },
+                { "Authority.Views.ProdCombinationInfoListManagerView", "OpenPreferentialUrl Renewal SearchTextPopulating" },
+                { "Contract.Views.ContractDetailView", "ReadSupplier RemoveProdInfos" },
+                { "Contract.Views.ContractListManagerView", "Copy SelectAll" },
+                { "Customer.Views.ContactRecordDetailView", "KeyDown" },
+                { "Customer.Views.CustomerDetailView", "OpenCustomPropSelectionChildView RemoveAddress" },
+                { "Customer.Views.CustomerListManagerView", "AssignChildAccount Export FilterInfos OnColumnDisplayIndexChanged SearchTextPopulating SelectCustomProp" },
+                { "Customer.Views.CustomerMultiSelectionListManagerView", "ButtonDoubleClick SelectAll" },
+                { "Customer.Views.CustomerSharedMultiSelectionListManagerView", "ButtonDoubleClick" },
+                { "Customer.Views.CustomerSingleSelectionListManagerView", "ButtonDoubleClick" },
+                { "Home.Views.AppLoginQrCodeView", "OpenSyncTip RefreshQrCode" },
+                { "Home.Views.EvaluationDetailView", "LinkTelNo" },
+                { "Home.Views.HomeView", "DisposeHomeAd IgnoreAll LoadHomeAd Logout OpenHomeAd OpenQrCodeWin OpenRecommendSupplierDetailView OpenRecommendSupplierListView OpenSubscribeSupplierEditView PauseRollAnimation ResumeRollAnimation" },
+                { "Infrastructure.Views.ChildAccountDetailView", "KeyDown" },
+                { "Infrastructure.Views.ChildAccountListManagerView", "OpenPreferentialUrl" },
+                { "Infrastructure.Views.ChildAccountMultiSelectionListManagerView", "OpenAuthorityDetailView" },
+                { "Infrastructure.Views.CommonParamListManagerView", "GetCommonParamTypeWhenRightButtonUp NewByRightButtonUp" },
+                { "Infrastructure.Views.DeliveryAddressDetailView", "KeyDown" },
+                { "Infrastructure.Views.EmployeeDetailView", "KeyDown" },
+                { "Infrastructure.Views.OutOfVisitingFrequencyView", "KeyDown" },
+                { "Infrastructure.Views.PrintTemplateVipView", "OpenPreferentialUrl Renewal SetMainAddress" },
+                { "Infrastructure.Views.ProjectDetailView", "KeyDown" },
+                { "Infrastructure.Views.StoreRoomInfoDetailView", "KeyDown" },
+                { "Infrastructure.Views.StoreRoomInfoListManagerView", "OpenPreferentialUrl" },
+                { "InquireBill.Views.InquireBillDetailView", "Checked OpenCategoryChildView OpenSupplierContactChildView ReadSupplier RemoveProdInfos" },
+                { "InquireBill.Views.InquireBillPublishQuabevoDetailView", "OpenCoreCategorySelectionControlView OpenMultiSelectionSupplierChildView RemoveSupplier Split" },
+                { "InquireBill.Views.InquireBillSelectionListManagerView", "CompareQuotaion" },
+                { "InquireBill.Views.InquireBillSplitDetailView", "ProdChanged RemoveBill RemoveProd" },
+                { "InquireBill.Views.ReadInquireBillDetailView", "ReadSupplier" },
+                { "InquiryAndQuotation.Views.InquiryListManagerView", "OpenPage" },
+                { "InquiryAndQuotation.Views.ReadInquiryDetailView", "OpenQuotations" },
+                { "Invoice.Views.InvoiceDetailView", "ButtonIsEnabledWtihSupplier RemoveInfo ReplaceSupInfo" },
+                { "Invoice.Views.InvoiceListManagerView", "FilterInfos InitInvoiceTypes ShowOrderInfo" },
+                { "Invoice.Views.ReadInvoiceDetailView", "Pay ReadSupplier" },
+                { "Login.Views.IdentityCodeView", "KeyDown" },
+                { "Paymentrecord.Views.PaymentrecordDetailView", "ButtonIsEnabledWtihSupplier CopyInvoiceMultiSelectionChildView CopyInvoiceSelectionChildView RemoveInfo ReplaceSupInfo" },
+                { "Paymentrecord.Views.PaymentrecordListManagerView", "ShowOrderInfo" },
+                { "Paymentrecord.Views.ReadPaymentrecordDetailView", "GetSupplierPayInfo ReadSupplier" },
+                { "Product.Views.ProductDetailView", "OpenProdOfStoreRoom" },
+                { "Product.Views.ProductMultiSelectionListManagerView", "Modify Navigate" },
+                { "Product.Views.ProductSingleSelectionListManagerView", "Modify Navigate" },
+                { "Product.Views.RecycleProductListManagerView", "Modify" },
+                { "PurchaseOrder.Views.BatchEnterWarehouseListManagerView", "UpdateSource Validate" },
+                { "PurchaseOrder.Views.BatchPurchaseInvoiceListManagerView", "UpdateSource Validate" },
+                { "PurchaseOrder.Views.BatchPurchasePayListManagerView", "UpdateSource Validate" },
+                { "PurchaseOrder.Views.PurchaseInvoiceBillDetailView", "KeyDown" },
+                { "PurchaseOrder.Views.PurchaseOrderBillListManagerView", "ChildWindowKeyDown FilterInfos OpenHelp OpenPayAndInvoiceReport OpenPurchaseAggregateReport SearchProdTextPopulating SearchTextPopulating SelectCustomProp" },
+                { "PurchaseOrder.Views.PurchasePaymentBillDetailView", "KeyDown" },
+                { "PurchaseOrder.Views.ReadPurchaseOrderBillDetailView", "NewInvoice NewPayment OpenOperateHelp SendEmailToSupplier SendMessage" },
+                { "PurchaseRequisitionBill.Views.PurchaseRequisitionBillDetailView", "CloseWarehouseInfoPanel LoadEmployeeList OpenEmployeeChildView RegisterDropDownClosed RemoveProdInfos ShowWarehouseInfo" },
+                { "QuoteBill.Views.QuoteBillDetailView", "ReadInquireBill ReadSupplier" },
+                { "QuoteBill.Views.ReadQuoteBillDetailView", "ReadSupplier" },
+                { "ReceiverBill.Views.ContainerReceiverBillManagerView", "NewButtonPreHandle" },
+                { "ReceiverBill.Views.ReadReceiverBillDetailView", "EnterWarehouse ReadSupplier Return" },
+                { "ReceiverBill.Views.ReceiverBillDetailView", "RemoveProdInfos" },
+                { "ReturnedBill.Views.ReadReturnedBillDetailView", "ReadSupplier" },
+                { "ReturnedBill.Views.ReturnedBillDetailView", "RemoveProdInfos" },
+                { "SaleOrderBill.ViewModels.BatchSaleInvoiceListManagerView", "UpdateSource Validate" },
+                { "SaleOrderBill.ViewModels.SaleInvoiceBillDetailView", "KeyDown" },
+                { "SaleOrderBill.Views.BatchOutWarehouseListManagerView", "CloseWarehouseInfoPanel RegisterDropDownClosed ShowWarehouseInfo UpdateSource Validate" },
+                { "SaleOrderBill.Views.BatchSalePayListManagerView", "UpdateSource Validate" },
+                { "SaleOrderBill.Views.CancelReceiveOrderCauseView", "KeyDown" },
+                { "SaleOrderBill.Views.ReadSaleOrderBillDetailView", "CancelOrder OpenOperateHelp OpenOrderLog ReceiveOrder SendMessage" },
+                { "SaleOrderBill.Views.SaleOrderBillListManagerView", "ChildWindowKeyDown FilterInfos OpenHelp OpenInquire OpenPayAndInvoiceReport OpenSaleAggregateReport SearchProdTextPopulating SearchTextPopulating SelectCustomProp" },
+                { "SaleOrderBill.Views.SaleOrderBillMultiSelectionListManagerView", "ButtonDoubleClick SelectAll" },
+                { "SaleOrderBill.Views.SaleOrderBillSingleSelectionListManagerView", "ButtonDoubleClick" },
+                { "SaleOrderBill.Views.SalePaymentBillDetailView", "KeyDown" },
+                { "Supplier.Views.AvailableSupplierListManagerView", "OpenSupplierResource" },
+                { "Supplier.Views.RecycleSupplierListManagerView", "ItemSelectChanaged Modify" },
+                { "Supplier.Views.SupplierInfoMultiSelectionListManagerView", "OnKeyDown" },
+                { "Supplier.Views.SupplierInfoSelectionListManagerView", "OnKeyDown" },
+                { "Supplier.Views.SupplierMultiSelectionListManagerView", "ButtonDoubleClick" },
+                { "Supplier.Views.SupplierSingleSelectionListManagerView", "ButtonDoubleClick" },
+                { "SupplierResource.Views.SubscribeSupplierDetailView", "LoadBusinessModes Validate" },
+                { "SupplierResource.Views.WebInteractionView", "RefreshWebBrowser" },
+                { "WarehouseBill.Views.AllocateBillDetailView", "NewStoreRoom" },
+                { "WarehouseBill.Views.AllocateBillListManagerView", "FilterInfos Modify OpenHelp SearchTextPopulating" },
+                { "WarehouseBill.Views.CheckWarehouseBillDetailView", "DisableValidateActualQuantity EnableValidateActualQuantity PreviewChangeStoreRoom" },
+                { "WarehouseBill.Views.CheckWarehouseBillListManagerView", "FilterInfos OpenHelp SearchTextPopulating" },
+                { "WarehouseBill.Views.EnterWarehouseBillListManagerView", "FilterInfos SearchProdTextPopulating SearchTextPopulating" },
+                { "WarehouseBill.Views.OutWarehouseBillListManagerView", "FilterInfos SearchProdTextPopulating SearchTextPopulating" },
+                { "WarehouseBill.Views.WarehouseInfoListManagerView", "OpenProductSelectionChildView" },
             };
             var resolver = new DefaultAssemblyResolver();
             resolver.AddSearchDirectory(Dir);
             var module = ModuleDefinition.ReadModule(Path.Combine(Dir, "Quabevo.View.dll"), new ReaderParameters { AssemblyResolver = resolver });
+            var dir = new DirectoryInfo(Dir);
+            while (!File.Exists(Path.Combine(dir.FullName, "Quabevo.sln"))) dir = dir.Parent;
+            var views = Directory.GetFiles(Path.Combine(dir.FullName, "045_QuabevoView", "src"), "*.xaml", SearchOption.AllDirectories).Select(f => XDocument.Load(f))
+                .Where(x => x.Root.Attribute(X + "Class") != null).ToDictionary(x => ((string)x.Root.Attribute(X + "Class")).Substring("Quabevo.View.".Length));
             var missing = new List<string>();
             foreach (var entry in actions)
             {
-                var view = ViewOf("Quabevo.View." + entry.Key);
+                var view = views[entry.Key];
                 var run = view.Descendants().SelectMany(e => Regex.Matches(Attach(e) ?? "", @"\[Action\s+(\w+)(?:\(([^)]*)\))?\]").Cast<Match>()
-                        .Select(m => m.Groups[1].Value + "/" + m.Groups[2].Value.Split(',').Count(a => a.Trim().Length > 0)))
-                    .Concat(view.Descendants().Where(e => e.Name.LocalName == "Button" || e.Name.LocalName == "MenuItem").Select(e => (string)e.Attribute(X + "Name") + "/0")).ToList();
-                foreach (var action in entry.Value)
-                {
-                    MethodDefinition method = null;
-                    for (var t = module.GetType("Quabevo.View." + entry.Key); t != null && method == null; t = t.BaseType == null ? null : t.BaseType.Resolve())
-                        method = t.Methods.FirstOrDefault(m => m.Name == action && m.IsPublic);
-                    if (method == null || !run.Contains(action + "/" + method.Parameters.Count)) missing.Add(entry.Key + "." + action);
-                }
+                        .Select(m => Tuple.Create(m.Groups[1].Value, m.Groups[2].Value.Split(',').Count(a => a.Trim().Length > 0))))
+                    .Concat(view.Descendants().Where(e => e.Name.LocalName == "Button" || e.Name.LocalName == "MenuItem").Select(e => Tuple.Create((string)e.Attribute(X + "Name"), 0))).ToList();
+                var model = module.GetType("Quabevo.View." + entry.Key.Replace(".Views.", ".ViewModels.") + "Model") ?? module.GetType("Quabevo.View." + entry.Key + "Model");
+                var methods = new List<MethodDefinition>();
+                for (var t = model; t != null; t = t.BaseType == null ? null : t.BaseType.Resolve())
+                    methods.AddRange(t.Methods.Where(m => m.IsPublic));
+                foreach (var action in entry.Value.Split(' '))
+                    if (!run.Any(r => r.Item1 == action && methods.Any(m => m.Name == action && m.Parameters.Count >= r.Item2 && m.Parameters.Skip(r.Item2).All(a => a.IsOptional))))
+                        missing.Add(entry.Key + "." + action);
             }
             Assert.True(missing.Count == 0, string.Join("\n", missing));
         }
