@@ -108,7 +108,7 @@ namespace Quabevo.Core.ViewModelComponent.ViewModels {
             var infos = queryInfosAction();
 
             //initializes the collection view.
-            InfoCollectionView = CollectionViewSource.GetDefaultView(infos as ObservableCollection<T> ?? new ObservableCollection<T>(infos));
+            InfoCollectionView = CollectionViewSource.GetDefaultView(infos == null || infos is ObservableCollection<T> ? (object)infos : new ObservableCollection<T>(infos));
             // Clears any filter left from an earlier init, since GetDefaultView returns the shared
             // view for the same collection.
             this.InfoCollectionView.Filter = null;
@@ -140,7 +140,7 @@ namespace Quabevo.Core.ViewModelComponent.ViewModels {
             // Stored so the filter can be reapplied later to the same view.
             _funcInfoCollectionFilterMember = func;
             //initializes the collection view.
-            InfoCollectionView = CollectionViewSource.GetDefaultView(infos as ObservableCollection<T> ?? new ObservableCollection<T>(infos));
+            InfoCollectionView = CollectionViewSource.GetDefaultView(infos == null || infos is ObservableCollection<T> ? (object)infos : new ObservableCollection<T>(infos));
 
             InfoCollectionViewFilter(func);
 
@@ -168,7 +168,7 @@ namespace Quabevo.Core.ViewModelComponent.ViewModels {
             var infos = queryInfosAction();
 
             //initializes the collection view.
-            InfoCollectionView = CollectionViewSource.GetDefaultView(infos as ObservableCollection<T> ?? new ObservableCollection<T>(infos));
+            InfoCollectionView = CollectionViewSource.GetDefaultView(infos == null || infos is ObservableCollection<T> ? (object)infos : new ObservableCollection<T>(infos));
             if (InfoCollectionView == null)
                 return;
 

@@ -120,13 +120,13 @@ namespace Quabevo.Tests.View
         }
 
         [Fact]
-        public void ModifyOfASaleOrderStockInStockOutOrTransfer_FetchesTheDetailOnce_AndWatchesTheOneItKeeps()
+        public void ModifyOfASaleOrderOrStockBill_FetchesTheDetailOnce_AndWatchesTheOneItKeeps()
         {
             // 修改 opens the detail in Modify: 005's LoadModifyInfo loads the list's row through LoadRelativeEntity, then the
             // screen's LoadModifyInfo loads it with its AddSubscribeNotify, which an edited line's SumAmount needs (HasChanged).
             // Neither runs whole under Mono (008's bill container comes from ClassFactory, the subscriptions need WPF's weak
             // events), so the two loads are called as LoadModifyInfo calls them.
-            foreach (var screen in new[] { "SaleOrderBill.ViewModels.SaleOrderBillDetailViewModel/saleorders", "WarehouseBill.ViewModels.EnterWarehouseBillDetailViewModel/enterwares", "WarehouseBill.ViewModels.OutWarehouseBillDetailViewModel/outwares", "WarehouseBill.ViewModels.AllocateBillDetailViewModel/allocwares" })
+            foreach (var screen in new[] { "SaleOrderBill.ViewModels.SaleOrderBillDetailViewModel/saleorders", "WarehouseBill.ViewModels.EnterWarehouseBillDetailViewModel/enterwares", "WarehouseBill.ViewModels.OutWarehouseBillDetailViewModel/outwares", "WarehouseBill.ViewModels.AllocateBillDetailViewModel/allocwares", "WarehouseBill.ViewModels.CheckWarehouseBillDetailViewModel/checks" })
             {
                 var type = ScreenType(screen.Split('/')[0]);
                 var detail = (IDetailViewModel)Activator.CreateInstance(type, type.GetConstructor(Type.EmptyTypes) != null ? null : new object[] { null });

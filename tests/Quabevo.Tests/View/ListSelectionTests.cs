@@ -316,6 +316,9 @@ namespace Quabevo.Tests.View
             view.MoveCurrentTo(suppliers[0]);
             picker.ConfirmSelected();
             Assert.Same(suppliers[0], picked);
+
+            // A picker handed no list, only its callback (the category detail's 选择上级类目), opens without one.
+            picker.InitInfoCollectionView(() => null, x => picked = x, null);
         }
 
         /// <summary>Whether the view model's parameterless method of that name casts to the given type of 045 (isinst/castclass).</summary>

@@ -142,14 +142,14 @@ namespace Quabevo.View.WarehouseBill.ViewModels
         /// <param name="obj"></param>
         public override void LoadRelativeEntity(object obj, Action requestCompleted = null)
         {
-            // The passed object is used only for its BillNo. The backend detail then replaces it.
-            // A non-AllocateBillInfo argument leaves CurrentInfo null before GetDetail reads
-            // BillNo.
             // Modify fetches the detail once, in LoadModifyInfo, subscribing when it answers: base.LoadModifyInfo's bare call fetches nothing.
             if (requestCompleted == null && DetailViewModelMode == DetailViewModelMode.Modify)
             {
                 return;
             }
+            // The passed object is used only for its BillNo. The backend detail then replaces it.
+            // A non-AllocateBillInfo argument leaves CurrentInfo null before GetDetail reads
+            // BillNo.
             this.CurrentInfo = obj as AllocateBillInfo;
 
             this.QuabevoRequest(() => QuabevoAllocateRequestInfo.GetDetail(this.CurrentInfo.BillNo), x => x.SaftyInvoke((QuabevoAllocateBillInfoDetailResponse quabevoResponse) =>

@@ -160,6 +160,11 @@ namespace Quabevo.View.WarehouseBill.ViewModels
 
         public override void LoadRelativeEntity(object obj, Action requestCompleted = null)
         {
+            // Modify fetches the detail once, in LoadModifyInfo, subscribing when it answers: base.LoadModifyInfo's bare call fetches nothing.
+            if (requestCompleted == null && DetailViewModelMode == DetailViewModelMode.Modify)
+            {
+                return;
+            }
             // The passed object is cast without a check; its BillNo is needed to build the detail
             // request, and the server response then replaces it.
             CurrentInfo = obj as CheckWarehouseBillInfo;

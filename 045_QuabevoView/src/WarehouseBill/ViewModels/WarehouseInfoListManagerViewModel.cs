@@ -522,13 +522,19 @@ namespace Quabevo.View.WarehouseBill.ViewModels
             {
                 CloseChildView();
                 if (x == null) return;
-                // The picker fed a list hands on each pick as one product.
-                var y = x as IList<ProdInfo> ?? (x is ProdInfo ? new List<ProdInfo> { (ProdInfo)x } : null);
+                var y = x as IList<ProdInfo>;
                 if (y == null) return;
                 // Each selected product becomes a new stock record through WarehouseInfo.Copy.
                 var warehouseInfos = y.Select(WarehouseInfo.Copy);
                 ModifyInfos(warehouseInfos.ToList());
             });
+            // The multi picker reports each tick through SelectedAction (the callback above follows only an edit of a
+            // product): a ticked product not yet in stock becomes a new stock record through WarehouseInfo.Copy.
+            vm.SelectedAction = (prod, checkedInfos) =>
+            {
+                if (prod == null || !checkedInfos.Contains(prod) || (_infos != null && _infos.Any(info => info.ProdNo == prod.UsingProdNo))) return;
+                ModifyInfos(new List<WarehouseInfo> { WarehouseInfo.Copy(prod) });
+            };
 
             ActivateItem(vm);
             //显示子视图
