@@ -277,10 +277,9 @@ namespace Quabevo.View.Invoice.ViewModels
             if (_currentInfo == null)
                 return;
             // The supplier is fetched again by its number each time the screen opens, with its
-            // main contacts attached when one is found (as the receipt and return services load it).
+            // main contacts attached.
             _currentInfo.SupplierInfo = ClassFactory.GetInstance<ISupplierInfoService>().GetSupplierBySupplierNo(_currentInfo.FK_SUPPLIER_NO);
-            if (_currentInfo.SupplierInfo != null)
-                _currentInfo.SupplierInfo.ContacterInfos = ClassFactory.GetInstance<ISupplierInfoService>().getMainContacterInfos( _currentInfo.SupplierInfo.Id, false).ToList();
+            _currentInfo.SupplierInfo.ContacterInfos = ClassFactory.GetInstance<ISupplierInfoService>().getMainContacterInfos( _currentInfo.SupplierInfo.Id, false).ToList();
             ViewManager.ShowDetailDialog<IOnlyReadSupplierDetailViewModel>(DetailViewModelMode.ReadOnly, _currentInfo.SupplierInfo);
         }
      
