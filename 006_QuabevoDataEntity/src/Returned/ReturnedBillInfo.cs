@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using DapperExtensions.Mapper;
 
 namespace Quabevo.Data.Entity.Returned
@@ -246,6 +247,88 @@ namespace Quabevo.Data.Entity.Returned
                 return Copy(obj as ReceiverBillInfo);
             }
             return New();
+        }
+
+        /// <summary>
+        /// 复制退货单
+        /// </summary>
+        private static ReturnedBillInfo Copy(ReturnedBillInfo info)
+        {
+            var item = New();
+            item.SupplierInfo = info.SupplierInfo;
+            item.FK_SUPPLIER_NO = info.FK_SUPPLIER_NO;
+            item.SupplierCustomNo = info.SupplierCustomNo;
+            item.SupplierName = info.SupplierName;
+            item.SupplierContacterName = info.SupplierContacterName;
+            item.SupplierMobie = info.SupplierMobie;
+            item.SupplierTelCountryNo = info.SupplierTelCountryNo;
+            item.SupplierTelNo = info.SupplierTelNo;
+            item.SupplierFaxCountryNo = info.SupplierFaxCountryNo;
+            item.SupplierFaxNo = info.SupplierFaxNo;
+            item.SupplierEmail = info.SupplierEmail;
+            item.ReturnedReason = info.ReturnedReason;
+            item.ReturnedMode = info.ReturnedMode;
+            item.ReturnedDescription = info.ReturnedDescription;
+            item.Remarks = info.Remarks;
+            item.ProjectName = info.ProjectName;
+            item.OurName = info.OurName;
+            item.OurContacterName = info.OurContacterName;
+            item.OurIsMr = info.OurIsMr;
+            item.OurEmail = info.OurEmail;
+            item.OurTelCountryNo = info.OurTelCountryNo;
+            item.OurTelNo = info.OurTelNo;
+            item.OurMobie = info.OurMobie;
+            item.OurFaxCountryNo = info.OurFaxCountryNo;
+            item.OurFaxNo = info.OurFaxNo;
+            item.AggregateAmount = info.AggregateAmount;
+            if (info.AttachmentInfos != null)
+                item.AttachmentInfos = info.AttachmentInfos.ToList().Select(x => AttachmentInfoOfBill.Copy(x)).ToList();
+            if (info.ProdInfos != null)
+            {
+                item.ProdInfos = info.ProdInfos.ToList().Select(x => ProdInfoOfReturnedBillInfo.Copy(x)).ToList();
+                item.ProdNos = info.ProdNos;
+            }
+            return item;
+        }
+
+        /// <summary>
+        /// 由收货单生成退货单：退货原因、方式、说明、备注和金额留空，并链接到该收货单
+        /// </summary>
+        private static ReturnedBillInfo Copy(ReceiverBillInfo info)
+        {
+            var item = New();
+            item.SupplierInfo = info.SupplierInfo;
+            item.FK_SUPPLIER_NO = info.FK_SUPPLIER_NO;
+            item.SupplierCustomNo = info.SupplierCustomNo;
+            item.SupplierName = info.SupplierName;
+            item.SupplierContacterName = info.SupplierContacterName;
+            item.SupplierMobie = info.SupplierMobie;
+            item.SupplierTelCountryNo = info.SupplierTelCountryNo;
+            item.SupplierTelNo = info.SupplierTelNo;
+            item.SupplierFaxCountryNo = info.SupplierFaxCountryNo;
+            item.SupplierFaxNo = info.SupplierFaxNo;
+            item.SupplierEmail = info.SupplierEmail;
+            item.ProjectName = info.ProjectName;
+            item.OurName = info.OurName;
+            item.OurContacterName = info.OurContacterName;
+            item.OurIsMr = info.OurIsMr;
+            item.OurEmail = info.OurEmail;
+            item.OurTelCountryNo = info.OurTelCountryNo;
+            item.OurTelNo = info.OurTelNo;
+            item.OurMobie = info.OurMobie;
+            item.OurFaxCountryNo = info.OurFaxCountryNo;
+            item.OurFaxNo = info.OurFaxNo;
+            if (info.AttachmentInfos != null)
+                item.AttachmentInfos = info.AttachmentInfos.ToList().Select(x => AttachmentInfoOfBill.Copy(x)).ToList();
+            if (info.ProdInfos != null)
+            {
+                item.ProdInfos = info.ProdInfos.ToList().Select(x => ProdInfoOfReturnedBillInfo.Copy(x)).ToList();
+                item.ProdNos = info.ProdNos;
+            }
+            // 添加引用，链路
+            item.FK_RECEIVER_BILL_NO = info.BillNo;
+            item.SuperiorInfo = info;
+            return item;
         }
     }
 }

@@ -10,7 +10,7 @@ using Xunit;
 namespace Quabevo.Tests.Data
 {
     /// <summary>
-    /// J24/J25: what a receipt hands on (its order's received quantity, its supplier's main contact; its stock-in: View/BillFlowTests).
+    /// J24/J25: what a receipt hands on (its order's received quantity, its returns, its supplier's main contact; its stock-in: View/BillFlowTests).
     /// </summary>
     public class ReceivingFlowTests : DataTest
     {
@@ -39,6 +39,26 @@ namespace Quabevo.Tests.Data
             Assert.Equal(7, line.ReceiverQuantity);
             // Completed more than now received: the completion is cleared.
             Assert.Null(line.DeliveryCompletedQuantity);
+        }
+
+        [Fact]
+        public void AReturnOpensFromAReceiptWithItsSupplierAndLines_AndIsSavedAgainstIt()
+        {
+            // 退货 (read receipt, receipt list, 从收货单复制): ReturnedBillDetailViewModel.LoadNewInfo copies the receipt
+            // as the service gives it back; Save then stores the return through the service.
+            var supplier = Seed(new SupplierInfo { SupplierNo = "GYS-7", SupplierName = "Acme" });
+            var receiving = Get<IReceiverBillInfoService>();
+            receiving.Save(new ReceiverBillInfo { BillNo = "SH-1", SupplierInfo = supplier, SupplierName = "Acme", ProdInfos = new List<ProdInfoOfReceiverBillInfo> { Received(6) } });
+            var returned = ReturnedBillInfo.Copy(receiving.GetMirror(new ReceiverBillInfo { BillNo = "SH-1" }));
+            Assert.Equal("GYS-7", returned.SupplierInfo.SupplierNo);
+            Assert.Equal("Acme", returned.SupplierName);
+            var line = Assert.Single(returned.UIProdInfos);
+            Assert.Equal(new object[] { "P1", "Bolt", 2m }, new object[] { line.ProdNo, line.ProdName, line.UnitPrice });
+            returned.BillNo = "TH-1";
+            line.Quantity = 2;
+            returned.ResetObservableCollection();
+            Get<IReturnedBillInfoService>().Save(returned);
+            Assert.Equal("TH-1", Assert.Single(receiving.GetMirror(new ReceiverBillInfo { BillNo = "SH-1" }).ReturnedBillInfos).BillNo);
         }
 
         [Fact]
