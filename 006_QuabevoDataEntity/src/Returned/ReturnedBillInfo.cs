@@ -250,9 +250,9 @@ namespace Quabevo.Data.Entity.Returned
         }
 
         /// <summary>
-        /// 复制退货单
+        /// A new return with the supplier, project, our contact and attachments of the bill it is made from.
         /// </summary>
-        private static ReturnedBillInfo Copy(ReturnedBillInfo info)
+        private static ReturnedBillInfo New(BillInfo info)
         {
             var item = New();
             item.SupplierInfo = info.SupplierInfo;
@@ -266,10 +266,6 @@ namespace Quabevo.Data.Entity.Returned
             item.SupplierFaxCountryNo = info.SupplierFaxCountryNo;
             item.SupplierFaxNo = info.SupplierFaxNo;
             item.SupplierEmail = info.SupplierEmail;
-            item.ReturnedReason = info.ReturnedReason;
-            item.ReturnedMode = info.ReturnedMode;
-            item.ReturnedDescription = info.ReturnedDescription;
-            item.Remarks = info.Remarks;
             item.ProjectName = info.ProjectName;
             item.OurName = info.OurName;
             item.OurContacterName = info.OurContacterName;
@@ -280,9 +276,22 @@ namespace Quabevo.Data.Entity.Returned
             item.OurMobie = info.OurMobie;
             item.OurFaxCountryNo = info.OurFaxCountryNo;
             item.OurFaxNo = info.OurFaxNo;
-            item.AggregateAmount = info.AggregateAmount;
             if (info.AttachmentInfos != null)
                 item.AttachmentInfos = info.AttachmentInfos.ToList().Select(x => AttachmentInfoOfBill.Copy(x)).ToList();
+            return item;
+        }
+
+        /// <summary>
+        /// 复制退货单
+        /// </summary>
+        private static ReturnedBillInfo Copy(ReturnedBillInfo info)
+        {
+            var item = New(info);
+            item.ReturnedReason = info.ReturnedReason;
+            item.ReturnedMode = info.ReturnedMode;
+            item.ReturnedDescription = info.ReturnedDescription;
+            item.Remarks = info.Remarks;
+            item.AggregateAmount = info.AggregateAmount;
             if (info.ProdInfos != null)
             {
                 item.ProdInfos = info.ProdInfos.ToList().Select(x => ProdInfoOfReturnedBillInfo.Copy(x)).ToList();
@@ -296,30 +305,7 @@ namespace Quabevo.Data.Entity.Returned
         /// </summary>
         private static ReturnedBillInfo Copy(ReceiverBillInfo info)
         {
-            var item = New();
-            item.SupplierInfo = info.SupplierInfo;
-            item.FK_SUPPLIER_NO = info.FK_SUPPLIER_NO;
-            item.SupplierCustomNo = info.SupplierCustomNo;
-            item.SupplierName = info.SupplierName;
-            item.SupplierContacterName = info.SupplierContacterName;
-            item.SupplierMobie = info.SupplierMobie;
-            item.SupplierTelCountryNo = info.SupplierTelCountryNo;
-            item.SupplierTelNo = info.SupplierTelNo;
-            item.SupplierFaxCountryNo = info.SupplierFaxCountryNo;
-            item.SupplierFaxNo = info.SupplierFaxNo;
-            item.SupplierEmail = info.SupplierEmail;
-            item.ProjectName = info.ProjectName;
-            item.OurName = info.OurName;
-            item.OurContacterName = info.OurContacterName;
-            item.OurIsMr = info.OurIsMr;
-            item.OurEmail = info.OurEmail;
-            item.OurTelCountryNo = info.OurTelCountryNo;
-            item.OurTelNo = info.OurTelNo;
-            item.OurMobie = info.OurMobie;
-            item.OurFaxCountryNo = info.OurFaxCountryNo;
-            item.OurFaxNo = info.OurFaxNo;
-            if (info.AttachmentInfos != null)
-                item.AttachmentInfos = info.AttachmentInfos.ToList().Select(x => AttachmentInfoOfBill.Copy(x)).ToList();
+            var item = New(info);
             if (info.ProdInfos != null)
             {
                 item.ProdInfos = info.ProdInfos.ToList().Select(x => ProdInfoOfReturnedBillInfo.Copy(x)).ToList();
