@@ -269,21 +269,29 @@ namespace Quabevo.Data.Entity
                 var item = supplierInfo.ContacterInfos.FirstOrDefault(x => x.IsMain);
                 if (item != null)
                 {
-                    newInfo.ContacterName = item.ContacterName;
-
-                    newInfo.FaxNationalNo = item.FaxNationalNo;
-                    newInfo.FaxCountryNo = item.FaxCountryNo;
-                    newInfo.FaxNo = item.FaxNo;
-
-                    newInfo.TelNationalNo = item.TelNationalNo;
-                    newInfo.TelCountryNo = item.TelCountryNo;
-                    newInfo.TelNo = item.TelNo;
-
-                    newInfo.Mobie = item.Mobie;
-                    newInfo.Email = item.Email;
+                    newInfo.Copy(item);
                 }
             }
             return newInfo;
+        }
+
+        /// <summary>
+        /// Copies the contact's name, email, fax and phone fields onto the row; the row keeps no link to the contact.
+        /// </summary>
+        public void Copy(ContacterInfo contacter)
+        {
+            ContacterName = contacter.ContacterName;
+
+            FaxNationalNo = contacter.FaxNationalNo;
+            FaxCountryNo = contacter.FaxCountryNo;
+            FaxNo = contacter.FaxNo;
+
+            TelNationalNo = contacter.TelNationalNo;
+            TelCountryNo = contacter.TelCountryNo;
+            TelNo = contacter.TelNo;
+
+            Mobie = contacter.Mobie;
+            Email = contacter.Email;
         }
 
         /// <summary>

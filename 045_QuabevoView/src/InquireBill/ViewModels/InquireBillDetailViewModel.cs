@@ -877,17 +877,7 @@ namespace Quabevo.View.InquireBill.ViewModels
                     CloseChildView();
                     if (x == null)
                         return;
-                    // Copies the chosen contact's name, email, fax and phone fields onto the row.
-                    var contacter = (ContacterInfo)x;
-                    sioi.ContacterName = contacter.ContacterName;
-                    sioi.Email = contacter.Email;
-                    sioi.FaxCountryNo = contacter.FaxCountryNo;
-                    sioi.FaxNationalNo = contacter.FaxNationalNo;
-                    sioi.FaxNo = contacter.FaxNo;
-                    sioi.Mobie = contacter.Mobie;
-                    sioi.TelCountryNo = contacter.TelCountryNo;
-                    sioi.TelNationalNo = contacter.TelNationalNo;
-                    sioi.TelNo = contacter.TelNo;
+                    sioi.Copy((ContacterInfo)x);
                 });
 
             ActivateItem(vm);

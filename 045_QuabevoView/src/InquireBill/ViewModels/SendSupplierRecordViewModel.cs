@@ -138,18 +138,7 @@ namespace Quabevo.View.InquireBill.ViewModels
                     this.CloseChildView();
                     if (x == null)
                         return;
-                    var supp = (ContacterInfo)x;
-                    // Copies the chosen contact's name, email, fax and phone fields onto the row;
-                    // the row keeps no link to the contact.
-                    sioi.ContacterName = supp.ContacterName;
-                    sioi.Email = supp.Email;
-                    sioi.FaxCountryNo = supp.FaxCountryNo;
-                    sioi.FaxNationalNo = supp.FaxNationalNo;
-                    sioi.FaxNo = supp.FaxNo;
-                    sioi.Mobie = supp.Mobie;
-                    sioi.TelCountryNo = supp.TelCountryNo;
-                    sioi.TelNationalNo = supp.TelNationalNo;
-                    sioi.TelNo = supp.TelNo;
+                    sioi.Copy((ContacterInfo)x);
                 });
 
             this.ActivateItem(vm);
