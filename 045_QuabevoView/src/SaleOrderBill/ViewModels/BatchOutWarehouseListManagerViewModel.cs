@@ -147,12 +147,13 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
             {
                 return;
             }
-            var stock = ClassFactory.GetInstance<IProdInfoService>().GetWarehouseInfo(new ProdInfo() { ProdNo = filterInfo.UsingProdNo });
+            var prodInfoService = ClassFactory.GetInstance<IProdInfoService>();
+            var stock = prodInfoService.GetWarehouseInfo(new ProdInfo() { ProdNo = filterInfo.UsingProdNo });
             filterInfo.NowQuantity = stock.NowQuantity;
             filterInfo.UpperQuantity = stock.UpperQuantity;
             filterInfo.LowerQuantity = stock.LowerQuantity;
             filterInfo.NewestOutPrice = new SelectorContent() { Header = "最近出库价：", BodyDecimal = ClassFactory.GetInstance<IOutWarehouseBillInfoService>().GetProdLatestPrice(filterInfo.UsingProdNo) };
-            filterInfo.ReferencePrice = new SelectorContent() { Header = "参考价格：", BodyDecimal = ClassFactory.GetInstance<IProdInfoService>().GetProdInfo(filterInfo.UsingProdNo)?.ReferencePrice };
+            filterInfo.ReferencePrice = new SelectorContent() { Header = "参考价格：", BodyDecimal = prodInfoService.GetProdInfo(filterInfo.UsingProdNo)?.ReferencePrice };
             ListDecorated.Add(key);
 
         }
