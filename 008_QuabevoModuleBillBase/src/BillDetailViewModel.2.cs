@@ -1322,7 +1322,6 @@ namespace Quabevo.Module.Bill.Base
             SetContactInfo();
             addressSelectionList.InitInfoCollectionView(
                  () => ClassFactory.GetInstance<IDeliveryAddressService>().GetDeliveryAddresses().OrderByDescending(address => address.UpdatedTime).ToList(),
-                 FuncSupFilter(),
                  x =>
                  {
                      CloseChildView();

@@ -321,6 +321,58 @@ namespace Quabevo.Tests.View
             picker.InitInfoCollectionView(() => null, x => picked = x, null);
         }
 
+        /// <summary>A product service over a store with no products (GetRowCount 0): ListDataFactory serves its cached list.</summary>
+        private sealed class NoProducts : Castle.DynamicProxy.IInterceptor
+        {
+            public void Intercept(Castle.DynamicProxy.IInvocation invocation)
+            {
+                invocation.ReturnValue = 0;
+            }
+        }
+
+        [Fact]
+        public void AReceiptWithAProduct_ListsTheDeliveryAddressesInItsAddressPicker()
+        {
+            // 送货地址 (008's OpenDeliveryAddressChildView) feeds the address picker (045's, as ViewLoader registers it) the
+            // stored addresses, its callback, a sort, and the screen's FuncSupFilter where it calls it: the receipt's keeps the
+            // suppliers of its products (ListDataFactory's cached list). ClassFactory, which gives 008 the picker and the
+            // addresses, resolves nothing under Mono, so the picker is fed here as the built code feeds it.
+            const string receipt = "Quabevo.View.ReceiverBill.ViewModels.ReceiverBillDetailViewModel";
+            var screen = (Quabevo.Module.Bill.Base.BillDetailViewModel<Quabevo.Data.Entity.ReceiverBillInfo>)Activator.CreateInstance(
+                typeof(Quabevo.View.Base.ViewLoader).Assembly.GetType(receipt, true), new object[4]);
+            // As ReceiptDifferenceTests puts the bill (the receipt's CurrentInfo setter subscribes through WPF's weak events).
+            screen.GetType().GetField("_currentInfo", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(screen, new Quabevo.Data.Entity.ReceiverBillInfo
+            {
+                UIProdInfos = new System.Collections.ObjectModel.ObservableCollection<Quabevo.Data.Entity.ProdInfoOfReceiverBillInfo> { new Quabevo.Data.Entity.ProdInfoOfReceiverBillInfo { ProdNo = "P1" } },
+            });
+            var products = new Quabevo.Data.Service.ListDataFactory(new Castle.DynamicProxy.ProxyGenerator()
+                .CreateInterfaceProxyWithoutTarget<Quabevo.Data.Service.IProdInfoService>(new NoProducts()), null, null, null)
+            {
+                ProsInfos = new List<Quabevo.Data.Entity.ProdInfo> { new Quabevo.Data.Entity.ProdInfo { ProdNo = "P1", SupplierNos = "GYS-1" } },
+            };
+            var instance = typeof(Quabevo.Data.Service.ListDataFactory).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static);
+            instance.SetValue(null, products);
+            try
+            {
+                var addresses = new List<Quabevo.Data.Entity.DeliveryAddress>
+                {
+                    new Quabevo.Data.Entity.DeliveryAddress { ReceiverAddress = "1 Dock Road", UpdatedTime = new DateTime(2024, 3, 1) },
+                    new Quabevo.Data.Entity.DeliveryAddress { ReceiverAddress = "2 Mill Lane", UpdatedTime = new DateTime(2024, 3, 2) },
+                };
+                var picker = (Quabevo.Core.ViewModelComponent.ViewModels.ReadOnlyListManagerViewModel<Quabevo.Data.Entity.DeliveryAddress>)Activator.CreateInstance(
+                    typeof(Quabevo.View.Base.ViewLoader).Assembly.GetType("Quabevo.View.Infrastructure.ViewModels.DeliveryAddressSelectionListManagerViewModel", true));
+                picker.InitInfoCollectionView(() => addresses, Reaches(receipt, new[] { "OpenDeliveryAddressChildView" }, "FuncSupFilter") ? screen.FuncSupFilter() : null,
+                    x => { }, Tuple.Create("UpdatedTime", System.ComponentModel.ListSortDirection.Descending));
+
+                dynamic view = picker.GetType().GetProperty("InfoCollectionView").GetValue(picker, null);
+                Assert.Equal(new[] { "2 Mill Lane", "1 Dock Road" }, ((System.Collections.IEnumerable)view).Cast<Quabevo.Data.Entity.DeliveryAddress>().Select(x => x.ReceiverAddress));
+            }
+            finally
+            {
+                instance.SetValue(null, null);
+            }
+        }
+
         /// <summary>Whether the view model's parameterless method of that name casts to the given type of 045 (isinst/castclass).</summary>
         private static bool Casts(string model, string name, string type)
         {
