@@ -78,5 +78,38 @@ namespace Quabevo.Tests.View.Report
                 Directory.Delete(folder, true);
             }
         }
+
+        [Fact]
+        public void ThePurchaseListsStatisticsOpensAShippedReport()
+        {
+            // 产品采购统计 (OpenPurchaseAggregateReport) hands OpenReportFromModule the key of the report ReportBuilder loads
+            // from that report's folder. ClassFactory, which gives the list its builder, resolves nothing under Mono: the key
+            // is read from the built code.
+            var list = Mono.Cecil.ModuleDefinition.ReadModule(typeof(Quabevo.View.Base.ViewLoader).Assembly.Location)
+                .GetType("Quabevo.View.PurchaseOrder.ViewModels.PurchaseOrderBillListManagerViewModel");
+            var key = (string)list.Methods.Single(m => m.Name == "OpenPurchaseAggregateReport").Body.Instructions
+                .Single(i => i.OpCode == Mono.Cecil.Cil.OpCodes.Ldstr).Operand;
+            var shipped = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Backup", "QuabevoData", "Report", key);
+            var folder = UrlHelper.GetReleaseReportPath() + key;
+            Assert.True(Directory.Exists(shipped), "no report ships as " + key);
+            Assert.False(Directory.Exists(folder), "a real downloaded report is in the way: " + folder);
+
+            Directory.CreateDirectory(folder);
+            foreach (var file in Directory.GetFiles(shipped))
+                File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
+            Assembly loaded = null;
+            try
+            {
+                new ReportBuilder().LoadReport(new ReportRecord { Entitle = key, EntitleLanguageName = key });
+                loaded = ReportBuilder.dic[key];
+                Assert.NotNull(loaded.GetType("Quabevo.View.Report." + key + "." + key + "ActiveReportViewModel"));
+            }
+            finally
+            {
+                ReportBuilder.dic.Remove(key);
+                AssemblySource.Instance.Remove(loaded);
+                Directory.Delete(folder, true);
+            }
+        }
     }
 }

@@ -1317,7 +1317,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
         #region Report
         public void OpenPurchaseAggregateReport()
         {
-            ClassFactory.GetInstance<IReportBuilder>().OpenReportFromModule(SelfView, "ProductPurchaseAggregate", null);
+            ClassFactory.GetInstance<IReportBuilder>().OpenReportFromModule(SelfView, "PurchaseAggregateByProdChart", null);
         }
 
         public void OpenPayAndInvoiceReport()
