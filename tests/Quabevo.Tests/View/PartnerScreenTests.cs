@@ -145,5 +145,23 @@ namespace Quabevo.Tests.View
             Assert.Equal(2, read.Level);
             Assert.Equal(stored.AddedTime, read.AddedTime);
         }
+
+        [Fact]
+        public void TheRecycleBinsModifyWithNoRowChosen_DoesNothing()
+        {
+            // 修改 on the supplier and product recycle bins as they open (OnInitialize) on a store with nothing recycled.
+            var bins = new Dictionary<string, object>
+            {
+                { "Quabevo.View.Supplier.ViewModels.RecycleSupplierListManagerViewModel", Get<ISupplierInfoService>() },
+                { "Quabevo.View.Product.ViewModels.RecycleProductListManagerViewModel", Get<IProdInfoService>() },
+            };
+            foreach (var bin in bins)
+            {
+                var list = Activator.CreateInstance(typeof(ViewLoader).Assembly.GetType(bin.Key, true), bin.Value);
+                list.GetType().GetMethod("OnInitialize", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, null);
+                Assert.Null(list.GetType().GetMethod("GetCurrentInfo", Type.EmptyTypes).Invoke(list, null));
+                list.GetType().GetMethod("Modify", Type.EmptyTypes).Invoke(list, null);
+            }
+        }
     }
 }

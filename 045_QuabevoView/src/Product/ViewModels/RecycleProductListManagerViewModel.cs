@@ -88,6 +88,8 @@ namespace Quabevo.View.Product.ViewModels
         /// <returns></returns>
         public override void Modify()
         {
+            if (GetCurrentInfo() == null)
+            { return; }
             if (!Base.ViewHelper.MakeCoding_Rule(prodInfoService, ClassFactory.GetInstance<ICommonParamService>()))
             { return; }
             // Works on a mirror so edits do not touch the listed object until saved.

@@ -351,6 +351,10 @@ namespace Quabevo.View.Supplier.ViewModels
         /// </summary>
         public override void Modify()
         {
+            if (GetCurrentInfo() == null)
+            {
+                return;
+            }
             // A mirror copy is edited, so cancelling the form leaves the listed record unchanged.
             var currentInfo = supplierInfoService.GetMirror(GetCurrentInfo());
             if (currentInfo == null)
