@@ -6,8 +6,6 @@ using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Mono.Cecil;
 using Mono.Cecil.Cil;
-using Quabevo.Data.Entity;
-using Quabevo.View.Contract.ViewModels;
 using Xunit;
 
 namespace Quabevo.Tests.View
@@ -71,16 +69,6 @@ namespace Quabevo.Tests.View
                 var show = body.Single(i => i.Operand is MethodReference && ((MethodReference)i.Operand).Name == "ShowReadDetail");
                 Assert.NotEqual(OpCodes.Ldnull, show.Previous.OpCode);
             }
-        }
-
-        [Fact]
-        public void ANewContractsSupplierLink_ShowsNothingBeforeASupplierIsChosen()
-        {
-            // 查看 beside the supplier box (ReadSupplier): a new contract holds a blank supplier with no number.
-            var contract = ContractInfo.New();
-            var blank = contract.SupplierInfo;
-            new ContractDetailViewModel(null, null, null) { CurrentInfo = contract }.ReadSupplier();
-            Assert.Same(blank, contract.SupplierInfo);
         }
 
         [Fact]

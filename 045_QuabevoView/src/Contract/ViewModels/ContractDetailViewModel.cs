@@ -371,9 +371,7 @@ namespace Quabevo.View.Contract.ViewModels
         /// </summary>
         public void ReadSupplier()
         {
-            // A new contract holds a blank supplier until one is chosen: without a supplier number
-            // there is nothing to show.
-            if (this.CurrentInfo.SupplierInfo == null || this.CurrentInfo.FK_SUPPLIER_NO.IsNullOrEmpty())
+            if (this.CurrentInfo.SupplierInfo == null)
             {
                 return;
             }
