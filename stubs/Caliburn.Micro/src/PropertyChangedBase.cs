@@ -13,9 +13,22 @@ namespace Caliburn.Micro
     /// <summary>Runs work on the application's UI thread.</summary>
     public static class Execute
     {
+        static Action<System.Action> _marshaller;
+
+        /// <summary>Hands the work to the given marshaller in place of the application's dispatcher (null: the dispatcher again); where no WPF application runs (Mono), a caller's own thread can stand for the UI thread.</summary>
+        public static void SetUIThreadMarshaller(Action<System.Action> marshaller)
+        {
+            _marshaller = marshaller;
+        }
+
         /// <summary>Runs the action at once when there is no dispatcher or the caller is on it; otherwise waits for the dispatcher to run it.</summary>
         public static void OnUIThread(System.Action action)
         {
+            if (_marshaller != null)
+            {
+                _marshaller(action);
+                return;
+            }
             var dispatcher = Application.Current == null ? null : Application.Current.Dispatcher;
             if (dispatcher == null || dispatcher.CheckAccess())
                 action();

@@ -147,18 +147,18 @@ namespace Caliburn.Micro
 
         public virtual void TryClose()
         {
-            Close(null);
+            Execute.OnUIThread(() => Close(null));
         }
 
         public virtual void TryClose(bool? dialogResult)
         {
-            Close(dialogResult);
+            Execute.OnUIThread(() => Close(dialogResult));
         }
 
         /// <summary>
         /// A conducted screen asks its conductor to close it. Otherwise the window showing it is
         /// closed (with the dialog result when one is given), and a screen with no window is
-        /// deactivated for good.
+        /// deactivated for good. TryClose runs it on the UI thread, as a screen may be closed from a worker.
         /// </summary>
         void Close(bool? dialogResult)
         {
