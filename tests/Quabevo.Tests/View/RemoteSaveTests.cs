@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Reflection;
 using System.Threading;
 using Caliburn.Micro;
 using Castle.DynamicProxy;
+using Quabevo.Core.Common.Helpers;
 using Quabevo.Core.Common.SOACaller;
 using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.ViewModelComponent.ViewModels;
@@ -15,6 +17,7 @@ using Quabevo.Data.Entity.Warehouse;
 using Quabevo.Shell.Interface.ViewModels;
 using Quabevo.View.Base;
 using Quabevo.View.Infrastructure.ViewModels;
+using Quabevo.View.Login.ViewModels;
 using Xunit;
 
 namespace Quabevo.Tests.View
@@ -74,6 +77,18 @@ namespace Quabevo.Tests.View
             return seen;
         }
 
+        /// <summary>Keeps each address asked of the fixed "norvalor" server (QuabevoNorvalorRequestInfo), which tests can't reach.</summary>
+        private sealed class NorvalorAddresses : IWebRequestCreate
+        {
+            internal readonly List<Uri> Asked = new List<Uri>();
+
+            public WebRequest Create(Uri uri)
+            {
+                lock (Asked) Asked.Add(uri);
+                throw new WebException("not reachable in tests");
+            }
+        }
+
         private static IDetailViewModel Screen(string name)
         {
             return (IDetailViewModel)Activator.CreateInstance(typeof(ViewLoader).Assembly.GetType(name, true));
@@ -103,6 +118,30 @@ namespace Quabevo.Tests.View
             });
             Assert.Equal(new[] { "POST /projects projectName=Site B", "GET /projects/7", "PUT /projects/7 projectName=Site C" }, seen);
             Assert.Equal(8, created.Id);
+        }
+
+        [Fact]
+        public void Register_OnceTheServerAcceptedItSendsThisMachinesIdAndCloses()
+        {
+            // RegisterViewModel.Save's success callback reads the id through the native Library/UID-DLL.dll (here the
+            // stand-in stubs/UID-DLL, mapped for Mono), sends it with AfterRegistered and closes the window.
+            var norvalor = new NorvalorAddresses();
+            Assert.True(WebRequest.RegisterPrefix("https://appserver.service.example/", norvalor));
+            var register = new RegisterViewModel();
+            typeof(RegisterViewModel).GetField("_passWord", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(register, "abc123");
+            ((IActivate)register).Activate();
+            var closed = false;
+            register.Deactivated += (s, e) => closed = e.WasClosed;
+            // The client's settings, which the shell reads from the registry at start.
+            var settings = RegistryHelper.RegistryInfo;
+            RegistryHelper.RegistryInfo = new ClientRegistryInfo { ClientId = "c1", SourceMark = "m1" };
+            List<string> seen;
+            try { seen = Serve(request => "{\"retCode\":\"0\"}", () => register.Save()); }
+            finally { RegistryHelper.RegistryInfo = settings; }
+            Assert.StartsWith("POST /register ", seen.Single());
+            Assert.True(closed);
+            var uid = WebUtility.UrlDecode(norvalor.Asked.Single().Query.Split('?', '&').Single(x => x.StartsWith("uid=")).Substring(4));
+            Assert.Equal(File.ReadAllText("/etc/machine-id").Trim(), uid.TrimEnd('\0'));
         }
 
         [Fact]
