@@ -153,14 +153,14 @@ namespace Quabevo.Core.ViewModelComponent.ViewModels
         public virtual void LoadModifyInfo()
         {
             if (_anotherInfo is T)
-                _currentInfo = (T)_anotherInfo;
+                CurrentInfo = (T)_anotherInfo;
             if (_currentInfo != null)
                 LoadRelativeEntity(_currentInfo);
         }
 
         public virtual void LoadReadOnlyInfo(object info)
         {
-            _currentInfo = info as T;
+            CurrentInfo = info as T;
             if (_currentInfo != null)
                 LoadRelativeEntity(_currentInfo);
         }

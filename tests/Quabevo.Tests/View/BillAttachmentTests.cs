@@ -1,14 +1,19 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using Mono.Cecil;
 using Mono.Cecil.Cil;
 using Quabevo.Core.Common.SOACaller;
+using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.InquiryAndQuotation;
 using Quabevo.Data.Entity.Returned;
+using Quabevo.Data.Service;
+using Quabevo.Data.Service.Interface;
 using Quabevo.Module.Bill.Base;
+using Quabevo.Tests.Data;
 using Quabevo.View.Base;
 using Xunit;
 using InquiryAttachment = Quabevo.Data.Entity.InquiryAndQuotation.AttachmentInfo;
@@ -17,9 +22,10 @@ namespace Quabevo.Tests.View
 {
     /// <summary>
     /// 008's bill screens as 045's bill kinds show and save them: the attachment list the screen edits, and the online
-    /// inquiry's 查看/比价. ClassFactory resolves nothing under Mono, so a save stops after the steps that need none.
+    /// inquiry's 查看/比价. ClassFactory resolves nothing under Mono, so a save stops after the steps that need none; stored
+    /// bills are on the template databases.
     /// </summary>
-    public class BillAttachmentTests
+    public class BillAttachmentTests : DataTest
     {
         private static BillDetailViewModel<T> Screen<T>(string name, T bill, params object[] services) where T : BillInfo
         {
@@ -61,6 +67,57 @@ namespace Quabevo.Tests.View
             var requisition = PurchaseRequisitionBillInfo.New();
             attachment = SaveWithAnAttachment(Screen("PurchaseRequisitionBill.ViewModels.PurchaseRequisitionBillDetailViewModel", requisition, null, null, null, null, null, null));
             Assert.Equal(new[] { attachment }, requisition.AttachmentInfos);
+        }
+
+        [Fact]
+        public void BillScreensOpenedToModifyOrRead_PutTheBillTheyLoadInCurrentInfo()
+        {
+            // 008's CurrentInfo fills AttachmentInfos, the list the screen shows, SaveAttachment puts on the bill and
+            // 添加附件 adds to. Opening to modify or read can't run under Mono (008's LoadModifyInfo asks ClassFactory for
+            // the container, the projects and addresses; the inquiry's and receipt's CurrentInfo subscribe through WPF's
+            // weak events), so what 005's loads and the bill screens' loads (the mirrors of the stored bill the inquiry,
+            // quote, requisition, invoice and payment screens edit; the read quote's) store is read from the built code.
+            var field = new List<string>();
+            foreach (var module in new[] { typeof(DetailViewModel<>).Module, typeof(ViewLoader).Module })
+            {
+                var types = ModuleDefinition.ReadModule(module.FullyQualifiedName).Types.Where(t => t.Name == "DetailViewModel`1" || IsBillScreen(t));
+                foreach (var load in types.SelectMany(t => t.Methods.Concat(t.NestedTypes.SelectMany(n => n.Methods))).Where(m => m.HasBody
+                    && new[] { "LoadModifyInfo", "LoadReadOnlyInfo", "LoadRelativeEntity", "NotifyCurrentChanged" }.Any(m.Name.Contains)))
+                    if (load.Body.Instructions.Any(i => i.OpCode == OpCodes.Stfld && ((FieldReference)i.Operand).Name == "_currentInfo"))
+                        field.Add(load.DeclaringType.Name + "." + load.Name);
+            }
+            Assert.Empty(field);
+        }
+
+        private static bool IsBillScreen(TypeDefinition type)
+        {
+            for (var t = type; t != null; t = t.BaseType == null || t.BaseType.Scope.Name.StartsWith("System") ? null : t.BaseType.Resolve())
+                if (t.FullName == "Quabevo.Module.Bill.Base.BillDetailViewModel`1") return true;
+            return false;
+        }
+
+        [Fact]
+        public void AReadReturnAndAReadInvoice_ListTheAttachmentsFetchedForThem()
+        {
+            // 查看 runs InitRead: the list's view (ClassFactory), then Init in ReadOnly. The return's LoadRelativeEntity
+            // fetches its attachments (the list's row has none); the invoice list's row has them once chosen
+            // (ItemSelectChanaged).
+            var photo = new AttachmentInfoOfBill { InfoName = "photo.jpg", InfoPath = "photo.jpg" };
+            var returns = Get<IReturnedBillInfoService>();
+            returns.Save(new ReturnedBillInfo { BillNo = "TH-1", SupplierInfo = Supplier, AttachmentInfos = new List<AttachmentInfoOfBill> { photo },
+                ProdInfos = new List<ProdInfoOfReturnedBillInfo> { new ProdInfoOfReturnedBillInfo { ProdNo = "P1", Quantity = 1 } } });
+            var returned = (BillDetailViewModel<ReturnedBillInfo>)Activator.CreateInstance(typeof(ViewLoader).Assembly.GetType("Quabevo.View.ReturnedBill.ViewModels.ReadReturnedBillDetailViewModel", true),
+                returns, Get<ISupplierInfoService>(), Get<ICommonParamService>());
+            returned.Init(returns.GetMirror(new ReturnedBillInfo { BillNo = "TH-1" }, false), null);
+            Assert.Equal(new[] { "photo.jpg" }, returned.AttachmentInfos.Select(x => x.InfoName));
+
+            var invoices = Get<IInvoiceService>();
+            var stored = new InvoiceBillInfo { BillNo = "FP-1", SupplierInfo = Supplier, AttachmentInfos = new List<AttachmentInfoOfBill> { photo } };
+            invoices.Save(stored);
+            var invoice = (BillDetailViewModel<InvoiceBillInfo>)Activator.CreateInstance(typeof(ViewLoader).Assembly.GetType("Quabevo.View.Invoice.ViewModels.ReadInvoiceDetailViewModel", true),
+                invoices, Get<IPurchaseOrderService>(), Get<IPaymentrecordInfoService>(), Get<ICommonParamService>());
+            invoice.Init(invoices.GetMirror(stored, true), null);
+            Assert.Equal(new[] { "photo.jpg" }, invoice.AttachmentInfos.Select(x => x.InfoName));
         }
 
         [Fact]

@@ -505,7 +505,7 @@ namespace Quabevo.View.InquireBill.ViewModels
 
             // The bill is reloaded from the service so that editing works on a fresh copy, not on
             // the list item.
-            _currentInfo = _inquireService.GetMirror(_currentInfo, true);
+            CurrentInfo = _inquireService.GetMirror(_currentInfo, true);
 
             CanCopyFrom = false;
 

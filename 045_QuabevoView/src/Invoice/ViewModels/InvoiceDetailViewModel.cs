@@ -250,7 +250,7 @@ namespace Quabevo.View.Invoice.ViewModels
             base.LoadModifyInfo();
             // The record is reloaded through GetMirror before editing, and its line items are
             // wrapped in a new ObservableCollection so the grid can see changes.
-            _currentInfo = GetAllMirror(_currentInfo);
+            CurrentInfo = GetAllMirror(_currentInfo);
             if (_currentInfo.BillInfoOfInvoices != null && _currentInfo.BillInfoOfInvoices.Any())
             {
                 _currentInfo.BillInfoOfInvoices = new ObservableCollection<BillRecordInfoOfInvoice>(_currentInfo.BillInfoOfInvoices);

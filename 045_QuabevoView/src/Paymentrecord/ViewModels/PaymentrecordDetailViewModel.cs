@@ -514,7 +514,7 @@ namespace Quabevo.View.Paymentrecord.ViewModels
             base.LoadModifyInfo();
             // Edits work on a full mirror of the stored record, so cancelling does not change the
             // cached instance.
-            _currentInfo = GetAllMirror(_currentInfo);
+            CurrentInfo = GetAllMirror(_currentInfo);
             if (InvoiceTypeParams == null || InvoiceTypeParams.Count <= 0)
             {
                 LoadCommonParamList("InvoiceTypeParam");

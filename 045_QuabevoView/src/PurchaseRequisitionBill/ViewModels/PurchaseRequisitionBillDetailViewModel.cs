@@ -157,7 +157,7 @@ namespace Quabevo.View.PurchaseRequisitionBill.ViewModels
             base.LoadModifyInfo();
             // Replaces the loaded bill with the mirror from the service, so later edits do not
             // touch the instance the list view holds.
-            _currentInfo = _purchaseRequisitionService.GetMirror(_currentInfo, true);
+            CurrentInfo = _purchaseRequisitionService.GetMirror(_currentInfo, true);
         }
 
         /// <summary>

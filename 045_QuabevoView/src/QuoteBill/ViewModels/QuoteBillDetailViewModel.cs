@@ -145,7 +145,7 @@ namespace Quabevo.View.QuoteBill.ViewModels
 
             // Both the quote and its inquiry are replaced by fresh mirrors so edits start from
             // stored state, not from the list row that opened this screen.
-            _currentInfo = _quoteService.GetMirror(_currentInfo, true);
+            CurrentInfo = _quoteService.GetMirror(_currentInfo, true);
             _currentInfo.SuperiorInfo = _inquireService.GetMirror((_currentInfo.SuperiorInfo as InquireBillInfo), true);
             CanCopyFrom = false;
 

@@ -329,7 +329,7 @@ namespace Quabevo.View.QuoteBill.ViewModels
             if (CurrentInfo == null) return;
             // Swaps the current bill for the copy returned by GetMirror before the read flag is
             // checked.
-            _currentInfo = _quoteService.GetMirror(_currentInfo, true);
+            CurrentInfo = _quoteService.GetMirror(_currentInfo, true);
             // Saves only on the first view, then refreshes the quote list so its read state
             // updates. Later activations skip the save.
             if (!_currentInfo.HasRead)

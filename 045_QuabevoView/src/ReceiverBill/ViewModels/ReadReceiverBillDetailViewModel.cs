@@ -105,6 +105,8 @@ namespace Quabevo.View.ReceiverBill.ViewModels
         public override void LoadRelativeEntity(object obj, Action requestCompleted = null)
         {
             GetRelativeEntity(obj);
+            // The fetch fills the bill in place; it goes through CurrentInfo again, so the attachment list shows what it fetched.
+            CurrentInfo = (ReceiverBillInfo)obj;
             base.LoadRelativeEntity(obj, requestCompleted);
         }
 

@@ -91,6 +91,8 @@ namespace Quabevo.View.ReturnedBill.ViewModels
         public override void LoadRelativeEntity(object obj, Action requestCompleted = null)
         {
             GetRelativeEntity(obj);
+            // The fetch fills the bill in place; it goes through CurrentInfo again, so the attachment list shows what it fetched.
+            CurrentInfo = (ReturnedBillInfo)obj;
             base.LoadRelativeEntity(obj, requestCompleted);
         }
 
