@@ -658,8 +658,10 @@ namespace Quabevo.View
                         }
                     }
                 }
-                // Only a backup read whole replaces the data files, and only once the pooled connections have let go of them.
+                // Only a backup read whole replaces the data files, and only once the pooled connections have let go of them
+                // (the pool holds them weakly: those a collection took out of it are closed by their finalizers, waited for here).
                 SQLiteConnection.ClearAllPools();
+                GC.WaitForPendingFinalizers();
                 foreach (var file in Directory.GetFiles(unzipPath, "*", SearchOption.AllDirectories))
                 {
                     var target = Path.Combine(dataFolder, file.Substring(unzipPath.Length + 1));

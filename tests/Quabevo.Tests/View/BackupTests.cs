@@ -30,6 +30,18 @@ namespace Quabevo.Tests.View
             });
         }
 
+        /// <summary>Keeps the finalizer thread busy a second, as a loaded machine may.</summary>
+        private class SlowFinalizer
+        {
+            public static readonly ManualResetEvent Running = new ManualResetEvent(false);
+
+            ~SlowFinalizer()
+            {
+                Running.Set();
+                Thread.Sleep(1000);
+            }
+        }
+
         [Fact]
         public void ChosenBackupIsRestoredIntoTheDataFolder_ThePooledConnectionsLetGoOfTheDatabaseFirst()
         {
@@ -46,6 +58,10 @@ namespace Quabevo.Tests.View
             var db = Path.Combine(data, "Quabevo.db3");
             File.WriteAllText(db, "");
             File.WriteAllText(Path.Combine(data, "Quabevo_SD.db3"), "sd");
+            // The finalizer thread is kept busy, as on a loaded machine.
+            new SlowFinalizer();
+            GC.Collect();
+            SlowFinalizer.Running.WaitOne();
             // The running program has read its database through SqliteHelper's pooled connections. On Windows a file
             // they hold open can't be copied over; here the copy goes through, so the test looks at what stays open.
             // The pool holds its connections weakly: a collection may close them first, so the query runs again then.
@@ -54,6 +70,9 @@ namespace Quabevo.Tests.View
                 SqliteHelper.Query("select count(*) from sqlite_master", "Data Source=" + db + ";UTF8Encoding=True;Version=3;Pooling=True");
                 return IsOpen(db);
             }, 5000));
+            // A collection between the query and Restore takes the connection out of the pool; it stays open until the
+            // finalizer thread, busy here, gets to it.
+            GC.Collect();
             try
             {
                 AutoUpload.Local.Restore(backup, data);
