@@ -34,6 +34,8 @@ public sealed class UpdateManager : INotifyPropertyChanged
 
 	private UpdatePhase phase;
 
+	private readonly object reporting = new object();
+
 	internal volatile bool cancelled;
 
 	public event PropertyChangedEventHandler PropertyChanged;
@@ -74,15 +76,19 @@ public sealed class UpdateManager : INotifyPropertyChanged
 	}
 
 	/// <summary>
-	/// Raised under the name the form compares; both ask StringResolver for it.
+	/// Raised under the name the form compares; both ask StringResolver for it. A phase is reported only after the
+	/// handlers of the previous one have returned, whichever thread reports it.
 	/// </summary>
 	internal void SetPhase(UpdatePhase value)
 	{
-		phase = value;
-		PropertyChangedEventHandler handler = PropertyChanged;
-		if (handler != null)
+		lock (reporting)
 		{
-			handler(this, new PropertyChangedEventArgs(StringResolver.Get(-1673672842)));
+			phase = value;
+			PropertyChangedEventHandler handler = PropertyChanged;
+			if (handler != null)
+			{
+				handler(this, new PropertyChangedEventArgs(StringResolver.Get(-1673672842)));
+			}
 		}
 	}
 

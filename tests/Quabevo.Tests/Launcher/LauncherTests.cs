@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -98,8 +99,16 @@ namespace Quabevo.Tests.Launcher
         [Fact]
         public void TamperedPackageFailsAtVerifyingInstallsNothingAndOffersHelp()
         {
+            // Handled last, after the window's handler (which holds Downloading for a second while the download runs):
+            // each phase must reach it before the next one is reported, or Running may be shown after Failed.
+            var returned = new List<UpdatePhase>();
+            PropertyChangedEventHandler last = (s, e) => { lock (returned) returned.Add(UpdateManager.GetInstance().GetPhase()); };
+            UpdateManager.GetInstance().PropertyChanged += last;
             var installed = fx.Run(true, false, UpdatePhase.Failed, HelpLink);
+            SpinWait.SpinUntil(() => { lock (returned) return returned.Count == 4; }, 5000);
+            UpdateManager.GetInstance().PropertyChanged -= last;
             Assert.Equal(new[] { UpdatePhase.Checking, UpdatePhase.Downloading, UpdatePhase.Verifying, UpdatePhase.Failed }, fx.Phases.ToArray());
+            Assert.Equal(fx.Phases, returned);
             Assert.False(File.Exists(installed));
             Assert.False(fx.Shown(LaunchButton));
         }
