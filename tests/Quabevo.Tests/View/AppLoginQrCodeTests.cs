@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Concurrent;
-using System.IO;
-using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using Caliburn.Micro;
@@ -35,26 +33,9 @@ namespace Quabevo.Tests.View
                 done.Wait();
             });
             var closedOn = new TaskCompletionSource<Thread>();
-            var listener = new HttpListener();
-            listener.Prefixes.Add(QuabevoWebApiUrl.AcltUri);
-            listener.Start();
-            new Thread(() =>
-            {
-                try
-                {
-                    while (true)
-                    {
-                        var ctx = listener.GetContext();
-                        var bytes = System.Text.Encoding.UTF8.GetBytes(ctx.Request.Url.AbsolutePath.EndsWith("getcode")
-                            ? "{\"retCode\":\"1\",\"qrCode\":\"QR-1\"}"
-                            : "{\"retCode\":\"1\",\"qrCode\":\"QR-1\",\"userInfo\":{}}");
-                        ctx.Response.ContentType = "application/json";
-                        ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                        ctx.Response.Close();
-                    }
-                }
-                catch (Exception) { }
-            }) { IsBackground = true }.Start();
+            var listener = RemoteSaveTests.Listen(QuabevoWebApiUrl.AcltUri, request => request.Url.AbsolutePath.EndsWith("getcode")
+                ? "{\"retCode\":\"1\",\"qrCode\":\"QR-1\"}"
+                : "{\"retCode\":\"1\",\"qrCode\":\"QR-1\",\"userInfo\":{}}");
             try
             {
                 var screen = new AppLoginQrCodeViewModel();

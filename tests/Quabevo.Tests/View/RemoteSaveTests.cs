@@ -39,13 +39,11 @@ namespace Quabevo.Tests.View
             }
         }
 
-        /// <summary>Runs the screens with the shell proxy (by default one that runs each request at once) against the
-        /// listener; gives back "METHOD path form" per request.</summary>
-        internal static List<string> Serve(Func<string, string> answer, Action run, IInterceptor shell = null)
+        /// <summary>Listens on the prefix and answers each request with the JSON the function gives for it.</summary>
+        internal static HttpListener Listen(string prefix, Func<HttpListenerRequest, string> answer)
         {
-            var seen = new List<string>();
             var listener = new HttpListener();
-            listener.Prefixes.Add(QuabevoWebApiUrl.AppServerOnly + "/");
+            listener.Prefixes.Add(prefix);
             listener.Start();
             new Thread(() =>
             {
@@ -54,11 +52,7 @@ namespace Quabevo.Tests.View
                     while (true)
                     {
                         var ctx = listener.GetContext();
-                        var body = WebUtility.UrlDecode(new StreamReader(ctx.Request.InputStream).ReadToEnd());
-                        var path = ctx.Request.Url.AbsolutePath.Substring(ctx.Request.Url.AbsolutePath.IndexOf("/pc/v1/") + 6).Replace("//", "/");
-                        var method = ctx.Request.QueryString["_method"] ?? ctx.Request.HttpMethod;
-                        lock (seen) seen.Add((method + " " + path + " " + body).Trim());
-                        var bytes = System.Text.Encoding.UTF8.GetBytes(answer(method + " " + path));
+                        var bytes = System.Text.Encoding.UTF8.GetBytes(answer(ctx.Request));
                         ctx.Response.ContentType = "application/json";
                         ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
                         ctx.Response.Close();
@@ -66,6 +60,22 @@ namespace Quabevo.Tests.View
                 }
                 catch (Exception) { }
             }) { IsBackground = true }.Start();
+            return listener;
+        }
+
+        /// <summary>Runs the screens with the shell proxy (by default one that runs each request at once) against the
+        /// listener; gives back "METHOD path form" per request.</summary>
+        internal static List<string> Serve(Func<string, string> answer, Action run, IInterceptor shell = null)
+        {
+            var seen = new List<string>();
+            var listener = Listen(QuabevoWebApiUrl.AppServerOnly + "/", request =>
+            {
+                var body = WebUtility.UrlDecode(new StreamReader(request.InputStream).ReadToEnd());
+                var path = request.Url.AbsolutePath.Substring(request.Url.AbsolutePath.IndexOf("/pc/v1/") + 6).Replace("//", "/");
+                var method = request.QueryString["_method"] ?? request.HttpMethod;
+                lock (seen) seen.Add((method + " " + path + " " + body).Trim());
+                return answer(method + " " + path);
+            });
             var field = typeof(ViewManager).GetField("_shellViewModel", BindingFlags.NonPublic | BindingFlags.Static);
             field.SetValue(null, new ProxyGenerator().CreateInterfaceProxyWithoutTarget<IShellViewModel>(shell ?? new RunsLoading()));
             try { run(); }
