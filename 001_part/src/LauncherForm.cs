@@ -519,7 +519,7 @@ public sealed class LauncherForm : BaseForm
 				switch (state)
 				{
 					case UiState.Running:
-						InvokeSetVisible(cancelButton, false);
+						InvokeSetVisible(cancelButton, true);
 						InvokeSetVisible(progressBar, true);
 						InvokeSetVisible(percentLabel, true);
 						InvokeSetVisible(retryButton, false);

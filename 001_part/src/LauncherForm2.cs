@@ -155,7 +155,7 @@ public sealed class LauncherForm2 : BaseForm
         switch (state)
         {
             case UiState.Running:
-                ShowControl(cancelButton, false);
+                ShowControl(cancelButton, true);
                 ShowControl(progressBar, true);
                 ShowControl(percentLabel, true);
                 ShowControl(retryButton, false);

@@ -19,6 +19,7 @@ namespace Quabevo.Tests.Launcher
         public readonly string Feed = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
         public readonly List<UpdatePhase> Phases = new List<UpdatePhase>();
         public readonly List<int> Progress = new List<int>();
+        public bool CancelShownAtFirstProgress;
         private readonly Process server;
         private LauncherForm form;
         private bool cancelOnProgress;
@@ -31,7 +32,12 @@ namespace Quabevo.Tests.Launcher
             var ui = new Thread(() =>
             {
                 var f = new LauncherForm();
-                UpdateManager.SetProgressHandler(p => { Progress.Add(p); if (cancelOnProgress) UpdateManager.Cancel(); });
+                UpdateManager.SetProgressHandler(p =>
+                {
+                    Progress.Add(p);
+                    if (Progress.Count == 1) CancelShownAtFirstProgress = Shown(-1673683778); // the cancel button
+                    if (cancelOnProgress) UpdateManager.Cancel();
+                });
                 form = f;
                 Application.Run(f);
             });
@@ -78,7 +84,7 @@ namespace Quabevo.Tests.Launcher
 
     public class LauncherTests : IClassFixture<LauncherFixture>
     {
-        private const int LaunchButton = -1673683960, HelpLink = -1673683288;
+        private const int LaunchButton = -1673683960, HelpLink = -1673683288, CancelButton = -1673683778;
         private readonly LauncherFixture fx;
 
         public LauncherTests(LauncherFixture fx) => this.fx = fx;
@@ -120,6 +126,15 @@ namespace Quabevo.Tests.Launcher
             Assert.Equal(new[] { UpdatePhase.Checking, UpdatePhase.Downloading, UpdatePhase.Failed }, fx.Phases.ToArray());
             Assert.Single(fx.Progress);
             Assert.False(File.Exists(installed));
+        }
+
+        [Fact]
+        public void CancelButtonIsOfferedWhileTheDownloadRuns()
+        {
+            fx.CancelShownAtFirstProgress = false;
+            File.Delete(fx.Run(false, false, UpdatePhase.Completed, LaunchButton));
+            Assert.True(fx.CancelShownAtFirstProgress);
+            Assert.False(fx.Shown(CancelButton));
         }
     }
 }
