@@ -22,7 +22,8 @@ namespace Quabevo.Core.AOP
         {
             // Only method attributes deriving from AOPMethodAttribute count, inherited ones
             // included; each supplies one hook object per call.
-            IAOPInvoke[] AOPInvokes = invocation.Method.GetCustomAttributes(true).Where(p => p.GetType().IsSubclassOf(typeof(AOPMethodAttribute))).Cast<AOPMethodAttribute>().Select(p => p.GetAOPInvoke()).ToArray();
+            var targetMethod = invocation.MethodInvocationTarget ?? invocation.Method;
+            IAOPInvoke[] AOPInvokes = invocation.Method.GetCustomAttributes(true).Concat(targetMethod == invocation.Method ? new object[0] : targetMethod.GetCustomAttributes(true)).Where(p => p.GetType().IsSubclassOf(typeof(AOPMethodAttribute))).Cast<AOPMethodAttribute>().Select(p => p.GetAOPInvoke()).ToArray();
             foreach (var Invoke in AOPInvokes)
             {
                 Invoke.GetHashCode();
