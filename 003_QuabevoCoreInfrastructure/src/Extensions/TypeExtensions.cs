@@ -544,6 +544,8 @@ namespace Quabevo.Core.Infrastructure.Extensions
         public static object GetDefaultValue(this Type type)
         {
             TypeCode proType = Type.GetTypeCode(type);
+            if (proType == TypeCode.Object && type.IsValueType)
+                return Activator.CreateInstance(type);
             return GetDefualtValue(proType);
         }
 
