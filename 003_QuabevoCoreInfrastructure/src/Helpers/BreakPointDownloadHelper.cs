@@ -50,6 +50,7 @@ namespace Quabevo.Core.Infrastructure.Helpers
         {
             //queue request waiting for other request over
             var next = QueueRequest();
+            if ((IsCancel || !next) && offset != -1) DisposeStream();
             if (IsCancel) return BreakPointTaskResult.Cancel;
 
             // An offset of -1 means the local file could not be opened.
@@ -155,7 +156,11 @@ namespace Quabevo.Core.Infrastructure.Helpers
                 if (ReTryCount > 3)
                     CompletedAction(BreakPointTaskResult.Faild);    
                 else
-                    ContinueTask(); // try again
+                {
+                    var retryResult = ContinueTask(); // try again
+                    if (retryResult != BreakPointTaskResult.Success)
+                        CompletedAction(retryResult);
+                }
             }
         }
 

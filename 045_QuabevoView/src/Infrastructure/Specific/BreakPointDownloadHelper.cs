@@ -63,6 +63,7 @@ namespace Quabevo.View.Infrastructure.Specific
             // The cancel check comes before the failure check, so a cancel made while waiting in
             // the queue reports Cancel even when queuing failed.
             var queued = QueueRequest();
+            if ((IsCancel || !queued) && offset != -1) DisposeStream();
             if (IsCancel) return BreakPointTaskResult.Cancel;
             // An offset of -1 comes from GetFileDataLength when the local file could not be
             // opened, so no request is sent without a place to write.
