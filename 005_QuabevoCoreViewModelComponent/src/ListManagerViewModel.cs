@@ -669,18 +669,18 @@ namespace Quabevo.Core.ViewModelComponent
         {
             if (CustomPropInfos == null) { return; }
 
-            // This dictionary is keyed by PropName, while InitCustomPropNamesInner keys it by
-            // MappingName; SetSelectedPropIndex can only parse mapping-name keys. Two entries with
-            // the same PropName make ToDictionary throw.
-            CustomPropNames = CustomPropInfos.Where(r => r != null && r.PropName.IsNotNullOrEmpty()).ToDictionary(x => x.PropName, y => y.PropName);
+            // This dictionary is keyed by MappingName, as in InitCustomPropNamesInner;
+            // SetSelectedPropIndex can only parse mapping-name keys. Two entries with
+            // the same MappingName make ToDictionary throw.
+            CustomPropNames = CustomPropInfos.Where(r => r != null && r.PropName.IsNotNullOrEmpty()).ToDictionary(x => x.MappingName, y => y.PropName);
 
             //设置属性名称默认值
             if (CustomPropInfos[SelectedPropIndex].PropName.IsNotNullOrEmpty()) {
-                SetSearchValue(FilterCustomPropName, CustomPropInfos[SelectedPropIndex].PropName);
+                SetSearchValue(FilterCustomPropName, CustomPropInfos[SelectedPropIndex].MappingName);
             } else {
                 var info1 = CustomPropInfos.FirstOrDefault(x => x.PropName.IsNotNullOrEmpty());
                 if (info1 != null) {
-                    SetSearchValue(FilterCustomPropName, info1.PropName);
+                    SetSearchValue(FilterCustomPropName, info1.MappingName);
                     SelectedPropIndex = CustomPropInfos.IndexOf(info1);
                 }
             }
