@@ -194,6 +194,8 @@ namespace Quabevo.Core.ViewModelComponent.ViewModels
             else
             {
                 item.TryDeactivate(true);
+                if (item.Equals(ActiveItem2))
+                    ActiveItem2 = null;
             }
 
             Items.Remove(item);
