@@ -32,6 +32,8 @@ namespace Quabevo.Core.ViewModelComponent.ViewModels {
 
         private bool _isLoading;
 
+        private readonly object _loadingLock = new object();
+
         #region IManagerViewModel
         public abstract IListManagerViewModel ListManagerViewModel { get; }
 
@@ -108,9 +110,11 @@ namespace Quabevo.Core.ViewModelComponent.ViewModels {
                     NotifyOfPropertyChange(() => LoadingMsg);
                     // Spins until a previous Loading call clears IsLoading, so runs are serialized
                     // but the waiting worker keeps a CPU core busy meanwhile.
-                    while (IsLoading) {
+                    lock (_loadingLock) {
+                        while (IsLoading) {
+                        }
+                        IsLoading = true;
                     }
-                    IsLoading = true;
                     NotifyOfPropertyChange(() => IsLoading);
                     result = func();
                 } catch (Exception exception) {
