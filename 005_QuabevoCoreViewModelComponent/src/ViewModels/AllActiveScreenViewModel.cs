@@ -344,10 +344,12 @@ namespace Quabevo.Core.ViewModelComponent.ViewModels
         }
         public override void CanClose(Action<bool> callback)
         {
-            base.CanClose(callback);
-            // The popup references are dropped as soon as the close check has been requested,
-            // whatever answer the callback later receives.
-            this.MessagePopUpPanel = this.ErrorPopUpPanel = null;
+            // The popup references are dropped only when the close goes ahead.
+            base.CanClose(result =>
+            {
+                callback(result);
+                if (result) this.MessagePopUpPanel = this.ErrorPopUpPanel = null;
+            });
         }
     }
 }

@@ -234,13 +234,16 @@ namespace Quabevo.Core.ViewModelComponent.ViewModels
         }
 
         /// <summary>
-        /// The popup references are cleared right after the base close check, whether or not the
+        /// The popup references are cleared right after the base close check, only when the
         /// close goes ahead.
         /// </summary>
         public override void CanClose(Action<bool> callback)
         {
-            base.CanClose(callback);
-            ResetPopupPanel();
+            base.CanClose(result =>
+            {
+                callback(result);
+                if (result) ResetPopupPanel();
+            });
         }
 
         public virtual void ResetPopupPanel()
