@@ -266,8 +266,11 @@ namespace Quabevo.Data.Entity
         {
             var list = new List<DateTime>();
 
+            if (MonthIntervalOfMonthPeriod == null || WhichDay == null || MonthIntervalOfMonthPeriod < 1)
+                return list;
+
             var checkDate = GetNextCheckDateOfMonthForCurrentMonth();
-            if (checkDate != null)
+            if (checkDate != null && checkDate.Value <= deadline)
             {
                 list.Add(checkDate.Value);
             }

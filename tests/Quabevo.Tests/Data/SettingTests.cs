@@ -73,5 +73,14 @@ namespace Quabevo.Tests.Data
             read = mix.GetCheckWareSetting();
             Assert.Equal(new object[] { CheckWarehousePeriod.OneTime, new System.DateTime(2030, 1, 2) }, new object[] { read.Period, read.OneTimeCheckDate });
         }
+
+        [Fact]
+        public void MonthlyStockTakeDatesStayWithinTheDeadline()
+        {
+            // Day 31 falls on the month's last day, which is never before today; a deadline of yesterday admits no date.
+            var rule = new CheckWarehouseSetting { MonthIntervalOfMonthPeriod = 1, WhichDay = 31 };
+            Assert.Empty(rule.GetNextCheckDateUntilDdeadline(System.DateTime.Today.AddDays(-1)));
+            Assert.Empty(new CheckWarehouseSetting().GetNextCheckDateUntilDdeadline(System.DateTime.Today));
+        }
     }
 }
