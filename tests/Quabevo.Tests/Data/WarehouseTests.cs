@@ -1,7 +1,10 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.Warehouse;
+using Quabevo.Data.Repository;
 using Quabevo.Data.Service;
 using Xunit;
 
@@ -70,6 +73,27 @@ namespace Quabevo.Tests.Data
             Assert.Equal(0, checks.GetRowCount());
             Assert.Equal(0, _ins.GetRowCount());
             Assert.True(checks.IsAllBillsFinished());
+        }
+
+        [Fact]
+        public void StockTakeKeepsItsBillTypeUnderACommaDecimalCulture()
+        {
+            // A stock-in from a stock take leads back to the stock take, whose type is 7.5, also where "," is the decimal separator.
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Seed(new CheckWarehouseBillInfo { BillNo = "PD-1", CheckStatus = CheckWarehouseStatus.Checked });
+                StockIn("RK-1", 3, "PD-1");
+                Assert.Equal(7.5m, new CheckWarehouseBillInfo().BillType);
+                var top = Get<ILightBillInfoRepository>().GetEnterWarehouseTop("RK-1");
+                Assert.Equal("PD-1", top.BillNo);
+                Assert.Equal("盘点单", top.BillName);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
     }
 }
