@@ -214,9 +214,9 @@ namespace Quabevo.Data.Entity
         /// <param name="propertyName">The name of the property that changed.</param>
         public virtual void NotifyOfPropertyChange(string propertyName)
         {
-            // The event is raised only when the caller is already on the UI thread and notifying
-            // is on. Calls from other threads raise nothing.
-            if (UIThread.IsCurrentUIThread() && this.IsNotifying)
+            // The event is raised on the UI thread only when notifying is on. Calls from other
+            // threads are marshalled to the UI thread.
+            if (this.IsNotifying)
             {
                 UIThread.Invoke(() => this.RaisePropertyChangedEventCore(propertyName));
             }

@@ -107,8 +107,9 @@ namespace Quabevo.Domain.Infrastructure
         /// <summary>Attempts to notify subscribers of a change in property on the UI thread.</summary>
         public virtual void NotifyOfPropertyChange(string propertyName)
         {
-            // Raised only on the UI thread; calls from other threads (or with no WPF application) raise nothing.
-            if (UIThread.IsCurrentUIThread() && this.IsNotifying)
+            // Raised on the UI thread only when notifying is on; calls from other threads are marshalled to it
+            // (with no WPF application nothing is raised).
+            if (this.IsNotifying)
             {
                 UIThread.Invoke(() => this.RaisePropertyChangedEventCore(propertyName));
             }
