@@ -107,6 +107,13 @@ namespace Quabevo.Data.Entity
 		public bool IsDefault
 		{
 			get { return IsDefaultOfServer == PrintTemplateDefaultType.System; }
+			private set
+			{
+				if (value)
+					IsDefaultOfServer = PrintTemplateDefaultType.System;
+				else if (IsDefaultOfServer == PrintTemplateDefaultType.System)
+					IsDefaultOfServer = PrintTemplateDefaultType.CustomDefault;
+			}
 		}
 
 		/// <summary>

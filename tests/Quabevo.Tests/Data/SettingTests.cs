@@ -1,4 +1,5 @@
 using System.Linq;
+using Quabevo.Core.DapperWrapper;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Service;
 using Xunit;
@@ -81,6 +82,16 @@ namespace Quabevo.Tests.Data
             var rule = new CheckWarehouseSetting { MonthIntervalOfMonthPeriod = 1, WhichDay = 31 };
             Assert.Empty(rule.GetNextCheckDateUntilDdeadline(System.DateTime.Today.AddDays(-1)));
             Assert.Empty(new CheckWarehouseSetting().GetNextCheckDateUntilDdeadline(System.DateTime.Today));
+        }
+
+        [Fact]
+        public void SystemPrintTemplateStaysSystemWhenReadAndSavedBack()
+        {
+            Seed(new PrintTemplateInfo("TestModule", "Sys", "t.rdlx") { IsDefaultOfServer = PrintTemplateDefaultType.System });
+            var read = Get<ICustomOutPutService>().GetDBDefaultCustomPrintTemplate("TestModule");
+            Assert.True(read.IsDefault);
+            new Respository<PrintTemplateInfo>().Modify(read);
+            Assert.True(Get<ICustomOutPutService>().GetDBDefaultCustomPrintTemplate("TestModule").IsDefault);
         }
     }
 }
