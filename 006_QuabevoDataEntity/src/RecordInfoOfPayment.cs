@@ -43,6 +43,7 @@ namespace Quabevo.Data.Entity
             {
                 this._amount = value;
                 this.NotifyOfPropertyChange(() => this.Amount);
+                this.NotifyOfPropertyChange(() => this.DiffrenceAmount);
             }
         }
 
@@ -131,7 +132,7 @@ namespace Quabevo.Data.Entity
             {
                 // Null when either Amount or CurrentAmount is null; otherwise the decimal
                 // difference converted to double. For example, Amount 1000.00 and CurrentAmount
-                // 350.50 give 649.5. Amount is never notified as changing this value.
+                // 350.50 give 649.5. Amount is notified as changing this value.
                 return (double?)((Amount != null && CurrentAmount != null)
                     ? Amount - CurrentAmount
                     : null);
