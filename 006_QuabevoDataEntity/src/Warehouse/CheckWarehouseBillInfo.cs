@@ -27,7 +27,7 @@ namespace Quabevo.Data.Entity.Warehouse
         {
             // The bill type code is 7.5. It is parsed from a string on each read, and the parse
             // does not depend on the culture's decimal separator.
-            get { return decimal.Parse("7.5"); }
+            get { return decimal.Parse("7.5", System.Globalization.CultureInfo.InvariantCulture); }
         }
 
         [JsonProperty("checkNo")]
