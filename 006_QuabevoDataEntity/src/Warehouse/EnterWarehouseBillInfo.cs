@@ -615,6 +615,9 @@ namespace Quabevo.Data.Entity.Warehouse
                     break;
                 case EnterType.OtherEnter:
                 case EnterType.ProduceEnter:
+                case EnterType.OutSourceEnter:
+                case EnterType.ProductionReturnEnter:
+                case EnterType.SubcontractingReturnEnter:
                     ClearSupplierProperty();
                     ClearCustomerProperty();
                     break;
