@@ -584,13 +584,19 @@ namespace Quabevo.Data.Entity.Warehouse
         public void ClearProperty()
         {
             // Clears the fields that do not apply to the current type. For example, a sales bill
-            // keeps its customer, and a return bill keeps its supplier. Outsourcing,
-            // production-picking and allocation types reach the default branch and throw.
+            // keeps its customer, a return bill keeps its supplier, and the outsourcing and
+            // production-picking types keep their department, person and supplier. A type not
+            // listed below reaches the default branch and throws.
             switch (OutType)
             {
                 case OutType.InternalUsing:
                 case OutType.OtherOut:
+                case OutType.AllocateOut:
                     ClearSupplierProperty();
+                    ClearCustomerProperty();
+                    break;
+                case OutType.OutSourceOut:
+                case OutType.ProductionPickingOut:
                     ClearCustomerProperty();
                     break;
                 case OutType.CheckOut:
