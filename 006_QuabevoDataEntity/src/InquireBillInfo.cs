@@ -249,11 +249,10 @@ namespace Quabevo.Data.Entity
             {
                 cpInfo.BillTitle = title;
             }
-            else
+            else if (info.ProdInfos != null && info.ProdInfos.Count > 0)
             {
-                // With no title given, the title is built from the first product name. This
-                // requires ProdInfos to be non-null and non-empty, because it is read before the
-                // null check that follows.
+                // With no title given, the title is built from the first product name; a
+                // requisition without product rows leaves the title unset.
                 cpInfo.BillTitle = string.Format("采购{0}", info.ProdInfos[0].ProdName);
             }
             cpInfo.Remarks = info.Remarks;

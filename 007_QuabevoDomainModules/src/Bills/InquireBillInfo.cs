@@ -733,7 +733,7 @@ namespace Quabevo.Domain.Modules.Bills
 
                 newInfo.BillTitle = title;
 
-            else
+            else if (info.UIProdInfos != null && info.UIProdInfos.Count > 0)
                 newInfo.BillTitle = string.Format("采购{0}", info.UIProdInfos[0].ProdName);
 
             newInfo.Remarks = info.Remarks;
