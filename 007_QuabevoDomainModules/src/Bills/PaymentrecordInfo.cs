@@ -155,7 +155,7 @@ namespace Quabevo.Domain.Modules.Bills
             }
 
             // 付款发票列表.
-            if (info.Invoices.Any())
+            if (info.Invoices != null && info.Invoices.Any())
             {
                 foreach (var invoice in info.Invoices)
                 {
