@@ -506,7 +506,7 @@ namespace Quabevo.Domain.Modules.Bills
                 tmpInfo.ProdInfos =
                     new List<ProdInfoOfReceiverBillInfo>(
                         info.ProdInfos.ToList().Select(ProdInfoOfReceiverBillInfo.Copy));
-                if (info.ProdInfos != null)
+                if (info.ProdNos != null)
                     tmpInfo.ProdNos = new List<String>(info.ProdNos);
             }
             return tmpInfo;

@@ -362,7 +362,7 @@ namespace Quabevo.Domain.Modules.Bills
                                      .ToList()
                                      .Select(ProdInfoOfReturnedBillInfo.Copy)
                                      .ToList();
-                if (info.ProdInfos != null)
+                if (info.ProdNos != null)
                     item.ProdNos = new List<string>(info.ProdNos);
             }
             // Links the new return to the bill it was created from.
