@@ -315,7 +315,7 @@ namespace Quabevo.Domain.Modules.Bills
                                      .ToList()
                                      .Select(ProdInfoOfReturnedBillInfo.Copy)
                                      .ToList();
-                if (info.ProdInfos != null)
+                if (info.ProdNos != null)
                     item.ProdNos = new List<string>(info.ProdNos);
             }
             return item;
