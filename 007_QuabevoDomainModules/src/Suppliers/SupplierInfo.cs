@@ -600,6 +600,11 @@ namespace Quabevo.Domain.Modules.Suppliers
             return SupplierNo == ((SupplierInfo)obj).SupplierNo;
         }
 
+        public override int GetHashCode()
+        {
+            return SupplierNo == null ? 0 : SupplierNo.GetHashCode();
+        }
+
         /// <summary>
         /// Only number and name are copied. The other fields keep their defaults, and the lists are
         /// null rather than empty, since New() is not used.
