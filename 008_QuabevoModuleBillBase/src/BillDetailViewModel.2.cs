@@ -590,7 +590,11 @@ namespace Quabevo.Module.Bill.Base
             {
                 var sups = ListDataFactory.GetInstance().UILoadSupplierInfos();
                 var sup = sups.FirstOrDefault(x => x.SupplierName == _currentInfo.SupplierName);
-                if (sup == null) return;
+                if (sup == null)
+                {
+                    MessageDialogView.ShowWarning(SelfView, "供应商不存在，请先新增供应商！", MessageDialogButton.OK);
+                    return;
+                }
                 _currentInfo.SupplierInfo = sup;
                 var supplierInfoService = ClassFactory.GetInstance<ISupplierInfoService>();
 
