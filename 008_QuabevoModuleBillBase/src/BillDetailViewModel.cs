@@ -534,6 +534,10 @@ namespace Quabevo.Module.Bill.Base
 
         public virtual void OpenProductCreateChildView()
         {
+            if (GridCurrentSelectItem == null)
+            {
+                return;
+            }
             var viewModel = InitProductSelectionChildView<IProductMultiSelectionListManagerViewModel>(GridCurrentSelectItem);
             if (viewModel == null)
             {
@@ -1168,10 +1172,9 @@ namespace Quabevo.Module.Bill.Base
                             // new row is looked up again by UsingProdNo rather than taken from the
                             // end of the list.
                             AddBillProd(matchProd);
-                            // If an earlier row already holds the same UsingProdNo under a
-                            // different barcode, FirstOrDefault returns that earlier row, and its
-                            // quantity is set to 1.
-                            temp2 = this.CurrentInfo.UIProdInfos.FirstOrDefault(x => x.UsingProdNo == matchProd.UsingProdNo);
+                            // The row just filled is the last one holding this UsingProdNo, so
+                            // LastOrDefault finds it even when an earlier row has the same product.
+                            temp2 = this.CurrentInfo.UIProdInfos.LastOrDefault(x => x.UsingProdNo == matchProd.UsingProdNo);
                             if (temp2 != null)
                             {
                                 temp2.Quantity = 1;

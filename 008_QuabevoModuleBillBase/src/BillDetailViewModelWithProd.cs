@@ -116,6 +116,7 @@ namespace Quabevo.Module.Bill.Base
         /// </summary>
         public virtual void OpenProductCreateChildView()
         {
+            if (GridCurrentSelectItem == null) return;
             // The current grid row is passed in, so a pick in this panel replaces that row.
             var viewModel = InitProductSelectionChildView(GridCurrentSelectItem);
             if (viewModel == null) return;

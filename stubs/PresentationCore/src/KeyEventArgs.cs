@@ -23,6 +23,10 @@ namespace System.Windows.Input
     /// </summary>
     public class KeyEventArgs : KeyboardEventArgs
     {
+        /// <summary>
+        /// The key (WindowsBase's enum); no event sets it here, a test may through reflection.
+        /// </summary>
+        public Key Key { get; private set; }
     }
 
     /// <summary>

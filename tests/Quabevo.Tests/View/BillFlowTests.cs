@@ -147,6 +147,33 @@ namespace Quabevo.Tests.View
         }
 
         [Fact]
+        public void AScannedProductAlreadyOnARowWithoutThatBarcode_IsAddedAsANewRowOfOne_AndTheEarlierRowKeepsItsQuantity()
+        {
+            // 008's BarCodeKeyDown: no row holds the scanned barcode, so the product the server gives is added as a row
+            // of quantity 1; the earlier row of the same product, typed without a barcode, keeps the quantity entered.
+            var detail = (DetailViewModel<AllocateBillInfo>)Activator.CreateInstance(ScreenType("WarehouseBill.ViewModels.AllocateBillDetailViewModel"));
+            detail.CurrentInfo = new AllocateBillInfo { UIProdInfos = new ObservableCollection<ProdInfoOfAllocate>
+            {
+                new ProdInfoOfAllocate { UsingProdNo = "P1", ProdNo = "P1", ProdName = "Bolt", Quantity = 5 },
+            } };
+            var seen = RemoteSaveTests.Serve(request => "{\"retCode\":\"0\",\"data\":{\"code\":\"P1\",\"name\":\"Bolt\",\"proBarCode\":\"6901\"}}", () =>
+            {
+                detail.GetType().GetProperty("MatchProBarCode").SetValue(detail, "6901", null);
+                // The Return key, as the scan box's KeyDown gives it (PresentationCore's stand-in keeps just the key).
+                var keyDown = detail.GetType().GetMethod("BarCodeKeyDown");
+                var e = FormatterServices.GetUninitializedObject(keyDown.GetParameters()[0].ParameterType);
+                e.GetType().GetProperty("Key").SetValue(e, Enum.Parse(Type.GetType("System.Windows.Input.Key, WindowsBase", true), "Return"), null);
+                keyDown.Invoke(detail, new[] { e });
+            });
+            Assert.Single(seen);
+            var rows = detail.CurrentInfo.UIProdInfos;
+            Assert.Equal(2, rows.Count);
+            Assert.Equal(5, rows[0].Quantity);
+            Assert.Equal("P1", rows[1].UsingProdNo);
+            Assert.Equal(1, rows[1].Quantity);
+        }
+
+        [Fact]
         public void ANewTransfer_KeepsTheDefaultReceivingStore()
         {
             var detail = (DetailViewModel<AllocateBillInfo>)Activator.CreateInstance(ScreenType("WarehouseBill.ViewModels.AllocateBillDetailViewModel"));
