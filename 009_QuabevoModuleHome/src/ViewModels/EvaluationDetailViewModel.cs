@@ -92,7 +92,7 @@ namespace Quabevo.Module.Home.ViewModels
                             }
                             else
                             {
-                                this.HasCommit = true;
+                                this._hasCommit = true;
                             }
                             autoReset.Set();
                         });
@@ -122,7 +122,7 @@ namespace Quabevo.Module.Home.ViewModels
                                 // A send failure is reported as a network error and HasCommit is
                                 // cleared.
                                 LoginStoring.SetNetWorkError();
-                                HasCommit = false;
+                                _hasCommit = false;
                             };
                             UIThread.Invoke(action);
                         }
