@@ -93,6 +93,9 @@ namespace Quabevo.Module.Home.ViewModels
             // InitActivityResult.
             _quabevoActivityResult = SOAHelper.GetActivity<QuabevoActivityResult>();
 
+            if (_quabevoActivityResult == null)
+                return;
+
             // The token source is the activity key, MAC address, computer name and client id,
             // joined with "##" in that order.
             var orginString = string.Format("{0}##{1}##{2}##{3}", _quabevoActivityResult.Key, Computer.MacAddress, Computer.ComputerName, Computer.ClientId);
