@@ -138,13 +138,15 @@ namespace Quabevo.Module.Home.ViewModels
             QuabevoRegistResult result = SOAHelper.CheckIsRegistSuccessfully<QuabevoRegistResult>();
             if (LoginStoring.IsLoginSuccess)
             {
-                _timer.Dispose();
-                _timer = null;
+                var timer = Interlocked.Exchange(ref _timer, null);
+                if (timer != null) timer.Dispose();
                 return;
             }
             if (result == null || result.Errors.IsNotNullOrEmpty() || result.BusinessError.IsNotNullOrEmpty())
                 return;
             if (result.LoginName.IsNullOrEmpty() || result.Password.IsNullOrEmpty())
+                return;
+            if (LoginStatus == LoginStatusEnum.LoggingIn)
                 return;
             _inputName = _loginName = result.LoginName;
             _passWord = result.Password;
@@ -326,7 +328,7 @@ namespace Quabevo.Module.Home.ViewModels
             {
                 long userId = LoginStoring.UserId;
                 var repository = IocApp.Get<IInquireBillRepository>();
-                var list = repository.QueryAll<InquireBillInfo>(x => !x.IsDeleted && x.QuabevoUserId == userId && !x.IsQuabevoDeleted && x.QuabevoBillId != 0).List();
+                var list = repository.QueryAll<InquireBillInfo>(x => x.IsDeleted && x.QuabevoUserId == userId && !x.IsQuabevoDeleted && x.QuabevoBillId != 0).List();
                 if (list.Count == 0)
                 {
                     return;
