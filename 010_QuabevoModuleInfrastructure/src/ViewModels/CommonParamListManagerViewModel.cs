@@ -306,9 +306,9 @@ namespace Quabevo.Module.Infrastructure.ViewModels
             else
             {
                 // A header that is not an EnumModel, such as the root, makes enumModel null, and
-                // the cast on the next line throws.
+                // the type filter is then cleared.
                 var enumModel = _commonTypeItemOfRightButtonUp.Header as EnumModel;
-                FilterInfosByCommonParamType((CommonParamType)enumModel.Enum);
+                FilterInfosByCommonParamType(enumModel == null ? (CommonParamType?)null : (CommonParamType)enumModel.Enum);
             }
 
             // This selects the node so the tree highlight matches the filter that was just
