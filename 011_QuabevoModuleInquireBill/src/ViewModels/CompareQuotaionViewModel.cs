@@ -194,8 +194,8 @@ namespace Quabevo.Module.InquireBill.ViewModels
                 /*检查是否对应供应商入库*/
                 if (!ReadSupplierCheck(qb))
                 {
-                    // This early return skips the step that restores ProdInfos. When the filter
-                    // above was applied, qb keeps only the checked items.
+                    // ProdInfos is restored before this early return, so qb keeps all its items.
+                    qb.ProdInfos = originalProds;
                     return;//等待供应商入库之后再操作
                 }
                 ViewManager.ShowDetail<IPurchaseOrderBillDetailViewModel>(DetailViewModelMode.Create, qb);
