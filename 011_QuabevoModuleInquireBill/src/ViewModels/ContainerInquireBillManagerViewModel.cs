@@ -25,14 +25,14 @@ namespace Quabevo.Module.InquireBill.ViewModels
     internal class ContainerInquireBillManagerViewModel : ContainerManagerViewModel<InquireBillInfo>, IContainerInquireBillManagerViewModel
     {
         /// <summary>
-        /// Any screen that is not an inquiry detail, including the quotation comparison, maps to
-        /// the quotation list manager.
+        /// Any screen that is not an inquiry detail or the inquiry list, including the quotation
+        /// comparison, maps to the quotation list manager.
         /// </summary>
         public override IListManagerViewModel ListManagerViewModel
         {
             get
             {
-                if (ActiveItem is IInquireBillDetailViewModel)
+                if (ActiveItem is IInquireBillDetailViewModel || ActiveItem is IInquireBillListManagerViewModel)
                 {
                     return InquireListManagerViewModel;
                 }
@@ -94,8 +94,7 @@ namespace Quabevo.Module.InquireBill.ViewModels
         {
             //当前操作行的左树key
             var key = string.Empty;
-            // With no event argument the key stays null, and the StartsWith call below throws;
-            // callers must pass an event.
+            // With no event argument or no new selection there is no key, so nothing is done.
             if (e != null && e.NewValue != null)
             {
                 // Only tree items carry a mark; other selections leave the key empty, which still
@@ -106,7 +105,7 @@ namespace Quabevo.Module.InquireBill.ViewModels
                 }
             }
             else
-                key = null;
+                return;
             #region 新增或编辑状态下右树选择时的预处理
             // Picking "new" again while the same kind of bill is already being created keeps the
             // current new bill.
