@@ -81,6 +81,7 @@ namespace Quabevo.Module.InquireBill.ViewModels
             // level-3 list. So a product without a level 3 still joins a group by its level-2
             // category.
             _prodSortByCat = _splitInfosSortByLevel3.First().Prods.OrderBy(info => info.QuabevoCatCnFullText).ToList();
+            _splitInfosSortByLevel3.First().Prods.Clear();
             foreach (var prodInfo in _prodSortByCat)
             {
                 SortByCat(prodInfo, 2, true);
@@ -151,7 +152,7 @@ namespace Quabevo.Module.InquireBill.ViewModels
                     var _equal = true;
                     for (int i = 1; i <= level; i++)
                     {
-                        _equal = GetCatCnAtLevel(lastProdCatCn, level) == GetCatCnAtLevel(prodCatCn, level) ? _equal : false;
+                        _equal = GetCatCnAtLevel(lastProdCatCn, i) == GetCatCnAtLevel(prodCatCn, i) ? _equal : false;
                     }
                     if (!_equal)
                     {
