@@ -556,6 +556,7 @@ namespace Quabevo.Module.Paymentrecord.ViewModels {
                 return;
             if (string.IsNullOrEmpty(CurrentInfo.SupplierName)) {
                 MessageDialogView.ShowDialog(SelfView, "请先选择收款方！", MessageDialogButton.Ok, MessageDialogImage.Question);
+                ss.TextChanged -= ValidateNameNull;
                 ss.TextChanged += ValidateNameNull;
             }
             else {
