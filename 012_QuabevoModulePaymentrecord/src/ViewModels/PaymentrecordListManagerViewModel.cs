@@ -214,13 +214,13 @@ namespace Quabevo.Module.Paymentrecord.ViewModels
                 // Supplier matches when the text is contained in the supplier name or the supplier
                 // code, ignoring case. A missing code only rejects the row after the name has
                 // already failed to match.
-                if (!item.SupplierName.ToLower().Contains(SearchList["Supplier"].ToLower()))
+                if (!item.SupplierName.ToLower().Contains(GetUsingSearchValue("Supplier").ToLower()))
                 {
                     if (item.SupplierInfo.SupplierCustomNo == null)
                     {
                         return false;
                     }
-                    if (!item.SupplierInfo.SupplierCustomNo.ToLower().Contains(SearchList["Supplier"].ToLower()))
+                    if (!item.SupplierInfo.SupplierCustomNo.ToLower().Contains(GetUsingSearchValue("Supplier").ToLower()))
                     {
                         return false;
                     }
@@ -234,16 +234,16 @@ namespace Quabevo.Module.Paymentrecord.ViewModels
                 //付款金额
                 if (GetUsingSearchValue("AmountStart").IsNotNullOrEmpty())
                 {
-                    // The bounds are read from SearchList, while the presence checks use the
-                    // UsingSearchList snapshot. Non-numeric text makes double.Parse throw.
-                    if (item.Amount.GetValueOrDefault() < double.Parse(SearchList["AmountStart"]))
+                    // The bounds and the presence checks both use the UsingSearchList snapshot.
+                    // Non-numeric text makes double.Parse throw.
+                    if (item.Amount.GetValueOrDefault() < double.Parse(GetUsingSearchValue("AmountStart")))
                     {
                         return false;
                     }
                 }
                 if (GetUsingSearchValue("AmountEnd").IsNotNullOrEmpty())
                 {
-                    if (item.Amount.GetValueOrDefault() > double.Parse(SearchList["AmountEnd"]))
+                    if (item.Amount.GetValueOrDefault() > double.Parse(GetUsingSearchValue("AmountEnd")))
                     {
                         return false;
                     }
@@ -255,14 +255,14 @@ namespace Quabevo.Module.Paymentrecord.ViewModels
             {
                 // Only the date parts are compared, so both ends are inclusive whole days.
                 // Unparseable text makes DateTime.Parse throw.
-                if (item.PaymentDate.Date < DateTime.Parse(SearchList["DateStart"]).Date)
+                if (item.PaymentDate.Date < DateTime.Parse(GetUsingSearchValue("DateStart")).Date)
                 {
                     return false;
                 }
             }
             if (GetUsingSearchValue("DateEnd").IsNotNullOrEmpty())
             {
-                if (item.PaymentDate.Date > DateTime.Parse(SearchList["DateEnd"]).Date)
+                if (item.PaymentDate.Date > DateTime.Parse(GetUsingSearchValue("DateEnd")).Date)
                 {
                     return false;
                 }
@@ -279,26 +279,26 @@ namespace Quabevo.Module.Paymentrecord.ViewModels
                 //发票金额>付款金额
                 if ("发票金额>付款金额" == GetUsingSearchValue("InvoiceStatus"))
                 {
-                    return item.InvoiceAmount.GetValueOrDefault() > item.Amount.GetValueOrDefault();
+                    if (!(item.InvoiceAmount.GetValueOrDefault() > item.Amount.GetValueOrDefault())) return false;
                 }
                 //发票金额=付款金额
                 else if ("发票金额=付款金额" == GetUsingSearchValue("InvoiceStatus"))
                 {
-                    return item.InvoiceAmount.GetValueOrDefault() == item.Amount.GetValueOrDefault();
+                    if (!(item.InvoiceAmount.GetValueOrDefault() == item.Amount.GetValueOrDefault())) return false;
                 }
                 //发票金额<付款金额
                 else if ("发票金额<付款金额" == GetUsingSearchValue("InvoiceStatus"))
                 {
-                    return item.InvoiceAmount.GetValueOrDefault() < item.Amount.GetValueOrDefault();
+                    if (!(item.InvoiceAmount.GetValueOrDefault() < item.Amount.GetValueOrDefault())) return false;
                 }
             }
 
 
             if (GetUsingSearchValue("CustomBillNo").IsNotNullOrEmpty())
             {
-                // A record with a null CustomBillNo throws here. A payment passes if any of its
+                // A record with a null CustomBillNo never matches. A payment passes if any of its
                 // records contains the text, ignoring case.
-                var datas = item.Records.Where(item1 => item1.CustomBillNo.ToLower().Contains(GetUsingSearchValue("CustomBillNo").ToLower()));
+                var datas = item.Records.Where(item1 => item1.CustomBillNo != null && item1.CustomBillNo.ToLower().Contains(GetUsingSearchValue("CustomBillNo").ToLower()));
                 if (datas == null || datas.Count() <= 0)
                 {
                     return false;

@@ -399,10 +399,10 @@ namespace Quabevo.View.Paymentrecord.ViewModels
         {
             var bill = info as PaymentrecordInfo;
             //供应商模糊搜索
-            if (GetUsingSearchValue("Supplier").IsNotNullOrEmpty() && !bill.SupplierName.ToLower().Contains(SearchList["Supplier"].ToLower()))
+            if (GetUsingSearchValue("Supplier").IsNotNullOrEmpty() && !bill.SupplierName.ToLower().Contains(GetUsingSearchValue("Supplier").ToLower()))
             {
                 //没填供应商名称，判断是否填入供应商编号
-                if (bill.SupplierInfo.SupplierCustomNo == null || !bill.SupplierInfo.SupplierCustomNo.ToLower().Contains(SearchList["Supplier"].ToLower()))
+                if (bill.SupplierInfo.SupplierCustomNo == null || !bill.SupplierInfo.SupplierCustomNo.ToLower().Contains(GetUsingSearchValue("Supplier").ToLower()))
                 {
                     return false;
                 }
@@ -416,7 +416,7 @@ namespace Quabevo.View.Paymentrecord.ViewModels
                 {
                     // A value that fails to parse leaves number at 0, so an unreadable lower bound
                     // keeps every row with a non-negative amount.
-                    decimal.TryParse(SearchList["AmountStart"], out number);
+                    decimal.TryParse(GetUsingSearchValue("AmountStart"), out number);
                     if (bill.Amount.Value < number)
                     {
                         return false;
@@ -426,7 +426,7 @@ namespace Quabevo.View.Paymentrecord.ViewModels
                 {
                     // A value that fails to parse leaves number at 0, so an unreadable upper bound
                     // drops every row whose amount is above 0.
-                    decimal.TryParse(SearchList["AmountEnd"], out number);
+                    decimal.TryParse(GetUsingSearchValue("AmountEnd"), out number);
                     if (bill.Amount.Value > number)
                     {
                         return false;
@@ -438,14 +438,14 @@ namespace Quabevo.View.Paymentrecord.ViewModels
             {
                 // Only the calendar date is compared, so a payment at any time on the end day
                 // still passes. DateTime.Parse throws on text it cannot read.
-                if (bill.PaymentDate.Date < DateTime.Parse(SearchList["DateStart"]).Date)
+                if (bill.PaymentDate.Date < DateTime.Parse(GetUsingSearchValue("DateStart")).Date)
                 {
                     return false;
                 }
             }
             if (GetUsingSearchValue("DateEnd").IsNotNullOrEmpty())
             {
-                if (bill.PaymentDate.Date > DateTime.Parse(SearchList["DateEnd"]).Date)
+                if (bill.PaymentDate.Date > DateTime.Parse(GetUsingSearchValue("DateEnd")).Date)
                 {
                     return false;
                 }
@@ -473,9 +473,9 @@ namespace Quabevo.View.Paymentrecord.ViewModels
             //供应商发票号
             if (GetUsingSearchValue("CustomBillNo").IsNotNullOrEmpty())
             {
-                // Each line's CustomBillNo is lowered with no null check, so a line with a null
-                // number throws here. The row passes if any one line matches.
-                var bills = bill.Records.Where(item => item.CustomBillNo.ToLower().Contains(GetUsingSearchValue("CustomBillNo").ToLower()));
+                // A line with a null CustomBillNo never matches. The row passes if any one line
+                // matches.
+                var bills = bill.Records.Where(item => item.CustomBillNo != null && item.CustomBillNo.ToLower().Contains(GetUsingSearchValue("CustomBillNo").ToLower()));
                 if (bills == null || !bills.Any())
                 {
                     return false;
