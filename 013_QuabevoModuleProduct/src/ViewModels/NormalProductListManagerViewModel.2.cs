@@ -405,6 +405,10 @@ namespace Quabevo.Module.Product.ViewModels
         /// <param name="info">供应商选中项</param>
         public void ReadContractedSupplier(ContractSupplierHis info)
         {
+            if (info.SupplierInfo == null)
+            {
+                return;
+            }
             var readViewModel = Core.Container.IocApp.Get<IOnlyReadSupplierDetailViewModel>();
             // The supplier is reloaded by number so the dialog shows stored data rather than the
             // row object; SingleOrDefault gives null when none matches and throws on duplicates.
