@@ -325,6 +325,10 @@ namespace Quabevo.Module.Product.ViewModels
             // a non-null event value.
             if (linkKey.IsNullOrEmpty())
             {
+                if (e == null || e.NewValue == null)
+                {
+                    return;
+                }
                 linkKey = e.NewValue.ToString();
             }
             switch (linkKey)
