@@ -149,10 +149,13 @@ namespace Quabevo.Module.Product.ViewModels
 			}
 
 			// Rejects an inverted range, such as from 50 and to 20, before any filtering starts.
-			// Convert.ToDecimal throws on text that is not a number.
+			// Text that is not a number is rejected the same way.
+			decimal priceFrom, priceTo;
 			if (GetSearchValue(FilterReferencePriceFrom).IsNotNullOrEmpty()
 				&& GetSearchValue(FilterReferencePriceTo).IsNotNullOrEmpty()
-				&& Convert.ToDecimal(GetSearchValue(FilterReferencePriceFrom)) > Convert.ToDecimal(GetSearchValue(FilterReferencePriceTo)))
+				&& (!decimal.TryParse(GetSearchValue(FilterReferencePriceFrom), out priceFrom)
+					|| !decimal.TryParse(GetSearchValue(FilterReferencePriceTo), out priceTo)
+					|| priceFrom > priceTo))
 			{
 				MessageDialogView.ShowWarning(this.SelfView, "请输入正确的价格查询范围！", MessageDialogButton.确定);
 				return;
