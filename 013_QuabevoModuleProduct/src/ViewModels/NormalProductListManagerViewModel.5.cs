@@ -149,8 +149,9 @@ namespace Quabevo.Module.Product.ViewModels
         {
             var vm = IocApp.Get<IOnlyReadSupplierDetailViewModel>();
             // The supplier is looked up again by number so the read-only view gets a fresh record.
-            // This assumes his.SupplierInfo is not null, but the history loaders can leave it null
-            // when the name is not matched.
+            // The history loaders can leave his.SupplierInfo null when the name is not matched,
+            // and then there is no supplier to show.
+            if (his.SupplierInfo == null) return;
             var suppInfo = IocApp.Get<ISupplierRepository>().Query<SupplierInfo>(x => x.SupplierNo == his.SupplierInfo.SupplierNo).SingleOrDefault();
             vm.DetailViewModelMode = DetailViewModelMode.ReadSingle;
             vm.InitRead(suppInfo);
