@@ -192,14 +192,16 @@ namespace Quabevo.Module.Product.ViewModels
 				#endregion
 
 				#region -- 参考价格 --
-				// Both range bounds are inclusive. Each bound applies only when it is filled in.
+				// Both range bounds are inclusive. Each bound applies only when it is filled in; a bound
+				// whose text is not a number rejects the row.
+				decimal priceBound;
 				if (GetUsingSearchValue(FilterReferencePriceFrom).IsNotNullOrEmpty()
-						 && (info.ReferencePrice >= Convert.ToDecimal(GetUsingSearchValue(FilterReferencePriceFrom))) == false)
+						 && (decimal.TryParse(GetUsingSearchValue(FilterReferencePriceFrom), out priceBound) && info.ReferencePrice >= priceBound) == false)
 				{
 					return false;
 				}
 				if (GetUsingSearchValue(FilterReferencePriceTo).IsNotNullOrEmpty()
-						 && (info.ReferencePrice <= Convert.ToDecimal(GetUsingSearchValue(FilterReferencePriceTo))) == false)
+						 && (decimal.TryParse(GetUsingSearchValue(FilterReferencePriceTo), out priceBound) && info.ReferencePrice <= priceBound) == false)
 				{
 					return false;
 				}

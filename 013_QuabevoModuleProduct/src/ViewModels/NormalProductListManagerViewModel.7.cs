@@ -37,18 +37,18 @@ namespace Quabevo.Module.Product.ViewModels
                 return false;
             }
 
-            // Price bounds are inclusive. Convert.ToDecimal throws on text that is not a number,
-            // so the filter surfaces a FormatException instead of rejecting the row.
+            // Price bounds are inclusive. A bound whose text is not a number rejects the row.
+            decimal priceBound;
             if (GetUsingSearchValue(FilterReferencePriceFrom).IsNotNullOrEmpty() &&
-                !(info.ReferencePrice >= Convert.ToDecimal(
-                                          GetUsingSearchValue(FilterReferencePriceFrom))))
+                !(decimal.TryParse(GetUsingSearchValue(FilterReferencePriceFrom), out priceBound) &&
+                  info.ReferencePrice >= priceBound))
             {
                 return false;
             }
 
             if (GetUsingSearchValue(FilterReferencePriceTo).IsNotNullOrEmpty() &&
-                !(info.ReferencePrice <= Convert.ToDecimal(
-                                          GetUsingSearchValue(FilterReferencePriceTo))))
+                !(decimal.TryParse(GetUsingSearchValue(FilterReferencePriceTo), out priceBound) &&
+                  info.ReferencePrice <= priceBound))
             {
                 return false;
             }
