@@ -393,13 +393,13 @@ namespace Quabevo.Module.Product.ViewModels
             query.AppendLine(string.Format("inner join BILL_WAREHOUSE_INFO b on b.ProdNo='{0}'", prodNo));
 
             var data = base.GetData(query.ToString());
+            _nowWareHouseInWareHouseHis = null;
             if (data != null)
             {
                 foreach (DataRow datarow in data.Rows)
                 {
                     // Every row carries the same current stock, so overwriting the field on each
-                    // pass just keeps that one value. With no rows, the previous product's value
-                    // stays.
+                    // pass just keeps that one value. With no rows, the value stays cleared.
                     _nowWareHouseInWareHouseHis = ConvertToNullable<decimal?>(datarow["NowQuantity"]);
                     var wareHouseHis = new WareHouseHis();
                     wareHouseHis.BillDate = ConvertToNullable<DateTime?>(datarow["BillDate"]);
