@@ -251,8 +251,8 @@ namespace Quabevo.Module.Product.ViewModels
         public void FilterSelectedItemChanged(System.Windows.RoutedPropertyChangedEventArgs<object> e = null)
         {
             string selectedMark = string.Empty;
-            // A missing selection or a node that is not a tree item leaves the mark null, which
-            // goes to the default branch.
+            // A missing selection or a node that is not a tree item leaves the mark empty, and the
+            // current filter is kept.
             if (e == null || e.NewValue == null)
             {
                 selectedMark = null;
@@ -260,6 +260,10 @@ namespace Quabevo.Module.Product.ViewModels
             else if (e.NewValue is System.Windows.Controls.TreeViewItem)
             {
                 selectedMark = (e.NewValue as Core.WPF.Infrastructure.Controls.TreeViewEx.TreeViewItemEx).SelectMark;
+            }
+            if (string.IsNullOrEmpty(selectedMark))
+            {
+                return;
             }
             switch (selectedMark)
             {
@@ -285,6 +289,7 @@ namespace Quabevo.Module.Product.ViewModels
                             info.CategoryInfo.CatCode.StartsWith(selectedMark.Substring(0, 4))) : info.CategoryInfo.CatCode.StartsWith(selectedMark.Substring(0, 2)))));
                     break;
             }
+            FilterInfos(null);
             // Stored so a new item can default to the selected category.
             SelectMarkName = selectedMark;
         }

@@ -376,29 +376,10 @@ namespace Quabevo.View.Product.ViewModels
                 // A missing selection leaves selectedKey null, which falls to the default branch.
                 selectedKey = null;
             }
-            switch (selectedKey)
-            {
-                case MenuAllManager:
-                    this.LeftFilterKey = selectedKey;
-                    this.InfoCollectionViewFilter();
-                    break;
-                case MenuOther:
-                    this.LeftFilterKey = selectedKey;
-                    this.InfoCollectionViewFilter(
-                        p => p.SaftyGetProperty<bool, ProdInfo>(info => info.CategoryInfo.CatCode == MenuOther));
-                    break;
-                default:
-                    this.LeftFilterKey = selectedKey;
-                    this.InfoCollectionViewFilter(
-                        p =>
-                        p.SaftyGetProperty<bool, ProdInfo>(
-                            info =>
-                            selectedKey.EndsWith("0000") ? info.CategoryInfo.CatCode.StartsWith(selectedKey.Substring(0, 2)) :
-                            selectedKey.EndsWith("00")
-                                ? info.CategoryInfo.CatCode.StartsWith(selectedKey.Substring(0, 4))
-                                : info.CategoryInfo.CatCode == selectedKey));
-                    break;
-            }
+            // FilterInfos applies the category together with the text, supplier and stock
+            // filters, so choosing a node keeps the search criteria.
+            this.LeftFilterKey = selectedKey;
+            this.FilterInfos();
 
             // SelectMarkName follows the last tree selection so the view can highlight the chosen
             // node.
