@@ -394,9 +394,9 @@ namespace Quabevo.Data.Entity
         }
 
         /// <summary>
-        /// True only when some goods have been received and no line with both quantities set has
-        /// quantity above received quantity. Lines missing either value are never counted as
-        /// undelivered.
+        /// True only when some goods have been received and no line with a quantity set has
+        /// quantity above received quantity; a missing received quantity counts as 0. Lines
+        /// missing the quantity are never counted as undelivered.
         /// </summary>
         public bool IsAllProdDeliveried
         {
@@ -415,7 +415,7 @@ namespace Quabevo.Data.Entity
                     receivedTotal = receivedTotal + (prod.ReceiverQuantity ?? 0M);
                     decimal? quantity = prod.Quantity;
                     decimal? received = prod.ReceiverQuantity;
-                    if (quantity.HasValue && received.HasValue && quantity.Value > received.Value)
+                    if (quantity.HasValue && quantity.Value > (received ?? 0M))
                     {
                         hasUndelivered = true;
                     }

@@ -235,17 +235,17 @@ namespace Quabevo.Data.Entity
             get
             {
                 // True only when something was delivered and no line has an outstanding amount. A
-                // line counts as outstanding only when both its quantity and received quantity are
-                // set and the quantity is larger. Example: lines 5/5 and 3/3 give true; 5/2 gives
-                // false; with nothing received the result is false. The flag named isFullDelivery
-                // actually marks an outstanding line. UIProdInfos must not be null here.
+                // line counts as outstanding when its quantity is set and larger than its received
+                // quantity, a missing one counting as 0. Example: lines 5/5 and 3/3 give true; 5/2
+                // and 5/5 with 3/none give false; with nothing received the result is false. The
+                // flag named isFullDelivery actually marks an outstanding line. UIProdInfos must
+                // not be null here.
                 decimal receiverQuantityCount = 0;
                 var isFullDelivery = false;
                 foreach (var prod in UIProdInfos)
                 {
                     receiverQuantityCount += (prod.ReceiverQuantity ?? 0);
-                    if ((prod.Quantity ?? 0) > (prod.ReceiverQuantity ?? 0) && prod.Quantity != null &&
-                        prod.ReceiverQuantity != null)
+                    if ((prod.Quantity ?? 0) > (prod.ReceiverQuantity ?? 0) && prod.Quantity != null)
                     {
                         isFullDelivery = true;
                     }

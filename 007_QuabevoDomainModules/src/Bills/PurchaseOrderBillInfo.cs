@@ -534,12 +534,12 @@ namespace Quabevo.Domain.Modules.Bills
                     foreach (ProdInfoOfPurchaseOrder item in ProdInfos)
                     {
                         alreadyDeliveryQuantity += item.ReceiverQuantity ?? 0;
-                        // A line counts as outstanding only when both quantities have values and
-                        // less was received than ordered. Lines with a null quantity never count.
-                        // For example, ordered 10 and received 4 gives partial delivery; all lines
-                        // fully received give full delivery; a total received of 0 gives not
-                        // delivered. ProdInfos must not be null here.
-                        if (item.Quantity > item.ReceiverQuantity && item.Quantity.HasValue && item.ReceiverQuantity.HasValue)
+                        // A line counts as outstanding when less was received than ordered; a
+                        // missing received quantity counts as zero, and lines with a null ordered
+                        // quantity never count. For example, ordered 10 and received 4 gives
+                        // partial delivery; all lines fully received give full delivery; a total
+                        // received of 0 gives not delivered. ProdInfos must not be null here.
+                        if (item.Quantity.HasValue && item.Quantity > (item.ReceiverQuantity ?? 0))
                         {
                             isHave = true;
                         }

@@ -22,9 +22,9 @@ namespace Quabevo.Module.PurchaseOrder.Specific
             foreach (var prodInfo in billInfo.ProdInfos)
             {
                 stocked = stocked + (prodInfo.ReceiverQuantity == null ? 0 : prodInfo.ReceiverQuantity.Value);
-                // Lifted nullable comparison is false when either side is null, so lines with a
-                // missing quantity never count as partial.
-                if (prodInfo.Quantity > prodInfo.ReceiverQuantity && prodInfo.Quantity != null && prodInfo.ReceiverQuantity != null)
+                // A missing received quantity counts as zero; lines with a missing ordered
+                // quantity never count as partial.
+                if (prodInfo.Quantity != null && prodInfo.Quantity > (prodInfo.ReceiverQuantity ?? 0))
                 {
                     isPart = true;
                 }

@@ -17,5 +17,16 @@ namespace Quabevo.Tests.Domain.Modules
             Assert.Equal(1234.56, record.Amount);
             Assert.Equal("DD-20240101-001", record.CustomBillNo);
         }
+
+        [Fact]
+        public void OrderWithALineNotReceivedYetIsPartlyDelivered()
+        {
+            var order = PurchaseOrderBillInfo.New();
+            order.ProdInfos.Add(new ProdInfoOfPurchaseOrder { Quantity = 5, ReceiverQuantity = 5 });
+            order.ProdInfos.Add(new ProdInfoOfPurchaseOrder { Quantity = 3 });
+            Assert.Equal("部分交付", order.ProdStatus);
+            order.ProdInfos[1].ReceiverQuantity = 3;
+            Assert.Equal("全部交付", order.ProdStatus);
+        }
     }
 }

@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.Warehouse;
+using Quabevo.View.Base;
 using Quabevo.View.QuoteBill.Specific;
 using Quabevo.View.WarehouseBill.Specific;
 using Xunit;
@@ -47,6 +49,26 @@ namespace Quabevo.Tests.View
 
             bill.ProdInfos = new List<ProdInfoOfQuote>();
             Assert.Equal(0m, new QuoteBillPriceSumCoverter().Convert(bill, null, null, null));
+        }
+
+        [Fact]
+        public void OrderStatus_ALineWithNothingReceivedYet_LeavesTheOrderPartlyDelivered()
+        {
+            // 014 holds a class of the same full name, so 045's converter is taken from its assembly.
+            var type = typeof(ViewLoader).Assembly.GetType("Quabevo.Module.PurchaseOrder.Specific.ProdInfoOfPurchaseOrderStatusCoverter", true);
+            var converter = Activator.CreateInstance(type);
+            var convert = type.GetMethod("Convert");
+            var order = new PurchaseOrderBillInfo
+            {
+                ProdInfos = new List<ProdInfoOfPurchaseOrder>
+                {
+                    new ProdInfoOfPurchaseOrder { Quantity = 5, ReceiverQuantity = 5 },
+                    new ProdInfoOfPurchaseOrder { Quantity = 3 },
+                },
+            };
+            Assert.Equal("部分交付", convert.Invoke(converter, new object[] { order, null, null, null }));
+            order.ProdInfos[1].ReceiverQuantity = 3;
+            Assert.Equal("全部交付", convert.Invoke(converter, new object[] { order, null, null, null }));
         }
     }
 }

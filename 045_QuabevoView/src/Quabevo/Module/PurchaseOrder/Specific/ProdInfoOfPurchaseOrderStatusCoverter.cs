@@ -33,9 +33,9 @@ namespace Quabevo.Module.PurchaseOrder.Specific
             {
                 // Lines with no received quantity count as zero toward the total.
                 receiverQuanity += item.ReceiverQuantity ?? 0;
-                // Under C# lifted comparison, a null on either side makes the ">" false, so lines
-                // missing either quantity never mark the order partial.
-                if (item.Quantity > item.ReceiverQuantity && item.Quantity.HasValue && item.ReceiverQuantity.HasValue)
+                // A missing received quantity counts as zero; lines missing the ordered quantity
+                // never mark the order partial.
+                if (item.Quantity.HasValue && item.Quantity > (item.ReceiverQuantity ?? 0))
                 {
                     isPart = true;
                 }
