@@ -88,10 +88,10 @@ namespace Quabevo.Module.PurchaseOrder.ViewModels
         {
             var viewModel = IocApp.Get<ISupplierInfoSelectionListManagerViewModel>();
 
-            // The supplier list leaves out the one already selected; this lambda reads
-            // SelectedSupplierInfo, so it throws if that is null when the list loads.
+            // The supplier list leaves out the one already selected; when none is selected,
+            // every supplier is listed.
             viewModel.InitInfoCollectionView(() => RefreshContractStatus(viewModel.Repository.Query<SupplierInfo>().List<SupplierInfo>()
-                .Where(x => x.SupplierNo != SelectedSupplierInfo.SupplierNo).ToList()), null, info =>
+                .Where(x => SelectedSupplierInfo == null || x.SupplierNo != SelectedSupplierInfo.SupplierNo).ToList()), null, info =>
                 {
                     if (info != null)
                     {
