@@ -91,14 +91,19 @@ namespace Quabevo.Module.PurchaseOrder.ViewModels
                             }
                         );
                     }
+
+                    // The window closes and the callback gets true only once the save has succeeded.
+                    UIThread.Invoke(() =>
+                        {
+                            this.TryClose();
+                            if (_selectedAction != null)
+                            {
+                                _selectedAction.Invoke(true);
+                            }
+                        }
+                    );
                 }
             );
-            // The window closes and the callback gets true as soon as Loading returns.
-            this.TryClose();
-            if (_selectedAction != null)
-            {
-                _selectedAction.Invoke(true);
-            }
         }
 
         /// <summary>

@@ -93,14 +93,14 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
                     // Marshalled to the UI thread because this completion delegate may run off it.
                     Core.WPF.Common.Threads.UIThread.Invoke(ViewManager.ShowContainer<IContainerPurchaseOrderBillManagerViewModel>);
                 }
+                // Closing and notifying the caller wait for the save, so the callback receives true
+                // only once the import has been saved.
+                TryClose();
+                if (this._selectedAction != null)
+                {
+                    this._selectedAction(true);
+                }
             });
-            // Closing and notifying the caller do not wait for the save result, so the callback
-            // receives true even if the import later fails.
-            TryClose();
-            if (this._selectedAction != null)
-            {
-                this._selectedAction(true);
-            }
         }
 
         /// <summary>
