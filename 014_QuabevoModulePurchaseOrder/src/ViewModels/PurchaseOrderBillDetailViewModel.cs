@@ -394,8 +394,8 @@ namespace Quabevo.Module.PurchaseOrder.ViewModels
                 return;
 
             // TotalDays is truncated toward zero. A deadline 1.5 days ahead gives 1, and one 0.5
-            // days past gives 0. Both count as not yet overdue.
-            var days = (int)(tempInfo.DeliveryDeadlineDate.Value - DateTime.Now).TotalDays;
+            // days past gives 0. Both count as not yet overdue, as does a missing deadline.
+            var days = tempInfo.DeliveryDeadlineDate.HasValue ? (int)(tempInfo.DeliveryDeadlineDate.Value - DateTime.Now).TotalDays : 0;
             if (tempInfo.IsIgnoreRemind)
             {
                 // The ignore-reminder flag is cleared once the deadline is not passed or every
@@ -710,7 +710,15 @@ namespace Quabevo.Module.PurchaseOrder.ViewModels
             {
                 // Only rows without a unit price get the product's reference price. Prices already
                 // entered are kept.
-                info.UnitPrice = info.UnitPrice ?? prodRepo.Query<ProdInfo>(prod => prod.ProdNo == info.ProdNo).SingleOrDefault().ReferencePrice;
+                if (info.UnitPrice != null)
+                {
+                    continue;
+                }
+                var refProd = prodRepo.Query<ProdInfo>(prod => prod.ProdNo == info.ProdNo).SingleOrDefault();
+                if (refProd != null)
+                {
+                    info.UnitPrice = refProd.ReferencePrice;
+                }
             }
         }
         #endregion

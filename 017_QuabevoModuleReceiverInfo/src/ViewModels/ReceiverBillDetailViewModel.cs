@@ -578,11 +578,12 @@ namespace Quabevo.Module.ReceiverInfo.ViewModels
       foreach (var info in _currentInfo.UIProdInfos)
       {
         // Only empty prices are filled; a price the user entered stays. SingleOrDefault expects
-        // one product per number and throws on duplicates.
+        // one product per number and throws on duplicates; a row without a match is skipped.
         if (info.UnitPrice != null) continue;
 
-        info.UnitPrice =
-          repository.Query<ProdInfo>(prod => prod.ProdNo == info.ProdNo).SingleOrDefault().ReferencePrice;
+        var refProd = repository.Query<ProdInfo>(prod => prod.ProdNo == info.ProdNo).SingleOrDefault();
+        if (refProd != null)
+          info.UnitPrice = refProd.ReferencePrice;
       }
     }
 

@@ -381,7 +381,10 @@ namespace Quabevo.Module.WarehouseBill.ViewModels
             {
                 // Fills in the reference price only where no unit price is set, so prices the user
                 // typed are kept.
-                info.UnitPrice = info.UnitPrice ?? jobService.Query<ProdInfo>(prod => prod.ProdNo == info.ProdNo).SingleOrDefault().ReferencePrice;
+                if (info.UnitPrice != null) continue;
+                var refProd = jobService.Query<ProdInfo>(prod => prod.ProdNo == info.ProdNo).SingleOrDefault();
+                if (refProd != null)
+                    info.UnitPrice = refProd.ReferencePrice;
             }
         }
 
