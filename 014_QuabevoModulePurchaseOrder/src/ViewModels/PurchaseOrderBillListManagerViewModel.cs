@@ -660,7 +660,10 @@ namespace Quabevo.Module.PurchaseOrder.ViewModels
 
             // Items that are not TreeViewItems carry their key in ToString.
             if (key.IsNullOrEmpty())
+            {
+                if (e == null || e.NewValue == null) return;
                 key = e.NewValue.ToString();
+            }
             switch (key)
             {
                 case "New":
