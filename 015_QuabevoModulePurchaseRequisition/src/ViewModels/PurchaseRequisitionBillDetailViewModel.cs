@@ -379,7 +379,14 @@ namespace Quabevo.Module.PurchaseRequisition.ViewModels
 					// An existing unit price is kept. Otherwise the product's reference price is
 					// looked up by product number, and SingleOrDefault throws if more than one
 					// product shares that number.
-					info.UnitPrice = info.UnitPrice ?? service.Query<ProdInfo>(prod => prod.ProdNo == info.ProdNo, false).SingleOrDefault().ReferencePrice;
+					if (info.UnitPrice == null)
+					{
+						var matchedProd = service.Query<ProdInfo>(prod => prod.ProdNo == info.ProdNo, false).SingleOrDefault();
+						if (matchedProd != null)
+						{
+							info.UnitPrice = matchedProd.ReferencePrice;
+						}
+					}
 				}
 			}
 		}
