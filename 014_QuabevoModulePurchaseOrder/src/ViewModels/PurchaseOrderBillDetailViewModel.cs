@@ -287,6 +287,8 @@ namespace Quabevo.Module.PurchaseOrder.ViewModels
             foreach (var info in this.CurrentInfo.UIProdInfos)
             {
                 var prod = productRepository.Query<ProdInfo>(x => x.ProdNo == info.ProdNo).SingleOrDefault();
+                if (prod == null)
+                    continue;
                 if (!prod.SupplierNos.Contains(this.CurrentInfo.SupplierInfo.SupplierNo))
                 {
                     prod.SupplierNos.Add(this.CurrentInfo.SupplierInfo.SupplierNo);

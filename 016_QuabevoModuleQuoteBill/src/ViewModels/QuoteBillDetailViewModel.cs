@@ -244,8 +244,10 @@ namespace Quabevo.Module.QuoteBill.ViewModels
             foreach (var info in CurrentInfo.UIProdInfos)
             {
                 // SingleOrDefault throws if two products share a number. It returns null if none
-                // matches, and the next line assumes a match exists.
+                // matches, and such a row is skipped.
                 var inquireProd = repository.Query<ProdInfo>(x => x.ProdNo == info.ProdNo).SingleOrDefault();
+                if (inquireProd == null)
+                    continue;
                 // A supplier number is added at most once per product. The product is saved only
                 // when the list changes.
                 if (inquireProd.SupplierNos.Contains(CurrentInfo.SupplierInfo.SupplierNo))

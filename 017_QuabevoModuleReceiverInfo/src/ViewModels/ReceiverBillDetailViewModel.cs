@@ -320,6 +320,8 @@ namespace Quabevo.Module.ReceiverInfo.ViewModels
           //通过单据中的物品编号条件查询对应的物品
           var existProdInfo = prodRepository.Query<ProdInfo>(x => x.ProdNo == prodInfo.ProdNo).List()
             .FirstOrDefault();
+          if (existProdInfo == null)
+            continue;
 
           // The supplier is only added when missing, so the product's SupplierNos list never gets
           // a duplicate from here.

@@ -311,9 +311,11 @@ namespace Quabevo.Module.ReturnedInfo.ViewModels
             var proRepository = IocApp.Get<IProductRepository>();
             foreach (var info in _currentInfo.UIProdInfos)
             {
-                // SingleOrDefault needs at most one product per ProdNo. The result is used without
-                // a null check, so every line must name an existing product.
+                // SingleOrDefault needs at most one product per ProdNo. A line whose product no
+                // longer exists is skipped.
                 var prod = proRepository.Query<ProdInfo>(x => x.ProdNo == info.ProdNo).SingleOrDefault();
+                if (prod == null)
+                    continue;
                 // Links the bill's supplier to each returned product, adding it only once, so
                 // later supplier filters include this product.
                 if (!prod.SupplierNos.Contains(_currentInfo.SupplierInfo.SupplierNo))

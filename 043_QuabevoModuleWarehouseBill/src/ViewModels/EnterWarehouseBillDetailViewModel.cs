@@ -302,6 +302,8 @@ namespace Quabevo.Module.WarehouseBill.ViewModels
             foreach (var info in CurrentInfo.UIProdInfos)
             {
                 var prod = repository.Query<ProdInfo>(x => x.ProdNo == info.ProdNo).SingleOrDefault();
+                if (prod == null)
+                    continue;
                 if (!prod.SupplierNos.Any(x => x == CurrentInfo.SupplierInfo.SupplierNo))
                 {
                     prod.SupplierNos.Add(CurrentInfo.SupplierInfo.SupplierNo);
