@@ -223,7 +223,7 @@ namespace Quabevo.Module.QuoteBill.ViewModels
                             AddedTime = DateTime.Now,
                             InfoName = atts[i],
                             InfoPath = atts[i],
-                            InfoType = atts[i].Substring(atts[i].LastIndexOf("."))
+                            InfoType = atts[i].LastIndexOf(".") >= 0 ? atts[i].Substring(atts[i].LastIndexOf(".")) : string.Empty
                         };
                         SaveFileToTemp(fileByte, attachmentInfo, UrlHelper.TempDocumentPath, newQuoteBillInfo.BillNo);
                         newQuoteBillInfo.AttachmentInfos.Add(attachmentInfo);
