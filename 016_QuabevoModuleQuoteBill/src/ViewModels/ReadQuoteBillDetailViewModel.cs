@@ -185,10 +185,11 @@ namespace Quabevo.Module.QuoteBill.ViewModels {
             //1.Get Sheet
             template.SetSheetName(0, _currentInfo.BillNo);
             ISheet sheet = template.GetSheetAt(0);
-            // Header fields come from the inquiry this quotation answers, so the export needs
-            // SuperiorInfo to be an InquireBillInfo; otherwise info is null and the first write
-            // throws.
+            // Header fields come from the inquiry this quotation answers, so they are written only
+            // when SuperiorInfo is an InquireBillInfo; otherwise the template header is left as it
+            // is.
             var info = _currentInfo.SuperiorInfo as InquireBillInfo;
+            if (info != null) {
 
             sheet.GetRow(0).GetCell(ExcelHelper.GetColIndexByLetter("AF")).SetCellValue(info.BillNo);//NO.
             sheet.GetRow(1).GetCell(ExcelHelper.GetColIndexByLetter("AF")).SetCellValue(ExcelHelper.FormatDateTime(info.InquireDate));//Date
@@ -210,6 +211,7 @@ namespace Quabevo.Module.QuoteBill.ViewModels {
             sheet.GetRow(9).GetCell(ExcelHelper.GetColIndexByLetter("S")).SetCellValue(info.OurContacterName);
             sheet.GetRow(9).GetCell(ExcelHelper.GetColIndexByLetter("Y")).SetCellValue(this.GetOurContactInfo(info));
             sheet.GetRow(9).GetCell(ExcelHelper.GetColIndexByLetter("AH")).SetCellValue(ExcelHelper.FormatFaxTelephone(info.OurFaxNo, string.Empty, info.OurFaxCountryNo));
+            }
 
             const int ourSupplierRow = 15;
             decimal amount = 0m;
