@@ -47,9 +47,9 @@ namespace Quabevo.Module.ReceiverInfo.ViewModels
         {
             get
             {
-                // Any active item that is not a receiver bill detail maps to the returned list,
-                // including a null active item or a list screen.
-                if (ActiveItem is IReceiverBillDetailViewModel)
+                // Any active item that is not a receiver bill detail or the receiver list maps to
+                // the returned list, including a null active item.
+                if (ActiveItem is IReceiverBillDetailViewModel || ActiveItem is IReceiverBillListManagerViewModel)
                 {
                     return ReceiverListManagerViewModel;
                 }
@@ -130,7 +130,7 @@ namespace Quabevo.Module.ReceiverInfo.ViewModels
             }
             else
             {
-                selectMark = null;
+                return;
             }
 
             //增加新单 如果活动项是相应的细目 并细目处于新建状态 则不改变
