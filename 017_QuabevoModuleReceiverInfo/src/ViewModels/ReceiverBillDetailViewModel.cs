@@ -169,7 +169,9 @@ namespace Quabevo.Module.ReceiverInfo.ViewModels
       {
         CurrentInfo.DeliveryAddress = address.ReceiverAddress;
         CurrentInfo.ReceiverProvinceCode = address.ReceiverProvinceCode;
+        CurrentInfo.ReceiverProvinceText = address.ReceiverProvinceText;
         CurrentInfo.ReceiverCityCode = address.ReceiverCityCode;
+        CurrentInfo.ReceiverCityText = address.ReceiverCityText;
       }
     }
 
@@ -294,9 +296,10 @@ namespace Quabevo.Module.ReceiverInfo.ViewModels
         return;
 
       base.Save();
-      // The enter-warehouse choice is stored on every save, so it becomes the default for the next
-      // new receipt.
-      SaveSetting();
+      // The enter-warehouse choice is stored when a new receipt is saved, so it becomes the default
+      // for the next new receipt.
+      if (DetailViewModelMode == DetailViewModelMode.New)
+        SaveSetting();
 
       //保存默认参数
       foreach (var prodInfo in _currentInfo.UIProdInfos)

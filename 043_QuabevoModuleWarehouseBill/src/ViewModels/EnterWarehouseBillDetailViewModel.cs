@@ -175,14 +175,15 @@ namespace Quabevo.Module.WarehouseBill.ViewModels
 
             // 通过配送地址获取入库地址
             var deliveryAddress = IocApp.Get<IDeliveryAddressRepository>().Query<DeliveryAddress>(tr => tr.IsMain).SingleOrDefault();
-            // This runs after base.LoadNewInfo and overrides the address, province code and city
-            // code with the main delivery address whenever one exists. The province and city texts
-            // are not changed.
+            // This runs after base.LoadNewInfo and overrides the address, province and city with
+            // the main delivery address whenever one exists.
             if (deliveryAddress != null)
             {
                 CurrentInfo.EnterAddress = deliveryAddress.ReceiverAddress;
                 CurrentInfo.EnterProvinceCode = deliveryAddress.ReceiverProvinceCode;
+                CurrentInfo.EnterProvinceText = deliveryAddress.ReceiverProvinceText;
                 CurrentInfo.EnterCityCode = deliveryAddress.ReceiverCityCode;
+                CurrentInfo.EnterCityText = deliveryAddress.ReceiverCityText;
             }
         }
 

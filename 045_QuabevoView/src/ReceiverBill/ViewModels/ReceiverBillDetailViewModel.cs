@@ -216,7 +216,9 @@ namespace Quabevo.View.ReceiverBill.ViewModels
             {
                 CurrentInfo.DeliveryAddress = firstAddress.ReceiverAddress;
                 CurrentInfo.ReceiverProvinceCode = firstAddress.ReceiverProvinceCode;
+                CurrentInfo.ReceiverProvinceText = firstAddress.ReceiverProvinceText;
                 CurrentInfo.ReceiverCityCode = firstAddress.ReceiverCityCode;
+                CurrentInfo.ReceiverCityText = firstAddress.ReceiverCityText;
             }
         }
 
@@ -441,7 +443,10 @@ namespace Quabevo.View.ReceiverBill.ViewModels
 
         private void SaveOthers()
         {
-            this.SaveSetting();
+            // The enter-warehouse choice is loaded only for a new receipt, so only then is it stored
+            // as the default for the next one.
+            if (DetailViewModelMode == DetailViewModelMode.New)
+                this.SaveSetting();
 
             foreach (var item in _currentInfo.UIProdInfos)
             {
