@@ -63,9 +63,9 @@ namespace Quabevo.Module.ReceiverInfo.ViewModels
 
             SetSearchValue("BillStatus", "");
 
-            // The view is rebuilt over every note from the repository, deleted ones included,
+            // The view is rebuilt over every note from the repository that is not deleted,
             // sorted by BillNo newest first.
-            InitInfoCollectionView(() => _repository.Query<ReceiverBillInfo>().List(), "BillNo",
+            InitInfoCollectionView(() => _repository.Query<ReceiverBillInfo>(bill => bill.IsDeleted == false).List(), "BillNo",
                                    ListSortDirection.Descending);
             NotifyAll();
             InfoCollectionView.Refresh();
@@ -104,7 +104,7 @@ namespace Quabevo.Module.ReceiverInfo.ViewModels
                 base.OnActivate();
 
                 //刷新数据,如果数量不相同
-                var allValueFromRepository = _repository.Query<ReceiverBillInfo>().List();
+                var allValueFromRepository = _repository.Query<ReceiverBillInfo>(bill => bill.IsDeleted == false).List();
                 // Only a count mismatch triggers a merge, and only notes whose BillNo is not yet
                 // in _infos are added; edits to existing notes are not picked up here.
                 if (allValueFromRepository.Count != _infos.Count)
