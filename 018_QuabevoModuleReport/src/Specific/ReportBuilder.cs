@@ -47,11 +47,11 @@ namespace Quabevo.Module.Report.Specific
             {
                 var repo = IocApp.Get<IReportRepository>();
                 var rprecord = repo.Query<ReportRecord>(x => x.Entitle == report.Entitle && x.IsDownloaded, false).SingleOrDefault();
-                // No downloaded record still returns true, so the single-argument overload does
-                // not offer a download in this case.
+                // No downloaded record returns false, so the single-argument overload offers a
+                // download in this case.
                 if (rprecord == null)
                 {
-                    return true;
+                    return false;
                 }
                 assemblyFile = UrlHelper.GetReleaseReportAssemblyPath(report.Entitle);
                 if (!File.Exists(assemblyFile))
