@@ -13,17 +13,18 @@ namespace Quabevo.Module.Report.Specific
     {
         public static string ReleaseTemplatePath
         {
-            // Release and debug paths share one cache field, so whichever getter runs first fixes
-            // the value both return afterwards.
+            // Release and debug paths each keep their own cache field, filled on first read.
             get { return _templatePath ?? (_templatePath = UrlHelper.GetReleaseReportPath()); }
         }
         
         public static string DebugTemplatePath
         {
-            get { return _templatePath ?? (_templatePath = UrlHelper.GetDebugReportPath()); }
+            get { return _debugTemplatePath ?? (_debugTemplatePath = UrlHelper.GetDebugReportPath()); }
         }
 
         private static string _templatePath;
+
+        private static string _debugTemplatePath;
 
         /// <summary>
         /// Folder of the .rdlc templates: the debug folder in a debug build, else the release one.

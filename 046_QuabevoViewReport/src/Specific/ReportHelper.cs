@@ -33,10 +33,11 @@ namespace Quabevo.View.Report.Specific {
     public class ReportHelper : IReportHelper {
         
         /// <summary>
-        /// One cached path is shared by both template path properties, so whichever is read first
-        /// fixes the value for both.
+        /// Release and debug template paths each keep their own cached path, filled on first read.
         /// </summary>
         private static string _templatePath;
+        
+        private static string _debugTemplatePath;
         
         private static Dictionary<string, IReportShopDetailViewModel> _dicDetailViewModel;
         
@@ -114,7 +115,7 @@ namespace Quabevo.View.Report.Specific {
         
         public static string DebugTemplatePath {
             get {
-                return (_templatePath ?? (_templatePath = UrlHelper.GetDebugReportPath()));
+                return (_debugTemplatePath ?? (_debugTemplatePath = UrlHelper.GetDebugReportPath()));
             }
         }
         
