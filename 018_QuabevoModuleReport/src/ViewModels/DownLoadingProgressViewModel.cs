@@ -10,7 +10,7 @@ namespace Quabevo.Module.Report.ViewModels
         public int ProgressValue
         {
             get { return _progressValue; }           
-            set { _progressValue = value; }
+            set { _progressValue = value; NotifyOfPropertyChange("ProgressValue"); }
         }
 
         private int _progressPercent;
@@ -18,7 +18,7 @@ namespace Quabevo.Module.Report.ViewModels
         public int ProgressPercent
         {
             get { return _progressPercent; }
-            set { _progressPercent = value; }
+            set { _progressPercent = value; NotifyOfPropertyChange("ProgressPercent"); }
         }
 
         protected override void OnInitialize()
