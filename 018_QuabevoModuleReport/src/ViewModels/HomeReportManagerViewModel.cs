@@ -140,6 +140,7 @@ namespace Quabevo.Module.Report.ViewModels
             base.OnInitialize();
             if (!NetworkInterface.GetIsNetworkAvailable() )
             {
+                InitReports();
                 return;
             }
             _repository = IocApp.Get<IReportRecordRepository>();
@@ -180,9 +181,9 @@ namespace Quabevo.Module.Report.ViewModels
                         };
                         _repository.Session.Flush();
                         });                      
-                        //初始化报表
-                        InitReports();
                     }
+                    //初始化报表
+                    InitReports();
                 }//执行完回调方法  
             );          
         }
