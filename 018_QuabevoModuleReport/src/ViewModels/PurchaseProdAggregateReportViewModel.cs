@@ -142,7 +142,7 @@ namespace Quabevo.Module.Report.ViewModels
                     SupplyProdDetailnfo receiveInfoOfMaterialAggregateReport = list.ContainsKey(index) ? list[index] : new SupplyProdDetailnfo();
                     if (!list.ContainsKey(index))
                     {
-                        receiveInfoOfMaterialAggregateReport.CategoryName = prodInfo.CategoryInfo.CategoryName;
+                        receiveInfoOfMaterialAggregateReport.CategoryName = prodInfo.CategoryInfo.CategoryFullName;
                         receiveInfoOfMaterialAggregateReport.Index = index;
                         receiveInfoOfMaterialAggregateReport.ProdNo = prodInfo.ProdNo;
                         receiveInfoOfMaterialAggregateReport.ProdCustomNo = prodInfo.ProdCustomNo;
