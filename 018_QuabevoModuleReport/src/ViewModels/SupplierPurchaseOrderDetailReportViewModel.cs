@@ -54,10 +54,14 @@ namespace Quabevo.Module.Report.ViewModels
             {
                 foreach (var prod in purchaseOrderBillInfo.ProdInfos)
                 {
-                    // A product line whose number is missing from the loaded products leaves
-                    // prodInfo null, and the key line then throws; a number present twice makes
+                    // A product line whose number is missing from the loaded products is
+                    // skipped; a number present twice makes
                     // SingleOrDefault throw.
                     var prodInfo = prods.SingleOrDefault(p => p.ProdNo == prod.ProdNo);
+                    if (prodInfo == null)
+                    {
+                        continue;
+                    }
                     var key = prodInfo.ProdNo + purchaseOrderBillInfo.SupplierInfo.SupplierNo;
                     var info = summary.ContainsKey(key) ? summary[key] : new SupplierPurchaseOrderDetailInfo();
                     if (!summary.ContainsKey(key))
