@@ -29,7 +29,7 @@ namespace Quabevo.Module.Report.ViewModels
         public ObservableCollection<SupplierInfo> SelectedSuppliers
         {
             get { return _selectedSuppliers; }
-            private set { _selectedSuppliers = value; }
+            private set { _selectedSuppliers = value; NotifyOfPropertyChange(() => SelectedSuppliers); }
         }
 
         protected override void OnInitialize()
