@@ -57,8 +57,9 @@ namespace Quabevo.Module.Report.ViewModels
                 foreach (var prod in bill.ProdInfos)
                 {
                     // SingleOrDefault throws if two products share a ProdNo. If none matches it
-                    // returns null, and the next line then throws.
+                    // returns null, and the line is skipped.
                     var curprod = prods.SingleOrDefault(p => p.ProdNo == prod.ProdNo);
+                    if (curprod == null) continue;
                     // The key joins the product and supplier numbers without a separator. It
                     // groups one line per product-supplier pair, so the two parts must not be able
                     // to combine into the same string for different pairs.
@@ -89,6 +90,7 @@ namespace Quabevo.Module.Report.ViewModels
                 foreach (var prod in bill.ProdInfos)
                 {
                     var curprod = prods.SingleOrDefault(p => p.ProdNo == prod.ProdNo);
+                    if (curprod == null) continue;
                     var key = curprod.ProdNo + bill.SupplierInfo.SupplierNo;
                     var gather = gatherDic.ContainsKey(key) ? gatherDic[key] : new SupplyProdDetailnfo();
                     if (!gatherDic.ContainsKey(key))
