@@ -179,6 +179,9 @@ namespace Quabevo.Module.Report.ProductOrderJournalAccount
                     _list.OrderBy(p => p.CategoryName).ThenBy(p => p.ProdCustomNo).ThenBy(p => p.ProdName).ThenBy(
                         p => p.DescItem).ThenBy(p => p.Unit).ThenBy(p => p.BillDate);
             }
+            ChartParseSource =
+                _list.GroupBy(p => p.ProdName).Select(
+                    g => new KeyValuePair<string, decimal>(g.Key, g.Sum(p => Convert.ToDecimal(p.Amount)))).ToList();
         }
 
         public override void InitParseText()

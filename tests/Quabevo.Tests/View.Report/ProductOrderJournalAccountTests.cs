@@ -67,5 +67,39 @@ namespace Quabevo.Tests.View.Report
             vm.InitTableData();
             Assert.Equal(new[] { "CG20240320000002" }, ((IEnumerable<ProductOrderJournalAccountDetailInfo>)vm.DataSourceFirst).Select(x => x.BillNo));
         }
+
+        [Fact]
+        public void TheModuleReportSummarisesTheOrderedAmountOfItsQuery()
+        {
+            // 020's copy of the report (loaded by 018's ReportBuilder): after its query the summary text names the item with
+            // the highest ordered amount.
+            Execute("insert into PROD_CATEGORY_INFO (CatCode, CategoryName, Level, ParentCatCode) values ('01', 'Tools', 1, null)");
+            Execute("insert into PROD_INFO (ProdNo, ProdName, FK_CAT_CODE) values ('P1', 'Bolt', '01')");
+            Order("CG20240305000001", "2024-03-05 00:00:00", "Acme", "Alpha");
+            Line("CG20240305000001", "P1", 2, 1.5m, 2.5m);
+            Order("CG20240320000002", "2024-03-20 13:00:00", "Acme", "Beta");
+            Line("CG20240320000002", "P1", 1, 3.7m, 3.7m);
+
+            var saved = Quabevo.Core.Container.IocApp.GetInstance;
+            Quabevo.Core.Container.IocApp.GetInstance = (name, type, key) => null;   // the product repository the item filter asks for
+            try
+            {
+                var vm = new Quabevo.Module.Report.ProductOrderJournalAccount.ProductOrderJournalAccountActiveReportViewModel(null)
+                {
+                    StartDate = new DateTime(2024, 3, 1),
+                    EndDate = new DateTime(2024, 3, 20),
+                    SelectedProdCategories = new ObservableCollection<Quabevo.Domain.Modules.Products.ProdCategoryInfo>(),
+                    SelectedProds = new ObservableCollection<Quabevo.Domain.Modules.Products.ProdInfo> { new Quabevo.Domain.Modules.Products.ProdInfo { ProdNo = "P1" } }
+                };
+                vm.InitTableData();
+                vm.InitParseText();
+
+                Assert.StartsWith("    自2024年03月01日-2024年03月20日，您选择的1个物品，累计订购金额6.2元。其中“Bolt”订购金额最多，达到6.2元", vm.ChartText);
+            }
+            finally
+            {
+                Quabevo.Core.Container.IocApp.GetInstance = saved;
+            }
+        }
     }
 }
