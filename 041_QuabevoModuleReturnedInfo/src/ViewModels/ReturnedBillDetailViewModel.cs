@@ -288,7 +288,7 @@ namespace Quabevo.Module.ReturnedInfo.ViewModels
                 var serverInfo = superiorRepository.GetMirror<ReceiverBillInfo>(_currentInfo.SuperiorInfo);
                 // If the linked receipt was deleted on the server, the link is dropped before
                 // saving, so the bill is not stored pointing at a deleted receipt.
-                if (serverInfo.IsDeleted) _currentInfo.SuperiorInfo = null;
+                if (serverInfo == null || serverInfo.IsDeleted) _currentInfo.SuperiorInfo = null;
             }
 
             // Attachments are stored first. If that fails, the bill itself is not saved.
