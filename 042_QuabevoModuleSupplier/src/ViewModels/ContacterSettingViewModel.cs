@@ -33,7 +33,7 @@ namespace Quabevo.Module.Supplier.ViewModels
             isNew = false;
             // FirstOrDefault takes the first contact when the supplier already has several; only
             // that one is edited here.
-            _mainContacter = CurrentInfo.ContacterInfos.FirstOrDefault();
+            _mainContacter = CurrentInfo.ContacterInfos.FirstOrDefault() ?? new ContacterInfo();
             // A supplier with no contacts marks the dialog as new, so Save will attach this
             // contact instead of editing an existing one.
             if (MainContacter.IsNull)
