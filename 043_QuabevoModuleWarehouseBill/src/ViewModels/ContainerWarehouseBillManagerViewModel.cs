@@ -133,11 +133,10 @@ namespace Quabevo.Module.WarehouseBill.ViewModels
         public void FilterSelectedItemChanged(RoutedPropertyChangedEventArgs<object> e = null)
         {
             string selectMark = string.Empty;
-            // With no event or no new value, the mark becomes null, and the later StartsWith and
-            // Contains calls require a non-null mark.
+            // With no event or no new value there is no mark to act on, so nothing changes.
             if (e == null || e.NewValue == null)
             {
-                selectMark = null;
+                return;
             }
             else if (e.NewValue is TreeViewItem)
             {
