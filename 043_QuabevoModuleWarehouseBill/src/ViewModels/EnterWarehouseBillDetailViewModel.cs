@@ -450,7 +450,7 @@ namespace Quabevo.Module.WarehouseBill.ViewModels
         {
             // Works on a copy so that cancelling the warning leaves the stored differences
             // untouched. The copy replaces the field only once saving goes ahead.
-            var prodDiffWarehouses = _prodDiffWarehouses.ToDictionary(x => x.Key, y => y.Value);
+            var prodDiffWarehouses = (_prodDiffWarehouses ?? new Dictionary<string, decimal>()).ToDictionary(x => x.Key, y => y.Value);
             foreach (var item in CurrentInfo.UIProdInfos)
             {
                 if (prodDiffWarehouses.ContainsKey(item.ProdNo))
@@ -589,8 +589,10 @@ namespace Quabevo.Module.WarehouseBill.ViewModels
             {
                 // The reference price is filled in only where the line has no unit price, so
                 // prices entered by hand are kept.
-                info.UnitPrice = info.UnitPrice ??
-                                 repository.Query<ProdInfo>(prod => prod.ProdNo == info.ProdNo).SingleOrDefault().ReferencePrice;
+                if (info.UnitPrice != null) continue;
+                var refProd = repository.Query<ProdInfo>(prod => prod.ProdNo == info.ProdNo).SingleOrDefault();
+                if (refProd != null)
+                    info.UnitPrice = refProd.ReferencePrice;
             }
         }
         #endregion
