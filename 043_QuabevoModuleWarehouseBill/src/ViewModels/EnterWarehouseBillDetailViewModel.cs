@@ -276,6 +276,7 @@ namespace Quabevo.Module.WarehouseBill.ViewModels
             }
 
             // 检查库存
+            var loadedProdDiffWarehouses = _prodDiffWarehouses;
             if (!CheckProdWarehouse())
             {
                 return;
@@ -284,6 +285,7 @@ namespace Quabevo.Module.WarehouseBill.ViewModels
             // 保存附件，获取尚未上传的附件
             if (!SaveAttachment(UrlHelper.DocumentPath))
             {
+                _prodDiffWarehouses = loadedProdDiffWarehouses;
                 return;
             }
 

@@ -231,6 +231,7 @@ namespace Quabevo.Module.WarehouseBill.ViewModels
                 return;
             }
 
+            var loadedProdDiffWarehouses = _prodDiffWarehouses;
             if (!CheckProdWarehouse())
             {
                 return;
@@ -238,6 +239,7 @@ namespace Quabevo.Module.WarehouseBill.ViewModels
 
             if (!SaveAttachment(UrlHelper.DocumentPath))
             {
+                _prodDiffWarehouses = loadedProdDiffWarehouses;
                 return;
             }
 
