@@ -210,11 +210,13 @@ namespace Quabevo.Module.WarehouseBill.ViewModels
                 });
             if (_infos != null)
             {
-                LoadProdInfo();
                 // The list is rebuilt from the repository rather than from the passed records, so
                 // the displayed entries are the persisted instances, sorted by category full name
                 // and then product name.
-                var orderedInfos = (from bill in _repository.Query<WarehouseInfo>(null).List()
+                var persistedInfos = _repository.Query<WarehouseInfo>(null).List();
+                LoadProdInfo(persistedInfos);
+                var orderedInfos = (from bill in persistedInfos
+                                    where !string.IsNullOrEmpty(bill.ProdNo)
                                     orderby bill.ProdInfo.CategoryInfo.CategoryFullName, bill.ProdInfo.ProdName
                                     select bill).ToList();
                 _infos.Clear();
