@@ -27,7 +27,7 @@ namespace Quabevo.Shell.Views.GenericViews
             };
 
             var r = v.ShowDialog();
-            if (r.HasValue && !r.Value)
+            if (r.HasValue && r.Value)
                 return MessageDialogResult.Affirmative;
             else
                 return MessageDialogResult.Negative;
