@@ -245,7 +245,8 @@ namespace Quabevo.Shell.Views.GenericViews
         {
             // There is no wrap-around. Stepping back from the first image gives index -1, which
             // clears the selection and the image bound to it.
-            this.ImagePlayerListView.SelectedIndex -= 1;
+            if (this.ImagePlayerListView.SelectedIndex >= 0)
+                this.ImagePlayerListView.SelectedIndex -= 1;
         }
 
         private void NextBtn_OnClick(object sender, RoutedEventArgs e)
