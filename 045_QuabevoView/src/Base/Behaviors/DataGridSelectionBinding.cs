@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
 using Quabevo.Data.Entity;
@@ -44,7 +45,21 @@ namespace Quabevo.View.Base.Behaviors
                 return;
             // From here on, adding an item to the collection marks it selected and removing it
             // clears the mark.
+            var snapshot = new List<ProdInfo>(selectedItems);
             selectedItems.CollectionChanged += selectedInfos_CollectionChanged;
+            selectedItems.CollectionChanged += (s, args) =>
+            {
+                if (args.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Reset)
+                {
+                    foreach (var info in snapshot)
+                    {
+                        if (!selectedItems.Contains(info))
+                            info.IsSelected = false;
+                    }
+                }
+                snapshot.Clear();
+                snapshot.AddRange(selectedItems);
+            };
         }
 
         /// <summary>
