@@ -17,12 +17,12 @@ namespace Quabevo.View.Base.Common
 
             dynamic originValue = string.Compare(entity1.ProdName, entity2.ProdName);
 
-            // Returns 0 only when the first name sorts after the second; every other case returns
-            // 1.
-            if ((originValue == 1))
+            // Returns 0 only when the names are equal; otherwise -1 or 1 by which name sorts
+            // first.
+            if ((originValue == 0))
                 return 0;
 
-            return 1;
+            return originValue < 0 ? -1 : 1;
         }
     }
 }
