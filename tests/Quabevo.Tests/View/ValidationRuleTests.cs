@@ -56,6 +56,24 @@ namespace Quabevo.Tests.View
         }
 
         [Fact]
+        public void Duplicate_LinesWithANameButNoCustomNoAreNotDuplicates()
+        {
+            var bolt = Line(null, "Bolt");
+            var nut = Line(null, "Nut");
+            var lines = new List<ProdInfoOfBill> { bolt, nut, Line("A01", "Washer") };
+            Func<ProdInfoOfBill, bool> valid = current =>
+            {
+                dynamic rule = new BillProdDuplicateValidationRule();
+                rule.UiProds = lines;
+                rule.CurrentProd = current;
+                return Valid(rule);
+            };
+
+            Assert.True(valid(bolt));
+            Assert.True(valid(nut));
+        }
+
+        [Fact]
         public void NotSame_FailsWhenLinesOfOneCustomNoDifferInNameDescriptionOrUnit()
         {
             var box = Line("A01", "Bolt", "box");

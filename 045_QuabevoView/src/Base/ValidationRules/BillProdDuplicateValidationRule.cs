@@ -82,6 +82,11 @@ namespace Quabevo.View.Base.ValidationRules
             // Matching is by custom number only, and the current line is expected to be among the
             // inputted lines. If it is, a count of 1 means it is unique; two lines sharing "A01"
             // give 2 and a duplicate. If it is not, a count of 0 also reports a duplicate.
+            if (string.IsNullOrWhiteSpace(CurrentProd.ProdCustomNo))
+            {
+                return false;
+            }
+
             var a = InputtedUiProds.Where(r => r.ProdCustomNo == CurrentProd.ProdCustomNo);
 
             if (a.Count() == 1)
