@@ -261,7 +261,7 @@ namespace Quabevo.View.Base
             ClassFactory.RegisterTypeInstancePerDependency<ContactRecordDetailViewModel, IContactRecordDetailViewModel>();
 
             //客户送货地址界面
-            ClassFactory.RegisterTypeSingleInstance<CustomerAddressDetailViewModel, ICustomerAddressDetailViewModel>();
+            ClassFactory.RegisterTypeInstancePerDependency<CustomerAddressDetailViewModel, ICustomerAddressDetailViewModel>();
 
         }
 
