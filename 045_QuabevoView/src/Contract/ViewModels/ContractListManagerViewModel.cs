@@ -665,7 +665,7 @@ namespace Quabevo.View.Contract.ViewModels
 
             // A non-TreeViewItem selection carries no mark of its own, so its ToString result is
             // used as the key.
-            if (selectMark.IsNullOrEmpty())
+            if (selectMark.IsNullOrEmpty() && e != null && e.NewValue != null)
             {
                 selectMark = e.NewValue.ToString();
             }

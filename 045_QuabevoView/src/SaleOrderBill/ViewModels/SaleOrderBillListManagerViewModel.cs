@@ -717,7 +717,7 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
             }
 
             // A key left empty falls back to the selected value's text.
-            if (key.IsNullOrEmpty())
+            if (key.IsNullOrEmpty() && e != null && e.NewValue != null)
             {
                 key = e.NewValue.ToString();
             }
