@@ -39,7 +39,7 @@ namespace Quabevo.View.Customer.ViewModels
                 PageChanged(InfoCollectionView.SourceCollection.Cast<CustomerInfo>().ToList());
             }
             // If InitDefaultSelectStates was never called this passes null; the multi-selection
-            // override calls Contains on it, so it needs a list once Infos has rows.
+            // override then leaves no customer selected.
             SetDefaultSelectStates(_tempList);
             base.LoadDataCompleted();
         }
@@ -170,7 +170,7 @@ namespace Quabevo.View.Customer.ViewModels
             SelectedInfos.Clear();
             foreach (var info in Infos)
             {
-                if (selectedNos.Contains(info.CustomerNo))
+                if (selectedNos != null && selectedNos.Contains(info.CustomerNo))
                 {
                     SelectedInfos.Add(info);
                 }

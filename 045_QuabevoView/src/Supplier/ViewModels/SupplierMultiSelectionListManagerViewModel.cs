@@ -18,7 +18,7 @@ namespace Quabevo.View.Supplier.ViewModels
 
         /// <summary>
         /// Any previous selection is cleared first; suppliers whose number is not in selectedNos
-        /// end up unselected, and a null list throws.
+        /// end up unselected, and a null list leaves none selected.
         /// </summary>
         public override void SetDefaultSelectStates(IList<string> selectedNos)
         {
@@ -27,7 +27,7 @@ namespace Quabevo.View.Supplier.ViewModels
             {
                 // Matching is by exact supplier number; numbers with no loaded supplier are
                 // skipped silently.
-                if (selectedNos.Contains(supplierInfo.SupplierNo))
+                if (selectedNos != null && selectedNos.Contains(supplierInfo.SupplierNo))
                 {
                     SelectedInfos.Add(supplierInfo);
                 }
