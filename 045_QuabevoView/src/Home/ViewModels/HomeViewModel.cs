@@ -1207,12 +1207,12 @@ namespace Quabevo.View.Home.ViewModels
 
         private void CloseTimerElapsed(object sender, System.Timers.ElapsedEventArgs e)
         {
-            if (_reminderGrid != null && _reminderGrid.Visibility == Visibility.Visible)
+            if (_reminderGrid != null)
             {
-                UIThread.Invoke(() => _reminderGrid.Visibility = Visibility.Collapsed);
+                UIThread.Invoke(() => { if (_reminderGrid.Visibility == Visibility.Visible) _reminderGrid.Visibility = Visibility.Collapsed; });
             }
-            // The timer fires on a thread-pool thread, so the Visibility change is marshalled to
-            // the UI thread; the visibility check itself runs off the UI thread.
+            // The timer fires on a thread-pool thread, so the Visibility check and change are
+            // marshalled to the UI thread.
             _closeTimer.Dispose();
         }
         #endregion
