@@ -75,12 +75,12 @@ namespace Quabevo.View.Home.ViewModels
                 {
                     imgAddress4 = "|" + AppSetting.LoadData().QQZonePic4;
                 }
-                // Only '#' and '=' in Content are escaped; other reserved characters such as '&'
-                // pass through and can split the query string.
+                // Content is percent-encoded so reserved characters such as '&' stay inside the
+                // summary parameter.
                 var sharePageUrl =
                     string.Format(
                         "http://sns.qzone.qq.com/cgi-bin/qzshare/cgi_qzshare_onekey?url=http://www.vendor.example/download/?source%3D100&title=管理软件就选示例软件！&summary={0}&pics={1}{2}{3}{4}&desc=",
-                        Content.Replace("#", "%23").Replace("=", "%3D"), imgAddress, imgAddress2, imgAddress3, imgAddress4);
+                        Uri.EscapeDataString(Content), imgAddress, imgAddress2, imgAddress3, imgAddress4);
                 // Process.Start hands the URL to the default browser; any failure is swallowed by
                 // the empty catch.
                 System.Diagnostics.Process.Start(sharePageUrl);
@@ -99,7 +99,7 @@ namespace Quabevo.View.Home.ViewModels
                 var sharePageUrl =
                     string.Format(
                         "http://v.t.sina.com.cn/share/share.php?appkey=&pic={0}&url=http://www.vendor.example/download/?source%3D100&source=Quabevo&title={1}",
-                        imgAddress, Content.Replace("#", "%23").Replace("=", "%3D"));
+                        imgAddress, Uri.EscapeDataString(Content));
                 System.Diagnostics.Process.Start(sharePageUrl);
             }
             catch (Exception)
