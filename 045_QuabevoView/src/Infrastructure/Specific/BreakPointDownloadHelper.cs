@@ -190,7 +190,11 @@ namespace Quabevo.View.Infrastructure.Specific
                 // 3 covers the whole task, not each call.
                 ReTryCount++;
                 if (ReTryCount > 3) CompletedAction(BreakPointTaskResult.Error);
-                else ContinueTask();
+                else
+                {
+                    var next = ContinueTask();
+                    if (next != BreakPointTaskResult.Success) CompletedAction(next);
+                }
             }
         }
 

@@ -82,9 +82,9 @@ namespace Quabevo.View.Infrastructure.Specific
         /// <param name="e">进度变化事件参数</param>
         private void WebClientUploadProgressChanged(object sender, UploadProgressChangedEventArgs e)
         {
-            // An empty payload gives TotalBytesToSend of 0, so progress is reported as complete
+            // An empty file gives BytesTotal of 0, so progress is reported as complete
             // and no division by zero happens.
-            if (e.TotalBytesToSend == 0)
+            if (BytesTotal == 0)
             {
                 ProgressChangeAction(100);
                 return;
@@ -116,7 +116,11 @@ namespace Quabevo.View.Infrastructure.Specific
                     // server how much it already holds before sending again.
                     ReTryCount++;
                     if (ReTryCount > 3) CompletedAction(BreakPointTaskResult.Error);
-                    else ContinueTask();
+                    else
+                    {
+                        var next = ContinueTask();
+                        if (next != BreakPointTaskResult.Success) CompletedAction(next);
+                    }
                     return;
                 }
 
