@@ -70,6 +70,15 @@ namespace Quabevo.View.Infrastructure.ViewModels
             SysAdminParam.watcher += SysAdminParam_watcher;
         }
 
+        protected override void OnDeactivate(bool close)
+        {
+            if (close)
+            {
+                SysAdminParam.watcher -= SysAdminParam_watcher;
+            }
+            base.OnDeactivate(close);
+        }
+
         protected override void OnViewLoaded(object view1)
         {
             if (InfoCollectionView != null)
