@@ -92,10 +92,10 @@ namespace Quabevo.View.Infrastructure.ViewModels
                             // Set before CheckedAffect, which may disable it again for purchase or
                             // sale when the matching price read is off.
                             x.IsManageCheckBoxEnable = true;
-                            // Run per module so the linked rules hold on the loaded data before
-                            // change tracking starts.
-                            CheckedAffect(x);
                         });
+                        // Run per module so the linked rules hold on the loaded data before
+                        // change tracking starts.
+                        CurrentInfo.ModuleAuthorityInfos.ForEach(x => CheckedAffect(x));
                     }
 
                     // Tracking is attached after the linked rules ran, so their initial edits are
