@@ -96,13 +96,16 @@ namespace Quabevo.View.Infrastructure.ViewModels.DataBackupAndRecover
 
         public void Download()
         {
-            // Set before the login check, so a cancelled login leaves the flag true and later
-            // Download calls do nothing.
+            // Set before the login check; a cancelled login clears the flag again so later
+            // Download calls still work.
             if (_isDownloading) return;
             _isDownloading = true;
             ClassFactory.GetInstance<IShellViewModel>().OpenApp();
             if (!(LoginStoring.IsLoginSuccess || ViewManager.ShowDialog<ILoginViewModel>().ToBool()))  //没有登录的再弹框登录
+            {
+                _isDownloading = false;
                 return;
+            }
 
             _dlProgress = ClassFactory.GetInstance<IDownLoadingProgressViewModel>();
             ActivateItem(_dlProgress);
@@ -196,16 +199,16 @@ namespace Quabevo.View.Infrastructure.ViewModels.DataBackupAndRecover
             {
                 return false;
             }
-            // The task is paused before the question, so answering No still returns true and lets
-            // the window close with the task paused.
+            // The task is paused before the question; answering Yes returns true and lets the
+            // window close with the task cancelled.
             _breakPointDownloadHelper.TaskCancel();
-            if (MessageDialogResult.Yes ==
+            if (MessageDialogResult.Yes !=
                 MessageDialogView.ShowWarning(SelfView, "确定要取消吗？", MessageDialogButton.YesNo))
             {
-                // After Yes the task is resumed and closes only on OK; any other result keeps the
-                // window open.
+                // After No the task is resumed; the window closes only when the resume fails, any
+                // other result keeps it open.
                 var val = _breakPointDownloadHelper.ContinueTask();
-                if (BreakPointTaskResult.Success == val)
+                if (BreakPointTaskResult.Error == val)
                 {
                     SoaInvokeHelper.TaskStart(QuabevoLogInfoHelper.Shell_UploadBackupError);
                     LoginHelper.SetNetError();
