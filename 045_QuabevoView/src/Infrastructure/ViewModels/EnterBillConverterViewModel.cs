@@ -163,9 +163,9 @@ namespace Quabevo.View.Infrastructure.ViewModels
             {
                 var wheresInfos = wareHouseInfoService.GetList();
 
-                // Quantities are summed per product across every pending receipt slip loaded in
-                // InitData, ticked or not. Products with no warehouse row are skipped.
-                foreach (var prodUpdInfo in _prodInfosOfEnter.SelectMany(c =>
+                // Quantities are summed per product across the ticked receipt slips loaded in
+                // InitData. Products with no warehouse row are skipped.
+                foreach (var prodUpdInfo in _prodInfosOfEnter.Where(c => ReceiverBills.Any(r => r.Handled && r.BillNo == c.Key)).SelectMany(c =>
                     c.ToList(),
                         (c, p) => new {p, c} ).Select(
                             g =>
