@@ -102,12 +102,15 @@ namespace Quabevo.View.Infrastructure.ViewModels
         }
 
         /// <summary>
-        /// In read-only mode the callback is never invoked, so the close does not go ahead.
+        /// In read-only mode there is nothing to save, so the close goes ahead without a warning.
         /// </summary>
         public override void CanClose(Action<bool> callback)
         {
             if (DetailViewModelMode == DetailViewModelMode.ReadOnly)
+            {
+                base.CanClose(callback);
                 return;
+            }
 
             if (!_isModified)
             {
