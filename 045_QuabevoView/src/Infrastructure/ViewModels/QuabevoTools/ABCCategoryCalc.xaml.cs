@@ -429,17 +429,17 @@ namespace Quabevo.View.Infrastructure.ViewModels.QuabevoTools
             List<SupplierInfo> infos = ListDataFactory.GetInstance().UILoadSupplierInfos(LoadType.All);
             // Records are matched by SupplierName and saved one at a time. NotifyAll runs only
             // after all three lists are saved.
-            foreach (var Arateinfo in ArateList.Select(x => infos.FirstOrDefault(y => y.SupplierName == x)))
+            foreach (var Arateinfo in ArateList.Select(x => infos.FirstOrDefault(y => y.SupplierName == x)).Where(x => x != null))
             {
                 Arateinfo.ABCCategory = "A";
                 repository.Save(Arateinfo);
             }
-            foreach (var Brateinfo in BrateList.Select(x => infos.FirstOrDefault(y => y.SupplierName == x)))
+            foreach (var Brateinfo in BrateList.Select(x => infos.FirstOrDefault(y => y.SupplierName == x)).Where(x => x != null))
             {
                 Brateinfo.ABCCategory = "B";
                 repository.Save(Brateinfo);
             }
-            foreach (var Crateinfo in CrateList.Select(x => infos.FirstOrDefault(y => y.SupplierName == x)))
+            foreach (var Crateinfo in CrateList.Select(x => infos.FirstOrDefault(y => y.SupplierName == x)).Where(x => x != null))
             {
                 Crateinfo.ABCCategory = "C";
                 repository.Save(Crateinfo);
@@ -454,17 +454,17 @@ namespace Quabevo.View.Infrastructure.ViewModels.QuabevoTools
             List<ProdInfo> infos = ListDataFactory.GetInstance().UILoadpros(LoadType.All);
             // Records are matched by ProdNo and saved one at a time. NotifyAll runs only after all
             // three lists are saved.
-            foreach (var Arateinfo in ArateList.Select(x => infos.FirstOrDefault(y => y.ProdNo == x)))
+            foreach (var Arateinfo in ArateList.Select(x => infos.FirstOrDefault(y => y.ProdNo == x)).Where(x => x != null))
             {
                 Arateinfo.ABCCategory = "A";
                 repository.Save(Arateinfo);
             }
-            foreach (var Brateinfo in BrateList.Select(x => infos.FirstOrDefault(y => y.ProdNo == x)))
+            foreach (var Brateinfo in BrateList.Select(x => infos.FirstOrDefault(y => y.ProdNo == x)).Where(x => x != null))
             {
                 Brateinfo.ABCCategory = "B";
                 repository.Save(Brateinfo);
             }
-            foreach (var Crateinfo in CrateList.Select(x => infos.FirstOrDefault(y => y.ProdNo == x)))
+            foreach (var Crateinfo in CrateList.Select(x => infos.FirstOrDefault(y => y.ProdNo == x)).Where(x => x != null))
             {
                 Crateinfo.ABCCategory = "C";
                 repository.Save(Crateinfo);
