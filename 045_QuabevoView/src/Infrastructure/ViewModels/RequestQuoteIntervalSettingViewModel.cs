@@ -102,7 +102,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
                                { "30分钟", "30" },
                                { "1小时", "60" },
                                { "2小时", "120" },
-                               { "6小时", "720" }
+                               { "6小时", "360" }
                            };
 
             var setting = AppSetting.LoadData();
