@@ -683,7 +683,6 @@ namespace Quabevo.View.InquireBill.ViewModels {
             var quotaion = CurrentInfo.SubordinateInfos.SingleOrDefault(p => p.Id == header.Index);
             if (quotaion != null) {
                 CurrentInfo.SubordinateInfos.Remove(quotaion);
-                Count = CurrentInfo.SubordinateInfos.Count;
                 HandlePageData();
             }
         }
