@@ -138,6 +138,7 @@ namespace Quabevo.View.InquireBill.ViewModels
             string SelectKey = string.Empty;
             if (e == null || e.NewValue == null) {
                 SelectKey = null;//选择为空有时会变态
+                return;
             }
             else {
                 if (e.NewValue is TreeViewItem) {
