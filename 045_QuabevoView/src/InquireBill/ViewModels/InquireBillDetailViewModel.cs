@@ -664,10 +664,10 @@ namespace Quabevo.View.InquireBill.ViewModels
             CurrentInfo.DeliveryProvinceText = selectedAddress.ReceiverProvinceText;
             CurrentInfo.DeliveryCityCode = selectedAddress.ReceiverCityCode;
             // A city text of "无" is stored as empty. Otherwise the field takes the receiver
-            // address rather than the city text.
+            // city text.
             CurrentInfo.DeliveryCityText = selectedAddress.ReceiverCityText == "无"
                                                ? string.Empty
-                                               : selectedAddress.ReceiverAddress;
+                                               : selectedAddress.ReceiverCityText;
         }
 
         #endregion
