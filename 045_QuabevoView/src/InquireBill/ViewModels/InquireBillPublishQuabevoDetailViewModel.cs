@@ -463,7 +463,7 @@ namespace Quabevo.View.InquireBill.ViewModels
             {
                 // Builds parallel comma-separated lists, e.g. "a@x,b@y" and "A,B". A supplier with
                 // no e-mail adds an empty slot so the names stay aligned.
-                if (quabevoInquireBillInfo.SuppliersEmailList.IsNullOrEmpty())
+                if (quabevoInquireBillInfo.SuppliersNameList.IsNullOrEmpty())
                 {
                     quabevoInquireBillInfo.SuppliersEmailList = supplierMail.SupplierMailAddress;
                     quabevoInquireBillInfo.SuppliersNameList = supplierMail.SupplierName;
