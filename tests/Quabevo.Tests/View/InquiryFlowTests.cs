@@ -6,6 +6,10 @@ using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Mono.Cecil;
 using Mono.Cecil.Cil;
+using Caliburn.Micro;
+using Quabevo.Core.ViewModelComponent.Interfaces;
+using Quabevo.Data.Entity;
+using Quabevo.View.Base;
 using Xunit;
 
 namespace Quabevo.Tests.View
@@ -79,6 +83,23 @@ namespace Quabevo.Tests.View
             var listIn = Calls(View, "Quabevo.View.InquiryAndQuotation.ViewModels.InquiryListManagerViewModel", "get_ContainerViewModel")
                 .OfType<GenericInstanceMethod>().Single(c => c.Name == "GetInstance").GenericArguments.Single();
             Assert.Equal(shown.FullName, listIn.FullName);
+        }
+
+        [Fact]
+        public void SplittingAnInquiryWhoseProductsShareOneLevel2Category_KeepsThemInOneSplitBill()
+        {
+            // 分单 of an inquiry whose products all sit in one level-2 category with no third level: they are regrouped
+            // by level 2 into one bill.
+            var inquiry = new InquireBillInfo { UIProdInfos = new System.Collections.ObjectModel.ObservableCollection<ProdInfoOfInquire>() };
+            foreach (var prod in new[] { "Resistor:电子 > 电阻", "Capacitor:电子 > 电阻" })
+                inquiry.UIProdInfos.Add(new ProdInfoOfInquire { ProdName = prod.Split(':')[0], QuabevoCatCnFullText = prod.Split(':')[1], Quantity = 1 });
+            var split = (IDetailViewModel)Activator.CreateInstance(typeof(ViewLoader).Assembly.GetType("Quabevo.View.InquireBill.ViewModels.InquireBillSplitDetailViewModel", true), new object[] { null, null });
+            split.Init(inquiry, null);
+            ((IActivate)split).Activate();
+
+            var bills = (System.Collections.IEnumerable)split.GetType().GetProperty("InquireBillSplitInfos").GetValue(split, null);
+            var prods = bills.Cast<object>().Select(b => ((IEnumerable<ProdInfoOfInquire>)b.GetType().GetProperty("Prods").GetValue(b, null)).Select(x => x.ProdName).OrderBy(x => x).ToList()).ToList();
+            Assert.Equal(new[] { "Capacitor", "Resistor" }, Assert.Single(prods));
         }
 
         [Fact]

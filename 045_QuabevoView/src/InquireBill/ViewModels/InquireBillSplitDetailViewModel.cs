@@ -90,6 +90,7 @@ namespace Quabevo.View.InquireBill.ViewModels
                 //安1，2，3级相同的询价单，合并到1，2级相同的表中
             }
             prods = _splitInfosSortByLevel3.First().Prods.OrderBy(info => info.QuabevoCatCnFullText).ToList();
+            _splitInfosSortByLevel3.First().Prods.Clear();
             foreach (var prod in prods)
             {
                 SortByCat(prod, 2, true);
