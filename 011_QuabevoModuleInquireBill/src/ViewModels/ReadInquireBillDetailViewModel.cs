@@ -165,9 +165,15 @@ namespace Quabevo.Module.InquireBill.ViewModels
                 sheet.GetRow(i + startIndex)
                     .GetCell(ExcelHelper.GetColIndexByLetter("P"))
                     .SetCellValue(this._currentInfo.UIProdInfos[i].Unit);
-                sheet.GetRow(i + startIndex)
-                    .GetCell(ExcelHelper.GetColIndexByLetter("R"))
-                    .SetCellValue((double)this._currentInfo.UIProdInfos[i].Quantity);
+                // An item with no quantity gets an empty quantity cell.
+                if (this._currentInfo.UIProdInfos[i].Quantity.HasValue)
+                    sheet.GetRow(i + startIndex)
+                        .GetCell(ExcelHelper.GetColIndexByLetter("R"))
+                        .SetCellValue((double)this._currentInfo.UIProdInfos[i].Quantity);
+                else
+                    sheet.GetRow(i + startIndex)
+                        .GetCell(ExcelHelper.GetColIndexByLetter("R"))
+                        .SetCellValue(string.Empty);
                 sheet.GetRow(i + startIndex)
                     .GetCell(ExcelHelper.GetColIndexByLetter("AI"))
                     .SetCellValue(this._currentInfo.UIProdInfos[i].Remarks);

@@ -87,9 +87,15 @@ namespace Quabevo.View.InquireBill.ViewModels
                 sheet.GetRow(i + num).GetCell(ExcelHelper.GetColIndexByLetter("H")).SetCellValue(this._currentInfo.UIProdInfos[i].ProdName);
                 sheet.GetRow(i + num).GetCell(ExcelHelper.GetColIndexByLetter("O")).SetCellValue(this._currentInfo.UIProdInfos[i].DescItem);
                 sheet.GetRow(i + num).GetCell(ExcelHelper.GetColIndexByLetter("T")).SetCellValue(this._currentInfo.UIProdInfos[i].Unit);
-                // Quantity.Value throws when an item has no quantity, which aborts the whole
-                // export.
-                sheet.GetRow(i + num).GetCell(ExcelHelper.GetColIndexByLetter("V")).SetCellValue((double)this._currentInfo.UIProdInfos[i].Quantity.Value);
+                // An item with no quantity gets an empty quantity cell.
+                if (this._currentInfo.UIProdInfos[i].Quantity.HasValue)
+                {
+                    sheet.GetRow(i + num).GetCell(ExcelHelper.GetColIndexByLetter("V")).SetCellValue((double)this._currentInfo.UIProdInfos[i].Quantity.Value);
+                }
+                else
+                {
+                    sheet.GetRow(i + num).GetCell(ExcelHelper.GetColIndexByLetter("V")).SetCellValue(string.Empty);
+                }
                 sheet.GetRow(i + num).GetCell(ExcelHelper.GetColIndexByLetter("AK")).SetCellValue(this._currentInfo.UIProdInfos[i].Remarks);
             }
             // At least ten rows are always taken by items, even when there are fewer, because the
