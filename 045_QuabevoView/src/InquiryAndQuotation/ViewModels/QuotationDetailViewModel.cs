@@ -290,8 +290,8 @@ namespace Quabevo.View.InquiryAndQuotation.ViewModels
                     for (int i = 0; i < count; i++)
                     {
                         ProdInfoOfQuotation prod = qutationInfo.UIProdInfos.FirstOrDefault(x => x.QuabevoProdId == this.CurrentInfo.UIProdInfos[i].QuabevoProdId);
-                        // A quotation with no line for this product adds nothing to this row and
-                        // adds nothing to the supplier's total.
+                        // A quotation with no line for this product adds empty cells to this row
+                        // and adds nothing to the supplier's total.
                         if (prod != null)
                         {
                             this.BindingProdInfo[i].Quantity.Add(prod.Quantity.HasValue ? prod.Quantity.ToString() : "0");
@@ -308,6 +308,17 @@ namespace Quabevo.View.InquiryAndQuotation.ViewModels
                             // grid or sheet cell.
                             this.BindingProdInfo[i].Remarks.Add(string.IsNullOrEmpty(prod.Remarks) ? string.Empty : prod.Remarks.Replace("\r\n", " "));
                             amount += prod.Amount;
+                        }
+                        else
+                        {
+                            this.BindingProdInfo[i].Quantity.Add(string.Empty);
+                            this.BindingProdInfo[i].Unit.Add(string.Empty);
+                            this.BindingProdInfo[i].UnitPrice.Add(string.Empty);
+                            this.BindingProdInfo[i].UnitPriceBack.Add(0);
+                            this.BindingProdInfo[i].Amount.Add(string.Empty);
+                            this.BindingProdInfo[i].PriceExpiryDate.Add(string.Empty);
+                            this.BindingProdInfo[i].ShipDate.Add(string.Empty);
+                            this.BindingProdInfo[i].Remarks.Add(string.Empty);
                         }
                     }
                     this.Amount.Add(amount.ToString("N2"));
@@ -407,9 +418,9 @@ namespace Quabevo.View.InquiryAndQuotation.ViewModels
             if (quotationInfo != null)
             {
                 this.CurrentInfo.SubordinateInfos.Remove(quotationInfo);
-                // Count is updated before the rebuild because ShowAllBtn and ShowHideBtn are read
-                // when NotifyPageData runs.
-                Count = this.CurrentInfo.SubordinateInfos.Count;
+                // Count keeps the full number of quotations before the rebuild because ShowAllBtn
+                // and ShowHideBtn are read when NotifyPageData runs.
+                Count = ((IList<QuotationInfo>)this.AnotherInfo).Count;
                 this.HandlePageData();
             }
 
@@ -611,8 +622,8 @@ namespace Quabevo.View.InquiryAndQuotation.ViewModels
                 // The product title reads as its label, name and description, followed by "采购",
                 // the requested quantity and the unit.
                 sheet.GetRow(initialRowIndex).Cells[1].SetCellValue(string.Format("{0}{1},{2} 采购{3}{4}", this.BindingProdInfo[i].Index, this.BindingProdInfo[i].ProdName, this.BindingProdInfo[i].DescItem, this.BindingProdInfo[i].Count, this.BindingProdInfo[i].ProdUnit));
-                // Cells are written for each quote entry this product has, so a product missing
-                // from some quotations fills fewer columns.
+                // Cells are written for each quotation; one without this product leaves its cells
+                // empty, so every column stays under its supplier.
                 for (int j = 0; j < this.BindingProdInfo[i].Amount.Count; j++)
                 {
                     //单价
