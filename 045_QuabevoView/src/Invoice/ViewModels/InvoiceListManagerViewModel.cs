@@ -417,7 +417,9 @@ namespace Quabevo.View.Invoice.ViewModels
                 return;
             }
             currentInfo.SupplierInfo = SupplierInfoService.GetSupplierBySupplierNo(currentInfo.FK_SUPPLIER_NO);
-            // Assumes the supplier lookup finds a match; a missing supplier makes this line throw.
+            // Nothing is shown when the supplier lookup finds no match.
+            if (currentInfo.SupplierInfo == null)
+                return;
             currentInfo.SupplierInfo.ContacterInfos = SupplierInfoService.getMainContacterInfos(currentInfo.SupplierInfo.Id, false).ToList();
             ViewManager.ShowDetailDialog<IOnlyReadSupplierDetailViewModel>(DetailViewModelMode.ReadOnly,
                 currentInfo.SupplierInfo);
@@ -436,12 +438,11 @@ namespace Quabevo.View.Invoice.ViewModels
 
             if (GetUsingSearchValue("AmountStart").IsNotNullOrEmpty() && GetUsingSearchValue("AmountEnd").IsNotNullOrEmpty())
             {
-                // Double.Parse throws on non-numeric input, so invalid text in either amount box
-                // raises an exception instead of a warning.
-                double AmountStart = Double.Parse(SearchList["AmountStart"]);
-                double AmountEnd = Double.Parse(SearchList["AmountEnd"]);
-                // A reversed range stops before filtering, so the list keeps its previous filter.
-                if (AmountStart > AmountEnd)
+                // Invalid text in either amount box shows a warning.
+                double AmountStart, AmountEnd;
+                bool parsed = Double.TryParse(SearchList["AmountStart"], out AmountStart) & Double.TryParse(SearchList["AmountEnd"], out AmountEnd);
+                // An invalid or reversed range stops before filtering, so the list keeps its previous filter.
+                if (!parsed || AmountStart > AmountEnd)
                 {
                     MessageDialogView.ShowWarning(SelfView, "请输入正确的金额查询范围！", MessageDialogButton.OK);
                     return;
@@ -462,17 +463,17 @@ namespace Quabevo.View.Invoice.ViewModels
             // The keyword matches an exact invoice number or a case-insensitive part of the
             // supplier name; if neither matches, the supplier custom number is tried as a last
             // chance.
-            if (GetUsingSearchValue("KeyWords").IsNotNullOrEmpty() && (GetUsingSearchValue("KeyWords") != invoiceInfo.InvoiceNo && !invoiceInfo.SupplierName.ToLower().Contains(SearchList["KeyWords"].ToLower())))
+            if (GetUsingSearchValue("KeyWords").IsNotNullOrEmpty() && (GetUsingSearchValue("KeyWords") != invoiceInfo.InvoiceNo && !invoiceInfo.SupplierName.ToLower().Contains(GetUsingSearchValue("KeyWords").ToLower())))
             {
-                if (invoiceInfo.SupplierInfo == null || invoiceInfo.SupplierInfo.SupplierCustomNo == null || !invoiceInfo.SupplierInfo.SupplierCustomNo.ToLower().Contains(SearchList["KeyWords"].ToLower()))
+                if (invoiceInfo.SupplierInfo == null || invoiceInfo.SupplierInfo.SupplierCustomNo == null || !invoiceInfo.SupplierInfo.SupplierCustomNo.ToLower().Contains(GetUsingSearchValue("KeyWords").ToLower()))
                     return false;
             }
             // Only calendar days are compared, so the DateEnd day is included in full.
             if (GetUsingSearchValue("DateStart").IsNotNullOrEmpty() &&
-                (invoiceInfo.ReceiveDate.Date < DateTime.Parse(SearchList["DateStart"]).Date))
+                (invoiceInfo.ReceiveDate.Date < DateTime.Parse(GetUsingSearchValue("DateStart")).Date))
                 return false;
             if (GetUsingSearchValue("DateEnd").IsNotNullOrEmpty() &&
-                (invoiceInfo.ReceiveDate.Date > DateTime.Parse(SearchList["DateEnd"]).Date))
+                (invoiceInfo.ReceiveDate.Date > DateTime.Parse(GetUsingSearchValue("DateEnd")).Date))
                 return false;
             // Invoices with no amount are never removed by the amount range.
             if (invoiceInfo.Amount.HasValue)
@@ -481,24 +482,26 @@ namespace Quabevo.View.Invoice.ViewModels
                 {
                     double tempAmount;
                     // TryParse leaves 0 when parsing fails, so a bad bound is treated as 0.
-                    Double.TryParse(SearchList["AmountStart"], out tempAmount);
+                    Double.TryParse(GetUsingSearchValue("AmountStart"), out tempAmount);
                     if (invoiceInfo.Amount.GetValueOrDefault() < (decimal)tempAmount)
                         return false;
                 }
                 if (GetUsingSearchValue("AmountEnd").IsNotNullOrEmpty())
                 {
                     double tempAmount;
-                    Double.TryParse(SearchList["AmountEnd"], out tempAmount);
+                    Double.TryParse(GetUsingSearchValue("AmountEnd"), out tempAmount);
                     if (invoiceInfo.Amount.GetValueOrDefault() > (decimal)tempAmount)
                         return false;
                 }
             }
             if (GetUsingSearchValue("CustomBillNo").IsNotNullOrEmpty())
             {
-                // Relies on BillInfoOfInvoices and every CustomBillNo being non-null; those are
-                // filled per invoice in ItemSelectChanaged.
+                // BillInfoOfInvoices is loaded here for invoices not yet selected; a line with a
+                // null CustomBillNo never matches.
+                if (invoiceInfo.BillInfoOfInvoices == null)
+                    invoiceInfo.BillInfoOfInvoices = InvoiceService.GetBillRecordInfoOfInvoicesByBillNo(invoiceInfo.BillNo).OrderByDescending(x => x.BillNo).ToList();
                 IEnumerable<BillRecordInfoOfInvoice> result =
-                    invoiceInfo.BillInfoOfInvoices.Where(item => item.CustomBillNo.ToLower().Contains(GetUsingSearchValue("CustomBillNo").ToLower()));
+                    invoiceInfo.BillInfoOfInvoices.Where(item => item.CustomBillNo != null && item.CustomBillNo.ToLower().Contains(GetUsingSearchValue("CustomBillNo").ToLower()));
                 if (!result.Any())
                     return false;
             }
@@ -507,7 +510,7 @@ namespace Quabevo.View.Invoice.ViewModels
             {
                 // Matches by substring, so choosing one type also keeps invoices whose type name
                 // contains it.
-                if (invoiceInfo.InvoiceType.IsNullOrEmpty() || !invoiceInfo.InvoiceType.ToLower().Contains(SearchList["InvoiceType"].ToLower()))
+                if (invoiceInfo.InvoiceType.IsNullOrEmpty() || !invoiceInfo.InvoiceType.ToLower().Contains(GetUsingSearchValue("InvoiceType").ToLower()))
                     return false;
             }
             return true;

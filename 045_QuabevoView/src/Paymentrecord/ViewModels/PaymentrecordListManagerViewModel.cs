@@ -352,6 +352,9 @@ namespace Quabevo.View.Paymentrecord.ViewModels
             // The supplier is looked up by its number, and its main contacts are attached before
             // the read-only dialog opens.
             currentInfo.SupplierInfo = _supplierInfoService.GetSupplierBySupplierNo(currentInfo.FK_SUPPLIER_NO);
+            // Nothing is shown when the supplier lookup finds no match.
+            if (currentInfo.SupplierInfo == null)
+                return;
             //获取供应商主联系人
             currentInfo.SupplierInfo.ContacterInfos = _supplierInfoService.getMainContacterInfos(currentInfo.SupplierInfo.Id).ToList();
             ViewManager.ShowDetailDialog<IOnlyReadSupplierDetailViewModel>(DetailViewModelMode.ReadOnly, currentInfo.SupplierInfo);
