@@ -140,6 +140,7 @@ namespace Quabevo.View.Login.Specific
             LoginInfo loginInfo = ClassFactory.GetInstance<ILoginInfoService>().GetLoginInfo();
             if (loginInfo == null || loginInfo.InputName.IsNullOrEmpty())
             {
+                LoginStatus = LoginStatusEnum.Defalut;
                 return;
             }
             InputName = loginInfo.InputName;
