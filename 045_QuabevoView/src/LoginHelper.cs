@@ -182,6 +182,10 @@ namespace Quabevo.View
             WpfTask.FactoryStartNew(() =>
                 {
                     var loginInfo = ClassFactory.GetInstance<ILoginInfoService>().GetLoginInfo();
+                    if (loginInfo == null)
+                    {
+                        return;
+                    }
                     var requestInfo = QuabevoProxyLoginWithTokenRequestInfo.New(SOAHelper.ClientId,
                         loginInfo.LoginName, loginInfo.Token, "0");
 
