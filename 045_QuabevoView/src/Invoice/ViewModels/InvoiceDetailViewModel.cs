@@ -386,7 +386,9 @@ namespace Quabevo.View.Invoice.ViewModels
             {
                 MessageDialogView.ShowDialog(this.SelfView, "请先选择开票方！", MessageDialogButton.OK, MessageDialogImage.Warning);
                 // While no supplier is chosen, the text-changed handler empties anything typed
-                // into the box; once a supplier is set the handler is detached.
+                // into the box; once a supplier is set the handler is detached. It is attached at
+                // most once, even if this is called repeatedly.
+                loginDomainTextBox.TextChanged -= ValidateNameNull;
                 loginDomainTextBox.TextChanged += ValidateNameNull;
                 return;
             }

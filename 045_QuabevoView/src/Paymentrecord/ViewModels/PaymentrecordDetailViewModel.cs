@@ -803,8 +803,9 @@ namespace Quabevo.View.Paymentrecord.ViewModels
             {
                 MessageDialogView.ShowDialog(SelfView, "\u8bf7\u5148\u9009\u62e9\u6536\u6b3e\u65b9\uff01", MessageDialogButton.OK, MessageDialogImage.Information);
                 // While no supplier is chosen, every keystroke in this box is cleared by the
-                // two-argument overload. The handler is removed once a supplier exists. It may be
-                // attached more than once if this is called repeatedly.
+                // two-argument overload. The handler is removed once a supplier exists. It is
+                // attached at most once, even if this is called repeatedly.
+                textBox.TextChanged -= ValidateNameNull;
                 textBox.TextChanged += ValidateNameNull;
             }
             else
