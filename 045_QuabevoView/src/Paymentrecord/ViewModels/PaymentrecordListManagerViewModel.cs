@@ -458,19 +458,19 @@ namespace Quabevo.View.Paymentrecord.ViewModels
             {
                 if ("发票金额>付款金额" == GetUsingSearchValue("InvoiceStatus"))
                 {
-                    // Once an invoice status is chosen this branch decides the result, so the
-                    // supplier bill number check below never runs for that row. A null invoice
+                    // A row that fails the chosen invoice status is dropped here, and a row that
+                    // passes still goes on to the supplier bill number check below. A null invoice
                     // amount or payment amount counts as 0, and the decimal payment is cast to
                     // double before comparing.
-                    return (bill.InvoiceAmount ?? 0) > (double)(bill.Amount ?? 0);
+                    if (!((bill.InvoiceAmount ?? 0) > (double)(bill.Amount ?? 0))) return false;
                 }
                 else if ("发票金额=付款金额" == GetUsingSearchValue("InvoiceStatus"))
                 {
-                    return (bill.InvoiceAmount ?? 0) == (double)(bill.Amount ?? 0);
+                    if (!((bill.InvoiceAmount ?? 0) == (double)(bill.Amount ?? 0))) return false;
                 }
                 else if ("发票金额<付款金额" == GetUsingSearchValue("InvoiceStatus"))
                 {
-                    return (bill.InvoiceAmount ?? 0) < (double)(bill.Amount ?? 0);
+                    if (!((bill.InvoiceAmount ?? 0) < (double)(bill.Amount ?? 0))) return false;
                 }
             }
             //供应商发票号
@@ -500,11 +500,13 @@ namespace Quabevo.View.Paymentrecord.ViewModels
 
             if (GetUsingSearchValue("AmountStart").IsNotNullOrEmpty() && GetUsingSearchValue("AmountEnd").IsNotNullOrEmpty())
             {
-                // These parse with double.Parse, which throws on text that is not a number, while
-                // FilterItem uses decimal.TryParse on the same values. The check only runs when
+                // These parse with double.TryParse, which leaves 0 for text that is not a number,
+                // much as FilterItem uses decimal.TryParse on the same values. The check only runs when
                 // both bounds are filled in.
-                double dbamountbegin = double.Parse(SearchList["AmountStart"]);
-                double dbamountend = double.Parse(SearchList["AmountEnd"]);
+                double dbamountbegin;
+                double.TryParse(SearchList["AmountStart"], out dbamountbegin);
+                double dbamountend;
+                double.TryParse(SearchList["AmountEnd"], out dbamountend);
                 if (dbamountbegin > dbamountend)
                 {
                     MessageDialogView.ShowWarning(SelfView, "请输入正确的金额查询范围！", MessageDialogButton.OK);
