@@ -28,14 +28,17 @@ namespace Quabevo.View.Paymentrecord.Views
             FlowWrapPanel searchPanel = CommonVisualTreeHelper.GetVisualChildByName(this.SearchControl, "SearchPanel") as FlowWrapPanel;
             if (searchPanel == null)
                 return;
-            // Animates Height from its current value to ActualHeight over half a second, easing in
+            // Animates Height from its current value to its full content height over half a second, easing in
             // and out for the first and last quarter.
             Storyboard storyboard = new Storyboard();
             DoubleAnimation doubleAnimation = new DoubleAnimation();
             Duration duration = new Duration(TimeSpan.FromSeconds(0.5));
             doubleAnimation.Duration = duration;
-            doubleAnimation.From = searchPanel.Height;
-            doubleAnimation.To = searchPanel.ActualHeight;
+            double fromHeight = searchPanel.ActualHeight;
+            searchPanel.Height = double.NaN;
+            searchPanel.Measure(new Size(searchPanel.ActualWidth, double.PositiveInfinity));
+            doubleAnimation.From = fromHeight;
+            doubleAnimation.To = searchPanel.DesiredSize.Height;
             doubleAnimation.AccelerationRatio = 0.25;
             doubleAnimation.DecelerationRatio = 0.25;
             storyboard.Children.Add(doubleAnimation);
