@@ -115,9 +115,9 @@ namespace Quabevo.View.PrintData
                 // printed.
                 var prodInfo = prodService.GetProdInfo(item.ProdNo);
                 // Rows.Add fills columns in order. The last five values fill the first five custom
-                // property columns. If there are fewer than five custom columns, this call throws;
-                // if there are more, the extra columns stay empty.
-                detailTable.Rows.Add(new object[]
+                // property columns. If there are fewer than five custom columns, the surplus values
+                // are dropped; if there are more, the extra columns stay empty.
+                object[] rowValues = new object[]
                                          {
                                              seq,
                                             item.ProdCustomNo,
@@ -136,7 +136,12 @@ namespace Quabevo.View.PrintData
                                              prodInfo.PropValue3,
                                              prodInfo.PropValue4,
                                              prodInfo.PropValue5
-                                         });
+                                         };
+                if (rowValues.Length > detailTable.Columns.Count)
+                {
+                    Array.Resize(ref rowValues, detailTable.Columns.Count);
+                }
+                detailTable.Rows.Add(rowValues);
                 seq++;
             }
 
