@@ -133,8 +133,8 @@ namespace Quabevo.View.Product.ViewModels
         public override void ConfirmSelected()
         {
             ProdCategoryInfo cateFirst = null;
-            // Throws if called before the response has set CategoryInfos.
-            foreach (var info in CategoryInfos)
+            // Before the response has set CategoryInfos, nothing counts as selected.
+            foreach (var info in CategoryInfos ?? Enumerable.Empty<ProdCategoryInfo>())
             {
                 if (info.IsSelected)
                 {
