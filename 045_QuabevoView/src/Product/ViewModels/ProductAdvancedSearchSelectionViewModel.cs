@@ -274,6 +274,7 @@ namespace Quabevo.View.Product.ViewModels
                                    info.NowQuantity != null || info.WarehouseRemarks.IsNotNullOrEmpty()))
             {
                 ProdTypes = new Dictionary<string, string>() { { "全部物品", ValueAll }, { "库存物品", "库存物品" } };
+                IsDisplayWarehoseFilter = true;
                 SetSearchValue("ProdType", "库存物品");
             }
             FilterInfos();
@@ -373,8 +374,8 @@ namespace Quabevo.View.Product.ViewModels
             }
             else
             {
-                // A missing selection leaves selectedKey null, which falls to the default branch.
-                selectedKey = null;
+                // A missing selection keeps the current filter.
+                return;
             }
             // FilterInfos applies the category together with the text, supplier and stock
             // filters, so choosing a node keeps the search criteria.
