@@ -148,9 +148,8 @@ namespace Quabevo.View.PurchaseOrder.ViewModels.ControlViews
                 CurrentInfo.SupplierEmail = Email;
                 CurrentInfo.BuyerComName = BuyerComName;
                 // The template is matched by display name. If no name matches, or the list was
-                // never loaded, the outcome differs: Template is null in the first case, and the
-                // call throws when PrintTemplates is null.
-                CurrentInfo.Template =
+                // never loaded, Template is null.
+                CurrentInfo.Template = PrintTemplates == null ? null :
                     PrintTemplates.FirstOrDefault(tr => tr.DispalyTemplateName == SelectionTemplate);
                 // Empty or whitespace contact names fall back to the generic language labels so
                 // that the outgoing record always has names.
