@@ -643,9 +643,11 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
             // Key starts as empty, not null. It stays empty when NewValue is something other than
             // a TreeViewItem, and in that case it is later replaced by the text of NewValue.
             string key = string.Empty;
+            // With no event or no new selection nothing is done, so an open detail is not left
+            // without its consent.
             if (e == null || e.NewValue == null)
             {
-                key = null;
+                return;
             }
             else if (e.NewValue is TreeViewItem)
             {
