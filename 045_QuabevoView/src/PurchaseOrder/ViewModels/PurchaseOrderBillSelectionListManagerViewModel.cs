@@ -102,7 +102,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
             }
             else
             {
-                SelectedInfos.Remove(info);
+                SelectedInfos.Remove(selectedInfo);
             }
 
             // On deselect this passes the previously selected entry and the collection after
