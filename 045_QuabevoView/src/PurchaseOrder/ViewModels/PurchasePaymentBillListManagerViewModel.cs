@@ -65,7 +65,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
                            InitInfoCollectionView(new ObservableCollection<PurchasePaymentBillInfo>(quabevoResponse.Infos))));
         }
 
-        [AuthorityAttribute(Module = ModuleAuthority.Read)]
+        [AuthorityAttribute(Module = ModuleAuthority.Write)]
         public override void New()
         {
             var info = new PurchasePaymentBillInfo(_orderBillInfo);
