@@ -504,6 +504,14 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
         /// </summary>
         public void ExportExcel(Action<PrintBuilder> action)
         {
+            ExportExcel(action, null);
+        }
+
+        /// <summary>
+        /// 导出Excel
+        /// </summary>
+        private void ExportExcel(Action<PrintBuilder> action, PrintTemplateInfo template)
+        {
             IList<CustomPropInfo> customerProps = null;
             SupplierInfo supplier = null;
             this.QuabevoRequest(() =>
@@ -521,9 +529,9 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
                 ar.SaftyInvoke<QuabevoCustomPrintListResponse>(quabevoResponse =>
                 {
                     IList<PrintTemplateInfo> tempLists = quabevoResponse.Infos;
-                    // Export always uses the first template in the list, not the default chosen
-                    // for preview, and needs at least one template.
-                    PrintTemplateInfo printTemplate = tempLists[0];
+                    // Export uses the given template, or else the first template in the list, not
+                    // the default chosen for preview; the fallback needs at least one template.
+                    PrintTemplateInfo printTemplate = template ?? tempLists[0];
                     this.QuabevoRequest(() =>
                     {
                         return QuabevoRequestInfo.QuabevoCustomPrintRequestInfo.Download(printTemplate.Id);
@@ -697,7 +705,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
                         SendSupplierInfo(quabevoSendToSupplierInfo);
                     }
                 }, null, ScreenViewModel.GetLanguageValue("Submiting"));
-            });
+            }, quabevoSendToSupplierInfo.Template);
         }
 
         /// <summary>
