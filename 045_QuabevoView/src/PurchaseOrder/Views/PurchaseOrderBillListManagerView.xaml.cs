@@ -184,8 +184,10 @@ namespace Quabevo.View.PurchaseOrder.Views
             var heightAnimation = new DoubleAnimation();
             var duration = new Duration(TimeSpan.FromSeconds(0.5));
             heightAnimation.Duration = duration;
-            heightAnimation.From = searchPannel.Height;
-            heightAnimation.To = searchPannel.ActualHeight;
+            heightAnimation.From = searchPannel.ActualHeight;
+            searchPannel.Height = double.NaN;
+            searchPannel.Measure(new Size(searchPannel.ActualWidth, double.PositiveInfinity));
+            heightAnimation.To = searchPannel.DesiredSize.Height - searchPannel.Margin.Top - searchPannel.Margin.Bottom;
             // Over 0.5 s, the first 0.125 s speeds up, the last 0.125 s slows down and the middle
             // 0.25 s is steady.
             heightAnimation.AccelerationRatio = 0.25;
