@@ -558,7 +558,7 @@ namespace Quabevo.Module.PurchaseRequisition.ViewModels
                 {     
                     // Rows whose name cell reads empty are skipped. Only non-empty rows become
                     // items, and each is added in sheet order and then totalled through SumAmount.
-                    if (!String.IsNullOrEmpty(detailSheet.GetRow(i + 4).Cells[2].StringCellValue))
+                    if (detailSheet.GetRow(i + 4).Cells[2].CellType == 0 || !String.IsNullOrEmpty(detailSheet.GetRow(i + 4).Cells[2].StringCellValue))
                     {
                         var item = NewProdInfo as ProdInfoOfPurchaseRequisition;
                         item.ProdName = detailSheet.GetRow(i + 4).Cells[2].CellType == 0 ? detailSheet.GetRow(i + 4).Cells[2].NumericCellValue.ToString() : detailSheet.GetRow(i + 4).Cells[2].StringCellValue;

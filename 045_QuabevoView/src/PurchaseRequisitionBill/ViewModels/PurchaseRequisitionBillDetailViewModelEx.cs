@@ -305,7 +305,7 @@ namespace Quabevo.View.PurchaseRequisitionBill.ViewModels
                 _currentInfo.UIProdInfos.Clear();
                 for (int index = 0; index < 15; index++)
                 {
-                    if (!string.IsNullOrEmpty(sheet.GetRow(index + 4).Cells[2].StringCellValue))
+                    if (sheet.GetRow(index + 4).Cells[2].CellType == CellType.Numeric || !string.IsNullOrEmpty(sheet.GetRow(index + 4).Cells[2].StringCellValue))
                     {
                         var curInfo =NewProdInfo as ProdInfoOfPurchaseRequisition;
                         curInfo.ProdName = sheet.GetRow(index + 4).Cells[2].CellType == CellType.Numeric
