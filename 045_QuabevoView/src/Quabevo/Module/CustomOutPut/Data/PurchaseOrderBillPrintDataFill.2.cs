@@ -91,8 +91,8 @@ namespace Quabevo.Module.CustomOutPut.Data
 				}
 			}
 			int addedCount = 0;
-			// Because j counts every remaining term, a null or empty term still moves later rows
-			// down. Two valid terms at j=0 and j=2 land on rows 18 and 20 while addedCount is 2.
+			// Rows and labels follow addedCount, so a null or empty term leaves no gap. Two valid
+			// terms at j=0 and j=2 land on rows 18 and 19 while addedCount is 2.
 			for (int j = 0; j < base.OrderPropInfos.Count; j++)
 			{
 				if (base.OrderPropInfos[j] != null && !string.IsNullOrEmpty(base.OrderPropInfos[j].PropName))
@@ -100,11 +100,11 @@ namespace Quabevo.Module.CustomOutPut.Data
 					// Each new row copies the row above it, which keeps that row's formatting.
 					// Column 7 gets a "#" placeholder, and its tag carries the property name for
 					// data binding.
-					spreadSheet.ActiveSheet.AddRows(18 + j, 1);
-					spreadSheet.ActiveSheet.CopyTo(17 + j, -1, 18 + j, -1, 1, -1, (CopyToOption)98);
-					spreadSheet.ActiveSheet.SetValue(18 + j, 1, names[j] + base.OrderPropInfos[j].PropName + "：");
-					spreadSheet.ActiveSheet.SetValue(18 + j, 7, "#" + base.OrderPropInfos[j].PropName);
-					spreadSheet.ActiveSheet.SetTag(18 + j, 7, base.OrderPropInfos[j].PropName);
+					spreadSheet.ActiveSheet.AddRows(18 + addedCount, 1);
+					spreadSheet.ActiveSheet.CopyTo(17 + addedCount, -1, 18 + addedCount, -1, 1, -1, (CopyToOption)98);
+					spreadSheet.ActiveSheet.SetValue(18 + addedCount, 1, names[addedCount] + base.OrderPropInfos[j].PropName + "：");
+					spreadSheet.ActiveSheet.SetValue(18 + addedCount, 7, "#" + base.OrderPropInfos[j].PropName);
+					spreadSheet.ActiveSheet.SetTag(18 + addedCount, 7, base.OrderPropInfos[j].PropName);
 					addedCount++;
 				}
 			}
