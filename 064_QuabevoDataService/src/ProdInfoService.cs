@@ -503,9 +503,8 @@ namespace Quabevo.Data.Service
                 }
                 if (!string.IsNullOrEmpty(prodInfo.SupplierNos))
                 {
-                    // Contains is a substring test, so a supplier number that is part of one
-                    // already in the list counts as present.
-                    if (!prodInfo.SupplierNos.Contains(supplier.SupplierNo))
+                    // The comma-joined list is split so only an exact supplier number counts as present.
+                    if (!prodInfo.SupplierNos.Split(',').Contains(supplier.SupplierNo))
                     {
                         prodInfo.SupplierNos = prodInfo.SupplierNos + "," + supplier.SupplierNo;
                     }
@@ -584,7 +583,7 @@ namespace Quabevo.Data.Service
                 {
                     if (!string.IsNullOrEmpty(prodInfo.SupplierNos))
                     {
-                        if (!prodInfo.SupplierNos.Contains(supplier.SupplierNo))
+                        if (!prodInfo.SupplierNos.Split(',').Contains(supplier.SupplierNo))
                         {
                             prodInfo.SupplierNos = prodInfo.SupplierNos + "," + supplier.SupplierNo;
                         }

@@ -291,9 +291,10 @@ namespace Quabevo.View.QuoteBill.ViewModels
             foreach (var item in CurrentInfo.UIProdInfos)
             {
                 prodInfo = _prodInfoService.GetProdInfo(item.ProdNo);
-                // Contains does a substring match on the comma-joined list, so supplier "12"
-                // counts as present when only "123" is listed and would not be appended.
-                if (!prodInfo.SupplierNos.Contains(CurrentInfo.SupplierInfo.SupplierNo))
+                if (prodInfo == null)
+                    continue;
+                // The comma-joined list is split so only an exact supplier number counts as present.
+                if (!prodInfo.SupplierNos.Split(',').Contains(CurrentInfo.SupplierInfo.SupplierNo))
                 {
                     prodInfo.SupplierNos += string.Format(",{0}", CurrentInfo.SupplierInfo.SupplierNo);
                     // When the list was empty the appended entry starts with a comma; trimming
