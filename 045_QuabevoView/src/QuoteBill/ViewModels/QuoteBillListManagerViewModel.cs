@@ -705,7 +705,7 @@ namespace Quabevo.View.QuoteBill.ViewModels
                             AddedTime = DateTime.Now,
                             InfoName = attNames[i],
                             InfoPath = attNames[i],
-                            InfoType = attNames[i].Substring(attNames[i].LastIndexOf("."))
+                            InfoType = attNames[i].LastIndexOf(".") >= 0 ? attNames[i].Substring(attNames[i].LastIndexOf(".")) : string.Empty
                         };
                         // Each file is first written to its own folder under the temp path, then
                         // SaveAttachment copies it into the per-bill folder under the document
