@@ -77,6 +77,8 @@ namespace Quabevo.View.QuoteBill.ViewModels
             ISheet sheet = template.GetSheetAt(0);
             //获取父级询价单
             InquireBillInfo inquireInfo = _currentInfo.SuperiorInfo as InquireBillInfo;
+            if (inquireInfo != null)
+            {
 
             //接受单编号
             sheet.GetRow(0).GetCell(ExcelHelper.GetColIndexByLetter("AG")).SetCellValue(inquireInfo.BillNo);
@@ -132,6 +134,7 @@ namespace Quabevo.View.QuoteBill.ViewModels
             //传真
             sheet.GetRow(9).GetCell(ExcelHelper.GetColIndexByLetter("AI"))
                 .SetCellValue(ExcelHelper.FormatFaxTelephone(inquireInfo.OurFaxNo, String.Empty, inquireInfo.OurFaxCountryNo));
+            }
 
             //原材料/设备清单数据行(行索引从15开始到25-行索引24)
             int startRowIndex = 15;
