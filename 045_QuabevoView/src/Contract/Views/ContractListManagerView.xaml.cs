@@ -40,10 +40,13 @@ namespace Quabevo.View.Contract.Views
 
             doubleAnimation.Duration = duration;
 
-            // Animates from the set Height to the laid-out ActualHeight over half a second, with a
-            // quarter of the time easing in and a quarter easing out.
-            doubleAnimation.From = stackPanel.Height;
-            doubleAnimation.To = stackPanel.ActualHeight;
+            // Animates from the laid-out ActualHeight to the height the content needs over half a
+            // second, with a quarter of the time easing in and a quarter easing out.
+            double fromHeight = stackPanel.ActualHeight;
+            stackPanel.Height = double.NaN;
+            stackPanel.Measure(new Size(stackPanel.ActualWidth, double.PositiveInfinity));
+            doubleAnimation.From = fromHeight;
+            doubleAnimation.To = stackPanel.DesiredSize.Height;
             doubleAnimation.AccelerationRatio = 0.25;
             doubleAnimation.DecelerationRatio = 0.25;
 

@@ -166,18 +166,21 @@ namespace Quabevo.View.Customer.Views
 
             // 创建动画
             var storyboard = new Storyboard();
-            // Animates from Height to ActualHeight. If Height was never set it is NaN, which the
-            // animation cannot start from.
+            // Animates from the laid-out ActualHeight to the height the content needs; a Height
+            // that was never set is NaN, which the animation cannot start from.
+            double fromHeight = filterControl.ActualHeight;
+            filterControl.Height = double.NaN;
+            filterControl.Measure(new Size(filterControl.ActualWidth, double.PositiveInfinity));
             var animation = new DoubleAnimation()
             {
                 // 动画持续时间
                 Duration = new Duration(TimeSpan.FromSeconds(0.5)),
 
                 // 从当前高度
-                From = filterControl.Height,
+                From = fromHeight,
 
-                // 渲染后高度
-                To = filterControl.ActualHeight,
+                // 内容所需高度
+                To = filterControl.DesiredSize.Height,
 
                 // 加速时占据的比例
                 AccelerationRatio = 0.25,

@@ -37,10 +37,12 @@ namespace Quabevo.View.InquireBill.Views
             var animation = new DoubleAnimation();
             Duration duration = new Duration(TimeSpan.FromSeconds(.5));
             animation.Duration = duration;
-            // Animates from the panel's set Height to its laid-out ActualHeight; if they are equal
-            // the animation does nothing visible.
-            animation.From = panel.Height;
-            animation.To = panel.ActualHeight;
+            // Animates from the panel's laid-out ActualHeight to the height its content needs.
+            double fromHeight = panel.ActualHeight;
+            panel.Height = double.NaN;
+            panel.Measure(new Size(panel.ActualWidth, double.PositiveInfinity));
+            animation.From = fromHeight;
+            animation.To = panel.DesiredSize.Height;
             animation.AccelerationRatio = .25;
             animation.DecelerationRatio = .25;
             storyboard.Children.Add(animation);

@@ -31,9 +31,12 @@ namespace Quabevo.View.Invoice.Views
             var da = new DoubleAnimation();
             // Half-second animation that eases in and out, a quarter of the time each way.
             da.Duration = new Duration(new System.TimeSpan(0, 0, 0, 0, 500));
-            // Animates from the set Height to the laid-out ActualHeight to expand the panel.
-            da.From = panel.Height;
-            da.To = panel.ActualHeight;
+            // Animates from the laid-out ActualHeight to the height the content needs, to expand the panel.
+            double fromHeight = panel.ActualHeight;
+            panel.Height = double.NaN;
+            panel.Measure(new Size(panel.ActualWidth, double.PositiveInfinity));
+            da.From = fromHeight;
+            da.To = panel.DesiredSize.Height;
             //加速度控制  
             da.AccelerationRatio = 0.25;
             //减速度控制  

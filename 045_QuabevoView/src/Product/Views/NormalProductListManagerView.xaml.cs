@@ -152,11 +152,14 @@ namespace Quabevo.View.Product.Views
 
             var storyboard = new Storyboard();
             var doubleAnimation = new DoubleAnimation { Duration = new Duration(System.TimeSpan.FromSeconds(0.5)) };
-            // The animation starts at the panel's Height and ends at its ActualHeight. With the
-            // default HoldEnd fill behavior, Height stays pinned at that final value after the
-            // half-second run.
-            doubleAnimation.From = flowWrapPanel.Height;
-            doubleAnimation.To = flowWrapPanel.ActualHeight;
+            // The animation starts at the panel's rendered ActualHeight and ends at the height its
+            // content needs. With the default HoldEnd fill behavior, Height stays pinned at that
+            // final value after the half-second run.
+            double fromHeight = flowWrapPanel.ActualHeight;
+            flowWrapPanel.Height = double.NaN;
+            flowWrapPanel.Measure(new Size(flowWrapPanel.ActualWidth, double.PositiveInfinity));
+            doubleAnimation.From = fromHeight;
+            doubleAnimation.To = flowWrapPanel.DesiredSize.Height;
             // Speeds up over the first quarter and slows down over the last quarter of the run,
             // about 0.125 seconds each.
             doubleAnimation.AccelerationRatio = 0.25D;

@@ -104,13 +104,17 @@ namespace Quabevo.View.PurchaseOrder.Views
             var searchPanel = CommonVisualTreeHelper.GetVisualChildByName(SearchControl, "SearchPanel") as Quabevo.Core.WPF.Infrastructure.Controls.FlowWrapPanel;
             if (searchPanel == null)
                 return;
-            // Animates Height from its set value to ActualHeight over half a second.
+            // Animates Height from its rendered ActualHeight to the height the content needs over
+            // half a second.
+            double fromHeight = searchPanel.ActualHeight;
+            searchPanel.Height = double.NaN;
+            searchPanel.Measure(new Size(searchPanel.ActualWidth, double.PositiveInfinity));
             var storyboard = new Storyboard();
             var doubleAnimation = new DoubleAnimation
             {
                 Duration = new Duration(System.TimeSpan.FromSeconds(0.5)),
-                From = searchPanel.Height,
-                To = searchPanel.ActualHeight,
+                From = fromHeight,
+                To = searchPanel.DesiredSize.Height,
                 AccelerationRatio = 0.25,
                 DecelerationRatio = 0.25
             };

@@ -26,13 +26,16 @@ namespace Quabevo.View.PurchaseRequisitionBill.Views
                 return;
             }
 
-            // Over 0.5 s, animates from the set Height to the laid-out ActualHeight, easing the
-            // first and last quarter.
+            // Over 0.5 s, animates from the laid-out ActualHeight to the height the content needs,
+            // easing the first and last quarter.
+            double fromHeight = itemContainer.ActualHeight;
+            itemContainer.Height = double.NaN;
+            itemContainer.Measure(new Size(itemContainer.ActualWidth, double.PositiveInfinity));
             var animation = new DoubleAnimation
             {
                 Duration = new Duration(System.TimeSpan.FromSeconds(0.5)),
-                From = itemContainer.Height,
-                To = itemContainer.ActualHeight,
+                From = fromHeight,
+                To = itemContainer.DesiredSize.Height,
                 AccelerationRatio = 0.25,
                 DecelerationRatio = 0.25
             };

@@ -21,8 +21,8 @@ namespace Quabevo.View.QuoteBill.Views
             InitializeComponent();
         }
         /// <summary>
-        /// Animates the search panel's Height from its current set value to its rendered
-        /// ActualHeight when more search options are shown.
+        /// Animates the search panel's Height from its current rendered ActualHeight to the
+        /// height its content needs when more search options are shown.
         /// </summary>
         private void BtnSearchMore_Onchecked(object sender, RoutedEventArgs e)
         {
@@ -39,8 +39,11 @@ namespace Quabevo.View.QuoteBill.Views
             DoubleAnimation da = new DoubleAnimation();
             Duration d = new Duration(TimeSpan.FromSeconds(0.5));
             da.Duration = d;
-            da.From = searchPanel.Height;
-            da.To = searchPanel.ActualHeight;
+            double fromHeight = searchPanel.ActualHeight;
+            searchPanel.Height = double.NaN;
+            searchPanel.Measure(new Size(searchPanel.ActualWidth, double.PositiveInfinity));
+            da.From = fromHeight;
+            da.To = searchPanel.DesiredSize.Height;
             // Accelerates over the first quarter and decelerates over the last quarter of the 0.5
             // s, so about 0.125 s each.
             da.AccelerationRatio = 0.25;

@@ -140,14 +140,17 @@ namespace Quabevo.View.SaleOrderBill.Views
             if(SearchPanel == null)
                 return;
             
-            // Animates Height from the panel's set Height to its current ActualHeight over 0.5
-            // seconds.
+            // Animates Height from the panel's current ActualHeight to the height its content
+            // needs over 0.5 seconds.
             var storyboard=new Storyboard();
             var myDoubleAnimation = new DoubleAnimation();
             Duration duration = new Duration(TimeSpan.FromSeconds(0.5));
             myDoubleAnimation.Duration = duration;
-            myDoubleAnimation.From = SearchPanel.Height;
-            myDoubleAnimation.To = SearchPanel.ActualHeight;
+            double fromHeight = SearchPanel.ActualHeight;
+            SearchPanel.Height = double.NaN;
+            SearchPanel.Measure(new Size(SearchPanel.ActualWidth, double.PositiveInfinity));
+            myDoubleAnimation.From = fromHeight;
+            myDoubleAnimation.To = SearchPanel.DesiredSize.Height;
 
             // With both ratios at 0.25, the panel speeds up for the first 0.125 s, moves at
             // constant speed for 0.25 s, and slows down for the last 0.125 s.

@@ -23,8 +23,11 @@ namespace Quabevo.View.WarehouseBill.Views
             var animation1 = new DoubleAnimation();
             Duration duration = new Duration(System.TimeSpan.FromSeconds(0.5));
             animation1.Duration = duration;
-            animation1.From = searchPanel.Height;
-            animation1.To = searchPanel.ActualHeight;
+            double fromHeight = searchPanel.ActualHeight;
+            searchPanel.Height = double.NaN;
+            searchPanel.Measure(new Size(searchPanel.ActualWidth, double.PositiveInfinity));
+            animation1.From = fromHeight;
+            animation1.To = searchPanel.DesiredSize.Height;
             // With 0.25 each over 0.5 s, the first and last 0.125 s ease in and out.
             animation1.AccelerationRatio = 0.25;
             animation1.DecelerationRatio = 0.25;

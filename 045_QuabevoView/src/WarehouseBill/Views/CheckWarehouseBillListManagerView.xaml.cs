@@ -22,9 +22,12 @@ namespace Quabevo.View.WarehouseBill.Views
 			var animation1 = new DoubleAnimation();
 			Duration duration = new Duration(System.TimeSpan.FromSeconds(0.5));
 			animation1.Duration = duration;
-			animation1.From = searchPanel.Height;
-			// The default fill holds Height at ActualHeight after the 0.5 s run ends.
-			animation1.To = searchPanel.ActualHeight;
+			double fromHeight = searchPanel.ActualHeight;
+			searchPanel.Height = double.NaN;
+			searchPanel.Measure(new Size(searchPanel.ActualWidth, double.PositiveInfinity));
+			animation1.From = fromHeight;
+			// The default fill holds Height at the content's height after the 0.5 s run ends.
+			animation1.To = searchPanel.DesiredSize.Height;
 			animation1.AccelerationRatio = 0.25;
 			animation1.DecelerationRatio = 0.25;
 			animation.Children.Add(animation1);

@@ -142,9 +142,12 @@ namespace Quabevo.View.WarehouseBill.Views
             }
             
             var workProductsAnimation = new Storyboard();
-            // Animates from the panel's set Height to its current ActualHeight over 0.5 s, easing
-            // in and out for the first and last quarter each.
-            var heightAnimation = new DoubleAnimation { Duration = new Duration(TimeSpan.FromSeconds(0.5)), From = searchPanel.Height, To = searchPanel.ActualHeight, AccelerationRatio = 0.25, DecelerationRatio = 0.25 };
+            // Animates from the panel's rendered ActualHeight to the height its content needs over
+            // 0.5 s, easing in and out for the first and last quarter each.
+            double fromHeight = searchPanel.ActualHeight;
+            searchPanel.Height = double.NaN;
+            searchPanel.Measure(new Size(searchPanel.ActualWidth, double.PositiveInfinity));
+            var heightAnimation = new DoubleAnimation { Duration = new Duration(TimeSpan.FromSeconds(0.5)), From = fromHeight, To = searchPanel.DesiredSize.Height, AccelerationRatio = 0.25, DecelerationRatio = 0.25 };
             workProductsAnimation.Children.Add(heightAnimation);
             Storyboard.SetTarget(heightAnimation, searchPanel);
             Storyboard.SetTargetProperty(heightAnimation, new PropertyPath("(FrameworkElement.Height)"));

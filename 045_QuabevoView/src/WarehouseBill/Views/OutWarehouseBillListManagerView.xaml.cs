@@ -134,16 +134,19 @@ namespace Quabevo.View.WarehouseBill.Views
                 return;
             }
 
-            // The storyboard animates Height from its current value to ActualHeight over half a
-            // second, easing in and out for a quarter of the time each. Once it ends, the
-            // animation keeps holding Height at its final value.
+            // The storyboard animates Height from the rendered ActualHeight to the height the
+            // content needs over half a second, easing in and out for a quarter of the time each.
+            // Once it ends, the animation keeps holding Height at its final value.
             var expandStoryboard = new Storyboard();
+            double fromHeight = target.ActualHeight;
+            target.Height = double.NaN;
+            target.Measure(new Size(target.ActualWidth, double.PositiveInfinity));
 
             var heightAnimation = new DoubleAnimation
             {
                 Duration = new Duration(TimeSpan.FromSeconds(0.5)),
-                From = target.Height,
-                To = target.ActualHeight,
+                From = fromHeight,
+                To = target.DesiredSize.Height,
                 AccelerationRatio = 0.25,
                 DecelerationRatio = 0.25
             };
