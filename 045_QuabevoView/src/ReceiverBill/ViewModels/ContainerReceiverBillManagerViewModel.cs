@@ -232,8 +232,11 @@ namespace Quabevo.View.ReceiverBill.ViewModels
                 key = (e.NewValue as TreeViewItemEx).SelectMark;
             }
 
-            // key is null when the event args or their NewValue are null, or when NewValue is not
-            // a TreeViewItem, and StartsWith then throws before any navigation happens.
+            // key is null when the event args or their NewValue are null, and then nothing is
+            // navigated.
+            if (key == null)
+                return;
+
             if ((key.StartsWith("NewReceiver") && ActiveItem is IReceiverBillDetailViewModel) ||
                 (key.StartsWith("NewReturned") && ActiveItem is IReturnedBillDetailViewModel))
             {
@@ -264,7 +267,7 @@ namespace Quabevo.View.ReceiverBill.ViewModels
             {
                 if (!ActiveItem.SaftyGetProperty((IDetailViewModel containerViewModel) => containerViewModel.CanLeave()))
                 {
-                    // e is non-null here because a null e gives a null key, which fails earlier.
+                    // e is non-null here because a null e gives a null key, which returns earlier.
                     e.Handled = true;
                     return;
                 }
