@@ -110,7 +110,7 @@ namespace Quabevo.Module.ReceiverInfo.ViewModels
                 // A missing received quantity is exported as 0, as is a missing deduction in
                 // column AB.
                 sheet1.GetRow(firstRowIndex + i).GetCell(Quabevo.Core.Infrastructure.Helpers.ExcelHelper.GetColIndexByLetter("T")).SetCellValue(this._currentInfo.UIProdInfos[i].ActualReceivedQuantity.HasValue ? this._currentInfo.UIProdInfos[i].ActualReceivedQuantity.Value : 0);
-                sheet1.GetRow(firstRowIndex + i).GetCell(Quabevo.Core.Infrastructure.Helpers.ExcelHelper.GetColIndexByLetter("X")).SetCellValue((double)this._currentInfo.UIProdInfos[i].UnitPrice.Value);
+                sheet1.GetRow(firstRowIndex + i).GetCell(Quabevo.Core.Infrastructure.Helpers.ExcelHelper.GetColIndexByLetter("X")).SetCellValue(this._currentInfo.UIProdInfos[i].UnitPrice.HasValue ? (double)this._currentInfo.UIProdInfos[i].UnitPrice.Value : 0);
                 sheet1.GetRow(firstRowIndex + i).GetCell(Quabevo.Core.Infrastructure.Helpers.ExcelHelper.GetColIndexByLetter("AB")).SetCellValue(this._currentInfo.UIProdInfos[i].DeductAmount.HasValue ? (double)this._currentInfo.UIProdInfos[i].DeductAmount.Value : 0);
                 sheet1.GetRow(firstRowIndex + i).GetCell(Quabevo.Core.Infrastructure.Helpers.ExcelHelper.GetColIndexByLetter("AF")).SetCellValue((double)this._currentInfo.UIProdInfos[i].Amount);
                 sheet1.GetRow(firstRowIndex + i).GetCell(Quabevo.Core.Infrastructure.Helpers.ExcelHelper.GetColIndexByLetter("AK")).SetCellValue(this._currentInfo.UIProdInfos[i].Remarks);

@@ -311,7 +311,7 @@ namespace Quabevo.View.ReceiverBill.ViewModels
                 //数量
                 sheet.GetRow(startRow + i).GetCell(ExcelHelper.GetColIndexByLetter("W")).SetCellValue(CurrentInfo.UIProdInfos[i].ActualReceivedQuantity.HasValue ? (double)CurrentInfo.UIProdInfos[i].ActualReceivedQuantity.Value : 0d);
                 //采购单价
-                sheet.GetRow(startRow + i).GetCell(ExcelHelper.GetColIndexByLetter("AA")).SetCellValue((double)CurrentInfo.UIProdInfos[i].UnitPrice.Value);
+                sheet.GetRow(startRow + i).GetCell(ExcelHelper.GetColIndexByLetter("AA")).SetCellValue(CurrentInfo.UIProdInfos[i].UnitPrice.HasValue ? (double)CurrentInfo.UIProdInfos[i].UnitPrice.Value : 0d);
                 //扣除金额
                 sheet.GetRow(startRow + i).GetCell(ExcelHelper.GetColIndexByLetter("AE")).SetCellValue(CurrentInfo.UIProdInfos[i].DeductAmount.HasValue ? (double)CurrentInfo.UIProdInfos[i].DeductAmount.Value : 0d);
                 //金额

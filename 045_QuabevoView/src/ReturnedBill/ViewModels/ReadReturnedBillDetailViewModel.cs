@@ -204,9 +204,9 @@ namespace Quabevo.View.ReturnedBill.ViewModels
                 sheet.GetRow(templateRowIndex + i).GetCell(ExcelHelper.GetColIndexByLetter("O")).SetCellValue(_currentInfo.UIProdInfos[i].DescItem);
                 sheet.GetRow(templateRowIndex + i).GetCell(ExcelHelper.GetColIndexByLetter("V")).SetCellValue(_currentInfo.UIProdInfos[i].Unit);
                 sheet.GetRow(templateRowIndex + i).GetCell(ExcelHelper.GetColIndexByLetter("X")).SetCellValue((double)_currentInfo.UIProdInfos[i].Quantity.Value);
-                sheet.GetRow(templateRowIndex + i).GetCell(ExcelHelper.GetColIndexByLetter("AB")).SetCellValue((double)_currentInfo.UIProdInfos[i].UnitPrice.Value);
-                // A missing deduction is written as 0, so the cell is never empty. Quantity and
-                // UnitPrice are read with .Value, so each item must have them set.
+                sheet.GetRow(templateRowIndex + i).GetCell(ExcelHelper.GetColIndexByLetter("AB")).SetCellValue(_currentInfo.UIProdInfos[i].UnitPrice.HasValue ? (double)_currentInfo.UIProdInfos[i].UnitPrice.Value : 0);
+                // A missing unit price or deduction is written as 0, so the cell is never empty.
+                // Quantity is read with .Value, so each item must have it set.
                 sheet.GetRow(templateRowIndex + i).GetCell(ExcelHelper.GetColIndexByLetter("AF")).SetCellValue(_currentInfo.UIProdInfos[i].DeductAmount.HasValue ? (double)_currentInfo.UIProdInfos[i].DeductAmount.Value : 0);
                 sheet.GetRow(templateRowIndex + i).GetCell(ExcelHelper.GetColIndexByLetter("AJ")).SetCellValue((double)_currentInfo.UIProdInfos[i].Amount);
                 sheet.GetRow(templateRowIndex + i).GetCell(ExcelHelper.GetColIndexByLetter("AO")).SetCellValue(_currentInfo.UIProdInfos[i].ReturnedReason);
