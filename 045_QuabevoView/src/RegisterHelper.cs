@@ -29,6 +29,7 @@ namespace Quabevo.View
         static private readonly double _thickThreshold=TimeSpan.FromHours(1).TotalMilliseconds;
         static private System.Threading.Timer _timer;
         static private double _beginTick;
+        static private readonly object _timerLock = new object();
         private RegisterHelper()
         {
         }
@@ -44,18 +45,21 @@ namespace Quabevo.View
 
             // A second call replaces the running poll so only one timer checks registration at a
             // time.
+            lock (_timerLock)
+            {
             if (_timer != null)
             {
                 _timer.Dispose();
                 _timer = null;
             }
+            // Set before the timer starts, so the first immediate check sees the value for this
+            // call.
+            _beginTick = Environment.TickCount;
+
             // Due time zero makes the first check run at once, then every 30 seconds on a
             // thread-pool thread.
             _timer = new System.Threading.Timer(CheckIsRegisted, ownerWin, TimeSpan.FromSeconds(0), TimeSpan.FromSeconds(30));
-
-            // Set after the timer starts, so the first immediate check can see the value from a
-            // previous call.
-            _beginTick = Environment.TickCount;
+            }
         }
 
         private static void CheckIsRegisted(object obj)
@@ -64,8 +68,14 @@ namespace Quabevo.View
             var timedOut = Environment.TickCount - _beginTick > _thickThreshold;
             if (LoginStoring.IsLoginSuccess || timedOut)
             {
-                _timer.Dispose();
-                _timer = null;
+                lock (_timerLock)
+                {
+                    if (_timer != null)
+                    {
+                        _timer.Dispose();
+                        _timer = null;
+                    }
+                }
                 return;
             }
 
