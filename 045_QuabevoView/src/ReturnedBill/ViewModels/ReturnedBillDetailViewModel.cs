@@ -335,7 +335,7 @@ namespace Quabevo.View.ReturnedBill.ViewModels
                 // A supplier passes when no operator is set or its handler name contains the
                 // operator, and, when product matching is on, it supplies one of the products.
                 return
-                    (string.IsNullOrEmpty(this.CurrentInfo.Operator) || model.HandlerName.Contains(this.CurrentInfo.Operator))
+                    (string.IsNullOrEmpty(this.CurrentInfo.Operator) || (model.HandlerName != null && model.HandlerName.Contains(this.CurrentInfo.Operator)))
                     &&
                     (IsProdsSupplierMatch ? this.ProdSupplierNos.Contains(model.SupplierNo) : true)
                    ;
