@@ -375,6 +375,10 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
             {
                 // Every row is recalculated before submitting. Amounts and totals then reflect the
                 // last input even when a field never lost focus.
+                if (billInfo.UIProdInfos == null)
+                {
+                    continue;
+                }
                 foreach (var prodInfo in billInfo.UIProdInfos)
                 {
                     QuantityLostFocus(prodInfo, billInfo);
