@@ -109,7 +109,7 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
             }
             else
             {
-                this.SelectedInfos.Remove(info);
+                this.SelectedInfos.Remove(archiveInfoFound);
             }
             if (this.SelectedAction != null)
             {
