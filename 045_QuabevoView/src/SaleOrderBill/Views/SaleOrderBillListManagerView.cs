@@ -92,10 +92,13 @@ namespace Quabevo.View.SaleOrderBill.Views {
             Storyboard storyboard = new Storyboard();
             DoubleAnimation animation = new DoubleAnimation();
             animation.Duration = new Duration(TimeSpan.FromSeconds(0.5));
-            // Animates from the set Height to the laid-out ActualHeight; when Height is unset
-            // (NaN), the animation has no real start value.
-            animation.From = searchPanel.Height;
-            animation.To = searchPanel.ActualHeight;
+            // Animates from the laid-out ActualHeight to the height the panel's content asks for
+            // once a set Height is cleared, so the start value is real even when Height is unset
+            // (NaN) and a fixed Height no longer caps the end value.
+            animation.From = searchPanel.ActualHeight;
+            searchPanel.Height = double.NaN;
+            searchPanel.Measure(new Size(searchPanel.ActualWidth, double.PositiveInfinity));
+            animation.To = searchPanel.DesiredSize.Height;
             animation.AccelerationRatio = 0.25;
             animation.DecelerationRatio = 0.25;
             storyboard.Children.Add(animation);
