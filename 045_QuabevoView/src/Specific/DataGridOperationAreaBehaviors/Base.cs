@@ -24,6 +24,10 @@ namespace Quabevo.View.Specific.DataGridOperationAreaBehaviors
         {
             var source_cast = d as Base; if (source_cast == null) return;
 
+            var old_grid = e.OldValue as Microsoft.Windows.Controls.DataGrid;
+            if (old_grid != null) old_grid.SelectionChanged -= source_cast.ByDataGrid_SelectionChanged;
+            if (source_cast.ByDataGrid == null) return;
+
             // Evaluate at once so the element reflects the grid's current state before any
             // selection change occurs.
             source_cast.OnDataGridSelectionChanged();
