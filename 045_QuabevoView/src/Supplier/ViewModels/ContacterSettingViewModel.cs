@@ -36,7 +36,7 @@ namespace Quabevo.View.Supplier.ViewModels
             this.isNew = false;
             MainContacter = this.CurrentInfo.ContacterInfos.FirstOrDefault();
 
-            if (MainContacter.IsNull)
+            if (MainContacter == null || MainContacter.IsNull)
             {
                 isNew = true;
             }
