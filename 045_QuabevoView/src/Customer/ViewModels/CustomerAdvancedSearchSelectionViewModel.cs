@@ -326,9 +326,9 @@ namespace Quabevo.View.Customer.ViewModels
         /// </summary>
         public void SelectCustomProp()
         {
-            // Matches on the snapshot taken by the last search, not on the live search list.
+            // Matches on the live search list, where the selector has just put the chosen name.
             CustomPropInfo customPropInfo =
-                CustomerCustomPropInfos.FirstOrDefault(x => x.PropName == GetUsingSearchValue(FilterCustomPropName));
+                CustomerCustomPropInfos.FirstOrDefault(x => x.PropName == GetSearchValue(FilterCustomPropName));
             if (customPropInfo != null && customPropInfo.PropName.IsNotNullOrEmpty())
             {
                 SelectedPropIndex = CustomerCustomPropInfos.IndexOf(customPropInfo);

@@ -358,11 +358,13 @@ namespace Quabevo.View.Supplier.ViewModels
 
         public void SelectCustomProp()
         {
-            // Matches by name from the snapshot, so the first slot with that name wins when names
-            // repeat.
+            // Matches by name from the current search values, so the first slot with that name
+            // wins when names repeat.
+            var selectedPropName = Convert.ToString(SearchList.Where(s => s.Key == FilterCustomPropName)
+                    .Select(s => s.Value).FirstOrDefault());
             var selectedProp =
                     SupplierCustomPropInfos.FirstOrDefault(
-                            x => x.PropName == GetUsingSearchValue(FilterCustomPropName));
+                            x => x.PropName == selectedPropName);
 
             if (selectedProp != null && selectedProp.PropName.IsNotNullOrEmpty())
             {
