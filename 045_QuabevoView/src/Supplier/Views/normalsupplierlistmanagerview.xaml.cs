@@ -135,7 +135,7 @@ namespace Quabevo.View.Supplier.Views
         }
 
         /// <summary>
-        /// Animates the search panel's Height from its set Height to its ActualHeight over half a
+        /// Animates the search panel's Height from its ActualHeight to its content's height over half a
         /// second, with a quarter of the time easing in and a quarter easing out. Returns quietly
         /// if the panel cannot be found in the template.
         /// </summary>
@@ -152,9 +152,12 @@ namespace Quabevo.View.Supplier.Views
             macCheAnimation.Duration = checkCDure;
 
             // A Height that was never set is NaN, which DoubleAnimation cannot use as a From
-            // value.
-            macCheAnimation.From = searchPanel.Height;
-            macCheAnimation.To = searchPanel.ActualHeight;
+            // value, so the laid-out ActualHeight is the start; the end is the height the content
+            // asks for once a set Height is cleared.
+            macCheAnimation.From = searchPanel.ActualHeight;
+            searchPanel.Height = double.NaN;
+            searchPanel.Measure(new Size(searchPanel.ActualWidth, double.PositiveInfinity));
+            macCheAnimation.To = searchPanel.DesiredSize.Height;
 
             macCheAnimation.AccelerationRatio = 0.25;
             macCheAnimation.DecelerationRatio = 0.25;
