@@ -218,6 +218,7 @@ namespace Quabevo.View.SupplierResource.ViewModels
         public void InitData()
         {
             SuppSubscriptionInfos.Clear();
+            DelSubscriptionInfos.Clear();
             foreach (var item in GetSuppSubscriptionInfos(true))
             {
                 SuppSubscriptionInfos.Add(item);
@@ -366,6 +367,7 @@ namespace Quabevo.View.SupplierResource.ViewModels
                         {
                             var subscriptionInfo = SuppSubscriptionInfo.New();
                             subscriptionInfo.Keyword = prodInfo.ProdName;
+                            subscriptionInfo.ProdNo = prodInfo.UsingProdNo;
                             MatchQuabevoCat(subscriptionInfo);
                             SuppSubscriptionInfos.Add(subscriptionInfo);
                         }
@@ -586,8 +588,8 @@ namespace Quabevo.View.SupplierResource.ViewModels
             // Deleted rows and current rows go to the service in one list; each row's SaveFlag
             // tells the service whether to delete or add/edit it, so rows must be removed from the
             // collection before this point.
-            DelSubscriptionInfos.AddRange(SuppSubscriptionInfos.ToList());
-            var re = TradeHttpHelper.SaveSubscription(DelSubscriptionInfos.Select(x => x.ConvertToTrade()).ToList());
+            var saveInfos = DelSubscriptionInfos.Concat(SuppSubscriptionInfos).ToList();
+            var re = TradeHttpHelper.SaveSubscription(saveInfos.Select(x => x.ConvertToTrade()).ToList());
 
             if (re)
             {
