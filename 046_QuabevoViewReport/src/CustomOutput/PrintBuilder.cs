@@ -561,6 +561,11 @@ namespace Quabevo.View.Report.CustomOutput
                 MessageDialogView.ShowWarning(_SelfView, "Message_FileReferenced!", MessageDialogButton.OK);
                 // File is used by anybody else.
             }
+            catch (UnauthorizedAccessException ex)
+            {
+                WpfTask.FactoryStartNew(()=>LogHelper.WriteExceptionToLog(ex,null,"导入导出异常",false));
+                MessageDialogView.ShowWarning(_SelfView, "文件名路径无效，请重新选择保存路径或联系在线客服解决。", MessageDialogButton.OK);
+            }
         }
 
         internal SpreadFileFormat CurrentFileFormat

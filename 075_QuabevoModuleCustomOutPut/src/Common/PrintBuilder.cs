@@ -513,7 +513,8 @@ namespace Quabevo.Module.CustomOutPut.Common
                 return;
             try
             {
-                // Only IOException is caught here, so other save errors reach the caller.
+                // A file in use and a folder without write access are reported here; other save
+                // errors reach the caller.
                 SaveFile(fileDialog.FileName);
                 _printDataFill.MessagePopUpPanel.Show("文件已经成功导出！");
                 // The saved file is opened right after a successful save.
@@ -525,6 +526,11 @@ namespace Quabevo.Module.CustomOutPut.Common
                 // 保证只处理自己的异常
                 WpfTask.FactoryStartNew(() => Core.Common.Helpers.LogHelper.WriteExceptionToLog(ex, null, "导入导出异常"));
                 MessageDialogView.ShowWarning(_SelfView, "Message_FileReferenced!", MessageDialogButton.OK);
+            }
+            catch (UnauthorizedAccessException ex)
+            {
+                WpfTask.FactoryStartNew(() => Core.Common.Helpers.LogHelper.WriteExceptionToLog(ex, null, "导入导出异常"));
+                MessageDialogView.ShowWarning(_SelfView, "文件名路径无效，请重新选择保存路径或联系在线客服解决。", MessageDialogButton.OK);
             }
         }
         internal SpreadFileFormat CurrentFileFormat
