@@ -869,7 +869,7 @@ namespace Quabevo.View.Report.ViewModels
         {
             _reportRecord = _reportRecord ?? GetReportRecord(ReportName);
 
-            var date = string.Format("示例公司_{0}_{1}-{2}", _reportRecord.Cntitle, StartDate.ToString("yyyyMMdd"), EndDate.ToString("yyyyMMdd"));
+            var date = string.Format("示例公司_{0}_{1}-{2}", _reportRecord != null ? _reportRecord.Cntitle : ReportName, StartDate.ToString("yyyyMMdd"), EndDate.ToString("yyyyMMdd"));
             var savePath = GetSavePath(date, ".pdf", "Pdf 文档|*.pdf");
 
             if (savePath != null && _currentPageReport != null)
@@ -892,7 +892,7 @@ namespace Quabevo.View.Report.ViewModels
         {
             _reportRecord = _reportRecord ?? GetReportRecord(ReportName);
 
-            var date = string.Format("示例公司_{0}_{1}-{2}", _reportRecord.Cntitle, StartDate.ToString("yyyyMMdd"), EndDate.ToString("yyyyMMdd"));
+            var date = string.Format("示例公司_{0}_{1}-{2}", _reportRecord != null ? _reportRecord.Cntitle : ReportName, StartDate.ToString("yyyyMMdd"), EndDate.ToString("yyyyMMdd"));
             var savePath = GetSavePath(date, ".doc", "Word 文档|*.doc");
 
             if (savePath != null && _currentPageReport != null)
@@ -1629,7 +1629,7 @@ namespace Quabevo.View.Report.ViewModels
             {
                 foreach (var info in infos)
                 {
-                    if (SelectedSupplierNos.Any(x => (x == info.SupplierName)))
+                    if (SelectedSupplierNos.Any(x => (x == info.SupplierNo)))
                     {
                         info.IsSelected = true;
                     }
