@@ -30,6 +30,8 @@ namespace Quabevo.View.Report.ViewModels
             {
                 _collapsedReports = value;
                 NotifyOfPropertyChange(() => CollapsedReports);
+                NotifyOfPropertyChange(() => IsCollapseButtonVisible);
+                NotifyOfPropertyChange(() => IsAllDownloaded);
             }
         }
         /// <summary>
