@@ -189,7 +189,7 @@ namespace Quabevo.View.Report.ViewModels.ReportShop
 
             // This path is taken when the new value is not a TreeViewItemEx. OpenReportShop passes
             // the key itself as NewValue, so its string becomes the filter key.
-            if (treeViewName.IsNullOrEmpty())
+            if (treeViewName.IsNullOrEmpty() && e != null && e.NewValue != null)
             {
                 treeViewName = e.NewValue.ToString();
             }
