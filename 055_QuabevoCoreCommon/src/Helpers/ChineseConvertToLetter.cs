@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Threading;
 
 namespace Quabevo.Core.Common.Helpers
 {
@@ -27,7 +29,16 @@ namespace Quabevo.Core.Common.Helpers
             // through unchanged, so "ab深" becomes "ab" plus the code for 深.
             if (Convert.ToChar(sHzd) < 0 || Convert.ToChar(sHzd) >= 256)
             {
-                return GetFirstLetter(sHzd);
+                CultureInfo previous = Thread.CurrentThread.CurrentCulture;
+                Thread.CurrentThread.CurrentCulture = CultureInfo.GetCultureInfo("zh-CN");
+                try
+                {
+                    return GetFirstLetter(sHzd);
+                }
+                finally
+                {
+                    Thread.CurrentThread.CurrentCulture = previous;
+                }
             }
             else
             {
@@ -37,8 +48,8 @@ namespace Quabevo.Core.Common.Helpers
 
         private static string GetFirstLetter(string sHzd)
         {
-            // string.CompareTo uses the current culture, so which threshold a character falls
-            // under depends on that culture's sort order. The first threshold the character sorts
+            // string.CompareTo uses the current culture, which ConvertCharacter sets to zh-CN so
+            // the pinyin sort order applies. The first threshold the character sorts
             // before decides the result, so these checks must stay in ascending order. Characters
             // sorting before the first threshold or after the last come back unchanged.
             if (sHzd.CompareTo("帀") < 0)
