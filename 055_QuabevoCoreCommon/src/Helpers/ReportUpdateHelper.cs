@@ -201,6 +201,7 @@ namespace Quabevo.Core.Common.Helpers
 
             // 将EquivalentReport恢复到里面去
             var lstReportEqual = new List<string>();
+            lstReportEqual.Add("delete from EquivalentReport");
             // Quotes in both values are doubled. Each dictionary value goes back to
             // EquivalentReportFile and each key to LastReportFile.
             lstReportEqual.AddRange(dicEqualReport.Select(p => string.Format("INSERT INTO EquivalentReport (EquivalentReportFile,LastReportFile) VALUES( '{0}', '{1}')", p.Value.Replace("'", "''"), p.Key.Replace("'", "''"))));

@@ -54,6 +54,20 @@ namespace Quabevo.Tests.Core.Common
         }
 
         [Fact]
+        public void UpdateReportRecordKeepsEachEquivalentReportRowOnce()
+        {
+            Use(Db("/d/"), "create table Report (ReportFile text, DisplayName text)",
+                "create table EquivalentReport (EquivalentReportFile text, LastReportFile text)",
+                "insert into EquivalentReport values ('new.rdlx','old.rdlx')");
+
+            ReportUpdateHelper.UpdateReportRecord(new List<string> { "1" });
+            ReportUpdateHelper.UpdateReportRecord(new List<string> { "1" });
+
+            Assert.Equal(new[] { "new.rdlx" }, Column("select EquivalentReportFile from EquivalentReport where LastReportFile = 'old.rdlx'"));
+            Assert.Equal(new[] { "1" }, Column("select ReportFile from Report"));
+        }
+
+        [Fact]
         public void UpdateRollsBackAllOnAFailingStatement()
         {
             Use(Db("/b/"), "create table T (v integer)");
