@@ -66,7 +66,12 @@ namespace Quabevo.Core.Common.SOACaller
                 //判断是否是需要序列化的属性
                 var pratt = objArr[0] as System.Attribute;
                 //获取属性的名称作为josn的key
-                object attName = pratt.GetType().GetProperty("PropertyName").GetValue(pratt, System.Reflection.BindingFlags.Public, null, null, null);
+                PropertyInfo nameProperty = pratt.GetType().GetProperty("PropertyName");
+                if (nameProperty == null)
+                {
+                    continue;
+                }
+                object attName = nameProperty.GetValue(pratt, System.Reflection.BindingFlags.Public, null, null, null);
                 object value = property.GetValue(info, System.Reflection.BindingFlags.Public, null, null, null);
                 if (value != null)
                 {
@@ -75,9 +80,11 @@ namespace Quabevo.Core.Common.SOACaller
                     jsonStr.Append(string.Format("\"{0}\":\"{1}\",", attName, value.ToString().Replace('\"', '\'')));
                 }
             }
-            // Drops the trailing comma; if no property was written this removes the opening brace
-            // instead, giving "}".
-            jsonStr.Remove(jsonStr.Length - 1, 1);
+            // Drops the trailing comma, if any property was written.
+            if (jsonStr[jsonStr.Length - 1] == ',')
+            {
+                jsonStr.Remove(jsonStr.Length - 1, 1);
+            }
             jsonStr.Append('}');
             // Doubled backslashes are first collapsed, then every backslash is doubled, so "\\\\"
             // and "\\" both end as "\\\\".
