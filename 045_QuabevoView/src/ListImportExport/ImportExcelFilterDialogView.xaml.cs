@@ -159,8 +159,8 @@ namespace Quabevo.View.ListImportExport
 
                         try
                         {
-                            // FileMode.Create overwrites an existing file. Only IOException is
-                            // caught, so other failures propagate.
+                            // FileMode.Create overwrites an existing file. IOException and
+                            // UnauthorizedAccessException are caught; other failures propagate.
                             using (FileStream fs = new FileStream(dlg.FileName,
                                 FileMode.Create))
                             {
@@ -168,6 +168,10 @@ namespace Quabevo.View.ListImportExport
                             }
                         }
                         catch (IOException)
+                        {
+                            MessageBox.Show("下载错误，请检查目标文件是否被占用！");
+                        }
+                        catch (UnauthorizedAccessException)
                         {
                             MessageBox.Show("下载错误，请检查目标文件是否被占用！");
                         }
