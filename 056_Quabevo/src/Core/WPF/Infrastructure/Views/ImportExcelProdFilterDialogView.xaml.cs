@@ -198,6 +198,10 @@ namespace Quabevo.Core.WPF.Infrastructure.Views
             {
                 MessageBox.Show("下载错误，请检查目标文件是否被占用！");
             }
+            catch (UnauthorizedAccessException)
+            {
+                MessageBox.Show("下载错误，请检查目标文件是否被占用！");
+            }
         }
         #endregion
     }
