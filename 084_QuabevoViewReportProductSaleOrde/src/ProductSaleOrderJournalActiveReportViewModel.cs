@@ -541,7 +541,7 @@ namespace Quabevo.View.Report.ProductSaleOrderJournal_jpn
 
         public override void BuildChart()
         {
-            IList<ProductOrderJournalAccountDetailInfo> combine_temp = new List<ProductOrderJournalAccountDetailInfo>();
+            IList<ProductSaleOrderJournalAccountDetailInfo> combine_temp = _list ?? new List<ProductSaleOrderJournalAccountDetailInfo>();
 
             // Groups positive-amount rows by product and date. For each group it keeps the lowest
             // unit price, which becomes the chart value for that product on that day.

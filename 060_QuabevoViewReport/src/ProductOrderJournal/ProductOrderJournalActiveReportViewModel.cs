@@ -563,7 +563,7 @@ namespace Quabevo.View.Report.ProductOrderJournal
         public override void BuildChart()
         {
 
-            var _list = new List<ProductOrderJournalAccountDetailInfo>();
+            var _list = this._list ?? new List<ProductOrderJournalAccountDetailInfo>();
 
             ChartParseSource = _list.GroupBy(c => c.ProdName).Select(g => new KeyValuePair<string, decimal>(g.Key, g.Sum(x => x.Amount))).OrderByDescending(x => x.Value).ToList();//解析统计图文字使用
             ChartSourceAll = _list.Where(c => c.Amount > 0).GroupBy(c => new { c.ProdName, c.BillDate }).Select(templist => new CommonTuple<string, string, decimal>(templist.Key.ProdName, templist.Key.BillDate, Convert.ToDecimal(templist.Min(x => x.UnitPrice)))).ToList();
