@@ -170,11 +170,12 @@ namespace Quabevo.View.Report.SalePayInvoiceDetailBasic
                          // _list becomes the response list itself, and its items are changed in
                          // place to fill Amount and Remarks for display.
                          _list = quabevoResponse.Infos;
+                         var rows = _list ?? new List<QuabevoSalePayInvoiceDetailInfo>();
                          // For example, payments of 100 and 50 plus an invoice of 80 give amount1
                          // = 150 and amount2 = 80.
                          decimal amount1 = 0;
                          decimal amount2 = 0;
-                         foreach (var item in _list)
+                         foreach (var item in rows)
                          {
                              // BillType is compared with the localized label, so it matches only
                              // when the returned text equals the current language's
@@ -198,13 +199,13 @@ namespace Quabevo.View.Report.SalePayInvoiceDetailBasic
                              }
                          }
 
-                         DataSourceFirst = _list;
+                         DataSourceFirst = rows;
                          NotifyOfPropertyChange(() => DataSourceFirst);
                          // The export tuple is replaced only after a response arrives, so an
                          // export run before any query uses the empty tuple from OnInitialize. The
                          // caption is given StartDate and EndDate as DateTime values, not the
                          // yyyy-MM-dd strings sent in the request.
-                         InitCurrentInfoForXls(string.Format(GetLanguageValue("StatisticalInterval"), StartDate, EndDate), _list, amount1, amount2);
+                         InitCurrentInfoForXls(string.Format(GetLanguageValue("StatisticalInterval"), StartDate, EndDate), rows, amount1, amount2);
                      }));
         }
 

@@ -127,9 +127,10 @@ namespace Quabevo.View.Report.PurchasePayInvoiceDetailBasic_jpn
                     // The response list is changed in place: Amount and Remarks are copied from
                     // the payment or invoice fields depending on the entry type.
                     _list = response.Infos;
+                    var rows = _list ?? new List<PurchasePayInvoiceDetailInfo>();
                     decimal subPaymenntAmountSum = 0;
                     decimal subInvoiceAmountSum = 0;
-                    foreach (var item in _list)
+                    foreach (var item in rows)
                     {
                         // BillType is compared with the localized label, so the server must return
                         // text in the same language as the UI.
@@ -159,13 +160,13 @@ namespace Quabevo.View.Report.PurchasePayInvoiceDetailBasic_jpn
                         }
                     }
 
-                    DataSourceFirst = _list;
+                    DataSourceFirst = rows;
                     NotifyOfPropertyChange(() => DataSourceFirst);
 
                     // StatisticalInterval is a format string taking the start and end dates as {0}
                     // and {1}.
                     InitCurrentInfoForXls(string.Format(ScreenViewModel.GetLanguageValue("StatisticalInterval"), StartDate, EndDate),
-                    _list, subPaymenntAmountSum, subInvoiceAmountSum);
+                    rows, subPaymenntAmountSum, subInvoiceAmountSum);
                 }));
         }
 
