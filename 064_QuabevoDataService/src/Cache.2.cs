@@ -23,12 +23,20 @@ namespace Quabevo.Data.Service
                                         {
                                             foreach (var manager in CacheConfig.MangerMap)
                                             {
-                                                manager.Value.Load();
+                                                try
+                                                {
+                                                    manager.Value.Load();
+                                                }
+                                                catch (System.Exception)
+                                                {
+                                                    // A cache that fails to load stays unloaded;
+                                                    // the others still load.
+                                                }
                                             }
 
-                                            // Editing is allowed only after all caches have
-                                            // loaded. The wait handle releases code that blocks on
-                                            // it.
+                                            // Editing is allowed only after every cache has had
+                                            // its load attempted. The wait handle releases code
+                                            // that blocks on it.
                                             SysHelper.Canmodify = true;
 
                                             //通知其他程序可以进入了
