@@ -102,6 +102,7 @@ namespace Quabevo.Data.Service
 						// Every product line gets a matching discount row built from the same
 						// line's discount fields.
 						BillProdInfoOfContract billprodInfoOfContract = new BillProdInfoOfContract();
+						billprodInfoOfContract.Id = current.Id;
 						billprodInfoOfContract.IsDiscount = current.IsDiscount;
 						billprodInfoOfContract.CategoryFullName = current.CategoryName;
 						billprodInfoOfContract.ReferencePrice = current.ReferencePrice;

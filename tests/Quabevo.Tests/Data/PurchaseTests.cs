@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.Returned;
@@ -71,6 +72,18 @@ namespace Quabevo.Tests.Data
             Assert.Equal(4, received.ActualReceivedQuantity);
             Assert.Equal("broken", returns.GetProdInfoOfReturnedBills("TH-1").Single().ReturnedReason);
             Assert.Contains(returns.GetLightBillInfo("TH-1"), x => x.BillNo == "SH-1");
+        }
+
+        [Fact]
+        public void NewContractLinesKeepTheirDiscounts()
+        {
+            var service = Get<IContractService>();
+            var contract = ContractInfo.New();
+            contract.BillNo = "HT-1";
+            contract.SupplierInfo = Supplier;
+            contract.UIProdInfos = new ObservableCollection<ProdInfoOfContract> { new ProdInfoOfContract { ProdNo = "P1", DiscountRate = 5 }, new ProdInfoOfContract { ProdNo = "P2", DiscountRate = 8 } };
+            service.Save(contract);
+            Assert.Equal(new decimal?[] { 5, 8 }, service.GetProdInfoOfContract("HT-1").OrderBy(x => x.ProdNo).Select(x => x.DiscountRate));
         }
     }
 }
