@@ -34,21 +34,21 @@ namespace Quabevo.Data.Service
         }
 
         /// <summary>
-        /// The check compares the count of all modules, not of this module alone. When it is below
-        /// GetCount(moduleType), that many blank entries for the module are returned and the stored
-        /// ones are dropped. For example, 2 stored rows with a module count of 3 give 3 blank
-        /// entries.
+        /// The check compares the count of this module's entries. When it is below
+        /// GetCount(moduleType), the stored entries are kept and blank entries for the module are
+        /// added up to that count. For example, 2 stored rows with a module count of 3 give the 2
+        /// rows and 1 blank entry.
         /// </summary>
         public IList<CustomPropInfo> GetList(CustomPropType moduleType)
         {
             GetList();
             var results = _customPropInfos.Where(x => x.ModuleType == moduleType).ToList();
-            if (_customPropInfos.Count >= CustomPropInfo.GetCount(moduleType))
+            if (results.Count >= CustomPropInfo.GetCount(moduleType))
             {
                 return results;
             }
-            var newResult = new List<CustomPropInfo>();
-            for (var i = 0; i < CustomPropInfo.GetCount(moduleType); i++)
+            var newResult = new List<CustomPropInfo>(results);
+            for (var i = results.Count; i < CustomPropInfo.GetCount(moduleType); i++)
             {
                 newResult.Add(new CustomPropInfo {ModuleType = moduleType});
             }
