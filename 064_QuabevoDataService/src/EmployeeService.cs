@@ -85,7 +85,7 @@ namespace Quabevo.Data.Service
         /// </summary>
         public void SaveDepartment(Employee employee)
         {
-            if (employee.Department.IsNullOrEmpty())
+            if (employee.Department.IsNullOrEmpty() || employee.Department == "无")
             {
                 return;
             }
