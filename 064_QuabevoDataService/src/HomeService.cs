@@ -18,9 +18,9 @@ namespace Quabevo.Data.Service
 
         public int GetPurchaseOrderCoutOfLastThreeMonth()
         {
-            // First day of the month two months back, at midnight. For example, on 15 May the date
-            // becomes 15 March, then minus 14 days gives 1 March.
-            var dateTimeLastThreeMonth = DateTime.Now.Date.AddMonths(-2).AddDays(1 - DateTime.Now.Day);
+            // First day of the month two months back, at midnight. For example, on 15 May minus 14
+            // days gives 1 May, then two months back gives 1 March.
+            var dateTimeLastThreeMonth = DateTime.Now.Date.AddDays(1 - DateTime.Now.Day).AddMonths(-2);
             
             var count = 0;
             if (Cache<PurchaseOrderBillInfo>.IsCacheLoaded)
@@ -39,7 +39,7 @@ namespace Quabevo.Data.Service
 
         public int GetEnterOutWarehouseCoutOfLastThreeMonth()
         {
-            var dateTimeLastThreeMonth = DateTime.Now.Date.AddMonths(-2).AddDays(1 - DateTime.Now.Day);
+            var dateTimeLastThreeMonth = DateTime.Now.Date.AddDays(1 - DateTime.Now.Day).AddMonths(-2);
 
             var count = 0;
             // Both caches must be loaded. Otherwise one count would come from the cache and the

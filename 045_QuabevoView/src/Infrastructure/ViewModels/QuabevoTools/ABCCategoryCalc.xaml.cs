@@ -498,10 +498,10 @@ namespace Quabevo.View.Infrastructure.ViewModels.QuabevoTools
                     EndDate = DateTime.Today;
                     break;
                 case 2:
-                    // Start of the quarter: in May, (5-1)%3 = 1 steps back to April, then
-                    // AddDays(1-Day) moves to the 1st. StartDate keeps the current time of day,
+                    // Start of the quarter: AddDays(1-Day) moves to the 1st, then in May,
+                    // (5-1)%3 = 1 steps back to April. StartDate keeps the current time of day,
                     // but the query only uses its date.
-                    StartDate = DateTime.Now.AddMonths(-((DateTime.Now.Month - 1) % 3)).AddDays(1 - DateTime.Now.Day);
+                    StartDate = DateTime.Now.AddDays(1 - DateTime.Now.Day).AddMonths(-((DateTime.Now.Month - 1) % 3));
                     EndDate = DateTime.Today;
                     break;
                 case 3:
