@@ -348,7 +348,7 @@ namespace Quabevo.Data.Service
 
         /// <summary>
         /// Looks up by Id when the item has one, otherwise by SupplierNo. If nothing matches, the
-        /// result is null, and GetRelativeEntity would then fail on it.
+        /// result is null and is returned without related data.
         /// </summary>
         public SupplierInfo GetMirror(SupplierInfo item, bool IsRelatedDataInclude = true)
         {
@@ -362,7 +362,7 @@ namespace Quabevo.Data.Service
                 _v = GetListByCondition("SupplierNo", item.SupplierNo).FirstOrDefault();
             }
 
-            if (!IsRelatedDataInclude)
+            if (!IsRelatedDataInclude || _v == null)
                 return _v;
             return GetRelativeEntity(_v);
         }

@@ -54,8 +54,7 @@ namespace Quabevo.Data.Service.Infrastructure
         {
             CustomerInfo info;
             // A positive Id is looked up by Id; an unsaved item falls back to CustomerNo. The
-            // lookup can find nothing, and the null result then reaches GetRelativeEntity when
-            // related data is wanted.
+            // lookup can find nothing, and a null result is then returned without related data.
             if (item.Id > 0)
             {
                 info = this.GetListByCondition("Id", item.Id).FirstOrDefault();
@@ -64,7 +63,7 @@ namespace Quabevo.Data.Service.Infrastructure
             {
                 info = this.GetListByCondition("CustomerNo", item.CustomerNo).FirstOrDefault();
             }
-            if (!IsRelatedDataInclude)
+            if (!IsRelatedDataInclude || info == null)
             {
                 return info;
             }
