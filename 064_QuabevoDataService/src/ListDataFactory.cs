@@ -898,10 +898,9 @@ namespace Quabevo.Data.Service
         }
         public List<ProdInfo> RefreshContractStatus(List<ProdInfo> list)
         {
-            // Contract marks are applied once for the lifetime of this instance. After the flag is
-            // set, later lists are returned unchanged and keep whatever IsContracted they came
-            // with.
-            if (!IsMarkedProdInfoContractStatus)
+            // Contract marks are applied to every list passed in, except the cached list itself
+            // once it has been marked.
+            if (!IsMarkedProdInfoContractStatus || list != ProsInfos)
             {
                 // Contracts come through the contract cache, so marking products before contracts
                 // exist triggers a contract load on this thread.
@@ -1512,9 +1511,9 @@ namespace Quabevo.Data.Service
 
         public List<SupplierInfo> RefreshContractStatus(List<SupplierInfo> list)
         {
-            // This flag is separate from the product flag, so suppliers and products are each
-            // marked once, independently.
-            if (!IsMarkedSupplierContractStatus)
+            // This flag is separate from the product flag. Every list passed in is marked, except
+            // the cached list itself once it has been marked.
+            if (!IsMarkedSupplierContractStatus || list != SupplierInfos)
             {
                 var contractInfos = OtherModelLoadContractInfos();
                 foreach (var supplierInfo in list)
