@@ -151,6 +151,15 @@ namespace Quabevo.Data.Service
                 result = _warehouseInfoService.UpdateWarehouse(prodsDeltaQuantity);
                 scope.Complete();
             }
+
+            // The bill's attachment folder, named by BillNo under the attachment path, is cleared
+            // only after the outer unit of work has completed.
+            if (currentInfo.Id > 0 && currentInfo.IsDeleted == true)
+            {
+                var temporary = Core.Common.SOACaller.UrlHelper.GetAttachmentPath();
+                temporary = System.IO.Path.Combine(temporary, currentInfo.BillNo.ToString());
+                Core.Common.Helpers.FileHelper.ClearDir(temporary);
+            }
             return result;
         }
 
@@ -233,12 +242,6 @@ namespace Quabevo.Data.Service
                 _billInfoRepository.UpdateOutWarehouseInfo(currentInfo);
                 scope.Complete();
             }
-
-            // The bill's attachment folder, named by BillNo under the attachment path, is cleared
-            // only after the database scope has completed.
-            var temporary = Core.Common.SOACaller.UrlHelper.GetAttachmentPath();
-            temporary = System.IO.Path.Combine(temporary, currentInfo.BillNo.ToString());
-            Core.Common.Helpers.FileHelper.ClearDir(temporary);
         }
 
         public WarehouseInfo GetWareHouseInfobByProd(string prodNo)
