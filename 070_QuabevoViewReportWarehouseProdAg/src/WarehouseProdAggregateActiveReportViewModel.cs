@@ -415,15 +415,15 @@ namespace Quabevo.View.Report.WarehouseProdAggregate
             }
             strBuilder.AppendLine(") preunitCost on prod.ProdNo=preunitCost.ProdNo");
             strBuilder.AppendLine("Left join (");
-            // The closing value uses the earliest unit cost recorded on or after the end date.
-            // This is a different rule from the opening cost lookup. If no record exists, the cost
+            // The closing value uses the most recent unit cost recorded on or before the end date.
+            // This matches the opening cost lookup, bounded by the end date. If no record exists, the cost
             // falls back to 0.0.
             strBuilder.AppendLine("select a.ProdNo,a.UnitCost from UnitCostHistory a");
             strBuilder.AppendLine("inner join ");
             strBuilder.AppendLine("(");
-            strBuilder.AppendLine("\tselect ProdNo,min(RecordDate) RecordDate");
+            strBuilder.AppendLine("\tselect ProdNo,max(RecordDate) RecordDate");
             strBuilder.AppendLine("\tfrom UnitCostHistory ");
-            strBuilder.AppendLine(string.Format("\twhere IsDeleted=0 and  RecordDate>=date('{0}')",EndDate.ToString("yyyy-MM-dd")));
+            strBuilder.AppendLine(string.Format("\twhere IsDeleted=0 and  RecordDate<date('{0}','+1 day')",EndDate.ToString("yyyy-MM-dd")));
             strBuilder.AppendLine("\tGROUP BY ProdNo");
             strBuilder.AppendLine(") b  on a.ProdNo=b.ProdNo and a.RecordDate=b.RecordDate");
             if (prodNo.IsNotNullOrEmpty())

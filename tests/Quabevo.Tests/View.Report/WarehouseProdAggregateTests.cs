@@ -64,5 +64,26 @@ namespace Quabevo.Tests.View.Report
                 list.Select(x => string.Join("|", x.CategoryName, x.ProdNo, x.ProdCustomNo, x.ProdName, x.DescItem, x.Unit,
                     x.PreQuantity, x.PreAmount, x.EnterQuantity, x.EnterAmount, x.OutQuantity, x.OutAmount, x.AftQuantity)));
         }
+
+        [Fact]
+        public void PricesTheClosingStockAtTheUnitCostInEffectAtTheEndDate()
+        {
+            Execute("insert into PROD_CATEGORY_INFO (CatCode, CategoryName, Level, ParentCatCode) values ('01', 'Tools', 1, null)");
+            Execute("insert into PROD_INFO (ProdNo, ProdCustomNo, ProdName, DescItem, Unit, FK_CAT_CODE, Status, IsDeleted) values ('P1', 'C1', 'Bolt', 'M6', 'pcs', '01', -1, 0)");
+            Execute("insert into UnitCostHistory (ProdNo, UnitCost, RecordDate) values ('P1', 10, '2024-02-20 00:00:00'), ('P1', 12, '2024-03-05 00:00:00')");
+            In("E1", "2024-03-05 00:00:00", "P1", 10, 120);
+
+            var vm = new WarehouseProdAggregateActiveReportViewModel(null)
+            {
+                StartDate = new DateTime(2024, 3, 1),
+                EndDate = new DateTime(2024, 3, 20),
+                SelectedProdCategories = new ObservableCollection<ProdCategoryInfo>(),
+                SelectedProds = new ObservableCollection<ProdInfo> { new ProdInfo { ProdNo = "P1" } }
+            };
+            vm.InitTableData();
+
+            var row = Assert.Single(Assert.IsAssignableFrom<IEnumerable<WarehouseProdAggregateInfo>>(vm.DataSourceFirst));
+            Assert.Equal(120d, row.AftAmount);   // 10 in stock at the cost of 12 recorded on 2024-03-05
+        }
     }
 }
