@@ -77,18 +77,17 @@ namespace Quabevo.View.Report.ProjectProdDetail
             set
             {
                 _selectedProject = value;
-                // Only the first row of the selected project is charted, because _list has one row
-                // per project and item, so the chart shows that single item's amounts and not
-                // project totals.
-                var temp = _list.FirstOrDefault(x => x.ProjectName == _selectedProject);
+                // All rows of the selected project are summed, because _list has one row per
+                // project and item, so the chart shows project totals.
+                var temp = _list.Where(x => x.ProjectName == _selectedProject).ToList();
                 // A new list is built on every change, so a project with no rows leaves the chart
                 // empty and never shows stale bars.
                 ArChartSource = new List<ActiiveRePortsChartDataInfo>();
-                if (temp != null)
+                if (temp.Any())
                 {
-                    ArChartSource.Add(new ActiiveRePortsChartDataInfo() { ProjectName = "订购金额", Amount = temp.OrderBillAmount });
-                    ArChartSource.Add(new ActiiveRePortsChartDataInfo() { ProjectName = "入库金额", Amount = temp.EnterBillAmount });
-                    ArChartSource.Add(new ActiiveRePortsChartDataInfo() { ProjectName = "出库金额", Amount = temp.OutBillAmount });
+                    ArChartSource.Add(new ActiiveRePortsChartDataInfo() { ProjectName = "订购金额", Amount = temp.Sum(x => x.OrderBillAmount) });
+                    ArChartSource.Add(new ActiiveRePortsChartDataInfo() { ProjectName = "入库金额", Amount = temp.Sum(x => x.EnterBillAmount) });
+                    ArChartSource.Add(new ActiiveRePortsChartDataInfo() { ProjectName = "出库金额", Amount = temp.Sum(x => x.OutBillAmount) });
                 }
                 NotifyOfPropertyChange(() => SelectedProject);
             }
