@@ -742,9 +742,9 @@ namespace Quabevo.View.Report.WarehouseProdJournal
             int outCount = 0;
             foreach (var item in _list)
             {
-                // Only rows whose BusinessType equals "入库" are counted as receipts. Every other
-                // row counts as an issue.
-                if (item.BusinessType.Equals("入库"))
+                // Only rows whose SearchType is one of the inbound types are counted as receipts.
+                // Every other row counts as an issue.
+                if (new[] { "采购入库", "其他入库", "盘点入库", "生产入库", "0", "1", "2", "3", "4", "5", "6", "7" }.Contains(item.SearchType))
                 {
                     enterCount++;
                     enterAmount += item.Amount;

@@ -644,9 +644,9 @@ namespace Quabevo.View.Report.WarehouseProdJournal_jpn
             int outCount = 0;
             foreach (var data in _list)
             {
-                // Rows are counted as enter only when BusinessType equals this exact text. Every
-                // other row counts as out, and only enter rows add to the amount.
-                if (data.BusinessType.Equals("入库"))
+                // Rows whose SearchType is one of the enter types of InitTableData are counted as
+                // enter. Every other row counts as out, and only enter rows add to the amount.
+                if (new[] { ScreenViewModel.GetLanguageValue("PurchaseEnterWarehouse"), ScreenViewModel.GetLanguageValue("OtherEnterWarehouse"), ScreenViewModel.GetLanguageValue("CheckEnterWarehouse"), "0", "1", "2", "3", "4" }.Contains(data.SearchType))
                 {
                     enterCount++;
                     enterAmount += data.Amount;
