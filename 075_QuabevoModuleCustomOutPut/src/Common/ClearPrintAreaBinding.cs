@@ -15,11 +15,10 @@ namespace Quabevo.Module.CustomOutPut.Common
 
         protected override void CanCommandExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            // Disabled only when all four bounds are already -1. A null sheet leaves it enabled,
-            // and executing would then fail.
-            if (this.CurrentSheet != null &&
-                this.CurrentSheet.PrintInfo.RowStart == this.CurrentSheet.PrintInfo.RowEnd && this.CurrentSheet.PrintInfo.RowStart == -1 &&
-                this.CurrentSheet.PrintInfo.ColumnStart == this.CurrentSheet.PrintInfo.ColumnEnd && this.CurrentSheet.PrintInfo.ColumnStart == -1)
+            // Disabled when no sheet is current or when all four bounds are already -1.
+            if (this.CurrentSheet == null ||
+                (this.CurrentSheet.PrintInfo.RowStart == this.CurrentSheet.PrintInfo.RowEnd && this.CurrentSheet.PrintInfo.RowStart == -1 &&
+                this.CurrentSheet.PrintInfo.ColumnStart == this.CurrentSheet.PrintInfo.ColumnEnd && this.CurrentSheet.PrintInfo.ColumnStart == -1))
                 e.CanExecute = false;
             else
                 e.CanExecute = true;
@@ -27,6 +26,8 @@ namespace Quabevo.Module.CustomOutPut.Common
 
         protected override void CommandExecuted(object sender, ExecutedRoutedEventArgs e)
         {
+            if (this.CurrentSheet == null)
+                return;
             this.CurrentSheet.PrintInfo.RowStart = -1;
             this.CurrentSheet.PrintInfo.ColumnStart = -1;
             this.CurrentSheet.PrintInfo.RowEnd = -1;
