@@ -68,6 +68,20 @@ namespace Quabevo.Module.CustomOutPut.Common
                     _spread.DragDropBlockCompleted -= new EventHandler<DragDropBlockCompletedEventArgs>(_spread_DragDropBlockCompleted);
                     _spread.DragFillBlockCompleted -= new EventHandler<DragFillBlockCompletedEventArgs>(_spread_DragFillBlockCompleted);
 
+                    Worksheet oldSheet = _spread.ActiveSheet;
+                    if (oldSheet != null)
+                    {
+                        oldSheet.PropertyChanged -= new PropertyChangedEventHandler(OnCurrentSheetPropertyChanged);
+                        oldSheet.RowChanged -= new EventHandler<SheetChangedEventArgs>(OnCurrentSheetRowChanged);
+                        oldSheet.ColumnChanged -= new EventHandler<SheetChangedEventArgs>(OnCurrentSheetColumnChanged);
+                        oldSheet.ChartSelectionChanged -= new EventHandler<ChartSelectionChangedEventArgs>(_currentSheet_ChartSelectionChanged);
+                        oldSheet.SurfaceChartSelectionChanged -= new EventHandler<SurfaceChartSelectionChangedEventArgs>(_currentSheet_SurfaceChartSelectionChanged);
+                        oldSheet.PictureSelectionChanged -= new EventHandler<PictureSelectionChangedEventArgs>(_currentSheet_PictureSelectionChanged);
+                        oldSheet.Pictures.CollectionChanged -= new NotifyCollectionChangedEventHandler(FloatingObjects_CollectionChanged);
+                        oldSheet.Charts.CollectionChanged -= new NotifyCollectionChangedEventHandler(FloatingObjects_CollectionChanged);
+                        oldSheet.SurfaceCharts.CollectionChanged -= new NotifyCollectionChangedEventHandler(FloatingObjects_CollectionChanged);
+                    }
+
                 }
 
                 _spread = item as GcSpreadSheet;
