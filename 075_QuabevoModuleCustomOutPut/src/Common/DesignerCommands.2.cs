@@ -106,9 +106,10 @@ namespace Quabevo.Module.CustomOutPut.Common
             string message = "确定要删除吗？如需恢复，请手动新增。";
             if (MessageDialogView.ShowWarning(SelfView, message, MessageDialogButton.OKCancel) == MessageDialogResult.Cancel)
                 return;
-            for (int i = 0; i < Selections.Count; i++)
+            List<CellRange> cellRanges = this.Selections.OrderByDescending(item => item.Column).ToList();
+            for (int i = 0; i < cellRanges.Count; i++)
             {
-                CellRange cellRange = Selections[i];
+                CellRange cellRange = cellRanges[i];
                 // Data in the selection is cleared first, so the shift below writes over empty
                 // cells.
                 StorageType storageType = (StorageType)59;
