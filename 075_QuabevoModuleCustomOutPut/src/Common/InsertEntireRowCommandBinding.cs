@@ -37,10 +37,10 @@ namespace Quabevo.Module.CustomOutPut.Common
             for (int i = orderedRowSelections.Length - 1; i >= 0; i--)
             {
                 _gcSpreadp.ActiveSheet.AddRows(orderedRowSelections[i].Row, orderedRowSelections[i].RowCount);
-                // After AddRows the original row sits at Row + 1; one full row is copied from
+                // After AddRows the original row sits at Row + RowCount; one full row is copied from
                 // there back up into the first inserted row.
                 _gcSpreadp.ActiveSheet.CopyTo(
-                    orderedRowSelections[i].Row + 1, -1,
+                    orderedRowSelections[i].Row + orderedRowSelections[i].RowCount, -1,
                     orderedRowSelections[i].Row, -1, 1, -1,
                     CopyToOption.Formula | CopyToOption.Style | CopyToOption.Tag);
             }
