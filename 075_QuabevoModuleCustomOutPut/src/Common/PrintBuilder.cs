@@ -140,7 +140,7 @@ namespace Quabevo.Module.CustomOutPut.Common
                 ),
                 new PrintTemplateInfo(  "Report_ProductSaleOrderJournalOfProd","ProductSaleOrderJournalOfProd",@"QuabevoData\Template\Report\ProductSaleOrderJournalOfProd.xml"
                 ),
-                new PrintTemplateInfo(  "Report_ProductSaleOrderJournalOfProject","ProductSaleOrderJournalOfDefault",@"QuabevoData\Template\Report\ProductSaleOrderJournalOfProject.xml"
+                new PrintTemplateInfo(  "Report_ProductSaleOrderJournalOfProject","ProductSaleOrderJournalOfProject",@"QuabevoData\Template\Report\ProductSaleOrderJournalOfProject.xml"
                 ),
                 new PrintTemplateInfo(  "Report_SaleProdPriceTrendAnalysisOfSale","SaleProdPriceTrendAnalysisOfSale",@"QuabevoData\Template\Report\SaleProdPriceTrendAnalysisOfSale.xml"
                 ),
@@ -150,7 +150,7 @@ namespace Quabevo.Module.CustomOutPut.Common
                 ),
                 new PrintTemplateInfo(  "Report_SalePayInvoiceDetailBasic","SalePayInvoiceDetailBasic",@"QuabevoData\Template\Report\SalePayInvoiceDetailBasic.xml"
                 ),
-                new PrintTemplateInfo(  "Report_WarehouseInventoryDetail","SalePayInvoiceDetailBasic",@"QuabevoData\Template\Report\WarehouseInventoryDetail.xml"
+                new PrintTemplateInfo(  "Report_WarehouseInventoryDetail","WarehouseInventoryDetail",@"QuabevoData\Template\Report\WarehouseInventoryDetail.xml"
                 )
             };
 
