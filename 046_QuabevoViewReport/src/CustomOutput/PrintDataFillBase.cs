@@ -110,7 +110,7 @@ namespace Quabevo.View.Report.CustomOutput
                 }
 
             }
-            if (_templateDataType == TemplateDataType.ClearValue)
+            if (_templateDataType == TemplateDataType.ClearValue && dt.Rows.Count > 0)
             {
                 // Removes the rows FillGrid copied below the template row, one per detail line
                 // beyond the first. With 5 detail rows and template row 3, rows 4 to 7 are

@@ -46,7 +46,7 @@ namespace Quabevo.Module.CustomOutPut.Common
                     if (_templateDataType == TemplateDataType.ClearValue)
                         PrintBuilder.SetSpreadSheetValueBytag(spreadSheet, dc, "*", ref serssmaerow);
                 }
-                if (_templateDataType == TemplateDataType.ClearValue)
+                if (_templateDataType == TemplateDataType.ClearValue && dt.Rows.Count > 0)
                 {
                     // Deletes the rows FillGrid inserted below the item row: one per detail row
                     // except the first. For example, with the item row at 5 and 3 detail rows, 2

@@ -75,7 +75,7 @@ namespace Quabevo.Module.CustomOutPut.Common {
             dtlRows = tempDtlRows;
           }
         }
-        if(dtlRows != null) {
+        if(dtlRows != null && dtDetail.Rows.Count > 0) {
           foreach(var r in dtlRows) {
             int currBlankRow = r;
             //用于删除插入的有效数据
