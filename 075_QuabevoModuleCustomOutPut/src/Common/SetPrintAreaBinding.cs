@@ -17,9 +17,9 @@ namespace Quabevo.Module.CustomOutPut.Common
 
         protected override void CanCommandExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            // Enabled only when exactly one or zero ranges exist; Selections[0] would throw for an
+            // Enabled only when exactly one range exists; Selections[0] would throw for an
             // empty list.
-            if (this.Selections == null || this.Selections.Count > 1)
+            if (this.Selections == null || this.Selections.Count != 1)
                 e.CanExecute = false;
             else
                 e.CanExecute = true;
