@@ -27,6 +27,7 @@ namespace Quabevo.Module.CustomOutPut.Common
               // The selection service is fetched once here, so it stays whatever the editing
               // context held at construction time.
               _selectionService = EditingContext.Instance.Services.GetService(typeof (ISpreadSelectionService)) as ISpreadSelectionService;
+              _propertyGridService = EditingContext.Instance.Services.GetService(typeof(IPropertyInspectorService)) as IPropertyInspectorService;
          
             CanExecute += OnCanExecute;
             Executed += OnExecuted;
@@ -40,6 +41,7 @@ namespace Quabevo.Module.CustomOutPut.Common
         {
             _gcSpreadp = gcSpread;
             _selectionService = EditingContext.Instance.Services.GetService(typeof(ISpreadSelectionService)) as ISpreadSelectionService;
+            _propertyGridService = EditingContext.Instance.Services.GetService(typeof(IPropertyInspectorService)) as IPropertyInspectorService;
 
             CanExecute += OnCanExecute;
             Executed += OnExecuted;
