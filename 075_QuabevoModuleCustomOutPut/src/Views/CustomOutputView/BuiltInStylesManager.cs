@@ -590,9 +590,10 @@ namespace Quabevo.Module.CustomOutPut.Views.CustomOutputView
                 {
                     if (builtInStyleCollection[i].Name == name)
                     {
-                        // The name stays in existingStyleNames, so the name cannot be added again
-                        // and GetUniqueStyleName skips it until the next rebuild.
+                        // The name is also dropped from existingStyleNames, so it can be added again
+                        // and GetUniqueStyleName may offer it.
                         builtInStyleCollection.RemoveAt(i);
+                        existingStyleNames.Remove(name.ToUpperInvariant());
                         break;
                     }
                 }
