@@ -170,8 +170,8 @@ namespace Quabevo.Module.CustomOutPut.Views.CustomOutputView
                 // Turns off the sheet border on the printed output.
                 _gcspreadSheet.ActiveSheet.PrintInfo.ShowBorder = false;
 
-                // PrintConfig opens this control, which is bound to the PrintInfo of the sheet
-                // built here. Each template switch replaces it with one for the new sheet.
+                // This control is bound to the PrintInfo of the sheet built here. Each template
+                // switch replaces it, and PrintConfig rebuilds it for the current sheet.
                 _pageSetupControl = new PageSetupControl(_gcspreadSheet.ActiveSheet.PrintInfo);
                 try
                 {
@@ -284,6 +284,16 @@ namespace Quabevo.Module.CustomOutPut.Views.CustomOutputView
 
         private bool? ShowPrintDialog(PrintInfo printInfo)
         {
+            _pageSetupControl = new PageSetupControl(printInfo);
+            try
+            {
+                _pageSetupControl.SetPrintMarginsTab();
+                _pageSetupControl.SetPrintSheetTab();
+                _pageSetupControl.SetPageTab();
+            }
+            catch (Exception)
+            {
+            }
             _pageSetupControl.SelectedView = _pageSetupControl.PageView;
             var dialog=new DialogWindow(this)
             {
