@@ -44,9 +44,9 @@ namespace Quabevo.Module.CustomOutPut.Views.CustomOutputView
         }
         private void InitResources()
         {
-            this.buttonOk.Content = LanguageReader.GetValue("Close");
+            this.buttonOk.Content = LanguageReader.GetValue("Ok");
             this.buttonCancel.Content = LanguageReader.GetValue("Cancel");
-            this.buttonClose.Content = LanguageReader.GetValue("Ok");
+            this.buttonClose.Content = LanguageReader.GetValue("Close");
 
         }
         /// <summary>
@@ -137,14 +137,15 @@ namespace Quabevo.Module.CustomOutPut.Views.CustomOutputView
         {
             try
             {                
-                // Assigning DialogResult already closes a modal dialog; the explicit Close covers
-                // the window when it was not shown modally.
+                // Assigning DialogResult already closes a modal dialog; when the window was not
+                // shown modally the assignment throws and the Close in the catch covers it.
                 this.DialogResult = false;
                 this.Close();
                 return;
             }
             catch (Exception)
             {
+                this.Close();
               
             }
         }
