@@ -121,8 +121,8 @@ namespace Quabevo.Module.CustomOutPut.Views.CustomOutputView
             //得到当前选中名字
             string selectedName = (string)this.fieldsComboBox.SelectedItem;
 
-            // With no spreadsheet the dialog just closes and nothing is written.
-            if (gcSpread != null)
+            // With no spreadsheet or no field selected the dialog just closes and nothing is written.
+            if (gcSpread != null && selectedName != null)
             {
                 //判断次数大于1次的时候, 输出不输出前缀
                 int count = SetSpreadSheetValue(gcSpread, selectedName);
