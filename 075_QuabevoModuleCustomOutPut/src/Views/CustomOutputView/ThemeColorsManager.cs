@@ -144,9 +144,9 @@ namespace Quabevo.Module.CustomOutPut.Views.CustomOutputView
         private ThemeColorItem[] GetCustomThemeColors()
         {
             List<ThemeColorItem> colors = new List<ThemeColorItem>();
-            // This reads the field directly, so it throws if ThemeColors has never been read
-            // before GenerateCustomThemeColorName is called.
-            foreach (ThemeColorItem item in this._themeColors)
+            // This reads through the ThemeColors property, so the list is built if it has not
+            // been read before GenerateCustomThemeColorName is called.
+            foreach (ThemeColorItem item in this.ThemeColors)
             {
                 if (item.Category.Equals(ThemeColorsManager.CATEGORY_CUSTOM))
                 {
