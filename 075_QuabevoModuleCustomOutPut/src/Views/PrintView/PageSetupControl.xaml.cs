@@ -32,7 +32,7 @@ namespace Quabevo.Module.CustomOutPut.Views.PrintView
             _printInfo = printInfo;
             InitViewItems();
             // Default command; SelectedView's getter replaces it with the selected tab's command
-            // when the tab implements IDesignerDialogControl.
+            // when the tab's content implements IDesignerDialogControl.
             Command = DesignerCommands.ChangePageSetup;
         }
 
@@ -43,12 +43,14 @@ namespace Quabevo.Module.CustomOutPut.Views.PrintView
                 TabItem item = PageSetupTabControl.SelectedItem as TabItem;
                 if (item != null)
                 {
-                    // TabItem itself does not implement IDesignerDialogControl here, so this cast
-                    // yields null and the next line throws NullReferenceException whenever a tab
-                    // is selected.
-                    IDesignerDialogControl designerDialog = item as IDesignerDialogControl;
-                    this.Command = designerDialog.Command;
-                    this.Value = designerDialog.Value;
+                    // The tab's content may implement IDesignerDialogControl; when it does not,
+                    // the current command and value are kept.
+                    IDesignerDialogControl designerDialog = item.Content as IDesignerDialogControl;
+                    if (designerDialog != null)
+                    {
+                        this.Command = designerDialog.Command;
+                        this.Value = designerDialog.Value;
+                    }
                     return item.Content;
                 }
                 return null;
@@ -161,6 +163,8 @@ namespace Quabevo.Module.CustomOutPut.Views.PrintView
                         _printInfo.FitPagesWide = displayWidth;
                         _printInfo.ZoomFactor = 1.0;//不合适的缩放系数，造成 页面显示效果 与 打印效果 不一致
                     }
+                    else if (displayWidth == 0)
+                        _printInfo.FitPagesWide = -1;
 
                     int displayHeight = (int)PageView.fitPageTallBox.Value;
                     if (displayHeight > 0)//Page_DisplayHeight
@@ -168,6 +172,8 @@ namespace Quabevo.Module.CustomOutPut.Views.PrintView
                         _printInfo.FitPagesTall = displayHeight;
                         _printInfo.ZoomFactor = 1.0;
                     }
+                    else if (displayHeight == 0)
+                        _printInfo.FitPagesTall = -1;
 
                     // Both counts zero means neither fit nor zoom; fitting is disabled at 100%
                     // scale. A negative count leaves earlier values in place.
