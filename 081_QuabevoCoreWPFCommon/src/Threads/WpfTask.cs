@@ -64,7 +64,14 @@ namespace Quabevo.Core.WPF.Common.Threads
                     // wait before begin to run.
                     Thread.Sleep(TimeSpan.FromMilliseconds(1000));
                     // task was cancelled before even started to really run.
-                    if (cancelToken.IsCancellationRequested) { return; }
+                    if (cancelToken.IsCancellationRequested)
+                    {
+                        if (dic != null && key != null)
+                        {
+                            dic[key] = false;
+                        }
+                        return;
+                    }
                 }
 
                 CatchForAction.ExceptionToUIThread("Factory Task Error", new Action(() =>
@@ -84,8 +91,7 @@ namespace Quabevo.Core.WPF.Common.Threads
                         if (dic != null && key != null)
                         {
                             // If the task is cancelled during the wait or before it starts, this
-                            // finally never runs and the key stays true, which blocks later calls
-                            // with the same key.
+                            // finally never runs, so the key is cleared on those paths instead.
                             dic[key] = false;
                         }
                     }
@@ -95,7 +101,15 @@ namespace Quabevo.Core.WPF.Common.Threads
             if (cancelToken != null)
             {
                 // The token passed to StartNew can also cancel the task before it is scheduled.
-                return Task.Factory.StartNew(() => { actionRun(); }, cancelToken.Token);
+                Task task = Task.Factory.StartNew(() => { actionRun(); }, cancelToken.Token);
+                task.ContinueWith(t =>
+                {
+                    if (dic != null && key != null)
+                    {
+                        dic[key] = false;
+                    }
+                }, TaskContinuationOptions.OnlyOnCanceled);
+                return task;
             }
             return Task.Factory.StartNew(() => { actionRun(); });
         }
