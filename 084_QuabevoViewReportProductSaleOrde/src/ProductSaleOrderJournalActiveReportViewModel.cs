@@ -158,7 +158,7 @@ namespace Quabevo.View.Report.ProductSaleOrderJournal_jpn
         #region 方法
         private void InitialReport()
         {
-            DisplayConfigList = new List<string> { ScreenViewModel.GetLanguageValue("Default"), ScreenViewModel.GetLanguageValue("StatisticalFromProduct"), ScreenViewModel.GetLanguageValue("StatisticalFromSupplier"),                
+            DisplayConfigList = new List<string> { ScreenViewModel.GetLanguageValue("Default"), ScreenViewModel.GetLanguageValue("StatisticalFromProduct"), ScreenViewModel.GetLanguageValue("StatisticalFromCustomer"),                
                 ScreenViewModel.GetLanguageValue("StatisticalFromProject") };
             SelectedDisplayConfig = ScreenViewModel.GetLanguageValue("Default");
         }
