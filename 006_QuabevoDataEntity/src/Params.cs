@@ -167,12 +167,12 @@ namespace Quabevo.Data.Entity
         {
             // The whole order total starts as the outstanding difference, and CurrentAmount stays
             // 0. Example: first product "Bolt" with 3 lines gives "Bolt等3项". ProdInfos must be
-            // non-null and non-empty, because FirstOrDefault on an empty list yields null.
+            // non-null; an empty ProdInfos leaves the product name blank.
             return new BillRecordInfoOfInvoice
             {
                 BillNo = info.BillNo,
                 CustomBillNo = info.CustomBillNo,
-                ProdAbstract=string.Format("{0}等{1}项",info.ProdInfos.FirstOrDefault().ProdName,info.ProdInfos.Count),
+                ProdAbstract=string.Format("{0}等{1}项",info.ProdInfos.Select(p => p.ProdName).FirstOrDefault(),info.ProdInfos.Count),
                 DiffrenceAmount=info.AggregateAmount,
                 IsDemo=info.IsDemo
             };

@@ -98,9 +98,8 @@ where b.billno=@sourceInvoiceBillNo) a",
                 var billinfo = sourceInfo as PurchaseOrderBillInfo;
                 var sourceBillNo = billinfo.BillNo;
                 // Summary text "first product 等 count 项", for example "螺丝等3项" for three products.
-                // FirstOrDefault on an empty ProdInfos gives null, and reading ProdName then
-                // throws.
-                var prodAbstract = string.Format("{0}等{1}项", billinfo.ProdInfos.FirstOrDefault().ProdName, billinfo.ProdInfos.Count);
+                // An empty ProdInfos leaves the product name blank.
+                var prodAbstract = string.Format("{0}等{1}项", billinfo.ProdInfos.Select(p => p.ProdName).FirstOrDefault(), billinfo.ProdInfos.Count);
                 // DiffrenceAmount comes from the most recent live invoice line for this order
                 // (latest ReceiveDate, then highest ID), and falls back to the order's
                 // AggregateAmount when no such line exists.

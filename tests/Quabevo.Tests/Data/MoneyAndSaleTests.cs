@@ -33,6 +33,18 @@ namespace Quabevo.Tests.Data
         }
 
         [Fact]
+        public void AnInvoiceCopiesAnOrderWithoutLines()
+        {
+            // As InvoiceDetailViewModel opens an invoice from a purchase order: the order's record, then its lines.
+            var order = Seed(new PurchaseOrderBillInfo { BillNo = "DD-1", PurchaseOrderDate = Day, SupplierInfo = Supplier, ProjectName = "无", AggregateAmount = 10 });
+            order.ProdInfos = new List<ProdInfoOfPurchaseOrder>();
+            var invoice = InvoiceBillInfo.Copy(order);
+            invoice.BillNo = "FP-1";
+            Assert.Equal("等0项", invoice.BillInfoOfInvoices.Single().ProdAbstract);
+            Assert.Equal("等0项", Get<IInvoiceService>().CopyOrderRecond(invoice, order).Single().ProdAbstract);
+        }
+
+        [Fact]
         public void SaleOrderEditReplacesLinesAndDeleteIsSoft()
         {
             var service = Get<ISaleOrderService>();
