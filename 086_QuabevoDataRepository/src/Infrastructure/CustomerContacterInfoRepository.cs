@@ -37,9 +37,9 @@ namespace Quabevo.Data.Repository.Infrastructure
             foreach (var info in infos)
             {
                 info.FK_CUSTOMER_NO = customerNo;
-                // The lookup matches by customer number only, so every contact in the list
-                // overwrites the same first stored row once one exists, rather than being added.
-                var oinfo = GetByCustomNo(customerNo);
+                // The lookup matches by customer number and contacter name, so each contact
+                // updates its own stored row or is added when none exists.
+                var oinfo = GetByName(customerNo, info.ContacterName);
                 if (oinfo == null)
                 {
                     Add(info);
