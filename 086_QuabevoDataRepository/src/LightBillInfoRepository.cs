@@ -373,10 +373,10 @@ inner join  BILL_RECEIVER r on r.BillNo=@BillNO and  r.BillNo= e.FK_RECEIVER_BIL
         {
             var sql
                 = @"select e.BillNo as BillNO, 8 as BillType, r.BillNo as pBillNO, e.Id, e.IsDemo from BILL_ENTERWAREHOUSE e
-inner join BILL_CHECK_INFO r on r.BillNo= @BillNO and r.CheckNo = e.FK_CHECKWAREHOUSE_BILL_NO and r.IsDeleted=0 and e.IsDeleted=0
+inner join BILL_CHECK_INFO r on r.BillNo= @BillNO and r.BillNo = e.FK_CHECKWAREHOUSE_BILL_NO and r.IsDeleted=0 and e.IsDeleted=0
 union all
 select e.BillNo as BillNO, 9 as BillType, r.BillNo as pBillNO, e.Id, e.IsDemo from BILL_OUTWAREHOUSE e
-inner join BILL_CHECK_INFO r on r.BillNo= @BillNO and r.CheckNo = e.FK_CHECKWAREHOUSE_BILL_NO and r.IsDeleted=0 and e.IsDeleted=0
+inner join BILL_CHECK_INFO r on r.BillNo= @BillNO and r.BillNo = e.FK_CHECKWAREHOUSE_BILL_NO and r.IsDeleted=0 and e.IsDeleted=0
 ";
             var result = GetList(sql, new { BillNO = billNO }).ToList();
             return result;
