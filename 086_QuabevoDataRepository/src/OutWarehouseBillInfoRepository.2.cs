@@ -198,7 +198,8 @@ from (select t.prodno,
       order by t2.purchasedate desc
       limit 0,1)
 union all
-select t.prodno,
+select *
+from (select t.prodno,
        ifnull(t2.CostUnitPrice, 0) UnitPrice,
        ifnull(t3.UnitPrice, 0) FixedPrice
 from (select prodno from prod_info prod where prod.isdeleted = 0 and prod.ifoutprice = 1 and prod.prodno = @prodNo) t
@@ -207,6 +208,7 @@ from (select prodno from prod_info prod where prod.isdeleted = 0 and prod.ifoutp
        left join bill_outwarehouse_info t3 on t.prodno = t3.fk_prod_no and t3.isdeleted = 0
 where t2.IfDefaultSupplier = 1
 order by t2.[Id] desc
+limit 0,1)
 limit 0,1",
                 new
                 {
@@ -216,6 +218,10 @@ limit 0,1",
 
             // Returns (FixedPrice, UnitPrice) in that order. totalInfo is null when both branches
             // are empty, or when the product is deleted or has ifoutprice not 1.
+            if (totalInfo == null)
+            {
+                return new Tuple<decimal?, decimal?>(null, null);
+            }
             return new Tuple<decimal?, decimal?>(totalInfo.FixedPrice, totalInfo.UnitPrice);
         }
 
