@@ -141,7 +141,7 @@ and InvoiceNo=@InvoiceNo and ID<>@ID)  then 1 else 0 end",
 			  END
 	   END
 FROM   (SELECT (SELECT a.diffrenceamount
-				FROM   (select * from BILL_RECORD_INFO_OF_INVOICE where IsDeleted=0) a
+				FROM   (select * from BILL_RECORD_INFO_OF_INVOICE where IsDeleted=0 and BillNo=@orderBillNo) a
 					   INNER JOIN (SELECT   a.billno
 								   FROM     bill_invoice a
 											INNER JOIN bill_record_info_of_invoice b

@@ -205,7 +205,7 @@ WHERE  a.isdeleted = 0").ToList();
 			  END
 	   END
 FROM   (SELECT (SELECT a.amount
-				FROM   (select * from BILL_RECORD_INFO_OF_PAYMENTRECORD where IsDeleted=0) a
+				FROM   (select * from BILL_RECORD_INFO_OF_PAYMENTRECORD where IsDeleted=0 and BillNo=@orderBillNo) a
 					   INNER JOIN (SELECT   a.billno
 								   FROM     bill_paymentrecord a
 											INNER JOIN bill_record_info_of_paymentrecord b
