@@ -69,7 +69,7 @@ WHERE    p.[ID] = @ID
             var cat = GetList<ProdCategoryInfo>(
                 @"SELECT   p.[ID], p.[IsDeleted], p.[AddedTime], p.[UpdatedTime], p.[CatCode], p.[CategoryName], p.[Level], p.[ParentCatCode], p.[OrderCount]
                 FROM     prod_category_info p
-                WHERE    P.CategoryName=@CategoryName AND CategoryName <> (SELECT CategoryName FROM prod_category_info WHERE [ID] = @ID) AND IsDeleted =0
+                WHERE    P.CategoryName=@CategoryName AND NOT EXISTS (SELECT 1 FROM prod_category_info S WHERE S.[ID] = @ID AND S.CategoryName = P.CategoryName) AND IsDeleted =0
                 ORDER BY p.[OrderCount] ASC ",
                 new
                 {
@@ -163,7 +163,7 @@ WHERE  p.catcode = @CatCode
 
         public bool GetProdCategorysExsit(string CatCode)
         {
-            var cat = GetList<ProdCategoryInfo>(@"SELECT falg = 'true'
+            var cat = GetList<ProdCategoryInfo>(@"SELECT 'true' AS falg
 FROM   prod_category_info p
 WHERE  p.catcode = @CatCode
        AND p.isdeleted = 0 ",
