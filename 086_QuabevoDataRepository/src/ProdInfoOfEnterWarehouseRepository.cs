@@ -97,7 +97,7 @@ limit 0,1";
             // Rows are matched on a shared Id between bill_prod_info and
             // bill_prod_info_of_receiver. Open quantity is received minus entered; for example, 10
             // received and 4 entered gives 6. When several inbound lines match one receiver line,
-            // each is subtracted separately, producing multiple rows rather than one summed row.
+            // their quantities are summed first, producing one row.
             // Quantity is cast to text. Demo and handled receivers are excluded.
             string sql = @"select FK_BILL_NO,ProdNo,ProdName,ProdCustomNo,DescItem,Unit,UnitPrice,DeductAmount,Remarks,cast((RECEIVERQuantity-ifnull(EnterQuantity,0)) as varchar) Quantity from 
                         (
@@ -109,10 +109,11 @@ limit 0,1";
                         ) Prod_RECEIVER
                         LEFT JOIN 
                         (
-	                        select a.[ProdNo] EnterProdNo,b.[FK_RECEIVER_BILL_NO] RECEIVERBILLNO,a.[Quantity] EnterQuantity  
+	                        select a.[ProdNo] EnterProdNo,b.[FK_RECEIVER_BILL_NO] RECEIVERBILLNO,sum(a.[Quantity]) EnterQuantity  
 	                        from  bill_prod_info a
 	                        inner  join  BILL_ENTERWAREHOUSE b on a.[FK_BILL_NO]=b.[BillNo] and b.[isdeleted] = 0 and ifnull(b.[isDemo],0)=0
 	                        where a.[isdeleted] = 0 and a.[PROD_TYPE]='ProdInfoOfEnterWarehouse' and a.isdeleted=0 and ifnull(b.FK_RECEIVER_BILL_NO,'')>''
+	                        group by a.[ProdNo],b.[FK_RECEIVER_BILL_NO]
                         ) Prod_Enter
                         on Prod_RECEIVER.FK_BILL_NO=Prod_Enter.RECEIVERBILLNO  and Prod_RECEIVER.[ProdNo]=Prod_Enter.[EnterProdNo]
                         where (RECEIVERQuantity-ifnull(EnterQuantity,0)) >0";
