@@ -26,7 +26,7 @@ namespace Quabevo.Data.Repository.PurchaseOrderBill
 
             var result= GetList(@"
 select t1.*, p.ProdCustomNo, p.ProdName, p.Amount, p.ReceiverQuantity, p.Quantity
-from (select * from BILL_PURCHASE_ORDER where isdeleted = 0 LIMIT @startValue, @resultsPerPage) t1
+from (select * from BILL_PURCHASE_ORDER where isdeleted = 0 order by BillNo desc, Id desc LIMIT @startValue, @resultsPerPage) t1
 left join SUPPLIER_INFO s on s.[SupplierNo] = t1.[FK_SUPPLIER_NO] and s.[isdeleted] = 0
 left join BILL_PROD_INFO_OF_PURCHASE_ORDER p on p.[fk_bill_no] = t1.[billno] and p.[isdeleted] = 0
 order by t1.BillNo desc",

@@ -16,7 +16,7 @@ namespace Quabevo.Data.Repository.SaleOrderBill
             var startValue = page * resultsPerPage;
             var saleOrderInfos = GetList(@"
 select t1.*, p.ProdCustomNo, p.ProdName, p.Amount, p.ReceiverQuantity, p.Quantity
-from (select * from BILL_SALE_ORDER where isdeleted = 0 LIMIT @startValue, @resultsPerPage) t1
+from (select * from BILL_SALE_ORDER where isdeleted = 0 order by BillNo desc, Id desc LIMIT @startValue, @resultsPerPage) t1
 left join CUSTOMER_INFO s on s.[CustomerNo] = t1.[FK_CUSTOMER_NO] and s.[isdeleted] = 0
 left join BILL_PROD_INFO_OF_SALE_ORDER p on p.[fk_bill_no] = t1.[billno] and p.[isdeleted] = 0
 order by t1.BillNo desc", new { startValue = startValue, resultsPerPage = resultsPerPage }).ToList();
