@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Quabevo.Core.AOP;
@@ -62,14 +63,11 @@ namespace Quabevo.Data.Repository
                 {
                     if (!dicList.ContainsKey(item))
                         dicList[item] = new List<SysAdminParam>();
-                    // A row becomes a child when its key contains the province key plus an
+                    // A row becomes a child when its key starts with the province key plus an
                     // underscore, for example province "11" takes "11_01". The match is by
-                    // substring, so "111_01" also contains "11_" and is taken by province "11" as
-                    // well.
-                    if (info.PARAMETER_KEY.Contains(string.Format("{0}_", item.PARAMETER_KEY)))
+                    // prefix, so "111_01" is not taken by province "11".
+                    if (info.PARAMETER_KEY.StartsWith(string.Format("{0}_", item.PARAMETER_KEY), StringComparison.Ordinal))
                     {
-                        // When several provinces match, Parent ends up pointing to the last one
-                        // processed.
                         info.Parent = item;
                         dicList[item].Add(info);
                     }
@@ -107,9 +105,9 @@ namespace Quabevo.Data.Repository
                 {
                     if (!dicList.ContainsKey(item))
                         dicList[item] = new List<SysAdminParam>();
-                    // Matching is by substring, like LoadProvincesCities, so a key can end up
-                    // under more than one province.
-                    if (info.PARAMETER_KEY.Contains(string.Format("{0}_", item.PARAMETER_KEY)))
+                    // Matching is by prefix, like LoadProvincesCities, so a key ends up
+                    // only under the province whose key it starts with.
+                    if (info.PARAMETER_KEY.StartsWith(string.Format("{0}_", item.PARAMETER_KEY), StringComparison.Ordinal))
                     {
                         info.Parent = item;
                         dicList[item].Add(info);
