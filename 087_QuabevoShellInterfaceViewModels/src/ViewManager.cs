@@ -521,7 +521,7 @@ namespace Quabevo.Shell.Interface.ViewModels
             }
             else
             {
-                siveralScreenViewModel = (TargetModel as ScreenViewModel).ContainerViewModel;
+                siveralScreenViewModel = TargetModel is ScreenViewModel ? (TargetModel as ScreenViewModel).ContainerViewModel : null;
 
                 if (siveralScreenViewModel != null)
                 {
@@ -534,7 +534,7 @@ namespace Quabevo.Shell.Interface.ViewModels
                 {
                     // Fallback path: TargetModel's ContainerViewModel is read through IViewModel
                     // instead.
-                    if (!(siveralScreenViewModel is IContainerReportManagerViewModel) && !(siveralScreenViewModel is IContainerReportShopManagerViewModel))
+                    if (TargetModel is IViewModel && !(siveralScreenViewModel is IContainerReportManagerViewModel) && !(siveralScreenViewModel is IContainerReportShopManagerViewModel))
                         ClassFactory.GetInstance<IContainerReportManagerViewModel>().SetPrevioseModel((TargetModel as IViewModel).ContainerViewModel);
                 }
 
