@@ -317,8 +317,6 @@ namespace Quabevo.View.Report.WarehouseAggregate_jpn
 
         public override void BuildChart()
         {
-            // _list can be null when the response has no Infos, and then the chart is left as it
-            // was.
             if (_list == null)
             {
                 return;
@@ -415,7 +413,7 @@ namespace Quabevo.View.Report.WarehouseAggregate_jpn
         {
             // _list and DataSourceFirst share the same response list, so BuildChart, InitParseText
             // and HideWindow all read this query's rows.
-            IList<WarehouseProdAggregateInfo> items = _list = quabevoResponse.Infos;
+            IList<WarehouseProdAggregateInfo> items = _list = quabevoResponse.Infos ?? new List<WarehouseProdAggregateInfo>();
 
             DataSourceFirst = items;
 
