@@ -249,10 +249,7 @@ namespace Quabevo.View.Report.SupplyWarehouseAggregate
             // The current supplier is kept if it is still in the list. Otherwise the
             // alphabetically first one is chosen, or null when no supplier has a positive net
             // amount.
-            if (SupplierSource.All(c => c != SelectedSupplier))
-            {
-                SelectedSupplier = SupplierSource.FirstOrDefault();
-            }
+            SelectedSupplier = SupplierSource.All(c => c != SelectedSupplier) ? SupplierSource.FirstOrDefault() : SelectedSupplier;
         }
 
         public override void InitParseText()

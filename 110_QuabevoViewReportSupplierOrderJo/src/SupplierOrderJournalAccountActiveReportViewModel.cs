@@ -247,10 +247,7 @@ namespace Quabevo.View.Report.SupplierOrderJournalAccount
 
             // The current supplier is kept if it still appears in the new data. Otherwise the
             // first supplier alphabetically is chosen, or null when the list is empty.
-            if (SupplierSource != null && SupplierSource.All(c => c != SelectedSupplier))
-            {
-                SelectedSupplier = SupplierSource.FirstOrDefault();
-            }
+            SelectedSupplier = SupplierSource != null && SupplierSource.All(c => c != SelectedSupplier) ? SupplierSource.FirstOrDefault() : SelectedSupplier;
 
         }
 
