@@ -27,13 +27,13 @@ namespace Quabevo.Core.WPF.Infrastructure.Behaviors
         private static void OnGerUpdateRowIndexPropertyChanged(DependencyObject d,DependencyPropertyChangedEventArgs e)
         {
             var txtBlock = d as TextBlock;
-            var dataGrid = FindAncestorByType<System.Windows.Controls.DataGrid>(txtBlock);
+            var dataGrid = FindAncestorByType<Microsoft.Windows.Controls.DataGrid>(txtBlock);
             var row = FindAncestorByType<Microsoft.Windows.Controls.DataGridRow>(txtBlock);
 
             if (row != null && dataGrid != null)
             {
                 // Numbers are 1-based: index 0 displays as "1".
-                txtBlock.Text = (dataGrid.Items.IndexOf(row) + 1).ToString();
+                txtBlock.Text = (dataGrid.ItemContainerGenerator.IndexFromContainer(row) + 1).ToString();
             }
         }
 
