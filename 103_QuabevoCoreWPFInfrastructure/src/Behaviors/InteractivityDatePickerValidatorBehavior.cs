@@ -74,7 +74,7 @@ namespace Quabevo.Core.WPF.Infrastructure.Behaviors
                         {
                             DisplayValidateError(MinIntervalDayError);
                         }
-                        else if (date == default(DateTime) || MaxIntervalDay <= 0)
+                        else if (MaxIntervalDay > 0 && date.Date > DateTime.Now.Date.AddDays((double)MaxIntervalDay))
                         {
                             DisplayValidateError(MaxIntervalDayError);
                         }
@@ -95,23 +95,30 @@ namespace Quabevo.Core.WPF.Infrastructure.Behaviors
             }
 
             // When only the group error is present, it is the one tracked in the list.
-            if (DisplayErrorElement == null ||
-                (DisplayErrorElement.Tag == null && DisplayGroupMinMaxValidatedErrorElement != null &&
+            var trackedElement = DisplayErrorElement;
+            if (trackedElement == null ||
+                (trackedElement.Tag == null && DisplayGroupMinMaxValidatedErrorElement != null &&
                  DisplayGroupMinMaxValidatedErrorElement.Tag != null))
             {
-                // Assigns the shared property, so later runs also report into the group element.
-                DisplayErrorElement = DisplayGroupMinMaxValidatedErrorElement;
+                // Only this run tracks the group element; the shared property keeps its own marker.
+                trackedElement = DisplayGroupMinMaxValidatedErrorElement;
             }
 
             // An empty Tag means no error: remove from the list; otherwise add at most once.
-            if (DisplayErrorElement != null && DisplayErrorElement.Tag == null)
+            if (trackedElement != null && trackedElement.Tag == null)
             {
-                errorElements.Remove(DisplayErrorElement);
+                errorElements.Remove(trackedElement);
             }
-            else if (DisplayErrorElement != null)
+            else if (trackedElement != null)
             {
-                if (!(errorElements.Contains(DisplayErrorElement)))
-                    errorElements.Add(DisplayErrorElement);
+                if (!(errorElements.Contains(trackedElement)))
+                    errorElements.Add(trackedElement);
+            }
+
+            // A group element added by an earlier run leaves the list once its error is gone.
+            if (DisplayGroupMinMaxValidatedErrorElement != null && DisplayGroupMinMaxValidatedErrorElement.Tag == null)
+            {
+                errorElements.Remove(DisplayGroupMinMaxValidatedErrorElement);
             }
         }
     }
