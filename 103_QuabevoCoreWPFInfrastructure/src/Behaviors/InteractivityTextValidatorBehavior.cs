@@ -140,7 +140,8 @@ namespace Quabevo.Core.WPF.Infrastructure.Behaviors
                 goto FormatValitateWork;
 
             var doc = e.OriginalSource;
-            doc.SaftyInvoke<TextBox>(t =>
+            if (ValidateItemsElement == null)
+                doc.SaftyInvoke<TextBox>(t =>
                                          {
                                              ValidateValue = t.Text;
                                          });
@@ -172,8 +173,8 @@ namespace Quabevo.Core.WPF.Infrastructure.Behaviors
             if (ValidateMaxLength > 0 && ValidateValue.IsNotNullOrEmpty() && ValidateValue.ToString().Length > ValidateMaxLength && DisplayGroupRequiredErrorElement != null)
             {
                 DisplayErrorElement = DisplayGroupRequiredErrorElement;
-                DisplayGroupRequiredErrorElement.Visibility = Visibility.Collapsed;
-                DisplayGroupRequiredErrorElement.Tag = GroupRequiredError;
+                DisplayGroupRequiredErrorElement.Visibility = Visibility.Visible;
+                DisplayGroupRequiredErrorElement.Tag = ValidateMaxError ?? "Error";
             }
             else if (ValidateRule.IsNotNullOrEmpty() && ValidateValue.IsNotNullOrEmpty())
             {
