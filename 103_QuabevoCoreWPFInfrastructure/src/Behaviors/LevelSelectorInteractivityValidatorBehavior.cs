@@ -32,8 +32,8 @@ namespace Quabevo.Core.WPF.Infrastructure.Behaviors
             CollapsedError();
             if (!IsCloseRuleValidate)
             {
-                // With no message or no first value, this returns before base.Validate runs.
-                if (RequiredError.IsNullOrEmpty() || ValidateValue1.IsNullOrEmpty())
+                // With no message, this returns before base.Validate runs.
+                if (RequiredError.IsNullOrEmpty())
                 {
                     return;
                 }
@@ -45,7 +45,7 @@ namespace Quabevo.Core.WPF.Infrastructure.Behaviors
                     {
                         VisibleError();
                     }
-                }else if (IsValue2Required && (ValidateValue1).ToString()!="-1")
+                }else if (IsValue2Required && !ValidateValue1.IsNullOrEmpty() && (ValidateValue1).ToString()!="-1")
                 {
                     // Only Value2 required, which is the default: checked only when Value1 is
                     // something other than "-1". Other combinations raise no error here.
