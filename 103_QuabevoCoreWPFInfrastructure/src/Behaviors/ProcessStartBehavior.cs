@@ -35,8 +35,7 @@ namespace Quabevo.Core.WPF.Infrastructure.Behaviors
             // A null or empty value leaves the element without a click action.
             if (e.NewValue.IsNullOrEmpty()) return;
 
-            // The string is captured here, and the handler keeps this value.
-            var comStr = e.NewValue.ToString();
+            // The handler reads the current value of the property when it runs.
 
             // Button and MenuItem use Click, so keyboard activation starts the process too. Other
             // elements react only to a left mouse button release.
@@ -44,23 +43,33 @@ namespace Quabevo.Core.WPF.Infrastructure.Behaviors
             {
                 d.SaftyInvoke<Button>(element =>
                 {
-                    element.Click += (_, __) => StartProcess(comStr);
+                    element.Click -= OnElementActivated;
+                    element.Click += OnElementActivated;
                 });
             }
             else if (d is MenuItem)
             {
                 d.SaftyInvoke<MenuItem>(element =>
                 {
-                    element.Click += (_, __) => StartProcess(comStr);
+                    element.Click -= OnElementActivated;
+                    element.Click += OnElementActivated;
                 });
             }
             else
             {
                 d.SaftyInvoke<FrameworkElement>(element =>
                 {
-                    element.MouseLeftButtonUp += (_, __) => StartProcess(comStr);
+                    element.MouseLeftButtonUp -= OnElementActivated;
+                    element.MouseLeftButtonUp += OnElementActivated;
                 });
             }
+        }
+
+        private static void OnElementActivated(object sender, RoutedEventArgs e)
+        {
+            var cmd = GetCommand((DependencyObject)sender);
+            if (string.IsNullOrEmpty(cmd)) return;
+            StartProcess(cmd);
         }
 
         #endregion Attach Property Member
