@@ -17,6 +17,7 @@ namespace Quabevo.Core.WPF.Infrastructure.Behaviors
             : base(adornedElement)
         {
             m_TextBlock = new TextBlock {Style = labelStyle, Text = label};
+            AddVisualChild(m_TextBlock);
         }
 
         protected override Size MeasureOverride(Size constraint)
