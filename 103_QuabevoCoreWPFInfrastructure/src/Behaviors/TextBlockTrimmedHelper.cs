@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -45,17 +46,26 @@ namespace Quabevo.Core.WPF.Infrastructure.Behaviors
                 // Runs once now so the tooltip is correct before any size change.
                 ComputeAutoTooltip(textBlock);
                 textBlock.SizeChanged += TextBlock_SizeChanged;
-                textBlock.AddHandler(TextBoxBase.TextChangedEvent, new TextChangedEventHandler(TextBox_TextChanged));
+                DependencyPropertyDescriptor.FromProperty(TextBlock.TextProperty, typeof(TextBlock))
+                    .AddValueChanged(textBlock, TextBlock_TextChanged);
             }
             else
             {
                 textBlock.SizeChanged -= TextBlock_SizeChanged;
+                DependencyPropertyDescriptor.FromProperty(TextBlock.TextProperty, typeof(TextBlock))
+                    .RemoveValueChanged(textBlock, TextBlock_TextChanged);
             }
         }
 
         protected static Delegate TextBlockTextChange;
 
         private static void TextBox_TextChanged(object sender, System.Windows.Controls.TextChangedEventArgs e)
+        {
+            var textBlock = sender as TextBlock;
+            ComputeAutoTooltip(textBlock);
+        }
+
+        private static void TextBlock_TextChanged(object sender, EventArgs e)
         {
             var textBlock = sender as TextBlock;
             ComputeAutoTooltip(textBlock);
