@@ -67,9 +67,12 @@ namespace Quabevo.Core.WPF.Infrastructure.Behaviors
                             foreach (var innerItem in treeViewRootItem.Items)
                             {
                                 var tr = treeViewRootItem.ItemContainerGenerator.ContainerFromItem(innerItem) as TreeViewItem;
+                                if (tr == null) break;
                                 selectedTreeViewItem = tr.ItemContainerGenerator.ContainerFromItem(selectedItem) as TreeViewItem;
                                 break;
                             }
+
+                            if (selectedTreeViewItem != null) break;
                         }
                     }
 
