@@ -27,50 +27,48 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls
            new UIPropertyMetadata(""));
 
         /// <summary>
-        /// Every field below is static, so all AsyncImage instances share one web client, temp
-        /// path, image control and loading resources; the last instance to load or change its URI
-        /// wins.
+        /// Every field below belongs to its own AsyncImage instance, so each instance has its own
+        /// web client, temp path, image control and loading resources.
         /// </summary>
-        private static WebClient _webClient;
+        private WebClient _webClient;
 
         /// <summary>
         /// 图片资源路径
         /// </summary>
-        private static string _imageTempPath;
+        private string _imageTempPath;
 
         /// <summary>
         /// 图片控件
         /// </summary>
-        private static Image _imageControl;
+        private Image _imageControl;
 
         /// <summary>
         /// 图片资源
         /// </summary>
-        private static BitmapImage _image;
+        private BitmapImage _image;
 
         /// <summary>
         /// 错误资源
         /// </summary>
-        private static BitmapImage _errorImage;
+        private BitmapImage _errorImage;
 
         /// <summary>
         /// Gif文件的控件
         /// </summary>
-        private static GifAnimation _loadingControl;
+        private GifAnimation _loadingControl;
 
         /// <summary>
         /// 非Gif文件的静态资源
         /// </summary>
-        private static BitmapImage _loadingImage;
+        private BitmapImage _loadingImage;
 
         /// <summary>
         /// Gif文件的资源初始化对象
         /// </summary>
-        private static MemoryStream _loadingImageStream;
+        private MemoryStream _loadingImageStream;
 
         /// <summary>
-        /// Each new instance replaces the shared error image, image and image control used by
-        /// instances already created.
+        /// Each new instance creates its own error image, image and image control.
         /// </summary>
         public AsyncImage()
         {
@@ -163,27 +161,40 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls
 
         private void WebClientDownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
+            // A completion from a client that has since been replaced is ignored.
+            if (!ReferenceEquals(sender, _webClient))
+            {
+                return;
+            }
+
             // 如果Error为空，则表明无错误。
             if (e.Error.IsNullOrEmpty())
             {
-                // The file bytes are copied into memory so that the bitmap does not keep the temp
-                // file open.
-                using (var fs = File.Open(_imageTempPath, FileMode.Open))
+                try
                 {
-                    var imageBuffer = new byte[fs.Length];
+                    // The file bytes are copied into memory so that the bitmap does not keep the temp
+                    // file open.
+                    using (var fs = File.Open(_imageTempPath, FileMode.Open))
+                    {
+                        var imageBuffer = new byte[fs.Length];
 
-                    fs.Read(imageBuffer, 0, (int)fs.Length);
+                        fs.Read(imageBuffer, 0, (int)fs.Length);
 
-                    _imageControl = new Image();
-                    _image = new BitmapImage();
+                        _imageControl = new Image();
+                        _image = new BitmapImage();
 
-                    _image.BeginInit();
-                    _image.StreamSource = new MemoryStream(imageBuffer);
-                    _image.EndInit();
+                        _image.BeginInit();
+                        _image.StreamSource = new MemoryStream(imageBuffer);
+                        _image.EndInit();
 
-                    _imageControl.Source = _image;
+                        _imageControl.Source = _image;
 
-                    ShowImage();
+                        ShowImage();
+                    }
+                }
+                catch
+                {
+                    ShowError();
                 }
             }
             else
@@ -291,14 +302,17 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls
         /// <param name="e"></param>
         private static void ImageUriPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            // Cancelling the shared client also stops a download that another AsyncImage started.
-            if (_webClient != null)
+            // Only an AsyncImage target is handled; its own pending download is cancelled, and
+            // ImageUriChanged ignores both of its arguments.
+            d.SaftyInvoke<AsyncImage>(r =>
             {
-                _webClient.CancelAsync();
-            }
+                if (r._webClient != null)
+                {
+                    r._webClient.CancelAsync();
+                }
 
-            // Only an AsyncImage target is handled; ImageUriChanged ignores both of its arguments.
-            d.SaftyInvoke<AsyncImage>(r => r.ImageUriChanged(null, null));
+                r.ImageUriChanged(null, null);
+            });
         }
 
         /// <summary>
