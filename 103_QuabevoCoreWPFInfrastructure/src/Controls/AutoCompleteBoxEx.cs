@@ -146,10 +146,11 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls
             else
             {
                 // Before load the work waits for Loaded. The handler is never removed, so each
-                // reload runs it again, and every change made before load adds another handler.
+                // reload rebuilds the suggestions from the current view, and every change made
+                // before load adds another handler.
                 autoCompleteBoxEx.Loaded += (s1, e1) =>
                 {
-                    e.NewValue.SaftyInvoke<ICollectionView>(collectionView =>
+                    autoCompleteBoxEx.CollectionViewSource.SaftyInvoke<ICollectionView>(collectionView =>
                     {
                         var b = new Binding { Path = new PropertyPath("IsRefreshAutoCompleteItems"), Mode = BindingMode.TwoWay };
                         BindingOperations.SetBinding(autoCompleteBoxEx, IsRefreshAutoCompleteItemsProperty, b);
