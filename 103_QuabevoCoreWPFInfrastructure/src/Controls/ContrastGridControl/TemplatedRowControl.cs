@@ -27,7 +27,7 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls.ContrastGridControl
         #region Dependency Properties
 
         public static readonly DependencyProperty BindingProperty =
-            DependencyProperty.Register("Binding", typeof(IEnumerable), typeof(TemplatedRowControl), new UIPropertyMetadata(null, null, new CoerceValueCallback(OnBindingValueChanged)));
+            DependencyProperty.Register("Binding", typeof(IEnumerable), typeof(TemplatedRowControl), new UIPropertyMetadata(null, new PropertyChangedCallback(OnBindingPropertyChanged), new CoerceValueCallback(OnBindingValueChanged)));
 
         public IEnumerable Binding
         {
@@ -82,7 +82,7 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls.ContrastGridControl
                     if (trc.CompareMemberPath != null)
                     {
 
-                        var myPropInfo = obj.GetType().GetProperty(trc.CompareMemberPath);
+                        var myPropInfo = obj == null ? null : obj.GetType().GetProperty(trc.CompareMemberPath);
 
                         if (myPropInfo != null)
                         {
@@ -169,6 +169,13 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls.ContrastGridControl
             trc.UpdateItems(trc);
             trc.UpdateLayout();
             return basevalue;
+        }
+
+        private static void OnBindingPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            TemplatedRowControl trc = d as TemplatedRowControl;
+            trc.UpdateItems(trc);
+            trc.UpdateLayout();
         }
     }
 }
