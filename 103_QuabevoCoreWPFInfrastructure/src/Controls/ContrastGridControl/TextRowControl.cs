@@ -25,10 +25,10 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls.ContrastGridControl
         }
 
         /// <summary>
-        /// The work is done in the coerce callback, so the row rebuilds every time the value is set
-        /// or coerced, not only when it changes.
+        /// The work is done in the coerce callback and again once a new value is stored, so the row
+        /// rebuilds every time the value is set or coerced, not only when it changes.
         /// </summary>
-        public static readonly DependencyProperty BindingProperty = DependencyProperty.Register("Binding", typeof(ObservableCollection<string>), typeof(TextRowControl), new UIPropertyMetadata(null, null, new CoerceValueCallback(OnBindingValueChanged)));
+        public static readonly DependencyProperty BindingProperty = DependencyProperty.Register("Binding", typeof(ObservableCollection<string>), typeof(TextRowControl), new UIPropertyMetadata(null, new PropertyChangedCallback(OnBindingPropertyChanged), new CoerceValueCallback(OnBindingValueChanged)));
 
         public ObservableCollection<string> Binding
         {
@@ -56,6 +56,13 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls.ContrastGridControl
 
             return basevalue;
 
+        }
+
+        private static void OnBindingPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            TextRowControl rowControl = d as TextRowControl;
+            rowControl.UpdateItems(rowControl);
+            rowControl.UpdateLayout();
         }
 
         /// <summary>
