@@ -52,11 +52,15 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls
         }
 
         /// <summary>
-        /// Value must already hold a date, because .Value is read with no null check.
+        /// Does nothing while Value holds no date.
         /// </summary>
         private static void OnHourChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             DateTime dt = new DateTime();
+            if ((d as DateTimePickerEx).Value == null)
+            {
+                return;
+            }
             dt = (d as DateTimePickerEx).Value.Value.Date;
 
             // If either Hour or Minute is null, Value becomes midnight of its current day.
