@@ -94,6 +94,7 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls
             _activeTimer.Interval = TimeSpan.Parse("00:01:00");
             _activeTimer.Tick += delegate(object obj, EventArgs ea)
             {
+                ((DispatcherTimer)obj).Stop();
                 FadeOut();
             };
 

@@ -101,6 +101,7 @@ namespace Quabevo.Shell.Views.GenericViews.PopUpWindow
             _activeTimer.Tick += new EventHandler(
                     (obj, ea) =>
                     {
+                        ((DispatcherTimer)obj).Stop();
                         FadeOut();
                     });
 
