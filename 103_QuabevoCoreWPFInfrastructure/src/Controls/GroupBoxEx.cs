@@ -40,8 +40,13 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls
         /// </summary>
         private static void IconSourceChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            // The Uri constructor throws on null or on a string it cannot parse as a URI.
-            Uri tempUri = new Uri((string)e.NewValue);
+            // Empty values and strings that cannot be parsed as a relative or absolute URI are skipped.
+            string newSource = e.NewValue as string;
+            if (string.IsNullOrEmpty(newSource))
+                return;
+            Uri tempUri;
+            if (!Uri.TryCreate(newSource, UriKind.RelativeOrAbsolute, out tempUri))
+                return;
             StreamResourceInfo ssi = Application.GetResourceStream(tempUri);
         }
 

@@ -76,12 +76,14 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls.TreeViewEx
         }
 
         /// <summary>
-        /// Loads the stream only to check the path. An invalid URI or a missing resource throws
-        /// here.
+        /// Loads the stream only to check the path. An empty value is skipped; an invalid URI or a
+        /// missing resource throws here.
         /// </summary>
         private static void IconSourceChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            Application.GetResourceStream(new Uri((string)e.NewValue));
+            if (string.IsNullOrEmpty((string)e.NewValue))
+                return;
+            Application.GetResourceStream(new Uri((string)e.NewValue, UriKind.RelativeOrAbsolute));
         }
 
         internal ItemsControl ParentItemsControl
