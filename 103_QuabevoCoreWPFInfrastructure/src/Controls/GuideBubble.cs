@@ -334,8 +334,13 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls
                                             DependencyObject sender,
                                             DependencyPropertyChangedEventArgs e)
         {
-            // Throws if the new value is null or not a URI.
-            Uri tempUri = new Uri((string)e.NewValue);
+            // A null or empty value has no resource to open.
+            string path = e.NewValue as string;
+            if (string.IsNullOrEmpty(path))
+            {
+                return;
+            }
+            Uri tempUri = new Uri(path, UriKind.RelativeOrAbsolute);
             StreamResourceInfo ssi = Application.GetResourceStream(tempUri);
         }
         #endregion
