@@ -46,10 +46,10 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls
                     var link = new Run(linkParts[1].Substring(0, linkParts[1].IndexOf("</a")));
 
                     //  Retrive NavigateUri Property.
-                    string source = linkParts[0].TrimEnd('}').Replace("\"", string.Empty);
+                    string source = linkParts[0].TrimEnd('}').Trim().Split(new char[] { ' ', '\t', '\r', '\n' })[0].Replace("\"", string.Empty).Replace("'", string.Empty);
 
                     //  for web protocol compformity.
-                    if (linkParts[0].Contains("http://") || linkParts[0].Contains("https://"))
+                    if (source.Contains("http://") || source.Contains("https://"))
                     {
                         textBlock.Inlines.Add(new HyperlinkEx(link) { NavigateUri = new System.Uri(source) });
                     }
