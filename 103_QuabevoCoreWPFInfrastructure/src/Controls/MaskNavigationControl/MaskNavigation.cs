@@ -146,11 +146,11 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls.MaskNavigationControl
         {
             base.PrepareContainerForItemOverride(element, item);
 
-            // Only items that are their own container are tracked; generated containers do not get
-            // MasterNavigation and stay out of the group.
-            if (item is MaskNavigationItem)
+            // Every MaskNavigationItem container, declared or generated, is tracked and joins the
+            // group.
+            if (element is MaskNavigationItem)
             {
-                MaskNavigationItem container = item as MaskNavigationItem;
+                MaskNavigationItem container = element as MaskNavigationItem;
                 container.MasterNavigation = this;
                 NavigationItems.Add(container);
             }
@@ -163,9 +163,9 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls.MaskNavigationControl
         {
             base.ClearContainerForItemOverride(element, item);
 
-            if (item is MaskNavigationItem)
+            if (element is MaskNavigationItem)
             {
-                MaskNavigationItem container = item as MaskNavigationItem;
+                MaskNavigationItem container = element as MaskNavigationItem;
                 NavigationItems.Remove(container);
             }
         }
