@@ -123,7 +123,11 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls.MaskNavigationControl
 
         private static void ImageSourceChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            Application.GetResourceStream(new Uri((string)e.NewValue));
+            var path = (string)e.NewValue;
+            if (!string.IsNullOrEmpty(path))
+            {
+                Application.GetResourceStream(new Uri(path, UriKind.RelativeOrAbsolute));
+            }
         }
 
         public static readonly DependencyProperty BorderVisibilityProperty =
