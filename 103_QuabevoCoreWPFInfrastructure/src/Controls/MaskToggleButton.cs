@@ -117,12 +117,16 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls
 
         /// <summary>
         /// Builds a Uri from the new value and asks the application for that resource stream; the
-        /// stream is not kept. A value that is not an absolute URI, including the empty string,
-        /// makes the Uri constructor throw.
+        /// stream is not kept. The value may be a relative or an absolute URI; an empty value is
+        /// skipped.
         /// </summary>
         private static void ImageSourceChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
-            Application.GetResourceStream(new Uri((string)e.NewValue));
+            if (string.IsNullOrEmpty((string)e.NewValue))
+            {
+                return;
+            }
+            Application.GetResourceStream(new Uri((string)e.NewValue, UriKind.RelativeOrAbsolute));
         }
 
         /// <summary>
