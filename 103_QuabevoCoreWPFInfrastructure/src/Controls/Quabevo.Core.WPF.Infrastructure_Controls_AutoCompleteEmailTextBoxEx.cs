@@ -90,7 +90,10 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls
             switch (e.Key)
             {
                 case Key.Return:
-                    InputSelectedItemToEmailName();
+                    if (popupEmailAutoComplete != null && popupEmailAutoComplete.IsOpen)
+                    {
+                        InputSelectedItemToEmailName();
+                    }
                     break;
                 case Key.Up:
                     // Up from the first item or from no selection wraps to the last item; Down
