@@ -44,7 +44,7 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls
 			}
 		}
 
-		private static bool isChanging = false;
+		private bool isChanging = false;
 
 		/// <summary>
 		/// Two-way by default, so a plain binding writes user clicks back to the source.
@@ -76,9 +76,6 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls
 			{
 				return;
 			}
-			// Set before assigning IsChecked, so the Checked and Unchecked handlers do not write
-			// the same value back.
-			isChanging = true;
 
 			RadioButtonEx r = d as RadioButtonEx;
 			
@@ -86,9 +83,12 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls
 			{
 				return;
 			}
+			// Set before assigning IsChecked, so this button's Checked and Unchecked handlers do not
+			// write the same value back.
+			r.isChanging = true;
 			r.IsChecked = (bool)e.NewValue;
 
-			isChanging = false;
+			r.isChanging = false;
 		}
 		#region ReadOnly
 		public bool IsReadOnly
