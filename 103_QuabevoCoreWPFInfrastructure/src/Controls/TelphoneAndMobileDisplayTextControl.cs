@@ -12,7 +12,7 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls {
             "MobileNo", typeof(string), typeof(TelphoneAndMobileDisplayTextControl), new UIPropertyMetadata(string.Empty, OnPropertyChanged));
         //分隔符
         public static readonly DependencyProperty SplitSignProperty = DependencyProperty.Register(
-            "SplitSign", typeof(string), typeof(TelphoneAndMobileDisplayTextControl), new UIPropertyMetadata("或"));
+            "SplitSign", typeof(string), typeof(TelphoneAndMobileDisplayTextControl), new UIPropertyMetadata("或", OnPropertyChanged));
 
         /// <summary>
         /// The base number properties are re-registered here with this class's callback, so that
