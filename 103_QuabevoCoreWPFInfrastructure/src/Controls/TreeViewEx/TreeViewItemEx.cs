@@ -41,8 +41,8 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls.TreeViewEx
         }
 
         /// <summary>
-        /// The menu takes the tree's DataContext, not the item's. This needs the item to be in a
-        /// TreeViewEx already, or else this line throws. Closing the menu clears the right-click
+        /// The menu takes the tree's DataContext, not the item's. This is only done when the item
+        /// is already in a TreeViewEx. Closing the menu clears the right-click
         /// flag.
         /// </summary>
         private static void OnItemContextMenuChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -53,7 +53,8 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls.TreeViewEx
                 var contextMenu = e.NewValue as ContextMenu;
                 if (contextMenu != null)
                 {
-                    contextMenu.DataContext = (d as TreeViewItemEx).ParentTreeViewEx.DataContext;
+                    var parentTreeView = treeViewItem.ParentTreeViewEx;
+                    if (parentTreeView != null) contextMenu.DataContext = parentTreeView.DataContext;
                     contextMenu.Closed += (object o, RoutedEventArgs e1) =>
                      {
                          if (treeViewItem.ParentTreeViewEx != null && treeViewItem.ParentTreeViewEx.RightSelectedTreeViewItem != null)
