@@ -83,7 +83,14 @@ namespace Quabevo.Core.WPF.Infrastructure.Behaviors
             {
                 if (cmd.StartsWith("http://"))
                 {
-                    System.Diagnostics.Process.Start("iexplore.exe", cmd);
+                    try
+                    {
+                        System.Diagnostics.Process.Start("iexplore.exe", cmd);
+                    }
+                    catch (Exception)
+                    {
+                        // No browser could be started; the click is ignored.
+                    }
                 }
                 else
                 {

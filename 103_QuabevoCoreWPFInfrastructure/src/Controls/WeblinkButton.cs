@@ -105,7 +105,14 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls
             {
                 // If the default handler fails, Internet Explorer is tried. Quotes are escaped as
                 // %22 so that the argument stays one quoted token.
-                Process.Start("iexplore.exe", "\"" + address.Replace("\"", "%22") + "\"");
+                try
+                {
+                    Process.Start("iexplore.exe", "\"" + address.Replace("\"", "%22") + "\"");
+                }
+                catch (Exception)
+                {
+                    // No browser could be started; the click is ignored.
+                }
             }
         }
 

@@ -348,7 +348,14 @@ namespace Quabevo.View.Authority.ViewModels
                 // with iexplore.exe.
                 if (url.StartsWith("http://"))
                 {
-                    System.Diagnostics.Process.Start("iexplore.exe", url);
+                    try
+                    {
+                        System.Diagnostics.Process.Start("iexplore.exe", url);
+                    }
+                    catch (Exception)
+                    {
+                        // No browser could be started; the click is ignored.
+                    }
                 }
             }
         }

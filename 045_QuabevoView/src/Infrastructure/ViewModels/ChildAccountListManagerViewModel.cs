@@ -106,10 +106,17 @@ namespace Quabevo.View.Infrastructure.ViewModels
             catch (Exception)
             {
                 // When the default shell launch throws, an http link is retried in Internet
-                // Explorer; an exception there is not caught.
+                // Explorer.
                 if (url.StartsWith("http://"))
                 {
-                    System.Diagnostics.Process.Start("iexplore.exe", url);
+                    try
+                    {
+                        System.Diagnostics.Process.Start("iexplore.exe", url);
+                    }
+                    catch (Exception)
+                    {
+                        // No browser could be started; the click is ignored.
+                    }
                 }
             }
         }

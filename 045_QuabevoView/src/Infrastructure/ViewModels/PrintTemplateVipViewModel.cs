@@ -315,7 +315,14 @@ namespace Quabevo.View.Infrastructure.ViewModels
             {
                 if (url.StartsWith("http://"))
                 {
-                    Process.Start("iexplore.exe", url);
+                    try
+                    {
+                        Process.Start("iexplore.exe", url);
+                    }
+                    catch (Exception)
+                    {
+                        // No browser could be started; the click is ignored.
+                    }
                 }
             }
         }

@@ -374,7 +374,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
 
         /// <summary>
         /// Opens the page in the default handler. If that throws, it retries with Internet Explorer
-        /// for http addresses; an exception from the retry is not caught here.
+        /// for http addresses; if the retry fails too, nothing is opened.
         /// </summary>
         public void OpenPreferentialUrl()
         {
@@ -387,7 +387,14 @@ namespace Quabevo.View.Infrastructure.ViewModels
             {
                 if (url.StartsWith("http://"))
                 {
-                    System.Diagnostics.Process.Start("iexplore.exe", url);
+                    try
+                    {
+                        System.Diagnostics.Process.Start("iexplore.exe", url);
+                    }
+                    catch (Exception)
+                    {
+                        // No browser could be started; the click is ignored.
+                    }
                 }
             }
         }
