@@ -17,7 +17,8 @@ namespace Quabevo.Core.WPF.Infrastructure.ValidatorRules
 
             // Passes only a date after now and at most 180 days ahead. Both bounds use clock time,
             // not midnight, so today's date fails.
-            if (DateTime.Parse(value.ToString()) <= DateTime.Now || DateTime.Parse(value.ToString()) > DateTime.Now.AddDays(180))
+            DateTime date;
+            if (!DateTime.TryParse(value.ToString(), out date) || date <= DateTime.Now || date > DateTime.Now.AddDays(180))
                 return new ValidationResult(false, ErrorMessage);
 
             return new ValidationResult(true, null);
