@@ -17,7 +17,8 @@ namespace Quabevo.Core.WPF.Infrastructure.ValidatorRules
                 return new ValidationResult(true, null);
 
             // A date-only value for today parses as midnight, earlier than now, so today fails.
-            if (DateTime.Parse(value.ToString()) < DateTime.Now)
+            DateTime date;
+            if (!DateTime.TryParse(value.ToString(), out date) || date < DateTime.Now)
                 return new ValidationResult(false, ErrorMessage);
 
             return new ValidationResult(true, null);

@@ -13,7 +13,8 @@ namespace Quabevo.Core.WPF.Infrastructure.ValidatorRules
 
             // Rejects any date before the current clock time, so a date-only value for today
             // fails.
-            if (DateTime.Parse(value.ToString()) < DateTime.Now)
+            DateTime date;
+            if (!DateTime.TryParse(value.ToString(), out date) || date < DateTime.Now)
                 return new ValidationResult(false, ErrorMessage);
 
             return new ValidationResult(true, null);

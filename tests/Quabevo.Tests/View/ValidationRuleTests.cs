@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using Quabevo.Core.WPF.Infrastructure.ValidatorRules;
 using Quabevo.Data.Entity;
 using Quabevo.Data.Entity.Warehouse;
 using Quabevo.View.Base.ValidationRules;
@@ -162,6 +163,16 @@ namespace Quabevo.Tests.View
             Assert.True(entered(enter2));
             enter2.EnterQuantity = 3;
             Assert.True(entered(enter1));
+        }
+
+        [Fact]
+        public void DateRules_TextThatIsNotADateFailsInsteadOfThrowing()
+        {
+            Assert.False(Valid(new DateGreaterThanTodayValidationRule(), "2030-13-01"));
+            Assert.False(Valid(new DateGreaterThanTodayLessThanDateValidationRule(), "2030-13-01"));
+            Assert.False(Valid(new DateLessThanTodayValidationRule(), "2030-13-01"));
+            Assert.True(Valid(new DateGreaterThanTodayValidationRule(), DateTime.Now.AddDays(30)));
+            Assert.True(Valid(new DateGreaterThanTodayLessThanDateValidationRule(), DateTime.Now.AddDays(30)));
         }
     }
 }
