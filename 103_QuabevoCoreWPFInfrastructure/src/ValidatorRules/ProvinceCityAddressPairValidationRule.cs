@@ -67,7 +67,8 @@ namespace Quabevo.Core.WPF.Infrastructure.ValidatorRules
 
                         // When another control is validating, the province binding is pushed so
                         // that the province's own rule shows the error.
-                        var bindingExpression = ProvinceComboBox.GetBindingExpression(ComboBox.TextProperty);
+                        var bindingExpression = ProvinceComboBox.GetBindingExpression(ComboBox.SelectedValueProperty)
+                                                ?? ProvinceComboBox.GetBindingExpression(ComboBox.TextProperty);
                         if (bindingExpression != null)
                         {
                             bindingExpression.UpdateSource();
