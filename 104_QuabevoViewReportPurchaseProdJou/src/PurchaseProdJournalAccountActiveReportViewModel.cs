@@ -302,7 +302,7 @@ namespace Quabevo.View.Report.PurchaseProdJournalAccount
             ChartParseSource = source.GroupBy(c => c.ProdName).Select(p => new KeyValuePair<string, decimal>(p.Key, p.Sum(x => x.Amount))).ToList();
             // Only positive net amounts per item and supplier are charted. A supplier whose
             // returns match or exceed its receipts has no slice.
-            ChartSourceAll = source.Where(c => c.Amount > 0).GroupBy(c => new { c.ProdName, c.SupplierName }).Select(g => new CommonTuple<string, string, decimal>(g.Key.ProdName, g.Key.SupplierName, g.Sum(x => x.Amount))).OrderByDescending(x => x.Third).ToList();
+            ChartSourceAll = source.GroupBy(c => new { c.ProdName, c.SupplierName }).Select(g => new CommonTuple<string, string, decimal>(g.Key.ProdName, g.Key.SupplierName, g.Sum(x => x.Amount))).Where(x => x.Third > 0).OrderByDescending(x => x.Third).ToList();
             ProductSource = ChartSourceAll.Select(p => p.First).Distinct().OrderBy(x => x).ToList();
             // Keeps the user's chosen item when it still has chart data, and otherwise falls back
             // to the first item by name, or null when there are none.

@@ -18,7 +18,7 @@ namespace Quabevo.Tests.View.Report
             Execute("insert into BILL_PROD_INFO_OF_RECEIVER (Id, ActualReceivedQuantity) values (@p0, @p1)", Line(billNo, prodNo, quantity, amount), actual);
         }
 
-        private static string[] Report(string billType)
+        private static PurchaseProdJournalAccountActiveReportViewModel Query(string billType)
         {
             var vm = new PurchaseProdJournalAccountActiveReportViewModel(null)
             {
@@ -26,7 +26,12 @@ namespace Quabevo.Tests.View.Report
                 SelectedSuppliers = Suppliers("Acme", "Beta"), ProjectSelected = "Site A", BillTypeSelected = billType
             };
             vm.InitTableData();
-            return ((IEnumerable<ProductOrderJournalAccountDetailInfo>)vm.DataSourceFirst)
+            return vm;
+        }
+
+        private static string[] Report(string billType)
+        {
+            return ((IEnumerable<ProductOrderJournalAccountDetailInfo>)Query(billType).DataSourceFirst)
                 .Select(x => string.Join("|", x.CategoryName, x.ProdName, x.BillDate, x.BillNo, x.BusinessType, x.SupplierName, x.ProjectName, x.Quantity, x.UnitPrice, x.Amount)).ToArray();
         }
 
@@ -52,6 +57,22 @@ namespace Quabevo.Tests.View.Report
             Assert.Equal(new[] { returned, receipt }, Report("全部"));   // by category: "Tools" before "Tools>Hand"
             Assert.Equal(new[] { receipt }, Report("收货"));
             Assert.Equal(new[] { returned }, Report("退货"));
+        }
+
+        [Fact]
+        public void ChartsTheNetOfReceiptsAndReturnsPerItemAndSupplier()
+        {
+            Products();
+            Bill("BILL_RECEIVER", "ReceiverDate", "S1", "2024-03-05 00:00:00", "Acme");
+            Received("S1", "P1", 3, 6m, 3);
+            Received("S1", "P2", 1, 1m, 1);
+            Bill("BILL_RETURNED", "ReturnedDate", "R1", "2024-03-06 00:00:00", "Acme");
+            Line("R1", "P1", 1, 2m);    // Bolt from Acme nets to 4
+            Line("R1", "P2", 2, 5m);    // more Nut returned than received: no slice
+
+            var vm = Query("全部");
+            vm.BuildChart();
+            Assert.Equal(new[] { "Bolt|Acme|4" }, vm.ChartSourceAll.Select(x => string.Join("|", x.First, x.Second, x.Third)));
         }
     }
 }
