@@ -628,14 +628,13 @@ namespace Quabevo.Data.Entity
         }
 
         /// <summary>
-        /// Appends ",No" to SupplierNos unless the number is empty or already contained. Because
-        /// the check is a substring match, a number that appears inside an existing one is not
-        /// added. Example: "12" is skipped when ",123" is present.
+        /// Appends ",No" to SupplierNos unless the number is empty or already listed. Only a whole
+        /// entry counts, so "12" is still added when ",123" is present.
         /// </summary>
         public void AddSupplierInfo(SupplierInfo supplierInfo, int insertIndex = -1)
         {
             if (supplierInfo == null) return;
-            if (!string.IsNullOrEmpty(supplierInfo.SupplierNo) && !SupplierNos.Contains(supplierInfo.SupplierNo))
+            if (!string.IsNullOrEmpty(supplierInfo.SupplierNo) && !SupplierNos.Split(',').Contains(supplierInfo.SupplierNo))
             {
                 SupplierNos += string.Format(",{0}", supplierInfo.SupplierNo);
             }
@@ -650,9 +649,8 @@ namespace Quabevo.Data.Entity
         public void RemoveSupplierInfo(SupplierInfoOfInquire supplierInfoOfInquire)
         {
             if (supplierInfoOfInquire == null) return;
-            // Removes the first ",No" occurrence pattern everywhere in the string. Example:
-            // ",12,34" minus 12 gives ",34".
-            SupplierNos = SupplierNos.Replace(string.Format(",{0}", supplierInfoOfInquire.SupplierNo), "");
+            // Removes the whole ",No" entry only. Example: ",12,123" minus 12 gives ",123".
+            SupplierNos = (SupplierNos + ",").Replace(string.Format(",{0},", supplierInfoOfInquire.SupplierNo), ",").TrimEnd(',');
             UISupplierInfos.Remove(supplierInfoOfInquire);
         }
 

@@ -609,12 +609,12 @@ namespace Quabevo.Data.Service
 
         public void RemoveRelation(ProdInfo _prodInfo, SupplierInfo _supplierInfo)
         {
-            if (_prodInfo.SupplierNos.Contains(_supplierInfo.SupplierNo))
+            if (_prodInfo.SupplierNos.Split(',').Contains(_supplierInfo.SupplierNo))
             {
-                // The Replace is a plain substring removal. The following steps fold the doubled
-                // comma and trim the comma left at either end. Example: "S1,S2,S3" with S2 removed
-                // becomes "S1,S3".
-                _prodInfo.SupplierNos = _prodInfo.SupplierNos.Replace(_supplierInfo.SupplierNo, "");
+                // Only whole entries equal to the supplier number are removed. The following steps
+                // fold any doubled comma and trim a comma left at either end. Example: "S1,S2,S3"
+                // with S2 removed becomes "S1,S3".
+                _prodInfo.SupplierNos = string.Join(",", _prodInfo.SupplierNos.Split(',').Where(x => x != _supplierInfo.SupplierNo));
                 _prodInfo.SupplierNos = _prodInfo.SupplierNos.Replace(",,", ",");
                 _prodInfo.SupplierNos = _prodInfo.SupplierNos.TrimStart(',').TrimEnd(',');
                 this.SaveWithCache(_prodInfo);
@@ -745,11 +745,10 @@ namespace Quabevo.Data.Service
             }
             if (prodCustomNos == null)
             {
-                // Only exact matches of prefix plus five digits are read. Their numeric value goes
-                // through TrimStart('0'), so an all-zero suffix becomes an empty string and
-                // int.Parse throws on it.
+                // Only exact matches of prefix plus five digits are read. An all-zero suffix parses
+                // as 0 and is left out, since only positive numbers are used.
                 prodCustomNos = this.GetAllProdCustomNos().Where(x => Regex.IsMatch(x, string.Format("^{0}\\d{1}$", rulePrefix, "{5}"))).
-                    Select(x => int.Parse(x.Replace(rulePrefix, "").TrimStart('0'))).Distinct().OrderBy(x => x).ToList();
+                    Select(x => int.Parse(x.Replace(rulePrefix, ""))).Where(x => x > 0).Distinct().OrderBy(x => x).ToList();
             }
             var index = 0;
             // The scan assumes the list is sorted and starts at 1. Once a slot i holds a value

@@ -209,16 +209,14 @@ namespace Quabevo.Data.Service
             {
                 // Deferred query: it is re-evaluated on every Any and First below, so the loop
                 // only ends once each saved product no longer contains the supplier number.
-                var prodInfos = cache.Where(x => x.SupplierNos.Contains(_currentInfo.SupplierNo));
+                var prodInfos = cache.Where(x => x.SupplierNos.Split(',').Contains(_currentInfo.SupplierNo));
                 var prodInfoService = ClassFactory.GetInstance<IProdInfoService>();
                 while (prodInfos.Any())
                 {
                     var prodInfo = prodInfos.First();
-                    // The ",No" form is stripped first so a middle or last entry loses its leading
-                    // comma; "A,S01,B" becomes "A,B". The second Replace handles a first or only
-                    // entry, so "S01,B" becomes ",B".
-                    prodInfo.SupplierNos = prodInfo.SupplierNos.Replace("," + _currentInfo.SupplierNo, "");
-                    prodInfo.SupplierNos = prodInfo.SupplierNos.Replace(_currentInfo.SupplierNo, "");
+                    // Only whole entries equal to the supplier number are removed; "A,S01,B"
+                    // becomes "A,B" and "S01,B" becomes "B".
+                    prodInfo.SupplierNos = string.Join(",", prodInfo.SupplierNos.Split(',').Where(x => x != _currentInfo.SupplierNo));
                     prodInfoService.SaveWithCache(prodInfo);
 
                 }

@@ -256,10 +256,10 @@ select FK_SUPPLIER_NO from
         public List<ProdInfo> GetAvalibleProds(string strSupplierNo)
         {
             var sql = "select * from PROD_INFO ";
-            // This is a substring match on the SupplierNos text, so "S1" also matches "S10" and
-            // "S11".
+            // Only a whole entry of the comma-separated SupplierNos matches, so "S1" does not
+            // match "S10" or "S11".
             sql += " where " +
-                         " SupplierNos like '%'||@strSupplierNo||'%' "+
+                         " ','||SupplierNos||',' like '%,'||@strSupplierNo||',%' "+
                         " and IsDeleted=0 " +
                         " ";
             return GetList<ProdInfo>(sql, new { strSupplierNo = strSupplierNo }).ToList();
@@ -273,8 +273,8 @@ select FK_SUPPLIER_NO from
         public bool IsRalationship(string ProdNo)
         {
             // A row counts when removing the SupplierNo leaves the length unchanged, which means
-            // the supplier's number does not appear in the product's SupplierNos.
-            var sql = "select count(*) from SUPPLIER_INFO a INNER JOIN PROD_INFO b on b.isdeleted =0 and  a.isdeleted=0 and length(b.SupplierNos)-length(replace(b.SupplierNos,a.SupplierNo,''))=0 and b.ProdNo=@ProdNo";
+            // the supplier's number is no whole entry of the product's SupplierNos.
+            var sql = "select count(*) from SUPPLIER_INFO a INNER JOIN PROD_INFO b on b.isdeleted =0 and  a.isdeleted=0 and length(','||b.SupplierNos||',')-length(replace(','||b.SupplierNos||',',','||a.SupplierNo||',',''))=0 and b.ProdNo=@ProdNo";
             return 0 < GetList<long>(sql, new { ProdNo = ProdNo }).Single();
         }
 

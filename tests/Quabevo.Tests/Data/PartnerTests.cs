@@ -83,6 +83,14 @@ namespace Quabevo.Tests.Data
         }
 
         [Fact]
+        public void AnAllZeroCustomNumberLeavesTheNextFree()
+        {
+            Seed(new ProdInfo { ProdNo = "SP-1", ProdName = "Bolt", ProdCustomNo = "WP00000" });
+            Seed(new ProdInfo { ProdNo = "SP-2", ProdName = "Nut", ProdCustomNo = "WP00001" });
+            Assert.Equal(2, Get<IProdInfoService>().GetProdCustomNoIndex("WP"));
+        }
+
+        [Fact]
         public void CustomerEditReplacesContactsAndDeleteIsSoft()
         {
             var service = Get<ICustomerInfoService>();
