@@ -463,11 +463,7 @@ namespace Quabevo.View.Report.WarehouseProdJournal_jpn
                         // SearchType codes "0" to "4" are enter movements, and every other code is
                         // treated as an out movement. Localized names are also accepted here
                         // because SearchType may come back as display text.
-                        if (dto.SearchType == ScreenViewModel.GetLanguageValue("PurchaseEnterWarehouse")
-                            || dto.SearchType == ScreenViewModel.GetLanguageValue("OtherEnterWarehouse")
-                            || dto.SearchType == ScreenViewModel.GetLanguageValue("CheckEnterWarehouse")
-                            || dto.SearchType == "0" || dto.SearchType == "1" || dto.SearchType == "2" || dto.SearchType == "3"
-                            || dto.SearchType == "4")
+                        if (IsEnterSearchType(dto.SearchType))
                         {
                             // Only codes "0" and "1" fill EnterName. Other enter codes keep
                             // whatever EnterName the response carried.
@@ -549,6 +545,15 @@ namespace Quabevo.View.Report.WarehouseProdJournal_jpn
         /// These codes must stay in step with GetFilterType and with the code list in
         /// InitTableData. Unknown codes and empty codes give an empty label.
         /// </summary>
+        private static bool IsEnterSearchType(string searchType)
+        {
+            return searchType == ScreenViewModel.GetLanguageValue("PurchaseEnterWarehouse")
+                || searchType == ScreenViewModel.GetLanguageValue("OtherEnterWarehouse")
+                || searchType == ScreenViewModel.GetLanguageValue("CheckEnterWarehouse")
+                || searchType == "0" || searchType == "1" || searchType == "2" || searchType == "3"
+                || searchType == "4";
+        }
+
         private string GetTypeCnName(string searchType)
         {
             switch (searchType)
@@ -646,7 +651,7 @@ namespace Quabevo.View.Report.WarehouseProdJournal_jpn
             {
                 // Rows whose SearchType is one of the enter types of InitTableData are counted as
                 // enter. Every other row counts as out, and only enter rows add to the amount.
-                if (new[] { ScreenViewModel.GetLanguageValue("PurchaseEnterWarehouse"), ScreenViewModel.GetLanguageValue("OtherEnterWarehouse"), ScreenViewModel.GetLanguageValue("CheckEnterWarehouse"), "0", "1", "2", "3", "4" }.Contains(data.SearchType))
+                if (IsEnterSearchType(data.SearchType))
                 {
                     enterCount++;
                     enterAmount += data.Amount;
