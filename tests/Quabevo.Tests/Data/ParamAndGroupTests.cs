@@ -7,7 +7,7 @@ namespace Quabevo.Tests.Data
 {
     /// <summary>
     /// Common parameters are stored under their type's name and found by it; suppliers keep their group and move to the
-    /// recycle bin by Status, which takes them out of the supplier lists (J04/J05).
+    /// recycle bin by Status, which takes them out of the supplier lists.
     /// </summary>
     public class ParamAndGroupTests : DataTest
     {

@@ -10,7 +10,7 @@ using Xunit;
 namespace Quabevo.Tests.Data
 {
     /// <summary>
-    /// J24/J25: what a receipt hands on (its order's received quantity, its returns, its supplier's main contact; its stock-in: View/BillFlowTests).
+    /// What a receipt hands on (its order's received quantity, its returns, its supplier's main contact; its stock-in: View/BillFlowTests).
     /// </summary>
     public class ReceivingFlowTests : DataTest
     {

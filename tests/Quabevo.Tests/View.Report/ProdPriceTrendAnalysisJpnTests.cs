@@ -10,7 +10,7 @@ using Xunit;
 namespace Quabevo.Tests.View.Report
 {
     /// <summary>
-    /// J36: the Japanese price-trend build (074, a view only) shipped beside 058 gives ReportBuilder the view model it names
+    /// The Japanese price-trend build (074, a view only) shipped beside 058 gives ReportBuilder the view model it names
     /// ("Quabevo.View.Report.ProdPriceTrendAnalysis_jpn.ProdPriceTrendAnalysisActiveReportViewModel") with its definition.
     /// </summary>
     public class ProdPriceTrendAnalysisJpnTests

@@ -14,7 +14,7 @@ using Xunit;
 namespace Quabevo.Tests.View.Report
 {
     /// <summary>
-    /// J36: the report the build ships (Backup/QuabevoData/Report/&lt;Entitle&gt;/, which the first start copies into the
+    /// The report the build ships (Backup/QuabevoData/Report/&lt;Entitle&gt;/, which the first start copies into the
     /// user's data folder) is loaded by 046's ReportBuilder from that folder, and the report it opens is built from its
     /// definition with the rows of its query. (Under Mono the screen that OpenReport shows needs ClassFactory's shell, which
     /// resolves nothing, so the test takes the loaded report on from there: its query and its viewer.)

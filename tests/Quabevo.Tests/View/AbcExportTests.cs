@@ -9,7 +9,7 @@ using Xunit;
 namespace Quabevo.Tests.View
 {
     /// <summary>
-    /// J41: the ABC tool's 下载查看 (ABCCategoryCalc.ProdExport) hands its products to the product list, calls Export and
+    /// The ABC tool's 下载查看 (ABCCategoryCalc.ProdExport) hands its products to the product list, calls Export and
     /// clears them at once; the shell's Loading runs the export request later, on its worker. A listener on the app
     /// server address (as in RemoteSaveTests) keeps the request and answers with a failure, so no save dialog opens.
     /// </summary>

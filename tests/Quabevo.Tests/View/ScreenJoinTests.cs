@@ -97,9 +97,8 @@ namespace Quabevo.Tests.View
         [Fact]
         public void TheActionsOfTheScreens_AreRunByAControlOfTheirView_WithTheArgumentsTheyTake()
         {
-            // Actions of first-commit view models that the views written for them reached by no control (issue 30 and the
-            // scan after it): each is run by a named button or a Message.Attach of its view (keyed by the view's class), with
-            // as many arguments as the method of its view model (as the view locator pairs them) or its bases takes.
+            // Each of these view-model actions is run by a named button or a Message.Attach of its view (keyed by the
+            // view's class), with as many arguments as the method of its view model (as the view locator pairs them) or its bases takes.
             var actions = new Dictionary<string, string>
             {
                 { "Authority.Views.ProdCombinationInfoListManagerView", "OpenPreferentialUrl Renewal SearchTextPopulating" },

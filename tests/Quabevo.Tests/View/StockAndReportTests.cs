@@ -16,9 +16,9 @@ using Xunit;
 namespace Quabevo.Tests.View
 {
     /// <summary>
-    /// J34 设置期初库存 (045 WarehouseInfoDetailViewModel, built as the stock inquiry opens it), the stock inquiry's status
+    /// 设置期初库存 (045 WarehouseInfoDetailViewModel, built as the stock inquiry opens it), the stock inquiry's status
     /// choice (045 WarehouseInfoListManagerViewModel.FilterItem on 006 WarehouseInfo.Status) with the shell's string
-    /// dictionary, and J45 相关单据 (045's read bill views, their XAML sources, against the 008 base's
+    /// dictionary, and 相关单据 (045's read bill views, their XAML sources, against the 008 base's
     /// LevelBillChildViewLoaded/OpenRelevantBill). Without a WPF application a message dialog shows nothing and answers
     /// Cancel, and LanguageReader (081) gives the key it is passed.
     /// </summary>
