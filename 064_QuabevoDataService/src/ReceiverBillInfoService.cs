@@ -83,7 +83,7 @@ namespace Quabevo.Data.Service
             // SupplierInfo must be set before saving. Its SupplierNo becomes the stored foreign
             // key.
             receiverBill.FK_SUPPLIER_NO = receiverBill.SupplierInfo.SupplierNo;
-            using (var flag = new UnitOfWork())
+            using (var unitOfWork = new UnitOfWork())
             {
                 _billInfoRepository.InsertReceiverBillInfo(receiverBill);
                 if (receiverBill.ProdInfos != null)
@@ -107,7 +107,7 @@ namespace Quabevo.Data.Service
                     }
                 }
 
-                flag.Complete();
+                unitOfWork.Complete();
             }
         }
 
@@ -123,7 +123,7 @@ namespace Quabevo.Data.Service
             var prods = GetProdInfoOfReceivers(receiverBill.BillNo);
             receiverBill.UpdatedTime = DateTime.Now;
             receiverBill.FK_SUPPLIER_NO = receiverBill.SupplierInfo.SupplierNo;
-            using (var flag = new UnitOfWork())
+            using (var unitOfWork = new UnitOfWork())
             {
                 _billInfoRepository.UpdateReceiverBillInfo(receiverBill);
                 // Old lines are only flagged IsDeleted, not removed, so earlier rows for this bill
@@ -163,7 +163,7 @@ namespace Quabevo.Data.Service
 
                 // The bill, its lines and its attachments commit together. If anything throws
                 // before Complete, none of them are saved.
-                flag.Complete();
+                unitOfWork.Complete();
             }
         }
 
@@ -185,7 +185,7 @@ namespace Quabevo.Data.Service
         {
             List<AttachmentInfoOfBill> list = _attachmentInfoOfBILLRepository.GetAttachmentInfo(receiverBill.BillNo).ToList();
             var prods = GetProdInfoOfReceivers(receiverBill.BillNo);
-            using (var flag = new UnitOfWork())
+            using (var unitOfWork = new UnitOfWork())
             {
                 foreach (var item in prods)
                 {
@@ -199,7 +199,7 @@ namespace Quabevo.Data.Service
                 receiverBill.UpdatedTime = DateTime.Now;
                 receiverBill.IsDeleted = true;
                 _billInfoRepository.UpdateReceiverBillInfo(receiverBill);
-                flag.Complete();
+                unitOfWork.Complete();
             }
 
             // The folder is cleared only after the transaction commits, so a failed delete leaves
