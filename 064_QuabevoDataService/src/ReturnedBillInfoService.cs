@@ -160,7 +160,7 @@ namespace Quabevo.Data.Service
             currentInfo.UpdatedTime = DateTime.Now;
             // SupplierInfo must be set. Its SupplierNo is copied into the stored foreign key.
             currentInfo.FK_SUPPLIER_NO = currentInfo.SupplierInfo.SupplierNo;
-            using (var flag = new UnitOfWork())
+            using (var unitOfWork = new UnitOfWork())
             {
                 _billInfoRepository.InsertReturnedBillInfo(currentInfo);
                 if (currentInfo.ProdInfos != null)
@@ -184,7 +184,7 @@ namespace Quabevo.Data.Service
                     }
                 }
 
-                flag.Complete();
+                unitOfWork.Complete();
             }
         }
 
@@ -199,7 +199,7 @@ namespace Quabevo.Data.Service
             var prods = GetProdInfoOfReturnedBills(currentInfo.BillNo);
             currentInfo.UpdatedTime = DateTime.Now;
             currentInfo.FK_SUPPLIER_NO = currentInfo.SupplierInfo.SupplierNo;
-            using (var flag = new UnitOfWork())
+            using (var unitOfWork = new UnitOfWork())
             {
                 _billInfoRepository.UpdateReturnedBillInfo(currentInfo);
                 // Only the IsDeleted flag is set, so the old lines remain in storage alongside the
@@ -238,7 +238,7 @@ namespace Quabevo.Data.Service
                 }
 
                 // The header, lines and attachments commit or roll back as one unit.
-                flag.Complete();
+                unitOfWork.Complete();
             }
         }
 
@@ -250,7 +250,7 @@ namespace Quabevo.Data.Service
         {
             List<AttachmentInfoOfBill> list = _attachmentInfoOfBILLRepository.GetAttachmentInfo(currentInfo.BillNo).ToList();
             var prods = GetProdInfoOfReturnedBills(currentInfo.BillNo);
-            using (var flag = new UnitOfWork())
+            using (var unitOfWork = new UnitOfWork())
             {
                 foreach (var item in prods)
                 {
@@ -264,7 +264,7 @@ namespace Quabevo.Data.Service
                 currentInfo.UpdatedTime = DateTime.Now;
                 currentInfo.IsDeleted = true;
                 _billInfoRepository.UpdateReturnedBillInfo(currentInfo);
-                flag.Complete();
+                unitOfWork.Complete();
             }
             //附件文件夹随单据删除
             String temp = UrlHelper.GetAttachmentPath();
