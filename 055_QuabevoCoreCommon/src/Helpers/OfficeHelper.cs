@@ -34,8 +34,7 @@ namespace Quabevo.Core.Common.Helpers
                     break;
             }
 
-            var output = GetVersionFromPath(path);
-            return output;
+            return GetVersionFromPath(path);
         }
 
         /// <summary>
@@ -104,8 +103,7 @@ namespace Quabevo.Core.Common.Helpers
                 registryKey.Close();
             }
 
-            var output = path;
-            return output;
+            return path;
         }
 
         /// <summary>
@@ -126,8 +124,7 @@ namespace Quabevo.Core.Common.Helpers
                 }
             }
 
-            int output = majorVersion;
-            return output;
+            return majorVersion;
         }
     }
 }
