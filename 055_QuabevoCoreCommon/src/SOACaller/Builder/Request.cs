@@ -166,8 +166,7 @@ namespace Quabevo.Core.Common.SOACaller.Builder {
                 }
 
                 var response = webClient.DownloadString(url);
-                var resultObject = JsonConvertHelper.DeserializeObject<TResult>(response);
-                return resultObject;
+                return JsonConvertHelper.DeserializeObject<TResult>(response);
             }
         }
 
@@ -178,8 +177,7 @@ namespace Quabevo.Core.Common.SOACaller.Builder {
                 // the server declares.
                 var responseBytes = webClient.UploadValues(url + cmd, KoalaSoaCaller.PostMethodName, paramItems);
                 var response = System.Text.Encoding.UTF8.GetString(responseBytes);
-                var resultObject = JsonConvertHelper.DeserializeObject<TResult>(response);
-                return resultObject;
+                return JsonConvertHelper.DeserializeObject<TResult>(response);
             }
         }
 
@@ -197,8 +195,7 @@ namespace Quabevo.Core.Common.SOACaller.Builder {
                 webClient.Headers[HttpRequestHeader.ContentType] = multiPart.ContentType;
                 var responseBytes = webClient.UploadData(new Uri(url + cmd), KoalaSoaCaller.PostMethodName, upoadInfo);
                 var response = System.Text.Encoding.UTF8.GetString(responseBytes);
-                var resultObject = JsonConvertHelper.DeserializeObject<TResult>(response);
-                return resultObject;
+                return JsonConvertHelper.DeserializeObject<TResult>(response);
             }
         }
 
