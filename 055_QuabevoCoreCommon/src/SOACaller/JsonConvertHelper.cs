@@ -12,8 +12,7 @@ namespace Quabevo.Core.Common.SOACaller
         /// </summary>
         public static string SerializeObject(object obj)
         {
-            string result = JsonConvert.SerializeObject(obj);
-            return result;
+            return JsonConvert.SerializeObject(obj);
         }
 
         public static T DeserializeObject<T>(string obj)
@@ -88,8 +87,7 @@ namespace Quabevo.Core.Common.SOACaller
             jsonStr.Append('}');
             // Doubled backslashes are first collapsed, then every backslash is doubled, so "\\\\"
             // and "\\" both end as "\\\\".
-            string newStr = string.Format("JSON{0}", jsonStr.Replace("\\\\", "\\").Replace("\\", "\\\\"));
-            return newStr;
+            return string.Format("JSON{0}", jsonStr.Replace("\\\\", "\\").Replace("\\", "\\\\"));
         }
     }
 }
