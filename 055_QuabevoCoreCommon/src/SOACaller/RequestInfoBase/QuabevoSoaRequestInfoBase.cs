@@ -12,8 +12,7 @@ namespace Quabevo.Core.Common.SOACaller.RequestInfoBase
             get
             {
                 // All service requests built on this base resolve against the SoaClientV2 address.
-                var url = QuabevoWebApiUrl.SoaClientV2;
-                return url;
+                return QuabevoWebApiUrl.SoaClientV2;
             }
         }
     }
