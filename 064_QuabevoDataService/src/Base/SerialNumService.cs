@@ -153,8 +153,7 @@ namespace Quabevo.Data.Service.Base
 
             var replace = string.Format("{0}-{1}-", customSetting.Prefix, billDate.ToString(customSetting.Midfix));
             // Same parsing as the primary number, applied to the custom prefix and midfix.
-            var result = nos.Select(r => int.Parse(r.Replace(replace, "").ToUpper().Trim(MobileSuffix))).Max();
-            return result;
+            return nos.Select(r => int.Parse(r.Replace(replace, "").ToUpper().Trim(MobileSuffix))).Max();
         }
         /// <summary>
         /// 检查自定义编号是否已存在。
