@@ -22,8 +22,7 @@ namespace Quabevo.Data.Service
 
         public IEnumerable<CommonParam> GetList()
         {
-            var results = CommonParamRepository.GetList().ToList();
-            return results;
+            return CommonParamRepository.GetList().ToList();
         }
 
         public CommonParam GetMirror(long id)
