@@ -958,8 +958,7 @@ namespace Quabevo.Data.Service
                         // term can subtract. For example, -5 at 4.00 followed by a stock-in of 10
                         // at 6.00 gives (-20 + 60) / 5 = 8.00.
                         var totalsum = preUnitCost * preQuantity + (billToCalc.GetAmount());
-                        var root = totalsum / calcQuantity;
-                        return root;
+                        return totalsum / calcQuantity;
                     }
                     return preUnitCost;
                 case "出库":
