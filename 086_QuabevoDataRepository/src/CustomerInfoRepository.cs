@@ -166,8 +166,7 @@ select FK_CUSTOMER_NO from
             // Customer numbers that have any live stock issue or sales order are left out; the
             // customers returned can be deleted.
             var primaryKeysRefed = GetList<string>(sql, new { CustomerNos = customerNos });
-            var result = infos.Where(r => !primaryKeysRefed.Contains(r.CustomerNo)).ToList();
-            return result;
+            return infos.Where(r => !primaryKeysRefed.Contains(r.CustomerNo)).ToList();
 
         }
 
