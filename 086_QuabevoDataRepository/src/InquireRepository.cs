@@ -73,8 +73,7 @@ namespace Quabevo.Data.Repository
                 sqlString = string.Format("{0} LIMIT {1}, {2} ", sqlString, page * resultsPerPage, resultsPerPage);
             }
 
-            var collection = base.GetList(sqlString).ToList();
-            return collection;
+            return base.GetList(sqlString).ToList();
         }
 
         public IEnumerable<InquireBillInfo> GetList()
