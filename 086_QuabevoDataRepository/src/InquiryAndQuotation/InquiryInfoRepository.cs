@@ -101,8 +101,7 @@ namespace Quabevo.Data.Repository.InquiryAndQuotation
             var noQuoteCount = this.GetDataByScalar<long>(@"select count(Distinct FK_INQUIRE_BILL_NO) from BILL_QUOTE where [isdeleted] = 0 and [FK_INQUIRE_BILL_NO] is not null").GetValueOrDefault();
             // Subtracts the quoted inquiries from the base row count to give the unquoted ones;
             // the result depends on what GetRowCount counts.
-            var count = base.GetRowCount() - noQuoteCount;
-            return count;
+            return base.GetRowCount() - noQuoteCount;
         }
 
         /// <summary>
