@@ -193,8 +193,7 @@ FROM   (SELECT (SELECT a.diffrenceamount
         /// </summary>
         public InvoiceBillInfo GetMirror(long id)
         {
-            var info = GetList<InvoiceBillInfo>(@"select * from bill_invoice where ID=@id",new{id = id}).FirstOrDefault();
-            return info;
+            return GetList<InvoiceBillInfo>(@"select * from bill_invoice where ID=@id",new{id = id}).FirstOrDefault();
         }
         #endregion
     }
