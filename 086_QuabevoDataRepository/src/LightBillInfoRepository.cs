@@ -378,8 +378,7 @@ union all
 select e.BillNo as BillNO, 9 as BillType, r.BillNo as pBillNO, e.Id, e.IsDemo from BILL_OUTWAREHOUSE e
 inner join BILL_CHECK_INFO r on r.BillNo= @BillNO and r.BillNo = e.FK_CHECKWAREHOUSE_BILL_NO and r.IsDeleted=0 and e.IsDeleted=0
 ";
-            var result = GetList(sql, new { BillNO = billNO }).ToList();
-            return result;
+            return GetList(sql, new { BillNO = billNO }).ToList();
         }
     }
 }
