@@ -26,16 +26,14 @@ namespace Quabevo.Data.Repository
         /// </summary>
         public MixParam GetParam(MixParamModule module,string key)
         {
-            MixParam result = (from r in GetParamsByModule(module)
-                               where r.Key == key
-                               select r).FirstOrDefault();
-            return result;
+            return (from r in GetParamsByModule(module)
+                    where r.Key == key
+                    select r).FirstOrDefault();
         }
 
         private IEnumerable<MixParam> GetParamsByModule(MixParamModule module)
         {
-            IEnumerable<MixParam> result = GetListByCondition(x => x.Module, module.ToString());
-            return result;
+            return GetListByCondition(x => x.Module, module.ToString());
         }
 
         public void SaveParam(MixParam info)
