@@ -97,8 +97,7 @@ inner join BILL_PURCHASE_ORDER b on o.BillNo=b.FK_BILL_NO and o.IsDeleted=0 and 
         /// <returns></returns>
         public PurchaseRequisitionBillInfo GetPurchaseRequisitionBillInfo(long id)
         {
-            PurchaseRequisitionBillInfo purchaseRequisition = GetList("select * from BILL_PURCHASE_REQUISITION where ID=@ID", new { @ID = id }).FirstOrDefault();
-            return purchaseRequisition ;
+            return GetList("select * from BILL_PURCHASE_REQUISITION where ID=@ID", new { @ID = id }).FirstOrDefault();
         }
 
         /// <summary>
@@ -108,8 +107,7 @@ inner join BILL_PURCHASE_ORDER b on o.BillNo=b.FK_BILL_NO and o.IsDeleted=0 and 
         /// <returns></returns>
         public PurchaseRequisitionBillInfo GetPurchaseRequisitionBillInfo(string billNo)
         {
-            PurchaseRequisitionBillInfo purchaseRequisition = GetList("select * from BILL_PURCHASE_REQUISITION where billNo=@billNo", new { @billNo = billNo }).FirstOrDefault();
-            return purchaseRequisition;
+            return GetList("select * from BILL_PURCHASE_REQUISITION where billNo=@billNo", new { @billNo = billNo }).FirstOrDefault();
         }
 
         public object InsertPurchaseRequisitionBillInfo(PurchaseRequisitionBillInfo billInfo)
