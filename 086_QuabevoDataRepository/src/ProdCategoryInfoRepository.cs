@@ -73,8 +73,7 @@ group by a.CatCode";
             // Lists only the levels that can hold children (1 and 2), and leaves out 'other', so
             // it suits a parent picker.
             string strSql = @"select * from PROD_CATEGORY_INFO where IsDeleted=0 and Level<>3 and CatCode<>'other' order by CatCode";
-            var list = GetList<ProdCategoryInfo>(strSql);
-            return list;
+            return GetList<ProdCategoryInfo>(strSql);
         }
         /// <summary>
         /// Same naming rules as the list version for a single code. If more than one live row
@@ -198,8 +197,7 @@ group by a.CatCode";
         public long CountProdCategory()
         {
             string strSql = @"select count(*) from PROD_CATEGORY_INFO where IsDeleted=0 ";
-            var result = GetList<long>(strSql, null).Single();
-            return result;
+            return GetList<long>(strSql, null).Single();
         }
 
         /// <summary>
