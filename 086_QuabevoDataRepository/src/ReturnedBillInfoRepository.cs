@@ -121,8 +121,7 @@ where t1.BillNo=@BillNO and t1.IsDeleted=0 and t2.IsDeleted=0 and t2.FK_PURCHASE
         //添加退货单
         public object InsertReturnedBillInfo(ReturnedBillInfo returnedBillInfo)
         {
-            object count = this.Add(returnedBillInfo);
-            return count;
+            return this.Add(returnedBillInfo);
         }
 
         //更新退货单
