@@ -92,8 +92,7 @@ and d.IsDeleted=0 where b.IsDeleted=0 order by b.SupplierNo LIMIT @startValue,@r
         public bool CheckIsBillReferencedProdAndSupplier(string prodNo, string supplierNo)
         {
             // Short-circuits: the outbound query runs only when no purchase order matches.
-            var result = CheckIsPurchaseOrderReferencedProdAndSupplier(prodNo, supplierNo)||CheckIsOutWarehouseReferencedProdAndSupplier(prodNo,supplierNo);
-            return result;
+            return CheckIsPurchaseOrderReferencedProdAndSupplier(prodNo, supplierNo)||CheckIsOutWarehouseReferencedProdAndSupplier(prodNo,supplierNo);
         }
 
         /// <summary>
