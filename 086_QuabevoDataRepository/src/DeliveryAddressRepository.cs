@@ -33,7 +33,7 @@ namespace Quabevo.Data.Repository
 
         public IEnumerable<DeliveryAddress> GetList(bool IsDemo)
         {
-            return this.GetList<DeliveryAddress>("select * from INFRA_DELIVERY_ADDRESS where IsDeleted=0 and IsDemo=@IsDemo order by id desc", new { IsDemo = (bool)IsDemo });
+            return this.GetList<DeliveryAddress>("select * from INFRA_DELIVERY_ADDRESS where IsDeleted=0 and IsDemo=@IsDemo order by id desc", new { IsDemo = IsDemo });
         }
         public object InsertDeliveryAddress(DeliveryAddress da)
         {
