@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 
-public sealed class MultiProgressBar : b
+public sealed class MultiProgressBar : DialogForm
 {
 	/// <summary>
 	/// Adds nothing of its own; the mode value, 0 when omitted, is passed unchanged to the base.

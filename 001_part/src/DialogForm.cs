@@ -1,7 +1,7 @@
 // Base window of CustomMessageBox and MultiProgressBar: a BaseForm; they hand it a mode that nothing reads.
-public class b : BaseForm
+public class DialogForm : BaseForm
 {
-	public b(int mode)
+	public DialogForm(int mode)
 	{
 	}
 }
