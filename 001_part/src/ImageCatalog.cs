@@ -6,7 +6,7 @@ public static class ImageCatalog
 	/// <summary>
 	/// The picture of the completed layout.
 	/// </summary>
-	public static Image aqa()
+	public static Image GetCompletedImage()
 	{
 		return new Bitmap(1, 1);
 	}
@@ -14,7 +14,7 @@ public static class ImageCatalog
 	/// <summary>
 	/// The picture of the failed layout.
 	/// </summary>
-	public static Image apz()
+	public static Image GetFailedImage()
 	{
 		return new Bitmap(1, 1);
 	}

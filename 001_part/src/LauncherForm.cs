@@ -338,7 +338,7 @@ public sealed class LauncherForm : BaseForm
 				progressPicture.TabStop = false;
 				completedPicture.BackColor = Color.Transparent;
 				completedPicture.ErrorImage = null;
-				completedPicture.Image = ImageCatalog.aqa();
+				completedPicture.Image = ImageCatalog.GetCompletedImage();
 				completedPicture.InitialImage = null;
 				completedPicture.Location = new Point(271, 32);
 				completedPicture.Name = StringResolver.Get(-1673683656);
@@ -377,7 +377,7 @@ public sealed class LauncherForm : BaseForm
 				titleLabel.Text = StringResolver.Get(-1673683381);
 				errorPicture.BackColor = Color.Transparent;
 				errorPicture.ErrorImage = null;
-				errorPicture.Image = ImageCatalog.apz();
+				errorPicture.Image = ImageCatalog.GetFailedImage();
 				errorPicture.InitialImage = null;
 				errorPicture.Location = new Point(366, 92);
 				errorPicture.Margin = new Padding(0);

@@ -596,7 +596,7 @@ public sealed class LauncherForm2 : BaseForm
         busyPicture.TabStop = false;
         errorPicture.BackColor = Color.Transparent;
         errorPicture.ErrorImage = null;
-        errorPicture.Image = (Image)ImageCatalog.aqa();
+        errorPicture.Image = (Image)ImageCatalog.GetCompletedImage();
         errorPicture.InitialImage = null;
         errorPicture.Location = new Point(271, 32);
         errorPicture.Name = StringResolver.Get(-1673683656);
@@ -635,7 +635,7 @@ public sealed class LauncherForm2 : BaseForm
         titleLabel.Text = StringResolver.Get(-1673683381);
         successPicture.BackColor = Color.Transparent;
         successPicture.ErrorImage = null;
-        successPicture.Image = (Image)ImageCatalog.apz();
+        successPicture.Image = (Image)ImageCatalog.GetFailedImage();
         successPicture.InitialImage = null;
         successPicture.Location = new Point(366, 92);
         successPicture.Margin = new Padding(0);
