@@ -704,7 +704,7 @@ public sealed class LauncherForm : BaseForm
 
 			private void ShowFailedLayout()
 			{
-				ThreadRunner.Start(new ThreadStart(StartupTasks.awf), StringResolver.Get(-1673672231));
+				ThreadRunner.Start(new ThreadStart(StartupTasks.OnFailed), StringResolver.Get(-1673672231));
 				ThreadRunner.Start(new ThreadStart(ThrowStoredError), StringResolver.Get(-1673672231));
 				titleLabel.Text = StringResolver.Get(-1673682587);
 				statusLabel.Location = new Point(64, 80);
@@ -744,11 +744,11 @@ public sealed class LauncherForm : BaseForm
 						switch (manager.GetPhase())
 						{
 							case UpdatePhase.Checking:
-								ThreadRunner.Start(new ThreadStart(StartupTasks.awb), StringResolver.Get(-1673672231));
+								ThreadRunner.Start(new ThreadStart(StartupTasks.OnChecking), StringResolver.Get(-1673672231));
 								UpdateStatus(StringResolver.Get(-1673682674), UiState.Running);
 								break;
 							case UpdatePhase.Downloading:
-								ThreadRunner.Start(new ThreadStart(StartupTasks.awc), StringResolver.Get(-1673672231));
+								ThreadRunner.Start(new ThreadStart(StartupTasks.OnDownloading), StringResolver.Get(-1673672231));
 								UpdateStatus(StringResolver.Get(-1673682671), UiState.Running);
 								// Holds the raising thread for one second after the status text is
 								// shown, so the step stays visible before the next phase can be
@@ -759,7 +759,7 @@ public sealed class LauncherForm : BaseForm
 								UpdateStatus(StringResolver.Get(-1673682492), UiState.Running);
 								break;
 							case UpdatePhase.Installing:
-								ThreadRunner.Start(new ThreadStart(StartupTasks.awd), StringResolver.Get(-1673672231));
+								ThreadRunner.Start(new ThreadStart(StartupTasks.OnInstalling), StringResolver.Get(-1673672231));
 								UpdateStatus(StringResolver.Get(-1673682453), UiState.Running);
 								Thread.Sleep(1000);
 								break;
@@ -778,7 +778,7 @@ public sealed class LauncherForm : BaseForm
 								UpdateStatus(string.Empty, UiState.Failed);
 								break;
 							case UpdatePhase.Completed:
-								ThreadRunner.Start(new ThreadStart(StartupTasks.awe), StringResolver.Get(-1673672231));
+								ThreadRunner.Start(new ThreadStart(StartupTasks.OnCompleted), StringResolver.Get(-1673672231));
 								UpdateStatus(StringResolver.Get(-1673682510), UiState.Completed);
 								break;
 						}

@@ -721,7 +721,7 @@ public sealed class LauncherForm2 : BaseForm
 
     private void ShowFinishedLayout()
     {
-        ThreadRunner.Start(new ThreadStart(StartupTasks.awf), StringResolver.Get(-1673672231));
+        ThreadRunner.Start(new ThreadStart(StartupTasks.OnFailed), StringResolver.Get(-1673672231));
         // This runs on its own thread, so the exception it throws does not reach this form's
         // handlers.
         ThreadRunner.Start(new ThreadStart(CheckErrorFile), StringResolver.Get(-1673672231));
@@ -762,11 +762,11 @@ public sealed class LauncherForm2 : BaseForm
                 switch (monitor.GetPhase())
                 {
                     case UpdatePhase.Checking:
-                        ThreadRunner.Start(new ThreadStart(StartupTasks.awb), StringResolver.Get(-1673672231));
+                        ThreadRunner.Start(new ThreadStart(StartupTasks.OnChecking), StringResolver.Get(-1673672231));
                         ReportStatus(StringResolver.Get(-1673682674), UiState.Running);
                         break;
                     case UpdatePhase.Downloading:
-                        ThreadRunner.Start(new ThreadStart(StartupTasks.awc), StringResolver.Get(-1673672231));
+                        ThreadRunner.Start(new ThreadStart(StartupTasks.OnDownloading), StringResolver.Get(-1673672231));
                         ReportStatus(StringResolver.Get(-1673682671), UiState.Running);
                         // This sleep runs on whatever thread raised PropertyChanged. It holds each
                         // reported phase on screen for at least a second before the next
@@ -777,7 +777,7 @@ public sealed class LauncherForm2 : BaseForm
                         ReportStatus(StringResolver.Get(-1673682492), UiState.Running);
                         break;
                     case UpdatePhase.Installing:
-                        ThreadRunner.Start(new ThreadStart(StartupTasks.awd), StringResolver.Get(-1673672231));
+                        ThreadRunner.Start(new ThreadStart(StartupTasks.OnInstalling), StringResolver.Get(-1673672231));
                         ReportStatus(StringResolver.Get(-1673682453), UiState.Running);
                         Thread.Sleep(1000);
                         break;
@@ -795,7 +795,7 @@ public sealed class LauncherForm2 : BaseForm
                         ReportStatus(string.Empty, UiState.Failed);
                         break;
                     case UpdatePhase.Completed:
-                        ThreadRunner.Start(new ThreadStart(StartupTasks.awe), StringResolver.Get(-1673672231));
+                        ThreadRunner.Start(new ThreadStart(StartupTasks.OnCompleted), StringResolver.Get(-1673672231));
                         ReportStatus(StringResolver.Get(-1673682510), UiState.Completed);
                         break;
                 }

@@ -20,7 +20,7 @@ public static class StartupTasks
 	/// <summary>
 	/// Checking: reads the manifest the UpdateUrl setting names (lines version=, package=, sha256=).
 	/// </summary>
-	public static void awb()
+	public static void OnChecking()
 	{
 		Step(ReadManifest, UpdatePhase.Downloading);
 	}
@@ -28,7 +28,7 @@ public static class StartupTasks
 	/// <summary>
 	/// Downloading: fetches the package, reporting progress; then Verifying: compares its SHA-256 with the manifest's.
 	/// </summary>
-	public static void awc()
+	public static void OnDownloading()
 	{
 		if (Step(Download, UpdatePhase.Verifying))
 		{
@@ -39,7 +39,7 @@ public static class StartupTasks
 	/// <summary>
 	/// Installing: copies the package into the program's folder; CleaningUp: deletes the download; Finishing; Completed.
 	/// </summary>
-	public static void awd()
+	public static void OnInstalling()
 	{
 		if (Step(Install, UpdatePhase.CleaningUp) && Step(DeletePackage, UpdatePhase.Finishing))
 		{
@@ -50,7 +50,7 @@ public static class StartupTasks
 	/// <summary>
 	/// Completed: records the installed version, which AppVersion reads.
 	/// </summary>
-	public static void awe()
+	public static void OnCompleted()
 	{
 		File.WriteAllText(AppVersion.FilePath, version);
 	}
@@ -58,7 +58,7 @@ public static class StartupTasks
 	/// <summary>
 	/// Failed: deletes what the failed run downloaded.
 	/// </summary>
-	public static void awf()
+	public static void OnFailed()
 	{
 		if (packagePath != null)
 		{
