@@ -45,12 +45,12 @@ public sealed class LauncherForm2 : BaseForm
     private ImageButton installButton;
     private ImageButton cancelButton;
     private PictureBox busyPicture;
-    private PictureBox errorPicture;
+    private PictureBox completedPicture;
     private MessagePanel messagePanel;
     private HeadlineLabel headlineLabel;
     private PictureBox backgroundPicture;
     private Label titleLabel;
-    private PictureBox successPicture;
+    private PictureBox errorPicture;
     private ImageButton finishButton;
     private LinkLabel infoLink;
     private Label percentLabel;
@@ -162,8 +162,8 @@ public sealed class LauncherForm2 : BaseForm
                 ShowControl(finishButton, false);
                 ShowControl(installButton, false);
                 ShowControl(busyPicture, true);
+                ShowControl(completedPicture, false);
                 ShowControl(errorPicture, false);
-                ShowControl(successPicture, false);
                 ShowControl(titleLabel, false);
                 ShowControl(statusLabel, true);
                 ShowControl(infoLink, false);
@@ -179,8 +179,8 @@ public sealed class LauncherForm2 : BaseForm
                 ShowControl(finishButton, true);
                 ShowControl(installButton, false);
                 ShowControl(busyPicture, false);
-                ShowControl(errorPicture, false);
-                ShowControl(successPicture, true);
+                ShowControl(completedPicture, false);
+                ShowControl(errorPicture, true);
                 // Finished shows the title and link and hides status. Failed shows status and
                 // title together, so the user sees the failure text under the headline.
                 ShowControl(titleLabel, true);
@@ -196,8 +196,8 @@ public sealed class LauncherForm2 : BaseForm
                 ShowControl(finishButton, true);
                 ShowControl(installButton, true);
                 ShowControl(busyPicture, false);
-                ShowControl(errorPicture, true);
-                ShowControl(successPicture, false);
+                ShowControl(completedPicture, true);
+                ShowControl(errorPicture, false);
                 ShowControl(titleLabel, true);
                 ShowControl(statusLabel, true);
                 ShowControl(infoLink, false);
@@ -252,13 +252,13 @@ public sealed class LauncherForm2 : BaseForm
         {
             ShowControl(messagePanel, true);
             ShowControl(headlineLabel, true);
-            ShowControl(errorPicture, false);
+            ShowControl(completedPicture, false);
         }
         else
         {
             ShowControl(messagePanel, false);
             ShowControl(headlineLabel, false);
-            ShowControl(errorPicture, true);
+            ShowControl(completedPicture, true);
         }
     }
 
@@ -395,30 +395,30 @@ public sealed class LauncherForm2 : BaseForm
         fontStyle = new FontStyle2();
         itemStyle = new ItemStyle();
         busyPicture = new PictureBox();
-        errorPicture = new PictureBox();
+        completedPicture = new PictureBox();
         messagePanel = new MessagePanel();
         headlineLabel = new HeadlineLabel(components);
         backgroundPicture = new PictureBox();
         titleLabel = new Label();
-        successPicture = new PictureBox();
+        errorPicture = new PictureBox();
         finishButton = new ImageButton();
         infoLink = new LinkLabel();
         percentLabel = new Label();
         statusLabel = new Label();
         ContentPanel.SuspendLayout();
         ((ISupportInitialize)busyPicture).BeginInit();
-        ((ISupportInitialize)errorPicture).BeginInit();
+        ((ISupportInitialize)completedPicture).BeginInit();
         ((ISupportInitialize)backgroundPicture).BeginInit();
-        ((ISupportInitialize)successPicture).BeginInit();
+        ((ISupportInitialize)errorPicture).BeginInit();
         SuspendLayout();
         ContentPanel.BackgroundImage = (Image)componentResourceManager.GetObject(StringResolver.Get(-1673684131));
         ContentPanel.Controls.Add(percentLabel);
         ContentPanel.Controls.Add(progressBar);
         ContentPanel.Controls.Add(titleLabel);
-        ContentPanel.Controls.Add(successPicture);
+        ContentPanel.Controls.Add(errorPicture);
         ContentPanel.Controls.Add(infoLink);
         ContentPanel.Controls.Add(statusLabel);
-        ContentPanel.Controls.Add(errorPicture);
+        ContentPanel.Controls.Add(completedPicture);
         ContentPanel.Controls.Add(busyPicture);
         ContentPanel.Controls.Add(headlineLabel);
         ContentPanel.Controls.Add(messagePanel);
@@ -594,15 +594,15 @@ public sealed class LauncherForm2 : BaseForm
         busyPicture.Size = new Size(380, 155);
         busyPicture.TabIndex = 5;
         busyPicture.TabStop = false;
-        errorPicture.BackColor = Color.Transparent;
-        errorPicture.ErrorImage = null;
-        errorPicture.Image = (Image)ImageCatalog.GetCompletedImage();
-        errorPicture.InitialImage = null;
-        errorPicture.Location = new Point(271, 32);
-        errorPicture.Name = StringResolver.Get(-1673683656);
-        errorPicture.Size = new Size(241, 188);
-        errorPicture.TabIndex = 8;
-        errorPicture.TabStop = false;
+        completedPicture.BackColor = Color.Transparent;
+        completedPicture.ErrorImage = null;
+        completedPicture.Image = (Image)ImageCatalog.GetCompletedImage();
+        completedPicture.InitialImage = null;
+        completedPicture.Location = new Point(271, 32);
+        completedPicture.Name = StringResolver.Get(-1673683656);
+        completedPicture.Size = new Size(241, 188);
+        completedPicture.TabIndex = 8;
+        completedPicture.TabStop = false;
         messagePanel.BackColor = Color.Transparent;
         messagePanel.ForeColor = Color.FromArgb(56, 56, 56);
         messagePanel.Location = new Point(0, 0);
@@ -633,16 +633,16 @@ public sealed class LauncherForm2 : BaseForm
         titleLabel.Size = new Size(110, 16);
         titleLabel.TabIndex = 11;
         titleLabel.Text = StringResolver.Get(-1673683381);
-        successPicture.BackColor = Color.Transparent;
-        successPicture.ErrorImage = null;
-        successPicture.Image = (Image)ImageCatalog.GetFailedImage();
-        successPicture.InitialImage = null;
-        successPicture.Location = new Point(366, 92);
-        successPicture.Margin = new Padding(0);
-        successPicture.Name = StringResolver.Get(-1673683368);
-        successPicture.Size = new Size(216, 110);
-        successPicture.TabIndex = 8;
-        successPicture.TabStop = false;
+        errorPicture.BackColor = Color.Transparent;
+        errorPicture.ErrorImage = null;
+        errorPicture.Image = (Image)ImageCatalog.GetFailedImage();
+        errorPicture.InitialImage = null;
+        errorPicture.Location = new Point(366, 92);
+        errorPicture.Margin = new Padding(0);
+        errorPicture.Name = StringResolver.Get(-1673683368);
+        errorPicture.Size = new Size(216, 110);
+        errorPicture.TabIndex = 8;
+        errorPicture.TabStop = false;
         finishButton.BackColor = Color.Transparent;
         finishButton.BackgroundImage = (Image)componentResourceManager.GetObject(StringResolver.Get(-1673683330));
         finishButton.BackgroundImageLayout = ImageLayout.Stretch;
@@ -707,9 +707,9 @@ public sealed class LauncherForm2 : BaseForm
         ContentPanel.ResumeLayout(false);
         ContentPanel.PerformLayout();
         ((ISupportInitialize)busyPicture).EndInit();
-        ((ISupportInitialize)errorPicture).EndInit();
+        ((ISupportInitialize)completedPicture).EndInit();
         ((ISupportInitialize)backgroundPicture).EndInit();
-        ((ISupportInitialize)successPicture).EndInit();
+        ((ISupportInitialize)errorPicture).EndInit();
         ResumeLayout(false);
     }
 
