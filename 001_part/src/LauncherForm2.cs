@@ -59,7 +59,7 @@ public sealed class LauncherForm2 : BaseForm
     public LauncherForm2()
     {
         InitializeComponent();
-        // The panel is bound to the headline so both are toggled together by UpdateErrorPanel.
+        // The panel is bound to the headline so both are toggled together by ShowCompletedContent.
         messagePanel.SetHeadline(headlineLabel);
         progressAction = new IntAction(SetProgress);
         statusAction = new StringAction(SetStatus);
@@ -186,7 +186,7 @@ public sealed class LauncherForm2 : BaseForm
                 ShowControl(titleLabel, true);
                 ShowControl(statusLabel, false);
                 ShowControl(infoLink, true);
-                this.Invoke(new UiStateAction(ShowFinishedLayout));
+                this.Invoke(new UiStateAction(ShowFailedLayout));
                 return;
             case UiState.Completed:
                 ShowControl(cancelButton, false);
@@ -201,8 +201,8 @@ public sealed class LauncherForm2 : BaseForm
                 ShowControl(titleLabel, true);
                 ShowControl(statusLabel, true);
                 ShowControl(infoLink, false);
-                this.Invoke(new UiStateAction(ShowErrorLayout));
-                UpdateErrorPanel();
+                this.Invoke(new UiStateAction(ShowCompletedLayout));
+                ShowCompletedContent();
                 return;
         }
     }
@@ -242,10 +242,10 @@ public sealed class LauncherForm2 : BaseForm
     }
 
     /// <summary>
-    /// This is called only from the Failed state. With showDetails off, the error image shows
+    /// This is called only from the Completed state. With showDetails off, the completed image shows
     /// instead of the message panel.
     /// </summary>
-    private void UpdateErrorPanel()
+    private void ShowCompletedContent()
     {
         ShowControl(busyPicture, false);
         if (showDetails)
@@ -719,7 +719,7 @@ public sealed class LauncherForm2 : BaseForm
         SetBusy(true);
     }
 
-    private void ShowFinishedLayout()
+    private void ShowFailedLayout()
     {
         ThreadRunner.Start(new ThreadStart(StartupTasks.OnFailed), StringResolver.Get(-1673672231));
         // This runs on its own thread, so the exception it throws does not reach this form's
@@ -730,7 +730,7 @@ public sealed class LauncherForm2 : BaseForm
         SetBusy(false);
     }
 
-    private void ShowErrorLayout()
+    private void ShowCompletedLayout()
     {
         titleLabel.Text = StringResolver.Get(-1673683381);
         statusLabel.Location = new Point(64, 80);
