@@ -807,8 +807,8 @@ public sealed class LauncherForm2 : BaseForm
     }
 
     public delegate void UiStateAction();
-    private delegate void ControlBoolAction(Control p0, bool p1);
-    private delegate void StringAction(String p0);
-    private delegate void ControlStringAction(Control p0, String p1);
-    private delegate void IntAction(Int32 p0);
+    private delegate void ControlBoolAction(Control control, bool value);
+    private delegate void StringAction(String value);
+    private delegate void ControlStringAction(Control control, String value);
+    private delegate void IntAction(Int32 value);
 }
