@@ -280,12 +280,12 @@ public sealed class LauncherForm2 : BaseForm
         {
             try
             {
-                string text = string.Format(StringResolver.Get(-1673682926), AppPaths.GetAppDirectory(), AppVersion.GetVersion());
+                string path = string.Format(StringResolver.Get(-1673682926), AppPaths.GetAppDirectory(), AppVersion.GetVersion());
                 // This prefers the versioned file built from the app directory and version.
                 // Otherwise it falls back to a second path built from the app directory alone.
-                if (File.Exists(text))
+                if (File.Exists(path))
                 {
-                    Process.Start(text);
+                    Process.Start(path);
                 }
                 else
                 {
@@ -739,15 +739,15 @@ public sealed class LauncherForm2 : BaseForm
 
     private static void CheckErrorFile()
     {
-        string text = Path.Combine(AppPaths.GetAppDirectory(), StringResolver.Get(-1673687664));
-        if (!File.Exists(text))
+        string path = Path.Combine(AppPaths.GetAppDirectory(), StringResolver.Get(-1673687664));
+        if (!File.Exists(path))
         {
             return;
         }
-        string text2 = File.ReadAllText(text);
+        string message = File.ReadAllText(path);
         // The whole file content becomes the exception message. An empty file still throws, just
         // with an empty message.
-        throw new Exception(text2);
+        throw new Exception(message);
     }
 
     private void OnMonitorPropertyChanged(object sender, PropertyChangedEventArgs e)
