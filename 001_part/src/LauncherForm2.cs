@@ -596,7 +596,7 @@ public sealed class LauncherForm2 : BaseForm
         busyPicture.TabStop = false;
         completedPicture.BackColor = Color.Transparent;
         completedPicture.ErrorImage = null;
-        completedPicture.Image = (Image)ImageCatalog.GetCompletedImage();
+        completedPicture.Image = ImageCatalog.GetCompletedImage();
         completedPicture.InitialImage = null;
         completedPicture.Location = new Point(271, 32);
         completedPicture.Name = StringResolver.Get(-1673683656);
@@ -635,7 +635,7 @@ public sealed class LauncherForm2 : BaseForm
         titleLabel.Text = StringResolver.Get(-1673683381);
         errorPicture.BackColor = Color.Transparent;
         errorPicture.ErrorImage = null;
-        errorPicture.Image = (Image)ImageCatalog.GetFailedImage();
+        errorPicture.Image = ImageCatalog.GetFailedImage();
         errorPicture.InitialImage = null;
         errorPicture.Location = new Point(366, 92);
         errorPicture.Margin = new Padding(0);
