@@ -93,10 +93,7 @@ public sealed class LauncherForm2 : BaseForm
     /// </summary>
     private void InvokeSetEnabled(Control control, Boolean enabled)
     {
-        Object[] array = new Object[2];
-        array[0] = control;
-        array[1] = enabled;
-        control.Invoke(enabledAction, array);
+        control.Invoke(enabledAction, new Object[] { control, enabled });
     }
 
     /// <summary>
@@ -115,9 +112,7 @@ public sealed class LauncherForm2 : BaseForm
     /// </summary>
     private void ReportProgress(Int32 value)
     {
-        Object[] array = new Object[1];
-        array[0] = value;
-        progressBar.Invoke(progressAction, array);
+        progressBar.Invoke(progressAction, new Object[] { value });
     }
 
     private void SetStatus(String status)
@@ -131,9 +126,7 @@ public sealed class LauncherForm2 : BaseForm
     /// </summary>
     private void ReportStatus(String status, UiState state)
     {
-        Object[] array = new Object[1];
-        array[0] = status;
-        statusLabel.Invoke(statusAction, array);
+        statusLabel.Invoke(statusAction, new Object[] { status });
         if (state == UiState.Unchanged)
         {
             return;
@@ -212,18 +205,12 @@ public sealed class LauncherForm2 : BaseForm
     /// </summary>
     private void ShowControl(Control control, Boolean visible)
     {
-        Object[] array = new Object[2];
-        array[0] = control;
-        array[1] = visible;
-        control.Invoke(visibleAction, array);
+        control.Invoke(visibleAction, new Object[] { control, visible });
     }
 
     private void InvokeSetText(Control control, String text)
     {
-        Object[] array = new Object[2];
-        array[0] = control;
-        array[1] = text;
-        control.Invoke(textAction, array);
+        control.Invoke(textAction, new Object[] { control, text });
     }
 
     /// <summary>
