@@ -222,8 +222,7 @@ public sealed class LauncherForm2 : BaseForm
         SetState(UiState.Running);
         if (subscribe)
         {
-            UpdateManager monitor = UpdateManager.GetInstance();
-            monitor.PropertyChanged += OnMonitorPropertyChanged;
+            UpdateManager.GetInstance().PropertyChanged += OnMonitorPropertyChanged;
         }
         UpdateManager.Start();
     }
