@@ -107,7 +107,7 @@ namespace Quabevo.Tests.View
         [Fact]
         public void ProjectDialog_NewPostsTheTypedProjectAndAStoredOneIsPutUnderItsId()
         {
-            // As BillDetailViewModel.2.cs opens it: Init(null, cb) for a new project, Init(project, cb) to edit one.
+            // As BillDetailViewModelOfT.cs opens it: Init(null, cb) for a new project, Init(project, cb) to edit one.
             Project created = null;
             var seen = Serve(request => request.StartsWith("GET")
                 ? "{\"retCode\":\"0\",\"data\":{\"id\":7,\"projectName\":\"Site A\"}}"
@@ -158,7 +158,7 @@ namespace Quabevo.Tests.View
         public void TransferEdit_ReloadsTheStoredBillAndItsSaveKeepsTheNumber()
         {
             // AllocateBillDetailViewModel.LoadModifyInfo reloads the list's row through LoadRelativeEntity and its Save sends
-            // SaveEdit(CurrentInfo); neither runs whole under Mono (the warehouse container at BillDetailViewModel.cs:84 and
+            // SaveEdit(CurrentInfo); neither runs whole under Mono (the warehouse container at BillDetailViewModelOfTAndTProd.cs:84 and
             // the base Save's IOurInfoService come from ClassFactory).
             AllocateBillInfo edited = null;
             var seen = Serve(request => request.StartsWith("GET")
