@@ -7,8 +7,8 @@ namespace Quabevo.Data.Entity.QuabevoInfo {
     /// </summary>
     public class QuabevoBehaviorsLog {
         /// <summary>
-        /// The file is named QuabevoLogEntity but the class is QuabevoBehaviorsLog. The summary
-        /// is copied from QuabevoBasicInfo, yet this type does not derive from it.
+        /// The class summary is the one QuabevoBasicInfo carries, yet this type does not derive
+        /// from it.
         /// </summary>
         [JsonProperty("clientId")]
         public string ClientId { get; set; }
