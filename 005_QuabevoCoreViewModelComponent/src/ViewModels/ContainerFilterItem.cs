@@ -24,7 +24,7 @@ namespace Quabevo.Core.ViewModelComponent.ViewModels {
         protected virtual void OnPropertyChanged(string propertyName) {
             PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
             if (propertyChanged != null)
-                propertyChanged((object)this, new PropertyChangedEventArgs(propertyName));
+                propertyChanged(this, new PropertyChangedEventArgs(propertyName));
         }
 
         #endregion
