@@ -378,8 +378,7 @@ namespace Quabevo.Core.Infrastructure.Extensions
 
         public static object AsDynamic(this object obj)
         {
-            var ret = obj;
-            return ret;
+            return obj;
         }
 
         /// <summary>
