@@ -733,8 +733,7 @@ namespace Quabevo.Core.ViewModelComponent
                 return null;
             }
 
-            var drvm = ContainerViewModel.GetActiveItem() as IDetailViewModel;
-            return drvm;
+            return ContainerViewModel.GetActiveItem() as IDetailViewModel;
         }
 
         public virtual void InitCustomPropInfos(string propNameDeleted = null) { }
