@@ -70,8 +70,7 @@ namespace Quabevo.Domain.Modules.Home
                 // The time is compared with the start of today, so anything earlier today still
                 // counts as current, and only times from before today, or a missing time, count as
                 // expired.
-                var flag = AppointmentTime == null || AppointmentTime.Value < DateTime.Now.Date ? true : false;
-                return flag;
+                return AppointmentTime == null || AppointmentTime.Value < DateTime.Now.Date;
             }
         }
 
