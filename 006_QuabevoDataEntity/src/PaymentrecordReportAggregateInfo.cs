@@ -36,9 +36,9 @@ namespace Quabevo.Data.Entity
             get { return _differenceAmount; }
             set
             {
-                // Null stays null, so "no difference" is not shown as 0; e.g. 12.345 is stored as
-                // 12.35 under Math.Round's default to-even rule... wait, 12.345 as a double rounds
-                // to 12.34 or 12.35 by binary representation.
+                // Null stays null, so "no difference" is not shown as 0; other values are rounded to
+                // two decimals by Math.Round's default to-even rule, applied to the double as stored
+                // in binary.
                 if (value != null)
                 {
                     _differenceAmount = Math.Round(value.Value, 2);
