@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
+using Quabevo.Core.Infrastructure;
 using Quabevo.Core.Infrastructure.Extensions;
 using System.Collections.ObjectModel;
 
@@ -215,7 +216,7 @@ namespace Quabevo.Data.Entity
             var record = new RecordInfoOfPayment
                 {
                     BillNo = info.BillNo,
-                    Amount = Math.Round(info.AggregateAmount, 2, MidpointRounding.AwayFromZero),
+                    Amount = Math.Round(info.AggregateAmount, Round.AmountDigits, MidpointRounding.AwayFromZero),
                     CustomBillNo = info.CustomBillNo
                 };
             entity.Records.Add(record);
