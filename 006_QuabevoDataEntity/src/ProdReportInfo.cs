@@ -40,8 +40,7 @@ namespace Quabevo.Data.Entity
         {
             get
             {
-                var result = _quantity;
-                return result ?? 0;
+                return _quantity ?? 0;
             }
             set
             {
