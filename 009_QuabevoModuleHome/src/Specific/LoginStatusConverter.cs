@@ -38,8 +38,7 @@ namespace Quabevo.Module.Home.Specific
         {
             // Expects a boxed int, or an enum backed by int. It returns the number as text, for
             // example 2 becomes "2".
-            var status = ((int)value).ToString();
-            return status;
+            return ((int)value).ToString();
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
