@@ -45,8 +45,7 @@ namespace Quabevo.Module.Report.ViewModels
             {
                 // The project list without the "全部" (all) entry, for places that need real project
                 // names only.
-                var temp = ProjectNames.Where(x => x != "全部").Select(x => x).ToList();
-                return temp;
+                return ProjectNames.Where(x => x != "全部").Select(x => x).ToList();
             }
         }
 
