@@ -234,7 +234,7 @@ namespace Quabevo.Module.Home.ViewModels
 
         public bool HasDemoDate()
         {
-            var flag = false;
+            var hasDemoData = false;
 
             // Any failure while querying the repository is reported as false.
             try
@@ -242,16 +242,16 @@ namespace Quabevo.Module.Home.ViewModels
                 var phoneUserProcessedRepository = IocApp.Get<IStatisticCountRepository>();
                 if (phoneUserProcessedRepository != null)
                 {
-                    flag = phoneUserProcessedRepository.IsDemoShow();
+                    hasDemoData = phoneUserProcessedRepository.IsDemoShow();
                 }
             }
             catch (Exception)
             {
-                flag = false;
+                hasDemoData = false;
             }
 
 
-            return flag;
+            return hasDemoData;
         }
 
         public void OpenMessageCenter(string tab)
