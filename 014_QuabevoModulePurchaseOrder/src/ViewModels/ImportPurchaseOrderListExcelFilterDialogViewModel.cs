@@ -338,12 +338,12 @@ namespace Quabevo.Module.PurchaseOrder.ViewModels
             int importCount = 0;
             IocApp.Get<IShellViewModel>().Loading("系统正在努力导入数据中…", () =>
             {
-                bool flag = false;
+                bool parsed = false;
                 var viewModel = IocApp.Get<IPurchaseOrderBillListManagerViewModel>();
                 var list = new List<PurchaseOrderBillInfo>();
-                flag = viewModel.ImportExcelFile(ImportFilePath, SelectedSupplierInfo, list);
+                parsed = viewModel.ImportExcelFile(ImportFilePath, SelectedSupplierInfo, list);
 
-                if (flag)
+                if (parsed)
                 {
                     // Saving happens only when the Excel parse succeeds; a failed parse saves
                     // nothing.
@@ -351,7 +351,7 @@ namespace Quabevo.Module.PurchaseOrder.ViewModels
 
                     importCount = list.Count;
                 }
-                return flag;
+                return parsed;
             }, () =>
             {
                 TryClose();
