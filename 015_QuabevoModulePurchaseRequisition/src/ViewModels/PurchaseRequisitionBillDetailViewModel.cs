@@ -243,14 +243,14 @@ namespace Quabevo.Module.PurchaseRequisition.ViewModels
             {
                 if (info != null)
                 {
-                    var obj = (info as Employee);
-                    _currentInfo.OurContacterName = obj.EmployeeName;
-                    _currentInfo.OurEmail = obj.Email;
-                    _currentInfo.ExtNumber = obj.ExtNumber;
-                    _currentInfo.OurTelCountryNo = obj.TelCountryNo;
-                    _currentInfo.OurTelNo = obj.TelNo;
-                    _currentInfo.OurMobie = obj.Mobie;
-                    _currentInfo.OurName = obj.Department;
+                    var employee = (info as Employee);
+                    _currentInfo.OurContacterName = employee.EmployeeName;
+                    _currentInfo.OurEmail = employee.Email;
+                    _currentInfo.ExtNumber = employee.ExtNumber;
+                    _currentInfo.OurTelCountryNo = employee.TelCountryNo;
+                    _currentInfo.OurTelNo = employee.TelNo;
+                    _currentInfo.OurMobie = employee.Mobie;
+                    _currentInfo.OurName = employee.Department;
                 }
                 CloseChildView();
             });
