@@ -136,11 +136,11 @@ namespace Quabevo.Module.PurchaseRequisition.ViewModels
         /// </summary>
         public void Order()
         {
-            bool flag = true;
+            bool showOrderForm = true;
             if (_currentInfo.PurchaseOrderBillInfos.IsHavingItems())
                 if (MessageDialogView.ShowWarning(SelfView, "该单据已经发生过订购业务，确定要继续订购吗？", MessageDialogButton.OK) == MessageDialogResult.OK)
-                    flag = false;
-            if (flag)
+                    showOrderForm = false;
+            if (showOrderForm)
                 ViewManager.ShowDetail<IPurchaseOrderBillDetailViewModel>(DetailViewModelMode.New, _currentInfo);
         }
 
