@@ -529,8 +529,8 @@ namespace Quabevo.Module.ReceiverInfo.ViewModels
           //（1）如果物品列表的数量是1条，且名称为空，则视之为首新建页面的默认物品行
           //（2）此情形需要先做清空操作
           //（3）否则不进行此操作
-          var obj = x as IList<ProdInfo>;
-          if (obj == null || !obj.Any()) return;
+          var prodInfos = x as IList<ProdInfo>;
+          if (prodInfos == null || !prodInfos.Any()) return;
 
           // A single line with no name is the blank placeholder row of a new bill and is removed
           // so the chosen products do not follow an empty line.
