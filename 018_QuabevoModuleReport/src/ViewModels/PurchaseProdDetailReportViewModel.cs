@@ -60,10 +60,10 @@ namespace Quabevo.Module.Report.ViewModels
 
             // The end bound is exclusive at midnight after EndDate, so receipts timed on any hour
             // of the last day are included.
-            var list5 = receiverBills.Where(p => p.ReceiverDate >= StartDate && p.ReceiverDate < EndDate.AddDays(1)); 
-            var list6 = returnedBills.Where(p => p.ReturnedDate >= StartDate && p.ReturnedDate < EndDate.AddDays(1)); 
+            var receiverBillsInRange = receiverBills.Where(p => p.ReceiverDate >= StartDate && p.ReceiverDate < EndDate.AddDays(1)); 
+            var returnedBillsInRange = returnedBills.Where(p => p.ReturnedDate >= StartDate && p.ReturnedDate < EndDate.AddDays(1)); 
              
-            foreach (var rb in list5)
+            foreach (var rb in receiverBillsInRange)
             {
                 foreach (var prod in rb.ProdInfos)
                 {
@@ -118,7 +118,7 @@ namespace Quabevo.Module.Report.ViewModels
 
             // Returns run after all receipts, so the unit price set above reflects receipts only
             // and is not recomputed here.
-            foreach (var rb in list6)
+            foreach (var rb in returnedBillsInRange)
             {
                 foreach (var prod in rb.ProdInfos)
                 {
