@@ -144,7 +144,7 @@ namespace Quabevo.Module.Report.ProductPurchaseOrderDetail
         public override void InitTableData()
         {
             var builder = new StringBuilder();
-            var str = GetProdCondition();
+            var prodCondition = GetProdCondition();
             builder.AppendLine("--物品订购明细表");
             builder.AppendLine("select c.[CategoryName],a.[ProdNo],a.SupplierName,b.ProdCustomNo,b.[ProdName],b.[DescItem],b.[Unit],a.BillCount,cast(a.Quantity  as float) Quantity,cast(a.Amount as float) Amount,cast(a.AvgragePrice as float) AvgragePrice");
             builder.AppendLine("from ");
@@ -160,8 +160,8 @@ namespace Quabevo.Module.Report.ProductPurchaseOrderDetail
             builder.AppendLine(string.Format("	inner join BILL_PURCHASE_ORDER b on a.FK_BILL_NO=b.BillNo and PURCHASEORDERDATE>=date('{0}') and PURCHASEORDERDATE<date('{1}','+1 day') and b.isDeleted=0", StartDate.ToString("yyyy-MM-dd"), EndDate.ToString("yyyy-MM-dd")));
             // The product filter is added only when a product condition exists; otherwise every
             // product in the range is reported.
-            if (str != string.Empty)
-                builder.AppendLine(string.Format("and a.ProdNo in ({0})", str));
+            if (prodCondition != string.Empty)
+                builder.AppendLine(string.Format("and a.ProdNo in ({0})", prodCondition));
             builder.AppendLine("	group by a.[ProdNo],b.SupplierName");
             builder.AppendLine(") a");
             builder.AppendLine("inner join  PROD_INFO b on a.ProdNo=b.ProdNo");
