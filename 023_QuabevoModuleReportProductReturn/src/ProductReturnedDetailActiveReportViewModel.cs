@@ -96,7 +96,7 @@ namespace Quabevo.Module.Report.ProductReturnedDetail
         public override void InitTableData()
         {
             StringBuilder sql = new StringBuilder();
-            string td = GetProdCondition();
+            string prodCondition = GetProdCondition();
 
             sql.AppendLine("--物品退货明细表");
             // Quantity and Amount are cast to float in SQL, so the values read into the list are
@@ -114,11 +114,11 @@ namespace Quabevo.Module.Report.ProductReturnedDetail
             // not including 04-01.
             sql.AppendLine(string.Format("		inner join  BILL_RETURNED b on a.FK_BILL_NO=b.BillNo  and b.RETURNEDDATE>=date('{0}') and b.RETURNEDDATE<date('{1}','+1 day') and b.isDeleted=0", StartDate.ToString("yyyy-MM-dd"), EndDate.ToString("yyyy-MM-dd")));
             //如果有选择物品，添加物品条件
-            if (td != string.Empty)
+            if (prodCondition != string.Empty)
             {
                 // Only added when products are selected; with an empty condition every product is
                 // reported.
-                sql.AppendLine(string.Format("and a.ProdNo in ({0})", td));
+                sql.AppendLine(string.Format("and a.ProdNo in ({0})", prodCondition));
             }
             // One row per product and supplier, so a product returned to two suppliers appears
             // twice.
