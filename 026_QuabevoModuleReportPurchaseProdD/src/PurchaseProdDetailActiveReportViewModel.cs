@@ -67,11 +67,11 @@ namespace Quabevo.Module.Report.PurchaseProdDetail
 
 
                 this.ArChartSource = new List<ActiiveRePortsChartDataInfo>();
-                foreach (var value2 in parseSource)
+                foreach (var supplierAmount in parseSource)
                 {
                     // Amount becomes a fraction of the product total, e.g. 250 of 1000 gives 0.25;
                     // a zero total yields 0 for every supplier instead of dividing by zero.
-                    this.ArChartSource.Add(new ActiiveRePortsChartDataInfo() { Amount = sum == 0 ? 0 : value2.Value / sum, ProdName = value, SupplierName = value2.Key });
+                    this.ArChartSource.Add(new ActiiveRePortsChartDataInfo() { Amount = sum == 0 ? 0 : supplierAmount.Value / sum, ProdName = value, SupplierName = supplierAmount.Key });
                 }
                 // The base property is assigned again after the chart source is rebuilt, so
                 // anything reacting to the base setter sees the new chart data.
