@@ -449,8 +449,8 @@ namespace Quabevo.Module.Home.ViewModels
             foreach (var item in listInfos)
             {
                 //交货日期
-                var d1 = (int)(item.DeliveryDeadlineDate.Value - DateTime.Now).TotalDays;
-                if (d1 >= 0 || item.ProdStatus == "全部交付") continue;
+                var daysToDeadline = (int)(item.DeliveryDeadlineDate.Value - DateTime.Now).TotalDays;
+                if (daysToDeadline >= 0 || item.ProdStatus == "全部交付") continue;
                 else if (!item.IsIgnoreRemind)
                 {
                     var info = OrderDeliveryInfo.New(
@@ -460,7 +460,7 @@ namespace Quabevo.Module.Home.ViewModels
                     item.ProdAbstract,
                     item.ProdStatus,
                      item.DeliveryDeadlineDate.Value,
-                    -d1,
+                    -daysToDeadline,
                     item.IsDemo,
                     item.UIProdInfos.Count);
 
@@ -481,7 +481,7 @@ namespace Quabevo.Module.Home.ViewModels
                    item.ProdAbstract,
                    item.ProdStatus,
                     item.DeliveryDeadlineDate.Value,
-                   -d1,
+                   -daysToDeadline,
                    item.IsDemo,
                    item.UIProdInfos.Count);
 
@@ -632,8 +632,8 @@ namespace Quabevo.Module.Home.ViewModels
             foreach (var item in listInfos)
             {
                 //交货日期
-                var d1 = (item.DeliveryDeadlineDate.Value.AddDays(1) - DateTime.Now).TotalDays;
-                if (d1 < 4 && d1 >= 0 && item.ProdStatus != "全部交付")
+                var daysToDeadline = (item.DeliveryDeadlineDate.Value.AddDays(1) - DateTime.Now).TotalDays;
+                if (daysToDeadline < 4 && daysToDeadline >= 0 && item.ProdStatus != "全部交付")
                 {
 
                     var info = OrderDelayInfo.New(
@@ -643,7 +643,7 @@ namespace Quabevo.Module.Home.ViewModels
                     item.ProdAbstract,
                     item.ProdStatus,
                          item.DeliveryDeadlineDate.Value,
-                    (int)d1,
+                    (int)daysToDeadline,
                     item.IsDemo,
                     item.UIProdInfos.Count);
 
