@@ -166,7 +166,7 @@ namespace Quabevo.Module.Report.SupplierReturnedDetail
                 }
                 // The data source is only replaced when the query returned a table; otherwise the
                 // previous source stays.
-                this.DataSourceFirst = (object)_list.OrderBy(x => x.SupplierName);
+                this.DataSourceFirst = _list.OrderBy(x => x.SupplierName);
             }
         }
         #endregion
