@@ -4,7 +4,7 @@ using System.Windows.Controls;
 
 namespace Quabevo.Core.WPF.Infrastructure.ValidatorRules
 {
-    public class CustomPropValueValidationRule2 : BaseValidationRule
+    public class ComboBoxCustomPropValueValidationRule : BaseValidationRule
     {
         /// <summary>
         /// Static, so the re-entry flag is shared across every instance of this rule.
