@@ -129,13 +129,11 @@ namespace Quabevo.Module.CustomOutPut.Common
                     list19.Add(spreadObject2.Underline);
                     list20.Add(spreadObject2.Strikethrough);
                 }
-                bool flag = this.AllIsEqual<Brush>(list);
-                if (flag)
+                if (this.AllIsEqual<Brush>(list))
                 {
                     formatCellStyleInfo.Background = list[0];
                 }
-                bool flag2 = this.AllIsEqual<Brush>(list2);
-                if (flag2)
+                if (this.AllIsEqual<Brush>(list2))
                 {
                     formatCellStyleInfo.Foreground = list2[0];
                 }
@@ -149,43 +147,35 @@ namespace Quabevo.Module.CustomOutPut.Common
                 {
                     formatCellStyleInfo.ForegroundThemeColor = list4[0];
                 }
-                bool flag3 = this.AllIsEqual<IFormatter>(list15);
-                if (flag3)
+                if (this.AllIsEqual<IFormatter>(list15))
                 {
                     formatCellStyleInfo.Formatter = list15[0];
                 }
-                bool flag4 = this.AllIsEqual<System.Windows.Media.FontFamily>(list6);
-                if (flag4)
+                if (this.AllIsEqual<System.Windows.Media.FontFamily>(list6))
                 {
                     formatCellStyleInfo.FontFamily = list6[0];
                 }
-                bool flag5 = this.AllIsEqual<double>(list8);
-                if (flag5)
+                if (this.AllIsEqual<double>(list8))
                 {
                     formatCellStyleInfo.FontSize = list8[0];
                 }
-                bool flag6 = this.AllIsEqual<System.Windows.FontStyle>(list7);
-                if (flag6)
+                if (this.AllIsEqual<System.Windows.FontStyle>(list7))
                 {
                     formatCellStyleInfo.FontStyle = list7[0];
                 }
-                bool flag7 = this.AllIsEqual<System.Windows.FontWeight>(list9);
-                if (flag7)
+                if (this.AllIsEqual<System.Windows.FontWeight>(list9))
                 {
                     formatCellStyleInfo.FontWeight = list9[0];
                 }
-                bool flag8 = this.AllIsEqual<System.Windows.FontStretch>(list10);
-                if (flag8)
+                if (this.AllIsEqual<System.Windows.FontStretch>(list10))
                 {
                     formatCellStyleInfo.FontStretch = list10[0];
                 }
-                bool flag9 = this.AllIsEqual<bool>(list5);
-                if (flag9)
+                if (this.AllIsEqual<bool>(list5))
                 {
                     formatCellStyleInfo.Locked = list5[0];
                 }
-                bool flag10 = this.AllIsEqual<bool>(list14);
-                if (flag10)
+                if (this.AllIsEqual<bool>(list14))
                 {
                     formatCellStyleInfo.WordWrap = list14[0];
                 }
@@ -195,38 +185,31 @@ namespace Quabevo.Module.CustomOutPut.Common
                 {
                     formatCellStyleInfo.IsMergedCell = list16[0];
                 }
-                bool flag11 = this.AllIsEqual<int>(list11);
-                if (flag11)
+                if (this.AllIsEqual<int>(list11))
                 {
                     formatCellStyleInfo.TextIndent = list11[0];
                 }
-                bool flag12 = this.AllIsEqual<CellHorizontalAlignment>(list12);
-                if (flag12)
+                if (this.AllIsEqual<CellHorizontalAlignment>(list12))
                 {
                     formatCellStyleInfo.HorizontalAlignment = list12[0];
                 }
-                bool flag13 = this.AllIsEqual<CellVerticalAlignment>(list13);
-                if (flag13)
+                if (this.AllIsEqual<CellVerticalAlignment>(list13))
                 {
                     formatCellStyleInfo.VerticalAlignment = list13[0];
                 }
-                bool flag14 = this.AllIsEqual<object>(list17);
-                if (flag14)
+                if (this.AllIsEqual<object>(list17))
                 {
                     formatCellStyleInfo.Value = list17[0];
                 }
-                bool flag15 = this.AllIsEqual<bool>(list18);
-                if (flag15)
+                if (this.AllIsEqual<bool>(list18))
                 {
                     formatCellStyleInfo.ShrikToFit = list18[0];
                 }
-                bool flag16 = this.AllIsEqual<bool>(list19);
-                if (flag16)
+                if (this.AllIsEqual<bool>(list19))
                 {
                     formatCellStyleInfo.Underline = list19[0];
                 }
-                bool flag17 = this.AllIsEqual<bool>(list20);
-                if (flag17)
+                if (this.AllIsEqual<bool>(list20))
                 {
                     formatCellStyleInfo.Strikethrough = list20[0];
                 }
@@ -340,24 +323,20 @@ namespace Quabevo.Module.CustomOutPut.Common
                         }
                     }
                 }
-                bool flag18 = this.AllIsEqual<BorderLine>(list22);
                 // An edge is prefilled only when all gathered lines are equal and not null.
-                if (flag18 && list22[0] != null)
+                if (this.AllIsEqual<BorderLine>(list22) && list22[0] != null)
                 {
                     formatCellStyleInfo.BorderBottom = list22[0];
                 }
-                bool flag19 = this.AllIsEqual<BorderLine>(list21);
-                if (flag19 && list21[0] != null)
+                if (this.AllIsEqual<BorderLine>(list21) && list21[0] != null)
                 {
                     formatCellStyleInfo.BorderTop = list21[0];
                 }
-                bool flag20 = this.AllIsEqual<BorderLine>(list23);
-                if (flag20 && list23[0] != null)
+                if (this.AllIsEqual<BorderLine>(list23) && list23[0] != null)
                 {
                     formatCellStyleInfo.BorderLeft = list23[0];
                 }
-                bool flag21 = this.AllIsEqual<BorderLine>(list24);
-                if (flag21 && list24[0] != null)
+                if (this.AllIsEqual<BorderLine>(list24) && list24[0] != null)
                 {
                     formatCellStyleInfo.BorderRight = list24[0];
                 }
@@ -366,8 +345,7 @@ namespace Quabevo.Module.CustomOutPut.Common
                 // horizontal or vertical border choice.
                 if (list26.Count > 0)
                 {
-                    bool flag22 = this.AllIsEqual<BorderLine>(list26);
-                    if (flag22 && list26[0] != null)
+                    if (this.AllIsEqual<BorderLine>(list26) && list26[0] != null)
                     {
                         formatCellStyleInfo.BorderInsideH = list26[0];
                     }
@@ -375,8 +353,7 @@ namespace Quabevo.Module.CustomOutPut.Common
                 }
                 if (list25.Count > 0)
                 {
-                    bool flag23 = this.AllIsEqual<BorderLine>(list25);
-                    if (flag23 && list25[0] != null)
+                    if (this.AllIsEqual<BorderLine>(list25) && list25[0] != null)
                     {
                         formatCellStyleInfo.BorderInsideV = list25[0];
                     }
