@@ -84,134 +84,134 @@ namespace Quabevo.Module.CustomOutPut.Common
             }
             else
             {
-                List<Brush> list = new List<Brush>();
-                List<Brush> list2 = new List<Brush>();
-                List<string> list3 = new List<string>();
-                List<string> list4 = new List<string>();
-                List<bool> list5 = new List<bool>();
-                List<System.Windows.Media.FontFamily> list6 = new List<System.Windows.Media.FontFamily>();
-                List<System.Windows.FontStyle> list7 = new List<System.Windows.FontStyle>();
-                List<double> list8 = new List<double>();
-                List<System.Windows.FontWeight> list9 = new List<System.Windows.FontWeight>();
-                List<System.Windows.FontStretch> list10 = new List<System.Windows.FontStretch>();
-                List<int> list11 = new List<int>();
-                List<CellHorizontalAlignment> list12 = new List<CellHorizontalAlignment>();
-                List<CellVerticalAlignment> list13 = new List<CellVerticalAlignment>();
-                List<bool> list14 = new List<bool>();
-                List<IFormatter> list15 = new List<IFormatter>();
-                List<bool> list16 = new List<bool>();
-                List<object> list17 = new List<object>();
-                List<bool> list18 = new List<bool>();
-                List<bool> list19 = new List<bool>();
-                List<bool> list20 = new List<bool>();
+                List<Brush> backgrounds = new List<Brush>();
+                List<Brush> foregrounds = new List<Brush>();
+                List<string> backgroundThemeColors = new List<string>();
+                List<string> foregroundThemeColors = new List<string>();
+                List<bool> lockedValues = new List<bool>();
+                List<System.Windows.Media.FontFamily> fontFamilies = new List<System.Windows.Media.FontFamily>();
+                List<System.Windows.FontStyle> fontStyles = new List<System.Windows.FontStyle>();
+                List<double> fontSizes = new List<double>();
+                List<System.Windows.FontWeight> fontWeights = new List<System.Windows.FontWeight>();
+                List<System.Windows.FontStretch> fontStretches = new List<System.Windows.FontStretch>();
+                List<int> textIndents = new List<int>();
+                List<CellHorizontalAlignment> horizontalAlignments = new List<CellHorizontalAlignment>();
+                List<CellVerticalAlignment> verticalAlignments = new List<CellVerticalAlignment>();
+                List<bool> wordWraps = new List<bool>();
+                List<IFormatter> formatters = new List<IFormatter>();
+                List<bool> mergedValues = new List<bool>();
+                List<object> values = new List<object>();
+                List<bool> shrinkToFitValues = new List<bool>();
+                List<bool> underlines = new List<bool>();
+                List<bool> strikethroughs = new List<bool>();
                 // Each list gets exactly one entry per selected object, so every list has the same
                 // count and index 0 is the first object's value.
-                foreach (SpreadObject spreadObject2 in selectionObjects)
+                foreach (SpreadObject selectionObject in selectionObjects)
                 {
-                    list.Add(spreadObject2.Background);
-                    list2.Add(spreadObject2.Foreground);
-                    list3.Add(spreadObject2.BackgroundThemeColor);
-                    list4.Add(spreadObject2.ForegroundThemeColor);
-                    list5.Add(spreadObject2.Locked);
-                    list6.Add(spreadObject2.FontFamily);
-                    list7.Add(spreadObject2.FontStyle);
-                    list8.Add(spreadObject2.FontSize);
-                    list10.Add(spreadObject2.FontStretch);
-                    list9.Add(spreadObject2.FontWeight);
-                    list11.Add(spreadObject2.TextIndent);
-                    list12.Add(spreadObject2.HorizontalAlignment);
-                    list13.Add(spreadObject2.VerticalAlignment);
-                    list14.Add(spreadObject2.WordWrap);
-                    list15.Add(spreadObject2.Formatter);
-                    list16.Add(spreadObject2.IsMerged);
-                    list17.Add(spreadObject2.Value);
-                    list18.Add(spreadObject2.ShrinkToFit);
-                    list19.Add(spreadObject2.Underline);
-                    list20.Add(spreadObject2.Strikethrough);
+                    backgrounds.Add(selectionObject.Background);
+                    foregrounds.Add(selectionObject.Foreground);
+                    backgroundThemeColors.Add(selectionObject.BackgroundThemeColor);
+                    foregroundThemeColors.Add(selectionObject.ForegroundThemeColor);
+                    lockedValues.Add(selectionObject.Locked);
+                    fontFamilies.Add(selectionObject.FontFamily);
+                    fontStyles.Add(selectionObject.FontStyle);
+                    fontSizes.Add(selectionObject.FontSize);
+                    fontStretches.Add(selectionObject.FontStretch);
+                    fontWeights.Add(selectionObject.FontWeight);
+                    textIndents.Add(selectionObject.TextIndent);
+                    horizontalAlignments.Add(selectionObject.HorizontalAlignment);
+                    verticalAlignments.Add(selectionObject.VerticalAlignment);
+                    wordWraps.Add(selectionObject.WordWrap);
+                    formatters.Add(selectionObject.Formatter);
+                    mergedValues.Add(selectionObject.IsMerged);
+                    values.Add(selectionObject.Value);
+                    shrinkToFitValues.Add(selectionObject.ShrinkToFit);
+                    underlines.Add(selectionObject.Underline);
+                    strikethroughs.Add(selectionObject.Strikethrough);
                 }
-                if (this.AllIsEqual<Brush>(list))
+                if (this.AllIsEqual<Brush>(backgrounds))
                 {
-                    formatCellStyleInfo.Background = list[0];
+                    formatCellStyleInfo.Background = backgrounds[0];
                 }
-                if (this.AllIsEqual<Brush>(list2))
+                if (this.AllIsEqual<Brush>(foregrounds))
                 {
-                    formatCellStyleInfo.Foreground = list2[0];
+                    formatCellStyleInfo.Foreground = foregrounds[0];
                 }
                 // A shared null theme colour is skipped, so the style keeps its own default
                 // instead of being overwritten with null.
-                if (this.AllIsEqual<string>(list3) && list3[0] != null)
+                if (this.AllIsEqual<string>(backgroundThemeColors) && backgroundThemeColors[0] != null)
                 {
-                    formatCellStyleInfo.BackgroundThemeColor = list3[0];
+                    formatCellStyleInfo.BackgroundThemeColor = backgroundThemeColors[0];
                 }
-                if (this.AllIsEqual<string>(list4) && list4[0] != null)
+                if (this.AllIsEqual<string>(foregroundThemeColors) && foregroundThemeColors[0] != null)
                 {
-                    formatCellStyleInfo.ForegroundThemeColor = list4[0];
+                    formatCellStyleInfo.ForegroundThemeColor = foregroundThemeColors[0];
                 }
-                if (this.AllIsEqual<IFormatter>(list15))
+                if (this.AllIsEqual<IFormatter>(formatters))
                 {
-                    formatCellStyleInfo.Formatter = list15[0];
+                    formatCellStyleInfo.Formatter = formatters[0];
                 }
-                if (this.AllIsEqual<System.Windows.Media.FontFamily>(list6))
+                if (this.AllIsEqual<System.Windows.Media.FontFamily>(fontFamilies))
                 {
-                    formatCellStyleInfo.FontFamily = list6[0];
+                    formatCellStyleInfo.FontFamily = fontFamilies[0];
                 }
-                if (this.AllIsEqual<double>(list8))
+                if (this.AllIsEqual<double>(fontSizes))
                 {
-                    formatCellStyleInfo.FontSize = list8[0];
+                    formatCellStyleInfo.FontSize = fontSizes[0];
                 }
-                if (this.AllIsEqual<System.Windows.FontStyle>(list7))
+                if (this.AllIsEqual<System.Windows.FontStyle>(fontStyles))
                 {
-                    formatCellStyleInfo.FontStyle = list7[0];
+                    formatCellStyleInfo.FontStyle = fontStyles[0];
                 }
-                if (this.AllIsEqual<System.Windows.FontWeight>(list9))
+                if (this.AllIsEqual<System.Windows.FontWeight>(fontWeights))
                 {
-                    formatCellStyleInfo.FontWeight = list9[0];
+                    formatCellStyleInfo.FontWeight = fontWeights[0];
                 }
-                if (this.AllIsEqual<System.Windows.FontStretch>(list10))
+                if (this.AllIsEqual<System.Windows.FontStretch>(fontStretches))
                 {
-                    formatCellStyleInfo.FontStretch = list10[0];
+                    formatCellStyleInfo.FontStretch = fontStretches[0];
                 }
-                if (this.AllIsEqual<bool>(list5))
+                if (this.AllIsEqual<bool>(lockedValues))
                 {
-                    formatCellStyleInfo.Locked = list5[0];
+                    formatCellStyleInfo.Locked = lockedValues[0];
                 }
-                if (this.AllIsEqual<bool>(list14))
+                if (this.AllIsEqual<bool>(wordWraps))
                 {
-                    formatCellStyleInfo.WordWrap = list14[0];
+                    formatCellStyleInfo.WordWrap = wordWraps[0];
                 }
                 // Merge state is shown only when all objects agree and the sheet selections
                 // contain no spans.
-                if (this.AllIsEqual<bool>(list16) && !SpreadUtility.HasSpans(this._gcSpreadp.ActiveSheet.SpanModel, this._gcSpreadp.ActiveSheet.Selections))
+                if (this.AllIsEqual<bool>(mergedValues) && !SpreadUtility.HasSpans(this._gcSpreadp.ActiveSheet.SpanModel, this._gcSpreadp.ActiveSheet.Selections))
                 {
-                    formatCellStyleInfo.IsMergedCell = list16[0];
+                    formatCellStyleInfo.IsMergedCell = mergedValues[0];
                 }
-                if (this.AllIsEqual<int>(list11))
+                if (this.AllIsEqual<int>(textIndents))
                 {
-                    formatCellStyleInfo.TextIndent = list11[0];
+                    formatCellStyleInfo.TextIndent = textIndents[0];
                 }
-                if (this.AllIsEqual<CellHorizontalAlignment>(list12))
+                if (this.AllIsEqual<CellHorizontalAlignment>(horizontalAlignments))
                 {
-                    formatCellStyleInfo.HorizontalAlignment = list12[0];
+                    formatCellStyleInfo.HorizontalAlignment = horizontalAlignments[0];
                 }
-                if (this.AllIsEqual<CellVerticalAlignment>(list13))
+                if (this.AllIsEqual<CellVerticalAlignment>(verticalAlignments))
                 {
-                    formatCellStyleInfo.VerticalAlignment = list13[0];
+                    formatCellStyleInfo.VerticalAlignment = verticalAlignments[0];
                 }
-                if (this.AllIsEqual<object>(list17))
+                if (this.AllIsEqual<object>(values))
                 {
-                    formatCellStyleInfo.Value = list17[0];
+                    formatCellStyleInfo.Value = values[0];
                 }
-                if (this.AllIsEqual<bool>(list18))
+                if (this.AllIsEqual<bool>(shrinkToFitValues))
                 {
-                    formatCellStyleInfo.ShrikToFit = list18[0];
+                    formatCellStyleInfo.ShrikToFit = shrinkToFitValues[0];
                 }
-                if (this.AllIsEqual<bool>(list19))
+                if (this.AllIsEqual<bool>(underlines))
                 {
-                    formatCellStyleInfo.Underline = list19[0];
+                    formatCellStyleInfo.Underline = underlines[0];
                 }
-                if (this.AllIsEqual<bool>(list20))
+                if (this.AllIsEqual<bool>(strikethroughs))
                 {
-                    formatCellStyleInfo.Strikethrough = list20[0];
+                    formatCellStyleInfo.Strikethrough = strikethroughs[0];
                 }
             }
             // Borders are gathered per cell from the sheet selections, separately from the
@@ -219,26 +219,26 @@ namespace Quabevo.Module.CustomOutPut.Common
             Worksheet activeSheet = this._gcSpreadp.ActiveSheet;
             if (activeSheet != null && activeSheet.Selections.Count > 0)
             {
-                List<BorderLine> list21 = new List<BorderLine>();
-                List<BorderLine> list22 = new List<BorderLine>();
-                List<BorderLine> list23 = new List<BorderLine>();
-                List<BorderLine> list24 = new List<BorderLine>();
-                List<BorderLine> list25 = new List<BorderLine>();
-                List<BorderLine> list26 = new List<BorderLine>();
+                List<BorderLine> topBorders = new List<BorderLine>();
+                List<BorderLine> bottomBorders = new List<BorderLine>();
+                List<BorderLine> leftBorders = new List<BorderLine>();
+                List<BorderLine> rightBorders = new List<BorderLine>();
+                List<BorderLine> insideVBorders = new List<BorderLine>();
+                List<BorderLine> insideHBorders = new List<BorderLine>();
                 foreach (CellRange cellRange in activeSheet.Selections)
                 {
                     // A negative Row or Column marks a whole-column or whole-row selection, so the
                     // range widens to the full sheet extent. Example: Row -1 on a 50-row sheet
                     // scans rows 0 to 49.
-                    int num = (cellRange.Row < 0) ? 0 : cellRange.Row;
-                    int num2 = (cellRange.Row < 0) ? activeSheet.RowCount : (cellRange.Row + cellRange.RowCount);
-                    int num3 = (cellRange.Column < 0) ? 0 : cellRange.Column;
-                    int num4 = (cellRange.Column < 0) ? activeSheet.ColumnCount : (cellRange.Column + cellRange.ColumnCount);
-                    // num2 and num4 are exclusive bounds, so the last row is num2 - 1 and the last
-                    // column is num4 - 1.
-                    for (int i = num; i < num2; i++)
+                    int rowStart = (cellRange.Row < 0) ? 0 : cellRange.Row;
+                    int rowEnd = (cellRange.Row < 0) ? activeSheet.RowCount : (cellRange.Row + cellRange.RowCount);
+                    int colStart = (cellRange.Column < 0) ? 0 : cellRange.Column;
+                    int colEnd = (cellRange.Column < 0) ? activeSheet.ColumnCount : (cellRange.Column + cellRange.ColumnCount);
+                    // rowEnd and colEnd are exclusive bounds, so the last row is rowEnd - 1 and the last
+                    // column is colEnd - 1.
+                    for (int i = rowStart; i < rowEnd; i++)
                     {
-                        for (int j = num3; j < num4; j++)
+                        for (int j = colStart; j < colEnd; j++)
                         {
                             CellRange spanCell = activeSheet.GetSpanCell(i, j);
                             if (spanCell == null)
@@ -246,116 +246,116 @@ namespace Quabevo.Module.CustomOutPut.Common
                                 Cell cell = activeSheet.Cells[i, j];
                                 // Top edges on the first row count as the outer top border; every
                                 // other top edge is an inner horizontal line.
-                                if (i == num)
+                                if (i == rowStart)
                                 {
-                                    list21.Add(cell.BorderTop);
+                                    topBorders.Add(cell.BorderTop);
                                 }
                                 else
                                 {
-                                    list26.Add(cell.BorderTop);
+                                    insideHBorders.Add(cell.BorderTop);
                                 }
-                                if (i + 1 == num2)
+                                if (i + 1 == rowEnd)
                                 {
-                                    list22.Add(cell.BorderBottom);
+                                    bottomBorders.Add(cell.BorderBottom);
                                 }
                                 else
                                 {
-                                    list26.Add(cell.BorderBottom);
+                                    insideHBorders.Add(cell.BorderBottom);
                                 }
                                 // Edges on the outer columns count as left or right borders; the
                                 // rest are inner vertical lines.
-                                if (j == num3)
+                                if (j == colStart)
                                 {
-                                    list23.Add(cell.BorderLeft);
+                                    leftBorders.Add(cell.BorderLeft);
                                 }
                                 else
                                 {
-                                    list25.Add(cell.BorderLeft);
+                                    insideVBorders.Add(cell.BorderLeft);
                                 }
-                                if (j + 1 == num4)
+                                if (j + 1 == colEnd)
                                 {
-                                    list24.Add(cell.BorderRight);
+                                    rightBorders.Add(cell.BorderRight);
                                 }
                                 else
                                 {
-                                    list25.Add(cell.BorderRight);
+                                    insideVBorders.Add(cell.BorderRight);
                                 }
                             }
                             else if (spanCell.Row == i && spanCell.Column == j)
                             {
-                                Cell cell2 = activeSheet.Cells[spanCell.Row, spanCell.Column];
-                                if (spanCell.Row == num)
+                                Cell spanAnchorCell = activeSheet.Cells[spanCell.Row, spanCell.Column];
+                                if (spanCell.Row == rowStart)
                                 {
-                                    list21.Add(cell2.BorderTop);
+                                    topBorders.Add(spanAnchorCell.BorderTop);
                                 }
                                 else
                                 {
-                                    list26.Add(cell2.BorderTop);
+                                    insideHBorders.Add(spanAnchorCell.BorderTop);
                                 }
                                 // Example: a span starting at row 2 with RowCount 3 ends at 5,
-                                // which matches num2 = 5 only when the block reaches the bottom of
+                                // which matches rowEnd = 5 only when the block reaches the bottom of
                                 // the selection.
-                                if (spanCell.Row + spanCell.RowCount == num2)
+                                if (spanCell.Row + spanCell.RowCount == rowEnd)
                                 {
-                                    list22.Add(cell2.BorderBottom);
+                                    bottomBorders.Add(spanAnchorCell.BorderBottom);
                                 }
                                 else
                                 {
-                                    list26.Add(cell2.BorderBottom);
+                                    insideHBorders.Add(spanAnchorCell.BorderBottom);
                                 }
-                                if (spanCell.Column == num3)
+                                if (spanCell.Column == colStart)
                                 {
-                                    list23.Add(cell2.BorderLeft);
-                                }
-                                else
-                                {
-                                    list25.Add(cell2.BorderLeft);
-                                }
-                                if (spanCell.Column + spanCell.ColumnCount == num4)
-                                {
-                                    list24.Add(cell2.BorderRight);
+                                    leftBorders.Add(spanAnchorCell.BorderLeft);
                                 }
                                 else
                                 {
-                                    list25.Add(cell2.BorderRight);
+                                    insideVBorders.Add(spanAnchorCell.BorderLeft);
+                                }
+                                if (spanCell.Column + spanCell.ColumnCount == colEnd)
+                                {
+                                    rightBorders.Add(spanAnchorCell.BorderRight);
+                                }
+                                else
+                                {
+                                    insideVBorders.Add(spanAnchorCell.BorderRight);
                                 }
                             }
                         }
                     }
                 }
                 // An edge is prefilled only when all gathered lines are equal and not null.
-                if (this.AllIsEqual<BorderLine>(list22) && list22[0] != null)
+                if (this.AllIsEqual<BorderLine>(bottomBorders) && bottomBorders[0] != null)
                 {
-                    formatCellStyleInfo.BorderBottom = list22[0];
+                    formatCellStyleInfo.BorderBottom = bottomBorders[0];
                 }
-                if (this.AllIsEqual<BorderLine>(list21) && list21[0] != null)
+                if (this.AllIsEqual<BorderLine>(topBorders) && topBorders[0] != null)
                 {
-                    formatCellStyleInfo.BorderTop = list21[0];
+                    formatCellStyleInfo.BorderTop = topBorders[0];
                 }
-                if (this.AllIsEqual<BorderLine>(list23) && list23[0] != null)
+                if (this.AllIsEqual<BorderLine>(leftBorders) && leftBorders[0] != null)
                 {
-                    formatCellStyleInfo.BorderLeft = list23[0];
+                    formatCellStyleInfo.BorderLeft = leftBorders[0];
                 }
-                if (this.AllIsEqual<BorderLine>(list24) && list24[0] != null)
+                if (this.AllIsEqual<BorderLine>(rightBorders) && rightBorders[0] != null)
                 {
-                    formatCellStyleInfo.BorderRight = list24[0];
+                    formatCellStyleInfo.BorderRight = rightBorders[0];
                 }
                 // Inner lines exist only when the selection holds more than one row or column.
                 // Setting RowCount or ColumnCount to 2 presumably makes the dialog show the inner
                 // horizontal or vertical border choice.
-                if (list26.Count > 0)
+                if (insideHBorders.Count > 0)
                 {
-                    if (this.AllIsEqual<BorderLine>(list26) && list26[0] != null)
+                    if (this.AllIsEqual<BorderLine>(insideHBorders) && insideHBorders[0] != null)
                     {
-                        formatCellStyleInfo.BorderInsideH = list26[0];
+                        formatCellStyleInfo.BorderInsideH = insideHBorders[0];
                     }
                     formatCellStyleInfo.RowCount = 2;
                 }
-                if (list25.Count > 0)
+                if (insideVBorders.Count > 0)
                 {
-                    if (this.AllIsEqual<BorderLine>(list25) && list25[0] != null)
+                    if (this.AllIsEqual<BorderLine>(insideVBorders) && insideVBorders[0] != null)
                     {
-                        formatCellStyleInfo.BorderInsideV = list25[0];
+                        formatCellStyleInfo.BorderInsideV = insideVBorders[0];
                     }
                     formatCellStyleInfo.ColumnCount = 2;
                 }
