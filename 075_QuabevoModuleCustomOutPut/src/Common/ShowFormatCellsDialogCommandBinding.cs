@@ -369,33 +369,23 @@ namespace Quabevo.Module.CustomOutPut.Common
         /// </summary>
         private bool AllIsEqual<T>(IList<T> list)
         {
-            bool flag = list != null;
-            bool result;
-            if (flag)
+            if (list != null)
             {
-                bool flag2 = list.Count == 1;
-                if (flag2)
+                if (list.Count == 1)
                 {
-                    result = true;
-                    return result;
+                    return true;
                 }
-                T t = list[0];
-                foreach (T t2 in list)
+                T first = list[0];
+                foreach (T item in list)
                 {
-                    bool flag3 = !object.Equals(t2, t);
-                    if (flag3)
+                    if (!object.Equals(item, first))
                     {
-                        result = false;
-                        return result;
+                        return false;
                     }
                 }
-                result = true;
+                return true;
             }
-            else
-            {
-                result = false;
-            }
-            return result;
+            return false;
         }
 
         /// <summary>
