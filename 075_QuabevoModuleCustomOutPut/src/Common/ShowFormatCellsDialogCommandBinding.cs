@@ -393,12 +393,10 @@ namespace Quabevo.Module.CustomOutPut.Common
         /// </summary>
         private void InitFormatCellStyle(SpreadObject spreadObject, FormatCellStyleInfo style)
         {
-            bool flag = spreadObject == null || style == null;
-            if (!flag)
+            if (spreadObject != null && style != null)
             {
                 style.Background = spreadObject.Background;
-                bool flag2 = spreadObject.BackgroundThemeColor != null;
-                if (flag2)
+                if (spreadObject.BackgroundThemeColor != null)
                 {
                     style.BackgroundThemeColor = spreadObject.BackgroundThemeColor;
                 }
@@ -412,8 +410,7 @@ namespace Quabevo.Module.CustomOutPut.Common
                 style.FontWeight = spreadObject.FontWeight;
                 style.FontStretch = spreadObject.FontStretch;
                 style.Foreground = spreadObject.Foreground;
-                bool flag3 = spreadObject.ForegroundThemeColor != null;
-                if (flag3)
+                if (spreadObject.ForegroundThemeColor != null)
                 {
                     style.ForegroundThemeColor = spreadObject.ForegroundThemeColor;
                 }
@@ -429,20 +426,17 @@ namespace Quabevo.Module.CustomOutPut.Common
                 style.Strikethrough = spreadObject.Strikethrough;
                 // For a whole-sheet object, the sheet counts as merged only when the span at 0,0
                 // covers every row and column. Otherwise IsMergedCell keeps its default.
-                bool flag4 = spreadObject.WrappedObject is Worksheet;
-                if (flag4)
+                if (spreadObject.WrappedObject is Worksheet)
                 {
                     Worksheet worksheet = spreadObject.WrappedObject as Worksheet;
-                    bool flag5 = worksheet.SpanModel.IsEmpty();
-                    if (flag5)
+                    if (worksheet.SpanModel.IsEmpty())
                     {
                         style.IsMergedCell = false;
                     }
                     else
                     {
                         CellRange spanCell = worksheet.GetSpanCell(0, 0);
-                        bool flag6 = spanCell != null && spanCell.RowCount == worksheet.RowCount && spanCell.ColumnCount == worksheet.ColumnCount;
-                        if (flag6)
+                        if (spanCell != null && spanCell.RowCount == worksheet.RowCount && spanCell.ColumnCount == worksheet.ColumnCount)
                         {
                             style.IsMergedCell = true;
                         }
