@@ -125,22 +125,22 @@ namespace Quabevo.Module.CustomOutPut.Views.CustomOutputView
         /// </summary>
         private static void OnSelectedColorChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var obj = d as Quabevo.Module.CustomOutPut.Views.CustomOutputView.ComboColorGallery;
+            var gallery = d as Quabevo.Module.CustomOutPut.Views.CustomOutputView.ComboColorGallery;
 
-            if(obj.SelectedColor != null)
+            if(gallery.SelectedColor != null)
             {
-                if(obj.SelectedColor is string)
+                if(gallery.SelectedColor is string)
                 {
-                    obj.colorItem.Fill = new SolidColorBrush(SpreadUtility.GetThemeColor(obj.SelectedColor as string));
+                    gallery.colorItem.Fill = new SolidColorBrush(SpreadUtility.GetThemeColor(gallery.SelectedColor as string));
                 }
-                else if(obj.SelectedColor is Color) obj.colorItem.Fill = new SolidColorBrush((Color)obj.SelectedColor);
+                else if(gallery.SelectedColor is Color) gallery.colorItem.Fill = new SolidColorBrush((Color)gallery.SelectedColor);
 
             }
-            else obj.colorItem.Fill = new SolidColorBrush(Colors.Black);
+            else gallery.colorItem.Fill = new SolidColorBrush(Colors.Black);
 
             if (SelectedColorChangedEvent != null)
             {
-                obj.RaiseEvent(new RoutedEventArgs(SelectedColorChangedEvent, obj));
+                gallery.RaiseEvent(new RoutedEventArgs(SelectedColorChangedEvent, gallery));
             }
         }
 
