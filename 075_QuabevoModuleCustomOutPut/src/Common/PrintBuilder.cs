@@ -302,12 +302,12 @@ namespace Quabevo.Module.CustomOutPut.Common
                 ccerow = null;
                 for (int j = 0; j < columnCount; j++)
                 {
-                    object obj = spreadSheet.ActiveSheet.GetTag(i, j);
-                    if (obj != null)
+                    object tag = spreadSheet.ActiveSheet.GetTag(i, j);
+                    if (tag != null)
                     {
-                        if (obj is string)
+                        if (tag is string)
                         {
-                            string exp = (string)obj;
+                            string exp = (string)tag;
                             exp = exp.Replace("*", "");
                             exp = exp.Replace("#", "");
                             if (col.ColumnName == exp)
