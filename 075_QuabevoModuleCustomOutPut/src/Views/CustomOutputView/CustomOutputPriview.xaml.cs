@@ -379,9 +379,9 @@ namespace Quabevo.Module.CustomOutPut.Views.CustomOutputView
             // The button caption doubles as the state flag: if it reads exactly the localized
             // "SetDefaultTemplate" text, the request sets a custom default, otherwise it cancels
             // one. Any change to that caption text changes which request is sent.
-            var flag = SetTemplateBtn.Content.ToString() == LanguageReader.GetValue("SetDefaultTemplate")
+            var defaultType = SetTemplateBtn.Content.ToString() == LanguageReader.GetValue("SetDefaultTemplate")
                  ? PrintTemplateDefaultType.CustomDefault : PrintTemplateDefaultType.CustomNonDefault;
-            LoadingHelper.QuabevoRequest(this, () => QuabevoCustomPrintRequestInfo.SetOrCancelDefault(_printTemplate.Id, flag),ar =>
+            LoadingHelper.QuabevoRequest(this, () => QuabevoCustomPrintRequestInfo.SetOrCancelDefault(_printTemplate.Id, defaultType),ar =>
                 ar.SaftyInvoke(quabevoResponse =>
                 {
                     // The caption is flipped only inside the response callback, so it changes
