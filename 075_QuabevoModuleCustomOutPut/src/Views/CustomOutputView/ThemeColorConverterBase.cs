@@ -22,40 +22,40 @@ namespace Quabevo.Module.CustomOutPut.Views.CustomOutputView
             // The order Background 1, Text 1, Background 2, Text 2, Accent 1 to 6 must match the
             // names in GetColorNamePre, so that a grid column and its reported name refer to the
             // same colour.
-            Color[] array;
+            Color[] colors;
 
             // The integrated form adds Hyperlink and FollowedHyperlink at indexes 10 and 11,
             // giving 12 entries. The default form stops at the 10 grid colours.
             if (integrated)
             {
-                array = new Color[12];
-                array[0] = themeColor.BackgroundColor1;
-                array[1] = themeColor.TextColor1;
-                array[2] = themeColor.BackgroundColor2;
-                array[3] = themeColor.TextColor2;
-                array[4] = themeColor.Accent1;
-                array[5] = themeColor.Accent2;
-                array[6] = themeColor.Accent3;
-                array[7] = themeColor.Accent4;
-                array[8] = themeColor.Accent5;
-                array[9] = themeColor.Accent6;
-                array[10] = themeColor.Hyperlink;
-                array[11] = themeColor.FollowedHyperlink;
-                return array;
+                colors = new Color[12];
+                colors[0] = themeColor.BackgroundColor1;
+                colors[1] = themeColor.TextColor1;
+                colors[2] = themeColor.BackgroundColor2;
+                colors[3] = themeColor.TextColor2;
+                colors[4] = themeColor.Accent1;
+                colors[5] = themeColor.Accent2;
+                colors[6] = themeColor.Accent3;
+                colors[7] = themeColor.Accent4;
+                colors[8] = themeColor.Accent5;
+                colors[9] = themeColor.Accent6;
+                colors[10] = themeColor.Hyperlink;
+                colors[11] = themeColor.FollowedHyperlink;
+                return colors;
             }
 
-            array = new Color[10];
-            array[0] = themeColor.BackgroundColor1;
-            array[1] = themeColor.TextColor1;
-            array[2] = themeColor.BackgroundColor2;
-            array[3] = themeColor.TextColor2;
-            array[4] = themeColor.Accent1;
-            array[5] = themeColor.Accent2;
-            array[6] = themeColor.Accent3;
-            array[7] = themeColor.Accent4;
-            array[8] = themeColor.Accent5;
-            array[9] = themeColor.Accent6;
-            return array;
+            colors = new Color[10];
+            colors[0] = themeColor.BackgroundColor1;
+            colors[1] = themeColor.TextColor1;
+            colors[2] = themeColor.BackgroundColor2;
+            colors[3] = themeColor.TextColor2;
+            colors[4] = themeColor.Accent1;
+            colors[5] = themeColor.Accent2;
+            colors[6] = themeColor.Accent3;
+            colors[7] = themeColor.Accent4;
+            colors[8] = themeColor.Accent5;
+            colors[9] = themeColor.Accent6;
+            return colors;
         }
     }
 }
