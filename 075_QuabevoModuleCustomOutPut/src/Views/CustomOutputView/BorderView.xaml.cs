@@ -709,13 +709,13 @@ namespace Quabevo.Module.CustomOutPut.Views.CustomOutputView
                 this.BottomLeftPath.Visibility = Visibility.Visible;
                 this.BottomCenterPath.Visibility = Visibility.Visible;
                 this.BottomRightPath.Visibility = Visibility.Visible;
-                System.Windows.Controls.TextBlock textBlock = new System.Windows.Controls.TextBlock
+                System.Windows.Controls.TextBlock topLeftCaption = new System.Windows.Controls.TextBlock
                 {
                     VerticalAlignment = VerticalAlignment.Center,
                     HorizontalAlignment = HorizontalAlignment.Center,
                     Text = DesignResources.FormatCellsDialog_Border_PreviewText
                 };
-                System.Windows.Controls.TextBlock textBlock2 = new System.Windows.Controls.TextBlock
+                System.Windows.Controls.TextBlock topRightCaption = new System.Windows.Controls.TextBlock
                 {
                     VerticalAlignment = VerticalAlignment.Center,
                     HorizontalAlignment = HorizontalAlignment.Center,
@@ -723,26 +723,26 @@ namespace Quabevo.Module.CustomOutPut.Views.CustomOutputView
                 };
                 // Captions are placed by row and column, or by span, to fill the 2x2 preview grid.
                 // This leaves one caption per cell of the range shape.
-                Grid.SetColumn(textBlock2, 1);
-                System.Windows.Controls.TextBlock textBlock3 = new System.Windows.Controls.TextBlock
+                Grid.SetColumn(topRightCaption, 1);
+                System.Windows.Controls.TextBlock bottomLeftCaption = new System.Windows.Controls.TextBlock
                 {
                     VerticalAlignment = VerticalAlignment.Center,
                     HorizontalAlignment = HorizontalAlignment.Center,
                     Text = DesignResources.FormatCellsDialog_Border_PreviewText
                 };
-                Grid.SetRow(textBlock3, 1);
-                System.Windows.Controls.TextBlock textBlock4 = new System.Windows.Controls.TextBlock
+                Grid.SetRow(bottomLeftCaption, 1);
+                System.Windows.Controls.TextBlock bottomRightCaption = new System.Windows.Controls.TextBlock
                 {
                     VerticalAlignment = VerticalAlignment.Center,
                     HorizontalAlignment = HorizontalAlignment.Center,
                     Text = DesignResources.FormatCellsDialog_Border_PreviewText
                 };
-                Grid.SetColumn(textBlock4, 1);
-                Grid.SetRow(textBlock4, 1);
-                this.previewContainer.Children.Add(textBlock);
-                this.previewContainer.Children.Add(textBlock2);
-                this.previewContainer.Children.Add(textBlock3);
-                this.previewContainer.Children.Add(textBlock4);
+                Grid.SetColumn(bottomRightCaption, 1);
+                Grid.SetRow(bottomRightCaption, 1);
+                this.previewContainer.Children.Add(topLeftCaption);
+                this.previewContainer.Children.Add(topRightCaption);
+                this.previewContainer.Children.Add(bottomLeftCaption);
+                this.previewContainer.Children.Add(bottomRightCaption);
                 return;
             }
             if (borderStyleInfo.RowCount > 1)
@@ -755,23 +755,23 @@ namespace Quabevo.Module.CustomOutPut.Views.CustomOutputView
                 this.BottomLeftPath.Visibility = Visibility.Visible;
                 this.BottomCenterPath.Visibility = Visibility.Collapsed;
                 this.BottomRightPath.Visibility = Visibility.Visible;
-                System.Windows.Controls.TextBlock textBlock5 = new System.Windows.Controls.TextBlock
+                System.Windows.Controls.TextBlock topCaption = new System.Windows.Controls.TextBlock
                 {
                     VerticalAlignment = VerticalAlignment.Center,
                     HorizontalAlignment = HorizontalAlignment.Center,
                     Text = DesignResources.FormatCellsDialog_Border_PreviewText
                 };
-                Grid.SetColumnSpan(textBlock5, 2);
-                System.Windows.Controls.TextBlock textBlock6 = new System.Windows.Controls.TextBlock
+                Grid.SetColumnSpan(topCaption, 2);
+                System.Windows.Controls.TextBlock bottomCaption = new System.Windows.Controls.TextBlock
                 {
                     VerticalAlignment = VerticalAlignment.Center,
                     HorizontalAlignment = HorizontalAlignment.Center,
                     Text = DesignResources.FormatCellsDialog_Border_PreviewText
                 };
-                Grid.SetRow(textBlock6, 1);
-                Grid.SetColumnSpan(textBlock6, 2);
-                this.previewContainer.Children.Add(textBlock5);
-                this.previewContainer.Children.Add(textBlock6);
+                Grid.SetRow(bottomCaption, 1);
+                Grid.SetColumnSpan(bottomCaption, 2);
+                this.previewContainer.Children.Add(topCaption);
+                this.previewContainer.Children.Add(bottomCaption);
                 return;
             }
             if (borderStyleInfo.ColumnCount > 1)
@@ -784,23 +784,23 @@ namespace Quabevo.Module.CustomOutPut.Views.CustomOutputView
                 this.BottomLeftPath.Visibility = Visibility.Visible;
                 this.BottomCenterPath.Visibility = Visibility.Visible;
                 this.BottomRightPath.Visibility = Visibility.Visible;
-                System.Windows.Controls.TextBlock textBlock7 = new System.Windows.Controls.TextBlock
+                System.Windows.Controls.TextBlock leftCaption = new System.Windows.Controls.TextBlock
                 {
                     VerticalAlignment = VerticalAlignment.Center,
                     HorizontalAlignment = HorizontalAlignment.Center,
                     Text = DesignResources.FormatCellsDialog_Border_PreviewText
                 };
-                Grid.SetRowSpan(textBlock7, 2);
-                System.Windows.Controls.TextBlock textBlock8 = new System.Windows.Controls.TextBlock
+                Grid.SetRowSpan(leftCaption, 2);
+                System.Windows.Controls.TextBlock rightCaption = new System.Windows.Controls.TextBlock
                 {
                     VerticalAlignment = VerticalAlignment.Center,
                     HorizontalAlignment = HorizontalAlignment.Center,
                     Text = DesignResources.FormatCellsDialog_Border_PreviewText
                 };
-                Grid.SetColumn(textBlock8, 1);
-                Grid.SetRowSpan(textBlock8, 2);
-                this.previewContainer.Children.Add(textBlock7);
-                this.previewContainer.Children.Add(textBlock8);
+                Grid.SetColumn(rightCaption, 1);
+                Grid.SetRowSpan(rightCaption, 2);
+                this.previewContainer.Children.Add(leftCaption);
+                this.previewContainer.Children.Add(rightCaption);
                 return;
             }
             this.TopLeftPath.Visibility = Visibility.Visible;
@@ -812,14 +812,14 @@ namespace Quabevo.Module.CustomOutPut.Views.CustomOutputView
             this.BottomCenterPath.Visibility = Visibility.Collapsed;
             this.BottomRightPath.Visibility = Visibility.Visible;
             // The single-cell caption has no text and spans the whole preview grid.
-            System.Windows.Controls.TextBlock textBlock9 = new System.Windows.Controls.TextBlock
+            System.Windows.Controls.TextBlock cellCaption = new System.Windows.Controls.TextBlock
             {
                 VerticalAlignment = VerticalAlignment.Center,
                 HorizontalAlignment = HorizontalAlignment.Center
             };
-            Grid.SetRowSpan(textBlock9, 2);
-            Grid.SetColumnSpan(textBlock9, 2);
-            this.previewContainer.Children.Add(textBlock9);
+            Grid.SetRowSpan(cellCaption, 2);
+            Grid.SetColumnSpan(cellCaption, 2);
+            this.previewContainer.Children.Add(cellCaption);
         }
 
         /// <summary>
