@@ -830,41 +830,37 @@ namespace Quabevo.Module.CustomOutPut.Views.CustomOutputView
         private void DrawBorderLines()
         {
             this.ClearBorderLines();
-            Rect rect = new Rect(0.0, 0.0, this.previewContainer.ActualWidth, this.previewContainer.ActualHeight);
-            UIElement uIElement;
+            Rect fullBounds = new Rect(0.0, 0.0, this.previewContainer.ActualWidth, this.previewContainer.ActualHeight);
             if (this._borderLeft != null)
             {
                 // Each outer edge gets its neighbouring edges so the corner joins can be drawn.
                 // Left and right span both rows, and top and bottom span both columns.
-                uIElement = CellStylesControl.BuildBorderLine(rect, this._borderLeft, CellStylesControl.BorderType.Left, null, this._borderTop, null, this._borderBottom, null, null);
-                Grid.SetRowSpan(uIElement, 2);
-                this.previewContainer.Children.Add(uIElement);
+                UIElement leftLine = CellStylesControl.BuildBorderLine(fullBounds, this._borderLeft, CellStylesControl.BorderType.Left, null, this._borderTop, null, this._borderBottom, null, null);
+                Grid.SetRowSpan(leftLine, 2);
+                this.previewContainer.Children.Add(leftLine);
             }
-            UIElement uIElement2;
             if (this._borderTop != null)
             {
-                uIElement2 = CellStylesControl.BuildBorderLine(rect, this._borderTop, CellStylesControl.BorderType.Top, null, this._borderLeft, null, this._borderRight, null, null);
-                Grid.SetColumnSpan(uIElement2, 2);
-                this.previewContainer.Children.Add(uIElement2);
+                UIElement topLine = CellStylesControl.BuildBorderLine(fullBounds, this._borderTop, CellStylesControl.BorderType.Top, null, this._borderLeft, null, this._borderRight, null, null);
+                Grid.SetColumnSpan(topLine, 2);
+                this.previewContainer.Children.Add(topLine);
             }
-            UIElement uIElement3;
             if (this._borderRight != null)
             {
-                uIElement3 = CellStylesControl.BuildBorderLine(rect, this._borderRight, CellStylesControl.BorderType.Right, this._borderTop, null, this._borderBottom, null, null, null);
-                Grid.SetRowSpan(uIElement3, 2);
-                this.previewContainer.Children.Add(uIElement3);
+                UIElement rightLine = CellStylesControl.BuildBorderLine(fullBounds, this._borderRight, CellStylesControl.BorderType.Right, this._borderTop, null, this._borderBottom, null, null, null);
+                Grid.SetRowSpan(rightLine, 2);
+                this.previewContainer.Children.Add(rightLine);
             }
-            UIElement uIElement4;
             if (this._borderBottom != null)
             {
-                uIElement4 = CellStylesControl.BuildBorderLine(rect, this._borderBottom, CellStylesControl.BorderType.Bottom, this._borderLeft, null, this._borderRight, null, null, null);
-                Grid.SetColumnSpan(uIElement4, 2);
-                this.previewContainer.Children.Add(uIElement4);
+                UIElement bottomLine = CellStylesControl.BuildBorderLine(fullBounds, this._borderBottom, CellStylesControl.BorderType.Bottom, this._borderLeft, null, this._borderRight, null, null, null);
+                Grid.SetColumnSpan(bottomLine, 2);
+                this.previewContainer.Children.Add(bottomLine);
             }
             // Inside lines are built in one quarter of the preview (half width by half height).
             // Each quarter-sized element is then placed in a grid cell. For example, a 200x120
             // preview gives 100x60 pieces.
-            Rect rect2 = new Rect(0.0, 0.0, this.previewContainer.ActualWidth / 2.0, this.previewContainer.ActualHeight / 2.0);
+            Rect quarterBounds = new Rect(0.0, 0.0, this.previewContainer.ActualWidth / 2.0, this.previewContainer.ActualHeight / 2.0);
             if (this._borderInsideH != null)
             {
                 // When both inside lines exist they cross in the middle, so each is drawn as two
@@ -872,41 +868,41 @@ namespace Quabevo.Module.CustomOutPut.Views.CustomOutputView
                 // crossing is joined.
                 if (this._borderInsideV != null)
                 {
-                    UIElement uIElement5 = CellStylesControl.BuildBorderLine(rect2, this._borderInsideH, CellStylesControl.BorderType.Bottom, this._borderLeft, this._borderLeft, this._borderInsideV, this._borderInsideV, this._borderInsideH, null);
-                    this.previewContainer.Children.Add(uIElement5);
-                    UIElement uIElement6 = CellStylesControl.BuildBorderLine(rect2, this._borderInsideH, CellStylesControl.BorderType.Bottom, this._borderInsideV, this._borderInsideV, this._borderRight, this._borderRight, null, this._borderInsideH);
-                    Grid.SetColumn(uIElement6, 1);
-                    this.previewContainer.Children.Add(uIElement6);
+                    UIElement insideHLeftLine = CellStylesControl.BuildBorderLine(quarterBounds, this._borderInsideH, CellStylesControl.BorderType.Bottom, this._borderLeft, this._borderLeft, this._borderInsideV, this._borderInsideV, this._borderInsideH, null);
+                    this.previewContainer.Children.Add(insideHLeftLine);
+                    UIElement insideHRightLine = CellStylesControl.BuildBorderLine(quarterBounds, this._borderInsideH, CellStylesControl.BorderType.Bottom, this._borderInsideV, this._borderInsideV, this._borderRight, this._borderRight, null, this._borderInsideH);
+                    Grid.SetColumn(insideHRightLine, 1);
+                    this.previewContainer.Children.Add(insideHRightLine);
                 }
                 else
                 {
                     // With no vertical inside line, the horizontal one is a single full-width
                     // piece spanning both columns.
-                    Rect bounds = new Rect(0.0, 0.0, this.previewContainer.ActualWidth, this.previewContainer.ActualHeight / 2.0);
-                    UIElement uIElement7 = CellStylesControl.BuildBorderLine(bounds, this._borderInsideH, CellStylesControl.BorderType.Bottom, this._borderLeft, this._borderLeft, this._borderRight, this._borderRight, null, null);
-                    Grid.SetColumnSpan(uIElement7, 2);
-                    this.previewContainer.Children.Add(uIElement7);
+                    Rect halfHeightBounds = new Rect(0.0, 0.0, this.previewContainer.ActualWidth, this.previewContainer.ActualHeight / 2.0);
+                    UIElement insideHLine = CellStylesControl.BuildBorderLine(halfHeightBounds, this._borderInsideH, CellStylesControl.BorderType.Bottom, this._borderLeft, this._borderLeft, this._borderRight, this._borderRight, null, null);
+                    Grid.SetColumnSpan(insideHLine, 2);
+                    this.previewContainer.Children.Add(insideHLine);
                 }
             }
             if (this._borderInsideV != null)
             {
                 if (this._borderInsideH != null)
                 {
-                    UIElement uIElement8 = CellStylesControl.BuildBorderLine(rect2, this._borderInsideV, CellStylesControl.BorderType.Right, this._borderTop, this._borderTop, this._borderInsideH, this._borderInsideH, this._borderInsideV, null);
-                    this.previewContainer.Children.Add(uIElement8);
-                    UIElement uIElement9 = CellStylesControl.BuildBorderLine(rect2, this._borderInsideV, CellStylesControl.BorderType.Right, this._borderInsideH, this._borderInsideH, this._borderBottom, this._borderBottom, null, this._borderInsideV);
-                    Grid.SetRow(uIElement9, 1);
-                    this.previewContainer.Children.Add(uIElement9);
+                    UIElement insideVTopLine = CellStylesControl.BuildBorderLine(quarterBounds, this._borderInsideV, CellStylesControl.BorderType.Right, this._borderTop, this._borderTop, this._borderInsideH, this._borderInsideH, this._borderInsideV, null);
+                    this.previewContainer.Children.Add(insideVTopLine);
+                    UIElement insideVBottomLine = CellStylesControl.BuildBorderLine(quarterBounds, this._borderInsideV, CellStylesControl.BorderType.Right, this._borderInsideH, this._borderInsideH, this._borderBottom, this._borderBottom, null, this._borderInsideV);
+                    Grid.SetRow(insideVBottomLine, 1);
+                    this.previewContainer.Children.Add(insideVBottomLine);
                     // Both vertical halves are done, and the full-height case below must not be
                     // drawn as well.
                     return;
                 }
                 // With no horizontal inside line, the vertical one is a single full-height piece
                 // spanning both rows.
-                Rect bounds2 = new Rect(0.0, 0.0, this.previewContainer.ActualWidth / 2.0, this.previewContainer.ActualHeight);
-                UIElement uIElement10 = CellStylesControl.BuildBorderLine(bounds2, this._borderInsideV, CellStylesControl.BorderType.Right, this._borderTop, this._borderTop, this._borderBottom, this._borderBottom, null, null);
-                Grid.SetRowSpan(uIElement10, 2);
-                this.previewContainer.Children.Add(uIElement10);
+                Rect halfWidthBounds = new Rect(0.0, 0.0, this.previewContainer.ActualWidth / 2.0, this.previewContainer.ActualHeight);
+                UIElement insideVLine = CellStylesControl.BuildBorderLine(halfWidthBounds, this._borderInsideV, CellStylesControl.BorderType.Right, this._borderTop, this._borderTop, this._borderBottom, this._borderBottom, null, null);
+                Grid.SetRowSpan(insideVLine, 2);
+                this.previewContainer.Children.Add(insideVLine);
             }
         }
 
