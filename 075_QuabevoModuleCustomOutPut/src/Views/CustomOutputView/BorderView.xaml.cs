@@ -908,20 +908,20 @@ namespace Quabevo.Module.CustomOutPut.Views.CustomOutputView
 
         private void ClearBorderLines()
         {
-            List<UIElement> list = new List<UIElement>();
+            List<UIElement> borderLines = new List<UIElement>();
             // Removals are gathered first because changing Children while enumerating it throws.
             // TextBlocks are kept since they are the preview captions added once by
             // InitBorderDecoration. Every other child is a border line from the previous draw.
-            foreach (UIElement uIElement in this.previewContainer.Children)
+            foreach (UIElement child in this.previewContainer.Children)
             {
-                if (!(uIElement is TextBlock))
+                if (!(child is TextBlock))
                 {
-                    list.Add(uIElement);
+                    borderLines.Add(child);
                 }
             }
-            foreach (UIElement current in list)
+            foreach (UIElement borderLine in borderLines)
             {
-                this.previewContainer.Children.Remove(current);
+                this.previewContainer.Children.Remove(borderLine);
             }
         }
 
