@@ -401,13 +401,13 @@ namespace Quabevo.Module.CustomOutPut.Common
                 int column = range.Column;
                 // Row indexes are 0-based, so 1 is added for the A1 form. The end cell is the last
                 // cell inside the range, not one past it.
-                string str1 = IndexToLetter(column) + (row + 1).ToString();
+                string startCell = IndexToLetter(column) + (row + 1).ToString();
                 if (range.RowCount == 1 && range.ColumnCount == 1)
-                    return str1;
+                    return startCell;
                 row = row + range.RowCount - 1;
                 column = column + range.ColumnCount - 1;
-                string str2 = IndexToLetter(column) + (row + 1).ToString();
-                return str1 + ":" + str2;
+                string endCell = IndexToLetter(column) + (row + 1).ToString();
+                return startCell + ":" + endCell;
             }
         }
 
