@@ -91,8 +91,8 @@ namespace Quabevo.Module.CustomOutPut.Common
         /// </summary>
         private void AddPictures(string[] fileNames, string[] safeFileNames)
         {
-            int r1 = _gcSpreadp.ActiveSheet.ActiveCell.Row.Index;
-            int c1 = _gcSpreadp.ActiveSheet.ActiveCell.Column.Index;
+            int row = _gcSpreadp.ActiveSheet.ActiveCell.Row.Index;
+            int column = _gcSpreadp.ActiveSheet.ActiveCell.Column.Index;
             SpreadActions.UnSelectAllFloatingObjects(_gcSpreadp.View, new ActionEventArgs());
             for (int i = 0; i < fileNames.Length; i++)
             {
@@ -130,10 +130,10 @@ namespace Quabevo.Module.CustomOutPut.Common
 
                 var bitmapImage = new BitmapImage(uri);
                 // Size comes from the decoded bitmap's width and height.
-                Picture picture1 = _gcSpreadp.ActiveSheet.AddPicture(safeFileName, uri, r1, 0, c1, 0, bitmapImage.Width, bitmapImage.Height);
-                picture1.IsSelected = true;
-                r1++;
-                c1++;
+                Picture addedPicture = _gcSpreadp.ActiveSheet.AddPicture(safeFileName, uri, row, 0, column, 0, bitmapImage.Width, bitmapImage.Height);
+                addedPicture.IsSelected = true;
+                row++;
+                column++;
             }
         }
     }
