@@ -126,27 +126,27 @@ namespace Quabevo.Module.CustomOutPut.Common
 
 		private static RegistryKey GetDesignerKey()
 		{
-			RegistryKey key1 =
+			RegistryKey softwareKey =
 				Registry.CurrentUser.OpenSubKey("Software", true);
-			RegistryKey key2 = key1.OpenSubKey("GrapeCity Inc.", true);
-			if (key2 == null)
+			RegistryKey vendorKey = softwareKey.OpenSubKey("GrapeCity Inc.", true);
+			if (vendorKey == null)
 			{
-				key1.CreateSubKey("GrapeCity Inc.");
-				key2 = key1.OpenSubKey("GrapeCity Inc.", true);
+				softwareKey.CreateSubKey("GrapeCity Inc.");
+				vendorKey = softwareKey.OpenSubKey("GrapeCity Inc.", true);
 			}
-			RegistryKey key3 = key2.OpenSubKey("GcSpreadSheet", true);
-			if (key3 == null)
+			RegistryKey spreadSheetKey = vendorKey.OpenSubKey("GcSpreadSheet", true);
+			if (spreadSheetKey == null)
 			{
-				key2.CreateSubKey("GcSpreadSheet");
-				key3 = key2.OpenSubKey("GcSpreadSheet", true);
+				vendorKey.CreateSubKey("GcSpreadSheet");
+				spreadSheetKey = vendorKey.OpenSubKey("GcSpreadSheet", true);
 			}
-			RegistryKey key4 = key3.OpenSubKey("GcSpreadSheetDesigner", true);
-			if (key4 == null)
+			RegistryKey designerKey = spreadSheetKey.OpenSubKey("GcSpreadSheetDesigner", true);
+			if (designerKey == null)
 			{
-				key3.CreateSubKey("GcSpreadSheetDesigner");
-				key4 = key3.OpenSubKey("GcSpreadSheetDesigner", true);
+				spreadSheetKey.CreateSubKey("GcSpreadSheetDesigner");
+				designerKey = spreadSheetKey.OpenSubKey("GcSpreadSheetDesigner", true);
 			}
-			return key4;
+			return designerKey;
 		}
 	}
 }
