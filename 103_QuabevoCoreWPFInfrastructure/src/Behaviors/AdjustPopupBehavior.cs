@@ -35,33 +35,33 @@ namespace Quabevo.Core.WPF.Infrastructure.Behaviors
         {
             if (e.NewValue != null)
             {
-                var ok = e.NewValue as DependencyObject;
+                var placementTarget = e.NewValue as DependencyObject;
                 var pop = d as Popup;
                 // Window.GetWindow returns null while the target is not yet in a window's tree,
                 // and in that case window moves are not followed.
-                var targetwindow = Window.GetWindow(ok);
+                var targetwindow = Window.GetWindow(placementTarget);
                 if (targetwindow != null)
                 {
-                    targetwindow.LocationChanged += (param0, param1) =>
+                    targetwindow.LocationChanged += (sender, args) =>
                     {
                         // Moving HorizontalOffset by one and back makes the popup recompute its
                         // position against its anchor. Assigning the same value alone would raise
                         // no change.
-                        double num = pop.HorizontalOffset;
-                        pop.HorizontalOffset = num + 1.0;
-                        pop.HorizontalOffset = num;
+                        double offset = pop.HorizontalOffset;
+                        pop.HorizontalOffset = offset + 1.0;
+                        pop.HorizontalOffset = offset;
                     };
                 }
                 // Scrolling moves the target without moving the window, so the nearest ancestor
                 // ScrollViewer is followed as well.
-                var ts = ok.FindAncestor<ScrollViewer>();
-                if (ts != null)
+                var scrollViewer = placementTarget.FindAncestor<ScrollViewer>();
+                if (scrollViewer != null)
                 {
-                    ts.ScrollChanged += (param0, param1) =>
+                    scrollViewer.ScrollChanged += (sender, args) =>
                     {
-                        double num = pop.HorizontalOffset;
-                        pop.HorizontalOffset = num + 1.0;
-                        pop.HorizontalOffset = num;
+                        double offset = pop.HorizontalOffset;
+                        pop.HorizontalOffset = offset + 1.0;
+                        pop.HorizontalOffset = offset;
                     };
                 }
             }
