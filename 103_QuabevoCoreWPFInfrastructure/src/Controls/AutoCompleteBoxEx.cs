@@ -208,9 +208,8 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls
                             // single-value add below is skipped for this item.
                             continue;
                         }
-                        foreach (var o1 in properrties)
+                        foreach (var propertyName in properrties)
                         {
-                            var propertyName = o1;
                             value = o.GetType().InvokeMember(propertyName, BindingFlags.GetProperty, null, o, null);
                             // A null anywhere in the chain stops the walk, and null is then
                             // skipped by the emptiness check below.
