@@ -67,7 +67,7 @@ namespace Quabevo.View.InquireBill.ViewModels
             sheet.GetRow(9).GetCell(ExcelHelper.GetColIndexByLetter("S")).SetCellValue(this._currentInfo.OurContacterName);
             sheet.GetRow(9).GetCell(ExcelHelper.GetColIndexByLetter("Z")).SetCellValue(base.GetOurContactInfo(null));
             sheet.GetRow(9).GetCell(ExcelHelper.GetColIndexByLetter("AI")).SetCellValue(ExcelHelper.FormatFaxTelephone(this._currentInfo.OurFaxNo, string.Empty, this._currentInfo.OurFaxCountryNo));
-            int num = 15;
+            int rowIndex = 15;
             // Rows 15 to 24 of the template are the ten item rows it already provides, so only
             // items past the tenth need a new row. Item 11 (i = 10) copies row 15 to row 25 and is
             // numbered 11.
@@ -76,41 +76,41 @@ namespace Quabevo.View.InquireBill.ViewModels
                 if (i > 9)
                 {
                     // Every extra row is copied from the first item row, so it takes that row's
-                    // formatting. The row has to exist before GetRow(num + i) returns a row that
+                    // formatting. The row has to exist before GetRow(rowIndex + i) returns a row that
                     // can be written to.
-                    sheet.GetRow(num).CopyRowTo(i + num);
-                    sheet.GetRow(num + i).GetCell(ExcelHelper.GetColIndexByLetter("B")).SetCellValue((double)(i + 1));
-                    sheet.GetRow(num + i).Height = 400;
+                    sheet.GetRow(rowIndex).CopyRowTo(i + rowIndex);
+                    sheet.GetRow(rowIndex + i).GetCell(ExcelHelper.GetColIndexByLetter("B")).SetCellValue((double)(i + 1));
+                    sheet.GetRow(rowIndex + i).Height = 400;
                 }
-                sheet.GetRow(i + num).GetCell(ExcelHelper.GetColIndexByLetter("B")).SetCellValue((double)(i + 1));
-                sheet.GetRow(i + num).GetCell(ExcelHelper.GetColIndexByLetter("D")).SetCellValue(this._currentInfo.UIProdInfos[i].ProdCustomNo);
-                sheet.GetRow(i + num).GetCell(ExcelHelper.GetColIndexByLetter("H")).SetCellValue(this._currentInfo.UIProdInfos[i].ProdName);
-                sheet.GetRow(i + num).GetCell(ExcelHelper.GetColIndexByLetter("O")).SetCellValue(this._currentInfo.UIProdInfos[i].DescItem);
-                sheet.GetRow(i + num).GetCell(ExcelHelper.GetColIndexByLetter("T")).SetCellValue(this._currentInfo.UIProdInfos[i].Unit);
+                sheet.GetRow(i + rowIndex).GetCell(ExcelHelper.GetColIndexByLetter("B")).SetCellValue((double)(i + 1));
+                sheet.GetRow(i + rowIndex).GetCell(ExcelHelper.GetColIndexByLetter("D")).SetCellValue(this._currentInfo.UIProdInfos[i].ProdCustomNo);
+                sheet.GetRow(i + rowIndex).GetCell(ExcelHelper.GetColIndexByLetter("H")).SetCellValue(this._currentInfo.UIProdInfos[i].ProdName);
+                sheet.GetRow(i + rowIndex).GetCell(ExcelHelper.GetColIndexByLetter("O")).SetCellValue(this._currentInfo.UIProdInfos[i].DescItem);
+                sheet.GetRow(i + rowIndex).GetCell(ExcelHelper.GetColIndexByLetter("T")).SetCellValue(this._currentInfo.UIProdInfos[i].Unit);
                 // An item with no quantity gets an empty quantity cell.
                 if (this._currentInfo.UIProdInfos[i].Quantity.HasValue)
                 {
-                    sheet.GetRow(i + num).GetCell(ExcelHelper.GetColIndexByLetter("V")).SetCellValue((double)this._currentInfo.UIProdInfos[i].Quantity.Value);
+                    sheet.GetRow(i + rowIndex).GetCell(ExcelHelper.GetColIndexByLetter("V")).SetCellValue((double)this._currentInfo.UIProdInfos[i].Quantity.Value);
                 }
                 else
                 {
-                    sheet.GetRow(i + num).GetCell(ExcelHelper.GetColIndexByLetter("V")).SetCellValue(string.Empty);
+                    sheet.GetRow(i + rowIndex).GetCell(ExcelHelper.GetColIndexByLetter("V")).SetCellValue(string.Empty);
                 }
-                sheet.GetRow(i + num).GetCell(ExcelHelper.GetColIndexByLetter("AK")).SetCellValue(this._currentInfo.UIProdInfos[i].Remarks);
+                sheet.GetRow(i + rowIndex).GetCell(ExcelHelper.GetColIndexByLetter("AK")).SetCellValue(this._currentInfo.UIProdInfos[i].Remarks);
             }
             // At least ten rows are always taken by items, even when there are fewer, because the
             // template keeps its ten blank item rows. With 3 items the footer starts at row 25;
             // with 12 items it starts at row 27.
-            int num2 = (this._currentInfo.UIProdInfos.Count > 10) ? this._currentInfo.UIProdInfos.Count : 10;
-            num += num2;
+            int itemRowCount = (this._currentInfo.UIProdInfos.Count > 10) ? this._currentInfo.UIProdInfos.Count : 10;
+            rowIndex += itemRowCount;
             // The footer rows are located by counting down from the end of the item block, so the
-            // heights below only match the template's layout when num is computed as above.
-            sheet.GetRow(num).GetCell(ExcelHelper.GetColIndexByLetter("B")).SetCellValue(string.Empty);
-            sheet.GetRow(num).GetCell(ExcelHelper.GetColIndexByLetter("AG")).SetCellValue(string.Empty);
-            sheet.GetRow(num).Height = 400;
-            sheet.GetRow(num + 1).Height = 100;
-            sheet.GetRow(num + 2).Height = 400;
-            sheet.GetRow(num + 3).Height = 1600;
+            // heights below only match the template's layout when rowIndex is computed as above.
+            sheet.GetRow(rowIndex).GetCell(ExcelHelper.GetColIndexByLetter("B")).SetCellValue(string.Empty);
+            sheet.GetRow(rowIndex).GetCell(ExcelHelper.GetColIndexByLetter("AG")).SetCellValue(string.Empty);
+            sheet.GetRow(rowIndex).Height = 400;
+            sheet.GetRow(rowIndex + 1).Height = 100;
+            sheet.GetRow(rowIndex + 2).Height = 400;
+            sheet.GetRow(rowIndex + 3).Height = 1600;
         }
 
         public override bool CanModify
