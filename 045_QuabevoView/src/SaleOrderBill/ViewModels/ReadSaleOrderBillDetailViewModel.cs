@@ -411,12 +411,12 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
                                                                   // modal dialog. ResetWindowEffect must run straight
                                                                   // after ShowDialog returns, whatever the result.
                                                                   ViewManager.ApplyBlurEffect();
-                                                                  var flag = dialogueView.ShowDialog();
+                                                                  var dialogResult = dialogueView.ShowDialog();
                                                                   ViewManager.ResetWindowEffect();
                                                                   // ShowDialog returns a nullable bool, so a closed or
                                                                   // cancelled editor, whether null or false, skips the
                                                                   // preview.
-                                                                  if (flag != true)
+                                                                  if (dialogResult != true)
                                                                       return;
 
                                                                   // The preview is built from the dialog's edited
@@ -480,9 +480,9 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
                     printTemplate.IsNew = true;
                     CustomOutPutDialogueView dialogueView = new CustomOutPutDialogueView(printTemplate, printDataFill, printFileByte) { Owner = SelfView };
                     ViewManager.ApplyBlurEffect();
-                    var flag = dialogueView.ShowDialog();
+                    var dialogResult = dialogueView.ShowDialog();
                     ViewManager.ResetWindowEffect();
-                    if (flag != true)
+                    if (dialogResult != true)
                         return;
 
                     PrintBuilder pb = new PrintBuilder(dialogueView._printTemplate, printFileByte, SelfView, printDataFill);
