@@ -322,11 +322,11 @@ namespace Quabevo.View.WarehouseBill.ViewModels
                            var cView = new CustomOutPutDialogueView(printTemplate, dataFill, modelDatas);
                            cView.Owner = SelfView;
                            ViewManager.ApplyBlurEffect();
-                           var flag = cView.ShowDialog();
+                           var dialogResult = cView.ShowDialog();
                            ViewManager.ResetWindowEffect();
                            // The preview is built from cView._printTemplate, the template as saved
                            // in the dialog, not the object that was passed in.
-                           if (flag != true) return;//true修改成功，false修改取消
+                           if (dialogResult != true) return;//true修改成功，false修改取消
 
                            var printBuilder = new PrintBuilder(cView._printTemplate, modelDatas, SelfView, dataFill);
 
@@ -382,9 +382,9 @@ namespace Quabevo.View.WarehouseBill.ViewModels
                     var cView = new CustomOutPutDialogueView(printTemplate, dataFill, modelDatas);
                     cView.Owner = SelfView;
                     ViewManager.ApplyBlurEffect();
-                    var flag = cView.ShowDialog();
+                    var dialogResult = cView.ShowDialog();
                     ViewManager.ResetWindowEffect();
-                    if (flag != true) return;//true修改成功，false修改取消
+                    if (dialogResult != true) return;//true修改成功，false修改取消
 
                     var printBuilder = new PrintBuilder(cView._printTemplate, modelDatas, SelfView, dataFill);
 
