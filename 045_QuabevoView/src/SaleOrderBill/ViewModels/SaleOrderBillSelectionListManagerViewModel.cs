@@ -127,12 +127,12 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
             // Select-all covers only rows that pass the filter last given to
             // InfoCollectionViewFilter, so hidden rows are left out. Infos is copied into a
             // List<object> first because the filter takes object.
-            var list1 = _currentFilter != null ? list.Where(_currentFilter).OfType<SaleOrderBillInfo>().ToList() : list.OfType<SaleOrderBillInfo>().ToList();
+            var selectedInfos = _currentFilter != null ? list.Where(_currentFilter).OfType<SaleOrderBillInfo>().ToList() : list.OfType<SaleOrderBillInfo>().ToList();
             if (this.AllSelectedAction != null)
             {
                 // The IsAllSelected state tells the receiver whether to select or deselect the
                 // list.
-                this.AllSelectedAction(list1.ToList(), this.IsAllSelected);
+                this.AllSelectedAction(selectedInfos.ToList(), this.IsAllSelected);
             }
         }
 
