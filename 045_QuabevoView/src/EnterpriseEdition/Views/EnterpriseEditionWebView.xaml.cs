@@ -37,8 +37,7 @@ namespace Quabevo.View.EnterpriseEdition.Views
         public static bool IsConnectInternet()
         {
             int i = 0;
-            bool b = InternetGetConnectedState(i, 0);
-            return b;
+            return InternetGetConnectedState(i, 0);
         }
 
         private void webBrowser_Navigated(object sender, NavigationEventArgs e)
