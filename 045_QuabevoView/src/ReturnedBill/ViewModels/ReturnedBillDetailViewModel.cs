@@ -150,8 +150,7 @@ namespace Quabevo.View.ReturnedBill.ViewModels
             base.OnViewLoaded(view);
             if (_currentInfo.UIProdInfos != null)
             {
-                var list = _currentInfo.UIProdInfos;
-                list.Foreach(item =>
+                _currentInfo.UIProdInfos.Foreach(item =>
                 {
                     item.SubscribeNotify((sender, e) =>
                     {
@@ -162,8 +161,7 @@ namespace Quabevo.View.ReturnedBill.ViewModels
                     }, this);
                 });
 
-                var list2 = _currentInfo.UIProdInfos;
-                list2.SubscribeCollectionNotify((sender, e) =>
+                _currentInfo.UIProdInfos.SubscribeCollectionNotify((sender, e) =>
                 {
                     if (HasChanged) return;
                     this.HasChanged = true;
