@@ -67,7 +67,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
                 return;
 
             // With no bill number text and no status, the filter is removed entirely.
-            if (string.IsNullOrEmpty(SearchString) && ((object)GetSearchValue("PaymentStatus")).IsNullOrEmpty())
+            if (string.IsNullOrEmpty(SearchString) && GetSearchValue("PaymentStatus").IsNullOrEmpty())
             {
                 InfoCollectionViewFilter(null);
             }
@@ -84,7 +84,7 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
                                               return false;
                                           // The "全部" entry maps to an empty value, so choosing it
                                           // skips the payment check here.
-                                          if (((object)GetSearchValue("PaymentStatus")).IsNotNullOrEmpty())
+                                          if (GetSearchValue("PaymentStatus").IsNotNullOrEmpty())
                                           {
                                               //查询付款状态
                                               if (RecordInfos == null)
