@@ -278,9 +278,8 @@ namespace Quabevo.View.Infrastructure.ViewModels
         public void NewByRightButtonUp()
         {
             if (_commonTypeItemOfRightButtonUp == null) return;
-            // Expects the node header to be an EnumModel wrapping a CommonParamType; the object
-            // cast is needed to unbox the enum.
-            NewInfo((CommonParamType)(object)(_commonTypeItemOfRightButtonUp.Header as EnumModel).Enum, false);
+            // Expects the node header to be an EnumModel wrapping a CommonParamType.
+            NewInfo((CommonParamType)(_commonTypeItemOfRightButtonUp.Header as EnumModel).Enum, false);
         }
     }
 }
