@@ -278,8 +278,7 @@ namespace Quabevo.View.Invoice.ViewModels
 
         private InvoiceBillInfo GetAllMirror(InvoiceBillInfo info)
         {
-            var temp = InvoiceService.GetMirror(info, true);
-            return temp;
+            return InvoiceService.GetMirror(info, true);
         }
 
         protected override void OnViewLoaded(object view)
