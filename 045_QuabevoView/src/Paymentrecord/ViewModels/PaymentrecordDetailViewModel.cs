@@ -538,8 +538,7 @@ namespace Quabevo.View.Paymentrecord.ViewModels
 
         private PaymentrecordInfo GetAllMirror(PaymentrecordInfo info)
         {
-            PaymentrecordInfo temp = _paymentrecordInfoService.GetMirror(info, true);
-            return temp;
+            return _paymentrecordInfoService.GetMirror(info, true);
         }
 
         private void SetAggregateAmount()
