@@ -140,14 +140,12 @@ namespace Quabevo.View.SupplierResource.Views
                 //展示登录页面
                 if (ViewManager.ShowDialog<ILoginViewModel>().ToBool())
                 {
-                    var ss = TradeHttpHelper.GetUrlParam();
-                    return ss;
+                    return TradeHttpHelper.GetUrlParam();
                 }
             }
             else
             {
-                var ss = TradeHttpHelper.GetUrlParam();
-                return ss;
+                return TradeHttpHelper.GetUrlParam();
             }
             return "";
         }
