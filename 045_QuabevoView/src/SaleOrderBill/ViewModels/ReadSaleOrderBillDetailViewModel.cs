@@ -516,8 +516,7 @@ namespace Quabevo.View.SaleOrderBill.ViewModels
                                     var customerResponse = QuabevoCustomerRequestInfo.GetDetail(CurrentInfo.FK_CUSTOMER_NO);
                                     customerInfo = customerResponse.Data.Info;
                                 }
-                                var ar = QuabevoCustomPrintRequestInfo.GetList(ModuleType.PurchaseOrderBill);
-                                return ar;
+                                return QuabevoCustomPrintRequestInfo.GetList(ModuleType.PurchaseOrderBill);
                             }
                 , ar => ar.SaftyInvoke<QuabevoCustomPrintListResponse>(quabevoResponse =>
                 {
