@@ -1229,10 +1229,10 @@ namespace Quabevo.View.PurchaseOrder.ViewModels
                 }
                 var deleteWarnView = new DeletePurchaseWarnView(isBillChecked) { Owner = SelfView };
                 ViewManager.ApplyBlurEffect();
-                var result1 = deleteWarnView.ShowDialog();
+                var dialogResult = deleteWarnView.ShowDialog();
                 // If the dialog is closed without an answer, this counts as cancel. The blur is
                 // removed on both paths.
-                if (result1.HasValue == false || result1.Value == false)
+                if (dialogResult.HasValue == false || dialogResult.Value == false)
                 {
                     ViewManager.ResetWindowEffect();
                     return;
