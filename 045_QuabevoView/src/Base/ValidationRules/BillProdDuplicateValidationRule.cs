@@ -87,9 +87,9 @@ namespace Quabevo.View.Base.ValidationRules
                 return false;
             }
 
-            var a = InputtedUiProds.Where(r => r.ProdCustomNo == CurrentProd.ProdCustomNo);
+            var sameCustomNoProds = InputtedUiProds.Where(r => r.ProdCustomNo == CurrentProd.ProdCustomNo);
 
-            if (a.Count() == 1)
+            if (sameCustomNoProds.Count() == 1)
             {
                 return false;
             }
