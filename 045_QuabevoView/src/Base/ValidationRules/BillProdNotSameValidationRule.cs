@@ -62,17 +62,17 @@ namespace Quabevo.View.Base.ValidationRules
         {
             // The custom number test is on CurrentProd, not on r. So when the current line has no
             // custom number, the list is empty and the rule passes.
-            var a = InputtedUiProds.Where(r => !string.IsNullOrWhiteSpace(CurrentProd.ProdCustomNo) && r.ProdCustomNo == CurrentProd.ProdCustomNo).ToList();
+            var sameCustomNoProds = InputtedUiProds.Where(r => !string.IsNullOrWhiteSpace(CurrentProd.ProdCustomNo) && r.ProdCustomNo == CurrentProd.ProdCustomNo).ToList();
 
             // A count of 1 is only the current line itself, so there is nothing to conflict with.
-            if (a.Count == 1)
+            if (sameCustomNoProds.Count == 1)
             {
                 return false;
             }
 
             // Lines sharing a custom number must agree on name, description item and unit. For
             // example, "A01" appearing with units "box" and "piece" gives two groups and fails.
-            if (a.GroupBy(r => new { r.ProdName, r.DescItem, r.Unit }).Count() > 1)
+            if (sameCustomNoProds.GroupBy(r => new { r.ProdName, r.DescItem, r.Unit }).Count() > 1)
             {
                 return true;
             }
