@@ -64,11 +64,11 @@ namespace Quabevo.View.Base.ValidationRules
         {
             // A line matches only when all four fields are equal to the current line's: custom
             // number, name, description item and unit.
-            var a = InputtedUiProds.Where(r => r.ProdCustomNo == CurrentProd.ProdCustomNo && r.ProdName == CurrentProd.ProdName && r.DescItem == CurrentProd.DescItem && r.Unit == CurrentProd.Unit).ToList();
+            var similarProds = InputtedUiProds.Where(r => r.ProdCustomNo == CurrentProd.ProdCustomNo && r.ProdName == CurrentProd.ProdName && r.DescItem == CurrentProd.DescItem && r.Unit == CurrentProd.Unit).ToList();
 
             // Both branches return false, so this rule never reports a similar line, whatever the
             // match count.
-            if (a.Count == 1)
+            if (similarProds.Count == 1)
             {
                 return false;
             }
