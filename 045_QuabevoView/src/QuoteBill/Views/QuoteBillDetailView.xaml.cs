@@ -33,13 +33,13 @@ namespace Quabevo.View.QuoteBill.Views
         /// </summary>
         private void SetPropertyValue(TextBox txt)
         {
-            Binding b = BindingOperations.GetBinding(txt, TextBox.TextProperty);
-            string str = b.Path.Path;
-            string[] arrays = str.Split('.');
-            string s = arrays[1];
-            PropertyInfo property = this.DataContext.GetType().GetProperty("CurrentInfo");
-            object obj = property.GetValue(this.DataContext, BindingFlags.Public, null, null, null);
-            obj.GetType().GetProperty(s).SetValue(obj, txt.Text, BindingFlags.Public, null, null, null);
+            Binding binding = BindingOperations.GetBinding(txt, TextBox.TextProperty);
+            string path = binding.Path.Path;
+            string[] pathSegments = path.Split('.');
+            string propertyName = pathSegments[1];
+            PropertyInfo currentInfoProperty = this.DataContext.GetType().GetProperty("CurrentInfo");
+            object currentInfo = currentInfoProperty.GetValue(this.DataContext, BindingFlags.Public, null, null, null);
+            currentInfo.GetType().GetProperty(propertyName).SetValue(currentInfo, txt.Text, BindingFlags.Public, null, null, null);
         }
 
         /// <summary>
