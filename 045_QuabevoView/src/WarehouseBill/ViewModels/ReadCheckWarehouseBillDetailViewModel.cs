@@ -177,13 +177,13 @@ namespace Quabevo.View.WarehouseBill.ViewModels
                 row.GetCell(ExcelHelper.GetColIndexByLetter("G")).SetCellValue(CurrentInfo.UIProdInfos[i].ProdName);
                 row.GetCell(ExcelHelper.GetColIndexByLetter("L")).SetCellValue(CurrentInfo.UIProdInfos[i].DescItem);
                 row.GetCell(ExcelHelper.GetColIndexByLetter("R")).SetCellValue(CurrentInfo.UIProdInfos[i].Unit);
-                decimal? num1 = CurrentInfo.UIProdInfos[i].SystemQuantity;
-                row.GetCell(ExcelHelper.GetColIndexByLetter("T")).SetCellValue(ConvertToString(num1));
-                decimal? num2 = CurrentInfo.UIProdInfos[i].ActualQuantity;
-                row.GetCell(ExcelHelper.GetColIndexByLetter("W")).SetCellValue(ConvertToString(num2));
+                decimal? systemQuantity = CurrentInfo.UIProdInfos[i].SystemQuantity;
+                row.GetCell(ExcelHelper.GetColIndexByLetter("T")).SetCellValue(ConvertToString(systemQuantity));
+                decimal? actualQuantity = CurrentInfo.UIProdInfos[i].ActualQuantity;
+                row.GetCell(ExcelHelper.GetColIndexByLetter("W")).SetCellValue(ConvertToString(actualQuantity));
                 //盈亏数量
-                decimal? num3 = CurrentInfo.UIProdInfos[i].ProfitLossQuantity;
-                row.GetCell(ExcelHelper.GetColIndexByLetter("Z")).SetCellValue(ConvertToString(num3));
+                decimal? profitLossQuantity = CurrentInfo.UIProdInfos[i].ProfitLossQuantity;
+                row.GetCell(ExcelHelper.GetColIndexByLetter("Z")).SetCellValue(ConvertToString(profitLossQuantity));
                 //盘后状态
                 String type = String.Empty;
                 var result = CurrentInfo.UIProdInfos[i].CheckResult;
@@ -212,8 +212,8 @@ namespace Quabevo.View.WarehouseBill.ViewModels
             }
             // The footer offset is max(count, 10) rows after row 6, so the remarks land on row 17
             // for up to ten items and row 6 + count + 1 beyond that.
-            var temp = CurrentInfo.UIProdInfos.Count > 10 ? CurrentInfo.UIProdInfos.Count : 10;
-            var index = start + temp;
+            var itemRowCount = CurrentInfo.UIProdInfos.Count > 10 ? CurrentInfo.UIProdInfos.Count : 10;
+            var index = start + itemRowCount;
 
             row = sheet.GetRow(index + 1);
             row.GetCell(ExcelHelper.GetColIndexByLetter("J")).SetCellValue(CurrentInfo.Remarks);
