@@ -62,14 +62,14 @@ namespace Quabevo.View.WarehouseBill.ViewModels
                 row.GetCell(ExcelHelper.GetColIndexByLetter("G")).SetCellValue(CurrentInfo.UIProdInfos[i].ProdName);
                 row.GetCell(ExcelHelper.GetColIndexByLetter("L")).SetCellValue(CurrentInfo.UIProdInfos[i].DescItem);
                 row.GetCell(ExcelHelper.GetColIndexByLetter("R")).SetCellValue(CurrentInfo.UIProdInfos[i].Unit);
-                decimal? num1 = CurrentInfo.UIProdInfos[i].Quantity;
-                row.GetCell(ExcelHelper.GetColIndexByLetter("T")).SetCellValue(ConvertToString(num1));
+                decimal? quantity = CurrentInfo.UIProdInfos[i].Quantity;
+                row.GetCell(ExcelHelper.GetColIndexByLetter("T")).SetCellValue(ConvertToString(quantity));
                 row.GetCell(ExcelHelper.GetColIndexByLetter("V")).SetCellValue(CurrentInfo.UIProdInfos[i].Remarks);
             }
             // The footer sits after at least ten item rows, so the offset is max(count, 10): with
             // 3 items the remarks row is 17, with 12 items it is 19.
-            int temp = CurrentInfo.UIProdInfos.Count > 10 ? CurrentInfo.UIProdInfos.Count : 10;
-            int index = start + temp;
+            int itemRowCount = CurrentInfo.UIProdInfos.Count > 10 ? CurrentInfo.UIProdInfos.Count : 10;
+            int index = start + itemRowCount;
 
             row = sheet.GetRow(index + 1);
             row.GetCell(ExcelHelper.GetColIndexByLetter("J")).SetCellValue(CurrentInfo.Remarks);
