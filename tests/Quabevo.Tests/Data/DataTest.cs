@@ -12,7 +12,7 @@ namespace Quabevo.Tests.Data
 {
     /// <summary>
     /// Each test works on a fresh copy of the template databases the build makes from the shipped schema, with the
-    /// services and repositories as 044's AppBootStrapper registers them (002's scan of 064 and 086). The container is
+    /// services and repositories as 044's AppBootstrapper registers them (002's scan of 064 and 086). The container is
     /// built here, not through ClassFactory: Mono's Dispatcher.Invoke never returns (on the dispatcher's own thread too),
     /// so ClassFactory (which runs every call on the WPF dispatcher and drops it without an Application) resolves nothing
     /// under Mono, and the paths that call ClassFactory.GetInstance (PrimaryNumChecker on every add of a numbered record,

@@ -10,7 +10,7 @@ namespace Quabevo.Tests.Shell
 {
     /// <summary>
     /// The screens' assemblies need WPF to load, which Mono lacks, so their code is read, not run: the registrations that
-    /// AppBootStrapper makes (ClassFactory.RegisterType*&lt;TImpl, TService&gt; in the shell and ViewLoader, and the scan of
+    /// AppBootstrapper makes (ClassFactory.RegisterType*&lt;TImpl, TService&gt; in the shell and ViewLoader, and the scan of
     /// Data.Service, Data.Repository and the shell, as implemented interfaces and as themselves) against every type the
     /// screens resolve through ClassFactory.GetInstance&lt;T&gt; or ViewManager.
     /// </summary>

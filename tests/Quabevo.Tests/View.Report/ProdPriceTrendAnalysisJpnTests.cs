@@ -23,7 +23,7 @@ namespace Quabevo.Tests.View.Report
             var folder = UrlHelper.GetReleaseReportPath() + entitle;
             Assert.False(Directory.Exists(folder), "a real downloaded report is in the way: " + folder);
             Directory.CreateDirectory(folder);
-            foreach (var file in Directory.GetFiles(shipped))      // the first start's copy (AppBootStrapper.ChkCopyFiles)
+            foreach (var file in Directory.GetFiles(shipped))      // the first start's copy (AppBootstrapper.ChkCopyFiles)
                 File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
             Assembly loaded = null;
             try

@@ -33,7 +33,7 @@ namespace Quabevo.Tests.View.Report
             Assert.False(new ReportBuilder().LoadReport(record));
 
             Directory.CreateDirectory(folder);
-            foreach (var file in Directory.GetFiles(shipped))      // the first start's copy (AppBootStrapper.ChkCopyFiles)
+            foreach (var file in Directory.GetFiles(shipped))      // the first start's copy (AppBootstrapper.ChkCopyFiles)
                 File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
             Assembly loaded = null;
             try
