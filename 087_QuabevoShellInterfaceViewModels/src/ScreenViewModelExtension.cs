@@ -49,7 +49,7 @@ namespace Quabevo.Shell.Interface.ViewModels
             Threads.WpfTask.FactoryStartNew(new Action(() =>
             {
                 Exception exception = null;
-                bool b = false;
+                bool succeeded = false;
                 try
                 {
                     screeViewModel.LoadingMsg = msg;
@@ -59,7 +59,7 @@ namespace Quabevo.Shell.Interface.ViewModels
                     {
                     }
                     screeViewModel.IsLoading = true;
-                    b = func();
+                    succeeded = func();
                 }
                 catch (Exception ex)
                 {
@@ -70,7 +70,7 @@ namespace Quabevo.Shell.Interface.ViewModels
                     // Cleared in finally so a throwing func cannot leave the indicator on, or
                     // leave later requests waiting forever.
                     screeViewModel.IsLoading = false;
-                    if ((completed != null) && (b != false))
+                    if ((completed != null) && (succeeded != false))
                     {
                         UIThread.Invoke(completed);
                     }
