@@ -109,12 +109,10 @@ namespace Quabevo.Shell.Interface.ViewModels
                 // BreakRequest ends here on TokenFail: no login prompt and no repeated request.
                 if (quabevoResponse.ReturnCode == ResponseReturnCode.TokenFail && requestErrorType != ScreenViewModelExtension.RequestErrorType.BreakRequest)
                 {
-                    bool value;
                     // After a successful login the same request is sent again with the same
                     // callbacks. Each further TokenFail asks for login again, with no limit.
                     bool? isLogin = ViewManager.ShowDialog<Quabevo.View.Interface.Home.ILoginViewModel>();
-                    value = isLogin.ToBool();
-                    if(!value)
+                    if(!isLogin.ToBool())
                     {
                         return;
                     }
