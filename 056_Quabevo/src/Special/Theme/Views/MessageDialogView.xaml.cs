@@ -419,8 +419,7 @@ namespace Quabevo.Special.Theme.Views
                 return result;
             else
             {
-                result = (dialogResult.HasValue && dialogResult.Value) ? MessageDialogResultEx.OK : MessageDialogResultEx.Close;
-                return result;
+                return (dialogResult.HasValue && dialogResult.Value) ? MessageDialogResultEx.OK : MessageDialogResultEx.Close;
             }
         }
 
@@ -456,8 +455,7 @@ namespace Quabevo.Special.Theme.Views
             , bool exchangeButtonPosition = false
             )
         {
-            bool? dialogResult;
-            dialogResult = null;
+            bool? dialogResult = null;
             UIThread.Invoke(() =>
                 {
                     string text = LanguageReader.GetValue(message);
@@ -570,8 +568,7 @@ namespace Quabevo.Special.Theme.Views
         public static MessageDialogResult ShowSuccess(Window ownerView, string message, string messageLink, string messageLinkUri)
         {
             // OK button only, with the success icon and the PromptingMessage title.
-            MessageDialogResult result = ShowDialog(ownerView, message, LanguageReader.GetValue("PromptingMessage"), MessageDialogButton.OK, MessageDialogImage.Success, messageLink: messageLink, messageLinkUri: messageLinkUri);
-            return result;
+            return ShowDialog(ownerView, message, LanguageReader.GetValue("PromptingMessage"), MessageDialogButton.OK, MessageDialogImage.Success, messageLink: messageLink, messageLinkUri: messageLinkUri);
         }
 
         /// <summary>
@@ -671,8 +668,7 @@ namespace Quabevo.Special.Theme.Views
             _confirm = null;
             // Warning icon with the PromptingMessage title. The caller chooses between OK and
             // OK/Cancel.
-            MessageDialogResult result = ShowDialog(ownerView, message, LanguageReader.GetValue("PromptingMessage"), messageDialogButton, MessageDialogImage.Warning);
-            return result;
+            return ShowDialog(ownerView, message, LanguageReader.GetValue("PromptingMessage"), messageDialogButton, MessageDialogImage.Warning);
         }
 
         /// <summary>
