@@ -71,8 +71,7 @@ namespace Quabevo.Shell.Views.GenericViews
             // OK is the only path that sets DialogResult to true, so it maps to Affirmative.
             // Cancel or the close box gives false, mapped to Negative. A null result is also
             // treated as Affirmative.
-            MessageDialogResult result = rs.HasValue ? (((bool)rs)?MessageDialogResult.Affirmative:MessageDialogResult.Negative) : MessageDialogResult.Affirmative;
-            return result;
+            return rs.HasValue ? (((bool)rs)?MessageDialogResult.Affirmative:MessageDialogResult.Negative) : MessageDialogResult.Affirmative;
         }
 
         private void ConfirmClose(object sender, RoutedEventArgs e)
