@@ -21,13 +21,13 @@ namespace Quabevo.Shell.Views.GenericViews
         #region == 静的方法 ==
         public static MessageDialogResult ShowWarn(Window mainView)
         {
-            var v = new WarnCantWriteView()
+            var warnView = new WarnCantWriteView()
             {
                 Owner = mainView
             };
 
-            var r = v.ShowDialog();
-            if (r.HasValue && r.Value)
+            var result = warnView.ShowDialog();
+            if (result.HasValue && result.Value)
                 return MessageDialogResult.Affirmative;
             else
                 return MessageDialogResult.Negative;
