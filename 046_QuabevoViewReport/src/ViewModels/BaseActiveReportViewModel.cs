@@ -192,8 +192,7 @@ namespace Quabevo.View.Report.ViewModels
                     PropertyInfo property = type.GetProperty("CommonCount");
                     if (property != null)
                     {
-                        var usedCount = (int)property.GetValue(_reportRecord, null);
-                        return usedCount;
+                        return (int)property.GetValue(_reportRecord, null);
                     }
                 }
 
@@ -1600,8 +1599,7 @@ namespace Quabevo.View.Report.ViewModels
 
         protected string GetCustomerConditionOfNameEmptyToAll()
         {
-            var result = string.Empty;
-            return result;
+            return string.Empty;
         }
         #endregion
 
