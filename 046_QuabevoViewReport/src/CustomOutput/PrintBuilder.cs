@@ -104,8 +104,7 @@ namespace Quabevo.View.Report.CustomOutput
             if (Directory.Exists(templateDirectory))
             {
                 DirectoryInfo theDir = new DirectoryInfo(templateDirectory);
-                FileInfo[] fileInfos = theDir.GetFiles("*" + PrintBuilder.ext);
-                return fileInfos;
+                return theDir.GetFiles("*" + PrintBuilder.ext);
             }
             // Returns null, not an empty array, when the folder is missing, so callers must check
             // for null.
