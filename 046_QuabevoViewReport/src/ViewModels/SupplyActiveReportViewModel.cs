@@ -44,8 +44,7 @@ namespace Quabevo.View.Report.ViewModels
             vm.IsDisplayNewButton = false;
             ((IReadOnlyListManagerViewModel<SupplierInfo>)vm).InitInfoCollectionView(() =>
             {
-                var itemsSource = new ObservableCollection<SupplierInfo>(GetSuppplierInfos());
-                return itemsSource;
+                return new ObservableCollection<SupplierInfo>(GetSuppplierInfos());
             }, "SupplierNo",
                    System.ComponentModel.ListSortDirection.Descending, x =>
                    {
