@@ -91,13 +91,9 @@ namespace Quabevo.View.Report.PurchaseOrderAggregateBySupplierBasic_jpn
             // With no template registered for this module, the export does nothing.
             if (template == null)
                 return;
-            Quabevo.View.Report.CustomOutput.PrintBuilder provider;
-
-            provider = new Report.CustomOutput.PrintBuilder(template,
+            var provider = new Report.CustomOutput.PrintBuilder(template,
                                                             this.SelfView,
-                                                            new Quabevo.View.Report.PurchaseOrderAggregateBySupplierBasic_jpn.CustomOutput.PrintDataFill(fromType, this._currentInfo, this.MessagePopUpPanel))
-            {
-                            };
+                                                            new Quabevo.View.Report.PurchaseOrderAggregateBySupplierBasic_jpn.CustomOutput.PrintDataFill(fromType, this._currentInfo, this.MessagePopUpPanel));
             provider.LoadspreadSheet(this.VisibilityDictionary);
             // The file name is stamped to the second, so two exports within one second get the
             // same name.
