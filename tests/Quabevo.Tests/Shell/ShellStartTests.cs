@@ -46,7 +46,7 @@ namespace Quabevo.Tests.Shell
                 .Select(i => (string)i.Previous.Operand).Distinct().ToList();
             var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             while (!File.Exists(Path.Combine(dir.FullName, "Quabevo.sln"))) dir = dir.Parent;
-            var app = File.ReadAllText(Path.Combine(dir.FullName, "044_QuabevoShell", "src", "App.xaml"));
+            var app = File.ReadAllText(Path.Combine(dir.FullName, "Quabevo.Shell", "src", "App.xaml"));
             Assert.NotEmpty(keys);
             Assert.Empty(keys.Where(key => !app.Contains("x:Key=\"" + key + "\"")));
         }

@@ -222,7 +222,7 @@ namespace Quabevo.Tests.Tool.DataRepair
             // The window's XAML (its source; WPF does not run here): every action it calls and every list it binds is the view model's.
             var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             while (!File.Exists(Path.Combine(dir.FullName, "Quabevo.sln"))) dir = dir.Parent;
-            var xaml = XDocument.Load(Path.Combine(dir.FullName, "092_QuabevoToolDataRepair", "src", "Views", "ShellView.xaml"));
+            var xaml = XDocument.Load(Path.Combine(dir.FullName, "Quabevo.Tool.DataRepair", "src", "Views", "ShellView.xaml"));
             var actions = xaml.Descendants().Where(e => e.Name.LocalName == "Button").Select(e => (string)e.Attribute(XNamespace.Get("http://schemas.microsoft.com/winfx/2006/xaml") + "Name"))
                 .Concat(xaml.Descendants().Attributes().Where(a => a.Name.LocalName == "Message.Attach").Select(a => a.Value.Split(new[] { "[Action " }, StringSplitOptions.None)[1].TrimEnd(']')))
                 .ToList();

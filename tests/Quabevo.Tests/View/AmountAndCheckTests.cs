@@ -56,7 +56,7 @@ namespace Quabevo.Tests.View
         {
             var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             while (!File.Exists(Path.Combine(dir.FullName, "Quabevo.sln"))) dir = dir.Parent;
-            var xaml = XDocument.Load(Path.Combine(dir.FullName, "045_QuabevoView", "src", view));
+            var xaml = XDocument.Load(Path.Combine(dir.FullName, "Quabevo.View", "src", view));
             var x = XNamespace.Get("http://schemas.microsoft.com/winfx/2006/xaml");
             return xaml.Descendants().Single(e => e.Name.LocalName == "DataGrid" && (string)e.Attribute(x + "Name") == grid)
                 .Descendants().Where(e => e.Name.LocalName == "TextBox" && e.Attributes().Any(a => a.Name.LocalName == "Message.Attach"))
@@ -130,7 +130,7 @@ namespace Quabevo.Tests.View
             // read-only one shows what is still to move, which CopyQuality copies into it.
             var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             while (!File.Exists(Path.Combine(dir.FullName, "Quabevo.sln"))) dir = dir.Parent;
-            var columns = XDocument.Load(Path.Combine(dir.FullName, "045_QuabevoView", "src", view)).Descendants().Where(e => e.Name.LocalName == "DataGridTextColumn")
+            var columns = XDocument.Load(Path.Combine(dir.FullName, "Quabevo.View", "src", view)).Descendants().Where(e => e.Name.LocalName == "DataGridTextColumn")
                 .ToLookup(e => (string)e.Attribute("IsReadOnly") == "True", e => line.GetProperty(Regex.Match((string)e.Attribute("Binding"), @"\{Binding (\w+)").Groups[1].Value));
             var edited = columns[false].Single();
             Assert.Contains(edited.GetCustomAttributes(true), a => a.GetType().Name == "JsonPropertyAttribute" && ((dynamic)a).PropertyName == posted);

@@ -107,7 +107,7 @@ namespace Quabevo.Tests.View
         {
             var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             while (!File.Exists(Path.Combine(dir.FullName, "Quabevo.sln"))) dir = dir.Parent;
-            Func<string, XDocument> xaml = view => XDocument.Load(Path.Combine(dir.FullName, "045_QuabevoView", "src", view.Replace('.', Path.DirectorySeparatorChar) + ".xaml"));
+            Func<string, XDocument> xaml = view => XDocument.Load(Path.Combine(dir.FullName, "Quabevo.View", "src", view.Replace('.', Path.DirectorySeparatorChar) + ".xaml"));
             Func<XElement, string> name = e => (string)e.Attribute(XName.Get("Name", "http://schemas.microsoft.com/winfx/2006/xaml"));
             const string publish = "InquireBill.Views.InquireBillPublishQuabevoDetailView", split = "InquireBill.Views.InquireBillSplitDetailView";
             // The settings the view models read (their actions: ScreenJoinTests): publish's invite mode, contact flag,

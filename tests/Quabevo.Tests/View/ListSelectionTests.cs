@@ -43,7 +43,7 @@ namespace Quabevo.Tests.View
         {
             var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             while (!File.Exists(Path.Combine(dir.FullName, "Quabevo.sln"))) dir = dir.Parent;
-            foreach (var file in Directory.GetFiles(Path.Combine(dir.FullName, "045_QuabevoView", "src"), "*.xaml", SearchOption.AllDirectories))
+            foreach (var file in Directory.GetFiles(Path.Combine(dir.FullName, "Quabevo.View", "src"), "*.xaml", SearchOption.AllDirectories))
             {
                 var xaml = XDocument.Load(file);
                 var view = (string)xaml.Root.Attribute(X + "Class");

@@ -19,7 +19,7 @@ namespace Quabevo.Tests.View
         {
             var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             while (!File.Exists(Path.Combine(dir.FullName, "Quabevo.sln"))) dir = dir.Parent;
-            var xaml = XDocument.Load(Path.Combine(dir.FullName, "045_QuabevoView", "src", "ReceiverBill", "Views", "ReceiverBillDetailView.xaml"));
+            var xaml = XDocument.Load(Path.Combine(dir.FullName, "Quabevo.View", "src", "ReceiverBill", "Views", "ReceiverBillDetailView.xaml"));
             var cell = xaml.Descendants().Single(e => e.Name.LocalName == "TextBox" && ((string)e.Attribute("Text") ?? "").StartsWith("{Binding ActualReceivedQuantity"));
             var actions = Regex.Matches(cell.Attributes().Single(a => a.Name.LocalName == "Message.Attach").Value, @"\[Event LostFocus\] = \[Action (\w+)\(\$dataContext\)\]")
                 .Cast<Match>().Select(m => m.Groups[1].Value).ToList();

@@ -46,7 +46,7 @@ namespace Quabevo.Tests.View
             var dir = new DirectoryInfo(Dir);
             while (!File.Exists(Path.Combine(dir.FullName, "Quabevo.sln"))) dir = dir.Parent;
             var parts = viewModel.Split('.');
-            var path = Path.Combine(dir.FullName, "045_QuabevoView", "src", parts[2], "Views", parts[4].Substring(0, parts[4].Length - "Model".Length) + ".xaml");
+            var path = Path.Combine(dir.FullName, "Quabevo.View", "src", parts[2], "Views", parts[4].Substring(0, parts[4].Length - "Model".Length) + ".xaml");
             return File.Exists(path) ? XDocument.Load(path) : null;
         }
 
@@ -188,7 +188,7 @@ namespace Quabevo.Tests.View
             var module = ModuleDefinition.ReadModule(Path.Combine(Dir, "Quabevo.View.dll"), new ReaderParameters { AssemblyResolver = resolver });
             var dir = new DirectoryInfo(Dir);
             while (!File.Exists(Path.Combine(dir.FullName, "Quabevo.sln"))) dir = dir.Parent;
-            var views = Directory.GetFiles(Path.Combine(dir.FullName, "045_QuabevoView", "src"), "*.xaml", SearchOption.AllDirectories).Select(f => XDocument.Load(f))
+            var views = Directory.GetFiles(Path.Combine(dir.FullName, "Quabevo.View", "src"), "*.xaml", SearchOption.AllDirectories).Select(f => XDocument.Load(f))
                 .Where(x => x.Root.Attribute(X + "Class") != null).ToDictionary(x => ((string)x.Root.Attribute(X + "Class")).Substring("Quabevo.View.".Length));
             var missing = new List<string>();
             foreach (var entry in actions)

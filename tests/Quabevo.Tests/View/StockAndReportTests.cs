@@ -51,7 +51,7 @@ namespace Quabevo.Tests.View
             while (!File.Exists(Path.Combine(dir.FullName, "Quabevo.sln"))) dir = dir.Parent;
             var missing = new List<string>();
             var checkedViews = 0;
-            foreach (var file in Directory.GetFiles(Path.Combine(dir.FullName, "045_QuabevoView", "src"), "*.xaml", SearchOption.AllDirectories))
+            foreach (var file in Directory.GetFiles(Path.Combine(dir.FullName, "Quabevo.View", "src"), "*.xaml", SearchOption.AllDirectories))
             {
                 var xaml = XDocument.Load(file);
                 var view = (string)xaml.Root.Attribute(X + "Class");
@@ -131,7 +131,7 @@ namespace Quabevo.Tests.View
         /// <summary>The strings of the dictionary that the shell's App.xaml merges, by key.</summary>
         private static Dictionary<string, string> ShippedTexts()
         {
-            var src = Path.Combine(RepoRoot(), "044_QuabevoShell", "src");
+            var src = Path.Combine(RepoRoot(), "Quabevo.Shell", "src");
             var source = XDocument.Load(Path.Combine(src, "App.xaml")).Descendants().Where(e => e.Name.LocalName == "ResourceDictionary")
                 .Select(e => (string)e.Attribute("Source")).Single(s => s != null);
             return XDocument.Load(Path.Combine(src, source)).Root.Elements().Where(e => e.Name.LocalName == "String")
