@@ -1,6 +1,5 @@
 namespace Quabevo.View.Customer.Views
 {
-    using System;
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Media.Animation;
@@ -9,6 +8,7 @@ namespace Quabevo.View.Customer.Views
     using Quabevo.Core.WPF.Infrastructure.Controls;
     using Quabevo.Core.WPF.Infrastructure.Helpers;
     using Quabevo.View.Customer.ViewModels;
+    using Quabevo.View.Base.Common;
     using Microsoft.Windows.Controls;
 
     /// <summary>
@@ -164,40 +164,7 @@ namespace Quabevo.View.Customer.Views
                 return;
             }
 
-            // 创建动画
-            var storyboard = new Storyboard();
-            // Animates from the laid-out ActualHeight to the height the content needs; a Height
-            // that was never set is NaN, which the animation cannot start from.
-            double fromHeight = filterControl.ActualHeight;
-            filterControl.Height = double.NaN;
-            filterControl.Measure(new Size(filterControl.ActualWidth, double.PositiveInfinity));
-            var animation = new DoubleAnimation()
-            {
-                // 动画持续时间
-                Duration = new Duration(TimeSpan.FromSeconds(0.5)),
-
-                // 从当前高度
-                From = fromHeight,
-
-                // 内容所需高度
-                To = filterControl.DesiredSize.Height,
-
-                // 加速时占据的比例
-                AccelerationRatio = 0.25,
-
-                // 减速时占据的比例
-                DecelerationRatio = 0.25,
-            };
-
-            // 将动画加入故事板，并指定动画的目标控件和属性
-            storyboard.Children.Add(animation);
-            // The storyboard is built in code and targets the element object directly, because the
-            // panel has no name in this control's namescope.
-            Storyboard.SetTarget(animation, filterControl);
-            Storyboard.SetTargetProperty(animation, new PropertyPath("(FrameworkElement.Height)"));
-
-            // 启动动画
-            storyboard.Begin();
+            SearchPanelAnimation.Expand(filterControl);
         }
     }
 }

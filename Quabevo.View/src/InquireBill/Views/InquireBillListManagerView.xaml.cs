@@ -1,10 +1,9 @@
-using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Quabevo.Core.Infrastructure.Helpers;
 using Quabevo.Core.WPF.Infrastructure.Controls;
+using Quabevo.View.Base.Common;
 
 
 namespace Quabevo.View.InquireBill.Views
@@ -33,22 +32,7 @@ namespace Quabevo.View.InquireBill.Views
             {
                 return;
             }
-            var storyboard = new Storyboard();
-            var animation = new DoubleAnimation();
-            Duration duration = new Duration(TimeSpan.FromSeconds(.5));
-            animation.Duration = duration;
-            // Animates from the panel's laid-out ActualHeight to the height its content needs.
-            double fromHeight = panel.ActualHeight;
-            panel.Height = double.NaN;
-            panel.Measure(new Size(panel.ActualWidth, double.PositiveInfinity));
-            animation.From = fromHeight;
-            animation.To = panel.DesiredSize.Height;
-            animation.AccelerationRatio = .25;
-            animation.DecelerationRatio = .25;
-            storyboard.Children.Add(animation);
-            Storyboard.SetTarget(animation, panel);
-            Storyboard.SetTargetProperty(animation, new PropertyPath("(FrameworkElement.Height)"));
-            storyboard.Begin();
+            SearchPanelAnimation.Expand(panel);
             #endregion
         }
     }

@@ -4,6 +4,7 @@ using System.Windows.Media.Animation;
 using Quabevo.Core.Infrastructure.Helpers;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Core.WPF.Infrastructure.Helpers;
+using Quabevo.View.Base.Common;
 
 namespace Quabevo.View.Product.Views
 {
@@ -150,25 +151,7 @@ namespace Quabevo.View.Product.Views
             }
 
 
-            var storyboard = new Storyboard();
-            var doubleAnimation = new DoubleAnimation { Duration = new Duration(System.TimeSpan.FromSeconds(0.5)) };
-            // The animation starts at the panel's rendered ActualHeight and ends at the height its
-            // content needs. With the default HoldEnd fill behavior, Height stays pinned at that
-            // final value after the half-second run.
-            double fromHeight = flowWrapPanel.ActualHeight;
-            flowWrapPanel.Height = double.NaN;
-            flowWrapPanel.Measure(new Size(flowWrapPanel.ActualWidth, double.PositiveInfinity));
-            doubleAnimation.From = fromHeight;
-            doubleAnimation.To = flowWrapPanel.DesiredSize.Height;
-            // Speeds up over the first quarter and slows down over the last quarter of the run,
-            // about 0.125 seconds each.
-            doubleAnimation.AccelerationRatio = 0.25D;
-            doubleAnimation.DecelerationRatio = 0.25D;
-
-            storyboard.Children.Add(doubleAnimation);
-            Storyboard.SetTarget(doubleAnimation, flowWrapPanel);
-            Storyboard.SetTargetProperty(doubleAnimation, new PropertyPath(HeightProperty));
-            storyboard.Begin();
+            SearchPanelAnimation.Expand(flowWrapPanel);
         }
     }
 }

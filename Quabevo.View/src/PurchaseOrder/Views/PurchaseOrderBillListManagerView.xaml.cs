@@ -1,10 +1,10 @@
-using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using Quabevo.Core.Infrastructure.Helpers;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Core.WPF.Infrastructure.Helpers;
+using Quabevo.View.Base.Common;
 using Microsoft.Windows.Controls;
 using DataGrid = Microsoft.Windows.Controls.DataGrid;
 using DataGridColumnEventArgs = Microsoft.Windows.Controls.DataGridColumnEventArgs;
@@ -180,24 +180,7 @@ namespace Quabevo.View.PurchaseOrder.Views
             {
                 return;
             }
-            var sb = new Storyboard();
-            var heightAnimation = new DoubleAnimation();
-            var duration = new Duration(TimeSpan.FromSeconds(0.5));
-            heightAnimation.Duration = duration;
-            heightAnimation.From = searchPannel.ActualHeight;
-            searchPannel.Height = double.NaN;
-            searchPannel.Measure(new Size(searchPannel.ActualWidth, double.PositiveInfinity));
-            heightAnimation.To = searchPannel.DesiredSize.Height - searchPannel.Margin.Top - searchPannel.Margin.Bottom;
-            // Over 0.5 s, the first 0.125 s speeds up, the last 0.125 s slows down and the middle
-            // 0.25 s is steady.
-            heightAnimation.AccelerationRatio = 0.25;
-            heightAnimation.DecelerationRatio = 0.25;
-            sb.Children.Add(heightAnimation);
-            Storyboard.SetTarget(heightAnimation, searchPannel);
-            Storyboard.SetTargetProperty(heightAnimation, new PropertyPath("(FrameworkElement.Height)"));
-            // The storyboard holds its end value, so later local changes to Height do not show
-            // while it is held.
-            sb.Begin();
+            SearchPanelAnimation.Expand(searchPannel, excludeVerticalMargin: true);
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using Quabevo.Core.Infrastructure.Helpers;
 using Quabevo.Core.WPF.Infrastructure.Helpers;
+using Quabevo.View.Base.Common;
 
 namespace Quabevo.View.PurchaseOrder.Views
 {
@@ -104,24 +105,7 @@ namespace Quabevo.View.PurchaseOrder.Views
             var searchPanel = CommonVisualTreeHelper.GetVisualChildByName(SearchControl, "SearchPanel") as Quabevo.Core.WPF.Infrastructure.Controls.FlowWrapPanel;
             if (searchPanel == null)
                 return;
-            // Animates Height from its rendered ActualHeight to the height the content needs over
-            // half a second.
-            double fromHeight = searchPanel.ActualHeight;
-            searchPanel.Height = double.NaN;
-            searchPanel.Measure(new Size(searchPanel.ActualWidth, double.PositiveInfinity));
-            var storyboard = new Storyboard();
-            var doubleAnimation = new DoubleAnimation
-            {
-                Duration = new Duration(System.TimeSpan.FromSeconds(0.5)),
-                From = fromHeight,
-                To = searchPanel.DesiredSize.Height,
-                AccelerationRatio = 0.25,
-                DecelerationRatio = 0.25
-            };
-            storyboard.Children.Add(doubleAnimation);
-            Storyboard.SetTarget(doubleAnimation, searchPanel);
-            Storyboard.SetTargetProperty(doubleAnimation, new PropertyPath(HeightProperty));
-            storyboard.Begin();
+            SearchPanelAnimation.Expand(searchPanel);
         }
     }
 }

@@ -6,8 +6,7 @@ using Quabevo.Core.Infrastructure.Extensions;
 using Quabevo.Core.ViewModelComponent.ViewModels;
 using Quabevo.Core.Infrastructure.Helpers;
 using Quabevo.Core.WPF.Infrastructure.Controls;
-using System.Windows.Media.Animation;
-using System;
+using Quabevo.View.Base.Common;
 
 namespace Quabevo.View.QuoteBill.Views
 {
@@ -35,23 +34,7 @@ namespace Quabevo.View.QuoteBill.Views
                 return;
             }
 
-            Storyboard sb = new Storyboard();
-            DoubleAnimation da = new DoubleAnimation();
-            Duration d = new Duration(TimeSpan.FromSeconds(0.5));
-            da.Duration = d;
-            double fromHeight = searchPanel.ActualHeight;
-            searchPanel.Height = double.NaN;
-            searchPanel.Measure(new Size(searchPanel.ActualWidth, double.PositiveInfinity));
-            da.From = fromHeight;
-            da.To = searchPanel.DesiredSize.Height;
-            // Accelerates over the first quarter and decelerates over the last quarter of the 0.5
-            // s, so about 0.125 s each.
-            da.AccelerationRatio = 0.25;
-            da.DecelerationRatio = 0.25;
-            sb.Children.Add(da);
-            Storyboard.SetTarget(da, searchPanel);
-            Storyboard.SetTargetProperty(da, new PropertyPath("(FrameworkElement.Height)"));
-            sb.Begin();
+            SearchPanelAnimation.Expand(searchPanel);
         }
     }
 }

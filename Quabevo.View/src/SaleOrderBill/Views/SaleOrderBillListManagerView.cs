@@ -1,9 +1,9 @@
-using System;
 using System.Windows;
 using System.Windows.Media.Animation;
 using Quabevo.Core.Infrastructure.Helpers;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Core.WPF.Infrastructure.Helpers;
+using Quabevo.View.Base.Common;
 using Microsoft.Windows.Controls;
 
 namespace Quabevo.View.SaleOrderBill.Views {
@@ -89,22 +89,7 @@ namespace Quabevo.View.SaleOrderBill.Views {
             if (searchPanel == null) {
                 return;
             }
-            Storyboard storyboard = new Storyboard();
-            DoubleAnimation animation = new DoubleAnimation();
-            animation.Duration = new Duration(TimeSpan.FromSeconds(0.5));
-            // Animates from the laid-out ActualHeight to the height the panel's content asks for
-            // once a set Height is cleared, so the start value is real even when Height is unset
-            // (NaN) and a fixed Height no longer caps the end value.
-            animation.From = searchPanel.ActualHeight;
-            searchPanel.Height = double.NaN;
-            searchPanel.Measure(new Size(searchPanel.ActualWidth, double.PositiveInfinity));
-            animation.To = searchPanel.DesiredSize.Height;
-            animation.AccelerationRatio = 0.25;
-            animation.DecelerationRatio = 0.25;
-            storyboard.Children.Add(animation);
-            Storyboard.SetTarget(animation, searchPanel);
-            Storyboard.SetTargetProperty(animation, new PropertyPath("(FrameworkElement.Height)"));
-            storyboard.Begin();
+            SearchPanelAnimation.Expand(searchPanel);
         }
     }
 }

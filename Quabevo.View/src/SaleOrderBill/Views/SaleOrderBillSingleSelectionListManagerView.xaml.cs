@@ -1,4 +1,3 @@
-using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
@@ -6,6 +5,7 @@ using System.Windows.Media.Animation;
 using Quabevo.Core.Infrastructure.Helpers;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Core.WPF.Infrastructure.Helpers;
+using Quabevo.View.Base.Common;
 
 namespace Quabevo.View.SaleOrderBill.Views
 {
@@ -140,29 +140,7 @@ namespace Quabevo.View.SaleOrderBill.Views
             if(SearchPanel == null)
                 return;
             
-            // Animates Height from the panel's current ActualHeight to the height its content
-            // needs over 0.5 seconds.
-            var storyboard=new Storyboard();
-            var myDoubleAnimation = new DoubleAnimation();
-            Duration duration = new Duration(TimeSpan.FromSeconds(0.5));
-            myDoubleAnimation.Duration = duration;
-            double fromHeight = SearchPanel.ActualHeight;
-            SearchPanel.Height = double.NaN;
-            SearchPanel.Measure(new Size(SearchPanel.ActualWidth, double.PositiveInfinity));
-            myDoubleAnimation.From = fromHeight;
-            myDoubleAnimation.To = SearchPanel.DesiredSize.Height;
-
-            // With both ratios at 0.25, the panel speeds up for the first 0.125 s, moves at
-            // constant speed for 0.25 s, and slows down for the last 0.125 s.
-            myDoubleAnimation.AccelerationRatio = 0.25;
-            myDoubleAnimation.DecelerationRatio = 0.25;
-
-	        storyboard.Children.Add(myDoubleAnimation);
-            // The target is set on the animation itself, so the storyboard begins without a
-            // containing element.
-            Storyboard.SetTarget(myDoubleAnimation, SearchPanel);
-            Storyboard.SetTargetProperty(myDoubleAnimation, new PropertyPath("(FrameworkElement.Height)"));
-	        storyboard.Begin();
+            SearchPanelAnimation.Expand(SearchPanel);
         }
     }
 }

@@ -6,6 +6,7 @@ using Quabevo.Core.WPF.Common.Extensions;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Core.WPF.Infrastructure.Helpers;
 using Quabevo.View.Supplier.ViewModels;
+using Quabevo.View.Base.Common;
 
 namespace Quabevo.View.Supplier.Views
 {
@@ -146,28 +147,7 @@ namespace Quabevo.View.Supplier.Views
             if (searchPanel == null)
                 return;
 
-            Storyboard timelineAnimationW = new Storyboard();
-            DoubleAnimation macCheAnimation = new DoubleAnimation();
-            Duration checkCDure = new Duration(System.TimeSpan.FromSeconds(0.5));
-            macCheAnimation.Duration = checkCDure;
-
-            // A Height that was never set is NaN, which DoubleAnimation cannot use as a From
-            // value, so the laid-out ActualHeight is the start; the end is the height the content
-            // asks for once a set Height is cleared.
-            macCheAnimation.From = searchPanel.ActualHeight;
-            searchPanel.Height = double.NaN;
-            searchPanel.Measure(new Size(searchPanel.ActualWidth, double.PositiveInfinity));
-            macCheAnimation.To = searchPanel.DesiredSize.Height;
-
-            macCheAnimation.AccelerationRatio = 0.25;
-            macCheAnimation.DecelerationRatio = 0.25;
-
-            timelineAnimationW.Children.Add(macCheAnimation);
-            Storyboard.SetTarget(macCheAnimation, searchPanel);
-            Storyboard.SetTargetProperty(macCheAnimation,
-                new PropertyPath(FrameworkElement.HeightProperty));
-
-            timelineAnimationW.Begin();
+            SearchPanelAnimation.Expand(searchPanel);
         }
     }
 }

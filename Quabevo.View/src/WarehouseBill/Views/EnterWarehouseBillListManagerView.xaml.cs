@@ -1,9 +1,9 @@
-using System;
 using System.Windows;
 using Microsoft.Windows.Controls;
 using System.Windows.Media.Animation;
 using Quabevo.Core.Infrastructure.Helpers;
 using Quabevo.Core.WPF.Infrastructure.Helpers;
+using Quabevo.View.Base.Common;
 
 namespace Quabevo.View.WarehouseBill.Views
 {
@@ -141,17 +141,7 @@ namespace Quabevo.View.WarehouseBill.Views
                 return;
             }
             
-            var workProductsAnimation = new Storyboard();
-            // Animates from the panel's rendered ActualHeight to the height its content needs over
-            // 0.5 s, easing in and out for the first and last quarter each.
-            double fromHeight = searchPanel.ActualHeight;
-            searchPanel.Height = double.NaN;
-            searchPanel.Measure(new Size(searchPanel.ActualWidth, double.PositiveInfinity));
-            var heightAnimation = new DoubleAnimation { Duration = new Duration(TimeSpan.FromSeconds(0.5)), From = fromHeight, To = searchPanel.DesiredSize.Height, AccelerationRatio = 0.25, DecelerationRatio = 0.25 };
-            workProductsAnimation.Children.Add(heightAnimation);
-            Storyboard.SetTarget(heightAnimation, searchPanel);
-            Storyboard.SetTargetProperty(heightAnimation, new PropertyPath("(FrameworkElement.Height)"));
-            workProductsAnimation.Begin();
+            SearchPanelAnimation.Expand(searchPanel);
         }        
         
         #endregion

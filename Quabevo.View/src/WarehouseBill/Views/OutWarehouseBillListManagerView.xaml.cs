@@ -1,11 +1,11 @@
 using Quabevo.Core.Infrastructure.Helpers;
-using System;
 using System.Windows;
 using System.Windows.Media.Animation;
 using System.Windows.Controls;
 using Microsoft.Windows.Controls;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Core.WPF.Infrastructure.Helpers;
+using Quabevo.View.Base.Common;
 using System.Windows.Controls.Primitives;
 
 namespace Quabevo.View.WarehouseBill.Views
@@ -134,28 +134,7 @@ namespace Quabevo.View.WarehouseBill.Views
                 return;
             }
 
-            // The storyboard animates Height from the rendered ActualHeight to the height the
-            // content needs over half a second, easing in and out for a quarter of the time each.
-            // Once it ends, the animation keeps holding Height at its final value.
-            var expandStoryboard = new Storyboard();
-            double fromHeight = target.ActualHeight;
-            target.Height = double.NaN;
-            target.Measure(new Size(target.ActualWidth, double.PositiveInfinity));
-
-            var heightAnimation = new DoubleAnimation
-            {
-                Duration = new Duration(TimeSpan.FromSeconds(0.5)),
-                From = fromHeight,
-                To = target.DesiredSize.Height,
-                AccelerationRatio = 0.25,
-                DecelerationRatio = 0.25
-            };
-
-            expandStoryboard.Children.Add(heightAnimation);
-            Storyboard.SetTarget(heightAnimation, target);
-            Storyboard.SetTargetProperty(heightAnimation, new PropertyPath("(FrameworkElement.Height)"));
-
-            expandStoryboard.Begin();
+            SearchPanelAnimation.Expand(target);
         }
         #endregion
     }
