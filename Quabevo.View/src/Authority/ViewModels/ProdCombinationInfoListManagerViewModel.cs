@@ -337,27 +337,7 @@ namespace Quabevo.View.Authority.ViewModels
         public void OpenPreferentialUrl()
         {
             string url = "http://www.vendor.example/info/problem/63017.htm";
-            try
-            {
-                System.Diagnostics.Process.Start(url);
-
-            }
-            catch (Exception)
-            {
-                // If the default handler cannot open the link, an http URL is retried explicitly
-                // with iexplore.exe.
-                if (url.StartsWith("http://"))
-                {
-                    try
-                    {
-                        System.Diagnostics.Process.Start("iexplore.exe", url);
-                    }
-                    catch (Exception)
-                    {
-                        // No browser could be started; the click is ignored.
-                    }
-                }
-            }
+            Quabevo.Core.Common.SOACaller.HttpHelper.OpenUrl(url);
         }
     }
 

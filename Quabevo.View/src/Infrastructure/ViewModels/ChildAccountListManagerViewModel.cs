@@ -99,26 +99,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
         public virtual void OpenPreferentialUrl()
         {
             const string url = "http://www.vendor.example/info/assistant-sfaq/62839.htm";
-            try
-            {
-                System.Diagnostics.Process.Start(url);
-            }
-            catch (Exception)
-            {
-                // When the default shell launch throws, an http link is retried in Internet
-                // Explorer.
-                if (url.StartsWith("http://"))
-                {
-                    try
-                    {
-                        System.Diagnostics.Process.Start("iexplore.exe", url);
-                    }
-                    catch (Exception)
-                    {
-                        // No browser could be started; the click is ignored.
-                    }
-                }
-            }
+            Quabevo.Core.Common.SOACaller.HttpHelper.OpenUrl(url);
         }
     }
 }

@@ -307,24 +307,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
         public void OpenPreferentialUrl()
         {
             var url = "http://www.vendor.example/info/assistant-sfaq/63000.htm";
-            try
-            {
-                Process.Start(url);
-            }
-            catch (Exception)
-            {
-                if (url.StartsWith("http://"))
-                {
-                    try
-                    {
-                        Process.Start("iexplore.exe", url);
-                    }
-                    catch (Exception)
-                    {
-                        // No browser could be started; the click is ignored.
-                    }
-                }
-            }
+            Quabevo.Core.Common.SOACaller.HttpHelper.OpenUrl(url);
         }
         #endregion
     }

@@ -379,24 +379,7 @@ namespace Quabevo.View.Infrastructure.ViewModels
         public void OpenPreferentialUrl()
         {
             const string url = "http://www.quabevo.example/info/assistant-sfaq/63000.htm";
-            try
-            {
-                System.Diagnostics.Process.Start(url);
-            }
-            catch (Exception)
-            {
-                if (url.StartsWith("http://"))
-                {
-                    try
-                    {
-                        System.Diagnostics.Process.Start("iexplore.exe", url);
-                    }
-                    catch (Exception)
-                    {
-                        // No browser could be started; the click is ignored.
-                    }
-                }
-            }
+            Quabevo.Core.Common.SOACaller.HttpHelper.OpenUrl(url);
         }
         #endregion
 
