@@ -75,28 +75,14 @@ namespace Quabevo.Core.WPF.Infrastructure.Behaviors
         #endregion Attach Property Member
         private static void StartProcess(string cmd)
         {
-            try
+            // An http:// link falls back to Internet Explorer and never throws; any other command
+            // lets the exception of Process.Start through.
+            if (cmd.StartsWith("http://"))
             {
-                System.Diagnostics.Process.Start(cmd);
+                Quabevo.Core.Common.SOACaller.HttpHelper.OpenUrl(cmd);
+                return;
             }
-            catch (Exception)
-            {
-                if (cmd.StartsWith("http://"))
-                {
-                    try
-                    {
-                        System.Diagnostics.Process.Start("iexplore.exe", cmd);
-                    }
-                    catch (Exception)
-                    {
-                        // No browser could be started; the click is ignored.
-                    }
-                }
-                else
-                {
-                    throw;
-                }
-            }
+            System.Diagnostics.Process.Start(cmd);
         }
     }
 }
