@@ -167,11 +167,7 @@ namespace Quabevo.View.ListImportExport
                                 fs.Write(quabevoResponse.Data, 0, quabevoResponse.Data.Length);
                             }
                         }
-                        catch (IOException)
-                        {
-                            MessageBox.Show("下载错误，请检查目标文件是否被占用！");
-                        }
-                        catch (UnauthorizedAccessException)
+                        catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
                         {
                             MessageBox.Show("下载错误，请检查目标文件是否被占用！");
                         }

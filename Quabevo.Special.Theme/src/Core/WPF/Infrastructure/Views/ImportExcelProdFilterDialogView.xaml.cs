@@ -194,11 +194,7 @@ namespace Quabevo.Core.WPF.Infrastructure.Views
                 templatePath.CopyTo(saveFileDialog.FileName, true);
                 if (SetImportCustomTitle != null) SetImportCustomTitle(saveFileDialog.FileName);
             }
-            catch (IOException)
-            {
-                MessageBox.Show("下载错误，请检查目标文件是否被占用！");
-            }
-            catch (UnauthorizedAccessException)
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
             {
                 MessageBox.Show("下载错误，请检查目标文件是否被占用！");
             }
