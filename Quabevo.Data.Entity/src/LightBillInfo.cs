@@ -55,8 +55,7 @@ namespace Quabevo.Data.Entity
                     return "入库单";
                 if (this.BillType == 9m)
                     return "出库单";
-                // Parses to exactly 7.5m, the same value as the literal.
-                if (this.BillType == decimal.Parse("7.5", System.Globalization.CultureInfo.InvariantCulture))
+                if (this.BillType == 7.5m)
                     return "盘点单";
                 if (this.BillType == 10m)
                     return "销售订单";

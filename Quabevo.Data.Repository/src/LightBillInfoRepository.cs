@@ -194,7 +194,7 @@ where a.IsDeleted=0 and b.IsDeleted=0 and a.BillNO=@BillNO
                     return GetPurchaseOrderTop(toString.BillNo) ?? toString;
                 }
                 // An inspection has no parent walk here, so it is returned as the top.
-                if (toString.BillType == decimal.Parse("7.5", System.Globalization.CultureInfo.InvariantCulture))
+                if (toString.BillType == 7.5m)
                 {
                     return toString;
                 }

@@ -25,9 +25,7 @@ namespace Quabevo.Data.Entity.Warehouse
 
         public override decimal BillType
         {
-            // The bill type code is 7.5. It is parsed from a string on each read, and the parse
-            // does not depend on the culture's decimal separator.
-            get { return decimal.Parse("7.5", System.Globalization.CultureInfo.InvariantCulture); }
+            get { return 7.5m; }
         }
 
         [JsonProperty("checkNo")]
