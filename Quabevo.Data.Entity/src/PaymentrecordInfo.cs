@@ -216,7 +216,7 @@ namespace Quabevo.Data.Entity
             var record = new RecordInfoOfPayment
                 {
                     BillNo = info.BillNo,
-                    Amount = Math.Round(info.AggregateAmount, Round.AmountDigits, MidpointRounding.AwayFromZero),
+                    Amount = Round.Amount(info.AggregateAmount),
                     CustomBillNo = info.CustomBillNo
                 };
             entity.Records.Add(record);

@@ -20,7 +20,7 @@ namespace Quabevo.Data.Entity
         /// </summary>
         public decimal AvgragePrice { set => _avgragePrice = value; get
 
-                => Math.Round(_avgragePrice, Round.PriceDigits, MidpointRounding.AwayFromZero);
+                => Round.AvgPrice(_avgragePrice);
         }
 
         /// <summary>
