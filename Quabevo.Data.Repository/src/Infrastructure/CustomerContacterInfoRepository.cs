@@ -58,10 +58,5 @@ namespace Quabevo.Data.Repository.Infrastructure
             return GetList<CustomerContacterInfo>("select * from CUSTOMER_CONTACTER_INFO where FK_CUSTOMER_NO=@customerNo and ContacterName=@contacterName and IsDeleted=0", new { customerNo, contacterName }).FirstOrDefault();
         }
 
-        private CustomerContacterInfo GetByCustomNo(string customerNo)
-        {
-            return GetList<CustomerContacterInfo>("select * from CUSTOMER_CONTACTER_INFO where FK_CUSTOMER_NO=@customerNo and IsDeleted=0", new { customerNo }).FirstOrDefault();
-        }
-
     }
 }
