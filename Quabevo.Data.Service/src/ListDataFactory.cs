@@ -898,23 +898,16 @@ namespace Quabevo.Data.Service
         }
         public List<ProdInfo> RefreshContractStatus(List<ProdInfo> list)
         {
-            // Contract marks are applied to every list passed in, except the cached list itself
-            // once it has been marked.
-            if (!IsMarkedProdInfoContractStatus || list != ProsInfos)
+            // Contracts come through the contract cache, so marking products before contracts
+            // exist triggers a contract load on this thread.
+            var contractInfos = OtherModelLoadContractInfos();
+            foreach (var prodInfo in list)
             {
-                // Contracts come through the contract cache, so marking products before contracts
-                // exist triggers a contract load on this thread.
-                var contractInfos = OtherModelLoadContractInfos();
-                foreach (var prodInfo in list)
-                {
-                    // A product counts as contracted when any valid contract lists its ProdNo.
-                    prodInfo.IsContracted = contractInfos.Any(info => info.ProdNos.Contains(prodInfo.ProdNo) && info.IsValid);
-                }
-                IsMarkedProdInfoContractStatus = true;
+                // A product counts as contracted when any valid contract lists its ProdNo.
+                prodInfo.IsContracted = contractInfos.Any(info => info.ProdNos.Contains(prodInfo.ProdNo) && info.IsValid);
             }
             return list;
         }
-        bool IsMarkedProdInfoContractStatus = false;
 
         public void Refreshpros()
         {
@@ -1511,22 +1504,15 @@ namespace Quabevo.Data.Service
 
         public List<SupplierInfo> RefreshContractStatus(List<SupplierInfo> list)
         {
-            // This flag is separate from the product flag. Every list passed in is marked, except
-            // the cached list itself once it has been marked.
-            if (!IsMarkedSupplierContractStatus || list != SupplierInfos)
+            var contractInfos = OtherModelLoadContractInfos();
+            foreach (var supplierInfo in list)
             {
-                var contractInfos = OtherModelLoadContractInfos();
-                foreach (var supplierInfo in list)
-                {
-                    // A supplier counts as contracted when any valid contract's SupplierInfo has
-                    // the same SupplierNo.
-                    supplierInfo.IsContracted = contractInfos.Any(info => info.SupplierInfo.SupplierNo == supplierInfo.SupplierNo && info.IsValid);
-                }
-                IsMarkedSupplierContractStatus = true;
+                // A supplier counts as contracted when any valid contract's SupplierInfo has
+                // the same SupplierNo.
+                supplierInfo.IsContracted = contractInfos.Any(info => info.SupplierInfo.SupplierNo == supplierInfo.SupplierNo && info.IsValid);
             }
             return list;
         }
-        bool IsMarkedSupplierContractStatus = false;
 
         /// <summary>
         /// Each entry pairs an int key with a supplier. This class only reads the property and
