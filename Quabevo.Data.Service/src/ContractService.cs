@@ -99,15 +99,7 @@ namespace Quabevo.Data.Service
 						// be set on the contract before this method runs.
 						current.FK_BILL_NO = item.BillNo;
 						this.prodInfoOfContractRepository.InsertProdInfoOfContract(current);
-						// Every product line gets a matching discount row built from the same
-						// line's discount fields.
-						BillProdInfoOfContract billprodInfoOfContract = new BillProdInfoOfContract();
-						billprodInfoOfContract.Id = current.Id;
-						billprodInfoOfContract.IsDiscount = current.IsDiscount;
-						billprodInfoOfContract.CategoryFullName = current.CategoryName;
-						billprodInfoOfContract.ReferencePrice = current.ReferencePrice;
-						billprodInfoOfContract.DiscountRate = current.DiscountRate;
-						this.billprodOfContractRepository.InsertBillprodOfContract(billprodInfoOfContract);
+						this.InsertBillprodOfContract(current);
 					}
 				}
 				if (item.AttachmentInfos != null)
@@ -184,13 +176,7 @@ namespace Quabevo.Data.Service
 							current4.PROD_TYPE = "ProdInfoOfContract";
 							current4.FK_BILL_NO = BillInfo.BillNo;
 							this.prodInfoOfContractRepository.InsertProdInfoOfContract(current4);
-							BillProdInfoOfContract newProdInfo = new BillProdInfoOfContract();
-							newProdInfo.Id = current4.Id;
-							newProdInfo.IsDiscount = current4.IsDiscount;
-							newProdInfo.CategoryFullName = current4.CategoryName;
-							newProdInfo.ReferencePrice = current4.ReferencePrice;
-							newProdInfo.DiscountRate = current4.DiscountRate;
-							this.billprodOfContractRepository.InsertBillprodOfContract(newProdInfo);
+							this.InsertBillprodOfContract(current4);
 						}
 					}
 					// Attachments follow the same rule: null keeps the stored ones, and any list
@@ -210,6 +196,21 @@ namespace Quabevo.Data.Service
 					unitOfWork.Complete();
 				}
 			}
+		}
+
+		/// <summary>
+		/// Every product line gets a matching discount row built from the same line's discount
+		/// fields, sharing the line's Id.
+		/// </summary>
+		private void InsertBillprodOfContract(ProdInfoOfContract prodInfo)
+		{
+			BillProdInfoOfContract billprodInfoOfContract = new BillProdInfoOfContract();
+			billprodInfoOfContract.Id = prodInfo.Id;
+			billprodInfoOfContract.IsDiscount = prodInfo.IsDiscount;
+			billprodInfoOfContract.CategoryFullName = prodInfo.CategoryName;
+			billprodInfoOfContract.ReferencePrice = prodInfo.ReferencePrice;
+			billprodInfoOfContract.DiscountRate = prodInfo.DiscountRate;
+			this.billprodOfContractRepository.InsertBillprodOfContract(billprodInfoOfContract);
 		}
 
 		public List<ProdInfoOfContract> GetProdInfoOfContract(string BillNo)
