@@ -134,30 +134,33 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls
 
             if (autoCompleteBoxEx.IsLoaded)
             {
-                e.NewValue.SaftyInvoke<ICollectionView>(collectionView =>
-                {
-                    // Binds IsRefreshAutoCompleteItems to the same-named property on the
-                    // DataContext, so a view model can trigger a refresh by setting it to true.
-                    var b = new Binding { Path = new PropertyPath("IsRefreshAutoCompleteItems"), Mode = BindingMode.TwoWay };
-                    BindingOperations.SetBinding(autoCompleteBoxEx, IsRefreshAutoCompleteItemsProperty, b);
-                    autoCompleteBoxEx.ResetItemsSource(autoCompleteBoxEx, collectionView);
-                });
+                autoCompleteBoxEx.ApplyCollectionView(e.NewValue as ICollectionView);
             }
             else
             {
                 // Before load the work waits for Loaded. The handler is never removed, so each
-                // reload rebuilds the suggestions from the current view, and every change made
-                // before load adds another handler.
-                autoCompleteBoxEx.Loaded += (s1, e1) =>
-                {
-                    autoCompleteBoxEx.CollectionViewSource.SaftyInvoke<ICollectionView>(collectionView =>
-                    {
-                        var b = new Binding { Path = new PropertyPath("IsRefreshAutoCompleteItems"), Mode = BindingMode.TwoWay };
-                        BindingOperations.SetBinding(autoCompleteBoxEx, IsRefreshAutoCompleteItemsProperty, b);
-                        autoCompleteBoxEx.ResetItemsSource(autoCompleteBoxEx, collectionView);
-                    });
-                };
+                // reload rebuilds the suggestions from the current view; removing it first keeps
+                // it subscribed once however many changes come before load.
+                autoCompleteBoxEx.Loaded -= autoCompleteBoxEx.OnLoadedApplyCollectionView;
+                autoCompleteBoxEx.Loaded += autoCompleteBoxEx.OnLoadedApplyCollectionView;
             }
+        }
+
+        private void OnLoadedApplyCollectionView(object sender, RoutedEventArgs e)
+        {
+            ApplyCollectionView(CollectionViewSource);
+        }
+
+        private void ApplyCollectionView(ICollectionView collectionView)
+        {
+            if (collectionView == null)
+                return;
+
+            // Binds IsRefreshAutoCompleteItems to the same-named property on the
+            // DataContext, so a view model can trigger a refresh by setting it to true.
+            var b = new Binding { Path = new PropertyPath("IsRefreshAutoCompleteItems"), Mode = BindingMode.TwoWay };
+            BindingOperations.SetBinding(this, IsRefreshAutoCompleteItemsProperty, b);
+            ResetItemsSource(this, collectionView);
         }
 
         public ICollectionView CollectionViewSource
