@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
 
 namespace Quabevo.Core.WPF.Infrastructure.Behaviors
 {
@@ -58,12 +57,6 @@ namespace Quabevo.Core.WPF.Infrastructure.Behaviors
         }
 
         protected static Delegate TextBlockTextChange;
-
-        private static void TextBox_TextChanged(object sender, System.Windows.Controls.TextChangedEventArgs e)
-        {
-            var textBlock = sender as TextBlock;
-            ComputeAutoTooltip(textBlock);
-        }
 
         private static void TextBlock_TextChanged(object sender, EventArgs e)
         {
