@@ -317,10 +317,6 @@ namespace Quabevo.View.Report.WarehouseAggregate_jpn
 
         public override void BuildChart()
         {
-            if (_list == null)
-            {
-                return;
-            }
             var total = ProdNameHandler(_list.ToList());
             // Only products with a positive closing amount are charted, sorted largest first so
             // the top ten can be taken from the front. Rows go through ProdNameHandler first, and
@@ -406,7 +402,7 @@ namespace Quabevo.View.Report.WarehouseAggregate_jpn
         public override void HideWindow()
         {
             // The report view state follows whether the last query returned any rows.
-            HideReportViewByThreeState(_list == null || !_list.Any());
+            HideReportViewByThreeState(!_list.Any());
         }
 
         private void OnWarehouseAggregateResponse(QuabevoWarehouseProdAggregateInfoResponse quabevoResponse)
