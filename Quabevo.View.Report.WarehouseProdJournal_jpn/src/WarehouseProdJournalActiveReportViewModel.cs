@@ -541,10 +541,6 @@ namespace Quabevo.View.Report.WarehouseProdJournal_jpn
                 }));
         }
 
-        /// <summary>
-        /// These codes must stay in step with GetFilterType and with the code list in
-        /// InitTableData. Unknown codes and empty codes give an empty label.
-        /// </summary>
         private static bool IsEnterSearchType(string searchType)
         {
             return searchType == ScreenViewModel.GetLanguageValue("PurchaseEnterWarehouse")
@@ -554,6 +550,10 @@ namespace Quabevo.View.Report.WarehouseProdJournal_jpn
                 || searchType == "4";
         }
 
+        /// <summary>
+        /// These codes must stay in step with GetFilterType and with the code list in
+        /// InitTableData. Unknown codes and empty codes give an empty label.
+        /// </summary>
         private string GetTypeCnName(string searchType)
         {
             switch (searchType)
