@@ -174,8 +174,8 @@ public sealed class LauncherForm2 : BaseForm
                 ShowControl(busyPicture, false);
                 ShowControl(completedPicture, false);
                 ShowControl(errorPicture, true);
-                // Finished shows the title and link and hides status. Failed shows status and
-                // title together, so the user sees the failure text under the headline.
+                // Failed shows the title and link and hides status. Completed shows status and
+                // title together, so the user sees the status text under the headline.
                 ShowControl(titleLabel, true);
                 ShowControl(statusLabel, false);
                 ShowControl(infoLink, true);
