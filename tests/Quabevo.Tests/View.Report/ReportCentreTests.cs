@@ -18,8 +18,12 @@ namespace Quabevo.Tests.View.Report
             var root = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             while (!File.Exists(Path.Combine(root.FullName, "Quabevo.sln"))) root = root.Parent;
             var views = root.GetDirectories().Where(d => d.GetFiles("Quabevo.View.Report.*.csproj").Any())
-                .SelectMany(d => d.GetFiles("*.xaml", SearchOption.AllDirectories).Where(f => !File.ReadAllText(d.GetFiles("*.csproj")[0].FullName)
-                    .Contains("<Page Remove=\"" + f.FullName.Substring(d.FullName.Length + 1).Replace('\\', '/') + "\"")))
+                .SelectMany(d =>
+                {
+                    var csproj = File.ReadAllText(d.GetFiles("*.csproj")[0].FullName);
+                    return d.GetFiles("*.xaml", SearchOption.AllDirectories)
+                        .Where(f => !csproj.Contains("<Page Remove=\"" + f.FullName.Substring(d.FullName.Length + 1).Replace('\\', '/') + "\""));
+                })
                 .Select(f => new { Name = f.FullName.Substring(root.FullName.Length + 1), Xaml = XDocument.Load(f.FullName) })
                 .Where(v => v.Xaml.Descendants().Any(e => e.Name.LocalName == "Viewer"))
                 .ToDictionary(v => v.Name, v => v.Xaml.Descendants().Attributes().Where(a => a.Name.LocalName == "Message.Attach").Select(a => a.Value).ToList());
