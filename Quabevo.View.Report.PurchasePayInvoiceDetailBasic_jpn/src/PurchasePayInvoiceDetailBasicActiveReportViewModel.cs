@@ -126,11 +126,10 @@ namespace Quabevo.View.Report.PurchasePayInvoiceDetailBasic_jpn
                     
                     // The response list is changed in place: Amount and Remarks are copied from
                     // the payment or invoice fields depending on the entry type.
-                    _list = response.Infos;
-                    var rows = _list ?? new List<PurchasePayInvoiceDetailInfo>();
+                    _list = response.Infos ?? new List<PurchasePayInvoiceDetailInfo>();
                     decimal subPaymenntAmountSum = 0;
                     decimal subInvoiceAmountSum = 0;
-                    foreach (var item in rows)
+                    foreach (var item in _list)
                     {
                         // BillType is compared with the localized label, so the server must return
                         // text in the same language as the UI.
@@ -160,13 +159,13 @@ namespace Quabevo.View.Report.PurchasePayInvoiceDetailBasic_jpn
                         }
                     }
 
-                    DataSourceFirst = rows;
+                    DataSourceFirst = _list;
                     NotifyOfPropertyChange(() => DataSourceFirst);
 
                     // StatisticalInterval is a format string taking the start and end dates as {0}
                     // and {1}.
                     InitCurrentInfoForXls(string.Format(ScreenViewModel.GetLanguageValue("StatisticalInterval"), StartDate, EndDate),
-                    rows, subPaymenntAmountSum, subInvoiceAmountSum);
+                    _list, subPaymenntAmountSum, subInvoiceAmountSum);
                 }));
         }
 

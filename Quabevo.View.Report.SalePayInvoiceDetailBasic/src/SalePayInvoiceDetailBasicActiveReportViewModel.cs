@@ -167,15 +167,14 @@ namespace Quabevo.View.Report.SalePayInvoiceDetailBasic
             this.QuabevoRequest(() => QuabevoReportRequestInfo.GetSalePayInvoiceDetailBasic(startDate, endDate, customerNos, orderNos, type),
                  x => x.SaftyInvoke<QuabevoSalePayInvoiceDetailInfoResponse>(quabevoResponse =>
                      {
-                         // _list becomes the response list itself, and its items are changed in
-                         // place to fill Amount and Remarks for display.
-                         _list = quabevoResponse.Infos;
-                         var rows = _list ?? new List<QuabevoSalePayInvoiceDetailInfo>();
+                         // _list becomes the response list itself (an empty list when it is null),
+                         // and its items are changed in place to fill Amount and Remarks for display.
+                         _list = quabevoResponse.Infos ?? new List<QuabevoSalePayInvoiceDetailInfo>();
                          // For example, payments of 100 and 50 plus an invoice of 80 give amount1
                          // = 150 and amount2 = 80.
                          decimal amount1 = 0;
                          decimal amount2 = 0;
-                         foreach (var item in rows)
+                         foreach (var item in _list)
                          {
                              // BillType is compared with the localized label, so it matches only
                              // when the returned text equals the current language's
@@ -199,13 +198,13 @@ namespace Quabevo.View.Report.SalePayInvoiceDetailBasic
                              }
                          }
 
-                         DataSourceFirst = rows;
+                         DataSourceFirst = _list;
                          NotifyOfPropertyChange(() => DataSourceFirst);
                          // The export tuple is replaced only after a response arrives, so an
                          // export run before any query uses the empty tuple from OnInitialize. The
                          // caption is given StartDate and EndDate as DateTime values, not the
                          // yyyy-MM-dd strings sent in the request.
-                         InitCurrentInfoForXls(string.Format(GetLanguageValue("StatisticalInterval"), StartDate, EndDate), rows, amount1, amount2);
+                         InitCurrentInfoForXls(string.Format(GetLanguageValue("StatisticalInterval"), StartDate, EndDate), _list, amount1, amount2);
                      }));
         }
 
