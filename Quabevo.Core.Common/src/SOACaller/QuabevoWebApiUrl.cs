@@ -68,6 +68,11 @@ namespace Quabevo.Core.Common.SOACaller
         /// </summary>
         public static string MailHost { get; private set; }
 
+        /// <summary>
+        /// The password of the error reports' mail account; empty when not set.
+        /// </summary>
+        internal static string MailPassword { get; private set; }
+
         public static void Init()
         {
             var file = Environment.GetEnvironmentVariable(SiteSettingVariable);
@@ -87,6 +92,7 @@ namespace Quabevo.Core.Common.SOACaller
             AppServer = AppServerOnly + "/pc/v1";
             SoaPrivateKey = setting.SoaPrivateKey ?? string.Empty;
             MailHost = setting.MailHost;
+            MailPassword = setting.MailPassword ?? string.Empty;
         }
     }
 }

@@ -152,6 +152,11 @@ namespace Quabevo.Core.Common.SOACaller
 
         public string MailHost { get; set; }
 
+        /// <summary>
+        /// The password of the error reports' mail account; not an address, so it has no default.
+        /// </summary>
+        public string MailPassword { get; set; }
+
         private string m_TradeVOHostSite;
         public string TradeVOHostSite
         {

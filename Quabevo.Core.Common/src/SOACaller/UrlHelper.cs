@@ -51,6 +51,14 @@ namespace Quabevo.Core.Common.SOACaller
         }
 
         /// <summary>
+        /// The password of the error reports' mail account, as configured (MailPassword in SiteSetting.xml).
+        /// </summary>
+        public static string MailPassword
+        {
+            get { return QuabevoWebApiUrl.MailPassword; }
+        }
+
+        /// <summary>
         /// The user's data folder under the documents folder (QuabevoData, BIMLogs, templates).
         /// </summary>
         public static string DocumentPath { get; private set; }

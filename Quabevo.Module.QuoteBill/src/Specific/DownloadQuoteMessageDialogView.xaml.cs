@@ -75,7 +75,7 @@ namespace Quabevo.Module.QuoteBill.Specific
             {
                 var host = Core.Common.SOACaller.UrlHelper.MailHost;
                 var mailHelper = new MailHelper(host, 25);
-                mailHelper.SetAddressform("crash-reports@mailer.example", "<mail-password>");
+                mailHelper.SetAddressform("crash-reports@mailer.example", Core.Common.SOACaller.UrlHelper.MailPassword);
 
 
                 string[] toAddr = { "crash-reports@mailer.example" };

@@ -80,7 +80,7 @@ namespace Quabevo.View.QuoteBill.Specific
             {
                 string host = UrlHelper.MailHost;
                 var mailHelper = new MailHelper(host, 25);
-                mailHelper.SetAddressform("errorreport@mailbox.example", "<mail-password>");
+                mailHelper.SetAddressform("errorreport@mailbox.example", UrlHelper.MailPassword);
                 var to = new[] { "errorreport@mailbox.example" };
                 String clientVersion = RegistryHelper.RegistryInfo.Version;
 
