@@ -269,9 +269,9 @@ namespace Quabevo.View.Infrastructure.ViewModels.DataBackupAndRecover
                             {
                                 _breakPointUploadHelper.SendErrorLog(exx);
 
-                                // Decryption failure is reported as Success, not as a network
-                                // error; the flag still stops the upload below.
-                                UploadComplated(BreakPointTaskResult.Success);
+                                // Decryption failure ends the task as failed; the flag also
+                                // stops the upload below.
+                                UploadComplated(BreakPointTaskResult.Error);
                             }
                             catch (Exception ex)
                             {
