@@ -10,13 +10,13 @@ namespace Quabevo.Data.Entity.Warehouse
         public IList<CheckNegativeResult> Data { get; set; }
 
         /// <summary>
-        /// One product row in the negative-stock check. Both quantities are whole numbers (long),
-        /// so fractional amounts from the service will not fit.
+        /// One product row in the negative-stock check. Both quantities are decimals, as the bill's
+        /// line quantities are.
         /// </summary>
         public class CheckNegativeResult
         {
             [JsonProperty("currentQuantity")]
-            public long CurrentQuantity { get; set; }
+            public decimal CurrentQuantity { get; set; }
 
             [JsonProperty("prodNo")]
             public string ProdNo { get; set; }
@@ -28,7 +28,7 @@ namespace Quabevo.Data.Entity.Warehouse
             public string ProdName { get; set; }
 
             [JsonProperty("quantity")]
-            public long Quantity { get; set; }
+            public decimal Quantity { get; set; }
         }
     }
 }

@@ -107,6 +107,20 @@ namespace Quabevo.Tests.View
             Assert.Equal(6, detail.CurrentInfo.UIProdInfos[0].Quantity);
         }
 
+        [Fact]
+        public void AStockOutsNegativeCheck_KeepsTheFractionalQuantitiesTheServerGives()
+        {
+            var bill = new OutWarehouseBillInfo { BillNo = "CK-1", UIProdInfos = new ObservableCollection<ProdInfoOfOutWarehouse>
+            {
+                new ProdInfoOfOutWarehouse { UsingProdNo = "P1", Quantity = 2.5m },
+            } };
+            QuabevoOutCheckNegativeResponse response = null;
+            RemoteSaveTests.Serve(request => "{\"retCode\":\"0\",\"data\":[{\"prodNo\":\"P1\",\"currentQuantity\":1.5,\"quantity\":2.5}]}",
+                () => response = Quabevo.Data.Entity.QuabevoRequestInfo.QuabevoOutRequestInfo.CheckNegative(bill));
+            Assert.Equal(1.5m, response.Data[0].CurrentQuantity);
+            Assert.Equal(2.5m, response.Data[0].Quantity);
+        }
+
         /// <summary>A shell whose workers answer in the reverse order of the requests (the first lands last).</summary>
         private sealed class FirstAnswerLast : IInterceptor
         {
