@@ -418,6 +418,8 @@ CREATE TABLE [BILL_PROD_INFO_OF_QUOTE] (
     [Amount] NUMERIC,
     [Remarks] TEXT,
     [PriceExpiryDate] DATETIME,
+    [ShipDate] INTEGER,
+    [QuabevoProdId] INTEGER,
     [QuoteRemarks] TEXT -- raw SQL
 );
 

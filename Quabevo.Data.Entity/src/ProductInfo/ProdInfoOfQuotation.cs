@@ -73,8 +73,6 @@ namespace Quabevo.Data.Entity.ProductInfo
     {
         public CustomProdInfoOfQuotationMapper()
         {
-            // ShipDate and QuabevoProdId have no column here, so they are lost when the line is
-            // saved and read back.
             Table("BILL_PROD_INFO_OF_QUOTE");
             Map(f => f.Id).Column("Id").Key(KeyType.Identity);
             Map(f => f.IsDeleted).Column("IsDeleted");
@@ -92,6 +90,8 @@ namespace Quabevo.Data.Entity.ProductInfo
             Map(f => f.Amount).Column("Amount");
             Map(f => f.Remarks).Column("Remarks");
             Map(f => f.PriceExpiryDate).Column("PriceExpiryDate");
+            Map(f => f.ShipDate).Column("ShipDate");
+            Map(f => f.QuabevoProdId).Column("QuabevoProdId");
         }
     }
 }

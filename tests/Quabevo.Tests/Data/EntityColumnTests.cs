@@ -1,5 +1,7 @@
 using System.Linq;
 using Quabevo.Data.Entity;
+using Quabevo.Data.Entity.ProductInfo;
+using Quabevo.Data.Repository.InquiryAndQuotation;
 using Quabevo.Data.Service;
 using Xunit;
 
@@ -28,6 +30,16 @@ namespace Quabevo.Tests.Data
             Seed(new SupplierInfo { SupplierNo = "GYS-1", SupplierName = "Acme" });
             Seed(new SupplierInfo { SupplierNo = "GYS-2", SupplierName = "Bolt", Status = Status.Recycle });
             Assert.Equal("GYS-2", Get<ISupplierInfoService>().GetSupplierInfosFromRecycle().Single().SupplierNo);
+        }
+
+        [Fact]
+        public void AQuotationLineKeepsItsShipDaysAndPortalProductId()
+        {
+            var lines = new ProdInfoOfQuotationRepository();
+            lines.InsertProdInfoOfBill(new ProdInfoOfQuotation { FK_BILL_NO = "BJ-1", ShipDate = 7, QuabevoProdId = 42 });
+            var line = lines.GetProdInfoOfBills("BJ-1").Single();
+            Assert.Equal(7, line.ShipDate);
+            Assert.Equal(42, line.QuabevoProdId);
         }
     }
 }
