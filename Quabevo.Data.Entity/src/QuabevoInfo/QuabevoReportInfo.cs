@@ -34,7 +34,7 @@ namespace Quabevo.Data.Entity.QuabevoInfo
                 Entitle = record.Entitle,
                 ServerUpdatedTime = record.ServerUpdatedTime,
                 ClientVersion = Computer.ClientVersionNumber,
-                IsAlphaVersion = Computer.IsAlpha ? 0 : 1
+                IsAlphaVersion = Computer.IsAlpha ? 1 : 0
             };
         }
 
