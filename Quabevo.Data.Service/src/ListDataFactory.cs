@@ -904,7 +904,7 @@ namespace Quabevo.Data.Service
             foreach (var prodInfo in list)
             {
                 // A product counts as contracted when any valid contract lists its ProdNo.
-                prodInfo.IsContracted = contractInfos.Any(info => info.ProdNos.Contains(prodInfo.ProdNo) && info.IsValid);
+                prodInfo.IsContracted = contractInfos.Any(info => info.ProdNos.Split(',').Contains(prodInfo.ProdNo) && info.IsValid);
             }
             return list;
         }

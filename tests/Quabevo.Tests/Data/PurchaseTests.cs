@@ -85,5 +85,21 @@ namespace Quabevo.Tests.Data
             service.Save(contract);
             Assert.Equal(new decimal?[] { 5, 8 }, service.GetProdInfoOfContract("HT-1").OrderBy(x => x.ProdNo).Select(x => x.DiscountRate));
         }
+
+        [Fact]
+        public void OnlyProductsAValidContractListsAreMarkedContracted()
+        {
+            Seed(new SupplierInfo { SupplierNo = "GYS-1", SupplierName = "Acme", Status = Status.Normal });
+            var contract = ContractInfo.New();
+            contract.BillNo = "HT-2";
+            contract.SupplierInfo = Supplier;
+            contract.ContractStartDate = System.DateTime.Today.AddDays(-1);
+            contract.ContractEndDate = System.DateTime.Today.AddDays(1);
+            contract.ProdNos = "123";
+            Get<IContractService>().Save(contract);
+            var products = new List<ProdInfo> { new ProdInfo { ProdNo = "12" }, new ProdInfo { ProdNo = "123" } };
+            new ListDataFactory(null, null, null, Get<IContractService>()).RefreshContractStatus(products);
+            Assert.Equal(new[] { false, true }, products.Select(x => x.IsContracted));
+        }
     }
 }

@@ -324,10 +324,9 @@ namespace Quabevo.View.Contract.ViewModels
             {
                 foreach (ProdInfo prodInfo in list)
                 {
-                    // ProdNos.Contains is a substring test on the joined string, so a product
-                    // number that is part of a longer one, such as "12" inside "123", also counts
-                    // as contracted.
-                    prodInfo.IsContracted = allContracts.Any(info => ((ContractInfo)info).ProdNos.Contains(prodInfo.ProdNo) && info.IsValid);
+                    // ProdNos is a comma-joined list, so it is split before the product number is
+                    // looked up ("12" is not inside "123").
+                    prodInfo.IsContracted = allContracts.Any(info => ((ContractInfo)info).ProdNos.Split(',').Contains(prodInfo.ProdNo) && info.IsValid);
 
                 }
             }
@@ -342,8 +341,8 @@ namespace Quabevo.View.Contract.ViewModels
         private void RefreshContract(ContractInfo _currentInfo)
         {
             SupplierInfo supplierInfo = ListDataFactory.GetInstance().OtherModelLoadSupplierInfos().FirstOrDefault(tr => tr.SupplierNo == _currentInfo.SupplierInfo.SupplierNo);
-            // The same substring matching applies here, so products whose numbers appear inside
-            // others are also refreshed.
+            // A substring test picks the products to refresh, so products whose numbers appear
+            // inside others are refreshed too (their marks are worked out above).
             IEnumerable<ProdInfo> list = ListDataFactory.GetInstance().UILoadpros(LoadType.OtherModule).Where(tr => (_currentInfo.ProdNos.Contains(tr.ProdNo)));
             this.RefreshContractStatus(list, supplierInfo);
         }

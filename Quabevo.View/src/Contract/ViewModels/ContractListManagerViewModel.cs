@@ -492,7 +492,7 @@ namespace Quabevo.View.Contract.ViewModels
                 {
                     // A product is marked contracted only while some valid contract lists its
                     // ProdNo. A null list skips products, and a null supplier skips the supplier.
-                    prodInfo.IsContracted = contractInfos.Any(info => info.ProdNos.Contains(prodInfo.ProdNo) && info.IsValid == true);
+                    prodInfo.IsContracted = contractInfos.Any(info => info.ProdNos.Split(',').Contains(prodInfo.ProdNo) && info.IsValid == true);
                 }
             }
             if (supplierInfo != null)
