@@ -23,6 +23,7 @@ namespace Quabevo.View
         private static readonly Dictionary<ComStatus, LoginStatusEnum> _comStatusLoginStatusEnumMap = new Dictionary<ComStatus, LoginStatusEnum>()
         {
             { ComStatus.Closed, LoginStatusEnum.DeleteError},
+            { ComStatus.UserdDeleted, LoginStatusEnum.DeleteError},
             { ComStatus.Deleted, LoginStatusEnum.DeleteError},
             { ComStatus.Suspend,LoginStatusEnum.DisableError},                
         };
@@ -91,12 +92,13 @@ namespace Quabevo.View
             ComStatus mStatus;
             // The TryParse result is ignored: an unknown status string leaves mStatus at the
             // enum's default value and falls to the default branch, unless that default is one of
-            // the three listed statuses.
+            // the listed statuses.
             Enum.TryParse(strComStatus, out mStatus);
 
             switch (mStatus)
             {
                 case ComStatus.Closed:
+                case ComStatus.UserdDeleted:
                 case ComStatus.Deleted:
                 case ComStatus.Suspend:
                     // While the login view is active only its status is changed; otherwise the

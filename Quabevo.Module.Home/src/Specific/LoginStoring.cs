@@ -198,6 +198,7 @@ namespace Quabevo.Module.Home.Specific
                 case ComStatus.Approved:
                     _shellViewModel.SendLoginMessage(_comName, "LoginInfo");
                     break;
+                case ComStatus.UserdDeleted:
                 case ComStatus.Deleted:
                     if (vm.IsActive)
                         vm.SetLoginStatus(LoginStatusEnum.DeleteError.ToString());
@@ -258,6 +259,7 @@ namespace Quabevo.Module.Home.Specific
                 case ComStatus.Approved:
                     _shellViewModel.SendLoginMessage(_comName, "LoginInfo");
                     break;
+                case ComStatus.UserdDeleted:
                 case ComStatus.Deleted:
                     if (vm.IsActive)
                         vm.SetLoginStatus(LoginStatusEnum.DeleteError.ToString());
