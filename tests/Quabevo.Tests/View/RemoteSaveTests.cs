@@ -131,6 +131,25 @@ namespace Quabevo.Tests.View
         }
 
         [Fact]
+        public void CustomerAccount_ARejectedOneCorrectedToAUsableOne_IsNoLongerMarkedInvalid()
+        {
+            // CustomerDetailViewModel.ValidateQuabevoAccount runs when the account box loses focus and asks /account/check.
+            var answers = new Queue<string>(new[] { "{\"retCode\":\"2001\",\"retMsg\":\"taken\"}", "{\"retCode\":\"0\",\"data\":\"bind?\"}" });
+            var customer = (DetailViewModel<CustomerInfo>)Screen("Quabevo.View.Customer.ViewModels.CustomerDetailViewModel");
+            customer.CurrentInfo = new CustomerInfo { QuabevoAccount = "taken" };
+            Func<bool> marked = () => (bool)customer.GetType().GetProperty("IsQuabevoAccountValidate").GetValue(customer, null);
+            var seen = Serve(request => answers.Dequeue(), () =>
+            {
+                customer.GetType().GetMethod("ValidateQuabevoAccount").Invoke(customer, null);
+                Assert.True(marked());
+                customer.CurrentInfo.QuabevoAccount = "free";
+                customer.GetType().GetMethod("ValidateQuabevoAccount").Invoke(customer, null);
+            });
+            Assert.Equal(2, seen.Count(x => x.StartsWith("POST /account/check")));
+            Assert.False(marked());
+        }
+
+        [Fact]
         public void Register_OnceTheServerAcceptedItSendsThisMachinesIdAndCloses()
         {
             // RegisterViewModel.Save's success callback reads the id through the native Library/UID-DLL.dll (here the

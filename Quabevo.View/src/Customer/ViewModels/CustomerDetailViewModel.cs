@@ -484,11 +484,12 @@ namespace Quabevo.View.Customer.ViewModels
             QuabevoDataResultResponse abilResponse = QuabevoLoginRequestInfo.CheckQuabevoAccount(CurrentInfo.QuabevoAccount, (int)QuabevoSysType.SendSide, DetailViewModelMode == DetailViewModelMode.New ? null : CurrentInfo.CustomerNo);
             if (abilResponse != null)
             {
-                // Code "0" means the account can be used; its Result becomes the text shown for
-                // confirmation on save. Any other code shows ErrMsg. A null response changes
-                // nothing.
+                // Code "0" means the account can be used: an earlier rejection's flag is cleared and
+                // its Result becomes the text shown for confirmation on save. Any other code shows
+                // ErrMsg. A null response changes nothing.
                 if (abilResponse.ReturnCode == "0")
                 {
+                        IsQuabevoAccountValidate = false;
                         _bindQuabevoAccountText = abilResponse.Result != null ? abilResponse.Result.ToString() : string.Empty ;
                 }
                 else
