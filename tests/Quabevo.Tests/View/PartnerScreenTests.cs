@@ -147,6 +147,23 @@ namespace Quabevo.Tests.View
         }
 
         [Fact]
+        public void PickingAParentForANewCategoryLeavesTheTreesCategoryAsItWas()
+        {
+            // As the product list's 新增分类 opens it: the tree's marked category in New; then a parent is picked in the
+            // child selection view (whose answer comes back through ResequeryReturnThenCloseChildView).
+            var metal = new ProdCategoryInfo { CatCode = "020000", CategoryName = "Metal", Level = 1 };
+            var detail = Screen("Quabevo.View.Product.ViewModels.ProdCategoryDetailViewModel");
+            detail.DetailViewModelMode = DetailViewModelMode.New;
+            detail.Init(metal, null);
+            detail.GetType().GetMethod("ResequeryReturnThenCloseChildView", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(detail, new object[] { new ProdCategoryInfo { CatCode = "030100", CategoryName = "Wood", Level = 2 } });
+
+            Assert.Equal("030100", ((ProdCategoryInfo)Property(detail, "ParentCategoryInfo")).CatCode);
+            Assert.Equal(3, ((ProdCategoryInfo)detail.GetCurrentInfo()).Level);
+            Assert.Equal(new object[] { "020000", "Metal", 1 }, new object[] { metal.CatCode, metal.CategoryName, metal.Level });
+        }
+
+        [Fact]
         public void TheRecycleBinsModifyWithNoRowChosen_DoesNothing()
         {
             // 修改 on the supplier and product recycle bins as they open (OnInitialize) on a store with nothing recycled.

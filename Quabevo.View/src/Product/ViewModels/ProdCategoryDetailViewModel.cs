@@ -251,12 +251,9 @@ namespace Quabevo.View.Product.ViewModels
             var CategoryInfo = x as ProdCategoryInfo;
             if (CategoryInfo == null)
             { return; }
-            if (ParentCategoryInfo == null)
-            {
-                ParentCategoryInfo = new ProdCategoryInfo();
-            }
-            // The fields are copied into the existing parent object instead of replacing it, so
-            // anything holding that instance sees the change.
+            // The chosen category's fields go into a new parent object, so the one shown before
+            // (the root or the caller's tree item) is left as it was; its demo flag comes along.
+            ParentCategoryInfo = new ProdCategoryInfo { IsDemo = CategoryInfo.IsDemo };
             ParentCategoryInfo.CatCode = CategoryInfo.CatCode;
             ParentCategoryInfo.CategoryName = CategoryInfo.CategoryName;
             ParentCategoryInfo.CategoryFullName = CategoryInfo.CategoryFullName;
