@@ -198,6 +198,9 @@ namespace Quabevo.Module.QuoteBill.ViewModels
                 _repository.Evict(_currentInfo.SuperiorInfo);
                 var inquireBillInfo = _repository.GetMirror<InquireBillInfo>(_currentInfo.SuperiorInfo);
                 _currentInfo.SuperiorInfo = inquireBillInfo;
+                // A new quote takes its number again now, so two quotes opened on the same inquiry don't share one.
+                if (DetailViewModelMode == DetailViewModelMode.New)
+                    _currentInfo.BillNo = string.Format("{0}-{1}", inquireBillInfo.BillNo, _repository.SaftyGetProperty(r => r.GenerateSerialNo(inquireBillInfo.BillNo)));
             }
             else
             {

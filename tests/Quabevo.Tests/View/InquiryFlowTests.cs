@@ -65,6 +65,13 @@ namespace Quabevo.Tests.View
         }
 
         [Fact]
+        public void NewQuoteSave_TakesItsNumberAgainFromTheQuotesStoredByThen()
+        {
+            // Two new quotes opened on one inquiry before either saves were given the same number at open.
+            Assert.Contains(Calls(View, "Quabevo.View.QuoteBill.ViewModels.QuoteBillDetailViewModel", "Save"), c => c.Name == "GetQuoteMaxIndexNo");
+        }
+
+        [Fact]
         public void QuoteAndContractLists_OpenTheReadScreenWithTheCurrentRecord()
         {
             foreach (var list in new[] { "Quabevo.View.QuoteBill.ViewModels.QuoteBillListManagerViewModel", "Quabevo.View.Contract.ViewModels.ContractListManagerViewModel" })

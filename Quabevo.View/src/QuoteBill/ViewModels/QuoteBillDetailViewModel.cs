@@ -131,8 +131,8 @@ namespace Quabevo.View.QuoteBill.ViewModels
                     refSuperiorBillNo = (_anotherInfo as InquireBillInfo).BillNo;
                 }
 
-                // The number is taken as max index plus one at load time, not at save time, so two
-                // quotes opened on the same inquiry before either saves get the same number.
+                // The number is taken as max index plus one at load time for display; Save takes it
+                // again, so a quote saved meanwhile on the same inquiry is counted.
                 _currentInfo.BillNo = string.Format("{0}-{1}", refSuperiorBillNo, (_quoteService.GetQuoteMaxIndexNo(refSuperiorBillNo) + 1).ToString().PadLeft(2, '0'));
             }
 
@@ -242,6 +242,10 @@ namespace Quabevo.View.QuoteBill.ViewModels
                 MessageDialogView.ShowWarning(SelfView, "物品报价不能全部为0！", MessageDialogButton.OK);
                 return;
             }
+
+            // A new quote takes its number now, so two quotes opened on the same inquiry don't share one.
+            if (DetailViewModelMode == DetailViewModelMode.New)
+                _currentInfo.BillNo = string.Format("{0}-{1}", inquireInfo.BillNo, (_quoteService.GetQuoteMaxIndexNo(inquireInfo.BillNo) + 1).ToString().PadLeft(2, '0'));
 
             // 保存附件
             if (!SaveAttachment(SOACaller.UrlHelper.DocumentPath))
