@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Windows.Controls;
+using Quabevo.Core.Infrastructure.Extensions;
 
 namespace Quabevo.Core.WPF.Infrastructure.ValidatorRules
 {
@@ -11,10 +12,13 @@ namespace Quabevo.Core.WPF.Infrastructure.ValidatorRules
             if (!IsEnableValidate)
                 return new ValidationResult(true, null);
 
-            // Rejects any date before the current clock time, so a date-only value for today
-            // fails.
+            // Null or empty input counts as valid, as in the other date rules.
+            if (value.IsNullOrEmpty())
+                return new ValidationResult(true, null);
+
+            // Passes only a date before today; today and later dates fail.
             DateTime date;
-            if (!DateTime.TryParse(value.ToString(), out date) || date < DateTime.Now)
+            if (!DateTime.TryParse(value.ToString(), out date) || date >= DateTime.Today)
                 return new ValidationResult(false, ErrorMessage);
 
             return new ValidationResult(true, null);

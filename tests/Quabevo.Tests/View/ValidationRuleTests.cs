@@ -174,5 +174,14 @@ namespace Quabevo.Tests.View
             Assert.True(Valid(new DateGreaterThanTodayValidationRule(), DateTime.Now.AddDays(30)));
             Assert.True(Valid(new DateGreaterThanTodayLessThanDateValidationRule(), DateTime.Now.AddDays(30)));
         }
+
+        [Fact]
+        public void DateLessThanToday_PassesAPastDateAndFailsTodayOrLater()
+        {
+            Assert.True(Valid(new DateLessThanTodayValidationRule(), DateTime.Today.AddDays(-30)));
+            Assert.False(Valid(new DateLessThanTodayValidationRule(), DateTime.Today));
+            Assert.False(Valid(new DateLessThanTodayValidationRule(), DateTime.Now.AddDays(30)));
+            Assert.True(Valid(new DateLessThanTodayValidationRule(), null));
+        }
     }
 }
