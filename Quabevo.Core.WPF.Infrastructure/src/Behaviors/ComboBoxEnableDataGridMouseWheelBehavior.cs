@@ -24,16 +24,14 @@ namespace Quabevo.Core.WPF.Infrastructure.Behaviors
                                                                          Microsoft.Windows.Controls.DataGrid grid = combo.FindAncestor<Microsoft.Windows.Controls.DataGrid>();
                                                                          if (grid == null) return;
 
-                                                                         // True detaches the grid handler and false attaches
-                                                                         // it. The default is false, so a first Set to false
-                                                                         // raises no change and attaches nothing.
+                                                                         // True attaches the grid handler and false detaches it.
                                                                          if (bool.Parse(e.NewValue.ToString()))
                                                                          {
-                                                                             grid.PreviewMouseWheel -= AssociatedObject_PreviewMouseWheel;
+                                                                             grid.PreviewMouseWheel += AssociatedObject_PreviewMouseWheel;
                                                                          }
                                                                          else
                                                                          {
-                                                                             grid.PreviewMouseWheel += AssociatedObject_PreviewMouseWheel;
+                                                                             grid.PreviewMouseWheel -= AssociatedObject_PreviewMouseWheel;
                                                                          }
                                                                      }));
 
