@@ -24,7 +24,7 @@ namespace Quabevo.Core.WPF.Infrastructure.Behaviors
             return (ComboBox)obj.GetValue(CompareComboBoxProperty);
         }
 
-        public static void SetCompareComboBox(DependencyObject obj, string value)
+        public static void SetCompareComboBox(DependencyObject obj, ComboBox value)
         {
             obj.SetValue(CompareComboBoxProperty, value);
         }
