@@ -117,14 +117,16 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls.MaskNavigationControl
         #endregion
 
         /// <summary>
-        /// Each item's own coercion keeps it checked, so this only clears items whose guard flag is
-        /// off.
+        /// Unchecks every item. The guard is dropped around each set, so the item's coercion does
+        /// not turn false back into true.
         /// </summary>
         public void ClearAllCheck()
         {
             foreach (MaskNavigationItem item in NavigationItems)
             {
+                item.canCheckChange = false;
                 item.IsChecked = false;
+                item.canCheckChange = true;
             }
         }
 

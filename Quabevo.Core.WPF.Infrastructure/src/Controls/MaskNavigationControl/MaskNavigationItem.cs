@@ -162,9 +162,9 @@ namespace Quabevo.Core.WPF.Infrastructure.Controls.MaskNavigationControl
         }
         /// <summary>
         /// Guard used while this callback sets other items, so those nested sets are not coerced
-        /// again and do not recurse.
+        /// again and do not recurse; MaskNavigation.ClearAllCheck drops it the same way.
         /// </summary>
-        bool canCheckChange = true;
+        internal bool canCheckChange = true;
         /// <summary>
         /// With the guard on: a true value unchecks every sibling and keeps this item checked; a
         /// false value is turned back into true, so a click cannot uncheck an active item. With the
