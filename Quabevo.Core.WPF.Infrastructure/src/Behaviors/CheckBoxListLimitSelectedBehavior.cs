@@ -47,10 +47,8 @@ namespace Quabevo.Core.WPF.Infrastructure.Behaviors
         {
             sender.SaftyInvoke<ListBox>(listBox =>
                                         {
-                                            // Detaches both handlers, so a reload later will not
-                                            // rerun the setup.
-                                            listBox.Loaded -= listBox_Loaded;
-                                            listBox.Unloaded -= listBox_Unloaded;
+                                            // The list box keeps its Loaded and Unloaded hooks,
+                                            // so a reload reruns the setup.
                                             // Handlers come off before Clear so the removed boxes
                                             // stop changing shared state.
                                             checkBoxes.Foreach(c =>
