@@ -18,10 +18,11 @@ namespace Quabevo.Core.WPF.Infrastructure.Behaviors
                                                 new UIPropertyMetadata(false, IsLimitSelectedPropertyChanged));
 
         /// <summary>
-        /// One static list serves every ListBox, so two limited lists loaded together share one
-        /// count and the second load replaces the first.
+        /// Each ListBox keeps its own list of boxes, and each box points at its list, so two
+        /// limited lists loaded together keep separate counts.
         /// </summary>
-        private static readonly IList<CheckBox> checkBoxes = new List<CheckBox>();
+        private static readonly DependencyProperty CheckBoxesProperty =
+            DependencyProperty.RegisterAttached("CheckBoxes", typeof(IList<CheckBox>), typeof(CheckBoxListLimitSelectedBehavior));
 
         public static bool GetIsLimitSelected(DependencyObject obj)
         {
@@ -49,8 +50,9 @@ namespace Quabevo.Core.WPF.Infrastructure.Behaviors
                                         {
                                             // The list box keeps its Loaded and Unloaded hooks,
                                             // so a reload reruns the setup.
+                                            var checkBoxes = listBox.GetValue(CheckBoxesProperty) as IList<CheckBox> ?? new List<CheckBox>();
                                             // Handlers come off before Clear so the removed boxes
-                                            // stop changing shared state.
+                                            // stop changing the list's state.
                                             checkBoxes.Foreach(c =>
                                                                    {
                                                                        c.Checked -= checkbox_Checked;
@@ -68,7 +70,8 @@ namespace Quabevo.Core.WPF.Infrastructure.Behaviors
                                             {
                                                 // Starts over so a box from an earlier load is not
                                                 // counted twice.
-                                                checkBoxes.Clear();
+                                                var checkBoxes = new List<CheckBox>();
+                                                listBox.SetValue(CheckBoxesProperty, checkBoxes);
                                                 foreach (var item in listBox.Items)
                                                 {
                                                     // Unrealised containers are null; the
@@ -80,6 +83,7 @@ namespace Quabevo.Core.WPF.Infrastructure.Behaviors
                                                         checkbox.Checked += checkbox_Checked;
                                                         checkbox.Unchecked += checkbox_Unchecked;
                                                         checkBoxes.Add(checkbox);
+                                                        checkbox.SetValue(CheckBoxesProperty, checkBoxes);
                                                     }
                                                 }
 
@@ -89,35 +93,37 @@ namespace Quabevo.Core.WPF.Infrastructure.Behaviors
                                                 // all.
                                                 if (selectItemCount >= 2)
                                                 {
-                                                    SetAllFalse();
+                                                    SetAllFalse(checkBoxes);
                                                     return;
                                                 }
-                                                SetAllTrue();
+                                                SetAllTrue(checkBoxes);
                                             });
         }
 
      
         static void checkbox_Unchecked(object sender, RoutedEventArgs e)
         {
+            var checkBoxes = (IList<CheckBox>)((CheckBox)sender).GetValue(CheckBoxesProperty);
             var selectItemCount = checkBoxes.Count(c => c.IsChecked.ToBool());
             // Drops below two: every box becomes usable again.
             if (selectItemCount < 2)
             {
-                SetAllTrue();
+                SetAllTrue(checkBoxes);
             }
         }
 
         static void checkbox_Checked(object sender, RoutedEventArgs e)
         {
+            var checkBoxes = (IList<CheckBox>)((CheckBox)sender).GetValue(CheckBoxesProperty);
             var selectItemCount = checkBoxes.Count(c => c.IsChecked.ToBool());
             // Reaches two: lock the unchecked boxes so no third can be checked.
             if (selectItemCount >= 2)
             {
-                SetAllFalse();
+                SetAllFalse(checkBoxes);
             }
         }
 
-        static void SetAllFalse()
+        static void SetAllFalse(IList<CheckBox> checkBoxes)
         {
             foreach (var checkbox in checkBoxes)
             {
@@ -129,7 +135,7 @@ namespace Quabevo.Core.WPF.Infrastructure.Behaviors
             }
         }
 
-        static void SetAllTrue()
+        static void SetAllTrue(IList<CheckBox> checkBoxes)
         {
             foreach (var checkbox in checkBoxes)
             {
