@@ -164,7 +164,6 @@ namespace Quabevo.Core.WPF.Infrastructure.Behaviors
                     if (GroupRequiredError.IsNullOrEmpty())
                         return;
 
-                    DisplayErrorElement = DisplayGroupRequiredErrorElement;
                     DisplayGroupRequiredErrorElement.Visibility = Visibility.Visible;
                     DisplayGroupRequiredErrorElement.Tag = GroupRequiredError ?? "Error";
                     goto FormatValitateWork;
@@ -172,7 +171,6 @@ namespace Quabevo.Core.WPF.Infrastructure.Behaviors
 
             if (ValidateMaxLength > 0 && ValidateValue.IsNotNullOrEmpty() && ValidateValue.ToString().Length > ValidateMaxLength && DisplayGroupRequiredErrorElement != null)
             {
-                DisplayErrorElement = DisplayGroupRequiredErrorElement;
                 DisplayGroupRequiredErrorElement.Visibility = Visibility.Visible;
                 DisplayGroupRequiredErrorElement.Tag = ValidateMaxError ?? "Error";
             }
@@ -196,11 +194,17 @@ namespace Quabevo.Core.WPF.Infrastructure.Behaviors
                 return;
 
             // A marker whose Tag is still null after the checks counts as cleared and leaves the
-            // list. Any other marker is added at most once.
+            // list. Any other marker is added at most once. The group marker is kept the same way,
+            // beside this behaviour's own marker.
             if (DisplayErrorElement != null && DisplayErrorElement.Tag == null)
                 errorList.Remove(DisplayErrorElement);
             else if (DisplayErrorElement != null && !errorList.Contains(DisplayErrorElement))
                 errorList.Add(DisplayErrorElement);
+
+            if (DisplayGroupRequiredErrorElement != null && DisplayGroupRequiredErrorElement.Tag == null)
+                errorList.Remove(DisplayGroupRequiredErrorElement);
+            else if (DisplayGroupRequiredErrorElement != null && !errorList.Contains(DisplayGroupRequiredErrorElement))
+                errorList.Add(DisplayGroupRequiredErrorElement);
 
             if (errorList.Count > 0)
             {
