@@ -205,7 +205,7 @@ namespace Quabevo.Module.Report.ViewModels
             {
                 // With neither categories nor products chosen, the flag tells the caller that the
                 // list covers all normal products rather than a user choice.
-                _isNotSelectedProd = true;
+                _isNotSelectedProd = !SelectedProds.Any();
             }
             else
             {

@@ -168,13 +168,13 @@ namespace Quabevo.View.Report.ViewModels
         {
             var prodsOfCategoryInfos = new ObservableCollection<ProdInfo>();
 
-            // The flag is reset on every call and set only when no category is chosen, so it
-            // reflects the latest build of the condition.
+            // The flag is reset on every call and set only when neither a category nor a product
+            // is chosen, so it reflects the latest build of the condition.
             _isNotSelectedProd = false;
 
             if (!SelectedProdCategories.Any())
             {
-                _isNotSelectedProd = true;
+                _isNotSelectedProd = !SelectedProds.Any();
             }
             else
             {

@@ -318,12 +318,12 @@ namespace Quabevo.View.Report.ViewModels
         {
             var prods = new ObservableCollection<ProdInfo>();
 
-            // The flag is reset on every call. It ends up true only when no category is selected,
-            // even if products are selected.
+            // The flag is reset on every call. It ends up true only when neither a category nor a
+            // product is selected.
             _isNotSelectedProd = false;
             if (!SelectedProdCategories.Any())
             {
-                _isNotSelectedProd = true;
+                _isNotSelectedProd = !SelectedProds.Any();
             }
             else
             {

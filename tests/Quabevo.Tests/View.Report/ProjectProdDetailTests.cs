@@ -66,5 +66,48 @@ namespace Quabevo.Tests.View.Report
             vm.InitTableData();
             Assert.Equal(new[] { "Beta|P2" }, ((IList<ProjectProdDetailInfo>)vm.DataSourceFirst).Select(x => x.ProjectName + "|" + x.ProdNo));
         }
+
+        private class Probe : ProjectProdDetailActiveReportViewModel
+        {
+            public Probe() : base(null) { }
+
+            public bool NotSelectedProd() { GetProdCondition(); return _isNotSelectedProd; }
+        }
+
+        private class ModuleProbe : Quabevo.Module.Report.ViewModels.ProjectActiveReportViewModel
+        {
+            public override System.IO.Stream ReportStream { get { return null; } }
+
+            public override void InitTableData() { }
+
+            public bool NotSelectedProd(string prodNo)
+            {
+                OnInitialize();
+                SelectedProds.Add(new Quabevo.Domain.Modules.Products.ProdInfo { ProdNo = prodNo });
+                GetProdCondition();
+                return _isNotSelectedProd;
+            }
+        }
+
+        [Fact]
+        public void ProductsChosenWithoutACategoryAreNotReadAsNoChoice()
+        {
+            var vm = new Probe { SelectedProdCategories = new ObservableCollection<ProdCategoryInfo>(), SelectedProds = new ObservableCollection<ProdInfo> { new ProdInfo { ProdNo = "P1" } } };
+            Assert.False(vm.NotSelectedProd());
+            vm.SelectedProds.Clear();
+            Assert.True(vm.NotSelectedProd());
+
+            // 018's copy of the base class asks IocApp for the product repository first.
+            var saved = Quabevo.Core.Container.IocApp.GetInstance;
+            Quabevo.Core.Container.IocApp.GetInstance = (name, type, key) => null;
+            try
+            {
+                Assert.False(new ModuleProbe().NotSelectedProd("P1"));
+            }
+            finally
+            {
+                Quabevo.Core.Container.IocApp.GetInstance = saved;
+            }
+        }
     }
 }

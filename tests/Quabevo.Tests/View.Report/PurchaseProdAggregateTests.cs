@@ -56,5 +56,21 @@ namespace Quabevo.Tests.View.Report
                 list.Select(x => string.Join("|", x.CategoryName, x.ProdNo, x.ProdCustomNo, x.ProdName, x.DescItem, x.Unit, x.BillCount,
                     x.Quantity, x.Amount.ToString("0.##"), x.AvgragePrice.ToString("0.##"))));
         }
+
+        private class Probe : PurchaseProdAggregateActiveReportViewModel
+        {
+            public Probe() : base(null) { }
+
+            public bool NotSelectedProd() { GetProdCondition(); return _isNotSelectedProd; }
+        }
+
+        [Fact]
+        public void ProductsChosenWithoutACategoryAreNotReadAsNoChoice()
+        {
+            var vm = new Probe { SelectedProdCategories = new ObservableCollection<ProdCategoryInfo>(), SelectedProds = new ObservableCollection<ProdInfo> { new ProdInfo { ProdNo = "P1" } } };
+            Assert.False(vm.NotSelectedProd());
+            vm.SelectedProds.Clear();
+            Assert.True(vm.NotSelectedProd());
+        }
     }
 }
