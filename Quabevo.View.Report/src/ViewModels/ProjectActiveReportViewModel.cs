@@ -7,6 +7,7 @@ using Quabevo.View.Interface;
 using Quabevo.Core.WPF.Common.Extensions;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Data.Entity;
+using Quabevo.Data.Service;
 using Caliburn.Micro;
 using System.Collections.ObjectModel;
 using Quabevo.Core.Infrastructure.Extensions;
@@ -149,7 +150,7 @@ namespace Quabevo.View.Report.ViewModels
         //根据选择的商品类别,获取已筛选的商品
         private ObservableCollection<ProdInfo> GetSearchedCatProds()
         {
-            var prodsOfCategoryInfos = new ObservableCollection<ProdInfo>();
+            var prodsOfCategoryInfos = new ObservableCollection<ProdInfo>(ClassFactory.GetInstance<IProdInfoService>().GetViewList());
 
             if (SelectedProdCategories.Any())
             {

@@ -8,6 +8,7 @@ using Quabevo.Core.ViewModelComponent.Interfaces;
 using Quabevo.Core.WPF.Common.Extensions;
 using Quabevo.Core.WPF.Infrastructure.Controls;
 using Quabevo.Data.Entity;
+using Quabevo.Data.Service;
 using Quabevo.Module.Bill.Base.Authority;
 using Quabevo.View.Interface;
 using Quabevo.View.Interface.PurchaseOrderBill;
@@ -285,7 +286,7 @@ namespace Quabevo.View.Report.ViewModels
         /// <returns>已选商品</returns>
         private ObservableCollection<ProdInfo> GetSearchedCatProds()
         {
-            var prods = new ObservableCollection<ProdInfo>();
+            var prods = new ObservableCollection<ProdInfo>(ClassFactory.GetInstance<IProdInfoService>().GetViewList());
 
             if (SelectedProdCategories.Any())
             {
@@ -303,8 +304,6 @@ namespace Quabevo.View.Report.ViewModels
                     filterCatCode = catCode.Length% 2==0?catCode:string.Format("{0}0", catCode);
                     
                 }
-                // The filter runs over prods, which is created empty just above, so this returns
-                // an empty collection whatever the prefix is.
                 return new ObservableCollection<ProdInfo>(prods.Where(x => x.CatCode.StartsWith(filterCatCode)));
             }
             return prods;
