@@ -200,9 +200,10 @@ namespace Quabevo.View.Report.ViewModels
                 result = result.Substring(0, result.Length - 1);
             }
 
-            // With no products this returns a quoted empty value '' rather than an empty string,
-            // so the condition always holds at least one item.
-            return prodsOfCategoryInfos.Any() ? result : "''";
+            // With nothing chosen this returns an empty string, so the caller adds no product filter
+            // and every product is reported; chosen categories without products give a quoted
+            // empty value '', which matches no product.
+            return prodsOfCategoryInfos.Any() ? result : (_isNotSelectedProd ? string.Empty : "''");
         }
 
         protected IList<ProdInfo> GetProdInfos()

@@ -343,9 +343,10 @@ namespace Quabevo.View.Report.ViewModels
                 //去掉最后一个','
                 condition = condition.Substring(0, condition.Length - 1);
             }
-            // With nothing to list, the literal '' is returned rather than an empty string, so the
-            // query still receives one quoted value.
-            return prods.Any() ? condition : "''";
+            // With nothing chosen an empty string is returned, so the caller adds no product filter
+            // and every product is reported; chosen categories without products give the literal
+            // '', which matches no product.
+            return prods.Any() ? condition : (_isNotSelectedProd ? string.Empty : "''");
         }
         /// <summary>
         /// 获取查询所使用的商品(报表使用)

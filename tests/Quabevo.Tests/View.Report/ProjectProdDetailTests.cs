@@ -65,6 +65,12 @@ namespace Quabevo.Tests.View.Report
             vm.ProjectSelected = "Beta";
             vm.InitTableData();
             Assert.Equal(new[] { "Beta|P2" }, ((IList<ProjectProdDetailInfo>)vm.DataSourceFirst).Select(x => x.ProjectName + "|" + x.ProdNo));
+
+            // No item chosen: every item is reported.
+            vm.ProjectSelected = "Alpha";
+            vm.SelectedProds.Clear();
+            vm.InitTableData();
+            Assert.Equal(new[] { "Alpha|P1", "Alpha|P3" }, ((IList<ProjectProdDetailInfo>)vm.DataSourceFirst).Select(x => x.ProjectName + "|" + x.ProdNo).OrderBy(x => x));
         }
 
         private class Probe : ProjectProdDetailActiveReportViewModel
