@@ -189,12 +189,12 @@ namespace Quabevo.Data.Service
 
         #region Paymentrecord单据增删改
         /// <summary>
-        /// Runs in a unit of work created with UnitOfWorkOption.NotApplyTransaction. All rows of
-        /// the record are written inside it and Complete is called only after the last child.
+        /// Runs in one transactional unit of work. All rows of the record are written inside it
+        /// and Complete is called only after the last child, so a failure writes none of them.
         /// </summary>
         public void InsertPaymentPaymentrecord(PaymentrecordInfo BillInfo)
         {
-            using (var unitOfWork = new UnitOfWork(UnitOfWorkOption.NotApplyTransaction))
+            using (var unitOfWork = new UnitOfWork())
             {
                 this.InsertData(BillInfo);
                 unitOfWork.Complete();
@@ -247,7 +247,7 @@ namespace Quabevo.Data.Service
             var oldAttachmentInfos = this.attachmentInfoOfBillRepository.GetAttachmentInfo(BillInfo.BillNo).ToList<AttachmentInfoOfBill>();
             var oldRecordInfoOfPayments = this.recordInfoOfPaymentRepository.GetRecordInfoOfPaymentsByBillNo(BillInfo.BillNo).ToList<RecordInfoOfPayment>();
             var oldInvoiceInfoOfPayments = this.invoiceOfPaymentRepository.GetInvoiceInfoOfPaymentsByBillNo(BillInfo.BillNo).ToList<InvoiceInfoOfPayment>();
-            using (var unitOfWork = new UnitOfWork(UnitOfWorkOption.NotApplyTransaction))
+            using (var unitOfWork = new UnitOfWork())
             {
                 BillInfo.UpdatedTime = DateTime.Now;
                 // As on insert, the supplier key always follows SupplierInfo, so changing
@@ -308,7 +308,7 @@ namespace Quabevo.Data.Service
 
         public void DeletePaymentPaymentrecord(PaymentrecordInfo BillInfo)
         {
-            using (var unitOfWork = new UnitOfWork(UnitOfWorkOption.NotApplyTransaction))
+            using (var unitOfWork = new UnitOfWork())
             {
                 this.paymentrecordInfoRepository.DeletePaymentRecord(BillInfo);
                 // Only the children the caller loaded are deleted. A record passed without

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Quabevo.Data.Entity;
@@ -30,6 +31,22 @@ namespace Quabevo.Tests.Data
             invoices.Save(invoice);
             Assert.False(payments.HasInvoice("FP-1"));
             Assert.Equal(0, invoices.GetRowCount());
+        }
+
+        [Fact]
+        public void APaymentSaveThatFailsOnALineWritesNothing()
+        {
+            var payments = Get<IPaymentrecordInfoService>();
+            var payment = new PaymentrecordInfo { BillNo = "FK-1", SupplierInfo = Supplier, Amount = 10,
+                Records = new List<RecordInfoOfPayment> { new RecordInfoOfPayment { BillNo = "DD-1", PaymentAmount = 10 } } };
+            payments.Save(payment);
+            // A line that can't be written (here a missing one) fails the edit after the stored lines were deleted.
+            payment.Records = new List<RecordInfoOfPayment> { new RecordInfoOfPayment { BillNo = "DD-2", PaymentAmount = 5 }, null };
+            Assert.Throws<NullReferenceException>(() => payments.Save(payment));
+            Assert.Equal("DD-1", payments.GetRecordInfoOfPaymentsByBillNo("FK-1").Single().BillNo);
+            // And a new payment after its record was written.
+            Assert.Throws<NullReferenceException>(() => payments.Save(new PaymentrecordInfo { BillNo = "FK-2", SupplierInfo = Supplier, Records = new List<RecordInfoOfPayment> { null } }));
+            Assert.Equal(1, payments.GetRowCount());
         }
 
         [Fact]
