@@ -8,8 +8,8 @@ namespace Quabevo.Data.Entity
     public class CustomPaymentrecordMapper : ClassMapper<PaymentrecordInfo>
     {
         /// <summary>
-        /// Maps PaymentrecordInfo to BILL_PAYMENTRECORD; Records, Invoices, the preview totals and
-        /// OrderCustomBillNo are not columns and must be saved or loaded separately.
+        /// Maps PaymentrecordInfo to BILL_PAYMENTRECORD; Records, Invoices, the preview totals,
+        /// OrderCustomBillNo and OrderBillNo are not columns and must be saved or loaded separately.
         /// </summary>
         public CustomPaymentrecordMapper()
         {

@@ -96,6 +96,11 @@ namespace Quabevo.Data.Entity
         /// 冗余字段，关联客户订单单据编号
         /// </summary>
         public virtual string OrderCustomBillNo { get; set; }
+
+        /// <summary>
+        /// 冗余字段，关联订单单据编号
+        /// </summary>
+        public virtual string OrderBillNo { get; set; }
         #endregion
 
         /// <summary>

@@ -29,6 +29,7 @@ namespace Quabevo.Data.Repository
                 list = GetList(
                  @"SELECT a.*,
 	   b.suppliercustomno,
+	   c.billno orderbillno,
 	   Ifnull(d.billnocustompart
 			  ||Substr(d.billno,3),'') ordercustombillno,
 	   cast(Ifnull(e.invoiceamount,0.0) as float) invoiceamount
@@ -56,6 +57,7 @@ FROM    (select * from bill_paymentrecord where isdeleted = 0 ORDER BY BillNo de
                 list = GetList(
                  @"SELECT a.*,
 	   b.suppliercustomno,
+	   c.billno orderbillno,
 	   Ifnull(d.billnocustompart
 			  ||Substr(d.billno,3),'') ordercustombillno,
 	   cast(Ifnull(e.invoiceamount,0.0) as float) invoiceamount
@@ -103,7 +105,7 @@ WHERE  a.isdeleted = 0").ToList();
                 records[item.Id].Records.Add(new RecordInfoOfPayment
                 {
                     CustomBillNo = item.OrderCustomBillNo??string.Empty,
-                    BillNo = item.BillNo??string.Empty
+                    BillNo = item.OrderBillNo??string.Empty
                 });
             }
             // Final order is by payment date descending, which replaces the bill number order used

@@ -50,6 +50,17 @@ namespace Quabevo.Tests.Data
         }
 
         [Fact]
+        public void ThePaymentListNamesTheOrdersEachPaymentPays()
+        {
+            Seed(new SupplierInfo { SupplierNo = "GYS-1", SupplierName = "Acme" });
+            var payments = Get<IPaymentrecordInfoService>();
+            payments.Save(new PaymentrecordInfo { BillNo = "FK-1", SupplierInfo = Supplier, Amount = 10,
+                Records = new List<RecordInfoOfPayment> { new RecordInfoOfPayment { BillNo = "DD-1", PaymentAmount = 10 } } });
+            Assert.Equal("DD-1", payments.GetViewList(false, 0, 10).Single().Records.Single().BillNo);
+            Assert.Equal("DD-1", payments.GetViewList(true, 0, 10).Single().Records.Single().BillNo);
+        }
+
+        [Fact]
         public void AnInvoiceCopiesAnOrderWithoutLines()
         {
             // As InvoiceDetailViewModel opens an invoice from a purchase order: the order's record, then its lines.
