@@ -37,8 +37,8 @@ namespace Quabevo.Data.Repository
         /// <param name="BillNO">子单据号</param>
         public LightBillInfo GetCheckBillself(string BillNO)
         {
-            // The placeholder returned on no match carries type 1, not the 7.5 that a found row
-            // carries.
+            // When no live check bill matches, a bare placeholder with the same type 7.5 and no Id
+            // is returned instead of null.
             var results = GetList("select BillNo  as BillNO,7.5 as BillType,Id,IsDemo from BILL_CHECK_INFO where billNo=@BillNO and IsDeleted=0", new { BillNO });
             var Receiver = results.FirstOrDefault();
             if (Receiver == null)
@@ -47,7 +47,7 @@ namespace Quabevo.Data.Repository
                     new LightBillInfo()
                     {
                         BillNo = BillNO,
-                        BillType = 1
+                        BillType = 7.5m
                     };
             }
             return Receiver;

@@ -76,6 +76,12 @@ namespace Quabevo.Tests.Data
         }
 
         [Fact]
+        public void AStockTakeWithNoLiveRowIsStillAStockTake()
+        {
+            Assert.Equal(7.5m, Get<ILightBillInfoRepository>().GetCheckBillself("PD-9").BillType);
+        }
+
+        [Fact]
         public void StockTakeKeepsItsBillTypeUnderACommaDecimalCulture()
         {
             // A stock-in from a stock take leads back to the stock take, whose type is 7.5, also where "," is the decimal separator.
