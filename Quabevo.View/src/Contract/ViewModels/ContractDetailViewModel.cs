@@ -74,6 +74,9 @@ namespace Quabevo.View.Contract.ViewModels
             contracts = contracts.Where(info => info.BillNo != CurrentInfo.BillNo && info.SupplierInfo.SupplierNo == CurrentInfo.SupplierInfo.SupplierNo && (info as ContractInfo).ProdNos.Split(',').Intersect(CurrentInfo.UIProdInfos.Select(uiinfo => uiinfo.ProdNo)).Any()).ToList();
             // Two periods overlap unless one ends before the other starts. Both ends are
             // inclusive, so a contract ending on the 10th overlaps one starting on the 10th.
+            // The overlap is worked out again on each save, so a changed supplier or product
+            // list clears it as well.
+            IsTimeOverlap = false;
             if (contracts.Any(contract => (!(contract.ContractEndDate < CurrentInfo.ContractStartDate) && !(contract.ContractStartDate > CurrentInfo.ContractEndDate))))
             {
                 IsTimeOverlap = true;
@@ -83,8 +86,9 @@ namespace Quabevo.View.Contract.ViewModels
             {
                 return;
             }
-            // Both flags stay set until the user edits CustomNo or either contract date (see
-            // OnActivate), so pressing save again without changes keeps failing.
+            // The duplicate flag stays set until the user edits CustomNo (see OnActivate), and the
+            // overlap flag holds while the overlap does, so pressing save again without changes
+            // keeps failing.
             if (_isSameNoInNormal || _isTimeOverlap)
             {
                 MessageDialogView.ShowWarning(SelfView, "Validation_InfoIsWrong");
