@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Quabevo.Core.Common.Helpers;
 using Quabevo.Core.Common.SOACaller;
 using Xunit;
@@ -23,6 +24,19 @@ namespace Quabevo.Tests.Core.Common
             var folder = System.IO.Path.Combine(UrlHelper.GetReleaseReportPath(), "Sales");
             Assert.Equal(System.IO.Path.Combine(folder, "Quabevo.Module.Report.Sales.dll"), UrlHelper.GetReleaseReportAssemblyPath("Sales"));
             Assert.Equal(System.IO.Path.Combine(folder, "Quabevo.View.Report.Sale.dll"), UrlHelper.GetReleaseReportAssemblyPath("Sales", "Sale"));
+        }
+
+        [Fact]
+        public void CopyFileOntoALongerFileLeavesOnlyTheSourceBytes()
+        {
+            var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "qb-" + Guid.NewGuid().ToString("N"))).FullName;
+            File.WriteAllText(Path.Combine(root, "src"), "new");
+            File.WriteAllText(Path.Combine(root, "dest"), "older and longer");
+
+            FileHelper.CopyFile(Path.Combine(root, "src"), Path.Combine(root, "dest"), false);
+
+            Assert.Equal("new", File.ReadAllText(Path.Combine(root, "dest")));
+            Directory.Delete(root, true);
         }
     }
 }
