@@ -73,7 +73,7 @@ namespace Quabevo.Core.Common.Helpers
                     Directory.CreateDirectory(unzipPath);
                 }
                 FileStream oUnZipStream = null;
-                ZipInputStream oZipFile = new ZipInputStream(File.Open(zipPath,FileMode.Open,FileAccess.ReadWrite,FileShare.ReadWrite));
+                ZipInputStream oZipFile = new ZipInputStream(File.Open(zipPath,FileMode.Open,FileAccess.Read,FileShare.ReadWrite));
                 oZipFile.Password=password;
                 ZipEntry oZipEntry;
                 while ((oZipEntry = oZipFile.GetNextEntry()) != null)
@@ -156,7 +156,7 @@ namespace Quabevo.Core.Common.Helpers
                     Directory.CreateDirectory(unzipPath);
                 }
                 ZipEntry oZipEntry;
-                ZipFile = new ZipInputStream(File.Open(zipPath, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite));
+                ZipFile = new ZipInputStream(File.Open(zipPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
                 ZipFile.Password = password;
                 while ((oZipEntry = ZipFile.GetNextEntry()) != null)
                 {
@@ -273,7 +273,7 @@ namespace Quabevo.Core.Common.Helpers
                 {
                     // ReadWrite sharing lets files that other processes hold open still be read.
                     // Each file is read whole into memory.
-                    fs = File.Open(item, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
+                    fs = File.Open(item, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                     byte[] buffer = new byte[fs.Length];
                     fs.Read(buffer, 0, buffer.Length);
                     // The entry name is repath, then the folder name, then the file name. Example:
@@ -311,7 +311,7 @@ namespace Quabevo.Core.Common.Helpers
                 entry = new ZipEntry(Path.GetFileName(sourcePath));
                 entry.IsUnicodeText = true;
                 oZipStream.PutNextEntry(entry);
-                fs = File.Open(sourcePath, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
+                fs = File.Open(sourcePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
 
                 byte[] buffer = new byte[fs.Length];
                 fs.Read(buffer, 0, buffer.Length);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using ICSharpCode.SharpZipLib.Zip;
 using Quabevo.Core.Common.Helpers;
 using Quabevo.Core.Common.SOACaller;
 using Xunit;
@@ -36,6 +37,56 @@ namespace Quabevo.Tests.Core.Common
             FileHelper.CopyFile(Path.Combine(root, "src"), Path.Combine(root, "dest"), false);
 
             Assert.Equal("new", File.ReadAllText(Path.Combine(root, "dest")));
+            Directory.Delete(root, true);
+        }
+
+        [Fact]
+        public void ZipReadsAFileThatAnotherReaderHoldsOpenForReadingOnly()
+        {
+            var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "qb-" + Guid.NewGuid().ToString("N"))).FullName;
+            var file = Path.Combine(Directory.CreateDirectory(Path.Combine(root, "Data")).FullName, "a.txt");
+            File.WriteAllText(file, "kept");
+            // This reader lets others only read, as a read-only file does (root ignores read-only attributes).
+            using (new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                FileHelper.Zip(Path.Combine(root, "Data"), Path.Combine(root, "data.zip"));
+                FileHelper.Zip(file, Path.Combine(root, "a.zip"));
+            }
+
+            using (var zip = new ZipInputStream(File.OpenRead(Path.Combine(root, "data.zip"))))
+            {
+                zip.GetNextEntry();
+                Assert.Equal("Data/a.txt", zip.GetNextEntry().Name);
+                Assert.Equal("kept", new StreamReader(zip).ReadToEnd());
+            }
+            using (var zip = new ZipInputStream(File.OpenRead(Path.Combine(root, "a.zip"))))
+            {
+                Assert.Equal("a.txt", zip.GetNextEntry().Name);
+                Assert.Equal("kept", new StreamReader(zip).ReadToEnd());
+            }
+            Directory.Delete(root, true);
+        }
+
+        [Fact]
+        public void UnzipReadsAnArchiveThatAnotherReaderHoldsOpenForReadingOnly()
+        {
+            var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "qb-" + Guid.NewGuid().ToString("N"))).FullName;
+            var file = Path.Combine(Directory.CreateDirectory(Path.Combine(root, "Data")).FullName, "a.txt");
+            File.WriteAllText(file, "kept");
+            FileHelper.Zip(Path.Combine(root, "Data"), Path.Combine(root, "data.zip"));
+            FileHelper.Zip(file, Path.Combine(root, "a.zip"));
+            // This reader lets others only read, as a read-only archive does (root ignores read-only attributes).
+            using (new FileStream(Path.Combine(root, "data.zip"), FileMode.Open, FileAccess.Read, FileShare.Read))
+            using (new FileStream(Path.Combine(root, "a.zip"), FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                // Unzip puts the entries in the folder before the last backslash of its path.
+                FileHelper.Unzip(Path.Combine(root, "data.zip"), Path.Combine(root, "unzip") + "\\Data");
+                // UnzipFile ends its path with a backslash, which stays in the folder name here.
+                FileHelper.UnzipFile(Path.Combine(root, "a.zip"), Path.Combine(root, "out"));
+            }
+
+            Assert.Equal("kept", File.ReadAllText(Path.Combine(root, "unzip", "Data", "a.txt")));
+            Assert.Equal("kept", File.ReadAllText(Path.Combine(root, "out\\", "a.txt")));
             Directory.Delete(root, true);
         }
     }
