@@ -551,8 +551,9 @@ namespace Quabevo.Special.Theme.Views
         /// <returns>对话框的执行结果。如果是取消，则返回MessageDialogResult.Cancel</returns>
         public static MessageDialogResult ShowSuccess(Window ownerView, string message, Action confirm = null)
         {
-            MessageDialogResult result = ShowSuccess(ownerView, message, null, null);
+            // Set before showing: the modal dialog runs it from DialogViewClosed.
             _confirm = confirm;
+            MessageDialogResult result = ShowSuccess(ownerView, message, null, null);
             return result;
         }
 
