@@ -7,8 +7,12 @@ using Xunit;
 
 namespace Quabevo.Tests.Core.Common
 {
-    public class CommonTests
+    public class CommonTests : IDisposable
     {
+        private readonly string _root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "qb-" + Guid.NewGuid().ToString("N"))).FullName;
+
+        public void Dispose() => Directory.Delete(_root, true);
+
         [Fact]
         public void CollectErrorOfAnAdapterErrorKeepsItsMessageAndTheInnerError()
         {
@@ -30,64 +34,58 @@ namespace Quabevo.Tests.Core.Common
         [Fact]
         public void CopyFileOntoALongerFileLeavesOnlyTheSourceBytes()
         {
-            var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "qb-" + Guid.NewGuid().ToString("N"))).FullName;
-            File.WriteAllText(Path.Combine(root, "src"), "new");
-            File.WriteAllText(Path.Combine(root, "dest"), "older and longer");
+            File.WriteAllText(Path.Combine(_root, "src"), "new");
+            File.WriteAllText(Path.Combine(_root, "dest"), "older and longer");
 
-            FileHelper.CopyFile(Path.Combine(root, "src"), Path.Combine(root, "dest"), false);
+            FileHelper.CopyFile(Path.Combine(_root, "src"), Path.Combine(_root, "dest"), false);
 
-            Assert.Equal("new", File.ReadAllText(Path.Combine(root, "dest")));
-            Directory.Delete(root, true);
+            Assert.Equal("new", File.ReadAllText(Path.Combine(_root, "dest")));
         }
 
         [Fact]
         public void ZipReadsAFileThatAnotherReaderHoldsOpenForReadingOnly()
         {
-            var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "qb-" + Guid.NewGuid().ToString("N"))).FullName;
-            var file = Path.Combine(Directory.CreateDirectory(Path.Combine(root, "Data")).FullName, "a.txt");
+            var file = Path.Combine(Directory.CreateDirectory(Path.Combine(_root, "Data")).FullName, "a.txt");
             File.WriteAllText(file, "kept");
-            // This reader lets others only read, as a read-only file does (root ignores read-only attributes).
+            // This reader lets others only read, as a read-only file does (the root user ignores read-only attributes).
             using (new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
-                FileHelper.Zip(Path.Combine(root, "Data"), Path.Combine(root, "data.zip"));
-                FileHelper.Zip(file, Path.Combine(root, "a.zip"));
+                FileHelper.Zip(Path.Combine(_root, "Data"), Path.Combine(_root, "data.zip"));
+                FileHelper.Zip(file, Path.Combine(_root, "a.zip"));
             }
 
-            using (var zip = new ZipInputStream(File.OpenRead(Path.Combine(root, "data.zip"))))
+            using (var zip = new ZipInputStream(File.OpenRead(Path.Combine(_root, "data.zip"))))
             {
                 zip.GetNextEntry();
                 Assert.Equal("Data/a.txt", zip.GetNextEntry().Name);
                 Assert.Equal("kept", new StreamReader(zip).ReadToEnd());
             }
-            using (var zip = new ZipInputStream(File.OpenRead(Path.Combine(root, "a.zip"))))
+            using (var zip = new ZipInputStream(File.OpenRead(Path.Combine(_root, "a.zip"))))
             {
                 Assert.Equal("a.txt", zip.GetNextEntry().Name);
                 Assert.Equal("kept", new StreamReader(zip).ReadToEnd());
             }
-            Directory.Delete(root, true);
         }
 
         [Fact]
         public void UnzipReadsAnArchiveThatAnotherReaderHoldsOpenForReadingOnly()
         {
-            var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "qb-" + Guid.NewGuid().ToString("N"))).FullName;
-            var file = Path.Combine(Directory.CreateDirectory(Path.Combine(root, "Data")).FullName, "a.txt");
+            var file = Path.Combine(Directory.CreateDirectory(Path.Combine(_root, "Data")).FullName, "a.txt");
             File.WriteAllText(file, "kept");
-            FileHelper.Zip(Path.Combine(root, "Data"), Path.Combine(root, "data.zip"));
-            FileHelper.Zip(file, Path.Combine(root, "a.zip"));
-            // This reader lets others only read, as a read-only archive does (root ignores read-only attributes).
-            using (new FileStream(Path.Combine(root, "data.zip"), FileMode.Open, FileAccess.Read, FileShare.Read))
-            using (new FileStream(Path.Combine(root, "a.zip"), FileMode.Open, FileAccess.Read, FileShare.Read))
+            FileHelper.Zip(Path.Combine(_root, "Data"), Path.Combine(_root, "data.zip"));
+            FileHelper.Zip(file, Path.Combine(_root, "a.zip"));
+            // This reader lets others only read, as a read-only archive does (the root user ignores read-only attributes).
+            using (new FileStream(Path.Combine(_root, "data.zip"), FileMode.Open, FileAccess.Read, FileShare.Read))
+            using (new FileStream(Path.Combine(_root, "a.zip"), FileMode.Open, FileAccess.Read, FileShare.Read))
             {
                 // Unzip puts the entries in the folder before the last backslash of its path.
-                FileHelper.Unzip(Path.Combine(root, "data.zip"), Path.Combine(root, "unzip") + "\\Data");
+                FileHelper.Unzip(Path.Combine(_root, "data.zip"), Path.Combine(_root, "unzip") + "\\Data");
                 // UnzipFile ends its path with a backslash, which stays in the folder name here.
-                FileHelper.UnzipFile(Path.Combine(root, "a.zip"), Path.Combine(root, "out"));
+                FileHelper.UnzipFile(Path.Combine(_root, "a.zip"), Path.Combine(_root, "out"));
             }
 
-            Assert.Equal("kept", File.ReadAllText(Path.Combine(root, "unzip", "Data", "a.txt")));
-            Assert.Equal("kept", File.ReadAllText(Path.Combine(root, "out\\", "a.txt")));
-            Directory.Delete(root, true);
+            Assert.Equal("kept", File.ReadAllText(Path.Combine(_root, "unzip", "Data", "a.txt")));
+            Assert.Equal("kept", File.ReadAllText(Path.Combine(_root, "out\\", "a.txt")));
         }
     }
 }
