@@ -34,7 +34,8 @@ LIMIT    0 , 1",
 
         public void DeletecontacterInfo(ContacterInfo item)
         {
-            Remove(item);
+            item.IsDeleted = true;
+            Modify(item);
         }
 
         /// <summary>

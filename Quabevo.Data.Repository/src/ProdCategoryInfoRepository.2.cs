@@ -199,7 +199,8 @@ WHERE  p.catcode = @CatCode
 
         public void DeleteProdCategory(ProdCategoryInfo info)
         {
-            Remove(info);
+            info.IsDeleted = true;
+            Modify(info);
         }
 
         /// <summary>
