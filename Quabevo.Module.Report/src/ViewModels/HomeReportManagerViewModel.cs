@@ -429,7 +429,6 @@ namespace Quabevo.Module.Report.ViewModels
                     {
                         _childView.Close();
                     });
-                    FileHelper.UnzipFile(_binFullTempPath, _quabevoDataPathTemp);
                     //---------------------------------对资源进行CRC检查-----------------------------------
                     byte[] data;
                     using(FileStream fs=new FileStream(_binFullTempPath, FileMode.Open, FileAccess.Read))
@@ -441,6 +440,7 @@ namespace Quabevo.Module.Report.ViewModels
                     var crc = CRC.GetKey(data);
                     if (_currentReportRecord != null && _currentReportRecord.CRCCode == crc.ToString())
                     {
+                        FileHelper.UnzipFile(_binFullTempPath, _quabevoDataPathTemp);
                         _currentReportRecord.IsDownloaded = true;
                         _repository.Save(_currentReportRecord, true);
                         _repository.Refresh(_currentReportRecord);

@@ -218,8 +218,6 @@ namespace Quabevo.View.Report.Specific
                             _timer.Stop();
                             UIThread.Invoke(() => _childView.Close());
 
-                            FileHelper.UnzipFile(_binFullTempPath, _quabevoDataPathTemp, null, true);
-
                             byte[] buffer;
                             int resultNumber = 0;
                             using (FileStream fs = new FileStream(_binFullTempPath, FileMode.Open, FileAccess.Read))
@@ -231,6 +229,7 @@ namespace Quabevo.View.Report.Specific
 
                             if (_currentReportRecord != null && _currentReportRecord.CRCCode == resultNumber.ToString())
                             {
+                                FileHelper.UnzipFile(_binFullTempPath, _quabevoDataPathTemp, null, true);
                                 ReportHelper.UpdateReportRecord(_currentReportRecord.Entitle, _currentReportRecord,
                                     (currentReportRecord =>
                                         {
