@@ -66,14 +66,15 @@ namespace Quabevo.Core.Common.Helpers
                    FileHelper.MoveDirectory(unzipPath, unzipPath + "_temp",true);
                 }
             }
+            FileStream oUnZipStream = null;
+            ZipInputStream oZipFile = null;
             try
             {
                 if (!Directory.Exists(unzipPath))
                 {
                     Directory.CreateDirectory(unzipPath);
                 }
-                FileStream oUnZipStream = null;
-                ZipInputStream oZipFile = new ZipInputStream(File.Open(zipPath,FileMode.Open,FileAccess.Read,FileShare.ReadWrite));
+                oZipFile = new ZipInputStream(File.Open(zipPath,FileMode.Open,FileAccess.Read,FileShare.ReadWrite));
                 oZipFile.Password=password;
                 ZipEntry oZipEntry;
                 while ((oZipEntry = oZipFile.GetNextEntry()) != null)
@@ -126,6 +127,14 @@ namespace Quabevo.Core.Common.Helpers
             }
             catch (Exception ex)
             {
+                if (null != oZipFile)
+                {
+                    oZipFile.Close();
+                }
+                if (oUnZipStream != null)
+                {
+                    oUnZipStream.Close();
+                }
                 // The original is restored only when both folders exist. Without a backup, partial
                 // output stays on disk.
                 if (Directory.Exists(unzipPath) && Directory.Exists(unzipPath + "_temp"))

@@ -87,5 +87,17 @@ namespace Quabevo.Tests.Core.Common
             Assert.Equal("kept", File.ReadAllText(Path.Combine(_root, "unzip", "Data", "a.txt")));
             Assert.Equal("kept", File.ReadAllText(Path.Combine(_root, "out\\", "a.txt")));
         }
+
+        [Fact]
+        public void UnzipWithAWrongPasswordLeavesTheArchiveClosed()
+        {
+            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(_root, "Data")).FullName, "a.txt"), "kept");
+            FileHelper.Zip(Path.Combine(_root, "Data"), Path.Combine(_root, "data.zip"), "right");
+
+            Assert.Throws<ZipException>(() => FileHelper.Unzip(Path.Combine(_root, "data.zip"), Path.Combine(_root, "unzip") + "\\Data", "wrong", true));
+
+            // Opening it for sole use fails while the failed Unzip still holds it.
+            using (new FileStream(Path.Combine(_root, "data.zip"), FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
+        }
     }
 }
