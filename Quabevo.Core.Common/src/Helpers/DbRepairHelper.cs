@@ -300,7 +300,7 @@ namespace Quabevo.Core.Common.Helpers
                 {
                     // Single quotes in the code are doubled so it can sit inside the SQL string
                     // literal.
-                    sqlStrs.Add($"Update RetailProduct set cost = {curCost},totalStock = {totalAmt},lastupdateTime=Datetime('now','localtime')  where LocalCode = '{errorSql.Replace("'", "''")}';");
+                    sqlStrs.Add($"Update RetailProduct set cost = {curCost},totalStock = {totalQty},lastupdateTime=Datetime('now','localtime')  where LocalCode = '{errorSql.Replace("'", "''")}';");
                 }
             }
 

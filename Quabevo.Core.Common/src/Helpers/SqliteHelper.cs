@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
 using System.IO;
+using System.Linq;
 using Quabevo.Core.Common.SOACaller;
 
 namespace Quabevo.Core.Common.Helpers
@@ -70,8 +71,8 @@ namespace Quabevo.Core.Common.Helpers
         }
 
         /// <summary>
-        /// Runs the statements in order in one transaction: all or none take effect. Blank entries
-        /// and marker lines starting with '#' are skipped.
+        /// Runs the statements in order in one transaction: all or none take effect. Blank entries,
+        /// marker lines starting with '#' and entries that hold only '--' comment lines are skipped.
         /// </summary>
         public static void Update(IEnumerable<string> sqlList)
         {
@@ -84,7 +85,7 @@ namespace Quabevo.Core.Common.Helpers
                     cmd.Transaction = tran;
                     foreach (var sql in sqlList)
                     {
-                        if (string.IsNullOrWhiteSpace(sql) || sql.TrimStart().StartsWith("#"))
+                        if (string.IsNullOrWhiteSpace(sql) || sql.TrimStart().StartsWith("#") || sql.Split('\n').All(line => string.IsNullOrWhiteSpace(line) || line.TrimStart().StartsWith("--")))
                         {
                             continue;
                         }

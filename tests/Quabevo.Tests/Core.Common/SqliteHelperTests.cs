@@ -100,5 +100,21 @@ namespace Quabevo.Tests.Core.Common
             Assert.Equal(new[] { "A", "B", "ix_a_name" }, Column("select name from sqlite_master order by name"));
             Assert.Equal(new[] { "x" }, Column("select extra from A"));
         }
+
+        [Fact]
+        public void RecalculateProductCostSetsTotalStockToTheSummedQuantity()
+        {
+            Use(Db("/e/"), "create table StockRecord (AuditTime text, LocalCode text, ChgQty numeric, CostAmount numeric)",
+                "create table RetailProduct (LocalCode text, cost numeric, totalStock numeric, lastupdateTime text)",
+                "insert into RetailProduct (LocalCode) values ('p1')",
+                "insert into StockRecord values ('2024-01-01 00:00:00', 'p1', 10, 50)",
+                "insert into StockRecord values ('2024-01-02 00:00:00', 'p1', 5, 40)");
+
+            // RepairDB does not call it, so it is reached directly.
+            typeof(DbRepairHelper).GetMethod("RecalculateProductCost", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, null);
+
+            Assert.Equal(new[] { "15" }, Column("select totalStock from RetailProduct"));
+            Assert.Equal(new[] { "6" }, Column("select cost from RetailProduct"));
+        }
     }
 }
