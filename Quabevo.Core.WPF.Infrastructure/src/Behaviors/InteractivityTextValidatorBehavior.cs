@@ -196,15 +196,13 @@ namespace Quabevo.Core.WPF.Infrastructure.Behaviors
             // A marker whose Tag is still null after the checks counts as cleared and leaves the
             // list. Any other marker is added at most once. The group marker is kept the same way,
             // beside this behaviour's own marker.
-            if (DisplayErrorElement != null && DisplayErrorElement.Tag == null)
-                errorList.Remove(DisplayErrorElement);
-            else if (DisplayErrorElement != null && !errorList.Contains(DisplayErrorElement))
-                errorList.Add(DisplayErrorElement);
-
-            if (DisplayGroupRequiredErrorElement != null && DisplayGroupRequiredErrorElement.Tag == null)
-                errorList.Remove(DisplayGroupRequiredErrorElement);
-            else if (DisplayGroupRequiredErrorElement != null && !errorList.Contains(DisplayGroupRequiredErrorElement))
-                errorList.Add(DisplayGroupRequiredErrorElement);
+            foreach (var marker in new[] { DisplayErrorElement, DisplayGroupRequiredErrorElement })
+            {
+                if (marker != null && marker.Tag == null)
+                    errorList.Remove(marker);
+                else if (marker != null && !errorList.Contains(marker))
+                    errorList.Add(marker);
+            }
 
             if (errorList.Count > 0)
             {
